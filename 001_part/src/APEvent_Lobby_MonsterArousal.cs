@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// モンスター進化
+/// ・ナビ
+/// </summary>
+internal class APEvent_Lobby_MonsterArousal : APEvent_Lobby_ChildBase
+{
+	/// <summary>
+	/// Back from this screen returns to the monster menu without playing a sound.
+	/// </summary>
+	protected override System.Type backState()
+	{
+		return typeof(LLState_Lobby_Monster);
+	}
+	
+	/// <summary>
+	/// スキルダイアログ（OK）
+	/// </summary>
+	public void Event_SkillDialog_OK()
+	{
+		CardDetailSkillDialog.CardDetailSkillActionClose();
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// モンスター限界
+/// ・ナビ
+/// </summary>
+internal class APEvent_Lobby_MonsterShinka : APEvent_Lobby_ChildBase
+{
+	/// <summary>
+	/// Back from this screen returns to the monster menu.
+	/// </summary>
+	protected override System.Type backState()
+	{
+		return typeof(LLState_Lobby_Monster);
+
+	}
+
+	/// <summary>
+	/// スキルダイアログ（OK）
+	/// </summary>
+	public void Event_SkillDialog_OK()
+	{
+		CardDetailSkillDialog.CardDetailSkillActionClose();
+	}
+}

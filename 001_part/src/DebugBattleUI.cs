@@ -1,0 +1,34 @@
+/// <summary>
+/// BattleUI JSON を取得するのに使用.
+/// </summary>
+public class DebugBattleUI : LocationDefault<DebugBattleUI>
+{
+	//override confirms. for using Legacy system of ILSU method.
+	protected override ILoadStreamUserCollection<DebugBattleUI> getLSUserCollectionClass ()
+	{
+		return collection as ILoadStreamUserCollection<DebugBattleUI>;
+	}
+	
+	//collection variable is now necessary.
+	object _collection;
+	object collection {
+		get {
+			// With no instance yet, the collection is created without a gameObject. It is cached,
+			// so a later access does not attach one even after the instance appears.
+			if( LocationEntityBase<DebugBattleUI>.getInstance() == null )
+			{
+				Debug.Log( "DebugBattleUI.getInstance() is NULL ----------------------------------------------------" );
+				if (_collection==null) {
+					_collection = new LSUser_DebugBattleUI<DebugBattleUI> ();
+				}
+			} else {
+				if (_collection==null) {
+					_collection = new LSUser_DebugBattleUI<DebugBattleUI> () {
+						gameObject = LocationEntityBase<DebugBattleUI>.getInstance().gameObject,
+					};
+				}
+			}
+			return _collection;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using LitJson;
+
+
+
+/// <summary>
+/// Empty type; it exists only to distinguish this API in the generic loader.
+/// </summary>
+public class JsonData_FriendBattleEndDummy : JsonData{
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System;
+
+// --------------------------------------------
+// データローディング
+// --------------------------------------------
+
+public class LSUser_QuestResult<T> : ILoadStreamUserCollection<T>
+{
+	/// <summary>
+	/// Reads the static PvpResult.gamemode, not any QuestResult field.
+	/// </summary>
+	public override Type[] List()
+	{
+		if( PvpResult.gamemode == Define.eGameMode.FriendBattle)
+		{
+			return new Type[] {
+				typeof( LoadJsons_QuestEnd )
+				};
+		}else{
+			return new Type[] {
+				typeof( LoadJsons_QuestEnd )
+				};
+		}
+	}
+}

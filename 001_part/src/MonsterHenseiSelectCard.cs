@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to SelectCardBase.
+/// </summary>
+public class MonsterHenseiSelectCard : SelectCardBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// モンスター売却用カードのクラス
+/// </summary>
+public class MonsterSaleSelectCard : SelectCardBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// モンスター強化用カードのクラス
+/// </summary>
+public class MonsterStrengthSelectCard : SelectCardBase
+{
+}

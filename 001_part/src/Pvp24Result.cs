@@ -1,0 +1,49 @@
+public class Pvp24Result : LocationDefault<Pvp24Result>
+{
+	/// <summary>
+	/// Static, so the value is shared by every instance, and LSUser_Pvp24Result reads it.
+	/// </summary>
+	public static Define.eGameMode gamemode;
+
+	// ゴーストモードか？.
+	public static bool isGhostMode {
+		// Friend battles count as ghost mode too. The non-short-circuit | still yields a plain
+		// boolean OR here.
+		get { return
+				gamemode == Define.eGameMode.Pvp23Ghost | gamemode == Define.eGameMode.Pvp24Ghost | gamemode == Define.eGameMode.FriendBattle; }
+	}
+
+	public static bool isPvpBoss {
+		get{ return gamemode == Define.eGameMode.Pvp23Boss | gamemode == Define.eGameMode.Pvp24Boss; }
+	}
+
+
+	//override confirms. for using Legacy system of ILSU method.
+	protected override ILoadStreamUserCollection<Pvp24Result> getLSUserCollectionClass ()
+	{
+		return collection as ILoadStreamUserCollection<Pvp24Result>;
+	}
+	
+	//collection variable is now necessary.
+	object _collection;
+	object collection {
+		get {
+			// Without an instance the collection is cached with no gameObject, and later accesses
+			// keep that same object.
+			if( LocationEntityBase<Pvp24Result>.getInstance() == null )
+			{
+				Debug.Log( "QuestResult.getInstance() is NULL ----------------------------------------------------" );
+				if (_collection==null) {
+					_collection = new LSUser_Pvp24Result<Pvp24Result> ();
+				}
+			} else {
+				if (_collection==null) {
+					_collection = new LSUser_Pvp24Result<Pvp24Result> () {
+						gameObject = LocationEntityBase<Pvp24Result>.getInstance().gameObject,
+					};
+				}
+			}
+			return _collection;
+		}
+	}
+}

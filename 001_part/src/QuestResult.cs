@@ -1,0 +1,31 @@
+public class QuestResult : LocationDefault<QuestResult>
+{
+	//override confirms. for using Legacy system of ILSU method.
+	protected override ILoadStreamUserCollection<QuestResult> getLSUserCollectionClass ()
+	{
+		return collection as ILoadStreamUserCollection<QuestResult>;
+	}
+	
+	//collection variable is now necessary.
+	object _collection;
+	object collection {
+		get {
+			// Without an instance the collection is cached with no gameObject and is not rebuilt
+			// later.
+			if( LocationEntityBase<QuestResult>.getInstance() == null )
+			{
+				Debug.Log( "QuestResult.getInstance() is NULL ----------------------------------------------------" );
+				if (_collection==null) {
+					_collection = new LSUser_QuestResult<QuestResult> ();
+				}
+			} else {
+				if (_collection==null) {
+					_collection = new LSUser_QuestResult<QuestResult> () {
+						gameObject = LocationEntityBase<QuestResult>.getInstance().gameObject,
+					};
+				}
+			}
+			return _collection;
+		}
+	}
+}

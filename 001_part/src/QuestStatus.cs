@@ -1,0 +1,6 @@
+/// <summary>
+/// Location with no overrides; all behavior comes from LocationDefault.
+/// </summary>
+public class QuestStatus : LocationDefault<QuestStatus>
+{
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Location with no overrides; all behavior comes from LocationDefault.
+/// </summary>
+public class SoundPlayer : LocationDefault<SoundPlayer> {
+}

@@ -1,0 +1,20 @@
+using LitJson;
+
+public class JsonData_TrnEquipLibrary : JsonData {
+}
+
+/// <summary>
+/// Marked serializable so Unity can store and show it; getState starts at zero.
+/// </summary>
+[System.Serializable]
+public class TrnEquipLibrary : ISetting
+{
+	public int getState = 0;
+}
+
+/// <summary>
+/// Loads TrnEquipLibrary records through the shared settings reader.
+/// </summary>
+public class TrnEquipLibraryGetter : ISettingGetter<JsonData_TrnEquipLibrary,TrnEquipLibrary>
+{
+}
