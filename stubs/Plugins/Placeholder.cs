@@ -1,0 +1,1 @@
+// Stand-in for the Unity plug-ins (NGUI and others).

@@ -1,0 +1,10 @@
+using Xunit;
+
+public class BuildTests
+{
+	[Fact]
+	public void GameAssemblyLoads()
+	{
+		Assert.NotNull(typeof(UnityEngine.Object).Assembly);
+	}
+}
