@@ -1,0 +1,217 @@
+// The game server's stand-in: not the game's server, a plain stand-in that lets the client run.
+// One player's state (seeded from player.json) and the API handlers, grouped by job.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+
+namespace GameServer
+{
+	public class Player
+	{
+		// Status codes of the stand-in's own (the client's LoadJsonsNlib_ErrorCode list maps them to its recover actions).
+		public const int NO_ACCOUNT = 100001;
+		public const int SESSION = 100002;
+		public const int MAINTENANCE = 100003;
+		public const int NO_API = 100005;
+		public const int BAD_PARAM = 100006;
+
+		/// <summary>The whole state as loaded from player.json (account, profile, playlog, lists, tables).</summary>
+		public JsonData Data;
+		public JsonData Account { get { return Data["account"]; } }
+		public JsonData Profile { get { return Data["profile"]; } }
+
+		/// <summary>player.json from the given path, else beside this assembly, else the embedded copy.</summary>
+		public static Player Load(string file = null)
+		{
+			file = file ?? Path.Combine(AppContext.BaseDirectory, "player.json");
+			string text;
+			if (File.Exists(file)) {
+				text = File.ReadAllText(file);
+			} else {
+				using (var s = typeof(Player).Assembly.GetManifestResourceStream("GameServer.player.json"))
+				using (var r = new StreamReader(s)) {
+					text = r.ReadToEnd();
+				}
+			}
+			return new Player { Data = JsonMapper.ToObject(text) };
+		}
+
+		/// <summary>A list of the state ("monsters", "friends" …), made empty when absent.</summary>
+		public JsonData List(string key)
+		{
+			if (!Data.ContainsKey(key) || Data[key] == null) {
+				var a = new JsonData();
+				a.SetJsonType(JsonType.Array);
+				Data[key] = a;
+			}
+			return Data[key];
+		}
+
+		static JsonData Rows(IEnumerable<JsonData> rows)
+		{
+			var a = new JsonData();
+			a.SetJsonType(JsonType.Array);
+			foreach (var r in rows) {
+				a.Add(r);
+			}
+			return a;
+		}
+
+		static string NewKey(int length)
+		{
+			return Guid.NewGuid().ToString("N").Substring(0, length);
+		}
+
+		/// <summary>The session of a logged-in call must match the one handed out at login (when the call posts one).</summary>
+		static void CheckSession(Request r)
+		{
+			var acc = r.Player.Account;
+			if (r.Has("session_key") && (string)acc["session_key"] != r["session_key"]) {
+				throw new ApiStatus(SESSION);
+			}
+			if (r.Has("gameuser_id") && (string)acc["gameuser_id"] != r["gameuser_id"]) {
+				throw new ApiStatus(NO_ACCOUNT);
+			}
+		}
+
+		static Func<Request, JsonData> Session(Func<Request, JsonData> f)
+		{
+			return r => { CheckSession(r); return f(r); };
+		}
+
+		/// <summary>API name → handler. Handlers return the rows of the answer or throw ApiStatus.</summary>
+		public static readonly Dictionary<string, Func<Request, JsonData>> Handlers = new Dictionary<string, Func<Request, JsonData>>();
+
+		static Player()
+		{
+			// --- J01 boot / login -------------------------------------------------------------
+			Handlers["LoginCheck"] = LoginCheck;
+			Handlers["LoginCheckparams"] = LoginCheck;
+			Handlers["CreateAccount"] = CreateAccount;
+			Handlers["ClientLogNotification"] = r => Rows(new JsonData[0]);
+			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
+			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J03 lobby home ------------------------------------------------------------------
+			Handlers["OwnerProfile"] = Session(OwnerProfile);
+			Handlers["GetOwnerProfile"] = Handlers["OwnerProfile"];
+			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
+			Handlers["BannerList"] = Handlers["GetBannerList"];
+			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
+			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
+			Handlers["TrnMonster"] = Session(r => r.Player.List("monsters"));
+			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
+			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
+			Handlers["TrnMonsterLibrary"] = Session(r => Library(r.Player.List("monsters")));
+			Handlers["TrnEquipLibrary"] = Session(r => Library(r.Player.List("equips")));
+			Handlers["TrnItemLibrary"] = Session(r => Library(r.Player.List("items")));
+			Handlers["GetDeckDataAll"] = Session(r => r.Player.List("decks"));
+			// master tables the client asks the server for: "masters" in player.json, by API name
+			foreach (var name in new[] { "MstTutorial" }) {
+				var n = name;
+				Handlers[n] = Session(r => r.Player.Data["masters"].ContainsKey(n) ? r.Player.Data["masters"][n] : Rows(new JsonData[0]));
+			}
+			// --- billing: a stand-in that never takes money -----------------------------------------
+			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
+		}
+
+		// ===== J01 =====
+
+		/// <summary>
+		/// Login: no gameuser_id posted (a new install) creates the account; the saved gameuser_id with its
+		/// password gets a new session; anything else is an unknown account.
+		/// </summary>
+		static JsonData LoginCheck(Request r)
+		{
+			var acc = r.Player.Account;
+			if (!r.Has("gameuser_id")) {
+				return CreateAccount(r);
+			}
+			if (string.IsNullOrEmpty((string)acc["gameuser_id"]) || (string)acc["gameuser_id"] != r["gameuser_id"]
+				|| (r.Has("password") && (string)acc["password"] != r["password"])) {
+				throw new ApiStatus(NO_ACCOUNT);
+			}
+			acc["session_key"] = NewKey(32);
+			acc["login_in_awhile"] = 0;
+			return LoginRow(r.Player);
+		}
+
+		static JsonData CreateAccount(Request r)
+		{
+			var acc = r.Player.Account;
+			var id = new Random().Next(100000000, 999999999).ToString();
+			acc["gameuser_id"] = id;
+			acc["userUidD12"] = id.PadLeft(12, '0');
+			acc["password"] = NewKey(16);
+			acc["app_id"] = r.Has("app_id") ? r["app_id"] : NewKey(32);
+			acc["session_key"] = NewKey(32);
+			acc["login_in_awhile"] = 0;
+			return LoginRow(r.Player);
+		}
+
+		static JsonData LoginRow(Player p)
+		{
+			var row = new JsonData();
+			foreach (var k in new[] { "gameuser_id", "userUidD12", "password", "app_id", "session_key", "sv_type", "cpt_type" }) {
+				row[k] = p.Account.ContainsKey(k) && p.Account[k] != null ? (string)p.Account[k] : string.Empty;
+			}
+			row["receipt_verif_mode"] = 0;
+			row["login_in_awhile"] = (int)p.Account["login_in_awhile"];
+			return row;
+		}
+
+		/// <summary>Play log set: '*'-separated keys and values, stored as numbers; answers the whole log.</summary>
+		static JsonData SetPlaylog(Request r)
+		{
+			var keys = (r["playlog_keys"] ?? r["keys"] ?? string.Empty).Split('*');
+			var values = (r["playlog_values"] ?? r["values"] ?? string.Empty).Split('*');
+			if (keys.Length != values.Length) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var log = r.Player.Data["playlog"];
+			for (int i = 0; i < keys.Length; i++) {
+				int v;
+				if (keys[i].Length == 0 || !int.TryParse(values[i], out v)) {
+					throw new ApiStatus(BAD_PARAM);
+				}
+				log[keys[i]] = v;
+			}
+			return log;
+		}
+
+		// ===== J03 =====
+
+		/// <summary>The owner profile: the stored profile plus what follows from the other state.</summary>
+		static JsonData OwnerProfile(Request r)
+		{
+			var p = r.Player;
+			var row = JsonMapper.ToObject(p.Profile.ToJson());
+			row["gameuserId"] = (string)p.Account["gameuser_id"];
+			row["userUidD12"] = (string)p.Account["userUidD12"];
+			row["FriendRequest"] = p.List("friend_requests").Count;
+			row["presentNum"] = p.List("presents").Count;
+			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			return row;
+		}
+
+		/// <summary>Library rows: one per master id the player owns or owned.</summary>
+		static JsonData Library(JsonData owned)
+		{
+			return Rows(owned.Cast<JsonData>().Select(m => m["mstId"].ToString()).Distinct()
+				.Select(id => { var row = new JsonData(); row["mstId"] = id; row["index"] = id; return row; }));
+		}
+
+		// ===== billing (J22) =====
+
+		/// <summary>Points only; the stand-in takes no payment (every purchase answers unpaid).</summary>
+		static JsonData PointStatus(Player p)
+		{
+			var row = new JsonData();
+			row["paidPoint"] = (int)p.Profile["paidPoint"];
+			row["freePoint"] = (int)p.Profile["freePoint"];
+			return row;
+		}
+	}
+}
