@@ -15,6 +15,7 @@ namespace GameServer
 		public const int NO_ACCOUNT = 100001;
 		public const int SESSION = 100002;
 		public const int MAINTENANCE = 100003;
+		public const int VERSION_UP = 100004;
 		public const int NO_API = 100005;
 		public const int BAD_PARAM = 100006;
 
@@ -88,31 +89,23 @@ namespace GameServer
 		static Player()
 		{
 			// --- J01 boot / login -------------------------------------------------------------
-			Handlers["LoginCheck"] = LoginCheck;
-			Handlers["LoginCheckparams"] = LoginCheck;
 			Handlers["CreateAccount"] = CreateAccount;
+			Handlers["LoginCheck"] = LoginCheck;
 			Handlers["ClientLogNotification"] = r => Rows(new JsonData[0]);
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
-			// --- J03 lobby home ------------------------------------------------------------------
+			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
-			Handlers["GetOwnerProfile"] = Handlers["OwnerProfile"];
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
-			Handlers["BannerList"] = Handlers["GetBannerList"];
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
 			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
 			Handlers["TrnMonster"] = Session(r => r.Player.List("monsters"));
 			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
 			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
-			Handlers["TrnMonsterLibrary"] = Session(r => Library(r.Player.List("monsters")));
-			Handlers["TrnEquipLibrary"] = Session(r => Library(r.Player.List("equips")));
-			Handlers["TrnItemLibrary"] = Session(r => Library(r.Player.List("items")));
+			Handlers["TrnMonsterLibrary"] = Session(r => r.Player.List("monster_library"));
+			Handlers["TrnEquipLibrary"] = Session(r => r.Player.List("equip_library"));
+			Handlers["TrnItemLibrary"] = Session(r => r.Player.List("item_library"));
 			Handlers["GetDeckDataAll"] = Session(r => r.Player.List("decks"));
-			// master tables the client asks the server for: "masters" in player.json, by API name
-			foreach (var name in new[] { "MstTutorial" }) {
-				var n = name;
-				Handlers[n] = Session(r => r.Player.Data["masters"].ContainsKey(n) ? r.Player.Data["masters"][n] : Rows(new JsonData[0]));
-			}
 			// --- billing: a stand-in that never takes money -----------------------------------------
 			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 		}
@@ -125,6 +118,7 @@ namespace GameServer
 		/// </summary>
 		static JsonData LoginCheck(Request r)
 		{
+			CheckVersion(r);
 			var acc = r.Player.Account;
 			if (!r.Has("gameuser_id")) {
 				return CreateAccount(r);
@@ -134,12 +128,13 @@ namespace GameServer
 				throw new ApiStatus(NO_ACCOUNT);
 			}
 			acc["session_key"] = NewKey(32);
-			acc["login_in_awhile"] = 0;
+			acc["login_in_awhile"] = false;
 			return LoginRow(r.Player);
 		}
 
 		static JsonData CreateAccount(Request r)
 		{
+			CheckVersion(r);
 			var acc = r.Player.Account;
 			var id = new Random().Next(100000000, 999999999).ToString();
 			acc["gameuser_id"] = id;
@@ -147,7 +142,7 @@ namespace GameServer
 			acc["password"] = NewKey(16);
 			acc["app_id"] = r.Has("app_id") ? r["app_id"] : NewKey(32);
 			acc["session_key"] = NewKey(32);
-			acc["login_in_awhile"] = 0;
+			acc["login_in_awhile"] = false;
 			return LoginRow(r.Player);
 		}
 
@@ -158,8 +153,18 @@ namespace GameServer
 				row[k] = p.Account.ContainsKey(k) && p.Account[k] != null ? (string)p.Account[k] : string.Empty;
 			}
 			row["receipt_verif_mode"] = 0;
-			row["login_in_awhile"] = (int)p.Account["login_in_awhile"];
+			row["login_in_awhile"] = (bool)p.Account["login_in_awhile"];
 			return row;
+		}
+
+		/// <summary>A client older than server.min_client_version (player.json) must update first.</summary>
+		static void CheckVersion(Request r)
+		{
+			var min = (string)r.Player.Data["server"]["min_client_version"];
+			Version have, need;
+			if (Version.TryParse(min, out need) && Version.TryParse(r["client_version"] ?? string.Empty, out have) && have < need) {
+				throw new ApiStatus(VERSION_UP);
+			}
 		}
 
 		/// <summary>Play log set: '*'-separated keys and values, stored as numbers; answers the whole log.</summary>
@@ -194,13 +199,6 @@ namespace GameServer
 			row["presentNum"] = p.List("presents").Count;
 			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			return row;
-		}
-
-		/// <summary>Library rows: one per master id the player owns or owned.</summary>
-		static JsonData Library(JsonData owned)
-		{
-			return Rows(owned.Cast<JsonData>().Select(m => m["mstId"].ToString()).Distinct()
-				.Select(id => { var row = new JsonData(); row["mstId"] = id; row["index"] = id; return row; }));
 		}
 
 		// ===== billing (J22) =====
