@@ -1,0 +1,540 @@
+// The engine's stand-in (UnityEngine): assets. Prefabs, art, sounds, fonts and asset bundles are engine assets that are
+// not here: Resources and AssetBundle hand out blank placeholders of the requested type; a TextAsset comes from
+// StreamingAssets when a file of that name exists.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		internal byte[] m_Bytes = new byte[0];
+
+		public TextAsset() { }
+
+		public string text
+		{
+			get
+			{
+				byte[] b = m_Bytes;
+				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+			}
+		}
+
+		public byte[] bytes { get { return m_Bytes; } }
+
+		public override string ToString() { return text; }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(string className)
+		{
+			Type t = GameObject.FindType(className);
+			return t == null ? null : CreateInstance(t);
+		}
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject o = (ScriptableObject)Scene.CreateInstance(type);
+			foreach (System.Reflection.MethodInfo m in Messages.Find(type, "Awake"))
+				if (m.GetParameters().Length == 0) { m.Invoke(o, null); break; }
+			return o;
+		}
+
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+		public void SetDirty() { }
+	}
+
+	public enum TextureFormat
+	{
+		Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14,
+		PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ATC_RGB4 = 35, ATC_RGBA8 = 36
+	}
+
+	public enum FilterMode
+	{
+		Point = 0, Bilinear = 1, Trilinear = 2
+	}
+
+	public enum TextureWrapMode
+	{
+		Repeat = 0, Clamp = 1
+	}
+
+	public class Texture : Object
+	{
+		internal int m_Width = 1, m_Height = 1;
+
+		public virtual int width { get { return m_Width; } set { m_Width = value; } }
+		public virtual int height { get { return m_Height; } set { m_Height = value; } }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; }
+		public int anisoLevel { get; set; } = 1;
+		public float mipMapBias { get; set; }
+		public Vector2 texelSize { get { return new Vector2(1f / width, 1f / height); } }
+		public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
+	}
+
+	/// <summary>Keeps its pixels; LoadImage takes the size from a PNG or JPEG header.</summary>
+	public sealed class Texture2D : Texture
+	{
+		Color[] m_Pixels;
+
+		public Texture2D() : this(1, 1) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			m_Width = Math.Max(1, width);
+			m_Height = Math.Max(1, height);
+			this.format = format;
+		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
+
+		public TextureFormat format { get; private set; }
+		public int mipmapCount { get { return 1; } }
+		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
+		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
+
+		static Color[] Fill(int n, Color c) { Color[] a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
+
+		Color[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height) m_Pixels = new Color[m_Width * m_Height]; return m_Pixels; } }
+
+		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)]; }
+		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color; }
+		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * m_Width), (int)(v * m_Height)); }
+		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
+		public Color[] GetPixels(int x, int y, int w, int h)
+		{
+			Color[] r = new Color[w * h];
+			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
+			return r;
+		}
+		public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
+		public void SetPixels(int x, int y, int w, int h, Color[] colors)
+		{
+			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
+		}
+		public Color32[] GetPixels32() { return Array.ConvertAll(Pixels, c => (Color32)c); }
+		public void SetPixels32(Color32[] colors) { SetPixels(Array.ConvertAll(colors, c => (Color)c)); }
+		public void Apply() { }
+		public void Apply(bool updateMipmaps) { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+		public bool Resize(int w, int h) { m_Width = w; m_Height = h; m_Pixels = null; return true; }
+		public bool Resize(int w, int h, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(w, h); }
+		public void Compress(bool highQuality) { }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24) return false;
+			if (data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
+			{
+				Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
+				return true;
+			}
+			if (data[0] == 0xFF && data[1] == 0xD8)
+			{
+				for (int i = 2; i + 9 < data.Length;)
+				{
+					if (data[i] != 0xFF) { i++; continue; }
+					byte marker = data[i + 1];
+					int len = (data[i + 2] << 8) | data[i + 3];
+					if (marker >= 0xC0 && marker <= 0xC3) { Resize((data[i + 7] << 8) | data[i + 8], (data[i + 5] << 8) | data[i + 6]); return true; }
+					i += 2 + len;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>No encoder: an empty array.</summary>
+		public byte[] EncodeToPNG() { return new byte[0]; }
+		public byte[] EncodeToJPG() { return new byte[0]; }
+	}
+
+	public enum RenderTextureFormat
+	{
+		ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7
+	}
+
+	public sealed class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
+		public int depth { get; set; }
+		public static RenderTexture active { get; set; }
+		public bool Create() { return true; }
+		public void Release() { }
+		public bool IsCreated() { return true; }
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
+	}
+
+	public sealed class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
+
+		public int renderQueue { get { return 2000; } }
+		public bool isSupported { get { return true; } }
+
+		/// <summary>Every shader name is found (shaders are engine assets).</summary>
+		public static Shader Find(string name)
+		{
+			if (name == null) return null;
+			if (!s_shaders.TryGetValue(name, out Shader s)) s_shaders[name] = s = new Shader { name = name };
+			return s;
+		}
+
+		public static int PropertyToID(string name) { return Animator.StringToHash(name); }
+		public static void SetGlobalColor(string propertyName, Color color) { }
+		public static void SetGlobalFloat(string propertyName, float value) { }
+		public static void SetGlobalTexture(string propertyName, Texture tex) { }
+		public static void SetGlobalVector(string propertyName, Vector4 vec) { }
+	}
+
+	/// <summary>Keeps the values set on it.</summary>
+	public class Material : Object
+	{
+		internal readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+
+		public Material(Shader shader) { this.shader = shader; renderQueue = -1; }
+		public Material(Material source)
+		{
+			if (source == null) return;
+			shader = source.shader;
+			name = source.name;
+			renderQueue = source.renderQueue;
+			foreach (KeyValuePair<string, object> kv in source.m_Props) m_Props[kv.Key] = kv.Value;
+		}
+		public Material(string contents) { shader = Shader.Find(contents); renderQueue = -1; }
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; }
+		public int passCount { get { return 1; } }
+		public string[] shaderKeywords { get; set; } = new string[0];
+
+		T Get<T>(string key, T def) { return key != null && m_Props.TryGetValue(key, out object v) && v is T t ? t : def; }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+		public bool HasProperty(string propertyName) { return true; }
+		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
+		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
+		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
+		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
+		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
+		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
+		public void SetVector(string propertyName, Vector4 vector) { m_Props[propertyName] = vector; }
+		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
+		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
+		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_offset"] = offset; }
+		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
+		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }
+		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
+		public void SetMatrix(string propertyName, Matrix4x4 matrix) { m_Props[propertyName] = matrix; }
+		public void CopyPropertiesFromMaterial(Material mat) { foreach (KeyValuePair<string, object> kv in mat.m_Props) m_Props[kv.Key] = kv.Value; }
+		public void EnableKeyword(string keyword) { }
+		public void DisableKeyword(string keyword) { }
+		public void SetPass(int pass) { }
+	}
+
+	public sealed class MaterialPropertyBlock
+	{
+		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+
+		public MaterialPropertyBlock() { }
+
+		internal void CopyFrom(MaterialPropertyBlock o) { m_Props.Clear(); foreach (KeyValuePair<string, object> kv in o.m_Props) m_Props[kv.Key] = kv.Value; }
+
+		public bool isEmpty { get { return m_Props.Count == 0; } }
+		public void AddColor(string name, Color value) { m_Props[name] = (Vector4)value; }
+		public void AddFloat(string name, float value) { m_Props[name] = value; }
+		public void AddTexture(string name, Texture value) { m_Props[name] = value; }
+		public void AddVector(string name, Vector4 value) { m_Props[name] = value; }
+		public void AddMatrix(string name, Matrix4x4 value) { m_Props[name] = value; }
+		public void SetColor(string name, Color value) { AddColor(name, value); }
+		public void SetFloat(string name, float value) { AddFloat(name, value); }
+		public void SetTexture(string name, Texture value) { AddTexture(name, value); }
+		public void SetVector(string name, Vector4 value) { AddVector(name, value); }
+		public float GetFloat(string name) { return m_Props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+		public Vector4 GetVector(string name) { return m_Props.TryGetValue(name, out object v) && v is Vector4 f ? f : Vector4.zero; }
+		public Texture GetTexture(string name) { return m_Props.TryGetValue(name, out object v) ? v as Texture : null; }
+		public void Clear() { m_Props.Clear(); }
+	}
+
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector4[] tangents { get; set; } = new Vector4[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Vector2[] uv2 { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public Color32[] colors32 { get; set; } = new Color32[0];
+		public int[] triangles { get; set; } = new int[0];
+		public int vertexCount { get { return vertices.Length; } }
+		public int subMeshCount { get; set; } = 1;
+		public Bounds bounds { get; set; }
+		public void Clear() { Clear(true); }
+		public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; normals = new Vector3[0]; }
+		public void RecalculateBounds()
+		{
+			if (vertices.Length == 0) { bounds = new Bounds(); return; }
+			Bounds b = new Bounds(vertices[0], Vector3.zero);
+			foreach (Vector3 v in vertices) b.Encapsulate(v);
+			bounds = b;
+		}
+		public void RecalculateNormals() { }
+		public void Optimize() { }
+		public void MarkDynamic() { }
+		public int[] GetTriangles(int submesh) { return triangles; }
+		public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
+	}
+
+	public sealed class Font : Object
+	{
+		public Material material { get; set; }
+		public string[] fontNames { get; set; } = new string[0];
+		public bool dynamic { get { return true; } }
+		public int fontSize { get { return 16; } }
+		public static event Action<Font> textureRebuilt;
+		public bool HasCharacter(char c) { return true; }
+		public void RequestCharactersInTexture(string characters) { }
+		public void RequestCharactersInTexture(string characters, int size) { }
+		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 16, FontStyle.Normal); }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+		{
+			info = new CharacterInfo { index = ch, width = size * 0.6f, size = size, style = style };
+			return true;
+		}
+	}
+
+	public enum FontStyle
+	{
+		Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3
+	}
+
+	public struct CharacterInfo
+	{
+		public int index;
+		public Rect uv;
+		public Rect vert;
+		public float width;
+		public int size;
+		public FontStyle style;
+		public bool flipped;
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Rect rect { get; set; }
+		public Texture2D texture { get; set; }
+		public Bounds bounds { get; set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+	}
+
+	/// <summary>One key of an AnimationCurve.</summary>
+	public struct Keyframe
+	{
+		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; tangentMode = 0; }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; tangentMode = 0; }
+
+		public float time { get; set; }
+		public float value { get; set; }
+		public float inTangent { get; set; }
+		public float outTangent { get; set; }
+		public int tangentMode { get; set; }
+	}
+
+	/// <summary>Hermite curve through its keys, as the engine evaluates it.</summary>
+	[Serializable]
+	public class AnimationCurve
+	{
+		Keyframe[] m_Keys;
+
+		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys ?? new Keyframe[0]; Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
+		public AnimationCurve() : this(new Keyframe[0]) { }
+
+		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } set { m_Keys = value ?? new Keyframe[0]; Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); } }
+		public int length { get { return m_Keys.Length; } }
+		public Keyframe this[int index] { get { return m_Keys[index]; } }
+		public WrapMode preWrapMode { get; set; }
+		public WrapMode postWrapMode { get; set; }
+
+		public float Evaluate(float time)
+		{
+			Keyframe[] k = m_Keys;
+			if (k.Length == 0) return 0f;
+			if (time <= k[0].time) return k[0].value;
+			if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
+			int i = 0;
+			while (i < k.Length - 2 && time > k[i + 1].time) i++;
+			Keyframe a = k[i], b = k[i + 1];
+			float dt = b.time - a.time;
+			if (dt <= 0f) return b.value;
+			float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+			float m0 = a.outTangent * dt, m1 = b.inTangent * dt;
+			if (float.IsInfinity(m0) || float.IsInfinity(m1)) return a.value;
+			return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * m1;
+		}
+
+		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+
+		public int AddKey(Keyframe key)
+		{
+			List<Keyframe> l = new List<Keyframe>(m_Keys);
+			l.Add(key);
+			keys = l.ToArray();
+			return Array.IndexOf(m_Keys, key);
+		}
+
+		public void RemoveKey(int index) { List<Keyframe> l = new List<Keyframe>(m_Keys); l.RemoveAt(index); m_Keys = l.ToArray(); }
+		public int MoveKey(int index, Keyframe key) { m_Keys[index] = key; keys = m_Keys; return index; }
+		public void SmoothTangents(int index, float weight) { }
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
+		}
+
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+		public Object[] allAssets { get { return asset != null ? new[] { asset } : new Object[0]; } }
+	}
+
+	public class AssetBundleCreateRequest : AsyncOperation
+	{
+		public AssetBundle assetBundle { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		public static Object Load(string path) { return Assets.Load(path, null); }
+		public static Object Load(string path, Type systemTypeInstance) { return Assets.Load(path, systemTypeInstance); }
+		public static T Load<T>(string path) where T : Object { return Assets.Load(path, typeof(T)) as T; }
+		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
+		/// <summary>The folder's content is not here: an empty array.</summary>
+		public static Object[] LoadAll(string path) { return new Object[0]; }
+		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
+		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		public static Object GetBuiltinResource(Type type, string path) { return Assets.Blank(type, path); }
+		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)Assets.Blank(typeof(T), path); }
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+
+	/// <summary>A placeholder bundle: it holds (a blank of) every asset asked of it.</summary>
+	public sealed class AssetBundle : Object
+	{
+		public Object mainAsset { get { return Assets.Blank(typeof(GameObject), name); } }
+
+		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary) }; }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle { name = "bundle" }; }
+		public static AssetBundle CreateFromFile(string path) { return new AssetBundle { name = Path.GetFileNameWithoutExtension(path ?? "") }; }
+		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
+
+		public bool Contains(string name) { return true; }
+		public Object Load(string name) { return Assets.Load(name, null); }
+		public Object Load(string name, Type type) { return Assets.Load(name, type); }
+		public T Load<T>(string name) where T : Object { return (T)Assets.Load(name, typeof(T)); }
+		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type) }; }
+		public Object LoadAsset(string name) { return Load(name); }
+		public Object LoadAsset(string name, Type type) { return Load(name, type); }
+		public T LoadAsset<T>(string name) where T : Object { return Load<T>(name); }
+		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = Load(name) }; }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
+		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAsync(name, typeof(T)); }
+		public Object[] LoadAll() { return new Object[0]; }
+		public Object[] LoadAll(Type type) { return (Object[])Array.CreateInstance(type, 0); }
+		public Object[] LoadAllAssets() { return new Object[0]; }
+		public string[] GetAllAssetNames() { return new string[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	/// <summary>Placeholders for assets (cached per name and type, as the engine hands out one asset object).</summary>
+	internal static class Assets
+	{
+		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+		static readonly string[] s_textExt = { "", ".txt", ".xml", ".json", ".bytes", ".csv" };
+
+		internal static string FindStreamingFile(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			string root = Application.streamingAssetsPath;
+			foreach (string ext in s_textExt)
+			{
+				string f = Path.Combine(root, path + ext);
+				if (File.Exists(f)) return f;
+			}
+			return null;
+		}
+
+		internal static Object Load(string path, Type type)
+		{
+			if (path == null) return null;
+			if (type == typeof(Object)) type = null;
+			string key = path + "|" + (type == null ? "" : type.FullName);
+			if (s_cache.TryGetValue(key, out Object o) && !Object.IsNull(o)) return o;
+			if (type == null || type == typeof(TextAsset))
+			{
+				string f = FindStreamingFile(path);
+				if (f != null) o = new TextAsset { name = Path.GetFileNameWithoutExtension(f), m_Bytes = File.ReadAllBytes(f) };
+			}
+			if (o == null) o = Blank(type ?? typeof(GameObject), path);
+			if (o != null) s_cache[key] = o;
+			return o;
+		}
+
+		internal static Object Blank(Type type, string path)
+		{
+			string name = path == null ? "" : path.Substring(path.LastIndexOf('/') + 1);
+			if (type == typeof(GameObject)) return GameObject.MakePlaceholder(name);
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = GameObject.MakePlaceholder(name);
+				return type.IsAbstract ? null : go.GetOrMakeComponent(type, 0);
+			}
+			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (type == typeof(Shader)) return Shader.Find(name);
+			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(1, 1) { name = name };
+			if (type == typeof(AudioClip)) return new AudioClip { name = name };
+			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
+			Object o;
+			try { o = (Object)Scene.CreateInstance(type); }
+			catch (Exception) { return null; }
+			o.name = name;
+			return o;
+		}
+
+		internal static void Reset() { s_cache.Clear(); }
+	}
+}

@@ -1,0 +1,975 @@
+// The engine's stand-in (UnityEngine): built-in components (camera with real projection maths, renderers, colliders
+// with ray tests, physics queries, audio, animation, particles). Nothing is drawn or heard.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags
+	{
+		Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4
+	}
+
+	public sealed class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float depth;
+		public int cullingMask = -1;
+		public int eventMask = -1;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		public RenderTexture targetTexture;
+		public bool useOcclusionCulling = true;
+		public bool hdr;
+		float m_Aspect = -1f;
+
+		public static Camera main
+		{
+			get
+			{
+				Camera best = null;
+				foreach (Camera c in allCameras)
+					if (c.CompareTag("MainCamera") && (best == null || c.depth < best.depth)) best = c;
+				return best;
+			}
+		}
+
+		public static Camera current { get { Camera[] a = allCameras; return a.Length > 0 ? a[0] : null; } }
+
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> r = new List<Camera>();
+				foreach (Object o in Scene.FindAll(typeof(Camera), false))
+					if (((Camera)o).enabled) r.Add((Camera)o);
+				return r.ToArray();
+			}
+		}
+
+		public static int allCamerasCount { get { return allCameras.Length; } }
+
+		public Rect pixelRect
+		{
+			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+		}
+
+		public int pixelWidth { get { return (int)pixelRect.width; } }
+		public int pixelHeight { get { return (int)pixelRect.height; } }
+		public float aspect
+		{
+			get { if (m_Aspect > 0f) return m_Aspect; Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
+			set { m_Aspect = value; }
+		}
+		public void ResetAspect() { m_Aspect = -1f; }
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+		}
+
+		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
+
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				Matrix4x4 m = Matrix4x4.zero;
+				float n = nearClipPlane, f = farClipPlane;
+				if (orthographic)
+				{
+					float h = orthographicSize, w = h * aspect;
+					m.m00 = 1f / w; m.m11 = 1f / h; m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
+				}
+				else
+				{
+					float t = 1f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+					m.m00 = t / aspect; m.m11 = t; m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
+				}
+				return m;
+			}
+		}
+
+		float HalfHeightAt(float depth) { return orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+
+		/// <summary>Viewport point: x, y in 0..1 over the camera's rect, z = distance in front of the camera.</summary>
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 v = worldToCameraMatrix.MultiplyPoint3x4(position);
+			float d = -v.z;
+			float hh = orthographic ? orthographicSize : (Math.Abs(d) > 1E-06f ? HalfHeightAt(d) : 1E-06f);
+			return new Vector3(v.x / (hh * aspect) * 0.5f + 0.5f, v.y / hh * 0.5f + 0.5f, d);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float d = position.z, hh = HalfHeightAt(d);
+			Vector3 v = new Vector3((position.x - 0.5f) * 2f * hh * aspect, (position.y - 0.5f) * 2f * hh, -d);
+			return cameraToWorldMatrix.MultiplyPoint3x4(v);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+			Vector3 dir = orthographic ? transform.forward : near - transform.position;
+			return new Ray(near, dir);
+		}
+
+		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+
+		public void Render() { }
+
+		public void ResetProjectionMatrix() { }
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public float range = 10f;
+		public float spotAngle = 30f;
+	}
+
+	public class Renderer : Component
+	{
+		Material[] m_Materials = new Material[0];
+		bool m_Instanced;
+		MaterialPropertyBlock m_Block;
+
+		public bool enabled { get; set; } = true;
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		public bool castShadows { get; set; }
+		public bool receiveShadows { get; set; }
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		public int sortingLayerID { get; set; }
+		public int lightmapIndex { get; set; } = -1;
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+
+		public Material sharedMaterial
+		{
+			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+		}
+
+		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
+
+		/// <summary>The renderer's own copy of its material (made on first access, as the engine does).</summary>
+		public Material material
+		{
+			get
+			{
+				Instance();
+				if (m_Materials.Length == 0) m_Materials = new Material[] { new Material((Shader)null) { name = name + " (Instance)" } };
+				return m_Materials[0];
+			}
+			set { sharedMaterial = value; m_Instanced = true; }
+		}
+
+		public Material[] materials
+		{
+			get { Instance(); return (Material[])m_Materials.Clone(); }
+			set { m_Materials = value ?? new Material[0]; m_Instanced = true; }
+		}
+
+		void Instance()
+		{
+			if (m_Instanced) return;
+			m_Instanced = true;
+			for (int i = 0; i < m_Materials.Length; i++)
+				if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+		}
+
+		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_Block = properties; }
+		public void GetPropertyBlock(MaterialPropertyBlock dest) { if (m_Block != null) dest.CopyFrom(m_Block); else dest.Clear(); }
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh { get; set; }
+		public Transform[] bones { get; set; } = new Transform[0];
+		public Transform rootBone { get; set; }
+		public bool updateWhenOffscreen { get; set; }
+		public Bounds localBounds { get; set; }
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public bool useWorldSpace { get; set; } = true;
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
+	}
+
+	public class TrailRenderer : Renderer
+	{
+		public float time { get; set; } = 5f;
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; }
+	}
+
+	public class ParticleSystemRenderer : Renderer
+	{
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		Mesh m_Mesh;
+
+		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
+	}
+
+	// ---- physics ----
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal = 0, Ignore = 1, Collide = 2
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public PhysicMaterial material { get; set; }
+		public PhysicMaterial sharedMaterial { get; set; }
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+		/// <summary>Local-space box that the collider tests against.</summary>
+		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
+
+		public Bounds bounds
+		{
+			get
+			{
+				Bounds lb = LocalBox;
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Vector3 c = m.MultiplyPoint3x4(lb.center), e = lb.extents;
+				Bounds b = new Bounds(c, Vector3.zero);
+				for (int i = 0; i < 8; i++)
+					b.Encapsulate(m.MultiplyPoint3x4(lb.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+				return b;
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Bounds b = bounds;
+			return Vector3.Max(b.min, Vector3.Min(b.max, position));
+		}
+
+		/// <summary>Ray test against the collider's box in its own space.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			Matrix4x4 w2l = transform.worldToLocalMatrix, l2w = transform.localToWorldMatrix;
+			Vector3 o = w2l.MultiplyPoint3x4(ray.origin), d = w2l.MultiplyVector(ray.direction);
+			Bounds lb = LocalBox;
+			Vector3 mn = lb.min, mx = lb.max;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			int axis = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < mn[i] || o[i] > mx[i]) return false;
+					continue;
+				}
+				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > tmin) { tmin = t1; axis = i; }
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			if (tmax < 0f) return false;
+			float tl = tmin >= 0f ? tmin : 0f;
+			Vector3 lp = o + d * tl;
+			Vector3 wp = l2w.MultiplyPoint3x4(lp);
+			float dist = Vector3.Distance(ray.origin, wp);
+			if (dist > maxDistance) return false;
+			Vector3 ln = Vector3.zero;
+			ln[axis] = d[axis] > 0f ? -1f : 1f;
+			hitInfo.point = wp;
+			hitInfo.normal = l2w.MultiplyVector(ln).normalized;
+			hitInfo.distance = dist;
+			hitInfo.m_Collider = this;
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Bounds LocalBox { get { return new Bounds(center, size); } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public float radius { get; set; } = 0.5f;
+		internal override Bounds LocalBox { get { return new Bounds(center, Vector3.one * radius * 2f); } }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public int direction { get; set; } = 1;
+		internal override Bounds LocalBox
+		{
+			get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Math.Max(height, radius * 2f); return new Bounds(center, s); }
+		}
+	}
+
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+		public bool convex { get; set; }
+	}
+
+	public class CharacterController : Collider
+	{
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public Vector3 center { get; set; }
+		public bool isGrounded { get { return true; } }
+		public Vector3 velocity { get; private set; }
+		public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero; return CollisionFlags.None; }
+		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
+	}
+
+	[Flags]
+	public enum CollisionFlags
+	{
+		None = 0, Sides = 1, Above = 2, Below = 4
+	}
+
+	public class PhysicMaterial : Object
+	{
+		public float bounciness { get; set; }
+		public float dynamicFriction { get; set; }
+		public float staticFriction { get; set; }
+	}
+
+	public enum ForceMode
+	{
+		Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+	}
+
+	/// <summary>No simulation: forces change the velocity, nothing moves the body but the code.</summary>
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
+		public bool freezeRotation { get; set; }
+		public bool detectCollisions { get; set; } = true;
+		public RigidbodyConstraints constraints { get; set; }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f); }
+		public void AddTorque(Vector3 torque) { }
+		public void MovePosition(Vector3 position) { transform.position = position; }
+		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+		public void Sleep() { }
+		public void WakeUp() { }
+		public bool IsSleeping() { return false; }
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Vector3 barycentricCoordinate { get; set; }
+		public int triangleIndex { get { return -1; } }
+		public Vector2 textureCoord { get { return Vector2.zero; } }
+		public Collider collider { get { return m_Collider; } }
+		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
+	}
+
+	/// <summary>Queries against the colliders of active objects (boxes; spheres and capsules tested as their boxes).</summary>
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		static IEnumerable<Collider> Colliders(int layerMask)
+		{
+			foreach (Object o in Scene.FindAll(typeof(Collider), false))
+			{
+				Collider c = (Collider)o;
+				if (c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0) yield return c;
+			}
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> r = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask))
+				if (c.Raycast(ray, out RaycastHit h, maxDistance)) r.Add(h);
+			r.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return r.ToArray();
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+			return all.Length > 0;
+		}
+
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return RaycastAll(ray, maxDistance, layerMask).Length > 0;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(start, end - start), Vector3.Distance(start, end), layerMask);
+		}
+
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);
+		}
+
+		/// <summary>Sweeps a sphere: each collider's world box grown by the radius is tested against the ray.</summary>
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> r = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask))
+			{
+				Bounds b = c.bounds;
+				b.Expand(radius * 2f);
+				if (!RayBox(ray, b, out float t, out Vector3 n) || t > maxDistance) continue;
+				RaycastHit h = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t };
+				h.m_Collider = c;
+				r.Add(h);
+			}
+			r.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return r.ToArray();
+		}
+
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return SphereCastAll(new Ray(origin, direction), radius, maxDistance, layerMask);
+		}
+
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit[] all = SphereCastAll(ray, radius, maxDistance, layerMask);
+			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+			return all.Length > 0;
+		}
+
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
+		}
+
+		static bool RayBox(Ray ray, Bounds b, out float dist, out Vector3 normal)
+		{
+			Vector3 o = ray.origin, d = ray.direction, mn = b.min, mx = b.max;
+			float tmin = 0f, tmax = float.PositiveInfinity;
+			int axis = -1;
+			dist = 0f;
+			normal = -d;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < mn[i] || o[i] > mx[i]) return false;
+					continue;
+				}
+				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > tmin) { tmin = t1; axis = i; }
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			dist = tmin;
+			if (axis >= 0) { normal = Vector3.zero; normal[axis] = d[axis] > 0f ? -1f : 1f; }
+			return true;
+		}
+
+		/// <summary>Colliders whose world box comes within radius of the position.</summary>
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			List<Collider> r = new List<Collider>();
+			foreach (Collider c in Colliders(layerMask))
+				if ((c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius) r.Add(c);
+			return r.ToArray();
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return OverlapSphere(position, radius, layerMask).Length > 0; }
+
+		public static void IgnoreCollision(Collider a, Collider b) { }
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
+		public static void IgnoreLayerCollision(int layer1, int layer2) { }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+	}
+
+	/// <summary>Layers 0-7 have the engine's built-in names; any other name gets the next free user layer (8-31) when first asked.</summary>
+	public struct LayerMask
+	{
+		static readonly string[] s_names = new string[32];
+		int m_Mask;
+
+		static LayerMask()
+		{
+			s_names[0] = "Default"; s_names[1] = "TransparentFX"; s_names[2] = "Ignore Raycast"; s_names[4] = "Water"; s_names[5] = "UI";
+		}
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			for (int i = 0; i < 32; i++)
+				if (s_names[i] == layerName) return i;
+			for (int i = 8; i < 32; i++)
+				if (s_names[i] == null) { s_names[i] = layerName; return i; }
+			return -1;
+		}
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
+
+		public static int GetMask(params string[] layerNames)
+		{
+			int m = 0;
+			foreach (string n in layerNames)
+			{
+				int l = NameToLayer(n);
+				if (l >= 0) m |= 1 << l;
+			}
+			return m;
+		}
+	}
+
+	// ---- audio ----
+
+	public sealed class AudioClip : Object
+	{
+		public float length { get; internal set; }
+		public int samples { get { return (int)(length * frequency); } }
+		public int channels { get; internal set; } = 2;
+		public int frequency { get; internal set; } = 44100;
+		public bool isReadyToPlay { get { return true; } }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f, channels = channels, frequency = frequency };
+		}
+		public bool SetData(float[] data, int offsetSamples) { return true; }
+		public bool GetData(float[] data, int offsetSamples) { return true; }
+	}
+
+	/// <summary>Nothing is heard: a clip "plays" for its length.</summary>
+	public sealed class AudioSource : Behaviour
+	{
+		float m_StartTime = -1f;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public bool ignoreListenerVolume { get; set; }
+		public bool ignoreListenerPause { get; set; }
+		public bool bypassEffects { get; set; }
+		public int priority { get; set; } = 128;
+		public float panLevel { get; set; } = 1f;
+		public float pan { get; set; }
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public float dopplerLevel { get; set; } = 1f;
+		public float time
+		{
+			get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; }
+			set { m_StartTime = Time.time - value; }
+		}
+		public bool isPlaying
+		{
+			get
+			{
+				if (m_StartTime < 0f || clip == null) return false;
+				if (loop) return true;
+				if (Time.time - m_StartTime < clip.length) return true;
+				m_StartTime = -1f;
+				return false;
+			}
+		}
+		public void Play() { m_StartTime = Time.time; }
+		public void Play(ulong delay) { Play(); }
+		public void PlayDelayed(float delay) { m_StartTime = Time.time + delay; }
+		public void PlayScheduled(double time) { Play(); }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Stop() { m_StartTime = -1f; }
+		public void Pause() { m_StartTime = -1f; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+
+	// ---- animation ----
+
+	public enum WrapMode
+	{
+		Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1
+	}
+
+	public enum PlayMode
+	{
+		StopSameLayer = 0, StopAll = 4
+	}
+
+	public enum QueueMode
+	{
+		CompleteOthers = 0, PlayNow = 2
+	}
+
+	public enum AnimationBlendMode
+	{
+		Blend = 0, Additive = 1
+	}
+
+	public enum AnimationCullingType
+	{
+		AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public float frameRate { get; set; } = 60f;
+		public WrapMode wrapMode { get; set; }
+		public bool legacy { get; set; } = true;
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
+		public void ClearCurves() { }
+		public void AddEvent(AnimationEvent evt) { }
+	}
+
+	public sealed class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+		public string stringParameter { get; set; }
+		public float floatParameter { get; set; }
+		public int intParameter { get; set; }
+		public Object objectReferenceParameter { get; set; }
+	}
+
+	/// <summary>A clip's state; the clips are missing assets, so a state is made when first asked for and lasts its length (0 unless set).</summary>
+	public sealed class AnimationState
+	{
+		internal float m_StartTime = -1f;
+
+		public string name { get; set; }
+		public AnimationClip clip { get; set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; }
+		public float speed { get; set; } = 1f;
+		public float time { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public int layer { get; set; }
+		public AnimationBlendMode blendMode { get; set; }
+		public float length { get { return clip != null ? clip.length : 0f; } }
+		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
+		public float normalizedSpeed { get { return length > 0f ? speed / length : speed; } set { speed = value * length; } }
+		public void AddMixingTransform(Transform mix) { }
+		public void AddMixingTransform(Transform mix, bool recursive) { }
+		public void RemoveMixingTransform(Transform mix) { }
+
+		internal bool Playing
+		{
+			get
+			{
+				if (m_StartTime < 0f) return false;
+				if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) return true;
+				float len = Math.Abs(speed) > 1E-06f ? length / Math.Abs(speed) : float.PositiveInfinity;
+				if (Time.time - m_StartTime < len) { time = (Time.time - m_StartTime) * speed; return true; }
+				m_StartTime = -1f;
+				enabled = false;
+				time = length;
+				return false;
+			}
+		}
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> m_States = new List<AnimationState>();
+
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+		public bool animatePhysics { get; set; }
+		public AnimationCullingType cullingType { get; set; }
+		public Bounds localBounds { get; set; }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (name == null) return null;
+				foreach (AnimationState s in m_States)
+					if (s.name == name) return s;
+				AnimationState ns = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+				m_States.Add(ns);
+				return ns;
+			}
+		}
+
+		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
+		public bool IsPlaying(string name) { foreach (AnimationState s in m_States) if (s.name == name) return s.Playing; return false; }
+
+		public bool Play() { return clip != null ? Play(clip.name) : (m_States.Count > 0 && Play(m_States[0].name)); }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+
+		public bool Play(string animation, PlayMode mode)
+		{
+			foreach (AnimationState s in m_States) s.m_StartTime = -1f;
+			AnimationState st = this[animation];
+			st.enabled = true;
+			st.weight = 1f;
+			st.time = 0f;
+			st.m_StartTime = Time.time;
+			return true;
+		}
+
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+		public void Blend(string animation) { Play(animation); }
+		public void Blend(string animation, float targetWeight) { Play(animation); }
+		public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation); }
+		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
+		public void Stop() { foreach (AnimationState s in m_States) { s.m_StartTime = -1f; s.enabled = false; } }
+		public void Stop(string name) { AnimationState s = this[name]; s.m_StartTime = -1f; s.enabled = false; }
+		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
+		public void Rewind(string name) { this[name].time = 0f; }
+		public void Sample() { }
+		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
+		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
+		public AnimationClip GetClip(string name) { return this[name].clip; }
+		public int GetClipCount() { return m_States.Count; }
+		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string m_Name;
+		internal float m_NormalizedTime;
+		internal float m_Length;
+
+		public bool IsName(string name) { return m_Name != null && (m_Name == name || m_Name.EndsWith("." + name) || name.EndsWith("." + m_Name)); }
+		public int nameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
+		public int shortNameHash { get { return nameHash; } }
+		public int fullPathHash { get { return nameHash; } }
+		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float length { get { return m_Length; } }
+		public int tagHash { get { return 0; } }
+		public bool loop { get { return false; } }
+		public bool IsTag(string tag) { return false; }
+	}
+
+	public sealed class RuntimeAnimatorController : Object
+	{
+	}
+
+	public enum AnimatorCullingMode
+	{
+		AlwaysAnimate = 0, BasedOnRenderers = 1, CullUpdateTransforms = 1, CullCompletely = 2
+	}
+
+	/// <summary>Keeps its parameters; the controller is a missing asset, so a played state is at its end at once (normalizedTime 1).</summary>
+	public sealed class Animator : Behaviour
+	{
+		readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
+		string m_State = "";
+
+		public bool applyRootMotion { get; set; }
+		public float speed { get; set; } = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public AnimatorCullingMode cullingMode { get; set; }
+		public int layerCount { get { return 1; } }
+		public bool isInitialized { get { return true; } }
+		public bool hasRootMotion { get { return false; } }
+		public Avatar avatar { get; set; }
+
+		public static int StringToHash(string name)
+		{
+			// CRC-32 of the name, as a hash that stays the same between runs
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			return (int)~crc;
+		}
+
+		T Get<T>(int id) { return m_Params.TryGetValue(id, out object v) && v is T t ? t : default(T); }
+
+		public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; }
+		public void SetBool(int id, bool value) { m_Params[id] = value; }
+		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
+		public bool GetBool(int id) { return Get<bool>(id); }
+		public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
+		public void SetFloat(int id, float value) { m_Params[id] = value; }
+		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
+		public float GetFloat(int id) { return Get<float>(id); }
+		public void SetInteger(string name, int value) { m_Params[StringToHash(name)] = value; }
+		public void SetInteger(int id, int value) { m_Params[id] = value; }
+		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
+		public int GetInteger(int id) { return Get<int>(id); }
+		public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
+		public void SetTrigger(int id) { m_Params[id] = true; }
+		public void ResetTrigger(string name) { m_Params.Remove(StringToHash(name)); }
+		public void ResetTrigger(int id) { m_Params.Remove(id); }
+
+		public void Play(string stateName) { Play(stateName, -1, 0f); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+		public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName ?? ""; }
+		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { m_State = stateNameHash.ToString(); }
+		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
+		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f }; }
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public bool IsInTransition(int layerIndex) { return false; }
+		public string GetLayerName(int layerIndex) { return "Base Layer"; }
+		public float GetLayerWeight(int layerIndex) { return 1f; }
+		public void SetLayerWeight(int layerIndex, float weight) { }
+		public void Rebind() { }
+		public void Update(float deltaTime) { }
+	}
+
+	public sealed class Avatar : Object
+	{
+	}
+
+	public enum ParticleSystemSimulationSpace
+	{
+		Local = 0, World = 1
+	}
+
+	/// <summary>No particles: a played system is alive for its duration (looping ones until stopped).</summary>
+	public sealed class ParticleSystem : Component
+	{
+		float m_StartTime = -1f;
+
+		public float duration { get; set; } = 5f;
+		public bool loop { get; set; } = true;
+		public bool playOnAwake { get; set; } = true;
+		public float startDelay { get; set; }
+		public float startLifetime { get; set; } = 5f;
+		public float startSpeed { get; set; } = 5f;
+		public float startSize { get; set; } = 1f;
+		public float startRotation { get; set; }
+		public Color startColor { get; set; } = Color.white;
+		public float gravityModifier { get; set; }
+		public float emissionRate { get; set; } = 10f;
+		public bool enableEmission { get; set; } = true;
+		public float playbackSpeed { get; set; } = 1f;
+		public int maxParticles { get; set; } = 1000;
+		public ParticleSystemSimulationSpace simulationSpace { get; set; }
+		public int particleCount { get { return 0; } }
+		public float time { get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; } set { m_StartTime = Time.time - value; } }
+		public bool isPlaying { get { return m_StartTime >= 0f && (loop || Time.time - m_StartTime < duration); } }
+		public bool isStopped { get { return !isPlaying; } }
+		public bool isPaused { get { return false; } }
+		public void Play() { m_StartTime = Time.time; }
+		public void Play(bool withChildren) { Play(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
+		public void Stop() { m_StartTime = -1f; }
+		public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(); }
+		public void Pause() { }
+		public void Pause(bool withChildren) { }
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
+		public bool IsAlive() { return isPlaying; }
+		public bool IsAlive(bool withChildren) { return isPlaying; }
+		public void Emit(int count) { }
+		public void Simulate(float t) { }
+		public void Simulate(float t, bool withChildren) { }
+		public void Simulate(float t, bool withChildren, bool restart) { }
+	}
+}

@@ -1,0 +1,489 @@
+// The engine's stand-in (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, Random, SystemInfo, Profiler,
+// Caching, GUI and Gizmos for a headless run.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	/// <summary>Time advances by a fixed 1/60 s per frame of EngineLoop.</summary>
+	public static class Time
+	{
+		internal const float FrameSeconds = 1f / 60f;
+		internal static float s_time, s_unscaledTime, s_deltaTime, s_realtime, s_fixedTime;
+		internal static int s_frameCount;
+		static float s_timeScale = 1f;
+
+		public static float time { get { return s_time; } }
+		public static float timeSinceLevelLoad { get { return s_time; } }
+		public static float deltaTime { get { return s_deltaTime; } }
+		public static float smoothDeltaTime { get { return s_deltaTime; } }
+		public static float unscaledTime { get { return s_unscaledTime; } }
+		public static float unscaledDeltaTime { get { return s_frameCount > 0 ? FrameSeconds : 0f; } }
+		public static float fixedTime { get { return s_fixedTime; } }
+		public static float fixedDeltaTime { get; set; } = FrameSeconds;
+		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+		public static float realtimeSinceStartup { get { return s_realtime; } }
+		public static int frameCount { get { return s_frameCount; } }
+		public static int renderedFrameCount { get { return s_frameCount; } }
+		public static int captureFramerate { get; set; }
+		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
+
+		internal static void Advance()
+		{
+			s_frameCount++;
+			s_deltaTime = FrameSeconds * s_timeScale;
+			s_time += s_deltaTime;
+			s_fixedTime = s_time;
+			s_unscaledTime += FrameSeconds;
+			s_realtime += FrameSeconds;
+		}
+
+		internal static void Reset()
+		{
+			s_time = s_unscaledTime = s_deltaTime = s_realtime = s_fixedTime = 0f;
+			s_frameCount = 0;
+			s_timeScale = 1f;
+			fixedDeltaTime = FrameSeconds;
+		}
+	}
+
+	public enum LogType
+	{
+		Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4
+	}
+
+	/// <summary>Logs to the console (and to Application.logMessageReceived).</summary>
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+		public static bool developerConsoleVisible { get; set; }
+
+		static void Write(LogType type, object message)
+		{
+			string s = message == null ? "Null" : message.ToString();
+			string prefix = type == LogType.Warning ? "[Warning] " : type == LogType.Error || type == LogType.Assert ? "[Error] " : type == LogType.Exception ? "[Exception] " : "";
+			lock (typeof(Debug)) Console.WriteLine(prefix + s);
+			Application.RaiseLog(s, type == LogType.Exception ? (message as Exception)?.StackTrace ?? "" : "", type);
+		}
+
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void Log(object message, Object context) { Write(LogType.Log, message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
+		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
+		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+		public static void Break() { }
+		public static void ClearDeveloperConsole() { }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2
+	}
+
+	public enum SystemLanguage
+	{
+		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
+		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Icelandic = 19,
+		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27,
+		Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35,
+		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+	}
+
+	/// <summary>
+	/// persistentDataPath: $GAME_PERSISTENT_PATH, else a folder under the temp dir. streamingAssetsPath: $GAME_STREAMING_ASSETS,
+	/// else the repo's StreamingAssets folder (beside Assembly-CSharp.csproj, found upwards from the program's folder).
+	/// </summary>
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static string s_persistent, s_streaming;
+		static readonly List<LogCallback> s_logCallbacks = new List<LogCallback>();
+		internal static readonly List<string> s_openedUrls = new List<string>();
+		internal static bool s_quitRequested;
+		static string s_loadedLevelName = "";
+		static int s_loadedLevel;
+
+		public static event LogCallback logMessageReceived;
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback h = logMessageReceived;
+			if (h != null) h(condition, stackTrace, type);
+			foreach (LogCallback cb in s_logCallbacks.ToArray()) cb(condition, stackTrace, type);
+		}
+
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			s_logCallbacks.Clear();
+			if (handler != null) s_logCallbacks.Add(handler);
+		}
+
+		public static void RegisterLogCallbackThreaded(LogCallback handler) { RegisterLogCallback(handler); }
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (s_persistent == null)
+				{
+					string p = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
+					if (string.IsNullOrEmpty(p)) p = Path.Combine(Path.GetTempPath(), "game_persistent");
+					Directory.CreateDirectory(p);
+					s_persistent = p;
+				}
+				return s_persistent;
+			}
+		}
+
+		public static string temporaryCachePath
+		{
+			get { string p = Path.Combine(persistentDataPath, "Cache"); Directory.CreateDirectory(p); return p; }
+		}
+
+		public static string streamingAssetsPath
+		{
+			get
+			{
+				if (s_streaming == null)
+				{
+					string p = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
+					if (string.IsNullOrEmpty(p))
+					{
+						string root = RepoRoot();
+						p = Path.Combine(root ?? AppContext.BaseDirectory, "StreamingAssets");
+					}
+					s_streaming = p;
+				}
+				return s_streaming;
+			}
+		}
+
+		static string RepoRoot()
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
+			for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
+			return null;
+		}
+
+		public static string dataPath { get { return RepoRoot() ?? AppContext.BaseDirectory; } }
+
+		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static bool isWebPlayer { get { return false; } }
+		public static bool isLoadingLevel { get { return false; } }
+		public static bool runInBackground { get; set; }
+		public static string version { get; internal set; } = "1.0.0";
+		public static string bundleIdentifier { get; internal set; } = "com.example.game";
+		public static string unityVersion { get { return "4.6.9f1"; } }
+		public static string productName { get { return "Game"; } }
+		public static string companyName { get { return ""; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.Japanese;
+		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static string loadedLevelName { get { return s_loadedLevelName; } }
+		public static int loadedLevel { get { return s_loadedLevel; } }
+		public static int levelCount { get { return 1; } }
+
+		/// <summary>Records the URL (EngineLoop.OpenedURLs); nothing is opened.</summary>
+		public static void OpenURL(string url)
+		{
+			s_openedUrls.Add(url);
+			Debug.Log("[Application.OpenURL] " + url);
+		}
+
+		/// <summary>Records the request (EngineLoop.QuitRequested), sends OnApplicationQuit and saves PlayerPrefs.</summary>
+		public static void Quit()
+		{
+			if (s_quitRequested) return;
+			s_quitRequested = true;
+			Lifecycle.Broadcast("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
+
+		public static void CancelQuit() { s_quitRequested = false; }
+
+		/// <summary>There are no scenes: destroys every root not kept by DontDestroyOnLoad, then sends OnLevelWasLoaded.</summary>
+		public static void LoadLevel(string name)
+		{
+			Scene.UnloadScene();
+			s_loadedLevelName = name;
+			Lifecycle.Broadcast("OnLevelWasLoaded", s_loadedLevel);
+		}
+
+		public static void LoadLevel(int index)
+		{
+			s_loadedLevel = index;
+			LoadLevel(index.ToString());
+		}
+
+		public static void LoadLevelAdditive(string name) { }
+		public static void LoadLevelAdditive(int index) { }
+		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return new AsyncOperation(); }
+		public static void CaptureScreenshot(string filename) { }
+		public static void ExternalCall(string functionName, params object[] args) { }
+
+		internal static void Reset()
+		{
+			s_persistent = null;
+			s_streaming = null;
+			s_openedUrls.Clear();
+			s_quitRequested = false;
+			s_logCallbacks.Clear();
+			s_loadedLevelName = "";
+			s_loadedLevel = 0;
+			targetFrameRate = -1;
+			runInBackground = false;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
+	}
+
+	public enum ScreenOrientation
+	{
+		Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3
+	}
+
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+	}
+
+	/// <summary>A 640x1136 portrait screen.</summary>
+	public static class Screen
+	{
+		public static int width { get; internal set; } = 640;
+		public static int height { get; internal set; } = 1136;
+		public static float dpi { get { return 326f; } }
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; }
+		public static bool showCursor { get; set; }
+		public static bool autorotateToPortrait { get; set; } = true;
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	/// <summary>Kept in memory; Save() writes PlayerPrefs.json under Application.persistentDataPath; the first access reads it.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> s_values;
+		const string FileName = "PlayerPrefs.json";
+
+		static Dictionary<string, object> Values
+		{
+			get
+			{
+				if (s_values == null)
+				{
+					s_values = new Dictionary<string, object>();
+					string path = Path.Combine(Application.persistentDataPath, FileName);
+					if (File.Exists(path))
+					{
+						try
+						{
+							using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+								foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+								{
+									string t = p.Value[0].GetString();
+									JsonElement v = p.Value[1];
+									s_values[p.Name] = t == "i" ? v.GetInt32() : t == "f" ? (object)v.GetSingle() : v.GetString();
+								}
+						}
+						catch (Exception e) { Debug.LogWarning("PlayerPrefs: cannot read " + path + ": " + e.Message); }
+					}
+				}
+				return s_values;
+			}
+		}
+
+		public static void SetInt(string key, int value) { Values[key] = value; }
+		public static void SetFloat(string key, float value) { Values[key] = value; }
+		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { Values.Remove(key); }
+		public static void DeleteAll() { Values.Clear(); }
+
+		public static void Save()
+		{
+			using (MemoryStream ms = new MemoryStream())
+			{
+				using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = true }))
+				{
+					w.WriteStartObject();
+					foreach (KeyValuePair<string, object> kv in Values)
+					{
+						w.WriteStartArray(kv.Key);
+						if (kv.Value is int i) { w.WriteStringValue("i"); w.WriteNumberValue(i); }
+						else if (kv.Value is float f) { w.WriteStringValue("f"); w.WriteNumberValue(f); }
+						else { w.WriteStringValue("s"); w.WriteStringValue((string)kv.Value); }
+						w.WriteEndArray();
+					}
+					w.WriteEndObject();
+				}
+				File.WriteAllBytes(Path.Combine(Application.persistentDataPath, FileName), ms.ToArray());
+			}
+		}
+
+		/// <summary>Forgets the in-memory values (the file stays); the next access reads the file again.</summary>
+		internal static void Reset() { s_values = null; }
+	}
+
+	public sealed class Random
+	{
+		static System.Random s_rng = new System.Random(1);
+		static int s_seed = 1;
+
+		public static int seed
+		{
+			get { return s_seed; }
+			set { s_seed = value; s_rng = new System.Random(value); }
+		}
+
+		public static float value { get { return (float)s_rng.NextDouble(); } }
+		/// <summary>min inclusive, max exclusive (min when max &lt;= min).</summary>
+		public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
+		/// <summary>min and max inclusive.</summary>
+		public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
+		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
+		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
+		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
+		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
+		public static Quaternion rotationUniform { get { return rotation; } }
+
+		internal static void Reset() { seed = 1; }
+	}
+
+	public enum DeviceType
+	{
+		Unknown = 0, Handheld = 1, Console = 2, Desktop = 3
+	}
+
+	public sealed class SystemInfo
+	{
+		/// <summary>$GAME_DEVICE_ID, else a fixed stand-in id.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get { string id = Environment.GetEnvironmentVariable("GAME_DEVICE_ID"); return string.IsNullOrEmpty(id) ? "0000standin0device0id0000000000000000000" : id; }
+		}
+		public static string deviceModel { get { return "StandIn Device"; } }
+		public static string deviceName { get { return "standin"; } }
+		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
+		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
+		public static string processorType { get { return "ARMv7"; } }
+		public static int processorCount { get { return Environment.ProcessorCount; } }
+		public static int systemMemorySize { get { return 2048; } }
+		public static int graphicsMemorySize { get { return 512; } }
+		public static string graphicsDeviceName { get { return "StandIn GPU"; } }
+		public static bool supportsGyroscope { get { return false; } }
+		public static bool supportsVibration { get { return true; } }
+		public static bool supportsLocationService { get { return false; } }
+	}
+
+	public sealed class Profiler
+	{
+		public static bool enabled { get; set; }
+		public static uint usedHeapSize { get { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); } }
+		public static uint GetMonoHeapSize() { return usedHeapSize; }
+		public static uint GetMonoUsedSize() { return usedHeapSize; }
+		public static void BeginSample(string name) { }
+		public static void EndSample() { }
+	}
+
+	/// <summary>The asset bundle cache: always ready, never holds anything.</summary>
+	public sealed class Caching
+	{
+		public static bool ready { get { return true; } }
+		public static bool enabled { get; set; } = true;
+		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
+		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
+		public static long spaceFree { get { return maximumAvailableDiskSpace; } }
+		public static long spaceOccupied { get { return 0; } }
+		public static bool CleanCache() { return true; }
+		public static bool IsVersionCached(string url, int version) { return false; }
+		public static bool MarkAsUsed(string url, int version) { return false; }
+	}
+
+	/// <summary>Immediate-mode GUI: nothing is drawn, buttons are never pressed.</summary>
+	public class GUI
+	{
+		public static Color color { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+		public static int depth { get; set; }
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static void Label(Rect position, string text) { }
+		public static void Box(Rect position, string text) { }
+		public static bool Button(Rect position, string text) { return false; }
+		public static string TextField(Rect position, string text) { return text; }
+		public static string TextArea(Rect position, string text) { return text; }
+		public static bool Toggle(Rect position, bool value, string text) { return value; }
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		public static void DrawTexture(Rect position, Texture image) { }
+	}
+
+	public class Gizmos
+	{
+		public static Color color { get; set; } = Color.white;
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawRay(Vector3 from, Vector3 direction) { }
+		public static void DrawRay(Ray r) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public class Handheld
+	{
+		public static void Vibrate() { }
+		public static void StartActivityIndicator() { }
+		public static void StopActivityIndicator() { }
+	}
+}

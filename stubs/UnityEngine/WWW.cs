@@ -1,0 +1,308 @@
+// The engine's stand-in (UnityEngine): WWW and WWWForm. file:// URLs and plain paths read the file; http(s):// goes
+// over HTTP with HttpClient (POST when a form or post data is given). A request completes on a later frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWW : IDisposable
+	{
+		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly List<WWW> s_pending = new List<WWW>();
+		/// <summary>Longest real time a frame waits for the HTTP requests in flight (so that frame time does not run ahead of them).</summary>
+		const int WaitMilliseconds = 30000;
+
+		readonly string m_Url;
+		Task<Result> m_Task;
+		bool m_Done;
+		byte[] m_Bytes = new byte[0];
+		string m_Error;
+		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
+		AssetBundle m_Bundle;
+		bool m_WantsBundle;
+
+		class Result
+		{
+			public byte[] bytes;
+			public string error;
+			public Dictionary<string, string> headers = new Dictionary<string, string>();
+		}
+
+		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
+
+		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
+
+		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
+
+		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDict(headers)) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			m_Url = url ?? "";
+			Dictionary<string, string> h = headers != null ? new Dictionary<string, string>(headers) : new Dictionary<string, string>();
+			if (m_Url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || m_Url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+				m_Task = Task.Run(() => Http(m_Url, postData, h));
+			else
+				m_Task = Task.FromResult(ReadFile(m_Url));
+			s_pending.Add(this);
+		}
+
+		static Dictionary<string, string> ToDict(Hashtable h)
+		{
+			if (h == null) return null;
+			Dictionary<string, string> d = new Dictionary<string, string>();
+			foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value?.ToString();
+			return d;
+		}
+
+		static Result ReadFile(string url)
+		{
+			string path = url;
+			if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+			{
+				path = path.Substring(7);
+				if (path.StartsWith("/") && path.Length > 2 && path[2] == ':') path = path.Substring(1);
+			}
+			path = Uri.UnescapeDataString(path);
+			try { return new Result { bytes = File.ReadAllBytes(path) }; }
+			catch (Exception) { return new Result { bytes = new byte[0], error = "Couldn't open file " + path }; }
+		}
+
+		static async Task<Result> Http(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			Result r = new Result();
+			try
+			{
+				using (HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url))
+				{
+					string contentType = null;
+					foreach (KeyValuePair<string, string> kv in headers)
+					{
+						if (kv.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) { contentType = kv.Value; continue; }
+						req.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+					}
+					if (postData != null)
+					{
+						req.Content = new ByteArrayContent(postData);
+						req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/x-www-form-urlencoded");
+					}
+					using (HttpResponseMessage resp = await s_client.SendAsync(req).ConfigureAwait(false))
+					{
+						r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+						r.headers["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
+						foreach (KeyValuePair<string, IEnumerable<string>> kv in resp.Headers) r.headers[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
+						foreach (KeyValuePair<string, IEnumerable<string>> kv in resp.Content.Headers) r.headers[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
+						if ((int)resp.StatusCode < 200 || (int)resp.StatusCode >= 300) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+					}
+				}
+			}
+			catch (TaskCanceledException) { r.error = "Request timeout"; }
+			catch (HttpRequestException e) { r.error = e.InnerException != null ? e.InnerException.Message : e.Message; }
+			catch (Exception e) { r.error = e.Message; }
+			if (r.bytes == null) r.bytes = new byte[0];
+			return r;
+		}
+
+		/// <summary>Start of a frame: waits (bounded) for the requests in flight and completes them.</summary>
+		internal static void Pump()
+		{
+			if (s_pending.Count == 0) return;
+			List<Task> tasks = new List<Task>();
+			foreach (WWW w in s_pending) tasks.Add(w.m_Task);
+			try { Task.WaitAll(tasks.ToArray(), WaitMilliseconds); } catch (AggregateException) { }
+			foreach (WWW w in s_pending.ToArray())
+			{
+				if (!w.m_Task.IsCompleted) continue;
+				s_pending.Remove(w);
+				Result r = w.m_Task.IsFaulted ? new Result { bytes = new byte[0], error = w.m_Task.Exception?.InnerException?.Message } : w.m_Task.Result;
+				w.m_Bytes = r.bytes;
+				w.m_Error = r.error;
+				w.m_ResponseHeaders = r.headers;
+				w.m_Done = true;
+			}
+		}
+
+		internal static void Reset() { s_pending.Clear(); }
+
+		public string url { get { return m_Url; } }
+		public bool isDone { get { return m_Done; } }
+		public float progress { get { return m_Done ? 1f : 0f; } }
+		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
+		public int bytesDownloaded { get { return m_Bytes.Length; } }
+		public int size { get { return m_Bytes.Length; } }
+		/// <summary>Transport error text, or the HTTP status ("404 Not Found") when it is not 2xx; null when fine.</summary>
+		public string error { get { return m_Error; } }
+		public byte[] bytes { get { return m_Bytes; } }
+		public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
+		public int threadPriority { get; set; }
+
+		public string text
+		{
+			get
+			{
+				byte[] b = m_Bytes;
+				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+			}
+		}
+
+		public Texture2D texture
+		{
+			get
+			{
+				Texture2D t = new Texture2D(2, 2);
+				t.LoadImage(m_Bytes);
+				return t;
+			}
+		}
+
+		public Texture2D textureNonReadable { get { return texture; } }
+
+		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_Bytes); }
+
+		/// <summary>A placeholder bundle (the real bundles are engine assets).</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_Bundle == null && (m_Done && m_Error == null || m_WantsBundle)) m_Bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(m_Url.Split('?')[0]) };
+				return m_Bundle;
+			}
+		}
+
+		public AudioClip audioClip { get { return GetAudioClip(false); } }
+		public AudioClip GetAudioClip(bool threeD) { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_Url) }; }
+		public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD); }
+
+		public void Dispose() { s_pending.Remove(this); }
+
+		/// <summary>The cache is never used: a download of the bundle whose assetBundle is a placeholder.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
+
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
+		{
+			WWW w = new WWW(url);
+			w.m_WantsBundle = true;
+			w.m_Task = w.m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null) { r.error = null; } return r; });
+			return w;
+		}
+
+		/// <summary>Escapes as the engine does: UTF-8, space as '+', hex in lower case.</summary>
+		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+
+		public static string EscapeURL(string s, Encoding e)
+		{
+			if (s == null) return null;
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in e.GetBytes(s))
+			{
+				char c = (char)b;
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
+				else if (c == ' ') sb.Append('+');
+				else sb.Append('%').Append(b.ToString("x2"));
+			}
+			return sb.ToString();
+		}
+
+		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
+
+		public static string UnEscapeURL(string s, Encoding e)
+		{
+			if (s == null) return null;
+			List<byte> bytes = new List<byte>();
+			for (int i = 0; i < s.Length; i++)
+			{
+				char c = s[i];
+				if (c == '+') bytes.Add((byte)' ');
+				else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2])) { bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16)); i += 2; }
+				else bytes.AddRange(e.GetBytes(c.ToString()));
+			}
+			return e.GetString(bytes.ToArray());
+		}
+	}
+
+	/// <summary>Form fields: url-encoded as the engine does, or multipart when binary data is added.</summary>
+	public sealed class WWWForm
+	{
+		readonly List<string> m_Names = new List<string>();
+		readonly List<byte[]> m_Values = new List<byte[]>();
+		readonly List<string> m_FileNames = new List<string>();
+		readonly List<string> m_Types = new List<string>();
+		bool m_Multipart;
+		readonly string m_Boundary = "standin" + Guid.NewGuid().ToString("N").Substring(0, 16);
+
+		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
+
+		public void AddField(string fieldName, string value, Encoding e)
+		{
+			m_Names.Add(fieldName);
+			m_Values.Add(e.GetBytes(value ?? ""));
+			m_FileNames.Add(null);
+			m_Types.Add("text/plain; charset=\"utf-8\"");
+		}
+
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
+
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
+
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		{
+			m_Multipart = true;
+			m_Names.Add(fieldName);
+			m_Values.Add(contents ?? new byte[0]);
+			m_FileNames.Add(fileName ?? fieldName + ".dat");
+			m_Types.Add(mimeType ?? "application/octet-stream");
+		}
+
+		public Dictionary<string, string> headers
+		{
+			get
+			{
+				Dictionary<string, string> h = new Dictionary<string, string>();
+				h["Content-Type"] = m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded";
+				return h;
+			}
+		}
+
+		public byte[] data
+		{
+			get
+			{
+				MemoryStream ms = new MemoryStream();
+				if (!m_Multipart)
+				{
+					for (int i = 0; i < m_Names.Count; i++)
+					{
+						string part = (i > 0 ? "&" : "") + WWW.EscapeURL(m_Names[i]) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(m_Values[i]));
+						byte[] b = Encoding.UTF8.GetBytes(part);
+						ms.Write(b, 0, b.Length);
+					}
+					return ms.ToArray();
+				}
+				for (int i = 0; i < m_Names.Count; i++)
+				{
+					StringBuilder sb = new StringBuilder();
+					sb.Append("--").Append(m_Boundary).Append("\r\n");
+					sb.Append("Content-Type: ").Append(m_Types[i]).Append("\r\n");
+					sb.Append("Content-disposition: form-data; name=\"").Append(m_Names[i]).Append('"');
+					if (m_FileNames[i] != null) sb.Append("; filename=\"").Append(m_FileNames[i]).Append('"');
+					sb.Append("\r\n\r\n");
+					byte[] head = Encoding.UTF8.GetBytes(sb.ToString());
+					ms.Write(head, 0, head.Length);
+					ms.Write(m_Values[i], 0, m_Values[i].Length);
+					ms.Write(new byte[] { 13, 10 }, 0, 2);
+				}
+				byte[] end = Encoding.UTF8.GetBytes("--" + m_Boundary + "--\r\n");
+				ms.Write(end, 0, end.Length);
+				return ms.ToArray();
+			}
+		}
+	}
+}
