@@ -1,1 +1,0 @@
-// Stand-in for the Unity plug-ins (NGUI and others).
