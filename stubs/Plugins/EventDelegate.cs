@@ -367,11 +367,11 @@ public class BetterList<T> : IEnumerable<T>
 }
 
 /// <summary>
-/// NGUI's clock that ignores the time scale. In the stand-in it follows the frame loop's fixed step,
-/// so a run is the same each time.
+/// NGUI's clock that ignores the time scale. In the stand-in it follows the frame loop's fixed step
+/// (unscaled), so a run is the same each time.
 /// </summary>
 public class RealTime : MonoBehaviour
 {
-	static public float time { get { return Time.time; } }
-	static public float deltaTime { get { return Time.deltaTime; } }
+	static public float time { get { return Time.unscaledTime; } }
+	static public float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
