@@ -105,7 +105,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes<RequireComponent>(true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponentInternal(req, placeholderDepth);
+					if (req != null && FindComponent(req) == null && !req.IsAbstract) AddComponentInternal(req, placeholderDepth);
 			Component c = (Component)Scene.CreateInstance(componentType);
 			c.m_GameObject = this;
 			Scene.InitSerializedContainers(c);
@@ -117,7 +117,7 @@ namespace UnityEngine
 
 		internal Component GetOrMakeComponent(Type type, int depth)
 		{
-			Component c = GetComponent(type);
+			Component c = FindComponent(type);
 			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)) c = AddComponentInternal(type, depth);
 			return c;
 		}
