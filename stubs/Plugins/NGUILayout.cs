@@ -524,12 +524,13 @@ static public class NGUITools
 		return go != null ? FindInParents<T>(go.transform) : null;
 	}
 
+	/// <summary>The first T on trans or above it. Only components that exist count (none is made up on a placeholder).</summary>
 	static public T FindInParents<T> (Transform trans) where T : Component
 	{
 		for (Transform t = trans; t != null; t = t.parent)
 		{
-			T comp = t.GetComponent<T>();
-			if (comp != null) return comp;
+			T[] comps = t.GetComponents<T>();
+			if (comps.Length > 0) return comps[0];
 		}
 		return null;
 	}

@@ -19,12 +19,7 @@ public abstract class UIRect : MonoBehaviour
 	{
 		get
 		{
-			for (Transform t = transform.parent; t != null; t = t.parent)
-			{
-				UIRect r = t.GetComponent<UIRect>();
-				if (r != null) return r;
-			}
-			return null;
+			return transform.parent != null ? NGUITools.FindInParents<UIRect>(transform.parent) : null;
 		}
 	}
 
