@@ -396,12 +396,12 @@ public class UIRoot : MonoBehaviour
 	/// <summary>Sends a message to every object under every root.</summary>
 	static public void Broadcast (string funcName)
 	{
-		foreach (UIRoot root in list.ToArray()) if (root != null) root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver);
+		foreach (UIRoot root in list.ToArray()) if (root != null && root.gameObject.activeInHierarchy) root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static public void Broadcast (string funcName, object param)
 	{
-		foreach (UIRoot root in list.ToArray()) if (root != null) root.BroadcastMessage(funcName, param, SendMessageOptions.DontRequireReceiver);
+		foreach (UIRoot root in list.ToArray()) if (root != null && root.gameObject.activeInHierarchy) root.BroadcastMessage(funcName, param, SendMessageOptions.DontRequireReceiver);
 	}
 
 	protected virtual void OnEnable () { if (!list.Contains(this)) list.Add(this); }
