@@ -1,0 +1,48 @@
+/// <summary>
+/// Names of the server APIs; a loader sends Name.X.ToString() as the api parameter of its request.
+/// </summary>
+public class ApiTarget
+{
+	public enum Name
+	{
+		// account and session
+		CreateAccount,
+		LoginCheck,
+		ClientLogNotification,
+		// owner
+		OwnerProfile,
+		GetPlaylog,
+		SetPlaylog,
+		GetUrlList,
+		GetPvpCustomizedHonorList,
+		SetMoney,
+		GetDeckDataAll,
+		GetBannerList,
+		RecoveryEnergy,
+		RecoveryPvpEnergy,
+		// inventory
+		TrnMonster,
+		TrnMonsterLibrary,
+		TrnEquip,
+		TrnEquipLibrary,
+		TrnItem,
+		TrnItemLibrary,
+		// quest
+		QuestListTrn,
+		QuestListSubTrn,
+		PublishStartQuest,
+		PublishQuestContinueId,
+		Pvp24QuestEnd,
+		FixPvpSurvivalBossArrival,
+		FixPvpSurvivalProgress,
+		// friend
+		RequestFriend,
+		ReplyRequestFriend,
+		StartFriendBattle,
+		EndFriendBattle,
+		// gacha
+		GetGachaList,
+		GetGachaPrizeList,
+		GachaMain,
+	}
+}
