@@ -66,15 +66,15 @@ namespace GameServer
 			return Guid.NewGuid().ToString("N").Substring(0, length);
 		}
 
-		/// <summary>The session of a logged-in call must match the one handed out at login (when the call posts one).</summary>
+		/// <summary>
+		/// The session of a logged-in call must match the one handed out at login (when the call posts one); gameuser_id
+		/// is not checked: friend calls post the other player's id under that name.
+		/// </summary>
 		static void CheckSession(Request r)
 		{
 			var acc = r.Player.Account;
 			if (r.Has("session_key") && (string)acc["session_key"] != r["session_key"]) {
 				throw new ApiStatus(SESSION);
-			}
-			if (r.Has("gameuser_id") && (string)acc["gameuser_id"] != r["gameuser_id"]) {
-				throw new ApiStatus(NO_ACCOUNT);
 			}
 		}
 
@@ -106,6 +106,14 @@ namespace GameServer
 			Handlers["TrnEquipLibrary"] = Session(r => r.Player.List("equip_library"));
 			Handlers["TrnItemLibrary"] = Session(r => r.Player.List("item_library"));
 			Handlers["GetDeckDataAll"] = Session(r => r.Player.List("decks"));
+			Handlers["QuestListTrn"] = Session(r => r.Player.List("maps"));
+			Handlers["QuestListSubTrn"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>()
+				.Where(st => (!r.Has("type") || (int)st["type"] == r.Int("type")) && (!r.Has("map_id") || (string)st["mapId"] == r["map_id"]))));
+			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["RequestFriend"] = Session(RequestFriend);
+			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
+			// --- J09 gacha -------------------------------------------------------------------------
+			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			// --- billing: a stand-in that never takes money -----------------------------------------
 			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 		}
@@ -199,6 +207,59 @@ namespace GameServer
 			row["presentNum"] = p.List("presents").Count;
 			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			return row;
+		}
+
+		// ===== J17 =====
+
+		static bool Contains(JsonData list, string id)
+		{
+			return list.Cast<JsonData>().Any(v => (string)v == id);
+		}
+
+		static void Remove(JsonData list, string id)
+		{
+			var keep = list.Cast<JsonData>().Where(v => (string)v != id).ToList();
+			list.Clear();
+			keep.ForEach(v => list.Add(v));
+		}
+
+		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
+		static JsonData RequestFriend(Request r)
+		{
+			var p = r.Player;
+			var id = r["gameuser_id"];
+			if (!p.List("users").Cast<JsonData>().Any(u => (string)u["gameuserId"] == id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (Contains(p.List("friends"), id)) {
+				throw new ApiStatus(150003, true);
+			}
+			if (Contains(p.List("sent_requests"), id)) {
+				throw new ApiStatus(150004, true);
+			}
+			if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
+				throw new ApiStatus(150001, true);
+			}
+			p.List("sent_requests").Add(id);
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		static JsonData ReplyRequestFriend(Request r)
+		{
+			var p = r.Player;
+			var id = r["gameuser_id"];
+			if (!Contains(p.List("friend_requests"), id)) {
+				throw new ApiStatus(150006, true);
+			}
+			if (r.Int("consent") == 1) {
+				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
+					throw new ApiStatus(150001, true);
+				}
+				p.List("friends").Add(id);
+			}
+			Remove(p.List("friend_requests"), id);
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== billing (J22) =====
