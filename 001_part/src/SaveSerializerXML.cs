@@ -40,6 +40,7 @@ public class SaveSerializerXML : ISaveSerializer
         // The existing file is deleted and rewritten instead of appended to, so each save fully
         // replaces the previous one.
         if (fi.Exists) fi.Delete();
+        if (!fi.Directory.Exists) fi.Directory.Create();
 
         using (StreamWriter sw = fi.CreateText())
         {
