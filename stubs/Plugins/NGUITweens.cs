@@ -1,6 +1,7 @@
 // Stand-in for NGUI (Tasharen Entertainment): the tweens. Each moves its value from `from` to `to`
 // over `duration` seconds in the frame loop (its Update runs every frame), then runs onFinished and
-// sends callWhenFinished to eventReceiver.
+// sends callWhenFinished to eventReceiver. A tween plays once started (Begin, Play*, enabled = true);
+// one that nothing started stays still, since a prefab's tween settings are not here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,6 +48,8 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+
+	protected virtual void Awake () { enabled = false; }
 
 	protected virtual void Start () { Update(); }
 
