@@ -39,8 +39,8 @@ namespace UnityEngine
 
 		public static ScriptableObject CreateInstance(Type type)
 		{
-			ScriptableObject o = (ScriptableObject)Scene.CreateInstance(type);
-			foreach (System.Reflection.MethodInfo m in Messages.Find(type, "Awake"))
+			ScriptableObject o = (ScriptableObject)SceneGraph.CreateInstance(type);
+			foreach (System.Reflection.MethodInfo m in MessageSender.Find(type, "Awake"))
 				if (m.GetParameters().Length == 0) { m.Invoke(o, null); break; }
 			return o;
 		}
@@ -435,9 +435,9 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Assets.Load(path, null); }
-		public static Object Load(string path, Type systemTypeInstance) { return Assets.Load(path, systemTypeInstance); }
-		public static T Load<T>(string path) where T : Object { return Assets.Load(path, typeof(T)) as T; }
+		public static Object Load(string path) { return AssetStore.Load(path, null); }
+		public static Object Load(string path, Type systemTypeInstance) { return AssetStore.Load(path, systemTypeInstance); }
+		public static T Load<T>(string path) where T : Object { return AssetStore.Load(path, typeof(T)) as T; }
 		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
@@ -445,8 +445,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path) { return new Object[0]; }
 		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static Object GetBuiltinResource(Type type, string path) { return Assets.Blank(type, path); }
-		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)Assets.Blank(typeof(T), path); }
+		public static Object GetBuiltinResource(Type type, string path) { return AssetStore.Blank(type, path); }
+		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)AssetStore.Blank(typeof(T), path); }
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
@@ -454,7 +454,7 @@ namespace UnityEngine
 	/// <summary>A placeholder bundle: it holds (a blank of) every asset asked of it.</summary>
 	public sealed class AssetBundle : Object
 	{
-		public Object mainAsset { get { return Assets.Blank(typeof(GameObject), name); } }
+		public Object mainAsset { get { return AssetStore.Blank(typeof(GameObject), name); } }
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary) }; }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle { name = "bundle" }; }
@@ -463,9 +463,9 @@ namespace UnityEngine
 		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
 
 		public bool Contains(string name) { return true; }
-		public Object Load(string name) { return Assets.Load(name, null); }
-		public Object Load(string name, Type type) { return Assets.Load(name, type); }
-		public T Load<T>(string name) where T : Object { return (T)Assets.Load(name, typeof(T)); }
+		public Object Load(string name) { return AssetStore.Load(name, null); }
+		public Object Load(string name, Type type) { return AssetStore.Load(name, type); }
+		public T Load<T>(string name) where T : Object { return (T)AssetStore.Load(name, typeof(T)); }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type) }; }
 		public Object LoadAsset(string name) { return Load(name); }
 		public Object LoadAsset(string name, Type type) { return Load(name, type); }
@@ -481,7 +481,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Placeholders for assets (cached per name and type, as the engine hands out one asset object).</summary>
-	internal static class Assets
+	internal static class AssetStore
 	{
 		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
 		static readonly string[] s_textExt = { "", ".txt", ".xml", ".json", ".bytes", ".csv" };
@@ -529,7 +529,7 @@ namespace UnityEngine
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
 			Object o;
-			try { o = (Object)Scene.CreateInstance(type); }
+			try { o = (Object)SceneGraph.CreateInstance(type); }
 			catch (Exception) { return null; }
 			o.name = name;
 			return o;

@@ -47,7 +47,7 @@ namespace UnityEngine
 			get
 			{
 				List<Camera> r = new List<Camera>();
-				foreach (Object o in Scene.FindAll(typeof(Camera), false))
+				foreach (Object o in SceneGraph.FindAll(typeof(Camera), false))
 					if (((Camera)o).enabled) r.Add((Camera)o);
 				return r.ToArray();
 			}
@@ -444,7 +444,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
-			foreach (Object o in Scene.FindAll(typeof(Collider), false))
+			foreach (Object o in SceneGraph.FindAll(typeof(Collider), false))
 			{
 				Collider c = (Collider)o;
 				if (c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0) yield return c;
@@ -731,8 +731,18 @@ namespace UnityEngine
 		public Object objectReferenceParameter { get; set; }
 	}
 
-	/// <summary>A clip's state; the clips are missing assets, so a state is made when first asked for and lasts its length (0 unless set).</summary>
-	public sealed class AnimationState
+	/// <summary>A clip's state; it lasts its clip's length (0 for the blank clips of placeholders).</summary>
+	/// <summary>A reference the engine tracks: true while it is there.</summary>
+	public class TrackedReference
+	{
+		public static implicit operator bool(TrackedReference exists) { return !ReferenceEquals(exists, null); }
+		public static bool operator ==(TrackedReference x, TrackedReference y) { return ReferenceEquals(x, y); }
+		public static bool operator !=(TrackedReference x, TrackedReference y) { return !ReferenceEquals(x, y); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+	}
+
+	public sealed class AnimationState : TrackedReference
 	{
 		internal float m_StartTime = -1f;
 
@@ -786,6 +796,8 @@ namespace UnityEngine
 				if (name == null) return null;
 				foreach (AnimationState s in m_States)
 					if (s.name == name) return s;
+				// the clips are assets: on a placeholder (a prefab whose content is missing) every clip asked for is there
+				if (gameObject != null && !gameObject.m_Placeholder) return null;
 				AnimationState ns = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
 				m_States.Add(ns);
 				return ns;
@@ -801,8 +813,9 @@ namespace UnityEngine
 
 		public bool Play(string animation, PlayMode mode)
 		{
-			foreach (AnimationState s in m_States) s.m_StartTime = -1f;
 			AnimationState st = this[animation];
+			if (st == null) return false;
+			foreach (AnimationState s in m_States) s.m_StartTime = -1f;
 			st.enabled = true;
 			st.weight = 1f;
 			st.time = 0f;
@@ -816,19 +829,24 @@ namespace UnityEngine
 		public void Blend(string animation) { Play(animation); }
 		public void Blend(string animation, float targetWeight) { Play(animation); }
 		public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation); }
-		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
+		public AnimationState PlayQueued(string animation) { return Play(animation) ? this[animation] : null; }
 		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_StartTime = -1f; s.enabled = false; } }
-		public void Stop(string name) { AnimationState s = this[name]; s.m_StartTime = -1f; s.enabled = false; }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.m_StartTime = -1f; s.enabled = false; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
-		public void Rewind(string name) { this[name].time = 0f; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
-		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			AnimationState s = this[newName];
+			if (s == null) m_States.Add(s = new AnimationState { name = newName, wrapMode = wrapMode });
+			s.clip = clip;
+		}
 		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public AnimationClip GetClip(string name) { return this[name].clip; }
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 		public int GetClipCount() { return m_States.Count; }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}

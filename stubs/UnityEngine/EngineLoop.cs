@@ -40,15 +40,15 @@ namespace UnityEngine
 			Input.BeginFrame();
 			if (s_inputFrames.Count > 0) s_inputFrames.Dequeue()();
 			WWW.Pump();
-			Lifecycle.RunStarts();
-			Lifecycle.RunPhase("FixedUpdate");
+			LifeCycle.RunStarts();
+			LifeCycle.RunPhase("FixedUpdate");
 			Coroutines.Resume(0);
-			Lifecycle.RunPhase("Update");
+			LifeCycle.RunPhase("Update");
 			Coroutines.RunInvokes();
 			Coroutines.Resume(1);
-			Lifecycle.RunPhase("LateUpdate");
+			LifeCycle.RunPhase("LateUpdate");
 			Coroutines.Resume(2);
-			Scene.FlushDestroy();
+			SceneGraph.FlushDestroy();
 		}
 
 		/// <summary>Runs n frames.</summary>
@@ -76,8 +76,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Coroutines.Clear();
-			Scene.Clear();
-			Lifecycle.all.Clear();
+			SceneGraph.Clear();
+			LifeCycle.all.Clear();
 			Coroutines.Clear();
 			WWW.Reset();
 			Time.Reset();
@@ -86,7 +86,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Application.Reset();
 			Random.Reset();
-			Assets.Reset();
+			AssetStore.Reset();
 			Exceptions.Clear();
 		}
 
@@ -159,8 +159,8 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the engine does when the app goes to or from the background.</summary>
 		public static void SetPaused(bool paused)
 		{
-			Lifecycle.Broadcast("OnApplicationPause", paused);
-			Lifecycle.Broadcast("OnApplicationFocus", !paused);
+			LifeCycle.Broadcast("OnApplicationPause", paused);
+			LifeCycle.Broadcast("OnApplicationFocus", !paused);
 		}
 
 		/// <summary>The network as Application.internetReachability reports it.</summary>

@@ -35,7 +35,7 @@ namespace UnityEngine
 			if (inScene)
 			{
 				m_InScene = true;
-				Scene.Add(this);
+				SceneGraph.Add(this);
 			}
 		}
 
@@ -72,8 +72,8 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			if (!m_InScene) return;
 			bool now = activeInHierarchy;
-			if (!was && now) Lifecycle.Activate(this);
-			else if (was && !now) Lifecycle.Deactivate(this);
+			if (!was && now) LifeCycle.Activate(this);
+			else if (was && !now) LifeCycle.Deactivate(this);
 		}
 
 		[Obsolete] public void SetActiveRecursively(bool state)
@@ -106,12 +106,12 @@ namespace UnityEngine
 			foreach (RequireComponent rc in componentType.GetCustomAttributes<RequireComponent>(true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (req != null && FindComponent(req) == null && !req.IsAbstract) AddComponentInternal(req, placeholderDepth);
-			Component c = (Component)Scene.CreateInstance(componentType);
+			Component c = (Component)SceneGraph.CreateInstance(componentType);
 			c.m_GameObject = this;
-			Scene.InitSerializedContainers(c);
-			if (placeholderDepth >= 0) Scene.FillPlaceholderFields(c, placeholderDepth);
+			SceneGraph.InitSerializedContainers(c);
+			if (placeholderDepth >= 0) SceneGraph.FillPlaceholderFields(c, placeholderDepth);
 			m_Components.Add(c);
-			if (m_InScene && c is MonoBehaviour mb && activeInHierarchy) Lifecycle.Wake(mb);
+			if (m_InScene && c is MonoBehaviour mb && activeInHierarchy) LifeCycle.Wake(mb);
 			return c;
 		}
 
@@ -269,7 +269,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!MessageSender.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -286,7 +286,7 @@ namespace UnityEngine
 		bool Broadcast(string methodName, object parameter)
 		{
 			if (!activeInHierarchy) return false;
-			bool any = Messages.Send(this, methodName, parameter);
+			bool any = MessageSender.Send(this, methodName, parameter);
 			foreach (Transform t in m_Transform.m_Children.ToArray()) any |= t.gameObject.Broadcast(methodName, parameter);
 			return any;
 		}
@@ -298,7 +298,7 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent) any |= Messages.Send(t.gameObject, methodName, value);
+			for (Transform t = m_Transform; t != null; t = t.m_Parent) any |= MessageSender.Send(t.gameObject, methodName, value);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -313,14 +313,14 @@ namespace UnityEngine
 				string path = name.TrimStart('/');
 				int slash = path.IndexOf('/');
 				string first = slash < 0 ? path : path.Substring(0, slash);
-				foreach (GameObject root in Scene.Roots())
+				foreach (GameObject root in SceneGraph.Roots())
 				{
 					if (root.name != first || !root.activeInHierarchy) continue;
 					Transform t = slash < 0 ? root.transform : root.transform.FindPath(path.Substring(slash + 1), false);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				if (name.StartsWith("/")) return null;
-				foreach (GameObject go in Scene.objects.ToArray())
+				foreach (GameObject go in SceneGraph.objects.ToArray())
 				{
 					if (go.m_Destroyed || !go.activeInHierarchy || go.name != first) continue;
 					Transform t = slash < 0 ? go.transform : go.transform.FindPath(path.Substring(slash + 1), false);
@@ -328,7 +328,7 @@ namespace UnityEngine
 				}
 				return null;
 			}
-			foreach (GameObject go in Scene.objects.ToArray())
+			foreach (GameObject go in SceneGraph.objects.ToArray())
 				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
@@ -344,7 +344,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in Scene.objects.ToArray())
+			foreach (GameObject go in SceneGraph.objects.ToArray())
 				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) r.Add(go);
 			return r.ToArray();
 		}
@@ -429,7 +429,7 @@ namespace UnityEngine
 			{
 				if (m_Enabled == value) return;
 				m_Enabled = value;
-				if (this is MonoBehaviour mb) Lifecycle.EnabledChanged(mb);
+				if (this is MonoBehaviour mb) LifeCycle.EnabledChanged(mb);
 			}
 		}
 
@@ -437,7 +437,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>SendMessage by reflection on all MonoBehaviours of an object, public or not, with 0 or 1 parameter.</summary>
-	internal static class Messages
+	internal static class MessageSender
 	{
 		static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
 

@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			MethodInfo m = Messages.Pick(Messages.Find(GetType(), methodName), value);
+			MethodInfo m = MessageSender.Pick(MessageSender.Find(GetType(), methodName), value);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -107,14 +107,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>Calls the life-cycle messages the engine sends.</summary>
-	internal static class Lifecycle
+	internal static class LifeCycle
 	{
 		internal static readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
 
 		internal static void Call(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = null;
-			foreach (MethodInfo x in Messages.Find(mb.GetType(), name))
+			foreach (MethodInfo x in MessageSender.Find(mb.GetType(), name))
 				if (x.GetParameters().Length == 0) { m = x; break; }
 			if (m == null) return;
 			object r;
@@ -125,7 +125,7 @@ namespace UnityEngine
 
 		internal static bool Has(MonoBehaviour mb, string name)
 		{
-			foreach (MethodInfo x in Messages.Find(mb.GetType(), name))
+			foreach (MethodInfo x in MessageSender.Find(mb.GetType(), name))
 				if (x.GetParameters().Length == 0) return true;
 			return false;
 		}
@@ -226,8 +226,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in all.ToArray())
 				if (!mb.m_Destroyed && mb.gameObject != null && mb.gameObject.activeInHierarchy)
 				{
-					MethodInfo m = Messages.Pick(Messages.Find(mb.GetType(), name), arg);
-					if (m != null) Messages.Invoke(mb, m, arg);
+					MethodInfo m = MessageSender.Pick(MessageSender.Find(mb.GetType(), name), arg);
+					if (m != null) MessageSender.Invoke(mb, m, arg);
 				}
 		}
 	}
@@ -357,10 +357,10 @@ namespace UnityEngine
 				if (e.rate > 0f) e.due += e.rate;
 				else s_invokes.Remove(e);
 				MethodInfo m = null;
-				foreach (MethodInfo x in Messages.Find(e.owner.GetType(), e.method))
+				foreach (MethodInfo x in MessageSender.Find(e.owner.GetType(), e.method))
 					if (x.GetParameters().Length == 0) { m = x; break; }
 				if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called."); continue; }
-				Messages.Invoke(e.owner, m, null);
+				MessageSender.Invoke(e.owner, m, null);
 			}
 		}
 

@@ -51,12 +51,12 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
-			Scene.QueueDestroy(obj, t);
+			SceneGraph.QueueDestroy(obj, t);
 		}
 
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) Scene.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) SceneGraph.DestroyNow(obj); }
 
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 
@@ -70,27 +70,27 @@ namespace UnityEngine
 			target.m_DontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) { return Scene.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original) { return SceneGraph.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Scene.Clone(original, null, true, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return SceneGraph.Clone(original, null, true, position, rotation); }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Scene.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)SceneGraph.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Scene.Clone(original, null, true, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)SceneGraph.Clone(original, null, true, position, rotation); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Scene.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)SceneGraph.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (Object o in Scene.FindAll(type, false)) return o;
+			foreach (Object o in SceneGraph.FindAll(type, false)) return o;
 			return null;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object[] FindObjectsOfType(Type type) { return Scene.FindAll(type, false).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type) { return SceneGraph.FindAll(type, false).ToArray(); }
 
-		public static T[] FindObjectsOfType<T>() where T : Object { return Scene.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return SceneGraph.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
 
 		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 	}
@@ -114,7 +114,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The stand-in's scene: every GameObject in the scene, pending destroys, cloning and the placeholder rules.</summary>
-	internal static class Scene
+	internal static class SceneGraph
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
@@ -177,7 +177,7 @@ namespace UnityEngine
 			bool wasActive = go.activeInHierarchy;
 			foreach (Transform child in go.transform.m_Children.ToArray()) DestroyGameObject(child.gameObject);
 			foreach (Component c in go.m_Components.ToArray())
-				if (c is MonoBehaviour mb) Lifecycle.OnDestroying(mb, wasActive);
+				if (c is MonoBehaviour mb) LifeCycle.OnDestroying(mb, wasActive);
 			go.m_Destroyed = true;
 			foreach (Component c in go.m_Components) c.m_Destroyed = true;
 			Transform p = go.transform.m_Parent;
@@ -189,7 +189,7 @@ namespace UnityEngine
 		static void DestroyComponent(Component c, bool callbacks)
 		{
 			if (c.m_Destroyed) return;
-			if (c is MonoBehaviour mb && callbacks) Lifecycle.OnDestroying(mb, c.gameObject != null && c.gameObject.activeInHierarchy);
+			if (c is MonoBehaviour mb && callbacks) LifeCycle.OnDestroying(mb, c.gameObject != null && c.gameObject.activeInHierarchy);
 			c.m_Destroyed = true;
 			if (c.gameObject != null) c.gameObject.m_Components.Remove(c);
 		}
@@ -242,7 +242,7 @@ namespace UnityEngine
 			if (setPose) { t.position = position; t.rotation = rotation; }
 			// the copy is in the scene: register it, then wake it as the engine does on instantiation
 			Register(root);
-			if (root.activeInHierarchy) Lifecycle.Activate(root);
+			if (root.activeInHierarchy) LifeCycle.Activate(root);
 			return map.TryGetValue(original, out object result) ? (Object)result : root;
 		}
 
@@ -373,7 +373,7 @@ namespace UnityEngine
 					else f.SetValue(c, child.gameObject.GetOrMakeComponent(ft, depth + 1));
 				}
 				else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Object))
-					f.SetValue(c, Assets.Blank(ft, f.Name));
+					f.SetValue(c, AssetStore.Blank(ft, f.Name));
 				else if (!ft.IsValueType && !ft.IsAbstract && ft != typeof(string) && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft))
 				{
 					try { f.SetValue(c, CreateInstance(ft)); } catch (Exception) { }

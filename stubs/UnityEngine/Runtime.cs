@@ -222,7 +222,7 @@ namespace UnityEngine
 		{
 			if (s_quitRequested) return;
 			s_quitRequested = true;
-			Lifecycle.Broadcast("OnApplicationQuit", null);
+			LifeCycle.Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 		}
 
@@ -231,9 +231,9 @@ namespace UnityEngine
 		/// <summary>There are no scenes: destroys every root not kept by DontDestroyOnLoad, then sends OnLevelWasLoaded.</summary>
 		public static void LoadLevel(string name)
 		{
-			Scene.UnloadScene();
+			SceneGraph.UnloadScene();
 			s_loadedLevelName = name;
-			Lifecycle.Broadcast("OnLevelWasLoaded", s_loadedLevel);
+			LifeCycle.Broadcast("OnLevelWasLoaded", s_loadedLevel);
 		}
 
 		public static void LoadLevel(int index)

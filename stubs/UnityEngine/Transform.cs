@@ -47,15 +47,15 @@ namespace UnityEngine
 			if (go.m_InScene)
 			{
 				bool now = go.activeInHierarchy;
-				if (!wasActive && now) Lifecycle.Activate(go);
-				else if (wasActive && !now) Lifecycle.Deactivate(go);
+				if (!wasActive && now) LifeCycle.Activate(go);
+				else if (wasActive && !now) LifeCycle.Deactivate(go);
 			}
 		}
 
 		static void Scene_Register(GameObject go)
 		{
 			go.m_InScene = true;
-			Scene.Add(go);
+			SceneGraph.Add(go);
 			foreach (Transform c in go.transform.m_Children) Scene_Register(c.gameObject);
 		}
 
