@@ -106,6 +106,8 @@ namespace GameServer
 			Handlers["TrnEquipLibrary"] = Session(r => r.Player.List("equip_library"));
 			Handlers["TrnItemLibrary"] = Session(r => r.Player.List("item_library"));
 			Handlers["GetDeckDataAll"] = Session(r => r.Player.List("decks"));
+			Handlers["RecoveryEnergy"] = Session(r => Recovery(r.Player, "stamina", "maxStamina"));
+			Handlers["RecoveryPvpEnergy"] = Session(r => Recovery(r.Player, "pvpStamina", "maxPvpStamina"));
 			Handlers["QuestListTrn"] = Session(r => r.Player.List("maps"));
 			Handlers["QuestListSubTrn"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>()
 				.Where(st => (!r.Has("type") || (int)st["type"] == r.Int("type")) && (!r.Has("map_id") || (string)st["mapId"] == r["map_id"]))));
@@ -205,8 +207,31 @@ namespace GameServer
 			row["userUidD12"] = (string)p.Account["userUidD12"];
 			row["FriendRequest"] = p.List("friend_requests").Count;
 			row["presentNum"] = p.List("presents").Count;
+			row["totalPaidPoint"] = (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"];
 			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			return row;
+		}
+
+		/// <summary>Takes stones (server.recovery_cost; free ones first) and fills the stamina up; answers points and stamina.</summary>
+		static JsonData Recovery(Player p, string stamina, string max)
+		{
+			UseStones(p, (int)p.Data["server"]["recovery_cost"]);
+			p.Profile[stamina] = (int)p.Profile[max];
+			var row = PointStatus(p);
+			row[stamina] = (int)p.Profile[stamina];
+			return row;
+		}
+
+		/// <summary>Spends stones, free ones first; not enough stones is an error the client never provokes (it checks first).</summary>
+		public static void UseStones(Player p, int cost)
+		{
+			int free = (int)p.Profile["freePoint"], paid = (int)p.Profile["paidPoint"];
+			if (free + paid < cost) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int fromFree = Math.Min(free, cost);
+			p.Profile["freePoint"] = free - fromFree;
+			p.Profile["paidPoint"] = paid - (cost - fromFree);
 		}
 
 		// ===== J17 =====
