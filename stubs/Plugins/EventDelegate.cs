@@ -110,10 +110,18 @@ public class EventDelegate
 	MethodInfo FindMethod ()
 	{
 		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return null;
+		// Of overloads, the one taking as many arguments as there are parameters set, else the one with fewest.
 		for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (m != null) return m;
+			MethodInfo best = null;
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (m.Name != mMethodName) continue;
+				int n = m.GetParameters().Length;
+				if (mParameters != null && n == mParameters.Length) return m;
+				if (best == null || n < best.GetParameters().Length) best = m;
+			}
+			if (best != null) return best;
 		}
 		return null;
 	}
