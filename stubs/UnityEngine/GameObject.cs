@@ -446,7 +446,7 @@ namespace UnityEngine
 			if (s_cache.TryGetValue((type, name), out MethodInfo[] r)) return r;
 			List<MethodInfo> l = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters) l.Add(m);
 			r = l.ToArray();
 			s_cache[(type, name)] = r;
@@ -486,7 +486,7 @@ namespace UnityEngine
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new object[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			object r;
-			try { r = m.Invoke(m.IsStatic ? null : mb, args); }
+			try { r = m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { EngineLoop.Report(e.InnerException ?? e); return null; }
 			if (r is System.Collections.IEnumerator e2) mb.StartCoroutine(e2);
 			return r;

@@ -35,7 +35,7 @@ namespace UnityEngine
 			}
 			ParameterInfo[] ps = m.GetParameters();
 			IEnumerator e;
-			try { e = (IEnumerator)m.Invoke(m.IsStatic ? null : this, ps.Length == 0 ? null : new object[] { value }); }
+			try { e = (IEnumerator)m.Invoke(this, ps.Length == 0 ? null : new object[] { value }); }
 			catch (TargetInvocationException ex) { EngineLoop.Report(ex.InnerException ?? ex); return null; }
 			return Coroutines.Start(this, e, methodName);
 		}
@@ -118,7 +118,7 @@ namespace UnityEngine
 				if (x.GetParameters().Length == 0) { m = x; break; }
 			if (m == null) return;
 			object r;
-			try { r = m.Invoke(m.IsStatic ? null : mb, null); }
+			try { r = m.Invoke(mb, null); }
 			catch (TargetInvocationException e) { EngineLoop.Report(e.InnerException ?? e); return; }
 			if (r is IEnumerator e2 && !mb.m_Destroyed && mb.gameObject != null && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e2);
 		}

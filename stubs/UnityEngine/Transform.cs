@@ -31,7 +31,7 @@ namespace UnityEngine
 			for (Transform t = p; t != null; t = t.m_Parent)
 				if (t == this) { Debug.LogError("Cannot make a transform its own child."); return; }
 			GameObject go = gameObject;
-			bool wasActive = go.activeInHierarchy;
+			bool wasActive = go.m_InScene && go.activeInHierarchy;
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = p;
