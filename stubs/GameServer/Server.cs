@@ -137,19 +137,34 @@ namespace GameServer
 
 		static void Serve(HttpListenerContext ctx)
 		{
-			var req = ReadRequest(ctx.Request);
-			string json;
-			lock (sync) {
-				req.Player = State;
-				lock (Log) { Log.Add(req.Api + " " + string.Join("&", req.Fields.Select(f => f.Key + "=" + f.Value))); }
-				json = Answer(req);
+			string text, type = "application/json; charset=utf-8";
+			var path = ctx.Request.Url.AbsolutePath;
+			if (path.StartsWith("/assets/webview/", StringComparison.Ordinal)) {
+				text = Page(path.Substring(16));
+				type = "text/html; charset=utf-8";
+			} else {
+				var req = ReadRequest(ctx.Request);
+				lock (sync) {
+					req.Player = State;
+					lock (Log) { Log.Add(req.Api + " " + string.Join("&", req.Fields.Select(f => f.Key + "=" + f.Value))); }
+					text = Answer(req);
+				}
 			}
-			var bytes = Encoding.UTF8.GetBytes(json);
+			var bytes = Encoding.UTF8.GetBytes(text);
 			ctx.Response.StatusCode = 200;
-			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentType = type;
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();
+		}
+
+		/// <summary>The web view pages (UrlTarget.Webview + "/assets/webview/&lt;page&gt;"): maintenance.html tells the maintenance flag, the others name their page.</summary>
+		static string Page(string page)
+		{
+			var body = page == "maintenance.html"
+				? (Maintenance ? "The server is under maintenance." : "The server is not under maintenance.")
+				: WebUtility.HtmlEncode(page);
+			return "<!DOCTYPE html><html><body><p>" + body + "</p></body></html>";
 		}
 
 		/// <summary>The response envelope: {"result_code":n,"data_status":n,"data":"<the rows' JSON text>"}.</summary>
