@@ -322,19 +322,11 @@ public class BetterList<T> : IEnumerable<T>
 	IEnumerator IEnumerable.GetEnumerator () { return GetEnumerator(); }
 
 	public void Clear () { size = 0; }
-	public void Release () { size = 0; buffer = null; }
 
 	public void Add (T item)
 	{
 		if (buffer == null || size == buffer.Length) Array.Resize(ref buffer, Math.Max(32, size * 2));
 		buffer[size++] = item;
-	}
-
-	public void Insert (int index, T item)
-	{
-		Add(item);
-		Array.Copy(buffer, index, buffer, index + 1, size - 1 - index);
-		buffer[index] = item;
 	}
 
 	public bool Contains (T item) { return IndexOf(item) >= 0; }
@@ -356,22 +348,12 @@ public class BetterList<T> : IEnumerable<T>
 		buffer[size] = default(T);
 	}
 
-	public T Pop ()
-	{
-		if (size == 0) return default(T);
-		T item = buffer[--size];
-		buffer[size] = default(T);
-		return item;
-	}
-
 	public T[] ToArray ()
 	{
 		T[] arr = new T[size];
 		if (size > 0) Array.Copy(buffer, arr, size);
 		return arr;
 	}
-
-	public void Sort (Comparison<T> comparer) { if (size > 0) Array.Sort(buffer, 0, size, Comparer<T>.Create(comparer)); }
 }
 
 /// <summary>

@@ -236,8 +236,6 @@ public class UIScrollView : MonoBehaviour
 
 	public delegate void OnDragNotification ();
 
-	static public List<UIScrollView> list = new List<UIScrollView>();
-
 	public Movement movement = Movement.Horizontal;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 	public bool restrictWithinPanel = true;
@@ -266,9 +264,6 @@ public class UIScrollView : MonoBehaviour
 
 	/// <summary>The content's bounds in this object's space.</summary>
 	public virtual Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform, false); } }
-
-	void OnEnable () { if (!list.Contains(this)) list.Add(this); }
-	void OnDisable () { list.Remove(this); }
 
 	/// <summary>Scrolls back to the start (the content pivot's corner).</summary>
 	public void ResetPosition ()
@@ -372,10 +367,6 @@ public class UIScrollView : MonoBehaviour
 		if (movement == Movement.Custom) offset = new Vector3(delta.x * customMovement.x, delta.y * customMovement.y, 0f);
 		MoveRelative(offset);
 	}
-
-	public void InvalidateBounds () { }
-	public void DisableSpring () { }
-	public bool RestrictWithinBounds (bool instant) { return false; }
 }
 
 /// <summary>NGUI's helpers on the scene graph.</summary>
@@ -400,12 +391,6 @@ static public class NGUITools
 		if (!compatibilityMode) return;
 		for (int i = 0; i < t.childCount; ++i) if (t.GetChild(i).gameObject.activeSelf) return;
 		for (int i = 0; i < t.childCount; ++i) Activate(t.GetChild(i), true);
-	}
-
-	static public void SetActiveChildren (GameObject go, bool state)
-	{
-		Transform t = go.transform;
-		for (int i = 0; i < t.childCount; ++i) SetActive(t.GetChild(i).gameObject, state);
 	}
 
 	static public bool GetActive (GameObject go) { return go != null && go.activeInHierarchy; }
@@ -506,11 +491,6 @@ static public class NGUITools
 		UnityEngine.Object.Destroy(obj);
 	}
 
-	static public void DestroyImmediate (UnityEngine.Object obj)
-	{
-		if (obj != null) UnityEngine.Object.DestroyImmediate(obj);
-	}
-
 	/// <summary>The topmost object above go.</summary>
 	static public GameObject GetRoot (GameObject go)
 	{
@@ -533,15 +513,6 @@ static public class NGUITools
 			if (comps.Length > 0) return comps[0];
 		}
 		return null;
-	}
-
-	/// <summary>The object's path from the root, "a/b/c".</summary>
-	static public string GetHierarchy (GameObject obj)
-	{
-		if (obj == null) return "";
-		string path = obj.name;
-		for (Transform t = obj.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-		return path;
 	}
 
 	/// <summary>Plays the clip once through an AudioSource on the scene's AudioListener (nothing is heard headless).</summary>

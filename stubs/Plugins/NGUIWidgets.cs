@@ -32,9 +32,7 @@ public abstract class UIRect : MonoBehaviour
 		return p != null ? alpha * p.CalculateFinalAlpha(frameID) : alpha;
 	}
 
-	public virtual void Invalidate (bool includeChildren) { }
 	public void UpdateAnchors () { }
-	public virtual void ParentHasChanged () { }
 }
 
 /// <summary>Something drawn: size, depth, color and pivot.</summary>
@@ -100,7 +98,6 @@ public class UIWidget : UIRect
 	}
 
 	public virtual void MakePixelPerfect () { }
-	public virtual void MarkAsChanged () { }
 }
 
 /// <summary>The sprite kinds shared by UISprite and UITexture.</summary>
@@ -210,22 +207,12 @@ public class UILabel : UIWidget
 	public Color gradientBottom { get { return mGradientBottom; } set { mGradientBottom = value; } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; } }
 	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; } }
-
-	/// <summary>The text as shown: without [color] and [-] codes when encoding is on.</summary>
-	public string processedText { get { return mEncoding ? NGUIText.StripSymbols(mText) : mText; } }
 }
 
 /// <summary>Text layout settings shared by labels.</summary>
 static public class NGUIText
 {
 	public enum Alignment { Automatic, Left, Center, Right, Justified }
-
-	/// <summary>Removes NGUI's markup codes ([ff0000], [-], [b] ...) from the text.</summary>
-	static public string StripSymbols (string text)
-	{
-		if (string.IsNullOrEmpty(text)) return text;
-		return System.Text.RegularExpressions.Regex.Replace(text, @"\[(?:[0-9a-fA-F]{6}|[0-9a-fA-F]{8}|-|/?[bisu]|/?sub|/?sup|/?url(?:=[^\]]*)?|c|/c)\]", "");
-	}
 }
 
 /// <summary>An entry of an atlas: the sprite's name and its place in the texture.</summary>
@@ -306,8 +293,6 @@ public class UIDrawCall : MonoBehaviour
 /// <summary>Groups widgets: alpha for all of them, depth, and the clipped region of a scroll view.</summary>
 public class UIPanel : UIRect
 {
-	static public List<UIPanel> list = new List<UIPanel>();
-
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth = 0;
 	[SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
@@ -350,12 +335,6 @@ public class UIPanel : UIRect
 		if (mClipping != UIDrawCall.Clipping.None) return new Vector2(mClipRange.z, mClipRange.w);
 		return new Vector2(Screen.width, Screen.height);
 	}
-
-	public void Refresh () { }
-	public void SetDirty () { }
-
-	protected virtual void OnEnable () { if (!list.Contains(this)) list.Add(this); }
-	protected virtual void OnDisable () { list.Remove(this); }
 }
 
 /// <summary>The top of an NGUI hierarchy: how the virtual screen height is chosen.</summary>
@@ -363,14 +342,10 @@ public class UIRoot : MonoBehaviour
 {
 	public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
 
-	static public List<UIRoot> list = new List<UIRoot>();
-
 	public Scaling scalingStyle = Scaling.PixelPerfect;
 	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
-	public bool adjustByDPI = false;
-	public bool shrinkPortraitUI = false;
 
 	/// <summary>The height the UI is laid out for.</summary>
 	public int activeHeight
@@ -384,28 +359,6 @@ public class UIRoot : MonoBehaviour
 			return height;
 		}
 	}
-
-	public float pixelSizeAdjustment { get { return activeHeight / (float)Mathf.Max(2, Screen.height); } }
-
-	static public float GetPixelSizeAdjustment (GameObject go)
-	{
-		UIRoot root = NGUITools.FindInParents<UIRoot>(go);
-		return root != null ? root.pixelSizeAdjustment : 1f;
-	}
-
-	/// <summary>Sends a message to every object under every root.</summary>
-	static public void Broadcast (string funcName)
-	{
-		foreach (UIRoot root in list.ToArray()) if (root != null && root.gameObject.activeInHierarchy) root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver);
-	}
-
-	static public void Broadcast (string funcName, object param)
-	{
-		foreach (UIRoot root in list.ToArray()) if (root != null && root.gameObject.activeInHierarchy) root.BroadcastMessage(funcName, param, SendMessageOptions.DontRequireReceiver);
-	}
-
-	protected virtual void OnEnable () { if (!list.Contains(this)) list.Add(this); }
-	protected virtual void OnDisable () { list.Remove(this); }
 }
 
 /// <summary>Keeps an object at a side or corner of the camera's view (no layout in the stand-in).</summary>
