@@ -447,6 +447,9 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static Object GetBuiltinResource(Type type, string path) { return AssetStore.Blank(type, path); }
 		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)AssetStore.Blank(typeof(T), path); }
+		/// <summary>Objects of the type in the scene, inactive ones included.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type) { return SceneGraph.FindAll(type, true).ToArray(); }
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return SceneGraph.FindAll(typeof(T), true).ConvertAll(o => (T)o).ToArray(); }
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}

@@ -90,6 +90,26 @@ namespace UnityEngine
 			Exceptions.Clear();
 		}
 
+		// ---- scene ----
+
+		/// <summary>
+		/// An object of the first scene, whose content (the scene file) is an engine asset that is not here: it is in the
+		/// scene, active, and a placeholder (asked for a component or a child it lacks, it makes a blank one).
+		/// Its components are added by the caller with AddComponent, as the scene would hold them.
+		/// </summary>
+		public static GameObject CreatePlaceholder(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.m_Placeholder = true;
+			return go;
+		}
+
+		/// <summary>Whether the object stands for missing content (a placeholder prefab, scene object or part of one).</summary>
+		public static bool IsPlaceholder(GameObject go) { return go != null && go.m_Placeholder; }
+
+		/// <summary>Every live object of the scene, active or not.</summary>
+		public static GameObject[] AllObjects() { return SceneGraph.objects.FindAll(go => !go.m_Destroyed).ToArray(); }
+
 		// ---- input for the next frames ----
 
 		/// <summary>Queues a frame in which the mouse button goes down at pos (and stays held).</summary>
