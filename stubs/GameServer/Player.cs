@@ -40,6 +40,29 @@ namespace GameServer
 			return new Player { Data = JsonMapper.ToObject(text) };
 		}
 
+		static readonly Dictionary<string, Dictionary<string, JsonData>> masters = new Dictionary<string, Dictionary<string, JsonData>>();
+
+		/// <summary>
+		/// A master table the game reads too (StreamingAssets/Json/LoadJsons_&lt;name&gt;.txt, copied beside this assembly,
+		/// else found above the working folder), rows by index.
+		/// </summary>
+		public static Dictionary<string, JsonData> Master(string name)
+		{
+			lock (masters) {
+				Dictionary<string, JsonData> rows;
+				if (!masters.TryGetValue(name, out rows)) {
+					var file = "LoadJsons_" + name + ".txt";
+					var path = Path.Combine(AppContext.BaseDirectory, "Json", file);
+					for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); !File.Exists(path) && dir != null; dir = dir.Parent) {
+						path = Path.Combine(dir.FullName, "StreamingAssets", "Json", file);
+					}
+					rows = JsonMapper.ToObject(File.ReadAllText(path)).Cast<JsonData>().ToDictionary(r => (string)r["index"]);
+					masters[name] = rows;
+				}
+				return rows;
+			}
+		}
+
 		/// <summary>A list of the state ("monsters", "friends" …), made empty when absent.</summary>
 		public JsonData List(string key)
 		{
@@ -116,6 +139,8 @@ namespace GameServer
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J09 gacha -------------------------------------------------------------------------
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
+			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
+			Handlers["GachaMain"] = Session(GachaMain);
 			// --- billing: a stand-in that never takes money -----------------------------------------
 			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 		}
@@ -285,6 +310,173 @@ namespace GameServer
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);
+		}
+
+		// ===== J09 =====
+
+		static readonly Random random = new Random();
+
+		static JsonData Gacha(Request r)
+		{
+			var id = r["gacha_id"] ?? "1";
+			var g = r.Player.List("gachas").Cast<JsonData>().FirstOrDefault(x => x["gachaId"].ToString() == id);
+			if (g == null || !r.Player.Data["gacha_prizes"].ContainsKey(id)) {
+				throw new ApiStatus(211003, true);	// outofdata
+			}
+			return g;
+		}
+
+		/// <summary>Rarity of a card by its master id: chara_rare, equip_rare or the item's rare.</summary>
+		static int Rarity(string mstId)
+		{
+			JsonData m;
+			if (Master("MstMonster").TryGetValue(mstId, out m)) return (int)m["chara_rare"];
+			if (Master("WeaponData").TryGetValue(mstId, out m)) return (int)m["equip_rare"];
+			return Master("ItemData").TryGetValue(mstId, out m) ? (int)m["rare"] - 20 : 0;
+		}
+
+		/// <summary>The gacha's prizes by rarity, with each rarity's share in percent.</summary>
+		static JsonData GachaPrizeList(Request r)
+		{
+			Gacha(r);
+			var prizes = r.Player.Data["gacha_prizes"][r["gacha_id"] ?? "1"].Cast<JsonData>().Select(v => (string)v).ToList();
+			var row = new JsonData();
+			row["rarityInfo"] = Rows(new JsonData[0]);
+			row["prizeInfo"] = Rows(new JsonData[0]);
+			foreach (var grp in prizes.GroupBy(Rarity).OrderByDescending(x => x.Key)) {
+				var rarity = new JsonData();
+				rarity["rarity"] = grp.Key;
+				rarity["ratio"] = 100 * grp.Count() / prizes.Count;
+				row["rarityInfo"].Add(rarity);
+				var prize = new JsonData();
+				prize["rarity"] = grp.Key;
+				prize["ratioInfo"] = Rows(grp.Select(id => { var x = new JsonData(); x["inventoryId"] = int.Parse(id); return x; }));
+				row["prizeInfo"].Add(prize);
+			}
+			return row;
+		}
+
+		/// <summary>
+		/// A draw: takes the price (costType 1 stones, 0 friend points, else the ticket item itemId) for discharge_number
+		/// pulls, picks each from the gacha's prizes and adds it to the box. 211002 under_cost, 211001 box full.
+		/// </summary>
+		static JsonData GachaMain(Request r)
+		{
+			var p = r.Player;
+			var g = Gacha(r);
+			var prizes = p.Data["gacha_prizes"][r["gacha_id"] ?? "1"];
+			int pulls = Math.Max(1, r.Int("discharge_number", 1));
+			int cost = (int)g["cost"] * pulls / Math.Max(1, (int)g["dischargeNumber"]);
+			if (p.List("monsters").Count + pulls > (int)p.Profile["maxInventory"] || p.List("equips").Count + pulls > (int)p.Profile["maxEquip"]) {
+				throw new ApiStatus(211001, true);
+			}
+			switch ((int)g["costType"]) {
+			case 1:
+				if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) throw new ApiStatus(211002, true);
+				UseStones(p, cost);
+				break;
+			case 0:
+				if ((int)p.Profile["friendPoint"] < cost) throw new ApiStatus(211002, true);
+				p.Profile["friendPoint"] = (int)p.Profile["friendPoint"] - cost;
+				break;
+			default:
+				if (!AddItem(p, g["itemId"].ToString(), -cost)) throw new ApiStatus(211002, true);
+				break;
+			}
+			var row = new JsonData();
+			row["gachaResult"] = Rows(Enumerable.Range(0, pulls).Select(i => {
+				var mstId = (string)prizes[random.Next(prizes.Count)];
+				var got = new JsonData();
+				got["inventoryId"] = int.Parse(mstId);
+				got["newFlag"] = AddCard(p, mstId);
+				got["overflowFlag"] = false;
+				got["level"] = 1;
+				got["exp"] = 0;
+				got["limitBreakCount"] = 0;
+				got["awakeCount"] = 0;
+				return got;
+			}).ToList());
+			row["extraResult"] = Rows(new JsonData[0]);
+			row["campaignLimitCount"] = (int)g["campaignLimitCount"];
+			row["campaignRestCount"] = (int)g["campaignRestCount"];
+			return row;
+		}
+
+		// ===== the card box (gacha, rewards) =====
+
+		static int NextId(JsonData list, string key)
+		{
+			return list.Cast<JsonData>().Select(x => int.Parse(x[key].ToString())).DefaultIfEmpty(0).Max() + 1;
+		}
+
+		/// <summary>Adds count of an item (negative takes); false when there are not enough.</summary>
+		public static bool AddItem(Player p, string itemId, int count)
+		{
+			var row = p.List("items").Cast<JsonData>().FirstOrDefault(x => (string)x["item_id"] == itemId);
+			int have = row == null ? 0 : (int)row["num"];
+			if (have + count < 0) {
+				return false;
+			}
+			if (row == null) {
+				row = new JsonData();
+				row["index"] = itemId;
+				row["item_id"] = itemId;
+				row["category"] = (int)Master("ItemData")[itemId]["category"];
+				p.List("items").Add(row);
+			}
+			row["num"] = have + count;
+			return true;
+		}
+
+		/// <summary>Adds a card (character, equipment or item) by master id and marks it in the library; true when it is new there.</summary>
+		public static bool AddCard(Player p, string mstId)
+		{
+			JsonData m;
+			string lib, book;
+			if (Master("MstMonster").TryGetValue(mstId, out m)) {
+				var mon = new JsonData();
+				int id = NextId(p.List("monsters"), "userInventoryId");
+				mon["index"] = id.ToString();
+				mon["userInventoryId"] = id;
+				mon["inventoryId"] = id;
+				mon["mstId"] = mstId;
+				mon["level"] = 1;
+				mon["exp"] = 0;
+				mon["limitbreakCount"] = 0;
+				mon["awakeCount"] = 0;
+				mon["locked"] = false;
+				mon["isNew"] = true;
+				p.List("monsters").Add(mon);
+				lib = "monster_library";
+				book = m["chara_book_id"].ToString();
+			} else if (Master("WeaponData").TryGetValue(mstId, out m)) {
+				var eq = new JsonData();
+				int id = NextId(p.List("equips"), "userEquipId");
+				eq["index"] = id.ToString();
+				eq["userEquipId"] = id;
+				eq["equipId"] = id.ToString();
+				eq["mstId"] = mstId;
+				eq["level"] = 1;
+				eq["exp"] = 0;
+				eq["limitbreakCount"] = 0;
+				eq["awakeCount"] = 0;
+				eq["isNew"] = true;
+				p.List("equips").Add(eq);
+				lib = "equip_library";
+				book = (string)m["weapon_book_id"];
+			} else {
+				AddItem(p, mstId, 1);
+				lib = "item_library";
+				book = (string)Master("ItemData")[mstId]["chara_book_id"];
+			}
+			if (p.List(lib).Cast<JsonData>().Any(x => (string)x["index"] == book)) {
+				return false;
+			}
+			var entry = new JsonData();
+			entry["index"] = book;
+			entry["getState"] = 1;
+			p.List(lib).Add(entry);
+			return true;
 		}
 
 		// ===== billing (J22) =====
