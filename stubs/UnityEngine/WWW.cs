@@ -1,5 +1,7 @@
 // The engine's stand-in (UnityEngine): WWW and WWWForm. file:// URLs and plain paths read the file; http(s):// goes
 // over HTTP with HttpClient (POST when a form or post data is given). A request completes on a later frame.
+// Asset bundles are engine assets that are not here: a *.unity3d/*.assetbundle URL that is not found (404, no file)
+// completes without error and its assetBundle is a placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +51,12 @@ namespace UnityEngine
 				m_Task = Task.Run(() => Http(m_Url, postData, h));
 			else
 				m_Task = Task.FromResult(ReadFile(m_Url));
+			if (IsBundleUrl(m_Url))
+			{
+				// asset bundles are engine assets that are not here: a bundle that is not found still gives its placeholder
+				m_WantsBundle = true;
+				m_Task = m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
+			}
 			s_pending.Add(this);
 		}
 
@@ -170,7 +178,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Bundle == null && (m_Done && m_Error == null || m_WantsBundle)) m_Bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(m_Url.Split('?')[0]) };
+				if (m_Bundle == null && m_Done && m_Error == null) m_Bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(m_Url.Split('?')[0]) };
 				return m_Bundle;
 			}
 		}
@@ -181,14 +189,23 @@ namespace UnityEngine
 
 		public void Dispose() { s_pending.Remove(this); }
 
-		/// <summary>The cache is never used: a download of the bundle whose assetBundle is a placeholder.</summary>
+		static bool IsBundleUrl(string url)
+		{
+			string path = url.Split('?')[0];
+			return path.EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".assetbundle", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The cache is never used: a download of the bundle, whose assetBundle is a placeholder (a 404 or a missing file is no error).</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
 			WWW w = new WWW(url);
-			w.m_WantsBundle = true;
-			w.m_Task = w.m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null) { r.error = null; } return r; });
+			if (!w.m_WantsBundle)
+			{
+				w.m_WantsBundle = true;
+				w.m_Task = w.m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
+			}
 			return w;
 		}
 
