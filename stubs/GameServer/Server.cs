@@ -188,6 +188,10 @@ namespace GameServer
 				} else {
 					code = s.Code;
 				}
+			} catch (Exception e) {
+				// a request the handler cannot read (missing or malformed field)
+				Console.Error.WriteLine("GameServer: {0} failed: {1}", req.Api, e.Message);
+				code = Player.BAD_PARAM;
 			}
 			var rows = new JsonData();
 			rows.SetJsonType(JsonType.Array);
