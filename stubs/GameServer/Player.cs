@@ -117,6 +117,9 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => Rows(new JsonData[0]);
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J02 tutorial ----------------------------------------------------------------------
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
@@ -219,6 +222,46 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
+		}
+
+		// ===== J02 =====
+
+		/// <summary>
+		/// Name entry (nickname, send_auto_suffix): 121001 empty, 121002 already the player's name, 121003 longer than 10
+		/// characters; else stored and answered as {nickname}.
+		/// </summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0) {
+				throw new ApiStatus(121001, true);
+			}
+			if (name == (string)r.Player.Profile["nickname"]) {
+				throw new ApiStatus(121002, true);
+			}
+			if (name.Length > 10) {
+				throw new ApiStatus(121003, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return row;
+		}
+
+		/// <summary>The game's first set-up after the tutorial's character choice; a second call answers 119997 (already done).</summary>
+		static JsonData InitGame(Request r)
+		{
+			var server = r.Player.Data["server"];
+			if (server.ContainsKey("initialized") && (bool)server["initialized"]) {
+				throw new ApiStatus(119997);
+			}
+			server["initialized"] = true;
+			foreach (var key in new[] { "chara_id", "navichara_id" }) {
+				if (r.Has(key)) {
+					r.Player.Profile["navicharaInfo"]["navicharaId"] = r[key];
+				}
+			}
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J03 =====
