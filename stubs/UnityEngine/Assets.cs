@@ -29,152 +29,18 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(string className)
-		{
-			Type t = GameObject.FindType(className);
-			return t == null ? null : CreateInstance(t);
-		}
 
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			ScriptableObject o = (ScriptableObject)SceneGraph.CreateInstance(type);
-			foreach (System.Reflection.MethodInfo m in MessageSender.Find(type, "Awake"))
-				if (m.GetParameters().Length == 0) { m.Invoke(o, null); break; }
-			return o;
-		}
 
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
-		public void SetDirty() { }
-	}
-
-	public enum TextureFormat
-	{
-		Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14,
-		PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ATC_RGB4 = 35, ATC_RGBA8 = 36
-	}
-
-	public enum FilterMode
-	{
-		Point = 0, Bilinear = 1, Trilinear = 2
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat = 0, Clamp = 1
-	}
 
 	public class Texture : Object
 	{
-		internal int m_Width = 1, m_Height = 1;
-
-		public virtual int width { get { return m_Width; } set { m_Width = value; } }
-		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
-		public Vector2 texelSize { get { return new Vector2(1f / width, 1f / height); } }
-		public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
+		public virtual int width { get; set; } = 1;
+		public virtual int height { get; set; } = 1;
 	}
 
-	/// <summary>Keeps its pixels; LoadImage takes the size from a PNG or JPEG header.</summary>
-	public sealed class Texture2D : Texture
-	{
-		Color[] m_Pixels;
 
-		public Texture2D() : this(1, 1) { }
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			m_Width = Math.Max(1, width);
-			m_Height = Math.Max(1, height);
-			this.format = format;
-		}
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
-		public TextureFormat format { get; private set; }
-		public int mipmapCount { get { return 1; } }
-		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
-		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
-
-		static Color[] Fill(int n, Color c) { Color[] a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
-
-		Color[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height) m_Pixels = new Color[m_Width * m_Height]; return m_Pixels; } }
-
-		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color; }
-		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * m_Width), (int)(v * m_Height)); }
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int w, int h)
-		{
-			Color[] r = new Color[w * h];
-			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
-			return r;
-		}
-		public void SetPixels(Color[] colors) { if (colors != null) Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
-		public void SetPixels(int x, int y, int w, int h, Color[] colors)
-		{
-			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
-		}
-		public Color32[] GetPixels32() { return Array.ConvertAll(Pixels, c => (Color32)c); }
-		public void SetPixels32(Color32[] colors) { SetPixels(Array.ConvertAll(colors, c => (Color)c)); }
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { m_Width = w; m_Height = h; m_Pixels = null; return true; }
-		public bool Resize(int w, int h, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(w, h); }
-		public void Compress(bool highQuality) { }
-		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-
-		public bool LoadImage(byte[] data)
-		{
-			if (data == null || data.Length < 24) return false;
-			if (data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
-			{
-				Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
-				return true;
-			}
-			if (data[0] == 0xFF && data[1] == 0xD8)
-			{
-				for (int i = 2; i + 9 < data.Length;)
-				{
-					if (data[i] != 0xFF) { i++; continue; }
-					byte marker = data[i + 1];
-					int len = (data[i + 2] << 8) | data[i + 3];
-					if (marker >= 0xC0 && marker <= 0xC3) { Resize((data[i + 7] << 8) | data[i + 8], (data[i + 5] << 8) | data[i + 6]); return true; }
-					i += 2 + len;
-				}
-			}
-			return false;
-		}
-
-		/// <summary>No encoder: an empty array.</summary>
-		public byte[] EncodeToPNG() { return new byte[0]; }
-		public byte[] EncodeToJPG() { return new byte[0]; }
-	}
-
-	public enum RenderTextureFormat
-	{
-		ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7
-	}
-
-	public sealed class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
-		public int depth { get; set; }
-		public static RenderTexture active { get; set; }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
-	}
 
 	public sealed class Shader : Object
 	{
@@ -272,79 +138,13 @@ namespace UnityEngine
 		public void Clear() { m_Props.Clear(); }
 	}
 
-	public sealed class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector4[] tangents { get; set; } = new Vector4[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
-		public int[] triangles { get; set; } = new int[0];
-		public int vertexCount { get { return vertices.Length; } }
-		public int subMeshCount { get; set; } = 1;
-		public Bounds bounds { get; set; }
-		public void Clear() { Clear(true); }
-		public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; normals = new Vector3[0]; }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
-			bounds = b;
-		}
-		public void RecalculateNormals() { }
-		public void Optimize() { }
-		public void MarkDynamic() { }
-		public int[] GetTriangles(int submesh) { return triangles; }
-		public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
-	}
 
 	public sealed class Font : Object
 	{
-		public Material material { get; set; }
-		public string[] fontNames { get; set; } = new string[0];
-		public bool dynamic { get { return true; } }
-		public int fontSize { get { return 16; } }
-		public static event Action<Font> textureRebuilt;
-		public bool HasCharacter(char c) { return true; }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
-		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
-		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 16, FontStyle.Normal); }
-		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
-		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
-		{
-			info = new CharacterInfo { index = ch, width = size * 0.6f, size = size, style = style };
-			return true;
-		}
 	}
 
-	public enum FontStyle
-	{
-		Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3
-	}
 
-	public struct CharacterInfo
-	{
-		public int index;
-		public Rect uv;
-		public Rect vert;
-		public float width;
-		public int size;
-		public FontStyle style;
-		public bool flipped;
-	}
 
-	public sealed class Sprite : Object
-	{
-		public Rect rect { get; set; }
-		public Texture2D texture { get; set; }
-		public Bounds bounds { get; set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
-	}
 
 	/// <summary>One key of an AnimationCurve.</summary>
 	public struct Keyframe
@@ -528,7 +328,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 			if (type == typeof(Shader)) return Shader.Find(name);
-			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(1, 1) { name = name };
+			if (type == typeof(Texture)) return new Texture { name = name };
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
 			Object o;

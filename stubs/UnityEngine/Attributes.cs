@@ -49,28 +49,13 @@ namespace UnityEngine
 		public readonly bool validate;
 	}
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class ContextMenuItemAttribute : PropertyAttribute
-	{
-		public readonly string name;
-		public readonly string function;
-		public ContextMenuItemAttribute(string name, string function) { this.name = name; this.function = function; }
-	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class SelectionBaseAttribute : Attribute
-	{
-	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : PropertyAttribute
@@ -119,25 +104,11 @@ namespace UnityEngine
 		public SpaceAttribute(float height) { this.height = height; }
 	}
 
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class RPC : Attribute
-	{
-	}
 
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ImageEffectOpaque : Attribute
-	{
-	}
 }
 
 namespace UnityEngine.Serialization
 {
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute
-	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-		public string oldName { get; private set; }
-	}
 }
 
 namespace UnityEngine.UI

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public RenderTexture targetTexture;
 		public bool useOcclusionCulling = true;
 		public bool hdr;
 		float m_Aspect = -1f;
@@ -145,13 +144,6 @@ namespace UnityEngine
 		public void ResetProjectionMatrix() { }
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-		public float spotAngle = 30f;
-	}
 
 	public class Renderer : Component
 	{
@@ -213,55 +205,19 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
-		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
-		public bool updateWhenOffscreen { get; set; }
-		public Bounds localBounds { get; set; }
 	}
 
-	public class LineRenderer : Renderer
-	{
-		public bool useWorldSpace { get; set; } = true;
-		public void SetVertexCount(int count) { }
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
-	}
 
-	public class TrailRenderer : Renderer
-	{
-		public float time { get; set; } = 5f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; }
-	}
 
-	public class ParticleSystemRenderer : Renderer
-	{
-	}
 
-	public sealed class MeshFilter : Component
-	{
-		Mesh m_Mesh;
-
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
-	}
 
 	// ---- physics ----
 
-	public enum QueryTriggerInteraction
-	{
-		UseGlobal = 0, Ignore = 1, Collide = 2
-	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get; set; }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
 		/// <summary>Local-space box that the collider tests against.</summary>
 		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
@@ -353,70 +309,13 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 	}
 
-	public class CharacterController : Collider
-	{
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public Vector3 center { get; set; }
-		public bool isGrounded { get { return true; } }
-		public Vector3 velocity { get; private set; }
-		public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero; return CollisionFlags.None; }
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
-	}
 
-	[Flags]
-	public enum CollisionFlags
-	{
-		None = 0, Sides = 1, Above = 2, Below = 4
-	}
 
-	public class PhysicMaterial : Object
-	{
-		public float bounciness { get; set; }
-		public float dynamicFriction { get; set; }
-		public float staticFriction { get; set; }
-	}
 
-	public enum ForceMode
-	{
-		Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2
-	}
 
-	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
 
-	/// <summary>No simulation: forces change the velocity, nothing moves the body but the code.</summary>
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
-		public bool freezeRotation { get; set; }
-		public bool detectCollisions { get; set; } = true;
-		public RigidbodyConstraints constraints { get; set; }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f); }
-		public void AddTorque(Vector3 torque) { }
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void Sleep() { }
-		public void WakeUp() { }
-		public bool IsSleeping() { return false; }
-	}
 
 	public struct RaycastHit
 	{
@@ -430,7 +329,6 @@ namespace UnityEngine
 		public Vector2 textureCoord { get { return Vector2.zero; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 	}
 
 	/// <summary>Queries against the colliders of active objects (boxes; spheres and capsules tested as their boxes).</summary>
@@ -690,25 +588,9 @@ namespace UnityEngine
 		Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1
 	}
 
-	public enum PlayMode
-	{
-		StopSameLayer = 0, StopAll = 4
-	}
 
-	public enum QueueMode
-	{
-		CompleteOthers = 0, PlayNow = 2
-	}
 
-	public enum AnimationBlendMode
-	{
-		Blend = 0, Additive = 1
-	}
 
-	public enum AnimationCullingType
-	{
-		AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3
-	}
 
 	public sealed class AnimationClip : Object
 	{
@@ -716,20 +598,8 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
-		public void ClearCurves() { }
-		public void AddEvent(AnimationEvent evt) { }
 	}
 
-	public sealed class AnimationEvent
-	{
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-	}
 
 	/// <summary>A clip's state; it lasts its clip's length (0 for the blank clips of placeholders).</summary>
 	/// <summary>A reference the engine tracks: true while it is there.</summary>
@@ -754,7 +624,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public int layer { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 		public float normalizedSpeed { get { return length > 0f ? speed / length : speed; } set { speed = value * length; } }
@@ -786,7 +655,6 @@ namespace UnityEngine
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public bool animatePhysics { get; set; }
-		public AnimationCullingType cullingType { get; set; }
 		public Bounds localBounds { get; set; }
 
 		public AnimationState this[string name]
@@ -808,10 +676,7 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { foreach (AnimationState s in m_States) if (s.name == name) return s.Playing; return false; }
 
 		public bool Play() { return clip != null ? Play(clip.name) : (m_States.Count > 0 && Play(m_States[0].name)); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-		public bool Play(string animation, PlayMode mode)
+		public bool Play(string animation)
 		{
 			AnimationState st = this[animation];
 			if (st == null) return false;
@@ -825,15 +690,12 @@ namespace UnityEngine
 
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
 		public void Blend(string animation) { Play(animation); }
 		public void Blend(string animation, float targetWeight) { Play(animation); }
 		public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation); }
 		public AnimationState PlayQueued(string animation) { return Play(animation) ? this[animation] : null; }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_StartTime = -1f; s.enabled = false; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.m_StartTime = -1f; s.enabled = false; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
@@ -868,14 +730,7 @@ namespace UnityEngine
 		public bool IsTag(string tag) { return false; }
 	}
 
-	public sealed class RuntimeAnimatorController : Object
-	{
-	}
 
-	public enum AnimatorCullingMode
-	{
-		AlwaysAnimate = 0, BasedOnRenderers = 1, CullUpdateTransforms = 1, CullCompletely = 2
-	}
 
 	/// <summary>Keeps its parameters; the controller is a missing asset, so a played state is at its end at once (normalizedTime 1).</summary>
 	public sealed class Animator : Behaviour
@@ -885,12 +740,9 @@ namespace UnityEngine
 
 		public bool applyRootMotion { get; set; }
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
 		public int layerCount { get { return 1; } }
 		public bool isInitialized { get { return true; } }
 		public bool hasRootMotion { get { return false; } }
-		public Avatar avatar { get; set; }
 
 		public static int StringToHash(string name)
 		{
@@ -941,14 +793,7 @@ namespace UnityEngine
 		public void Update(float deltaTime) { }
 	}
 
-	public sealed class Avatar : Object
-	{
-	}
 
-	public enum ParticleSystemSimulationSpace
-	{
-		Local = 0, World = 1
-	}
 
 	/// <summary>No particles: a played system is alive for its duration (looping ones until stopped).</summary>
 	public sealed class ParticleSystem : Component
@@ -969,7 +814,6 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public float playbackSpeed { get; set; } = 1f;
 		public int maxParticles { get; set; } = 1000;
-		public ParticleSystemSimulationSpace simulationSpace { get; set; }
 		public int particleCount { get { return 0; } }
 		public float time { get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; } set { m_StartTime = Time.time - value; } }
 		public bool isPlaying { get { return m_StartTime >= 0f && (loop || Time.time - m_StartTime < duration); } }

@@ -48,10 +48,6 @@ namespace UnityEngine
 		public void Stop() { m_Status = LocationServiceStatus.Stopped; }
 	}
 
-	public enum DeviceOrientation
-	{
-		Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6
-	}
 
 	public static class Input
 	{
@@ -87,7 +83,6 @@ namespace UnityEngine
 		public static bool simulateMouseWithTouches { get; set; } = true;
 		public static bool touchSupported { get { return true; } }
 		public static Vector3 acceleration { get { return new Vector3(0f, -1f, 0f); } }
-		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
 		public static LocationService location { get { return s_location; } }
 		public static bool imeIsSelected { get { return false; } }
 		public static string compositionString { get { return ""; } }

@@ -21,7 +21,6 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return m_Id; }
 
@@ -95,12 +94,6 @@ namespace UnityEngine
 		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 	}
 
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32,
-		DontSave = 52, HideAndDontSave = 61
-	}
 
 	public enum SendMessageOptions
 	{
@@ -108,10 +101,6 @@ namespace UnityEngine
 		DontRequireReceiver = 1
 	}
 
-	public enum PrimitiveType
-	{
-		Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5
-	}
 
 	/// <summary>The stand-in's scene: every GameObject in the scene, pending destroys, cloning and the placeholder rules.</summary>
 	internal static class SceneGraph

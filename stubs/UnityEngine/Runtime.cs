@@ -264,17 +264,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation
-	{
-		Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3
-	}
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
 
 	/// <summary>A 640x1136 portrait screen.</summary>
 	public static class Screen
@@ -285,22 +275,10 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; }
 		public static bool showCursor { get; set; }
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
-	}
 
 	/// <summary>Kept in memory; Save() writes PlayerPrefs.json under Application.persistentDataPath; the first access reads it.</summary>
 	public static class PlayerPrefs
@@ -398,10 +376,6 @@ namespace UnityEngine
 		internal static void Reset() { seed = 1; }
 	}
 
-	public enum DeviceType
-	{
-		Unknown = 0, Handheld = 1, Console = 2, Desktop = 3
-	}
 
 	public sealed class SystemInfo
 	{
@@ -412,7 +386,6 @@ namespace UnityEngine
 		}
 		public static string deviceModel { get { return "StandIn Device"; } }
 		public static string deviceName { get { return "standin"; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
 		public static string processorType { get { return "ARMv7"; } }
 		public static int processorCount { get { return Environment.ProcessorCount; } }
@@ -480,10 +453,4 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	public class Handheld
-	{
-		public static void Vibrate() { }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
-	}
 }

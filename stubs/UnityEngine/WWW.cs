@@ -159,20 +159,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(m_Bytes);
-				return t;
-			}
-		}
-
-		public Texture2D textureNonReadable { get { return texture; } }
-
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_Bytes); }
-
 		/// <summary>A placeholder bundle (the real bundles are engine assets).</summary>
 		public AssetBundle assetBundle
 		{
