@@ -137,6 +137,11 @@ namespace GameServer
 			Handlers["QuestListTrn"] = Session(r => r.Player.List("maps"));
 			Handlers["QuestListSubTrn"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>()
 				.Where(st => (!r.Has("type") || (int)st["type"] == r.Int("type")) && (!r.Has("map_id") || (string)st["mapId"] == r["map_id"]))));
+			// --- J05-J07 quest start and end -------------------------------------------------------
+			Handlers["PublishStartQuest"] = Session(PublishStartQuest);
+			Handlers["UseQuestAp"] = Session(UseQuestAp);
+			Handlers["QuestStart"] = Session(QuestStart);
+			Handlers["QuestEnd"] = Session(QuestEnd);
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
@@ -275,6 +280,8 @@ namespace GameServer
 			row["userUidD12"] = (string)p.Account["userUidD12"];
 			row["FriendRequest"] = p.List("friend_requests").Count;
 			row["presentNum"] = p.List("presents").Count;
+			JsonData next;
+			row["nextExp"] = Master("MstUserLevel").TryGetValue(((int)p.Profile["level"] + 1).ToString(), out next) ? (int)next["user_exp"] : (int)p.Profile["exp"];
 			row["totalPaidPoint"] = (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"];
 			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			return row;
@@ -300,6 +307,122 @@ namespace GameServer
 			int fromFree = Math.Min(free, cost);
 			p.Profile["freePoint"] = free - fromFree;
 			p.Profile["paidPoint"] = paid - (cost - fromFree);
+		}
+
+		// ===== J05-J07 =====
+
+		/// <summary>The stage of map_id/part_id (quest_id when posted); 160006 illegal_quest when there is none.</summary>
+		static JsonData Stage(Request r)
+		{
+			var st = r.Player.List("stages").Cast<JsonData>().FirstOrDefault(x => (string)x["mapId"] == r["map_id"] && (string)x["partId"] == r["part_id"]
+				&& (!r.Has("quest_id") || (string)x["questId"] == r["quest_id"]));
+			if (st == null) {
+				throw new ApiStatus(160006);
+			}
+			return st;
+		}
+
+		/// <summary>Before a quest: checks the stage and (stamina_type 1 = AP) the stamina; hands out the start id.</summary>
+		static JsonData PublishStartQuest(Request r)
+		{
+			var st = Stage(r);
+			if (r.Int("stamina_type") == 1 && (int)r.Player.Profile["stamina"] < (int)st["stamina"]) {
+				throw new ApiStatus(160004);
+			}
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = (string)st["index"];
+			q["instanceId"] = string.Empty;
+			var row = new JsonData();
+			row["startId"] = (string)q["startId"];
+			return row;
+		}
+
+		static JsonData StartedStage(Request r, string idField, string key, int mismatch)
+		{
+			var q = r.Player.Data["quest"];
+			if (string.IsNullOrEmpty((string)q[key]) || (r.Has(idField) && r[idField] != (string)q[key])) {
+				throw new ApiStatus(mismatch);
+			}
+			return r.Player.List("stages").Cast<JsonData>().First(x => (string)x["index"] == (string)q["stage"]);
+		}
+
+		/// <summary>Takes the stage's stamina for the published start (start_id): 160009 another start, 160004 not enough.</summary>
+		static JsonData UseQuestAp(Request r)
+		{
+			var st = StartedStage(r, "start_id", "startId", 160009);
+			var p = r.Player.Profile;
+			if ((int)p["stamina"] < (int)st["stamina"]) {
+				throw new ApiStatus(160004);
+			}
+			p["stamina"] = (int)p["stamina"] - (int)st["stamina"];
+			var row = new JsonData();
+			row["stamina"] = (int)p["stamina"];
+			return row;
+		}
+
+		/// <summary>Opens the quest instance of the published start: its id and the stage.</summary>
+		static JsonData QuestStart(Request r)
+		{
+			var st = StartedStage(r, "start_id", "startId", 160009);
+			var q = r.Player.Data["quest"];
+			q["instanceId"] = NewKey(16);
+			var row = new JsonData();
+			row["instanceId"] = (string)q["instanceId"];
+			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
+			row["helperList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		/// <summary>
+		/// Quest end of instance_id (160002 no such quest): adds the stage's exp (levels from MstUserLevel) and money,
+		/// its drops to the card box, marks the stage cleared; status = {exp (new total), money (gained), level}.
+		/// </summary>
+		static JsonData QuestEnd(Request r)
+		{
+			var st = StartedStage(r, r.Has("instance_id") ? "instance_id" : "send_instanceId", "instanceId", 160002);
+			var p = r.Player;
+			var prof = p.Profile;
+			int exp = (int)prof["exp"] + (int)st["exp"], level = (int)prof["level"];
+			JsonData next;
+			while (Master("MstUserLevel").TryGetValue((level + 1).ToString(), out next) && exp >= (int)next["user_exp"]) {
+				level++;
+			}
+			var row = new JsonData();
+			row["isLevelUp"] = level > (int)prof["level"];
+			if (level > (int)prof["level"]) {
+				var lv = Master("MstUserLevel")[level.ToString()];
+				prof["maxStamina"] = (int)lv["user_active"];
+				prof["stamina"] = (int)lv["user_active"];
+				prof["maxDeckCost"] = (int)lv["max_deck_cost"];
+				prof["maxFriend"] = (int)lv["friend_count"];
+			}
+			prof["exp"] = exp;
+			prof["level"] = level;
+			prof["money"] = (int)prof["money"] + (int)st["money"];
+			var status = new JsonData();
+			status["exp"] = exp;
+			status["money"] = (int)st["money"];
+			status["level"] = level;
+			row["status"] = status;
+			row["commonDropList"] = Rows(st["drops"].Cast<JsonData>().Select(d => {
+				AddCard(p, (string)d);
+				var drop = new JsonData();
+				drop["inventoryId"] = int.Parse((string)d);
+				return drop;
+			}).ToList());
+			if ((int)st["clear"] == 0 && (int)st["chapterEnd"] != 0) {
+				var first = new JsonData();
+				first["category"] = 1;
+				row["firstClear"] = first;
+			}
+			st["clear"] = 1;
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			p.Data["quest"]["instanceId"] = string.Empty;
+			p.Data["quest"]["startId"] = string.Empty;
+			return row;
 		}
 
 		// ===== J17 =====
