@@ -142,6 +142,11 @@ namespace GameServer
 			Handlers["UseQuestAp"] = Session(UseQuestAp);
 			Handlers["QuestStart"] = Session(QuestStart);
 			Handlers["QuestEnd"] = Session(QuestEnd);
+			// --- J10 team edit, J14 sale ------------------------------------------------------------
+			Handlers["SetDeckData"] = Session(SetDeckData);
+			Handlers["SetMainDeck"] = Session(SetMainDeck);
+			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
+			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
@@ -422,6 +427,68 @@ namespace GameServer
 			row["roundClearInfoList"] = Rows(new JsonData[0]);
 			p.Data["quest"]["instanceId"] = string.Empty;
 			p.Data["quest"]["startId"] = string.Empty;
+			return row;
+		}
+
+		// ===== J10, J14 =====
+
+		static JsonData Deck(Request r)
+		{
+			var deck = r.Player.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (deck == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			return deck;
+		}
+
+		/// <summary>Ids of own cards only (0 = empty slot); anything else is a bad request.</summary>
+		static JsonData Owned(Player p, string list, string key, int[] ids)
+		{
+			var own = p.List(list).Cast<JsonData>().Select(x => (int)x[key]).ToList();
+			if (ids.Any(id => id != 0 && !own.Contains(id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			return Rows(ids.Select(id => new JsonData(id)));
+		}
+
+		/// <summary>Team edit: deck_id gets user_inventory_ids, user_equip_ids, user_equip_ids_sub; answers all decks.</summary>
+		static JsonData SetDeckData(Request r)
+		{
+			var deck = Deck(r);
+			deck["deckDataList"] = Owned(r.Player, "monsters", "userInventoryId", r.Ints("user_inventory_ids"));
+			deck["deckEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids"));
+			deck["deckSubEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids_sub"));
+			return r.Player.List("decks");
+		}
+
+		static JsonData SetMainDeck(Request r)
+		{
+			r.Player.Profile["mainDeckId"] = (int)Deck(r)["deckId"];
+			return r.Player.List("decks");
+		}
+
+		/// <summary>
+		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
+		/// above 1) to the money; answers {money (new total), sellMoney}.
+		/// </summary>
+		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
+		{
+			var p = r.Player;
+			var fields = list == "monsters" ? new[] { "deckDataList" } : new[] { "deckEquipDataList", "deckSubEquipDataList" };
+			var inDeck = p.List("decks").Cast<JsonData>().SelectMany(d => fields.SelectMany(f => d[f].Cast<JsonData>().Select(v => (int)v))).ToList();
+			var sold = p.List(list).Cast<JsonData>().Where(x => ids.Contains((int)x[key])).ToList();
+			if (ids.Length == 0 || sold.Count != ids.Distinct().Count() || sold.Any(x => (x.ContainsKey("locked") && (bool)x["locked"])
+				|| inDeck.Contains((int)x[key]))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
+			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
+			p.List(list).Clear();
+			keep.ForEach(x => p.List(list).Add(x));
+			p.Profile["money"] = (int)p.Profile["money"] + gain;
+			var row = new JsonData();
+			row["money"] = (int)p.Profile["money"];
+			row["sellMoney"] = gain;
 			return row;
 		}
 

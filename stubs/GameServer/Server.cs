@@ -35,6 +35,8 @@ namespace GameServer
 		public string this[string key] { get { string v; return Fields.TryGetValue(key, out v) ? v : null; } }
 		public int Int(string key, int def = 0) { int v; return int.TryParse(this[key], out v) ? v : def; }
 		public bool Has(string key) { return !string.IsNullOrEmpty(this[key]); }
+		/// <summary>A posted id list, however joined ("1,2", "[1,2]", "1*2").</summary>
+		public int[] Ints(string key) { return System.Text.RegularExpressions.Regex.Matches(this[key] ?? string.Empty, @"\d+").Select(m => int.Parse(m.Value)).ToArray(); }
 	}
 
 	public static class Server
