@@ -147,6 +147,9 @@ namespace GameServer
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J25 honors, J27 serial code -----------------------------------------------------------
+			Handlers["SetPvpHonorIdList"] = Session(SetHonors);
+			Handlers["SerialCode"] = Session(SerialCode);
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
@@ -490,6 +493,56 @@ namespace GameServer
 			row["money"] = (int)p.Profile["money"];
 			row["sellMoney"] = gain;
 			return row;
+		}
+
+		// ===== J25, J27 =====
+
+		/// <summary>The titles shown on the profile (send_id_list, TitleData ids); answers the honor list.</summary>
+		static JsonData SetHonors(Request r)
+		{
+			var ids = r.Ints("send_id_list");
+			var honors = r.Player.List("honors");
+			var owned = honors.Count == 0 ? new List<int>() : honors[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			if (ids.Any(id => !owned.Contains(id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return honors;
+		}
+
+		/// <summary>Serial code (cp_id, code): 250001 unknown code, 250003 code of another campaign, 250002 already used; else its reward is given.</summary>
+		static JsonData SerialCode(Request r)
+		{
+			var serial = r.Player.List("serials").Cast<JsonData>().FirstOrDefault(x => (string)x["code"] == (r["code"] ?? string.Empty).Trim());
+			if (serial == null) {
+				throw new ApiStatus(250001, true);
+			}
+			if (r.Has("cp_id") && (int)serial["cp_id"] != r.Int("cp_id")) {
+				throw new ApiStatus(250003, true);
+			}
+			if ((bool)serial["used"]) {
+				throw new ApiStatus(250002, true);
+			}
+			serial["used"] = true;
+			Grant(r.Player, (int)serial["category"], serial["itemId"].ToString(), (int)serial["count"]);
+			var row = new JsonData();
+			row["itemId"] = serial["itemId"].ToString();
+			row["category"] = serial["category"].ToString();
+			row["count"] = serial["count"].ToString();
+			return row;
+		}
+
+		/// <summary>A reward by PresentData.DataCategory: 1 card, 2 item, 3 paid stones, 4 free stones, 5 money, 6 friend points.</summary>
+		public static void Grant(Player p, int category, string itemId, int count)
+		{
+			var field = new Dictionary<int, string> { { 3, "paidPoint" }, { 4, "freePoint" }, { 5, "money" }, { 6, "friendPoint" } };
+			if (category == 1) {
+				for (int i = 0; i < count; i++) AddCard(p, itemId);
+			} else if (category == 2) {
+				AddItem(p, itemId, count);
+			} else if (field.ContainsKey(category)) {
+				p.Profile[field[category]] = (int)p.Profile[field[category]] + count;
+			}
 		}
 
 		// ===== J17 =====
