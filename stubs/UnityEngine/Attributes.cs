@@ -109,8 +109,19 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+	/// <summary>Keeps a field's old serialized name.</summary>
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class FormerlySerializedAsAttribute : Attribute
+	{
+		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+		public string oldName { get; private set; }
+	}
 }
 
 namespace UnityEngine.UI
 {
+	/// <summary>The namespace of the engine's uGUI (imported by the game, none of its types used).</summary>
+	internal static class NamespaceMarker
+	{
+	}
 }
