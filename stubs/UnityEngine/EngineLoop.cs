@@ -147,6 +147,30 @@ namespace UnityEngine
 			MouseUp(pos, 0);
 		}
 
+		/// <summary>
+		/// Where a finger must touch to hit the object: the screen point of its collider's centre (or of its position)
+		/// seen by the enabled camera of highest depth whose culling mask holds the object's layer; null if none sees it.
+		/// </summary>
+		public static Vector3? ScreenPointOf(GameObject go)
+		{
+			if (go == null) return null;
+			Camera cam = null;
+			foreach (Camera c in Camera.allCameras)
+				if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth)) cam = c;
+			if (cam == null) return null;
+			Collider col = (Collider)go.FindComponent(typeof(Collider));
+			return cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
+		}
+
+		/// <summary>Taps (press and release, see Tap) where the object is on screen; false if no camera sees it.</summary>
+		public static bool TapObject(GameObject go)
+		{
+			Vector3? p = ScreenPointOf(go);
+			if (p == null) return false;
+			Tap(new Vector3(p.Value.x, p.Value.y, 0f));
+			return true;
+		}
+
 		/// <summary>Queues a frame in which the key goes down (and one in which it goes up).</summary>
 		public static void KeyPress(KeyCode key)
 		{
