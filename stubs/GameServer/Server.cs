@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -25,7 +24,7 @@ namespace GameServer
 		public ApiStatus(int code, bool business = false) : base("status " + code) { Code = code; Business = business; }
 	}
 
-	/// <summary>One call: API name, posted fields (form, query and JSON body merged) and the player.</summary>
+	/// <summary>One call: API name, posted fields (query and form merged) and the player.</summary>
 	public class Request
 	{
 		public string Api;
@@ -41,9 +40,6 @@ namespace GameServer
 
 	public static class Server
 	{
-		/// <summary>Field or query keys that may carry the API name.</summary>
-		static readonly string[] ApiKeys = { "api", "api_name", "apiname", "method", "action", "name" };
-
 		static HttpListener listener;
 		static Thread thread;
 		static readonly object sync = new object();
@@ -85,19 +81,22 @@ namespace GameServer
 
 		public static void Stop()
 		{
+			HttpListener l;
+			Thread t;
 			lock (sync) {
-				if (listener == null) {
-					return;
-				}
-				try { listener.Close(); } catch (ObjectDisposedException) { }
-				thread.Join(2000);
+				l = listener;
+				t = thread;
 				listener = null;
 				thread = null;
 				BaseUrl = null;
 			}
+			if (l != null) {
+				try { l.Close(); } catch (ObjectDisposedException) { }
+				t.Join(2000);
+			}
 		}
 
-		/// <summary>Standalone: GameServer [--port N] [--maintenance] [--player file.json]; runs until Enter or Ctrl+C.</summary>
+		/// <summary>Standalone: GameServer [--port N] [--maintenance] [--player file.json]; runs until Ctrl+C (or Enter on a console).</summary>
 		public static void Main(string[] args)
 		{
 			int port = 0;
@@ -112,7 +111,9 @@ namespace GameServer
 			Console.WriteLine("Game server stand-in listening at {0}{1}", Start(port, file), Maintenance ? " (maintenance)" : "");
 			var done = new ManualResetEvent(false);
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-			new Thread(() => { if (Console.ReadLine() != null) done.Set(); }) { IsBackground = true }.Start();
+			if (!Console.IsInputRedirected) {
+				new Thread(() => { Console.ReadLine(); done.Set(); }) { IsBackground = true }.Start();
+			}
 			done.WaitOne();
 			Stop();
 		}
@@ -219,28 +220,15 @@ namespace GameServer
 				r.InputStream.CopyTo(ms);
 				body = ms.ToArray();
 			}
-			body = Inflate(body, r.Headers["Content-Encoding"]);
-			var text = Encoding.UTF8.GetString(body).Trim();
+			var text = Encoding.UTF8.GetString(body);
 			var type = r.ContentType ?? string.Empty;
 			if (type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)) {
 				ParseMultipart(text, type, req.Fields);
-			} else if (text.StartsWith("{")) {
-				var obj = JsonMapper.ToObject(text);
-				foreach (var k in obj.Keys) {
-					req.Fields[k] = obj[k] == null ? null : obj[k].IsString ? (string)obj[k] : obj[k].ToJson();
-				}
 			} else {
-				Parse(text, req.Fields);
+				Parse(text.Trim(), req.Fields);
 			}
-			// API name: a name key, else a bare query word ("index.php?LoginCheck"), else the last path segment that is no script.
-			req.Api = ApiKeys.Select(k => req[k]).FirstOrDefault(v => !string.IsNullOrEmpty(v));
-			if (req.Api == null) {
-				req.Api = q.Split('&').FirstOrDefault(p => p.Length > 0 && !p.Contains("="));
-			}
-			if (req.Api == null) {
-				req.Api = r.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)
-					.LastOrDefault(s => !s.EndsWith(".php"));
-			}
+			// the client's loaders name the API in the query: index.php?api=<Name>
+			req.Api = req["api"];
 			return req;
 		}
 
@@ -268,28 +256,6 @@ namespace GameServer
 				var name = part.Substring(n + 6, part.IndexOf('"', n + 6) - n - 6);
 				var value = part.Substring(head + 4);
 				into[name] = value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
-			}
-		}
-
-		/// <summary>Undoes gzip / zlib / raw deflate (the client's GZDeflate) when the header or the first bytes say so.</summary>
-		static byte[] Inflate(byte[] body, string encoding)
-		{
-			Stream z = null;
-			var src = new MemoryStream(body);
-			if (body.Length > 2 && body[0] == 0x1f && body[1] == 0x8b) {
-				z = new GZipStream(src, CompressionMode.Decompress);
-			} else if (body.Length > 2 && body[0] == 0x78 && (body[0] * 256 + body[1]) % 31 == 0) {
-				z = new ZLibStream(src, CompressionMode.Decompress);
-			} else if (encoding != null && encoding.Contains("deflate")) {
-				z = new DeflateStream(src, CompressionMode.Decompress);
-			}
-			if (z == null) {
-				return body;
-			}
-			using (z)
-			using (var ms = new MemoryStream()) {
-				z.CopyTo(ms);
-				return ms.ToArray();
 			}
 		}
 	}
