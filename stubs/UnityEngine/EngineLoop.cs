@@ -156,7 +156,11 @@ namespace UnityEngine
 			if (go == null) return null;
 			Camera cam = null;
 			foreach (Camera c in Camera.allCameras)
-				if ((c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth)) cam = c;
+			{
+				if ((c.cullingMask & (1 << go.layer)) == 0) continue;
+				// a camera the scene or a prefab holds goes before one made up for a placeholder's missing reference
+				if (cam == null || (cam.gameObject.m_MadeUp && !c.gameObject.m_MadeUp) || (cam.gameObject.m_MadeUp == c.gameObject.m_MadeUp && c.depth > cam.depth)) cam = c;
+			}
 			if (cam == null) return null;
 			Collider col = (Collider)go.FindComponent(typeof(Collider));
 			return cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);

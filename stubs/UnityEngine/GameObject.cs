@@ -15,6 +15,8 @@ namespace UnityEngine
 		internal bool m_InScene;
 		/// <summary>Stands for a prefab (or a part of one) whose content is missing: asked for what it lacks, it makes it.</summary>
 		internal bool m_Placeholder;
+		/// <summary>Made up by a placeholder for a child or reference it lacked.</summary>
+		internal bool m_MadeUp;
 		readonly Transform m_Transform;
 
 		public GameObject() : this("New Game Object") { }

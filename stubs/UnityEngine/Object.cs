@@ -249,6 +249,7 @@ namespace UnityEngine
 			go.m_Tag = src.m_Tag;
 			go.m_Layer = src.m_Layer;
 			go.m_Placeholder = src.m_Placeholder;
+			go.m_MadeUp = src.m_MadeUp;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
 			map[st] = t;
@@ -353,7 +354,7 @@ namespace UnityEngine
 				if (v != null) continue;
 				if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (depth < 3 && (ft == typeof(GameObject) || ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+				else if (depth < 3 && (ft == typeof(GameObject) || ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))))
 				{
 					Transform child = c.transform.FindOrMakeChild(f.Name);
 					if (child == null) continue;

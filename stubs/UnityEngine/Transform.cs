@@ -122,6 +122,7 @@ namespace UnityEngine
 				{
 					GameObject go = new GameObject(part, false);
 					go.m_Placeholder = true;
+					go.m_MadeUp = true;
 					go.transform.m_Parent = t;
 					t.m_Children.Add(go.transform);
 					if (t.gameObject.m_InScene) Scene_Register(go);
