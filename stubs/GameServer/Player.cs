@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 
 namespace GameServer
@@ -90,13 +89,13 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The session of a logged-in call must match the one handed out at login (when the call posts one); gameuser_id
-		/// is not checked: friend calls post the other player's id under that name.
+		/// A call after login must post the session handed out by the last login (else 100002, and the client logs in
+		/// again); gameuser_id is not checked: friend calls post the other player's id under that name.
 		/// </summary>
 		static void CheckSession(Request r)
 		{
-			var acc = r.Player.Account;
-			if (r.Has("session_key") && (string)acc["session_key"] != r["session_key"]) {
+			var key = (string)r.Player.Account["session_key"];
+			if (string.IsNullOrEmpty(key) || r["session_key"] != key) {
 				throw new ApiStatus(SESSION);
 			}
 		}
@@ -114,7 +113,7 @@ namespace GameServer
 			// --- J01 boot / login -------------------------------------------------------------
 			Handlers["CreateAccount"] = CreateAccount;
 			Handlers["LoginCheck"] = LoginCheck;
-			Handlers["ClientLogNotification"] = r => Rows(new JsonData[0]);
+			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
 			// --- J02 tutorial ----------------------------------------------------------------------
@@ -175,7 +174,7 @@ namespace GameServer
 				return CreateAccount(r);
 			}
 			if (string.IsNullOrEmpty((string)acc["gameuser_id"]) || (string)acc["gameuser_id"] != r["gameuser_id"]
-				|| (r.Has("password") && (string)acc["password"] != r["password"])) {
+				|| (string)acc["password"] != r["password"]) {
 				throw new ApiStatus(NO_ACCOUNT);
 			}
 			acc["session_key"] = NewKey(32);
@@ -221,8 +220,8 @@ namespace GameServer
 		/// <summary>Play log set: '*'-separated keys and values, stored as numbers; answers the whole log.</summary>
 		static JsonData SetPlaylog(Request r)
 		{
-			var keys = (r["playlog_keys"] ?? r["keys"] ?? string.Empty).Split('*');
-			var values = (r["playlog_values"] ?? r["values"] ?? string.Empty).Split('*');
+			var keys = (r["playlog_keys"] ?? string.Empty).Split('*');
+			var values = (r["playlog_values"] ?? string.Empty).Split('*');
 			if (keys.Length != values.Length) {
 				throw new ApiStatus(BAD_PARAM);
 			}
