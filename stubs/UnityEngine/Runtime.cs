@@ -112,7 +112,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// persistentDataPath: $GAME_PERSISTENT_PATH, else a folder under the temp dir. streamingAssetsPath: $GAME_STREAMING_ASSETS,
-	/// else the repo's StreamingAssets folder (beside Assembly-CSharp.csproj, found upwards from the program's folder).
+	/// else the repo's StreamingAssets folder (beside Assembly-CSharp.csproj, found upwards from the program's folder or
+	/// the current folder, else the folder the engine stand-in was built from).
 	/// </summary>
 	public static class Application
 	{
@@ -186,6 +187,8 @@ namespace UnityEngine
 				if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
 			for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
 				if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
+			foreach (System.Reflection.AssemblyMetadataAttribute a in typeof(Application).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false))
+				if (a.Key == "RepoRoot" && File.Exists(Path.Combine(a.Value, "Assembly-CSharp.csproj"))) return a.Value;
 			return null;
 		}
 
