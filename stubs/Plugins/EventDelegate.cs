@@ -51,11 +51,11 @@ public class EventDelegate
 
 	public delegate void Callback ();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
-	Parameter[] mParameters;
-	Callback mCachedCallback;
-	bool mRawDelegate;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
+	[NonSerialized] Callback mCachedCallback;
+	[NonSerialized] bool mRawDelegate;
 
 	/// <summary>Removed from its list after it has run once.</summary>
 	public bool oneShot = false;
@@ -136,7 +136,8 @@ public class EventDelegate
 			return true;
 		}
 		if (mTarget == null) return false;
-		if (mCachedCallback != null)
+		// A copy made by Instantiate points at the copy's component: the method is then found by name.
+		if (mCachedCallback != null && ReferenceEquals(mCachedCallback.Target, mTarget))
 		{
 			mCachedCallback();
 			return true;
