@@ -141,6 +141,14 @@ namespace GameServer
 			Handlers["UseQuestAp"] = Session(UseQuestAp);
 			Handlers["QuestStart"] = Session(QuestStart);
 			Handlers["QuestEnd"] = Session(QuestEnd);
+			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
+			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
+			// --- J18 friend mock battle --------------------------------------------------------------
+			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
+			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
+			// --- J20 login bonus ---------------------------------------------------------------------
+			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
+			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
 			// --- J10 team edit, J14 sale ------------------------------------------------------------
 			Handlers["SetDeckData"] = Session(SetDeckData);
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
@@ -339,16 +347,25 @@ namespace GameServer
 			var q = r.Player.Data["quest"];
 			q["startId"] = NewKey(16);
 			q["stage"] = (string)st["index"];
-			q["instanceId"] = string.Empty;
+			q["instanceId"] = 0;
 			var row = new JsonData();
 			row["startId"] = (string)q["startId"];
 			return row;
 		}
 
+		static int NewInstance(Player p)
+		{
+			var q = p.Data["quest"];
+			q["lastInstanceId"] = (int)q["lastInstanceId"] + 1;
+			return (int)q["lastInstanceId"];
+		}
+
+		/// <summary>The stage of the quest whose key (startId or instanceId) the call posts as idField; else the mismatch status.</summary>
 		static JsonData StartedStage(Request r, string idField, string key, int mismatch)
 		{
 			var q = r.Player.Data["quest"];
-			if (string.IsNullOrEmpty((string)q[key]) || (r.Has(idField) && r[idField] != (string)q[key])) {
+			var id = q[key].ToString();
+			if (id == string.Empty || id == "0" || (r.Has(idField) && r[idField] != id) || (string)q["stage"] == string.Empty) {
 				throw new ApiStatus(mismatch);
 			}
 			return r.Player.List("stages").Cast<JsonData>().First(x => (string)x["index"] == (string)q["stage"]);
@@ -373,9 +390,9 @@ namespace GameServer
 		{
 			var st = StartedStage(r, "start_id", "startId", 160009);
 			var q = r.Player.Data["quest"];
-			q["instanceId"] = NewKey(16);
+			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
-			row["instanceId"] = (string)q["instanceId"];
+			row["instanceId"] = (int)q["instanceId"];
 			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
 			row["helperList"] = Rows(new JsonData[0]);
 			return row;
@@ -427,8 +444,123 @@ namespace GameServer
 			row["maskInfoList"] = Rows(new JsonData[0]);
 			row["roundClearCount"] = 0;
 			row["roundClearInfoList"] = Rows(new JsonData[0]);
-			p.Data["quest"]["instanceId"] = string.Empty;
+			p.Data["quest"]["instanceId"] = 0;
 			p.Data["quest"]["startId"] = string.Empty;
+			return row;
+		}
+
+		/// <summary>An id for a continue of the running quest (instance_id; 160002 when it is not the running one).</summary>
+		static JsonData PublishQuestContinueId(Request r)
+		{
+			StartedStage(r, "instance_id", "instanceId", 160002);
+			var q = r.Player.Data["quest"];
+			q["continueId"] = NewKey(16);
+			var row = new JsonData();
+			row["continueId"] = (string)q["continueId"];
+			return row;
+		}
+
+		// ===== J18 =====
+
+		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		static JsonData StartFriendBattle(Request r)
+		{
+			var p = r.Player;
+			var rival = r["rival_gameuser_id"];
+			var user = p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == rival);
+			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+				throw new ApiStatus(160006);
+			}
+			var q = p.Data["quest"];
+			q["instanceId"] = NewInstance(p);
+			q["rival"] = rival;
+			q["stage"] = string.Empty;
+			var row = new JsonData();
+			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["rivalNickName"] = (string)user["nickname"];
+			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			row["displayInfo"] = info;
+			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
+			row["battleTableSetting"] = new JsonData();
+			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			return row;
+		}
+
+		/// <summary>End of the mock battle (instance_id; 160002 when it is not the running one): no rewards.</summary>
+		static JsonData EndFriendBattle(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((string)q["rival"] == string.Empty || r["instance_id"] != q["instanceId"].ToString()) {
+				throw new ApiStatus(160002);
+			}
+			q["rival"] = string.Empty;
+			q["instanceId"] = 0;
+			var row = new JsonData();
+			row["status"] = Status(r.Player, 0);
+			row["isLevelUp"] = false;
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		/// <summary>A result's status: the player's exp total and level, with the money gained.</summary>
+		static JsonData Status(Player p, int money)
+		{
+			var status = new JsonData();
+			status["exp"] = (int)p.Profile["exp"];
+			status["money"] = money;
+			status["level"] = (int)p.Profile["level"];
+			return status;
+		}
+
+		// ===== J20 =====
+
+		/// <summary>
+		/// The login bonus sheet (state key): the first call of a day stamps the next day of the sheet (after the last it
+		/// starts again), counts a login day and gives the stamp's prize and a long-login prize reached that day.
+		/// </summary>
+		static JsonData LoginBonus(Player p, string key)
+		{
+			var lb = p.Data[key];
+			var prizes = lb["prizes"];
+			var today = DateTime.Now.ToString("yyyy-MM-dd");
+			bool stamped = (string)lb["last_day"] != today && prizes.Count > 0;
+			JsonData achieved = null;
+			if (stamped) {
+				lb["last_day"] = today;
+				lb["stamp"] = (int)lb["stamp"] % prizes.Count + 1;
+				lb["days"] = (int)lb["days"] + 1;
+				var prize = prizes[(int)lb["stamp"] - 1];
+				Grant(p, (int)prize["category"], prize["itemId"].ToString(), (int)prize["count"]);
+				achieved = lb["long"].Cast<JsonData>().FirstOrDefault(x => (int)x["days"] == (int)lb["days"]);
+				if (achieved != null) {
+					foreach (JsonData x in achieved["list"]) {
+						Grant(p, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);
+					}
+				}
+			}
+			var row = new JsonData();
+			row["sheetId"] = (int)lb["sheetId"];
+			row["normalFlag"] = stamped;
+			row["now_stamp_number"] = (int)lb["stamp"];
+			row["next_stamp_number"] = prizes.Count == 0 ? 0 : (int)lb["stamp"] % prizes.Count + 1;
+			row["bonus_prize_list"] = prizes;
+			var lg = new JsonData();
+			lg["currentDays"] = (int)lb["days"];
+			lg["completedFlag"] = lb["long"].Cast<JsonData>().All(x => (int)x["days"] <= (int)lb["days"]);
+			lg["achievedFlag"] = achieved != null;
+			if (achieved != null) {
+				lg["achievedPrize"] = achieved;
+			}
+			lg["allPrizeList"] = lb["long"];
+			row["longLoginBonus"] = lg;
 			return row;
 		}
 
