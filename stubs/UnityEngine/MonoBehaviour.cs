@@ -294,6 +294,9 @@ namespace UnityEngine
 				return;
 			}
 			Finish(co);
+			// a coroutine that yielded this one goes on at once
+			foreach (Coroutine waiting in s_running.ToArray())
+				if (!waiting.m_Done && waiting.m_Wait == co) Advance(waiting);
 		}
 
 		static void Finish(Coroutine co)
@@ -315,11 +318,13 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return phase == 2;
 			if (w is WaitForFixedUpdate) return phase == 0 && Time.frameCount > co.m_WaitFrame;
 			if (phase != 1) return false;
-			if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil - 1E-05f;
 			if (w is Coroutine c) return c.m_Done;
+			// what a coroutine yields is looked at again on a later frame
+			if (Time.frameCount <= co.m_WaitFrame) return false;
+			if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil - 1E-05f;
 			if (w is WWW www) return www.isDone;
 			if (w is AsyncOperation op) return op.isDone;
-			return Time.frameCount > co.m_WaitFrame;
+			return true;
 		}
 
 		/// <summary>phase 0: after FixedUpdate, 1: after Update, 2: end of frame.</summary>
