@@ -164,7 +164,9 @@ namespace GameServer
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
 			Handlers["GachaMain"] = Session(GachaMain);
-			// --- billing: a stand-in that never takes money -----------------------------------------
+			// --- J22 item shop; billing: a stand-in that never takes money ----------------------------
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shopId"] ?? r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
 			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 		}
 
@@ -894,6 +896,45 @@ namespace GameServer
 			entry["getState"] = 1;
 			p.List(lib).Add(entry);
 			return true;
+		}
+
+		// ===== J22 =====
+
+		/// <summary>
+		/// Buys shop_product_id with stones (costType 1) or rare points (2): 271012 bought up, 271011 too few points,
+		/// 271002 card box full, 271001 item count would pass 999 (each with the product row); else the goods are given and the product row answered.
+		/// </summary>
+		static JsonData BuyShopItem(Request r)
+		{
+			var p = r.Player;
+			var item = p.List("shop").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
+			if (item == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int price = (int)item["price"], category = (int)item["category"];
+			var itemId = item["itemId"].ToString();
+			if ((int)item["limit"] > 0 && (int)item["bought"] >= (int)item["limit"]) {
+				throw new ApiStatus(271012, true, item);
+			}
+			bool paid = (int)item["costType"] == 1;
+			if ((paid ? (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] : (int)p.Profile["rarePoint"]) < price) {
+				throw new ApiStatus(271011, true, item);
+			}
+			if (category == 1 && (p.List("monsters").Count >= (int)p.Profile["maxInventory"] || p.List("equips").Count >= (int)p.Profile["maxEquip"])) {
+				throw new ApiStatus(271002, true, item);
+			}
+			var have = p.List("items").Cast<JsonData>().FirstOrDefault(x => (string)x["item_id"] == itemId);
+			if (category == 2 && (have == null ? 0 : (int)have["num"]) + (int)item["count"] > 999) {
+				throw new ApiStatus(271001, true, item);
+			}
+			if (paid) {
+				UseStones(p, price);
+			} else {
+				p.Profile["rarePoint"] = (int)p.Profile["rarePoint"] - price;
+			}
+			Grant(p, category, itemId, (int)item["count"]);
+			item["bought"] = (int)item["bought"] + 1;
+			return item;
 		}
 
 		// ===== billing (J22) =====
