@@ -18,6 +18,8 @@ public class ApiTarget
 		SetMoney,
 		GetDeckDataAll,
 		GetBannerList,
+		GetLoginBonus,
+		GetEventLoginBonus,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory
@@ -33,6 +35,7 @@ public class ApiTarget
 		PublishStartQuest,
 		PublishQuestContinueId,
 		Pvp24QuestEnd,
+		QuestContinue,
 		FixPvpSurvivalBossArrival,
 		FixPvpSurvivalProgress,
 		// friend
