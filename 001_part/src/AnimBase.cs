@@ -159,6 +159,20 @@ public class AnimBase : MonoBehaviour
 		mAnimStepTime = 0.0f;
 	}
 
+	/// <summary>次のステップへ</summary>
+	public void NextStep()
+	{
+		NextStep(mAnimStep + 1);
+	}
+
+	/// <summary>スキル系アニメのステップ(開始・ループ・終了待ち)</summary>
+	public static class eAnimStep
+	{
+		public const int Start	= 0;
+		public const int Loop	= 1;
+		public const int End	= 2;
+	}
+
 	static public readonly float DamageInterTime = 0.10f;
 
 	public static bool IsAnimEnd(GameObject gobj)
@@ -663,5 +677,12 @@ public class AnimBase : MonoBehaviour
 		/// Count of animation numbers, not a playable state; NONE is -1, so KAMAE is 0.
 		/// </summary>
 		NUM,
+		STAND			= KAMAE,				//!< 立ち(構え)
+		WAIT			= KAMAE,				//!< 待機(構え)
+		TAKEON_S		= TAKEON,				//!< 取り込み開始
+		TAKEON_E		= TAKEON,				//!< 取り込み終了
+		DAMAGE_S_DEAD	= DEAD,					//!< ダメージからの死亡
+		DAMAGE_B_R		= BACK_DAMAGE_HIGH_W,	//!< 背面ダメージ
+		GUARD_END		= GUARD_STAND,			//!< ガード終了
 	}
 }

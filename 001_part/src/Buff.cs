@@ -1673,7 +1673,7 @@ public class Buff
 	/// type or timing. The parent comes from getParent, so a lost parent makes PARENT and distance
 	/// checks fail.
 	/// </summary>
-	public bool checkCondition(AppCharacter takechr, AppCharacter atkchr, bool boostcheck, bool onceHit = false)
+	public bool checkCondition(AppCharacter takechr, AppCharacter atkchr, bool boostcheck = false, bool onceHit = false)
 	{
 		if (!mConditionCheck && !IsCheckEffectiveCondition)
 		{
@@ -3546,6 +3546,9 @@ public class Buff
 
 	#region 定義
 
+	/// <summary>バフを受けるキャラクタ</summary>
+	public interface BuffTarget { }
+
 	public enum BuffName
 	{
 		NONAME = 0,
@@ -3593,6 +3596,27 @@ public class Buff
 		public const uint PASSIVE_CHECK = 136u;
 		public const uint CLEARBUFF_CHECK = 392u;
 		public const uint COND_CHECK = 3698u;
+	}
+
+	//! パッシブスキルが作るバフの mParamFlag
+	public const uint CHECK_NONE_ATK_DEF	= ParamFlag.COND_APPLY;							//!< 条件あり(攻撃・防御以外)
+	public const uint CHECK_AB				= ParamFlag.CONDA_APPLY | ParamFlag.CONDB_APPLY;	//!< 条件A・B
+	public const uint CHECK_C				= ParamFlag.CONDC_APPLY;						//!< 条件C
+	public const uint CHECK_NOT_TARGET		= ParamFlag.COND_SOME_APPLY;					//!< 対象以外の条件
+	public const uint CHECK_PASSIVEBUFF		= ParamFlag.PASSIVE_SKILL;						//!< パッシブスキルのバフ
+	public const uint CHECK_WITHOUT_UPDATE	= 1u << 12;										//!< 条件を監視しない(差し引き)
+
+	//! バフの追加フラグ
+	public enum BuffAddParamFlag : uint
+	{
+		IS_NOT_PASSIVE_COUNTDOWN = 1u << 13,	//!< パッシブでもカウントダウンしない
+	}
+
+	//! バフを作った仕組み
+	public enum eSystemType : uint
+	{
+		STANDARD	= 0,						//!< 通常
+		SPECIAL		= ParamFlag.SPECIAL_SKILL,	//!< スペシャルスキル
 	}
 
 	public enum eBuffTiming
@@ -3810,6 +3834,8 @@ public class Buff
 		PARTY_TURN,
 		MY_TURN,
 		WAVE_END,
+		CHRS_DEATH,		//!< キャラクタが倒れるたび
+		NONE = INVALID,
 	}
 
 	public enum eEffectiveType

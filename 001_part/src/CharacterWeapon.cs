@@ -21,6 +21,13 @@ public class CharacterWeapon : MonoBehaviour
 		public const uint MOT_DOUJIMA_EX	= (1 << 12);
 		public const uint WEAPON_MOTION_ON = (MOT_GATLING | MOT_WHIP | MOT_TWIN_KURA | MOT_FUEGUCHI2 | MOT_H_MIND_S);
 	};
+
+	/// <summary>武器の形態フラグ(mWeaponFlag)</summary>
+	public struct eWeaponFlag
+	{
+		public const uint main_reprise	= (1 << 13);	//!< 武装形態中
+		public const uint blade			= (1 << 14);	//!< ブレイド
+	}
    
 	public GameObject	mObject; // 武器オブジェクト
     public AppCharacter mParent; // 親オブジェクト

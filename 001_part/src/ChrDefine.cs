@@ -1735,6 +1735,8 @@ public class ChrDefine {
 		/// NUM is a count, not an attack type, and has no range table or name.
 		/// </summary>
 		NUM,
+		NONE = INVALID,		//!< 変更なし
+		UNKNOWN = INVALID,	//!< 未設定
 	}
 
 	/// <summary>
@@ -1742,6 +1744,7 @@ public class ChrDefine {
 	/// </summary>
 	public	enum eAffinity {
 		NONE = 0,
+		NORMAL = NONE,	//!< 強弱なし
 		STRONG,
 		WEAK,
 	}
@@ -2036,6 +2039,7 @@ public class ChrDefine {
 
 	public enum eFrameLevel {
 		NONE = 0,
+		Lv0 = NONE,
 		F1,
 		F2,
 		F3,
@@ -2136,6 +2140,7 @@ public class ChrDefine {
 
 	public enum eRace {
 		INVALID = 0,
+		UNKNOWN = INVALID,
 		GHOUL,
 		HUMAN,
 		QUINQUE,
@@ -2346,4 +2351,77 @@ public class ChrDefine {
 		PLAYER_CAGE,
 	}
 
+
+	/// <summary>ゲームモードの別名(ストーリー = 通常クエスト)</summary>
+	public static class eGameMode {
+		public const Define.eGameMode STORY = Define.eGameMode.Normal;
+	}
+
+	/// <summary>キャラクタ状態(mChrF)の状態ビット</summary>
+	public enum eChrState : uint {
+		BEGIN_SP	= CHRF._27,	//!< 必殺技開始
+		CAN_ATK		= CHRF._28,	//!< 攻撃可能
+		RESET_FLAG	= CHRF._29,	//!< フラグリセット要求
+	}
+
+	// 行動コードが使うフラグビットの別名(各フラグワードの定義ビットに対応)
+	// mAnmF
+	public const uint eANM_idle			= ANMF.STAND;			//!< 待機
+	public const uint eANM_dmg_normal	= ANMF.DAMAGE;			//!< 通常ダメージ
+	public const uint eANM_dmg			= ANMF.DAMAGE;			//!< ダメージ
+	public const uint eANM_dmg_down		= ANMF.DOWN;			//!< ダウンダメージ
+	public const uint eANM_dmg_shock	= ANMF.BUTT;			//!< 吹っ飛びダメージ
+	public const uint eANM_grd			= ANMF.GUARD;			//!< ガード
+	public const uint eANM_skill		= ANMF.SPATK;			//!< スキル
+	public const uint eANM_isspatk_any	= ANMF.SPATK | ANMF.EXATK;	//!< 必殺/覚醒攻撃のどれか
+	public const uint eANM_nxt			= ANMF.CHANGE;			//!< 次のアニメへ
+	public const uint eANM_loop			= ANMF.DEFAULT;			//!< ループアニメ
+	public const uint eANM_nlp_now		= ANMF.TURN;			//!< 非ループ再生中
+	public const uint eANM_qui_now		= ANMF.SHOT;			//!< 武器アクション中
+	public const uint eANM_qui_pend		= ANMF._31;				//!< 武器アクション保留
+	// mChrF
+	public const uint eCHR_isdead		= CHRF.DEAD;			//!< 死亡
+	public const uint eCHR_nolife		= CHRF.DEADPASS;		//!< 体力なし
+	public const uint eCHR_noard		= CHRF.NOACTIVE;		//!< 行動不可
+	public const uint eCHR_TreasureLife	= CHRF._30;				//!< 宝箱の体力
+	// mDmgF
+	public const uint eDMG_down			= DMGF.DOWN;			//!< ダウン
+	public const uint eDMG_butsdn		= DMGF.FLOAT;			//!< 吹っ飛びダウン
+	public const uint eDMG_longstiff	= DMGF.STUN;			//!< 長い硬直
+	public const uint eDMG_recover		= DMGF._27;				//!< 回復
+	// mEt2F
+	public const uint eET2_HITSTOP		= ET2F.STIFFKEEP;		//!< ヒットストップ
+	public const uint eET2_PUSH_OTHERCHR	= ET2F.WALLSTICK;	//!< 他キャラを押す
+	public const uint eET2_REPRISE_ATK	= ET2F.REVERSALACCEPT;	//!< 再攻撃
+	public const uint eET2_TreasureMonster	= ET2F.TREASURE;	//!< 宝箱モンスター
+	// mEtcF
+	public const uint eETC_UD			= ETCF.AOMUKE;			//!< 上下(あおむけ)
+	public const uint eETC_DU			= ETCF.UTUBUSE;			//!< 下上(うつぶせ)
+	public const uint eETC_ENABLE_GAME	= ETCF.FLOOR;			//!< ゲーム有効
+	public const uint eETC_ENABLE_TURN	= ETCF.CANCEL;			//!< ターン有効
+	public const uint eETC_ENABLE_GUARD	= ETCF.THROW;			//!< ガード有効
+	public const uint eETC_NEXTANIM		= ETCF.MOREJUMP;		//!< 次のアニメ
+	public const uint eETC_PUSH_ON		= ETCF.BOUND;			//!< 押し判定あり
+	public const uint eETC_PUSH_MUSKLE	= ETCF.HVR;				//!< 押し強度
+	// mNotF
+	public const uint eNOT_ENABLE_PAD	= NOTF.LEVER;			//!< 入力有効
+	public const uint eNOT_qui			= NOTF.ACT;				//!< 武器行動済み
+	// mPrgF
+	public const uint ePRG_next			= PRGF.ANMCHGFRM;		//!< 次の動作へ
+	public const uint ePRG_nxt			= PRGF.ANMCHGFRM;		//!< 次の動作へ
+	public const uint ePRG_nownow		= PRGF.ACTIVE;			//!< 開始直後
+	public const uint ePRG_pass			= PRGF.DEFAULT;			//!< 通過
+	public const uint ePRG_padrev		= PRGF.PADREV;			//!< 方向反転
+	public const uint ePRG_dmgr			= PRGF.DMGRECOVER;		//!< ダメージ回復
+	public const uint ePRG_dmstop		= PRGF.DMGFRM;			//!< ダメージ停止
+	public const uint ePRG_bstop		= PRGF.KABE;			//!< 壁で停止
+	public const uint ePRG_btrans		= PRGF.BODY;			//!< 体当たり移行
+	public const uint ePRG_bcnato		= PRGF.FALL;			//!< 落下後
+	public const uint ePRG_cnr			= PRGF.CANCELATK;		//!< キャンセル
+	public const uint ePRG_cnr_skl		= PRGF.CMBINVALID;		//!< スキルキャンセル
+	// mStateF
+	public const uint eSTAT_SSCNGING	= STATEF._27;			//!< 形態変化中
+	public const uint eSTAT_SSCNGLOCK	= STATEF._28;			//!< 形態変化ロック
+	public const uint eSTAT_SSFAIL		= STATEF._29;			//!< 形態変化失敗
+	public const uint eSTAT_PASSSKLLOCK	= STATEF._30;			//!< パッシブスキルロック
 }

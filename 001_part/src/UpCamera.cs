@@ -26,6 +26,7 @@ public class UpCamera : CameraBase
 		GodView,
 		QuarterView,
 		NearView,
+		TPSView,	//!< 肩越し視点
 	}
 
 	public float mTargetHeight = 0.0f;
