@@ -143,6 +143,7 @@ namespace GameServer
 			Handlers["QuestEnd"] = Session(QuestEnd);
 			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
+			Handlers["QuestContinue"] = Session(QuestContinue);
 			// --- J18 friend mock battle --------------------------------------------------------------
 			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
 			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
@@ -397,6 +398,10 @@ namespace GameServer
 			row["instanceId"] = (int)q["instanceId"];
 			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
 			row["helperList"] = Rows(new JsonData[0]);
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);	// the battle area drawn for this run
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 
@@ -459,6 +464,36 @@ namespace GameServer
 			q["continueId"] = NewKey(16);
 			var row = new JsonData();
 			row["continueId"] = (string)q["continueId"];
+			return row;
+		}
+
+		/// <summary>
+		/// A continue of the running quest (instance_id, continue_id from PublishQuestContinueId): takes server.continue_cost
+		/// stones; data_status (the battle reads it as a failed continue) 160002 not the running quest, 160009 other continue
+		/// id, 160007 too few stones.
+		/// </summary>
+		static JsonData QuestContinue(Request r)
+		{
+			var q0 = r.Player.Data["quest"];
+			if ((string)q0["stage"] == string.Empty || r["instance_id"] != q0["instanceId"].ToString()) {
+				throw new ApiStatus(160002, true);
+			}
+			var p = r.Player;
+			var q = p.Data["quest"];
+			if ((string)q["continueId"] == string.Empty || r["continue_id"] != (string)q["continueId"]) {
+				throw new ApiStatus(160009, true);
+			}
+			int cost = (int)p.Data["server"]["continue_cost"];
+			if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) {
+				throw new ApiStatus(160007, true);
+			}
+			UseStones(p, cost);
+			q["continueId"] = string.Empty;
+			var row = PointStatus(p);
+			row["category"] = 4;
+			row["itemId"] = 0;
+			row["count"] = cost;
+			row["cost"] = cost;
 			return row;
 		}
 
