@@ -47,7 +47,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
 
 		public int renderQueue { get { return 2000; } }
-		public bool isSupported { get { return true; } }
 
 		/// <summary>Every shader name is found (shaders are engine assets).</summary>
 		public static Shader Find(string name)
@@ -57,11 +56,6 @@ namespace UnityEngine
 			return s;
 		}
 
-		public static int PropertyToID(string name) { return Animator.StringToHash(name); }
-		public static void SetGlobalColor(string propertyName, Color color) { }
-		public static void SetGlobalFloat(string propertyName, float value) { }
-		public static void SetGlobalTexture(string propertyName, Texture tex) { }
-		public static void SetGlobalVector(string propertyName, Vector4 vec) { }
 	}
 
 	/// <summary>Keeps the values set on it.</summary>
@@ -82,23 +76,17 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; }
-		public int passCount { get { return 1; } }
-		public string[] shaderKeywords { get; set; } = new string[0];
 
 		T Get<T>(string key, T def) { return key != null && m_Props.TryGetValue(key, out object v) && v is T t ? t : def; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-		public bool HasProperty(string propertyName) { return true; }
 		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 		public void SetVector(string propertyName, Vector4 vector) { m_Props[propertyName] = vector; }
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
@@ -107,11 +95,6 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }
 		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
-		public void SetMatrix(string propertyName, Matrix4x4 matrix) { m_Props[propertyName] = matrix; }
-		public void CopyPropertiesFromMaterial(Material mat) { foreach (KeyValuePair<string, object> kv in mat.m_Props) m_Props[kv.Key] = kv.Value; }
-		public void EnableKeyword(string keyword) { }
-		public void DisableKeyword(string keyword) { }
-		public void SetPass(int pass) { }
 	}
 
 	public sealed class MaterialPropertyBlock
@@ -122,12 +105,10 @@ namespace UnityEngine
 
 		internal void CopyFrom(MaterialPropertyBlock o) { m_Props.Clear(); foreach (KeyValuePair<string, object> kv in o.m_Props) m_Props[kv.Key] = kv.Value; }
 
-		public bool isEmpty { get { return m_Props.Count == 0; } }
 		public void AddColor(string name, Color value) { m_Props[name] = (Vector4)value; }
 		public void AddFloat(string name, float value) { m_Props[name] = value; }
 		public void AddTexture(string name, Texture value) { m_Props[name] = value; }
 		public void AddVector(string name, Vector4 value) { m_Props[name] = value; }
-		public void AddMatrix(string name, Matrix4x4 value) { m_Props[name] = value; }
 		public void SetColor(string name, Color value) { AddColor(name, value); }
 		public void SetFloat(string name, float value) { AddFloat(name, value); }
 		public void SetTexture(string name, Texture value) { AddTexture(name, value); }
@@ -171,8 +152,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } set { m_Keys = value ?? new Keyframe[0]; Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); } }
 		public int length { get { return m_Keys.Length; } }
 		public Keyframe this[int index] { get { return m_Keys[index]; } }
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
 
 		public float Evaluate(float time)
 		{
@@ -201,10 +180,6 @@ namespace UnityEngine
 			return Array.IndexOf(m_Keys, key);
 		}
 
-		public void RemoveKey(int index) { List<Keyframe> l = new List<Keyframe>(m_Keys); l.RemoveAt(index); m_Keys = l.ToArray(); }
-		public int MoveKey(int index, Keyframe key) { m_Keys[index] = key; keys = m_Keys; return index; }
-		public void SmoothTangents(int index, float weight) { }
-
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
@@ -225,7 +200,6 @@ namespace UnityEngine
 	public class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
-		public Object[] allAssets { get { return asset != null ? new[] { asset } : new Object[0]; } }
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation
@@ -245,7 +219,6 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path) { return new Object[0]; }
 		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static Object GetBuiltinResource(Type type, string path) { return AssetStore.Blank(type, path); }
 		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)AssetStore.Blank(typeof(T), path); }
 		/// <summary>Objects of the type in the scene, inactive ones included.</summary>
 		public static Object[] FindObjectsOfTypeAll(Type type) { return SceneGraph.FindAll(type, true).ToArray(); }
@@ -257,13 +230,9 @@ namespace UnityEngine
 	/// <summary>A placeholder bundle: it holds (a blank of) every asset asked of it.</summary>
 	public sealed class AssetBundle : Object
 	{
-		public Object mainAsset { get { return AssetStore.Blank(typeof(GameObject), name); } }
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary) }; }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle { name = "bundle" }; }
-		public static AssetBundle CreateFromFile(string path) { return new AssetBundle { name = Path.GetFileNameWithoutExtension(path ?? "") }; }
-		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
 
 		public bool Contains(string name) { return true; }
 		public Object Load(string name) { return AssetStore.Load(name, null); }
@@ -278,8 +247,6 @@ namespace UnityEngine
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAsync(name, typeof(T)); }
 		public Object[] LoadAll() { return new Object[0]; }
 		public Object[] LoadAll(Type type) { return (Object[])Array.CreateInstance(type, 0); }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public string[] GetAllAssetNames() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

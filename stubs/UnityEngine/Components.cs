@@ -20,12 +20,8 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float depth;
 		public int cullingMask = -1;
-		public int eventMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public bool useOcclusionCulling = true;
-		public bool hdr;
 		float m_Aspect = -1f;
 
 		public static Camera main
@@ -52,22 +48,17 @@ namespace UnityEngine
 			}
 		}
 
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect
 		{
 			get { if (m_Aspect > 0f) return m_Aspect; Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		public Matrix4x4 worldToCameraMatrix
 		{
@@ -75,26 +66,6 @@ namespace UnityEngine
 		}
 
 		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				Matrix4x4 m = Matrix4x4.zero;
-				float n = nearClipPlane, f = farClipPlane;
-				if (orthographic)
-				{
-					float h = orthographicSize, w = h * aspect;
-					m.m00 = 1f / w; m.m11 = 1f / h; m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
-				}
-				else
-				{
-					float t = 1f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-					m.m00 = t / aspect; m.m11 = t; m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
-				}
-				return m;
-			}
-		}
 
 		float HalfHeightAt(float depth) { return orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -139,9 +110,6 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
-		public void Render() { }
-
-		public void ResetProjectionMatrix() { }
 	}
 
 
@@ -153,12 +121,7 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
-		public int lightmapIndex { get; set; } = -1;
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		public Material sharedMaterial
@@ -166,8 +129,6 @@ namespace UnityEngine
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
-
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
 
 		/// <summary>The renderer's own copy of its material (made on first access, as the engine does).</summary>
 		public Material material
@@ -196,7 +157,6 @@ namespace UnityEngine
 		}
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_Block = properties; }
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { if (m_Block != null) dest.CopyFrom(m_Block); else dest.Clear(); }
 	}
 
 	public class MeshRenderer : Renderer
@@ -324,9 +284,6 @@ namespace UnityEngine
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Vector3 barycentricCoordinate { get; set; }
-		public int triangleIndex { get { return -1; } }
-		public Vector2 textureCoord { get { return Vector2.zero; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
@@ -334,11 +291,8 @@ namespace UnityEngine
 	/// <summary>Queries against the colliders of active objects (boxes; spheres and capsules tested as their boxes).</summary>
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
-
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -385,16 +339,6 @@ namespace UnityEngine
 			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(start, end - start), Vector3.Distance(start, end), layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);
-		}
-
 		/// <summary>Sweeps a sphere: each collider's world box grown by the radius is tested against the ray.</summary>
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -415,18 +359,6 @@ namespace UnityEngine
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return SphereCastAll(new Ray(origin, direction), radius, maxDistance, layerMask);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit[] all = SphereCastAll(ray, radius, maxDistance, layerMask);
-			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
-			return all.Length > 0;
-		}
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
 		}
 
 		static bool RayBox(Ray ray, Bounds b, out float dist, out Vector3 normal)
@@ -463,12 +395,6 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return OverlapSphere(position, radius, layerMask).Length > 0; }
-
-		public static void IgnoreCollision(Collider a, Collider b) { }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 	}
 
 	/// <summary>Layers 0-7 have the engine's built-in names; any other name gets the next free user layer (8-31) when first asked.</summary>
@@ -496,18 +422,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) m |= 1 << l;
-			}
-			return m;
-		}
 	}
 
 	// ---- audio ----
@@ -536,17 +450,8 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool ignoreListenerVolume { get; set; }
-		public bool ignoreListenerPause { get; set; }
-		public bool bypassEffects { get; set; }
 		public int priority { get; set; } = 128;
-		public float panLevel { get; set; } = 1f;
-		public float pan { get; set; }
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public float dopplerLevel { get; set; } = 1f;
 		public float time
 		{
 			get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; }
@@ -566,13 +471,10 @@ namespace UnityEngine
 		public void Play() { m_StartTime = Time.time; }
 		public void Play(ulong delay) { Play(); }
 		public void PlayDelayed(float delay) { m_StartTime = Time.time + delay; }
-		public void PlayScheduled(double time) { Play(); }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { m_StartTime = -1f; }
 		public void Pause() { m_StartTime = -1f; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
 	public sealed class AudioListener : Behaviour
@@ -595,9 +497,7 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
 	}
 
 
@@ -626,10 +526,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : speed; } set { speed = value * length; } }
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		internal bool Playing
 		{
@@ -652,10 +548,7 @@ namespace UnityEngine
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
-		public Bounds localBounds { get; set; }
 
 		public AnimationState this[string name]
 		{
@@ -690,26 +583,11 @@ namespace UnityEngine
 
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void Blend(string animation) { Play(animation); }
-		public void Blend(string animation, float targetWeight) { Play(animation); }
-		public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation); }
-		public AnimationState PlayQueued(string animation) { return Play(animation) ? this[animation] : null; }
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_StartTime = -1f; s.enabled = false; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.m_StartTime = -1f; s.enabled = false; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationState s = this[newName];
-			if (s == null) m_States.Add(s = new AnimationState { name = newName, wrapMode = wrapMode });
-			s.clip = clip;
-		}
-		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
-		public int GetClipCount() { return m_States.Count; }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
 
@@ -721,13 +599,9 @@ namespace UnityEngine
 
 		public bool IsName(string name) { return m_Name != null && (m_Name == name || m_Name.EndsWith("." + name) || name.EndsWith("." + m_Name)); }
 		public int nameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-		public int shortNameHash { get { return nameHash; } }
-		public int fullPathHash { get { return nameHash; } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float length { get { return m_Length; } }
-		public int tagHash { get { return 0; } }
 		public bool loop { get { return false; } }
-		public bool IsTag(string tag) { return false; }
 	}
 
 
@@ -740,9 +614,6 @@ namespace UnityEngine
 
 		public bool applyRootMotion { get; set; }
 		public float speed { get; set; } = 1f;
-		public int layerCount { get { return 1; } }
-		public bool isInitialized { get { return true; } }
-		public bool hasRootMotion { get { return false; } }
 
 		public static int StringToHash(string name)
 		{
@@ -765,16 +636,10 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Params[id] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
 		public void SetInteger(string name, int value) { m_Params[StringToHash(name)] = value; }
 		public void SetInteger(int id, int value) { m_Params[id] = value; }
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
 		public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
 		public void SetTrigger(int id) { m_Params[id] = true; }
-		public void ResetTrigger(string name) { m_Params.Remove(StringToHash(name)); }
-		public void ResetTrigger(int id) { m_Params.Remove(id); }
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -784,12 +649,6 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f }; }
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public bool IsInTransition(int layerIndex) { return false; }
-		public string GetLayerName(int layerIndex) { return "Base Layer"; }
-		public float GetLayerWeight(int layerIndex) { return 1f; }
-		public void SetLayerWeight(int layerIndex, float weight) { }
-		public void Rebind() { }
 		public void Update(float deltaTime) { }
 	}
 
@@ -803,22 +662,8 @@ namespace UnityEngine
 		public float duration { get; set; } = 5f;
 		public bool loop { get; set; } = true;
 		public bool playOnAwake { get; set; } = true;
-		public float startDelay { get; set; }
-		public float startLifetime { get; set; } = 5f;
-		public float startSpeed { get; set; } = 5f;
-		public float startSize { get; set; } = 1f;
-		public float startRotation { get; set; }
-		public Color startColor { get; set; } = Color.white;
-		public float gravityModifier { get; set; }
-		public float emissionRate { get; set; } = 10f;
-		public bool enableEmission { get; set; } = true;
-		public float playbackSpeed { get; set; } = 1f;
-		public int maxParticles { get; set; } = 1000;
-		public int particleCount { get { return 0; } }
 		public float time { get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; } set { m_StartTime = Time.time - value; } }
 		public bool isPlaying { get { return m_StartTime >= 0f && (loop || Time.time - m_StartTime < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
-		public bool isPaused { get { return false; } }
 		public void Play() { m_StartTime = Time.time; }
 		public void Play(bool withChildren) { Play(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
 		public void Stop() { m_StartTime = -1f; }
@@ -827,11 +672,5 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public bool IsAlive() { return isPlaying; }
-		public bool IsAlive(bool withChildren) { return isPlaying; }
-		public void Emit(int count) { }
-		public void Simulate(float t) { }
-		public void Simulate(float t, bool withChildren) { }
-		public void Simulate(float t, bool withChildren, bool restart) { }
 	}
 }

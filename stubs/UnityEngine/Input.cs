@@ -65,29 +65,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
-		public static bool GetKey(string name) { return false; }
-		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetKeyUp(string name) { return false; }
-		public static bool GetButton(string buttonName) { return false; }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static float GetAxisRaw(string axisName) { return 0f; }
-		public static bool anyKey { get { return s_keysHeld.Count > 0 || s_held[0] || s_held[1] || s_held[2]; } }
-		public static bool anyKeyDown { get { return s_keysDown.Count > 0 || s_down[0] || s_down[1] || s_down[2]; } }
 		public static string inputString { get { return s_inputString; } }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
-		public static Vector3 acceleration { get { return new Vector3(0f, -1f, 0f); } }
 		public static LocationService location { get { return s_location; } }
-		public static bool imeIsSelected { get { return false; } }
-		public static string compositionString { get { return ""; } }
-		public static Vector2 compositionCursorPos { get; set; }
-		public static void ResetInputAxes() { }
 
 		/// <summary>Start of a frame: one-frame flags (down/up, ended touches, typed text) are cleared.</summary>
 		internal static void BeginFrame()

@@ -12,7 +12,6 @@ namespace UnityEngine
 		static int s_nextId;
 		string m_Name;
 		internal bool m_Destroyed;
-		internal bool m_DontDestroy;
 		readonly int m_Id = ++s_nextId;
 
 		public virtual string name
@@ -57,17 +56,8 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) SceneGraph.DestroyNow(obj); }
 
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			if (IsNull(target)) return;
-			GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
-			if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
-			target.m_DontDestroy = true;
-		}
+		/// <summary>There is one scene, never unloaded: nothing to do.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) { return SceneGraph.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
 
@@ -91,7 +81,6 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return SceneGraph.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
 
-		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 	}
 
 
@@ -194,13 +183,6 @@ namespace UnityEngine
 				}
 			foreach (GameObject go in objects) go.m_Destroyed = true;
 			objects.Clear();
-		}
-
-		/// <summary>Application.LoadLevel: destroys all roots not marked DontDestroyOnLoad.</summary>
-		internal static void UnloadScene()
-		{
-			foreach (GameObject go in Roots())
-				if (!go.m_DontDestroy) DestroyGameObject(go);
 		}
 
 		// ---- cloning ----

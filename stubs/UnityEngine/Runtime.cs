@@ -16,18 +16,12 @@ namespace UnityEngine
 		static float s_timeScale = 1f;
 
 		public static float time { get { return s_time; } }
-		public static float timeSinceLevelLoad { get { return s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float unscaledTime { get { return s_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_frameCount > 0 ? FrameSeconds : 0f; } }
-		public static float fixedTime { get { return s_fixedTime; } }
 		public static float fixedDeltaTime { get; set; } = FrameSeconds;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float realtimeSinceStartup { get { return s_realtime; } }
 		public static int frameCount { get { return s_frameCount; } }
-		public static int renderedFrameCount { get { return s_frameCount; } }
-		public static int captureFramerate { get; set; }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
 
 		internal static void Advance()
@@ -57,9 +51,6 @@ namespace UnityEngine
 	/// <summary>Logs to the console (and to Application.logMessageReceived).</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
-
 		static void Write(LogType type, object message)
 		{
 			string s = message == null ? "Null" : message.ToString();
@@ -77,12 +68,10 @@ namespace UnityEngine
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
 		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
 		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
@@ -123,8 +112,6 @@ namespace UnityEngine
 		static readonly List<LogCallback> s_logCallbacks = new List<LogCallback>();
 		internal static readonly List<string> s_openedUrls = new List<string>();
 		internal static bool s_quitRequested;
-		static string s_loadedLevelName = "";
-		static int s_loadedLevel;
 
 		public static event LogCallback logMessageReceived;
 
@@ -141,8 +128,6 @@ namespace UnityEngine
 			if (handler != null) s_logCallbacks.Add(handler);
 		}
 
-		public static void RegisterLogCallbackThreaded(LogCallback handler) { RegisterLogCallback(handler); }
-
 		public static string persistentDataPath
 		{
 			get
@@ -156,11 +141,6 @@ namespace UnityEngine
 				}
 				return s_persistent;
 			}
-		}
-
-		public static string temporaryCachePath
-		{
-			get { string p = Path.Combine(persistentDataPath, "Cache"); Directory.CreateDirectory(p); return p; }
 		}
 
 		public static string streamingAssetsPath
@@ -192,26 +172,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static string dataPath { get { return RepoRoot() ?? AppContext.BaseDirectory; } }
-
 		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isWebPlayer { get { return false; } }
-		public static bool isLoadingLevel { get { return false; } }
 		public static bool runInBackground { get; set; }
 		public static string version { get; internal set; } = "1.0.0";
-		public static string bundleIdentifier { get; internal set; } = "com.example.game";
-		public static string unityVersion { get { return "4.6.9f1"; } }
-		public static string productName { get { return "Game"; } }
-		public static string companyName { get { return ""; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string loadedLevelName { get { return s_loadedLevelName; } }
-		public static int loadedLevel { get { return s_loadedLevel; } }
-		public static int levelCount { get { return 1; } }
 
 		/// <summary>Records the URL (EngineLoop.OpenedURLs); nothing is opened.</summary>
 		public static void OpenURL(string url)
@@ -229,29 +197,6 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		public static void CancelQuit() { s_quitRequested = false; }
-
-		/// <summary>There are no scenes: destroys every root not kept by DontDestroyOnLoad, then sends OnLevelWasLoaded.</summary>
-		public static void LoadLevel(string name)
-		{
-			SceneGraph.UnloadScene();
-			s_loadedLevelName = name;
-			LifeCycle.Broadcast("OnLevelWasLoaded", s_loadedLevel);
-		}
-
-		public static void LoadLevel(int index)
-		{
-			s_loadedLevel = index;
-			LoadLevel(index.ToString());
-		}
-
-		public static void LoadLevelAdditive(string name) { }
-		public static void LoadLevelAdditive(int index) { }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return new AsyncOperation(); }
-		public static void CaptureScreenshot(string filename) { }
-		public static void ExternalCall(string functionName, params object[] args) { }
-
 		internal static void Reset()
 		{
 			s_persistent = null;
@@ -259,8 +204,6 @@ namespace UnityEngine
 			s_openedUrls.Clear();
 			s_quitRequested = false;
 			s_logCallbacks.Clear();
-			s_loadedLevelName = "";
-			s_loadedLevel = 0;
 			targetFrameRate = -1;
 			runInBackground = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -274,12 +217,6 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 640;
 		public static int height { get; internal set; } = 1136;
-		public static float dpi { get { return 326f; } }
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static bool showCursor { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
 
@@ -370,11 +307,6 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
 		/// <summary>min and max inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
-		public static Quaternion rotationUniform { get { return rotation; } }
 
 		internal static void Reset() { seed = 1; }
 	}
@@ -387,73 +319,35 @@ namespace UnityEngine
 		{
 			get { string id = Environment.GetEnvironmentVariable("GAME_DEVICE_ID"); return string.IsNullOrEmpty(id) ? "0000standin0device0id0000000000000000000" : id; }
 		}
-		public static string deviceModel { get { return "StandIn Device"; } }
-		public static string deviceName { get { return "standin"; } }
-		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
-		public static string processorType { get { return "ARMv7"; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
-		public static int systemMemorySize { get { return 2048; } }
-		public static int graphicsMemorySize { get { return 512; } }
-		public static string graphicsDeviceName { get { return "StandIn GPU"; } }
-		public static bool supportsGyroscope { get { return false; } }
-		public static bool supportsVibration { get { return true; } }
-		public static bool supportsLocationService { get { return false; } }
 	}
 
 	public sealed class Profiler
 	{
-		public static bool enabled { get; set; }
 		public static uint usedHeapSize { get { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); } }
-		public static uint GetMonoHeapSize() { return usedHeapSize; }
-		public static uint GetMonoUsedSize() { return usedHeapSize; }
-		public static void BeginSample(string name) { }
-		public static void EndSample() { }
 	}
 
 	/// <summary>The asset bundle cache: always ready, never holds anything.</summary>
 	public sealed class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool enabled { get; set; } = true;
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-		public static long spaceFree { get { return maximumAvailableDiskSpace; } }
-		public static long spaceOccupied { get { return 0; } }
 		public static bool CleanCache() { return true; }
-		public static bool IsVersionCached(string url, int version) { return false; }
-		public static bool MarkAsUsed(string url, int version) { return false; }
 	}
 
 	/// <summary>Immediate-mode GUI: nothing is drawn, buttons are never pressed.</summary>
 	public class GUI
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
-		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void Label(Rect position, string text) { }
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return false; }
-		public static string TextField(Rect position, string text) { return text; }
-		public static string TextArea(Rect position, string text) { return text; }
-		public static bool Toggle(Rect position, bool value, string text) { return value; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
 	public class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawRay(Ray r) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 }

@@ -140,14 +140,10 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_Bytes.Length; } }
-		public int size { get { return m_Bytes.Length; } }
 		/// <summary>Transport error text, or the HTTP status ("404 Not Found") when it is not 2xx; null when fine.</summary>
 		public string error { get { return m_Error; } }
 		public byte[] bytes { get { return m_Bytes; } }
 		public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
-		public int threadPriority { get; set; }
 
 		public string text
 		{
@@ -168,10 +164,6 @@ namespace UnityEngine
 				return m_Bundle;
 			}
 		}
-
-		public AudioClip audioClip { get { return GetAudioClip(false); } }
-		public AudioClip GetAudioClip(bool threeD) { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_Url) }; }
-		public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD); }
 
 		public void Dispose() { s_pending.Remove(this); }
 
