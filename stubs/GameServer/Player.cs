@@ -305,10 +305,14 @@ namespace GameServer
 			return row;
 		}
 
-		/// <summary>Takes stones (server.recovery_cost; free ones first) and fills the stamina up; answers points and stamina.</summary>
+		/// <summary>Takes stones (server.recovery_cost; free ones first) and fills the stamina up; answers points and stamina; data_status 160007 with too few stones.</summary>
 		static JsonData Recovery(Player p, string stamina, string max)
 		{
-			UseStones(p, (int)p.Data["server"]["recovery_cost"]);
+			int cost = (int)p.Data["server"]["recovery_cost"];
+			if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) {
+				throw new ApiStatus(160007, true);	// need_paidpoint: stamina unchanged
+			}
+			UseStones(p, cost);
 			p.Profile[stamina] = (int)p.Profile[max];
 			var row = PointStatus(p);
 			row[stamina] = (int)p.Profile[stamina];
