@@ -146,7 +146,7 @@ public partial class AppCharacter : MonoBehaviour
 		return false;
 	}
 
-	public AppCharacter FindNearChar(float range)
+	public AppCharacter FindNearChar(float range = float.PositiveInfinity)
 	{
 		return this.FindNearCharFromPos(range, base.transform.position, null);
 	}
@@ -901,7 +901,7 @@ public partial class AppCharacter : MonoBehaviour
 		if ((this.CurrentAnimNo == AnimBase.eANIMNO.DASHATK && this.CurrentAnim.AnimStep == 3) || (this.CurrentAnimNo == AnimBase.eANIMNO.WALLATK && this.CurrentAnim.AnimStep == 4))
 		{
 			target.ReqTextEft(ChrDefine.eTextEft.UNARMED);
-			Vector3 vector = this.CalcPushDir(target, base.transform.position);
+			Vector3 vector = CalcPushDir(target, base.transform.position);
 			if (vector.magnitude > 0.0001f)
 			{
 				this.SetDir(-vector);
@@ -965,7 +965,7 @@ public partial class AppCharacter : MonoBehaviour
 			if (!flag)
 			{
 				target.relativeChrDir(this);
-				Vector3 vector2 = this.CalcPushDir(target, base.transform.position);
+				Vector3 vector2 = CalcPushDir(target, base.transform.position);
 				if (vector2.magnitude > 0.0001f)
 				{
 					this.SetDir(-vector2);

@@ -94,7 +94,7 @@ public class Buff
 	private string _parentName = string.Empty;
 	public uint mParamFlag;
 
-	public static Dictionary<BuffName, string> mBuffNameList = new Dictionary<BuffName, string>
+	public static BuffNameList mBuffNameList = new BuffNameList
 	{
 		{ BuffName.GHOUL_RECOVERY, "ghoul_regene_heal" },
 		{ BuffName.GHOUL_EXTEND_RECOVERY, "ghoul_extend_regene_heal" },
@@ -3615,8 +3615,15 @@ public class Buff
 	//! バフを作った仕組み
 	public enum eSystemType : uint
 	{
-		STANDARD	= 0,						//!< 通常
-		SPECIAL		= ParamFlag.SPECIAL_SKILL,	//!< スペシャルスキル
+		STANDARD		= 0,						//!< 通常
+		SPECIAL			= ParamFlag.SPECIAL_SKILL,	//!< スペシャルスキル
+		SPECIAL_TARGET	= ParamFlag.SPECIAL_SKILL | ParamFlag.COND_APPLY,	//!< 対象条件付きのスペシャルスキル
+	}
+
+	//! バフ名の表(BuffName でも、その番号でも引ける)
+	public class BuffNameList : Dictionary<BuffName, string>
+	{
+		public string this[int index] { get { return this[(BuffName)index]; } }
 	}
 
 	public enum eBuffTiming

@@ -328,7 +328,7 @@ public class SpecialSkill : BaseSkill
 		case eSpecialSkillTarget.PARTY:	//パーティ全体に効果を与える
 			{
 				//パーティ情報取得
-				AppCharacter[] PartyList = mParent.getPartyList();
+				AppCharacter[] PartyList = mParent.getPartyList().ToArray();
 				//パーティメンバー分、効果を追加
 				for(int j = 0; j < PartyList.Length; ++j)
 				{
@@ -343,7 +343,7 @@ public class SpecialSkill : BaseSkill
 		case eSpecialSkillTarget.PARTY_COND:	//条件付きでパーティ全体に効果を与える
 			{
 				//パーティ情報取得
-				AppCharacter[] PartyList = mParent.getPartyList();
+				AppCharacter[] PartyList = mParent.getPartyList().ToArray();
 				//パーティメンバー分、効果を追加
 				for(int j = 0; j < PartyList.Length; ++j)
 				{
