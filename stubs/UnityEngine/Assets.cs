@@ -1,6 +1,6 @@
 // The engine's stand-in (UnityEngine): assets. Prefabs, art, sounds, fonts and asset bundles are engine assets that are
 // not here: Resources and AssetBundle hand out blank placeholders of the requested type; a TextAsset comes from
-// StreamingAssets when a file of that name exists.
+// StreamingAssets when a file of that path or name (.txt/.xml/.json/.bytes/.csv, in any folder there) exists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -265,6 +265,12 @@ namespace UnityEngine
 				string f = Path.Combine(root, path + ext);
 				if (File.Exists(f)) return f;
 			}
+			// a bundle's or Resources' text asset is found by its name in any folder under StreamingAssets
+			string name = Path.GetFileName(path);
+			if (name.Length == 0 || !Directory.Exists(root)) return null;
+			foreach (string ext in s_textExt)
+				foreach (string f in Directory.EnumerateFiles(root, name + ext, SearchOption.AllDirectories))
+					return f;
 			return null;
 		}
 
