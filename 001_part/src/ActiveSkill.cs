@@ -166,6 +166,7 @@ public class ActiveSkill : BaseSkill
     public enum eSkillAreaType
     {
         INVALID = 0,		// 範囲無し
+        NULL = INVALID,
         LINE,						// 直線 (rect) X : 外側の再奥端から 内側の再手前端の内側 Y : 外側の再奥端から外側の再奥端 Z : cX - mZ * 0.5
         CIRCLE,					// 円   (circle)   X : 内側の半径 ( キャラクター位置なら0で通る ) Y : 外側の半径     
         FAN_90,					// 扇形 (fan90)     X : 距離  Y : 横幅

@@ -678,6 +678,7 @@ public class AnimBase : MonoBehaviour
 		/// </summary>
 		NUM,
 		STAND			= KAMAE,				//!< 立ち(構え)
+		IDLE			= KAMAE,				//!< 待機(構え)
 		WAIT			= KAMAE,				//!< 待機(構え)
 		TAKEON_S		= TAKEON,				//!< 取り込み開始
 		TAKEON_E		= TAKEON,				//!< 取り込み終了

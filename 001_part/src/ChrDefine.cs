@@ -1735,6 +1735,7 @@ public class ChrDefine {
 		/// NUM is a count, not an attack type, and has no range table or name.
 		/// </summary>
 		NUM,
+		RANGEBUF = KNOCK,	//!< 範囲バフ(誘導線の5本目)
 		NONE = INVALID,		//!< 変更なし
 		UNKNOWN = INVALID,	//!< 未設定
 	}

@@ -958,6 +958,13 @@ public class PassiveSkill : BaseSkill
 	{
 
 	}
+
+	/// <summary>Wave 開始時: かけていたバフを外して、その Wave の条件でかけ直す</summary>
+	public void WaveBeginUpdate()
+	{
+		clearPassiveBuff();
+		checkWaveBeginEffective();
+	}
 	public void StartApply( bool questStart )
 	{
 		setPassiveSkill( questStart );

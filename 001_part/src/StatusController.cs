@@ -118,6 +118,9 @@ public class StatusController : MonoBehaviour
         }
     }
 
+    /// <summary>攻撃ポイント(Wave 開始時に元の値として覚える)</summary>
+    public int AP { get; set; }
+
     /// <summary>
     /// A hybrid on ghoul base gets only the sub weapon's life bonus. Otherwise the main weapon adds
     /// its bonus only while owned and not broken.
