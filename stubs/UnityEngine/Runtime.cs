@@ -204,6 +204,7 @@ namespace UnityEngine
 			s_openedUrls.Clear();
 			s_quitRequested = false;
 			s_logCallbacks.Clear();
+			logMessageReceived = null;
 			targetFrameRate = -1;
 			runInBackground = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
