@@ -594,19 +594,19 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string m_Name;
+		internal bool m_Any;
 		internal float m_NormalizedTime;
-		internal float m_Length;
 
-		public bool IsName(string name) { return m_Name != null && (m_Name == name || m_Name.EndsWith("." + name) || name.EndsWith("." + m_Name)); }
+		/// <summary>On a placeholder's animator (its controller is missing) every state asked about is the current one, at its end.</summary>
+		public bool IsName(string name) { return m_Any || (m_Name != null && (m_Name == name || m_Name.EndsWith("." + name) || name.EndsWith("." + m_Name))); }
 		public int nameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
-		public bool loop { get { return false; } }
 	}
 
-
-
-	/// <summary>Keeps its parameters; the controller is a missing asset, so a played state is at its end at once (normalizedTime 1).</summary>
+	/// <summary>
+	/// Keeps its parameters. The controller is a missing asset: a played state is at its end at once (normalizedTime 1),
+	/// and on a placeholder (a prefab whose content is missing) every state asked about by IsName is the current one.
+	/// </summary>
 	public sealed class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
@@ -648,7 +648,10 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName); }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo { m_Name = m_State, m_Any = gameObject != null && gameObject.m_Placeholder, m_NormalizedTime = 1f };
+		}
 		public void Update(float deltaTime) { }
 	}
 
