@@ -1,0 +1,5 @@
+/// <summary>A row of the audio clip settings table.</summary>
+[System.Serializable]
+public class AudioClipsetting : ISetting
+{
+}
