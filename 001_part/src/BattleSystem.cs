@@ -379,6 +379,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		UNKNOWN = -1,
 		ENTER = 0,
 		MAIN,
+		INIT, SETUP, READY, APPEAR_BOSS, WAVE_CUTIN, TURN_UPDATE, NEXT_BLOCK, CLEAR, STAGE_CLEAR, STAGE_CLEAR_DEMO_WAIT, STAGE_CLEAR_DEMO_NEXT, STAGE_CLEAR_GET_WAIT, STAGE_CLEAR_TAP_WAIT, CLEAR_TAP_WAIT, ROULETTE24, FAILED, RETIRE, CONTINUE_WAIT, CONTINUE_END, ALL_REVIVE, RESULT, RETURN_TITLE, END, EXIT,
 		MAXNUM,
 	};
 
@@ -423,6 +424,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		USER_SKILL_SETUP,
 		ENEMY_SKILL_WAIT,
 		MESSAGE_WAIT,
+		INPUT_WAIT, PL_TURN, PL_ATTACK, PL_ATTACK_END, SYNC, ONEMORE_DEMO_CHECK, ONEMORE_DEMO_WAIT, TUTORIAL_RESTART, EM_ATTACK_PRE, EM_ATTACK, GET_ITEM, TURN_END, GAME_END,
 		MAXNUM,
 		/// <summary>
 		/// This value sits after MAXNUM, so it is larger than MAXNUM. A table sized by MAXNUM has
@@ -435,6 +437,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 	{
 		ATTACK = 0,
 		WALK,
+		NormalAtk, SkillUseAtk, SkillUseAtkArea, SkillUseBuildUp, SkillUseBuildUp_Wait, SkillUseAreaBuildUp, SkillUseAreaBuildUp_Wait, Wait, Invalid, INVALID = Invalid,
 	};
 
 	public struct eCommonAct
@@ -498,6 +501,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		public Player1VS1DemoSelect.MotionType type;
 		public float rotX;
 		public float dist;
+		public float boss_se, firstcamera_on, ui_revert;
+		public Vector2 warning_on, bosscamera_on, telop_on, condition_on, camera_revert;
 		static float[] mrotX = new float[]{310, 330, 30, 50};
 	}
 
@@ -506,6 +511,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		public int silueUsedNum;
 		public bool isFirstSpecial;
 		public Player1VS1DemoSelect.MotionType data;
+		public float enemy_se, telop_on, vs_info;
+		public Vector2 nextcamera_set, camera_revert, wave_cutin;
+		// The whole configured length of the appear sequence.
+		public float GetTotalTime { get { return telop_on + nextcamera_set.y + vs_info + camera_revert.y + wave_cutin.y; } }
 	}
 
 	public struct RivalAppearParam
@@ -518,6 +527,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
 		public Player1VS1DemoSelect.MotionType type;
 		public RivalAppearFinish.Special special;
+		public float enemy_se, vs_on, vs_info;
+		public Vector2 telop_on, leaderskill_set, nextcamera_set, camera_revert, wave_cutin;
 	}
 
 	public enum eEnemyStep
@@ -594,6 +605,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
 		public UnityEngine.Object sender;
 		public UnityEngine.Object receiver;
+		public MonoBehaviour mOwner;
+		public Action<T> mCallBack;
 	}
 	public delegate void StepChangeFunc<T>(T from, T to);
 

@@ -52,7 +52,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		// a hate unit exists.
 		if( skill.mSkillArea == ActiveSkill.eSkillAreaType.ALL )
 		{
-			AppCharacter[] targetChrs = skill.getSkillTargetPlayer( atkChr );
+			AppCharacter[] targetChrs = skill.getSkillTargetPlayer( atkChr ).ToArray();
 
 			foreach( AppCharacter chr in targetChrs )
 			{
@@ -76,7 +76,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 		{
 			float radius = ChrDefine.GetSkillRange( atkChr, skill.mAreaValue1 );
 			
-			AppCharacter[] targetChrs = skill.getSkillTargetPlayer( atkChr );
+			AppCharacter[] targetChrs = skill.getSkillTargetPlayer( atkChr ).ToArray();
 			bool isHit = false;
 
 			foreach( AppCharacter chr in targetChrs )
@@ -197,7 +197,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
 					int hitnum = 0;
 
-					AppCharacter[] targetChrs = skill.getSkillTargetPlayer(atkChr);
+					AppCharacter[] targetChrs = skill.getSkillTargetPlayer(atkChr).ToArray();
 					
 					foreach( AppCharacter chr in targetChrs )
 					{

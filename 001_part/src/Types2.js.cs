@@ -14,7 +14,7 @@ public class PvP24BossQuestStartResult : PvPBossQuestStartResult
 /// </summary>
 public class JsonData_Pvp24QuestEndDummy : JsonData
 {
-
+	public static System.Collections.Generic.Dictionary<string, Pvp24QuestEndResult> GetAll() { return Pvp24QuestEndGetter.GetAll(); }
 }
 
 /// <summary>
@@ -82,7 +82,7 @@ public class PvP24QuestStartResult : PvPQuestStartResult
 /// </summary>
 public class JsonData_PvpBossQuestEndDummy : JsonData
 {
-
+	public static System.Collections.Generic.Dictionary<string, PvpQuestEndResult> GetAll() { return PvpBossQuestEndGetter.GetAll(); }
 }
 
 /// <summary>
@@ -148,7 +148,7 @@ public class PvPBossQuestStartResult : ISetting
 /// </summary>
 public class JsonData_PvpQuestEndDummy : JsonData
 {
-
+	public static System.Collections.Generic.Dictionary<string, PvpQuestEndResult> GetAll() { return PvpQuestEndGetter.GetAll(); }
 }
 
 /// <summary>

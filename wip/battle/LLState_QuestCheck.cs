@@ -1,0 +1,89 @@
+using System;
+
+/// <summary>
+/// The step before a quest and after it. Built with a quest to start, it loads the dummy
+/// location (where QuestStart puts its loaders), runs the quest start chain (start id, stamina or
+/// battle points, quest start) and moves to the quest state; on an error it goes back (the back
+/// action, or the lobby). Built with the quest just played or its result, it returns to the lobby.
+/// </summary>
+public class LLState_QuestCheck : ILLState
+{
+	public QuestCheckTelegram telegram;
+	public QuestResultTelegram resultTelegram;
+	public Action backAction;
+	private bool mIsQuestEnd;
+	private bool mLoaded;
+
+	public LLState_QuestCheck(int mapid, int partid, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
+	{
+		telegram = new QuestCheckTelegram()
+		{
+			mapid = mapid,
+			partid = partid,
+			questid = questid,
+			friend = friend,
+			questName = questName,
+			selectDeck = selectDeck,
+			gamemode = Define.eGameMode.Normal,
+		};
+		this.backAction = backAction;
+	}
+
+	public LLState_QuestCheck(Quest quest)
+	{
+		telegram = quest != null ? quest.questtelegram : null;
+		mIsQuestEnd = true;
+	}
+
+	public LLState_QuestCheck(QuestResultTelegram result)
+	{
+		resultTelegram = result;
+		mIsQuestEnd = true;
+	}
+
+	public override UnityEngine.GameObject location_instance
+	{
+		get { return mLoaded && LocationEntityBase<DummyLocation>.getInstance() != null ? LocationEntityBase<DummyLocation>.getInstance().gameObject : null; }
+	}
+
+	public override void Execute()
+	{
+		if (mIsQuestEnd)
+		{
+			BackGroundFrame.next_state = new LLState_Lobby();
+			RemoveLocation();
+			return;
+		}
+		LocationEntityBase<DummyLocation>.LoadLocation(() =>
+		{
+			mLoaded = true;
+			QuestStart.stepCallQuestStart(telegram, QuestStart.StartQuestStep.STARTID_PUBLISH, () =>
+			{
+				BackGroundFrame.next_state = new LLState_Quest(telegram);
+				RemoveLocation();
+			}, back);
+		});
+	}
+
+	void back()
+	{
+		RemoveLocation();
+		if (backAction != null)
+		{
+			backAction();
+		}
+		else
+		{
+			BackGroundFrame.next_state = new LLState_Lobby();
+		}
+	}
+
+	public override void Close()
+	{
+		if (mLoaded)
+		{
+			mLoaded = false;
+			LocationEntityBase<DummyLocation>.ClearLocation();
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+
+/// <summary>
+/// Plays a story sequence (location VSequence with the event id), then runs the end action and
+/// goes on to the next state. Built from a quest state, the event is the quest's opening event;
+/// returnState is the state type the sequence was started from.
+/// </summary>
+public class LLState_VSequence : LLState_Base<VSequence>
+{
+	private static LLState_VSequence mCurrent;
+	public string eventid;
+	public Type returnState;
+	public Action onEnd;
+	public ILocationLoaderOnState nextState;
+
+	public LLState_VSequence(string eventid, Action onEnd, ILocationLoaderOnState nextState)
+	{
+		this.eventid = eventid;
+		this.onEnd = onEnd;
+		this.nextState = nextState;
+		callback = setEvent;
+	}
+
+	public LLState_VSequence(Type returnState, Action onEnd, ILocationLoaderOnState nextState)
+	{
+		LLState_Quest quest = nextState as LLState_Quest;
+		this.eventid = quest != null ? VSequence.parseEventIdFromQuest(quest.questtelegram) : "0";
+		this.returnState = returnState;
+		this.onEnd = onEnd;
+		this.nextState = nextState;
+		callback = setEvent;
+	}
+
+	void setEvent()
+	{
+		mCurrent = this;
+		int id;
+		int.TryParse(eventid, out id);
+		LocationEntityBase<VSequence>.getInstance().eventid = id;
+	}
+
+	/// <summary>The sequence has ended: runs the end action and moves to the next state.</summary>
+	public static void callStateEnd()
+	{
+		LLState_VSequence state = mCurrent;
+		mCurrent = null;
+		if (state == null)
+		{
+			return;
+		}
+		if (state.onEnd != null)
+		{
+			state.onEnd();
+		}
+		if (state.nextState != null)
+		{
+			BackGroundFrame.next_state = state.nextState;
+		}
+	}
+}

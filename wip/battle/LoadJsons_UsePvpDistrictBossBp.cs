@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Takes the battle points of a PvP district boss battle.
+/// Errors go to QuestStart.startQuestErrorProc as for every quest start call.
+/// </summary>
+public class LoadJsons_UsePvpDistrictBossBp : ILoadJsonUserNlib<JsonData_UsePvpDistrictBossBp, UseBpResult>
+{
+	public string start_id;
+	public string timer_id;
+	public int quest_id;
+	public string district_id;
+	public QuestCheckTelegram telegram;
+	public System.Action errorFunc;
+
+	public override string getMyApiName()
+	{
+		return ApiTarget.Name.UsePvpDistrictBossBp.ToString();
+	}
+
+	protected override Dictionary<string, object> getNlibPostParameter()
+	{
+		return new Dictionary<string, object>()
+		{
+			{ "start_id", start_id },
+			{ "timer_id", timer_id },
+			{ "quest_id", quest_id },
+			{ "district_id", district_id },
+		};
+	}
+
+	public override void OnError(object message)
+	{
+		if (response_container != null && response_container.result_code != 0
+			&& QuestStart.startQuestErrorProc(response_container.data_status, response_container.result_code, telegram, errorFunc, Reload))
+		{
+			error = message;
+			return;
+		}
+		base.OnError(message);
+	}
+}

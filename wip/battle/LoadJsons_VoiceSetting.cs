@@ -1,0 +1,4 @@
+/// <summary>Loads the VoiceSetting table of the quest.</summary>
+public class LoadJsons_VoiceSetting : ILoadJsonUserDefault<VoiceSetting>
+{
+}
