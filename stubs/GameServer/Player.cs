@@ -157,6 +157,14 @@ namespace GameServer
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J25 honors, J27 serial code -----------------------------------------------------------
 			Handlers["SetPvpHonorIdList"] = Session(SetHonors);
+			Handlers["GetPvpHonorList"] = Session(HonorList);
+			Handlers["GetNavicharaList"] = Session(r => Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => {
+				var row = new JsonData();
+				row["index"] = (string)id;
+				row["navicharaId"] = (string)id;
+				return row;
+			}).ToList()));
+			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
 			Handlers["SerialCode"] = Session(SerialCode);
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["RequestFriend"] = Session(RequestFriend);
@@ -680,6 +688,33 @@ namespace GameServer
 			}
 			r.Player.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
 			return honors;
+		}
+
+		/// <summary>Every title: owned (has) and shown on the profile (isSet), as one PvpHonorList row.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var owned = p.List("honors").Cast<JsonData>().SelectMany(h => h["honorIdList"].Cast<JsonData>()).Select(v => (int)v).ToList();
+			var set = p.Profile["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).OrderBy(id => id).Select(id => {
+				var info = new JsonData();
+				info["honorId"] = id;
+				info["has"] = owned.Contains(id);
+				info["isSet"] = set.Contains(id);
+				return info;
+			}).ToList());
+			return row;
+		}
+
+		/// <summary>The home navigator (navichara_id, one the player has, else 100006).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			if (!Contains(r.Player.List("navicharas"), r["navichara_id"])) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Profile["navicharaInfo"]["navicharaId"] = r["navichara_id"];
+			return Rows(new JsonData[0]);
 		}
 
 		/// <summary>Serial code (cp_id, code): 250001 unknown code, 250003 code of another campaign, 250002 already used; else its reward is given.</summary>
