@@ -53,6 +53,7 @@ public class ApiTarget
 		PublishQuestContinueId,
 		Pvp24QuestEnd,
 		QuestContinue,
+		GetQuestData,
 		FixPvpSurvivalBossArrival,
 		FixPvpSurvivalProgress,
 		// friend

@@ -41,7 +41,7 @@ public class WaveOptionData : ISetting
 public class RivalSetting : ISetting
 {
 	public int chrMstID { get; set; }
-	public int weaponType { get; set; }
+	public string weaponType { get; set; }
 }
 
 /// <summary>
