@@ -155,6 +155,9 @@ namespace GameServer
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J19 present box ---------------------------------------------------------------------
+			Handlers["GetPresentBoxList"] = Session(r => r.Player.List("presents"));
+			Handlers["ReceivePresent"] = Session(ReceivePresent);
 			// --- J25 honors, J27 serial code -----------------------------------------------------------
 			Handlers["SetPvpHonorIdList"] = Session(SetHonors);
 			Handlers["GetPvpHonorList"] = Session(HonorList);
@@ -673,6 +676,28 @@ namespace GameServer
 			row["money"] = (int)p.Profile["money"];
 			row["sellMoney"] = gain;
 			return row;
+		}
+
+		// ===== J19 =====
+
+		/// <summary>Takes presents out of the box (present_ids; empty = all): each one's goods are given; answers the box left.</summary>
+		static JsonData ReceivePresent(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("present_ids");
+			var taken = p.List("presents").Cast<JsonData>().Where(x => ids.Length == 0 || ids.Contains((int)x["presentId"])).ToList();
+			if (ids.Length > 0 && taken.Count != ids.Distinct().Count()) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			foreach (var x in taken) {
+				foreach (JsonData g in x["present"]) {
+					Grant(p, (int)g["category"], g["itemId"].ToString(), (int)g["count"]);
+				}
+			}
+			var keep = p.List("presents").Cast<JsonData>().Except(taken).ToList();
+			p.List("presents").Clear();
+			keep.ForEach(x => p.List("presents").Add(x));
+			return p.List("presents");
 		}
 
 		// ===== J25, J27 =====
