@@ -137,6 +137,17 @@ public class Account : MonoBehaviour
 	// -----------------------------------------------
 	public static bool IsTutorial { get{ return LoaderSetting.instance.Use_Offline_Quest ? false : !getTutorial.isFinish; } }
 	
+	/// <summary>
+	/// Values of TutorialLog.Step in the lobby tutorial: the navigator girl is chosen at 0, the
+	/// training battle follows at 1 and the final camp at 2; 3 and up is past the lobby tutorial.
+	/// </summary>
+	public static class TutorialStepType
+	{
+		public const int GirlSelect = 0;
+		public const int TrainingBattle = 1;
+		public const int FinalCamp = 2;
+	}
+	
 	public static TutorialLog getTutorial{
 		get{
 			// A missing save yields a new TutorialLog, but it is not stored until a caller writes

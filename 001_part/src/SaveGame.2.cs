@@ -85,6 +85,44 @@ public class SaveGame {
         cache[typeof(T)] = myData;
     }
 
+    /// <summary>
+    /// Reads the save of type T (from the cache once read or stored). Returns null when there is
+    /// none. A file that cannot be decrypted or parsed is reported as BROKEN_SAVE and deleted, and
+    /// null is returned, so the game goes on as without that save.
+    /// </summary>
+    public T Read<T>() where T : class
+    {
+        object cached;
+        if (cache.TryGetValue(typeof(T), out cached)) return cached as T;
+
+        var path = getPath(save_key_name, typeof(T));
+        string text;
+        lock (serializer) text = serializer.readSaveData(path);
+        if (text == null) return null;
+
+        T myData = null;
+        try
+        {
+            var enc = serializer.Deserialize<EncryptBrinenex>(StringToByte(text));
+            enc.enc_key = save_key_name;
+            myData = serializer.Deserialize<T>(enc.decode(enc.data));
+        }
+        catch (Exception e)
+        {
+            myData = null;
+            Debug.LogWarning("* SaveGame.Read broken save {0}\n{1}", path, e.Message);
+        }
+        if (myData == null)
+        {
+            AppLogger.Write(LoaderSetting.LoggerType.BROKEN_SAVE, typeof(T));
+            lock (serializer) serializer.deleteSaveData(path);
+            return null;
+        }
+
+        cache[typeof(T)] = myData;
+        return myData;
+    }
+
     public void Delete<T>() where T : class
     {
         var dir = getPath(save_key_name, typeof(T));

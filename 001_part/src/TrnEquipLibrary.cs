@@ -18,3 +18,12 @@ public class TrnEquipLibrary : ISetting
 public class TrnEquipLibraryGetter : ISettingGetter<JsonData_TrnEquipLibrary,TrnEquipLibrary>
 {
 }
+
+/// <summary>
+/// 装備図鑑 (API TrnEquipLibrary)
+/// </summary>
+public class LoadJsons_TrnEquipLibrary : ILoadJsonUserNlib<JsonData_TrnEquipLibrary, TrnEquipLibrary>
+{
+	public override string getMyApiName(){ return ApiTarget.Name.TrnEquipLibrary.ToString(); }
+	protected override System.Collections.Generic.Dictionary<string, object> getNlibPostParameter(){ return new System.Collections.Generic.Dictionary<string, object>(); }
+}

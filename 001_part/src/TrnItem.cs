@@ -60,3 +60,12 @@ public class TrnItem : ISetting
 public class TrnItemGetter : ISettingGetter<JsonData_TrnItem,TrnItem>
 {
 }
+
+/// <summary>
+/// 所持アイテム一覧 (API TrnItem)
+/// </summary>
+public class LoadJsons_TrnItem : ILoadJsonUserNlib<JsonData_TrnItem, TrnItem>
+{
+	public override string getMyApiName(){ return ApiTarget.Name.TrnItem.ToString(); }
+	protected override Dictionary<string, object> getNlibPostParameter(){ return new Dictionary<string, object>(); }
+}

@@ -19,3 +19,12 @@ public class TrnItemLibrary : ISetting
 public class TrnItemLibraryGetter : ISettingGetter<JsonData_TrnItemLibrary,TrnItemLibrary>
 {
 }
+
+/// <summary>
+/// アイテム図鑑 (API TrnItemLibrary)
+/// </summary>
+public class LoadJsons_TrnItemLibrary : ILoadJsonUserNlib<JsonData_TrnItemLibrary, TrnItemLibrary>
+{
+	public override string getMyApiName(){ return ApiTarget.Name.TrnItemLibrary.ToString(); }
+	protected override System.Collections.Generic.Dictionary<string, object> getNlibPostParameter(){ return new System.Collections.Generic.Dictionary<string, object>(); }
+}

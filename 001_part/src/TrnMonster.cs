@@ -9,3 +9,52 @@ public class JsonData_TrnMonster : JsonData {
 public class TrnMonsterGetter : ISettingGetter<JsonData_TrnMonster,TrnMonster>
 {
 }
+
+/// <summary>
+/// One monster card the player owns (inventory row from the server), keyed by index.
+/// </summary>
+[System.Serializable]
+public class TrnMonster : ISetting
+{
+	public int userInventoryId { get; set; }
+	public int inventoryId { get; set; }
+	public string mstId { get; set; }
+	public int level { get; set; }
+	public int exp { get; set; }
+	public int limitbreakCount { get; set; }
+	public int maxLimitbreakCount { get; set; }
+	public int awakeCount { get; set; }
+	/// <summary>Same value as awakeCount.</summary>
+	public int awkCount { get { return awakeCount; } set { awakeCount = value; } }
+	public int hitPoint { get; set; }
+	public int attack { get; set; }
+	public int speed { get; set; }
+	public int speedMax { get; set; }
+	/// <summary>What the awakenings add to hit points, attack and speed.</summary>
+	public int awkLife { get; set; }
+	public int awkAttack { get; set; }
+	public int awkSpeed { get; set; }
+	/// <summary>Deck cost of the card.</summary>
+	public int cost_point { get; set; }
+	public int chara_element { get; set; }
+	public string skillId { get; set; }
+	public int skillLevel { get; set; }
+	public string active_s_id { get; set; }
+	public int active_s_lv { get; set; }
+	public string leader_s_id { get; set; }
+	public int weaponType { get; set; }
+	public int weaponType2 { get; set; }
+	public int price { get; set; }
+	public bool locked { get; set; }
+	public bool autoCombineLock { get; set; }
+	public bool isNew { get; set; }
+}
+
+/// <summary>
+/// 所持キャラクター一覧 (API TrnMonster)
+/// </summary>
+public class LoadJsons_TrnMonster : ILoadJsonUserNlib<JsonData_TrnMonster, TrnMonster>
+{
+	public override string getMyApiName(){ return ApiTarget.Name.TrnMonster.ToString(); }
+	protected override System.Collections.Generic.Dictionary<string, object> getNlibPostParameter(){ return new System.Collections.Generic.Dictionary<string, object>(); }
+}

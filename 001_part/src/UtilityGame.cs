@@ -1700,6 +1700,16 @@ public class UtilityGame
 		return string.Format ("fream_{0}_attacktype_{1:00}", MstDefinesGetter.GetCommon().rare[rare], atktype);
 	}
 
+	/// <summary>The four limit-break icons of a card, in order; MAX is their count.</summary>
+	public enum IconLimitBreak
+	{
+		ONE = 0,
+		TWO,
+		THREE,
+		FOUR,
+		MAX,
+	}
+
 	/// <summary>
 	/// LimitBreakのスプライト名称を返す
 	/// </summary>

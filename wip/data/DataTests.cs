@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The data layer: save data across a restart (J31), the loader rules (data status, `:null`,
+/// rows without index) and the server stand-in's status codes through the game's loaders.
+/// </summary>
+public class DataTests : GameTest
+{
+	string api;
+
+	public DataTests()
+	{
+		api = GameServer.Server.Start().TrimEnd('/');
+		ResetSaveHandle();
+	}
+
+	/// <summary>The account's save handle is a static of the program; a new start makes it again.</summary>
+	static void ResetSaveHandle()
+	{
+		typeof(Account).GetField("_saveInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public override void Dispose()
+	{
+		GameServer.Server.Stop();
+		base.Dispose();
+	}
+
+	/// <summary>The first scene's settings objects and the background frame, as the engine would load them.</summary>
+	GameObject StartScene(string apiUrl = null)
+	{
+		var go = new GameObject("BackGroundFrame");
+		var setting = go.AddComponent<LoaderSetting>();
+		// Inspector values of the scene: save paths by name (.NET randomizes string hash codes per run), every log kind.
+		setting.setting_AssetBundleLoad = new Setting_AssetBundleLoad() { USE_HASH_OF_FILEPATH = false };
+		setting.setting_LogActivity = new Setting_LogActivity();
+		go.AddComponent<UrlTarget>().Api = apiUrl ?? api;
+		go.AddComponent<AppLogger>();
+		go.AddComponent<BackGroundFrame>();
+		return go;
+	}
+
+	/// <summary>A new program start: the engine's memory is gone (the persistent folder stays), and so is the save handle.</summary>
+	void Restart()
+	{
+		EngineLoop.Reset();
+		ResetSaveHandle();
+	}
+
+	static T Load<T>(GameObject go, Action<T> setup = null) where T : ILoadStreamUser
+	{
+		var loader = go.AddComponent<T>();
+		if (setup != null) setup(loader);
+		Assert.True(EngineLoop.RunUntil(() => loader.isLoaded() || loader.error != null, 600), typeof(T) + " did not answer");
+		return loader;
+	}
+
+	void CreateAccountAndLogin(GameObject go)
+	{
+		Load<LoadJsons_CreateAccount>(go);
+		Load<LoadJsons_LoginCheck>(go);
+		Assert.True(Account.isLogin);
+	}
+
+	[Fact]
+	public void J31_SavedDataIsBackAfterRestart_BrokenSaveIsReportedAndSkipped()
+	{
+		StartScene();
+		Account.SaveAccount(new LoginCheckparams() { gameuser_id = "100000123", password = "pw", app_id = "app-1" });
+		Account.SetUserUid("000100000123");
+		Account.FinishTutorial();
+		Account.SetDecideCharID(3);
+
+		Restart();
+		StartScene();
+		Assert.Equal("100000123", Account.Param.gameuser_id);
+		Assert.Equal("pw", Account.Param.password);
+		Assert.True(Account.getTutorial.isFinish);
+		Assert.Equal(3, Account.getTutorial.DecideCharID);
+		Assert.Equal("000100000123", Account.getTutorial.userUidD12);
+
+		// A broken tutorial save: reported as BROKEN_SAVE, read as no save, and the game saves anew.
+		var file = Directory.GetFiles(PersistentPath, "*TutorialLog*", SearchOption.AllDirectories).Single();
+		File.WriteAllText(file, "<EncryptBrinenex><data>not a save</data>");
+		Restart();
+		StartScene();
+		Assert.False(Account.getTutorial.isFinish);
+		Assert.Equal("100000123", Account.Param.gameuser_id);
+		var log = string.Concat(Directory.GetFiles(Path.Combine(PersistentPath, "Log_v" + LoaderSetting.instance.LOG_DATA_VERSION)).Select(File.ReadAllText));
+		Assert.Contains(LoaderSetting.LoggerType.BROKEN_SAVE.ToString(), log);
+		Account.FinishTutorial();
+		Restart();
+		StartScene();
+		Assert.True(Account.getTutorial.isFinish);
+	}
+
+	[Fact]
+	public void DataStatusOfTheServerReachesOnDataStatusAndTheCallStillLoads()
+	{
+		var go = StartScene();
+		CreateAccountAndLogin(go);
+		int status = 0;
+		bool finished = false;
+		var request = Load<LoadJsons_RequestFriend>(go, r => {
+			r.gameuser_id = "200000002";	// already a friend in the server's player
+			r.onDataStatus = s => status = s;
+			r.onFinish = () => finished = true;
+		});
+		Assert.Equal((int)LoadJsons_RequestFriend.DataStatus.already_friend, status);
+		Assert.Equal(0, request.response_container.result_code);
+		Assert.True(finished);
+	}
+
+	[Fact]
+	public void NullInAnAnswerIsReadAsMissing()
+	{
+		var go = StartScene();
+		CreateAccountAndLogin(go);
+		var list = Load<LoadJsons_Gachasetting>(go);
+		Assert.Null(list.error);
+		// The server sends "itemId": null for a gacha without ticket; the loader reads ":Missing" and sets 0.
+		Assert.Contains(GachaSettingGetter.GetAll().Values, g => g.itemId == 0);
+	}
+
+	[Fact]
+	public void TableRowsWithoutIndexAreKeyedByPosition()
+	{
+		var go = StartScene();
+		var table = Load<LoadJsons_LobbyMonster>(go);
+		Assert.Null(table.error);
+		Assert.Equal(new[] { "0", "1", "2" }, table.GetAll().Keys.OrderBy(k => k).ToArray());
+		Assert.Equal("kyouka", table.Get("1").name);
+	}
+
+	[Fact]
+	public void ServerResultCodeGoesToOnErrorWithTheCode()
+	{
+		var go = StartScene();
+		Account.SaveAccount(new LoginCheckparams() { gameuser_id = "999999999", password = "wrong", app_id = "app-x" });
+		bool failed = false;
+		var login = Load<LoadJsons_LoginCheck>(go, l => l.onError = () => failed = true);
+		Assert.True(failed);
+		Assert.False(login.isLoaded());
+		Assert.Equal((int)LoadJsonsNlib_ErrorCode.Code.no_account, login.response_container.result_code);
+		Assert.Contains(LoadRecoverActions.ActionType.toResetAccount, login.RecoverActions);
+		Assert.False(Account.isLogin);
+	}
+}
