@@ -1,0 +1,15 @@
+/// <summary>
+/// A screen inside the coop screen (LLState_Lobby_Coop): shown when that state switches to it. Back only sets onBackKey for
+/// the screen to see.
+/// </summary>
+public class LLState_Lobby_CoopChildBase<T> : LLState_Lobby_ChildBase<T> where T : class
+{
+	public LLState_Lobby_CoopChildBase(bool startup_setactive = false) : base(startup_setactive)
+	{
+	}
+
+	public override void OnBackButton()
+	{
+		onBackKey = true;
+	}
+}

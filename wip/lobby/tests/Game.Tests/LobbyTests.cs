@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J03 (lobby shell and home) from the program's start on the server stand-in: profile header,
+/// friend-request badge, banners, team card, footer screen switch; and the footer's rules (busy
+/// overlay, 0.5 s debounce) and the stamina recovery confirm.
+/// </summary>
+public class LobbyTests : GameTest
+{
+	readonly string server;
+
+	public LobbyTests()
+	{
+		server = GameServer.Server.Start();
+	}
+
+	public override void Dispose()
+	{
+		GameServer.Server.Stop();
+		base.Dispose();
+	}
+
+	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
+
+	static bool Shown<T>() where T : ILocationLoaderOnState
+	{
+		T s = Frame.getAdditionStateInstance<T>();
+		return s != null && s.isActive() && s.location_hundler != null && s.location_hundler.isProgressFinish;
+	}
+
+	static string Label(Component root, string name)
+	{
+		return root.GetComponentsInChildren<UILabel>(true).First(c => c.name == name).text;
+	}
+
+	static GameObject Part(string name)
+	{
+		return LocationEntityBase<Lobby>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
+	}
+
+	/// <summary>The program's start: first scene, title tap, login, until the lobby shows home.</summary>
+	void EnterLobby()
+	{
+		Program.BuildScene(server);
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Tap_Button") != null, 1200));
+		UICamera.Tap(GameObject.Find("Tap_Button"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
+		EngineLoop.RunFrames(30);
+	}
+
+	[Fact]
+	public void J03_LobbyShowsProfileBadgeBannersTeamAndFooterSwitchesScreens()
+	{
+		EnterLobby();
+
+		Assert.Equal("Player", Label(ParameterUserProfile.instance, "name"));
+		Assert.Equal("5", Label(ParameterUserProfile.instance, "level"));
+		Assert.Equal("24/30", Label(ParameterUserProfile.instance, "stamina"));
+		Assert.Equal("1", Part("footer_button_08").GetComponentInChildren<RequestFriendCountUpdater>().GetComponentInChildren<UILabel>().text);
+
+		Lobby_Home home = LocationEntityBase<Lobby_Home>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => home.GetComponentsInChildren<HomeBannerSprite>(true).Count(c => c.BannerInfo != null) == 2, 600));
+		Assert.Equal(1, home.GetComponentsInChildren<HomeBannerSprite>(true).First(c => c.name == "banner_01").BannerInfo.bannerId);
+		Assert.True(EngineLoop.RunUntil(() => Label(home.transform.Find("team/card_01"), "Lv_num") == "10", 600));
+		Assert.False(home.transform.Find("team/card_03").gameObject.activeSelf);
+
+		UICamera.Tap(Part("footer_button_08"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>(), 600));
+		Assert.False(Frame.getAdditionStateInstance<LLState_Lobby_Home>().isActive());
+		Assert.Equal("Friends", Label(LocationEntityBase<Lobby>.getInstance(), "text"));
+	}
+
+	[Fact]
+	public void FooterTapIsDroppedWithinHalfASecondAndWhileAnOverlayIsOpen()
+	{
+		EnterLobby();
+		Thread.Sleep(600);
+
+		UICamera.Tap(Part("footer_button_08"));
+		UICamera.Tap(Part("footer_button_09"));
+		EngineLoop.RunFrames(120);
+		Assert.True(Shown<LLState_Lobby_Friend>());
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_Other>());
+
+		BackGroundFrame.additive_state = new LLState_Lobby_OtherHelp();
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_OtherHelp>() != null, 120));
+		Thread.Sleep(600);
+		UICamera.Tap(Part("footer_button_09"));
+		EngineLoop.RunFrames(120);
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_Other>());
+
+		Frame.getAdditionStateInstance<LLState_Lobby_OtherHelp>().RemoveLocation();
+		UICamera.Tap(Part("footer_button_09"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>(), 600));
+	}
+
+	[Fact]
+	public void StaminaRecoveryAsksFirstThenRefillsFromTheServer()
+	{
+		EnterLobby();
+
+		UICamera.Tap(Part("btn_stamina"));
+		EngineLoop.RunFrames(5);
+		Assert.True(DialogController.IsActiveDialog);
+		EngineLoop.RunFrames(60);
+		Assert.Equal("24/30", Label(ParameterUserProfile.instance, "stamina"));
+
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stamina") == "30/30", 600));
+		Assert.True(DialogController.IsActiveDialog);
+		Assert.True(DialogController.getInstance().button(DialogController.selector.submit).activeSelf);
+	}
+}
