@@ -170,6 +170,9 @@ namespace GameServer
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
 			Handlers["SerialCode"] = Session(SerialCode);
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(FriendList);
+			Handlers["FindFriend"] = Session(r => User(r.Player, r["gameuser_id"]) ?? Rows(new JsonData[0]));
+			Handlers["DeleteFriend"] = Session(DeleteFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J09 gacha -------------------------------------------------------------------------
@@ -519,7 +522,7 @@ namespace GameServer
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
-			var user = p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == rival);
+			var user = User(p, rival);
 			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
 				throw new ApiStatus(160006);
 			}
@@ -791,12 +794,37 @@ namespace GameServer
 			keep.ForEach(v => list.Add(v));
 		}
 
+		static JsonData User(Player p, string id)
+		{
+			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
+		}
+
+		/// <summary>friend_status 1 friends, 2 requests received, 3 requests sent: one row {friendNum, list:[the players]}.</summary>
+		static JsonData FriendList(Request r)
+		{
+			var p = r.Player;
+			var key = new[] { "friends", "friend_requests", "sent_requests" }[Math.Max(1, Math.Min(3, r.Int("friend_status", 1))) - 1];
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(p.List(key).Cast<JsonData>().Select(id => User(p, (string)id)).Where(u => u != null).ToList());
+			return row;
+		}
+
+		static JsonData DeleteFriend(Request r)
+		{
+			if (!Contains(r.Player.List("friends"), r["gameuser_id"])) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			Remove(r.Player.List("friends"), r["gameuser_id"]);
+			return Rows(new JsonData[0]);
+		}
+
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
 			var p = r.Player;
 			var id = r["gameuser_id"];
-			if (!p.List("users").Cast<JsonData>().Any(u => (string)u["gameuserId"] == id)) {
+			if (User(p, id) == null) {
 				throw new ApiStatus(BAD_PARAM);
 			}
 			if (Contains(p.List("friends"), id)) {
