@@ -515,349 +515,6 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J18 =====
-
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
-		static JsonData StartFriendBattle(Request r)
-		{
-			var p = r.Player;
-			var rival = r["rival_gameuser_id"];
-			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
-				throw new ApiStatus(160006);
-			}
-			var q = p.Data["quest"];
-			q["instanceId"] = NewInstance(p);
-			q["rival"] = rival;
-			q["stage"] = string.Empty;
-			var row = new JsonData();
-			row["instanceId"] = (int)q["instanceId"];
-			row["clear"] = 0;
-			row["status"] = Status(p, 0);
-			var info = new JsonData();
-			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
-			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
-			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
-			return row;
-		}
-
-		/// <summary>End of the mock battle (instance_id; 160002 when it is not the running one): no rewards.</summary>
-		static JsonData EndFriendBattle(Request r)
-		{
-			var q = r.Player.Data["quest"];
-			if ((string)q["rival"] == string.Empty || r["instance_id"] != q["instanceId"].ToString()) {
-				throw new ApiStatus(160002);
-			}
-			q["rival"] = string.Empty;
-			q["instanceId"] = 0;
-			var row = new JsonData();
-			row["status"] = Status(r.Player, 0);
-			row["isLevelUp"] = false;
-			row["commonDropList"] = Rows(new JsonData[0]);
-			row["maskInfoList"] = Rows(new JsonData[0]);
-			row["roundClearCount"] = 0;
-			row["roundClearInfoList"] = Rows(new JsonData[0]);
-			return row;
-		}
-
-		/// <summary>A result's status: the player's exp total and level, with the money gained.</summary>
-		static JsonData Status(Player p, int money)
-		{
-			var status = new JsonData();
-			status["exp"] = (int)p.Profile["exp"];
-			status["money"] = money;
-			status["level"] = (int)p.Profile["level"];
-			return status;
-		}
-
-		// ===== J20 =====
-
-		/// <summary>
-		/// The login bonus sheet (state key): the first call of a day stamps the next day of the sheet (after the last it
-		/// starts again), counts a login day and gives the stamp's prize and a long-login prize reached that day.
-		/// </summary>
-		static JsonData LoginBonus(Player p, string key)
-		{
-			var lb = p.Data[key];
-			var prizes = lb["prizes"];
-			var today = DateTime.Now.ToString("yyyy-MM-dd");
-			bool stamped = (string)lb["last_day"] != today && prizes.Count > 0;
-			JsonData achieved = null;
-			if (stamped) {
-				lb["last_day"] = today;
-				lb["stamp"] = (int)lb["stamp"] % prizes.Count + 1;
-				lb["days"] = (int)lb["days"] + 1;
-				var prize = prizes[(int)lb["stamp"] - 1];
-				Grant(p, (int)prize["category"], prize["itemId"].ToString(), (int)prize["count"]);
-				achieved = lb["long"].Cast<JsonData>().FirstOrDefault(x => (int)x["days"] == (int)lb["days"]);
-				if (achieved != null) {
-					foreach (JsonData x in achieved["list"]) {
-						Grant(p, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);
-					}
-				}
-			}
-			var row = new JsonData();
-			row["sheetId"] = (int)lb["sheetId"];
-			row["normalFlag"] = stamped;
-			row["now_stamp_number"] = (int)lb["stamp"];
-			row["next_stamp_number"] = prizes.Count == 0 ? 0 : (int)lb["stamp"] % prizes.Count + 1;
-			row["bonus_prize_list"] = prizes;
-			var lg = new JsonData();
-			lg["currentDays"] = (int)lb["days"];
-			lg["completedFlag"] = lb["long"].Cast<JsonData>().All(x => (int)x["days"] <= (int)lb["days"]);
-			lg["achievedFlag"] = achieved != null;
-			if (achieved != null) {
-				lg["achievedPrize"] = achieved;
-			}
-			lg["allPrizeList"] = lb["long"];
-			row["longLoginBonus"] = lg;
-			return row;
-		}
-
-		// ===== J10, J14 =====
-
-		static JsonData Deck(Request r)
-		{
-			var deck = r.Player.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
-			if (deck == null) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			return deck;
-		}
-
-		/// <summary>Ids of own cards only (0 = empty slot); anything else is a bad request.</summary>
-		static JsonData Owned(Player p, string list, string key, int[] ids)
-		{
-			var own = p.List(list).Cast<JsonData>().Select(x => (int)x[key]).ToList();
-			if (ids.Any(id => id != 0 && !own.Contains(id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			return Rows(ids.Select(id => new JsonData(id)));
-		}
-
-		/// <summary>Team edit: deck_id gets user_inventory_ids, user_equip_ids, user_equip_ids_sub; answers all decks.</summary>
-		static JsonData SetDeckData(Request r)
-		{
-			var deck = Deck(r);
-			deck["deckDataList"] = Owned(r.Player, "monsters", "userInventoryId", r.Ints("user_inventory_ids"));
-			deck["deckEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids"));
-			deck["deckSubEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids_sub"));
-			return r.Player.List("decks");
-		}
-
-		static JsonData SetMainDeck(Request r)
-		{
-			r.Player.Profile["mainDeckId"] = (int)Deck(r)["deckId"];
-			return r.Player.List("decks");
-		}
-
-		/// <summary>
-		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
-		/// above 1) to the money; answers {money (new total), sellMoney}.
-		/// </summary>
-		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
-		{
-			var p = r.Player;
-			var fields = list == "monsters" ? new[] { "deckDataList" } : new[] { "deckEquipDataList", "deckSubEquipDataList" };
-			var inDeck = p.List("decks").Cast<JsonData>().SelectMany(d => fields.SelectMany(f => d[f].Cast<JsonData>().Select(v => (int)v))).ToList();
-			var sold = p.List(list).Cast<JsonData>().Where(x => ids.Contains((int)x[key])).ToList();
-			if (ids.Length == 0 || sold.Count != ids.Distinct().Count() || sold.Any(x => (x.ContainsKey("locked") && (bool)x["locked"])
-				|| inDeck.Contains((int)x[key]))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
-			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
-			p.List(list).Clear();
-			keep.ForEach(x => p.List(list).Add(x));
-			p.Profile["money"] = (int)p.Profile["money"] + gain;
-			var row = new JsonData();
-			row["money"] = (int)p.Profile["money"];
-			row["sellMoney"] = gain;
-			return row;
-		}
-
-		// ===== J19 =====
-
-		/// <summary>Takes presents out of the box (present_ids; empty = all): each one's goods are given; answers the box left.</summary>
-		static JsonData ReceivePresent(Request r)
-		{
-			var p = r.Player;
-			var ids = r.Ints("present_ids");
-			var taken = p.List("presents").Cast<JsonData>().Where(x => ids.Length == 0 || ids.Contains((int)x["presentId"])).ToList();
-			if (ids.Length > 0 && taken.Count != ids.Distinct().Count()) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			foreach (var x in taken) {
-				foreach (JsonData g in x["present"]) {
-					Grant(p, (int)g["category"], g["itemId"].ToString(), (int)g["count"]);
-				}
-			}
-			var keep = p.List("presents").Cast<JsonData>().Except(taken).ToList();
-			p.List("presents").Clear();
-			keep.ForEach(x => p.List("presents").Add(x));
-			return p.List("presents");
-		}
-
-		// ===== J25, J27 =====
-
-		/// <summary>The titles shown on the profile (send_id_list, TitleData ids); answers the honor list.</summary>
-		static JsonData SetHonors(Request r)
-		{
-			var ids = r.Ints("send_id_list");
-			var honors = r.Player.List("honors");
-			var owned = honors.Count == 0 ? new List<int>() : honors[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			if (ids.Any(id => !owned.Contains(id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			return honors;
-		}
-
-		/// <summary>Every title: owned (has) and shown on the profile (isSet), as one PvpHonorList row.</summary>
-		static JsonData HonorList(Request r)
-		{
-			var p = r.Player;
-			var owned = p.List("honors").Cast<JsonData>().SelectMany(h => h["honorIdList"].Cast<JsonData>()).Select(v => (int)v).ToList();
-			var set = p.Profile["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			var row = new JsonData();
-			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).OrderBy(id => id).Select(id => {
-				var info = new JsonData();
-				info["honorId"] = id;
-				info["has"] = owned.Contains(id);
-				info["isSet"] = set.Contains(id);
-				return info;
-			}).ToList());
-			return row;
-		}
-
-		/// <summary>The home navigator (navichara_id, one the player has, else 100006).</summary>
-		static JsonData ChangeNavichara(Request r)
-		{
-			if (!Contains(r.Player.List("navicharas"), r["navichara_id"])) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Profile["navicharaInfo"]["navicharaId"] = r["navichara_id"];
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Serial code (cp_id, code): 250001 unknown code, 250003 code of another campaign, 250002 already used; else its reward is given.</summary>
-		static JsonData SerialCode(Request r)
-		{
-			var serial = r.Player.List("serials").Cast<JsonData>().FirstOrDefault(x => (string)x["code"] == (r["code"] ?? string.Empty).Trim());
-			if (serial == null) {
-				throw new ApiStatus(250001, true);
-			}
-			if (r.Has("cp_id") && (int)serial["cp_id"] != r.Int("cp_id")) {
-				throw new ApiStatus(250003, true);
-			}
-			if ((bool)serial["used"]) {
-				throw new ApiStatus(250002, true);
-			}
-			serial["used"] = true;
-			Grant(r.Player, (int)serial["category"], serial["itemId"].ToString(), (int)serial["count"]);
-			var row = new JsonData();
-			row["itemId"] = serial["itemId"].ToString();
-			row["category"] = serial["category"].ToString();
-			row["count"] = serial["count"].ToString();
-			return row;
-		}
-
-		/// <summary>A reward by PresentData.DataCategory: 1 card, 2 item, 3 paid stones, 4 free stones, 5 money, 6 friend points.</summary>
-		public static void Grant(Player p, int category, string itemId, int count)
-		{
-			var field = new Dictionary<int, string> { { 3, "paidPoint" }, { 4, "freePoint" }, { 5, "money" }, { 6, "friendPoint" } };
-			if (category == 1) {
-				for (int i = 0; i < count; i++) AddCard(p, itemId);
-			} else if (category == 2) {
-				AddItem(p, itemId, count);
-			} else if (field.ContainsKey(category)) {
-				p.Profile[field[category]] = (int)p.Profile[field[category]] + count;
-			}
-		}
-
-		// ===== J17 =====
-
-		static bool Contains(JsonData list, string id)
-		{
-			return list.Cast<JsonData>().Any(v => (string)v == id);
-		}
-
-		static void Remove(JsonData list, string id)
-		{
-			var keep = list.Cast<JsonData>().Where(v => (string)v != id).ToList();
-			list.Clear();
-			keep.ForEach(v => list.Add(v));
-		}
-
-		static JsonData User(Player p, string id)
-		{
-			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
-		}
-
-		/// <summary>friend_status 1 friends, 2 requests received, 3 requests sent: one row {friendNum, list:[the players]}.</summary>
-		static JsonData FriendList(Request r)
-		{
-			var p = r.Player;
-			var key = new[] { "friends", "friend_requests", "sent_requests" }[Math.Max(1, Math.Min(3, r.Int("friend_status", 1))) - 1];
-			var row = new JsonData();
-			row["friendNum"] = p.List("friends").Count;
-			row["list"] = Rows(p.List(key).Cast<JsonData>().Select(id => User(p, (string)id)).Where(u => u != null).ToList());
-			return row;
-		}
-
-		static JsonData DeleteFriend(Request r)
-		{
-			if (!Contains(r.Player.List("friends"), r["gameuser_id"])) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			Remove(r.Player.List("friends"), r["gameuser_id"]);
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
-		static JsonData RequestFriend(Request r)
-		{
-			var p = r.Player;
-			var id = r["gameuser_id"];
-			if (User(p, id) == null) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			if (Contains(p.List("friends"), id)) {
-				throw new ApiStatus(150003, true);
-			}
-			if (Contains(p.List("sent_requests"), id)) {
-				throw new ApiStatus(150004, true);
-			}
-			if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
-				throw new ApiStatus(150001, true);
-			}
-			p.List("sent_requests").Add(id);
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
-		static JsonData ReplyRequestFriend(Request r)
-		{
-			var p = r.Player;
-			var id = r["gameuser_id"];
-			if (!Contains(p.List("friend_requests"), id)) {
-				throw new ApiStatus(150006, true);
-			}
-			if (r.Int("consent") == 1) {
-				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
-					throw new ApiStatus(150001, true);
-				}
-				p.List("friends").Add(id);
-			}
-			Remove(p.List("friend_requests"), id);
-			return Rows(new JsonData[0]);
-		}
-
 		// ===== J09 =====
 
 		static readonly Random random = new Random();
@@ -1025,6 +682,272 @@ namespace GameServer
 			return true;
 		}
 
+		// ===== J10, J14 =====
+
+		static JsonData Deck(Request r)
+		{
+			var deck = r.Player.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (deck == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			return deck;
+		}
+
+		/// <summary>Ids of own cards only (0 = empty slot); anything else is a bad request.</summary>
+		static JsonData Owned(Player p, string list, string key, int[] ids)
+		{
+			var own = p.List(list).Cast<JsonData>().Select(x => (int)x[key]).ToList();
+			if (ids.Any(id => id != 0 && !own.Contains(id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			return Rows(ids.Select(id => new JsonData(id)));
+		}
+
+		/// <summary>Team edit: deck_id gets user_inventory_ids, user_equip_ids, user_equip_ids_sub; answers all decks.</summary>
+		static JsonData SetDeckData(Request r)
+		{
+			var deck = Deck(r);
+			deck["deckDataList"] = Owned(r.Player, "monsters", "userInventoryId", r.Ints("user_inventory_ids"));
+			deck["deckEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids"));
+			deck["deckSubEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids_sub"));
+			return r.Player.List("decks");
+		}
+
+		static JsonData SetMainDeck(Request r)
+		{
+			r.Player.Profile["mainDeckId"] = (int)Deck(r)["deckId"];
+			return r.Player.List("decks");
+		}
+
+		/// <summary>
+		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
+		/// above 1) to the money; answers {money (new total), sellMoney}.
+		/// </summary>
+		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
+		{
+			var p = r.Player;
+			var fields = list == "monsters" ? new[] { "deckDataList" } : new[] { "deckEquipDataList", "deckSubEquipDataList" };
+			var inDeck = p.List("decks").Cast<JsonData>().SelectMany(d => fields.SelectMany(f => d[f].Cast<JsonData>().Select(v => (int)v))).ToList();
+			var sold = p.List(list).Cast<JsonData>().Where(x => ids.Contains((int)x[key])).ToList();
+			if (ids.Length == 0 || sold.Count != ids.Distinct().Count() || sold.Any(x => (x.ContainsKey("locked") && (bool)x["locked"])
+				|| inDeck.Contains((int)x[key]))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
+			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
+			p.List(list).Clear();
+			keep.ForEach(x => p.List(list).Add(x));
+			p.Profile["money"] = (int)p.Profile["money"] + gain;
+			var row = new JsonData();
+			row["money"] = (int)p.Profile["money"];
+			row["sellMoney"] = gain;
+			return row;
+		}
+
+		// ===== J17 =====
+
+		static bool Contains(JsonData list, string id)
+		{
+			return list.Cast<JsonData>().Any(v => (string)v == id);
+		}
+
+		static void Remove(JsonData list, string id)
+		{
+			var keep = list.Cast<JsonData>().Where(v => (string)v != id).ToList();
+			list.Clear();
+			keep.ForEach(v => list.Add(v));
+		}
+
+		static JsonData User(Player p, string id)
+		{
+			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
+		}
+
+		/// <summary>friend_status 1 friends, 2 requests received, 3 requests sent: one row {friendNum, list:[the players]}.</summary>
+		static JsonData FriendList(Request r)
+		{
+			var p = r.Player;
+			var key = new[] { "friends", "friend_requests", "sent_requests" }[Math.Max(1, Math.Min(3, r.Int("friend_status", 1))) - 1];
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(p.List(key).Cast<JsonData>().Select(id => User(p, (string)id)).Where(u => u != null).ToList());
+			return row;
+		}
+
+		static JsonData DeleteFriend(Request r)
+		{
+			if (!Contains(r.Player.List("friends"), r["gameuser_id"])) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			Remove(r.Player.List("friends"), r["gameuser_id"]);
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
+		static JsonData RequestFriend(Request r)
+		{
+			var p = r.Player;
+			var id = r["gameuser_id"];
+			if (User(p, id) == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (Contains(p.List("friends"), id)) {
+				throw new ApiStatus(150003, true);
+			}
+			if (Contains(p.List("sent_requests"), id)) {
+				throw new ApiStatus(150004, true);
+			}
+			if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
+				throw new ApiStatus(150001, true);
+			}
+			p.List("sent_requests").Add(id);
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		static JsonData ReplyRequestFriend(Request r)
+		{
+			var p = r.Player;
+			var id = r["gameuser_id"];
+			if (!Contains(p.List("friend_requests"), id)) {
+				throw new ApiStatus(150006, true);
+			}
+			if (r.Int("consent") == 1) {
+				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
+					throw new ApiStatus(150001, true);
+				}
+				p.List("friends").Add(id);
+			}
+			Remove(p.List("friend_requests"), id);
+			return Rows(new JsonData[0]);
+		}
+
+		// ===== J18 =====
+
+		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		static JsonData StartFriendBattle(Request r)
+		{
+			var p = r.Player;
+			var rival = r["rival_gameuser_id"];
+			var user = User(p, rival);
+			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+				throw new ApiStatus(160006);
+			}
+			var q = p.Data["quest"];
+			q["instanceId"] = NewInstance(p);
+			q["rival"] = rival;
+			q["stage"] = string.Empty;
+			var row = new JsonData();
+			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["rivalNickName"] = (string)user["nickname"];
+			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			row["displayInfo"] = info;
+			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
+			row["battleTableSetting"] = new JsonData();
+			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			return row;
+		}
+
+		/// <summary>End of the mock battle (instance_id; 160002 when it is not the running one): no rewards.</summary>
+		static JsonData EndFriendBattle(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((string)q["rival"] == string.Empty || r["instance_id"] != q["instanceId"].ToString()) {
+				throw new ApiStatus(160002);
+			}
+			q["rival"] = string.Empty;
+			q["instanceId"] = 0;
+			var row = new JsonData();
+			row["status"] = Status(r.Player, 0);
+			row["isLevelUp"] = false;
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		/// <summary>A result's status: the player's exp total and level, with the money gained.</summary>
+		static JsonData Status(Player p, int money)
+		{
+			var status = new JsonData();
+			status["exp"] = (int)p.Profile["exp"];
+			status["money"] = money;
+			status["level"] = (int)p.Profile["level"];
+			return status;
+		}
+
+		// ===== J19 =====
+
+		/// <summary>Takes presents out of the box (present_ids; empty = all): each one's goods are given; answers the box left.</summary>
+		static JsonData ReceivePresent(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("present_ids");
+			var taken = p.List("presents").Cast<JsonData>().Where(x => ids.Length == 0 || ids.Contains((int)x["presentId"])).ToList();
+			if (ids.Length > 0 && taken.Count != ids.Distinct().Count()) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			foreach (var x in taken) {
+				foreach (JsonData g in x["present"]) {
+					Grant(p, (int)g["category"], g["itemId"].ToString(), (int)g["count"]);
+				}
+			}
+			var keep = p.List("presents").Cast<JsonData>().Except(taken).ToList();
+			p.List("presents").Clear();
+			keep.ForEach(x => p.List("presents").Add(x));
+			return p.List("presents");
+		}
+
+		// ===== J20 =====
+
+		/// <summary>
+		/// The login bonus sheet (state key): the first call of a day stamps the next day of the sheet (after the last it
+		/// starts again), counts a login day and gives the stamp's prize and a long-login prize reached that day.
+		/// </summary>
+		static JsonData LoginBonus(Player p, string key)
+		{
+			var lb = p.Data[key];
+			var prizes = lb["prizes"];
+			var today = DateTime.Now.ToString("yyyy-MM-dd");
+			bool stamped = (string)lb["last_day"] != today && prizes.Count > 0;
+			JsonData achieved = null;
+			if (stamped) {
+				lb["last_day"] = today;
+				lb["stamp"] = (int)lb["stamp"] % prizes.Count + 1;
+				lb["days"] = (int)lb["days"] + 1;
+				var prize = prizes[(int)lb["stamp"] - 1];
+				Grant(p, (int)prize["category"], prize["itemId"].ToString(), (int)prize["count"]);
+				achieved = lb["long"].Cast<JsonData>().FirstOrDefault(x => (int)x["days"] == (int)lb["days"]);
+				if (achieved != null) {
+					foreach (JsonData x in achieved["list"]) {
+						Grant(p, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);
+					}
+				}
+			}
+			var row = new JsonData();
+			row["sheetId"] = (int)lb["sheetId"];
+			row["normalFlag"] = stamped;
+			row["now_stamp_number"] = (int)lb["stamp"];
+			row["next_stamp_number"] = prizes.Count == 0 ? 0 : (int)lb["stamp"] % prizes.Count + 1;
+			row["bonus_prize_list"] = prizes;
+			var lg = new JsonData();
+			lg["currentDays"] = (int)lb["days"];
+			lg["completedFlag"] = lb["long"].Cast<JsonData>().All(x => (int)x["days"] <= (int)lb["days"]);
+			lg["achievedFlag"] = achieved != null;
+			if (achieved != null) {
+				lg["achievedPrize"] = achieved;
+			}
+			lg["allPrizeList"] = lb["long"];
+			row["longLoginBonus"] = lg;
+			return row;
+		}
+
 		// ===== J22 =====
 
 		/// <summary>
@@ -1073,6 +996,83 @@ namespace GameServer
 			row["paidPoint"] = (int)p.Profile["paidPoint"];
 			row["freePoint"] = (int)p.Profile["freePoint"];
 			return row;
+		}
+
+		// ===== J25, J27 =====
+
+		/// <summary>The titles shown on the profile (send_id_list, TitleData ids); answers the honor list.</summary>
+		static JsonData SetHonors(Request r)
+		{
+			var ids = r.Ints("send_id_list");
+			var honors = r.Player.List("honors");
+			var owned = honors.Count == 0 ? new List<int>() : honors[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			if (ids.Any(id => !owned.Contains(id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return honors;
+		}
+
+		/// <summary>Every title: owned (has) and shown on the profile (isSet), as one PvpHonorList row.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var owned = p.List("honors").Cast<JsonData>().SelectMany(h => h["honorIdList"].Cast<JsonData>()).Select(v => (int)v).ToList();
+			var set = p.Profile["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).OrderBy(id => id).Select(id => {
+				var info = new JsonData();
+				info["honorId"] = id;
+				info["has"] = owned.Contains(id);
+				info["isSet"] = set.Contains(id);
+				return info;
+			}).ToList());
+			return row;
+		}
+
+		/// <summary>The home navigator (navichara_id, one the player has, else 100006).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			if (!Contains(r.Player.List("navicharas"), r["navichara_id"])) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Profile["navicharaInfo"]["navicharaId"] = r["navichara_id"];
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Serial code (cp_id, code): 250001 unknown code, 250003 code of another campaign, 250002 already used; else its reward is given.</summary>
+		static JsonData SerialCode(Request r)
+		{
+			var serial = r.Player.List("serials").Cast<JsonData>().FirstOrDefault(x => (string)x["code"] == (r["code"] ?? string.Empty).Trim());
+			if (serial == null) {
+				throw new ApiStatus(250001, true);
+			}
+			if (r.Has("cp_id") && (int)serial["cp_id"] != r.Int("cp_id")) {
+				throw new ApiStatus(250003, true);
+			}
+			if ((bool)serial["used"]) {
+				throw new ApiStatus(250002, true);
+			}
+			serial["used"] = true;
+			Grant(r.Player, (int)serial["category"], serial["itemId"].ToString(), (int)serial["count"]);
+			var row = new JsonData();
+			row["itemId"] = serial["itemId"].ToString();
+			row["category"] = serial["category"].ToString();
+			row["count"] = serial["count"].ToString();
+			return row;
+		}
+
+		/// <summary>A reward by PresentData.DataCategory: 1 card, 2 item, 3 paid stones, 4 free stones, 5 money, 6 friend points.</summary>
+		public static void Grant(Player p, int category, string itemId, int count)
+		{
+			var field = new Dictionary<int, string> { { 3, "paidPoint" }, { 4, "freePoint" }, { 5, "money" }, { 6, "friendPoint" } };
+			if (category == 1) {
+				for (int i = 0; i < count; i++) AddCard(p, itemId);
+			} else if (category == 2) {
+				AddItem(p, itemId, count);
+			} else if (field.ContainsKey(category)) {
+				p.Profile[field[category]] = (int)p.Profile[field[category]] + count;
+			}
 		}
 	}
 }
