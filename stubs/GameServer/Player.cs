@@ -144,20 +144,34 @@ namespace GameServer
 			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
 			Handlers["QuestContinue"] = Session(QuestContinue);
-			// --- J18 friend mock battle --------------------------------------------------------------
-			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
-			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
-			// --- J20 login bonus ---------------------------------------------------------------------
-			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
-			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J09 gacha -------------------------------------------------------------------------
+			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
+			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
+			Handlers["GachaMain"] = Session(GachaMain);
 			// --- J10 team edit, J14 sale ------------------------------------------------------------
 			Handlers["SetDeckData"] = Session(SetDeckData);
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(FriendList);
+			Handlers["FindFriend"] = Session(r => User(r.Player, r["gameuser_id"]) ?? Rows(new JsonData[0]));
+			Handlers["DeleteFriend"] = Session(DeleteFriend);
+			Handlers["RequestFriend"] = Session(RequestFriend);
+			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
+			// --- J18 friend mock battle --------------------------------------------------------------
+			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
+			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
 			// --- J19 present box ---------------------------------------------------------------------
 			Handlers["GetPresentBoxList"] = Session(r => r.Player.List("presents"));
 			Handlers["ReceivePresent"] = Session(ReceivePresent);
+			// --- J20 login bonus ---------------------------------------------------------------------
+			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
+			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J22 item shop; billing is a stand-in that never takes money (no paid stones come in) ---
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shopId"] ?? r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
+			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 			// --- J25 honors, J27 serial code -----------------------------------------------------------
 			Handlers["SetPvpHonorIdList"] = Session(SetHonors);
 			Handlers["GetPvpHonorList"] = Session(HonorList);
@@ -169,20 +183,6 @@ namespace GameServer
 			}).ToList()));
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
 			Handlers["SerialCode"] = Session(SerialCode);
-			// --- J17 friends -----------------------------------------------------------------------
-			Handlers["GetFriendList"] = Session(FriendList);
-			Handlers["FindFriend"] = Session(r => User(r.Player, r["gameuser_id"]) ?? Rows(new JsonData[0]));
-			Handlers["DeleteFriend"] = Session(DeleteFriend);
-			Handlers["RequestFriend"] = Session(RequestFriend);
-			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
-			// --- J09 gacha -------------------------------------------------------------------------
-			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
-			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
-			Handlers["GachaMain"] = Session(GachaMain);
-			// --- J22 item shop; billing: a stand-in that never takes money ----------------------------
-			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shopId"] ?? r["shop_id"] ?? "0"))));
-			Handlers["BuyShopItem"] = Session(BuyShopItem);
-			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
 		}
 
 		// ===== J01 =====
