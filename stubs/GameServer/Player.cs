@@ -116,9 +116,6 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
-			// --- J02 tutorial ----------------------------------------------------------------------
-			Handlers["ChangeNickName"] = Session(ChangeNickName);
-			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
@@ -154,35 +151,14 @@ namespace GameServer
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J17 friends -----------------------------------------------------------------------
-			Handlers["GetFriendList"] = Session(FriendList);
-			Handlers["FindFriend"] = Session(r => User(r.Player, r["gameuser_id"]) ?? Rows(new JsonData[0]));
-			Handlers["DeleteFriend"] = Session(DeleteFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
 			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
 			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
-			// --- J19 present box ---------------------------------------------------------------------
-			Handlers["GetPresentBoxList"] = Session(r => r.Player.List("presents"));
-			Handlers["ReceivePresent"] = Session(ReceivePresent);
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
-			// --- J22 item shop; billing is a stand-in that never takes money (no paid stones come in) ---
-			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shopId"] ?? r["shop_id"] ?? "0"))));
-			Handlers["BuyShopItem"] = Session(BuyShopItem);
-			Handlers["GetPointStatus"] = Session(r => PointStatus(r.Player));
-			// --- J25 honors, J27 serial code -----------------------------------------------------------
-			Handlers["SetPvpHonorIdList"] = Session(SetHonors);
-			Handlers["GetPvpHonorList"] = Session(HonorList);
-			Handlers["GetNavicharaList"] = Session(r => Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => {
-				var row = new JsonData();
-				row["index"] = (string)id;
-				row["navicharaId"] = (string)id;
-				return row;
-			}).ToList()));
-			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
-			Handlers["SerialCode"] = Session(SerialCode);
 		}
 
 		// ===== J01 =====
@@ -259,46 +235,6 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
-		}
-
-		// ===== J02 =====
-
-		/// <summary>
-		/// Name entry (nickname, send_auto_suffix): 121001 empty, 121002 already the player's name, 121003 longer than 10
-		/// characters; else stored and answered as {nickname}.
-		/// </summary>
-		static JsonData ChangeNickName(Request r)
-		{
-			var name = (r["nickname"] ?? string.Empty).Trim();
-			if (name.Length == 0) {
-				throw new ApiStatus(121001, true);
-			}
-			if (name == (string)r.Player.Profile["nickname"]) {
-				throw new ApiStatus(121002, true);
-			}
-			if (name.Length > 10) {
-				throw new ApiStatus(121003, true);
-			}
-			r.Player.Profile["nickname"] = name;
-			var row = new JsonData();
-			row["nickname"] = name;
-			return row;
-		}
-
-		/// <summary>The game's first set-up after the tutorial's character choice; a second call answers 119997 (already done).</summary>
-		static JsonData InitGame(Request r)
-		{
-			var server = r.Player.Data["server"];
-			if (server.ContainsKey("initialized") && (bool)server["initialized"]) {
-				throw new ApiStatus(119997);
-			}
-			server["initialized"] = true;
-			foreach (var key in new[] { "chara_id", "navichara_id" }) {
-				if (r.Has(key)) {
-					r.Player.Profile["navicharaInfo"]["navicharaId"] = r[key];
-				}
-			}
-			return Rows(new JsonData[0]);
 		}
 
 		// ===== J03 =====
@@ -424,15 +360,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Quest end of instance_id (160002 no such quest): adds the stage's exp (levels from MstUserLevel) and money,
-		/// its drops to the card box, marks the stage cleared; status = {exp (new total), money (gained), level}.
+		/// Quest end of instance_id (160002 no such quest). Won (battle_result 1, Define.eBattleResult.WIN): adds the stage's
+		/// exp (levels from MstUserLevel) and money, its drops to the card box, marks the stage cleared. Lost (0): nothing.
+		/// status = {exp (new total), money (gained), level}.
 		/// </summary>
 		static JsonData QuestEnd(Request r)
 		{
-			var st = StartedStage(r, r.Has("instance_id") ? "instance_id" : "send_instanceId", "instanceId", 160002);
+			var st = StartedStage(r, "instance_id", "instanceId", 160002);
 			var p = r.Player;
 			var prof = p.Profile;
-			int exp = (int)prof["exp"] + (int)st["exp"], level = (int)prof["level"];
+			bool won = r.Int("battle_result", 1) == 1;
+			int money = won ? (int)st["money"] : 0, exp = (int)prof["exp"] + (won ? (int)st["exp"] : 0), level = (int)prof["level"];
 			JsonData next;
 			while (Master("MstUserLevel").TryGetValue((level + 1).ToString(), out next) && exp >= (int)next["user_exp"]) {
 				level++;
@@ -448,24 +386,22 @@ namespace GameServer
 			}
 			prof["exp"] = exp;
 			prof["level"] = level;
-			prof["money"] = (int)prof["money"] + (int)st["money"];
-			var status = new JsonData();
-			status["exp"] = exp;
-			status["money"] = (int)st["money"];
-			status["level"] = level;
-			row["status"] = status;
-			row["commonDropList"] = Rows(st["drops"].Cast<JsonData>().Select(d => {
+			prof["money"] = (int)prof["money"] + money;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows((won ? st["drops"].Cast<JsonData>() : new JsonData[0]).Select(d => {
 				AddCard(p, (string)d);
 				var drop = new JsonData();
 				drop["inventoryId"] = int.Parse((string)d);
 				return drop;
 			}).ToList());
-			if ((int)st["clear"] == 0 && (int)st["chapterEnd"] != 0) {
+			if (won && (int)st["clear"] == 0 && (int)st["chapterEnd"] != 0) {
 				var first = new JsonData();
 				first["category"] = 1;
 				row["firstClear"] = first;
 			}
-			st["clear"] = 1;
+			if (won) {
+				st["clear"] = 1;
+			}
 			row["maskInfoList"] = Rows(new JsonData[0]);
 			row["roundClearCount"] = 0;
 			row["roundClearInfoList"] = Rows(new JsonData[0]);
@@ -763,26 +699,6 @@ namespace GameServer
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
 		}
 
-		/// <summary>friend_status 1 friends, 2 requests received, 3 requests sent: one row {friendNum, list:[the players]}.</summary>
-		static JsonData FriendList(Request r)
-		{
-			var p = r.Player;
-			var key = new[] { "friends", "friend_requests", "sent_requests" }[Math.Max(1, Math.Min(3, r.Int("friend_status", 1))) - 1];
-			var row = new JsonData();
-			row["friendNum"] = p.List("friends").Count;
-			row["list"] = Rows(p.List(key).Cast<JsonData>().Select(id => User(p, (string)id)).Where(u => u != null).ToList());
-			return row;
-		}
-
-		static JsonData DeleteFriend(Request r)
-		{
-			if (!Contains(r.Player.List("friends"), r["gameuser_id"])) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			Remove(r.Player.List("friends"), r["gameuser_id"]);
-			return Rows(new JsonData[0]);
-		}
-
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
@@ -882,28 +798,6 @@ namespace GameServer
 			return status;
 		}
 
-		// ===== J19 =====
-
-		/// <summary>Takes presents out of the box (present_ids; empty = all): each one's goods are given; answers the box left.</summary>
-		static JsonData ReceivePresent(Request r)
-		{
-			var p = r.Player;
-			var ids = r.Ints("present_ids");
-			var taken = p.List("presents").Cast<JsonData>().Where(x => ids.Length == 0 || ids.Contains((int)x["presentId"])).ToList();
-			if (ids.Length > 0 && taken.Count != ids.Distinct().Count()) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			foreach (var x in taken) {
-				foreach (JsonData g in x["present"]) {
-					Grant(p, (int)g["category"], g["itemId"].ToString(), (int)g["count"]);
-				}
-			}
-			var keep = p.List("presents").Cast<JsonData>().Except(taken).ToList();
-			p.List("presents").Clear();
-			keep.ForEach(x => p.List("presents").Add(x));
-			return p.List("presents");
-		}
-
 		// ===== J20 =====
 
 		/// <summary>
@@ -948,48 +842,9 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J22 =====
+		// ===== points (stamina recovery, continue) =====
 
-		/// <summary>
-		/// Buys shop_product_id with stones (costType 1) or rare points (2): 271012 bought up, 271011 too few points,
-		/// 271002 card box full, 271001 item count would pass 999 (each with the product row); else the goods are given and the product row answered.
-		/// </summary>
-		static JsonData BuyShopItem(Request r)
-		{
-			var p = r.Player;
-			var item = p.List("shop").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
-			if (item == null) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			int price = (int)item["price"], category = (int)item["category"];
-			var itemId = item["itemId"].ToString();
-			if ((int)item["limit"] > 0 && (int)item["bought"] >= (int)item["limit"]) {
-				throw new ApiStatus(271012, true, item);
-			}
-			bool paid = (int)item["costType"] == 1;
-			if ((paid ? (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] : (int)p.Profile["rarePoint"]) < price) {
-				throw new ApiStatus(271011, true, item);
-			}
-			if (category == 1 && (p.List("monsters").Count >= (int)p.Profile["maxInventory"] || p.List("equips").Count >= (int)p.Profile["maxEquip"])) {
-				throw new ApiStatus(271002, true, item);
-			}
-			var have = p.List("items").Cast<JsonData>().FirstOrDefault(x => (string)x["item_id"] == itemId);
-			if (category == 2 && (have == null ? 0 : (int)have["num"]) + (int)item["count"] > 999) {
-				throw new ApiStatus(271001, true, item);
-			}
-			if (paid) {
-				UseStones(p, price);
-			} else {
-				p.Profile["rarePoint"] = (int)p.Profile["rarePoint"] - price;
-			}
-			Grant(p, category, itemId, (int)item["count"]);
-			item["bought"] = (int)item["bought"] + 1;
-			return item;
-		}
-
-		// ===== billing (J22) =====
-
-		/// <summary>Points only; the stand-in takes no payment (every purchase answers unpaid).</summary>
+		/// <summary>The player's stones: free and paid (the stand-in takes no payment, so paid stones never come in).</summary>
 		static JsonData PointStatus(Player p)
 		{
 			var row = new JsonData();
@@ -998,69 +853,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J25, J27 =====
-
-		/// <summary>The titles shown on the profile (send_id_list, TitleData ids); answers the honor list.</summary>
-		static JsonData SetHonors(Request r)
-		{
-			var ids = r.Ints("send_id_list");
-			var honors = r.Player.List("honors");
-			var owned = honors.Count == 0 ? new List<int>() : honors[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			if (ids.Any(id => !owned.Contains(id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			return honors;
-		}
-
-		/// <summary>Every title: owned (has) and shown on the profile (isSet), as one PvpHonorList row.</summary>
-		static JsonData HonorList(Request r)
-		{
-			var p = r.Player;
-			var owned = p.List("honors").Cast<JsonData>().SelectMany(h => h["honorIdList"].Cast<JsonData>()).Select(v => (int)v).ToList();
-			var set = p.Profile["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			var row = new JsonData();
-			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).OrderBy(id => id).Select(id => {
-				var info = new JsonData();
-				info["honorId"] = id;
-				info["has"] = owned.Contains(id);
-				info["isSet"] = set.Contains(id);
-				return info;
-			}).ToList());
-			return row;
-		}
-
-		/// <summary>The home navigator (navichara_id, one the player has, else 100006).</summary>
-		static JsonData ChangeNavichara(Request r)
-		{
-			if (!Contains(r.Player.List("navicharas"), r["navichara_id"])) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Profile["navicharaInfo"]["navicharaId"] = r["navichara_id"];
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Serial code (cp_id, code): 250001 unknown code, 250003 code of another campaign, 250002 already used; else its reward is given.</summary>
-		static JsonData SerialCode(Request r)
-		{
-			var serial = r.Player.List("serials").Cast<JsonData>().FirstOrDefault(x => (string)x["code"] == (r["code"] ?? string.Empty).Trim());
-			if (serial == null) {
-				throw new ApiStatus(250001, true);
-			}
-			if (r.Has("cp_id") && (int)serial["cp_id"] != r.Int("cp_id")) {
-				throw new ApiStatus(250003, true);
-			}
-			if ((bool)serial["used"]) {
-				throw new ApiStatus(250002, true);
-			}
-			serial["used"] = true;
-			Grant(r.Player, (int)serial["category"], serial["itemId"].ToString(), (int)serial["count"]);
-			var row = new JsonData();
-			row["itemId"] = serial["itemId"].ToString();
-			row["category"] = serial["category"].ToString();
-			row["count"] = serial["count"].ToString();
-			return row;
-		}
+		// ===== rewards (login bonus) =====
 
 		/// <summary>A reward by PresentData.DataCategory: 1 card, 2 item, 3 paid stones, 4 free stones, 5 money, 6 friend points.</summary>
 		public static void Grant(Player p, int category, string itemId, int count)

@@ -21,9 +21,7 @@ namespace GameServer
 	{
 		public int Code;
 		public bool Business;
-		/// <summary>Rows that go with a business status (the client may read them along with it).</summary>
-		public JsonData Rows;
-		public ApiStatus(int code, bool business = false, JsonData rows = null) : base("status " + code) { Code = code; Business = business; Rows = rows; }
+		public ApiStatus(int code, bool business = false) : base("status " + code) { Code = code; Business = business; }
 	}
 
 	/// <summary>One call: API name, posted fields (query and form merged) and the player.</summary>
@@ -190,7 +188,6 @@ namespace GameServer
 			} catch (ApiStatus s) {
 				if (s.Business) {
 					status = s.Code;
-					data = s.Rows;
 				} else {
 					code = s.Code;
 				}
