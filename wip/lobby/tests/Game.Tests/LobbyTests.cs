@@ -47,7 +47,7 @@ public class LobbyTests : GameTest
 	{
 		Program.BuildScene(server);
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Tap_Button") != null, 1200));
-		UICamera.Tap(GameObject.Find("Tap_Button"));
+		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
 		EngineLoop.RunFrames(30);
 	}
