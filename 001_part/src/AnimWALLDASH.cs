@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// Wall-run state: picks a left or right run motion, then sets a speed so the fighter reaches the
 /// wall-dash end point just as the motion ends.

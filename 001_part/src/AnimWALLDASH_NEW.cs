@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// Three-part wall run: start, loop, then end, with the loop ending on an animation event rather
 /// than on a timer.

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// Wall jump: a start motion while moving off the wall, then an end motion with speed cut to zero.
 /// </summary>

@@ -1,3 +1,4 @@
+using UnityEngine;
 /// <summary>
 /// Thrower side of a wall throw: the throw motion, then a turn-around end motion, then a hand-off
 /// to DASH.

@@ -140,7 +140,7 @@ public class EnemyGaugeControl : UIControllBase {
 		{
 			// HitPointMax of 0 gives an infinite or NaN slider value.
 			mGauge.value = (float)mTarget.Status.HitPoint / mTarget.Status.HitPointMax;
-			Transform fgGaugeTra = ((Transform)mGauge).gameObject.transform.FindChild("Foreground");
+			Transform fgGaugeTra = mGauge.gameObject.transform.FindChild("Foreground");
 		}
 		
 		if(mGaugeAdd)

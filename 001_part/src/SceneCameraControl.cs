@@ -236,5 +236,13 @@ if(t == null)
         t.SetActive(false);
 
     }
+
+    /// <summary>What a scene camera request reports: whether the demo was started.</summary>
+    public class DemoCamInfo
+    {
+        public bool started;
+
+        public static implicit operator DemoCamInfo(bool started) { return new DemoCamInfo { started = started }; }
+    }
    
 }

@@ -17,6 +17,16 @@ public class ScriptControlCamera : CameraBase
 	private bool mIsAutoReset;
 	private bool mIsVisible;
 
+	public Vector3 CameraOffset
+	{
+		get { return mOffset; }
+	}
+
+	public Vector3 CameraTargetPos
+	{
+		get { return CameraTarget; }
+	}
+
 	public void PlayScript(eScriptType type, bool isAutoReset, bool isVisible)
 	{
 		ScriptType = type;

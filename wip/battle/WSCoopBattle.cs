@@ -27,6 +27,8 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	public bool mIsInputFlg;
 	public bool mIsContinue;
 	public bool mIsInputPause;
+	/// <summary>This player is making its move (the chat is closed meanwhile).</summary>
+	public bool mIsOperate;
 	public float mOperationTimer;
 	public float mContinueOperationTimer;
 	/// <summary>Whether a partner is in the room.</summary>
@@ -84,6 +86,7 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	public void startInput()
 	{
 		mIsInputFlg = true;
+		mIsOperate = mIsMyTurn;
 		mIsInputPause = false;
 		mOperationTimer = InputTime;
 	}
@@ -96,6 +99,7 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	public void endInput()
 	{
 		mIsInputFlg = false;
+		mIsOperate = false;
 	}
 
 	/// <summary>The turn's time ran out: the input ends as if the shot had been made.</summary>
@@ -111,6 +115,16 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 
 	public void sendSkillUse(AppCharacter chr)
 	{
+	}
+
+	/// <summary>The last chat balloon sent: the message and the character saying it.</summary>
+	public int mChatMsgId = -1;
+	public int mChatCharaId = -1;
+
+	public void sendPatternChat(int msgId, int charaId)
+	{
+		mChatMsgId = msgId;
+		mChatCharaId = charaId;
 	}
 
 	//----------------------------------------------------------------- step sync
