@@ -105,12 +105,10 @@ public partial class BattleSystem
 
 	// Situations that have turned the battle UI off and not yet back on.
 	private HashSet<eSituation> mUIDisabled = new HashSet<eSituation>();
-	private bool mBattleButtonActive = true;
-	private bool mSkillSelectUIMode;
 
 	/// <summary>
-	/// enable false hides the battle menu for the situation, true ends it; the menu shows while no
-	/// situation hides it.
+	/// enable false hides the battle UI (UILayer/Panel/BattleUI of the quest menu) for the
+	/// situation, true ends it; the UI shows while no situation hides it.
 	/// </summary>
 	public void SetUIEnable(eSituation situation, bool enable)
 	{
@@ -122,32 +120,37 @@ public partial class BattleSystem
 		{
 			mUIDisabled.Add(situation);
 		}
-		if (mQuestMainMenu != null)
+		GameObject ui = getBattleUI();
+		if (ui != null)
 		{
-			mQuestMainMenu.SetActive(mUIDisabled.Count == 0);
+			ui.SetActive(mUIDisabled.Count == 0);
 		}
 	}
 
-	public bool isUIEnable
-	{
-		get { return mUIDisabled.Count == 0; }
-	}
-
-	/// <summary>Turns the battle buttons (menu, auto, skill) on or off.</summary>
+	/// <summary>Turns the buttons of the battle UI (menu, auto, tactics, icons) on or off.</summary>
 	public void setBattleButtonActive(bool active)
 	{
-		mBattleButtonActive = active;
+		GameObject ui = getBattleUI();
+		if (ui == null)
+		{
+			return;
+		}
+		foreach (UIButton button in ui.GetComponentsInChildren<UIButton>(true))
+		{
+			button.isEnabled = active;
+		}
 	}
 
-	public bool isBattleButtonActive
+	GameObject getBattleUI()
 	{
-		get { return mBattleButtonActive; }
+		GameObject menu = getQuestMainMenu;
+		Transform ui = menu != null ? menu.transform.Find("UILayer/Panel/BattleUI") : null;
+		return ui != null ? ui.gameObject : null;
 	}
 
 	/// <summary>Skill target select mode of the skill dialog; leaving it clears the selection.</summary>
 	public void setSkillSelectUIModeEnable(bool enable)
 	{
-		mSkillSelectUIMode = enable;
 		if (!enable)
 		{
 			mSelectUICharacter = null;

@@ -22,11 +22,6 @@ public class NaviLine : MonoBehaviour
 	public GameObject[] mObjects = new GameObject[0];
 	private List<BattleSystem.TargetInfo> mTargetInfo = new List<BattleSystem.TargetInfo>();
 
-	public List<BattleSystem.TargetInfo> TargetInfo
-	{
-		get { return mTargetInfo; }
-	}
-
 	/// <summary>Takes the marker objects from the line's children.</summary>
 	public void SetUpResource()
 	{
