@@ -175,6 +175,7 @@ public class ActiveSkill : BaseSkill
         TORUS_120,			// ドーナツ型(内円の外径が外円の内径に入るように) (torus120) X: 内円の半径 Y : 外円の半径
         TORUS_180,
         ALL,
+        MAP_WIDE = ALL,			// マップ全体
     }
 
     public eSkillTargetType mSkillTarget;		// スキルターゲットタイプ(単体、範囲、全員等)

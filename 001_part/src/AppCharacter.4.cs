@@ -895,7 +895,7 @@ public partial class AppCharacter : MonoBehaviour
 	}
 	
 	// 左手指定.
-	public void HandL( int no )
+	public void HandL( int no = 0 )
 	{		
 	}
 

@@ -2353,6 +2353,11 @@ public class ChrDefine {
 	}
 
 
+	/// <summary>攻撃タイプの別名(eAtkType の値)</summary>
+	public static class eAttackType {
+		public const eAtkType NONE = eAtkType.NONE;
+	}
+
 	/// <summary>ゲームモードの別名(ストーリー = 通常クエスト)</summary>
 	public static class eGameMode {
 		public const Define.eGameMode STORY = Define.eGameMode.Normal;
