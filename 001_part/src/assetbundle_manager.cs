@@ -1,0 +1,12 @@
+/// <summary>
+/// How asset bundles are opened from memory.
+/// </summary>
+public class assetbundle_manager
+{
+	public enum usingCreateFromMemoryType
+	{
+		Empty,
+		Memory,
+		MemoryImmediate,
+	}
+}
