@@ -1824,6 +1824,10 @@ public class ChrDefine {
 		/// </summary>
 		NORMAL_MIN = CHARACTER,
 		NORMAL_MAX = CHARACTER,
+		ONE = CHARACTER,	//!< 通常カード(1枚もの)
+		SKILL_1,			//!< スキル強化素材
+		HP_ATK,				//!< HP・攻撃強化素材
+		AWAKEN,				//!< 覚醒素材(進化できる)
 	}
 
 	public enum eCondition {
@@ -2142,11 +2146,14 @@ public class ChrDefine {
 	public enum eRace {
 		INVALID = 0,
 		UNKNOWN = INVALID,
+		None = INVALID,
 		GHOUL,
 		HUMAN,
 		QUINQUE,
 		HYBRID,
 		MASK,
+		Ghoul = GHOUL,			//!< 喰種
+		Investigator = HUMAN,	//!< 捜査官
 	}
 
 	public enum eRangeLevel {
