@@ -86,15 +86,11 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetVector(string propertyName, Vector4 vector) { m_Props[propertyName] = vector; }
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST_offset", Vector2.zero); }
-		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + "_ST_scale"] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST_scale", Vector2.one); }
 	}
 
 	public sealed class MaterialPropertyBlock
@@ -111,9 +107,6 @@ namespace UnityEngine
 		public void AddVector(string name, Vector4 value) { m_Props[name] = value; }
 		public void SetColor(string name, Color value) { AddColor(name, value); }
 		public void SetFloat(string name, float value) { AddFloat(name, value); }
-		public void SetTexture(string name, Texture value) { AddTexture(name, value); }
-		public void SetVector(string name, Vector4 value) { AddVector(name, value); }
-		public float GetFloat(string name) { return m_Props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public Vector4 GetVector(string name) { return m_Props.TryGetValue(name, out object v) && v is Vector4 f ? f : Vector4.zero; }
 		public Texture GetTexture(string name) { return m_Props.TryGetValue(name, out object v) ? v as Texture : null; }
 		public void Clear() { m_Props.Clear(); }
@@ -127,69 +120,11 @@ namespace UnityEngine
 
 
 
-	/// <summary>One key of an AnimationCurve.</summary>
-	public struct Keyframe
-	{
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; tangentMode = 0; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; tangentMode = 0; }
 
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
-		public int tangentMode { get; set; }
-	}
-
-	/// <summary>Hermite curve through its keys, as the engine evaluates it.</summary>
+	/// <summary>A curve the plug-ins keep in their settings (nothing evaluates it).</summary>
 	[Serializable]
 	public class AnimationCurve
 	{
-		Keyframe[] m_Keys;
-
-		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys ?? new Keyframe[0]; Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-		public AnimationCurve() : this(new Keyframe[0]) { }
-
-		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } set { m_Keys = value ?? new Keyframe[0]; Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); } }
-		public int length { get { return m_Keys.Length; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		public float Evaluate(float time)
-		{
-			Keyframe[] k = m_Keys;
-			if (k.Length == 0) return 0f;
-			if (time <= k[0].time) return k[0].value;
-			if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
-			int i = 0;
-			while (i < k.Length - 2 && time > k[i + 1].time) i++;
-			Keyframe a = k[i], b = k[i + 1];
-			float dt = b.time - a.time;
-			if (dt <= 0f) return b.value;
-			float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
-			float m0 = a.outTangent * dt, m1 = b.inTangent * dt;
-			if (float.IsInfinity(m0) || float.IsInfinity(m1)) return a.value;
-			return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * m1;
-		}
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> l = new List<Keyframe>(m_Keys);
-			l.Add(key);
-			keys = l.ToArray();
-			return Array.IndexOf(m_Keys, key);
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -220,10 +155,7 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)AssetStore.Blank(typeof(T), path); }
-		/// <summary>Objects of the type in the scene, inactive ones included.</summary>
-		public static Object[] FindObjectsOfTypeAll(Type type) { return SceneGraph.FindAll(type, true).ToArray(); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return SceneGraph.FindAll(typeof(T), true).ConvertAll(o => (T)o).ToArray(); }
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
@@ -242,11 +174,7 @@ namespace UnityEngine
 		public Object LoadAsset(string name) { return Load(name); }
 		public Object LoadAsset(string name, Type type) { return Load(name, type); }
 		public T LoadAsset<T>(string name) where T : Object { return Load<T>(name); }
-		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = Load(name) }; }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAsync(name, typeof(T)); }
-		public Object[] LoadAll() { return new Object[0]; }
-		public Object[] LoadAll(Type type) { return (Object[])Array.CreateInstance(type, 0); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

@@ -99,8 +99,6 @@ namespace UnityEngine
 
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
 		public Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -429,16 +427,7 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int samples { get { return (int)(length * frequency); } }
-		public int channels { get; internal set; } = 2;
-		public int frequency { get; internal set; } = 44100;
 		public bool isReadyToPlay { get { return true; } }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f, channels = channels, frequency = frequency };
-		}
-		public bool SetData(float[] data, int offsetSamples) { return true; }
-		public bool GetData(float[] data, int offsetSamples) { return true; }
 	}
 
 	/// <summary>Nothing is heard: a clip "plays" for its length.</summary>
@@ -450,23 +439,11 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public int priority { get; set; } = 128;
 		public float time
 		{
 			get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; }
 			set { m_StartTime = Time.time - value; }
-		}
-		public bool isPlaying
-		{
-			get
-			{
-				if (m_StartTime < 0f || clip == null) return false;
-				if (loop) return true;
-				if (Time.time - m_StartTime < clip.length) return true;
-				m_StartTime = -1f;
-				return false;
-			}
 		}
 		public void Play() { m_StartTime = Time.time; }
 		public void Play(ulong delay) { Play(); }
@@ -485,10 +462,6 @@ namespace UnityEngine
 
 	// ---- animation ----
 
-	public enum WrapMode
-	{
-		Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1
-	}
 
 
 
@@ -497,7 +470,6 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 
@@ -522,7 +494,6 @@ namespace UnityEngine
 		public float weight { get; set; }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public WrapMode wrapMode { get; set; }
 		public int layer { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
@@ -532,7 +503,6 @@ namespace UnityEngine
 			get
 			{
 				if (m_StartTime < 0f) return false;
-				if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) return true;
 				float len = Math.Abs(speed) > 1E-06f ? length / Math.Abs(speed) : float.PositiveInfinity;
 				if (Time.time - m_StartTime < len) { time = (Time.time - m_StartTime) * speed; return true; }
 				m_StartTime = -1f;
@@ -548,7 +518,6 @@ namespace UnityEngine
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
-		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
 		{
@@ -559,13 +528,12 @@ namespace UnityEngine
 					if (s.name == name) return s;
 				// the clips are assets: on a placeholder (a prefab whose content is missing) every clip asked for is there
 				if (gameObject != null && !gameObject.m_Placeholder) return null;
-				AnimationState ns = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+				AnimationState ns = new AnimationState { name = name, clip = new AnimationClip { name = name } };
 				m_States.Add(ns);
 				return ns;
 			}
 		}
 
-		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
 		public bool IsPlaying(string name) { foreach (AnimationState s in m_States) if (s.name == name) return s.Playing; return false; }
 
 		public bool Play() { return clip != null ? Play(clip.name) : (m_States.Count > 0 && Play(m_States[0].name)); }
@@ -664,9 +632,7 @@ namespace UnityEngine
 
 		public float duration { get; set; } = 5f;
 		public bool loop { get; set; } = true;
-		public bool playOnAwake { get; set; } = true;
 		public float time { get { return m_StartTime < 0f ? 0f : Time.time - m_StartTime; } set { m_StartTime = Time.time - value; } }
-		public bool isPlaying { get { return m_StartTime >= 0f && (loop || Time.time - m_StartTime < duration); } }
 		public void Play() { m_StartTime = Time.time; }
 		public void Play(bool withChildren) { Play(); if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(); }
 		public void Stop() { m_StartTime = -1f; }

@@ -10,12 +10,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -62,9 +58,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_held[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_down[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_up[button]; }
-		public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
 		public static string inputString { get { return s_inputString; } }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
@@ -85,7 +79,6 @@ namespace UnityEngine
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
 				Touch s = t;
 				s.phase = TouchPhase.Stationary;
-				s.deltaPosition = Vector2.zero;
 				left.Add(s);
 			}
 			s_touches = left.ToArray();

@@ -21,8 +21,6 @@ namespace UnityEngine
 		}
 
 
-		public int GetInstanceID() { return m_Id; }
-
 		public override int GetHashCode() { return m_Id; }
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }

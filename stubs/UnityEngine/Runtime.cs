@@ -1,4 +1,4 @@
-// The engine's stand-in (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, Random, SystemInfo, Profiler,
+// The engine's stand-in (UnityEngine): Time, Debug, Application, Screen, PlayerPrefs, Random, Profiler,
 // Caching, GUI and Gizmos for a headless run.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal const float FrameSeconds = 1f / 60f;
-		internal static float s_time, s_unscaledTime, s_deltaTime, s_realtime, s_fixedTime;
+		internal static float s_time, s_unscaledTime, s_deltaTime, s_realtime;
 		internal static int s_frameCount;
 		static float s_timeScale = 1f;
 
@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_deltaTime; } }
 		public static float unscaledTime { get { return s_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_frameCount > 0 ? FrameSeconds : 0f; } }
-		public static float fixedDeltaTime { get; set; } = FrameSeconds;
 		public static float realtimeSinceStartup { get { return s_realtime; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
@@ -29,17 +28,15 @@ namespace UnityEngine
 			s_frameCount++;
 			s_deltaTime = FrameSeconds * s_timeScale;
 			s_time += s_deltaTime;
-			s_fixedTime = s_time;
 			s_unscaledTime += FrameSeconds;
 			s_realtime += FrameSeconds;
 		}
 
 		internal static void Reset()
 		{
-			s_time = s_unscaledTime = s_deltaTime = s_realtime = s_fixedTime = 0f;
+			s_time = s_unscaledTime = s_deltaTime = s_realtime = 0f;
 			s_frameCount = 0;
 			s_timeScale = 1f;
-			fixedDeltaTime = FrameSeconds;
 		}
 	}
 
@@ -67,7 +64,6 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
@@ -122,12 +118,6 @@ namespace UnityEngine
 			foreach (LogCallback cb in s_logCallbacks.ToArray()) cb(condition, stackTrace, type);
 		}
 
-		public static void RegisterLogCallback(LogCallback handler)
-		{
-			s_logCallbacks.Clear();
-			if (handler != null) s_logCallbacks.Add(handler);
-		}
-
 		public static string persistentDataPath
 		{
 			get
@@ -174,8 +164,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
 		public static string version { get; internal set; } = "1.0.0";
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.Japanese;
@@ -206,7 +194,6 @@ namespace UnityEngine
 			s_logCallbacks.Clear();
 			logMessageReceived = null;
 			targetFrameRate = -1;
-			runInBackground = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
@@ -313,14 +300,6 @@ namespace UnityEngine
 	}
 
 
-	public sealed class SystemInfo
-	{
-		/// <summary>$GAME_DEVICE_ID, else a fixed stand-in id.</summary>
-		public static string deviceUniqueIdentifier
-		{
-			get { string id = Environment.GetEnvironmentVariable("GAME_DEVICE_ID"); return string.IsNullOrEmpty(id) ? "0000standin0device0id0000000000000000000" : id; }
-		}
-	}
 
 	public sealed class Profiler
 	{

@@ -221,82 +221,28 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Form fields: url-encoded as the engine does, or multipart when binary data is added.</summary>
+	/// <summary>Form fields, url-encoded as the engine does (UTF-8, WWW.EscapeURL).</summary>
 	public sealed class WWWForm
 	{
-		readonly List<string> m_Names = new List<string>();
-		readonly List<byte[]> m_Values = new List<byte[]>();
-		readonly List<string> m_FileNames = new List<string>();
-		readonly List<string> m_Types = new List<string>();
-		bool m_Multipart;
-		readonly string m_Boundary = "standin" + Guid.NewGuid().ToString("N").Substring(0, 16);
+		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-
-		public void AddField(string fieldName, string value, Encoding e)
-		{
-			m_Names.Add(fieldName);
-			m_Values.Add(e.GetBytes(value ?? ""));
-			m_FileNames.Add(null);
-			m_Types.Add("text/plain; charset=\"utf-8\"");
-		}
+		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_Multipart = true;
-			m_Names.Add(fieldName);
-			m_Values.Add(contents ?? new byte[0]);
-			m_FileNames.Add(fileName ?? fieldName + ".dat");
-			m_Types.Add(mimeType ?? "application/octet-stream");
-		}
-
 		public Dictionary<string, string> headers
 		{
-			get
-			{
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded";
-				return h;
-			}
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 
 		public byte[] data
 		{
 			get
 			{
-				MemoryStream ms = new MemoryStream();
-				if (!m_Multipart)
-				{
-					for (int i = 0; i < m_Names.Count; i++)
-					{
-						string part = (i > 0 ? "&" : "") + WWW.EscapeURL(m_Names[i]) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(m_Values[i]));
-						byte[] b = Encoding.UTF8.GetBytes(part);
-						ms.Write(b, 0, b.Length);
-					}
-					return ms.ToArray();
-				}
-				for (int i = 0; i < m_Names.Count; i++)
-				{
-					StringBuilder sb = new StringBuilder();
-					sb.Append("--").Append(m_Boundary).Append("\r\n");
-					sb.Append("Content-Type: ").Append(m_Types[i]).Append("\r\n");
-					sb.Append("Content-disposition: form-data; name=\"").Append(m_Names[i]).Append('"');
-					if (m_FileNames[i] != null) sb.Append("; filename=\"").Append(m_FileNames[i]).Append('"');
-					sb.Append("\r\n\r\n");
-					byte[] head = Encoding.UTF8.GetBytes(sb.ToString());
-					ms.Write(head, 0, head.Length);
-					ms.Write(m_Values[i], 0, m_Values[i].Length);
-					ms.Write(new byte[] { 13, 10 }, 0, 2);
-				}
-				byte[] end = Encoding.UTF8.GetBytes("--" + m_Boundary + "--\r\n");
-				ms.Write(end, 0, end.Length);
-				return ms.ToArray();
+				StringBuilder sb = new StringBuilder();
+				foreach (KeyValuePair<string, string> kv in m_Fields)
+					sb.Append(sb.Length > 0 ? "&" : "").Append(WWW.EscapeURL(kv.Key)).Append('=').Append(WWW.EscapeURL(kv.Value));
+				return Encoding.UTF8.GetBytes(sb.ToString());
 			}
 		}
 	}
