@@ -114,8 +114,8 @@ public class MemberSkillSetting : ISetting
 	public int categoly { get; set; }
 	public int target { get; set; }
 	public int area_type { get; set; }
-	public int area_value1 { get; set; }
-	public int area_value2 { get; set; }
+	public string area_value1 { get; set; }
+	public string area_value2 { get; set; }
 	public string turn { get; set; }
 	public string effect_level { get; set; }
 	public int sp_usable_time { get; set; }
