@@ -36,6 +36,8 @@ public class TrnEquip : ISetting
 	public int active_s_lv { get; set; }
 	public int price { get; set; }
 	public bool locked { get; set; }
+	/// <summary>Kept out of automatic combining (as TrnMonster.autoCombineLock).</summary>
+	public bool autoCombineLock { get; set; }
 	public bool isNew { get; set; }
 	public string passive_s_id { get; set; }
 	/// <summary>What the awakenings add to hit points, attack and speed.</summary>

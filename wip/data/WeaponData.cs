@@ -23,6 +23,8 @@ public class WeaponData : ISetting
 	public string weapon_book_id { get; set; }
 	public int rare { get; set; }
 	public int equip_rare { get; set; }
+	/// <summary>Team cost of the equipment (UtilityGame.CalcCost, as MstMonster.cost).</summary>
+	public int cost { get; set; }
 	public int mask_rare { get; set; }
 	public int chara_race { get; set; }
 	public int atktype { get; set; }
