@@ -677,13 +677,15 @@ public class AnimBase : MonoBehaviour
 		/// Count of animation numbers, not a playable state; NONE is -1, so KAMAE is 0.
 		/// </summary>
 		NUM,
-		STAND			= KAMAE,				//!< 立ち(構え)
-		IDLE			= KAMAE,				//!< 待機(構え)
-		WAIT			= KAMAE,				//!< 待機(構え)
-		TAKEON_S		= TAKEON,				//!< 取り込み開始
-		TAKEON_E		= TAKEON,				//!< 取り込み終了
-		DAMAGE_S_DEAD	= DEAD,					//!< ダメージからの死亡
-		DAMAGE_B_R		= BACK_DAMAGE_HIGH_W,	//!< 背面ダメージ
-		GUARD_END		= GUARD_STAND,			//!< ガード終了
+		// Numbers of states other versions of the actions name; they come after NUM so each
+		// playable number keeps its own name (animReq builds the component name from it).
+		STAND,			//!< 立ち
+		IDLE,			//!< 待機
+		WAIT,			//!< 待機(必殺開始待ち)
+		TAKEON_S,		//!< 取り込み開始
+		TAKEON_E,		//!< 取り込み終了
+		DAMAGE_S_DEAD,	//!< ダメージからの死亡
+		DAMAGE_B_R,		//!< 背面ダメージ
+		GUARD_END,		//!< ガード終了
 	}
 }
