@@ -45,7 +45,7 @@ namespace UnityEngine
 		Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4
 	}
 
-	/// <summary>Logs to the console (and to Application.logMessageReceived).</summary>
+	/// <summary>Logs to the console.</summary>
 	public static class Debug
 	{
 		static void Write(LogType type, object message)
@@ -53,7 +53,6 @@ namespace UnityEngine
 			string s = message == null ? "Null" : message.ToString();
 			string prefix = type == LogType.Warning ? "[Warning] " : type == LogType.Error || type == LogType.Assert ? "[Error] " : type == LogType.Exception ? "[Exception] " : "";
 			lock (typeof(Debug)) Console.WriteLine(prefix + s);
-			Application.RaiseLog(s, type == LogType.Exception ? (message as Exception)?.StackTrace ?? "" : "", type);
 		}
 
 		public static void Log(object message) { Write(LogType.Log, message); }
@@ -78,7 +77,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11
 	}
 
 	public enum NetworkReachability
@@ -88,11 +87,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
-		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Icelandic = 19,
-		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27,
-		Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35,
-		Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+		English = 10, Japanese = 22, Unknown = 42
 	}
 
 	/// <summary>
@@ -102,21 +97,9 @@ namespace UnityEngine
 	/// </summary>
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
 		static string s_persistent, s_streaming;
-		static readonly List<LogCallback> s_logCallbacks = new List<LogCallback>();
 		internal static readonly List<string> s_openedUrls = new List<string>();
 		internal static bool s_quitRequested;
-
-		public static event LogCallback logMessageReceived;
-
-		internal static void RaiseLog(string condition, string stackTrace, LogType type)
-		{
-			LogCallback h = logMessageReceived;
-			if (h != null) h(condition, stackTrace, type);
-			foreach (LogCallback cb in s_logCallbacks.ToArray()) cb(condition, stackTrace, type);
-		}
 
 		public static string persistentDataPath
 		{
@@ -191,8 +174,6 @@ namespace UnityEngine
 			s_streaming = null;
 			s_openedUrls.Clear();
 			s_quitRequested = false;
-			s_logCallbacks.Clear();
-			logMessageReceived = null;
 			targetFrameRate = -1;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
