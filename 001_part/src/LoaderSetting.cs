@@ -249,6 +249,8 @@ public class LoaderSetting : LoaderSetting_Method
 		VSequenceMessage,
 		Quest,
 		PrefabParts,
+		urlServerBundle = AssetBundleList_Of_WWW,
+		urlLocalBundle = AssetBundleList_Of_Local,
 	}
 
 	/// <summary>

@@ -20,7 +20,7 @@ public class Messages : Singleton<Messages> {
 	* 
 	* @param index : 取得したい文字列のインデックス
 	*/
-    public static string get(Transform current_location_transform, string index, object[] args)
+    public static string get(Transform current_location_transform, string index, params object[] args)
     {
         // The looked-up text is used as the format string, so a message containing literal braces
         // must escape them, or String.Format throws.

@@ -1,0 +1,48 @@
+using System;
+
+/// <summary>
+/// The stone shop (purchase) as an overlay on the current screen: its screens are sub-states
+/// switched by changeState; the end action runs once the shop is closed.
+/// </summary>
+public class LLState_Purchase : LLState_Base<Purchase>
+{
+	Action end_action;
+
+	ILocationLoaderOnState[] states = new ILocationLoaderOnState[] {
+		new LLState_PurchaseSelectProduct(),
+		new LLState_PurchaseHistory(),
+	};
+
+	public LLState_Purchase(Action end = null)
+	{
+		end_action = end;
+	}
+
+	public override ILocationLoaderOnState[] subStateArray() { return states; }
+	public override void changeSubState(Type t) { changeState(t); }
+
+	/// <summary>Shows the sub-state of the type (loading it first), hides the others.</summary>
+	public void changeState(Type t)
+	{
+		foreach (ILocationLoaderOnState state in states) {
+			if (state.GetType() == t) {
+				if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(t) == null) BackGroundFrame.additive_state = state;
+				currentChildState = t;
+				state.callActive();
+			} else if (state.isActive()) {
+				state.callNonActive();
+			}
+		}
+	}
+
+	public override void Close()
+	{
+		foreach (ILocationLoaderOnState state in states)
+			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == state)
+				LocationEntityBase<BackGroundFrame>.RemoveLocation(state);
+		base.Close();
+		Action a = end_action;
+		end_action = null;
+		if (a != null) a();
+	}
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// NGUI decorator of a part: sets its label text and button state from the element, and binds
+/// the button to the OnClick of the element's APEvent handler. Also the NGUI event and panel
+/// helpers the screens use.
+/// </summary>
+public class LPDNGUI : ILoadPrefabsDecorator
+{
+	Transform parent_transform;
+
+	public LPDNGUI()
+	{
+	}
+
+	public ILoadPrefabsDecorator Ready(Transform parent, UriElement item)
+	{
+		parent_transform = parent;
+		element = item;
+		return this;
+	}
+
+	public override void Execute(GameObject gobj)
+	{
+		newpref = gobj;
+		if (!string.IsNullOrEmpty(element.UILabel)) {
+			UILabel label = gobj.GetComponentInChildren<UILabel>();
+			if (label != null) label.text = element.UILabel;
+		}
+		UIButton button = null;
+		if (!string.IsNullOrEmpty(element.UIButton_isEnabled)) {
+			button = gobj.GetComponentInChildren<UIButton>();
+			if (button != null) button.isEnabled = bool.Parse(element.UIButton_isEnabled);
+		}
+		if (!string.IsNullOrEmpty(element.APEvent)) {
+			Type t = Type.GetType(element.APEvent);
+			if (t == null) return;
+			MonoBehaviour handler = (gobj.GetComponent(t) ?? gobj.AddComponent(t)) as MonoBehaviour;
+			if (button == null) button = gobj.GetComponentInChildren<UIButton>();
+			if (button != null) EventDelegate.Add(button.onClick, new EventDelegate(handler, "OnClick"));
+		}
+	}
+
+	/// <summary>
+	/// Makes the event (field name of UIEventTrigger, such as "onClick") call the method of the
+	/// target; "onLongPress" goes through the object's UILongPressEvent.
+	/// </summary>
+	public static UIEventTrigger AddEventTrigger(GameObject gobj, MonoBehaviour target, string method, string eventname = "onClick")
+	{
+		UIEventTrigger trigger = gobj.GetComponent<UIEventTrigger>() ?? gobj.AddComponent<UIEventTrigger>();
+		if (eventname == "onLongPress") {
+			UILongPressEvent press = gobj.GetComponent<UILongPressEvent>() ?? gobj.AddComponent<UILongPressEvent>();
+			EventDelegate.Add(press.onLongPress, new EventDelegate(target, method));
+			return trigger;
+		}
+		FieldInfo field = typeof(UIEventTrigger).GetField(eventname);
+		List<EventDelegate> list = field != null ? field.GetValue(trigger) as List<EventDelegate> : trigger.onClick;
+		EventDelegate.Add(list, new EventDelegate(target, method));
+		return trigger;
+	}
+
+	/// <summary>Sets the panels under the object static (no widget updates) or not.</summary>
+	public static void UIPanelStatic(GameObject gobj, bool isStatic)
+	{
+		if (gobj == null) return;
+		foreach (UIPanel panel in gobj.GetComponentsInChildren<UIPanel>(true)) panel.widgetsAreStatic = isStatic;
+	}
+
+	/// <summary>Lets the panels update while the action changes them, then makes them static again.</summary>
+	public static void refreshUIPanelStatic(GameObject gobj, Action action)
+	{
+		UIPanelStatic(gobj, false);
+		if (action != null) action();
+		UIPanelStatic(gobj, LoaderSetting.instance.NGUI_Default_WidgetAreStatic);
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Carried with a message to a handler: the object the message is about (this component's
+/// gameObject) and a parameter text. On a button it also sends the handler method by name to the
+/// APEvent handler of its location root.
+/// </summary>
+public class VALVORIASendMessageTelegram : MonoBehaviour
+{
+	public string Parameter;
+	public string functionName;
+
+	/// <summary>Calls the handler method on the location root (through its APEvent handler's gate).</summary>
+	public void Send()
+	{
+		if (string.IsNullOrEmpty(functionName)) return;
+		Transform root = LoadUri.getRootTransform(transform);
+		foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>()) {
+			AttachPrefabEvent_Base handler = mb as AttachPrefabEvent_Base;
+			if (handler != null) {
+				if (handler.Call(functionName, this)) return;
+			}
+		}
+		root.gameObject.SendMessage(functionName, this, SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J01 from the start (first scene, preload, title, tap, account, login, lobby), the state
+/// switching rules of the background frame, and the recovery dialog of a failed login.
+/// </summary>
+public class BootTests : GameTest
+{
+	static BackGroundFrame frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
+
+	static bool titleWaits()
+	{
+		GameObject label = GameObject.Find("Tap_Label");
+		return frame != null && frame.isProgressFinish && label != null && label.activeInHierarchy;
+	}
+
+	static bool inLobby() { return frame != null && frame.state is LLState_Lobby; }
+
+	/// <summary>Each test is a new start of the game: the process statics start as at launch.</summary>
+	public BootTests()
+	{
+		typeof(BackGroundFrame).GetField("firstWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		AssetBundleDLFromXML.Reset();
+		Singleton<QueboxCollection>.ClearInstance();
+		Singleton<Messages>.ClearInstance();
+	}
+
+	public override void Dispose()
+	{
+		GameServer.Server.Stop();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void TitleTapCreatesAccountLogsInAndReachesLobby()
+	{
+		Program.BuildScene(GameServer.Server.Start(0));
+		Assert.True(EngineLoop.RunUntil(titleWaits, 600), "the title waits for a tap");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("version").GetComponent<UILabel>().text != "", 10));
+		Assert.Equal("VER.1.01.00", GameObject.Find("version").GetComponent<UILabel>().text);
+		Assert.False(inLobby());
+
+		EngineLoop.Tap(Vector3.zero);
+		Assert.True(EngineLoop.RunUntil(inLobby, 1200), "a new install reaches the lobby");
+		Assert.True(Account.isAccount);
+		Assert.Contains(GameServer.Server.Log, l => l.Contains("CreateAccount"));
+
+		// Back to the title as the game does it: the saved account logs in again.
+		GameServer.Server.Log.Clear();
+		BackGroundFrame.next_state = new LLState_BootFrame();
+		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_BootFrame, 60));
+		Assert.True(EngineLoop.RunUntil(inLobby, 1200), "the saved account reaches the lobby");
+		Assert.Contains(GameServer.Server.Log, l => l.Contains("LoginCheck"));
+		Assert.DoesNotContain(GameServer.Server.Log, l => l.Contains("CreateAccount"));
+	}
+
+	[Fact]
+	public void NextStateReplacesTheScreenAdditiveStatesAddOverlays()
+	{
+		Program.BuildScene(GameServer.Server.Start(0));
+		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+
+		BackGroundFrame.next_state = new LLState_Takeover();
+		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_Takeover && LocationEntityBase<Takeover>.getInstance() != null, 60));
+
+		// An overlay comes on top of the current screen, which stays.
+		BackGroundFrame.additive_state = new LLState_LoginNotice();
+		Assert.True(EngineLoop.RunUntil(() => frame.getAdditionStateInstance<LLState_LoginNotice>() != null, 60));
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<LoginNotice>.getInstance() != null && LocationEntityBase<LoginNotice>.getInstance().isProgressFinish, 60));
+		Assert.True(frame.state is LLState_Takeover);
+		Assert.NotNull(LocationEntityBase<Takeover>.getInstance());
+
+		// A next state replaces the whole screen: the overlay and the old screen go.
+		BackGroundFrame.next_state = new LLState_ServerMaintenance();
+		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_ServerMaintenance, 60));
+		EngineLoop.Step();
+		Assert.Null(frame.getAdditionStateInstance<LLState_LoginNotice>());
+		Assert.Null(LocationEntityBase<LoginNotice>.getInstance());
+		Assert.Null(LocationEntityBase<Takeover>.getInstance());
+		Assert.Empty(frame.additive_state_collect);
+	}
+
+	[Fact]
+	public void UnreachableServerShowsRetryDialogAndNoGoesBackToBoot()
+	{
+		// A port nothing listens on.
+		string url = GameServer.Server.Start(0);
+		GameServer.Server.Stop();
+		Program.BuildScene(url);
+		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+
+		EngineLoop.Tap(Vector3.zero);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 1200), "the login error opens the recover dialog");
+		DialogController dialog = DialogController.getInstance();
+		Assert.True(dialog.button(DialogController.selector.yes).activeSelf);
+		Assert.True(dialog.button(DialogController.selector.no).activeSelf);
+
+		EventDelegate.Execute(dialog.button(DialogController.selector.no).GetComponent<UIButton>().onClick);
+		Assert.False(DialogController.IsActiveDialog);
+		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_BootFrame && frame.laststate is LLState_BootFrame, 60), "no goes back to the boot");
+		Assert.False(inLobby());
+	}
+}
