@@ -3,6 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 public class QuestManager : SystemBase<QuestManager> {
+    /// <summary>Game modes as the skills compare them with mGameMode.</summary>
+    public static class eGameMode { public const Define.eGameMode StoryQuest = Define.eGameMode.Normal; }
     public string ContinueID = string.Empty;
     public Define.eBattleResult battleResult = Define.eBattleResult.INVALID;
     public Define.eBattleProgress battleProgress = Define.eBattleProgress.INVALID;

@@ -173,6 +173,12 @@ public partial class BattleSystem
 		setHitSlow(fDelay, fFrame, fRate, null, null);
 	}
 
+	/// <summary>Applies the passives again (after a change of quinque mode, not at a wave start).</summary>
+	public void ReflectionPassiveSkill()
+	{
+		ReflectionPassiveSkill(false);
+	}
+
 	/// <summary>The finishing blow's slow with no attacker or victim named.</summary>
 	public void setFinishSlow(float fDelay, float fFrame, float fRate)
 	{
