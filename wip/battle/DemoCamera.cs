@@ -59,7 +59,7 @@ public class DemoCamera : CameraBase
 	}
 
 	/// <summary>Plays the demo and returns its length.</summary>
-	public float PlayDemo(string animName, bool isAutoReset, bool isVisible, uint lockflg)
+	public float PlayDemo(string animName, bool isAutoReset, bool isVisible, uint lockflg = 0)
 	{
 		mCurrentAnimName = animName;
 		mIsAutoReset = isAutoReset;
