@@ -289,7 +289,8 @@ public class AnimBase : MonoBehaviour
 	/// Unlike CreateMotionName, suffixes are added only in specific cases; otherwise the base name
 	/// is returned unchanged.
 	/// </summary>
-	public void CreateCommonMotionName(string motionname, out string dst, eMotionNameFlag flag, bool motionOptAdd = false)
+	/// <param name="isPassError">on an unknown sex or attack type, keep the name built so far instead of failing</param>
+	public void CreateCommonMotionName(string motionname, out string dst, eMotionNameFlag flag, bool motionOptAdd = false, bool isPassError = false)
 	{
 		StringBuilder workbuf = new StringBuilder(128);
 		workbuf.Append(motionname);
@@ -312,7 +313,7 @@ public class AnimBase : MonoBehaviour
 						workbuf.Append("_m");
 					} else if (Owner.mSex == ChrDefine.eSex.WOMAN) {
 						workbuf.Append("_f");
-					} else {
+					} else if (!isPassError) {
 						Debug.LogError("Sex Failed.");
 						dst = string.Empty;
 						return;
@@ -327,6 +328,7 @@ public class AnimBase : MonoBehaviour
 					case ChrDefine.eAtkType.REFLECT: workbuf.Append("_tale"); break;
 					case ChrDefine.eAtkType.KNOCK: workbuf.Append("_none"); break;
 					default:
+						if (isPassError) break;
 						Debug.LogError("Kagune Failed.");
 						dst = string.Empty;
 						return;
@@ -366,6 +368,7 @@ public class AnimBase : MonoBehaviour
 					case ChrDefine.eAtkType.REFLECT: workbuf.Append("_tale"); break;
 					case ChrDefine.eAtkType.KNOCK: workbuf.Append("_none"); break;
 					default:
+						if (isPassError) break;
 						Debug.LogError("Kagune Failed.");
 						dst = string.Empty;
 						return;
