@@ -8,7 +8,7 @@ using UnityEngine;
 public class BattleInfoManager : SystemBase<BattleInfoManager>
 {
 	public GameObject OriginalInfo;
-	public Transform OriginalParent;
+	public GameObject OriginalParent;
 	private List<GameObject> mInfoList = new List<GameObject>();
 
 	/// <summary>Adds a copy of the original line under the parent and returns it.</summary>
@@ -19,7 +19,7 @@ public class BattleInfoManager : SystemBase<BattleInfoManager>
 			return null;
 		}
 		GameObject info = (GameObject)Instantiate(OriginalInfo);
-		info.transform.parent = OriginalParent != null ? OriginalParent : OriginalInfo.transform.parent;
+		info.transform.parent = OriginalParent != null ? OriginalParent.transform : OriginalInfo.transform.parent;
 		info.SetActive(true);
 		mInfoList.Add(info);
 		return info;
