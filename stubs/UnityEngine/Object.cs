@@ -199,7 +199,7 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject root = CloneTree(srcGo, map);
 			root.name = srcGo.name + "(Clone)";
-			foreach (KeyValuePair<object, object> kv in map)
+			foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
 				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map, false);
 			Transform t = root.transform;
 			if (parent != null) t.SetParent(parent, false);
