@@ -54,7 +54,7 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 	}
 	public IEnumerator loadAsync(
 		string name
-		, string path
+		, string path = null
 		, bool instantiate = true
 		, bool showinfo = false
 		)

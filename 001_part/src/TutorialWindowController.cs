@@ -41,6 +41,29 @@ public class TutorialWindowController : SystemBase<TutorialWindowController>
         DOWN,
     };
 
+    /// <summary>
+    /// Values of TutorialCategoryStep: 1-6 are the battle tutorial's; the lobby screens set the others
+    /// (Lobby_Dungeon 91 and 12, Lobby_Monster 92, Lobby_Shop 93, Lobby_Gasha 94, Lobby_Pvp 95, Lobby_Pvp24 96,
+    /// MonsterEvolution 10 and 13, MonsterTopMenu 14, MonsterStrengthening 15), and Awake resumes at 7 or 8.
+    /// </summary>
+    public enum eStepCategoryTutorial
+    {
+        Idle = 0,
+        MenuStart = 7,
+        MenuEnd = 8,
+        Evolution = 10,
+        AllStoryEnd = 12,
+        SubQuinqueEnd = 13,
+        Strengthing = 14,
+        ArousalEnd = 15,
+        StoryEnd = 91,
+        HenseiEnd = 92,
+        ShopEnd = 93,
+        GashaEnd = 94,
+        Pvp23 = 95,
+        Pvp24 = 96,
+    }
+
     public TutorialWindowController()
     {
         this.mCharacterList = new List<locationInfo>();
