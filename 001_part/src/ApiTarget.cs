@@ -60,6 +60,7 @@ public class ApiTarget
 		GetQuestData,
 		FixPvpSurvivalBossArrival,
 		FixPvpSurvivalProgress,
+		GetPvpSurvivalRivals,
 		// monster
 		InventoryCombineCards,
 		InventoryFreeCombine,

@@ -21,6 +21,9 @@ public static class Define
 		Pvp24Ghost,		///PVP24(亡霊)
 		Pvp24Boss,		///PVP24(ボス)
 		FriendBattle,	///友情バトル(模擬戦)
+		Raid,			///レイド
+		STORY = Normal,	///通常(ストーリー)の別名
+		QUEST = Normal,	///通常(クエスト)の別名
 	}
 	///表示上の所持金最大値
 	public const int MAX_DISP_MONEY = 999999;

@@ -41,7 +41,8 @@ public partial class DialogController : MonoBehaviour
 	public static bool isRestart { get; set; }
 
 	public GameObject dialoginstance { get; set; }
-	public Dictionary<selector, Customize> callbacks = new Dictionary<selector, Customize>();
+	/// <summary>The action of each shown button.</summary>
+	public Dictionary<selector, Action> callbacks = new Dictionary<selector, Action>();
 
 	public static DialogController getInstance()
 	{
@@ -97,8 +98,8 @@ public partial class DialogController : MonoBehaviour
 
 	void press(selector s)
 	{
-		Customize c;
-		if (callbacks.TryGetValue(s, out c) && c.action != null) c.action();
+		Action a;
+		if (callbacks.TryGetValue(s, out a) && a != null) a();
 	}
 
 	//------------------------ show / hide
@@ -106,7 +107,9 @@ public partial class DialogController : MonoBehaviour
 	public static void setActive(string[] texts, Dictionary<selector, Customize> customize)
 	{
 		DialogController d = getInstance();
-		d.callbacks = customize ?? new Dictionary<selector, Customize>();
+		if (customize == null) customize = new Dictionary<selector, Customize>();
+		d.callbacks = new Dictionary<selector, Action>();
+		foreach (KeyValuePair<selector, Customize> kv in customize) d.callbacks.Add(kv.Key, kv.Value.action);
 		d.dialoginstance.SetActive(true);
 		IsActiveDialog = true;
 		d.label(d.part("title")).text = texts.Length > 0 ? texts[0] : string.Empty;
@@ -114,7 +117,7 @@ public partial class DialogController : MonoBehaviour
 		foreach (selector s in Enum.GetValues(typeof(selector))) {
 			GameObject b = d.button(s);
 			Customize c;
-			bool used = d.callbacks.TryGetValue(s, out c);
+			bool used = customize.TryGetValue(s, out c);
 			b.SetActive(used);
 			if (!used) continue;
 			d.label(b.transform).text = c.text;
@@ -145,12 +148,22 @@ public partial class DialogController : MonoBehaviour
 		setActive(text.Split(','), action);
 	}
 
+	/// <summary>The text is one comma separated message (title, message, yes text, no text); yes and no run their own actions.</summary>
+	public static void setActive(string text, Action yes, Action no)
+	{
+		string[] texts = text.Split(',');
+		Dictionary<selector, Customize> c = new Dictionary<selector, Customize>();
+		c.Add(selector.yes, new Customize() { text = texts.Length > 2 ? texts[2] : "OK", action = yes });
+		c.Add(selector.no, new Customize() { text = texts.Length > 3 ? texts[3] : "Cancel", action = no });
+		setActive(texts, c);
+	}
+
 	/// <summary>Closes the dialog; the closed action runs once it is hidden.</summary>
 	public static void setActive(bool flag, Action closed)
 	{
 		if (flag) return;
 		if (instance != null) {
-			instance.callbacks = new Dictionary<selector, Customize>();
+			instance.callbacks = new Dictionary<selector, Action>();
 			instance.dialoginstance.SetActive(false);
 		}
 		IsActiveDialog = false;
