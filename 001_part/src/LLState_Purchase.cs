@@ -6,6 +6,13 @@ using System;
 /// </summary>
 public class LLState_Purchase : LLState_Base<Purchase>
 {
+	/// <summary>
+	/// Close steps: no screen of the purchase has these types, so changeState to them hides the
+	/// shown screen before the purchase state is removed.
+	/// </summary>
+	public class OnCloseShop { }
+	public class OnDestroy { }
+
 	Action end_action;
 
 	ILocationLoaderOnState[] states = new ILocationLoaderOnState[] {

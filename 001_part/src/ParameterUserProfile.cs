@@ -24,6 +24,7 @@ public class ParameterUserProfile : UIControllBase
 
 	/// <summary>
 	/// The owner's profile as last loaded (row "0" of OwnerProfile); a blank profile before that.
+	/// Setting it replaces that row (or the blank profile).
 	/// </summary>
 	public static UserProfile OwnerProfile
 	{
@@ -31,6 +32,12 @@ public class ParameterUserProfile : UIControllBase
 		{
 			Dictionary<string, UserProfile> all = ISettingGetter<JsonData_OwnerProfile, UserProfile>.GetAll();
 			return (all.Count > 0) ? all.Values.First() : blank_profile;
+		}
+		set
+		{
+			Dictionary<string, UserProfile> all = ISettingGetter<JsonData_OwnerProfile, UserProfile>.GetAll();
+			if (all.Count > 0) all[all.Keys.First()] = value;
+			else blank_profile = value;
 		}
 	}
 

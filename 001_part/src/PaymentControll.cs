@@ -1,0 +1,88 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Store billing of the purchase screen. This is a stand-in for the platform store: there is no
+/// store here, so every payment it starts is answered "not purchased" (the failed dialog, no
+/// result) and no purchase succeeds; nothing is charged and no points are added.
+/// </summary>
+public class PaymentControll : MonoBehaviour
+{
+	/// <summary>Age band the player chose; it picks the monthly payment limit.</summary>
+	public enum SelectAge
+	{
+		under16,
+		over16,
+	}
+
+	/// <summary>Dialogs of the payment flow, each shown with the message set by SetDialogContentId.</summary>
+	public enum DialogKey
+	{
+		start,
+		resume,
+		bought,
+		failed,
+		complete,
+	}
+
+	public SelectAge Age { get; set; }
+
+	/// <summary>The messages of the dialogs are looked up in this location.</summary>
+	public Transform messageTransform;
+
+	/// <summary>The store answers requests (it may still refuse the payment).</summary>
+	public bool IsEnablePayment { get { return true; } }
+
+	/// <summary>A payment was started and the store has not answered yet.</summary>
+	public bool IsProcessing { get; private set; }
+
+	Dictionary<DialogKey, string> dialogContent = new Dictionary<DialogKey, string>();
+
+	public void SetDialogContentId(DialogKey key, string id)
+	{
+		dialogContent[key] = id;
+	}
+
+	/// <summary>
+	/// Asks the store for the product; the answer comes in a later frame and is passed to the
+	/// callback as (status, result). False when a payment is still processing.
+	/// </summary>
+	public bool StartPayment(MstPaymentProduct.Data data, Action<int, PaymentResult> callback)
+	{
+		if (IsProcessing || data == null)
+		{
+			return false;
+		}
+		IsProcessing = true;
+		StartCoroutine(waitStore(callback));
+		return true;
+	}
+
+	/// <summary>The store's answer: not purchased, so there is no result to report.</summary>
+	IEnumerator waitStore(Action<int, PaymentResult> callback)
+	{
+		yield return null;
+		IsProcessing = false;
+		showDialog(DialogKey.failed);
+		if (callback != null)
+		{
+			callback((int)DialogKey.failed, null);
+		}
+	}
+
+	void showDialog(DialogKey key)
+	{
+		string id;
+		if (!dialogContent.TryGetValue(key, out id))
+		{
+			return;
+		}
+		string mes = Messages.get(messageTransform != null ? messageTransform : transform, id);
+		if (!string.IsNullOrEmpty(mes))
+		{
+			DialogController.setActive(mes.Split(','), () => { DialogController.setActive(false); });
+		}
+	}
+}
