@@ -70,6 +70,13 @@ public class OneTimeMaskManager : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Covers the screen at once (no fade) under the key.
+	/// </summary>
+	public static void InMask(object key) {
+		InMask(key, 0.0f, (EventDelegate)null);
+	}
+
+	/// <summary>
 	/// An unknown key gets a fresh mask that is never stored; a known key is removed before it
 	/// fades out.
 	/// </summary>

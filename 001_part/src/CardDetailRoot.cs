@@ -1,0 +1,120 @@
+using UnityEngine;
+
+/// <summary>
+/// The card detail area of a screen: the detail panel of the card chosen, the enlarged card
+/// window and the skill popup. A screen waits for IsLoadOk, calls InitObjects once, then hands
+/// it the card (SetMonsterJoin, SetEquipJoin or SetItemJoin) and shows it with SetView.
+/// </summary>
+public class CardDetailRoot : UIControllBase
+{
+	private CardDetailBase cardDetail;
+	private CardUpWindow cardUpWindow;
+
+	/// <summary>True once the root and its parts have woken.</summary>
+	public bool IsLoadOk { get; private set; }
+
+	protected override void startControll()
+	{
+		IsLoadOk = true;
+	}
+
+	/// <summary>
+	/// Finds the detail panel. With ownCardUpWindow the root uses the enlarged card window of its
+	/// own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
+	/// skill popup of its own prefab. Everything starts hidden.
+	/// </summary>
+	public void InitObjects(bool ownCardUpWindow, bool ownSkillDialog)
+	{
+		Transform panel = transform.Find("NormalCardDetail");
+		cardDetail = (panel != null) ? panel.GetComponent<NormalCardDetail>() : null;
+
+		if (ownCardUpWindow)
+		{
+			SetCardUpWindow(ownPart<CardUpWindow>("CardUpWindow"));
+			cardUpWindow.SetView(false);
+		}
+		if (ownSkillDialog)
+		{
+			ownPart<CardDetailSkillDialog>("CardDetailSkillDialog");
+			CardDetailSkillDialog.CardDetailSkillActionClose();
+		}
+		SetView(false);
+	}
+
+	/// <summary>The part of the prefab under name, made when the prefab has none.</summary>
+	private T ownPart<T>(string name) where T : Component
+	{
+		Transform part = transform.Find(name);
+		if (part == null)
+		{
+			GameObject gobj = new GameObject(name);
+			SetParent(gobj, gameObject);
+			part = gobj.transform;
+		}
+		T c = part.GetComponent<T>();
+		return (c != null) ? c : part.gameObject.AddComponent<T>();
+	}
+
+	public CardUpWindow GetCardUpWindow()
+	{
+		return cardUpWindow;
+	}
+
+	public void SetCardUpWindow(CardUpWindow window)
+	{
+		cardUpWindow = window;
+		if (cardDetail != null)
+		{
+			cardDetail.cardUpWindow = window;
+		}
+	}
+
+	public void SetMonsterJoin(MonsterJoin mj)
+	{
+		setJoin(mj, null, null);
+	}
+
+	public void SetEquipJoin(EquipJoin ej)
+	{
+		setJoin(null, ej, null);
+	}
+
+	public void SetItemJoin(ItemJoin ij)
+	{
+		setJoin(null, null, ij);
+	}
+
+	/// <summary>One card at a time: the joins of the other kinds are cleared.</summary>
+	private void setJoin(MonsterJoin mj, EquipJoin ej, ItemJoin ij)
+	{
+		if (cardDetail == null)
+		{
+			return;
+		}
+		cardDetail.monsterJoin = mj;
+		cardDetail.equipJoin = ej;
+		cardDetail.itemJoin = ij;
+		if (gameObject.activeSelf)
+		{
+			cardDetail.SetView(true);
+		}
+	}
+
+	/// <summary>Shows or hides the detail; hiding also closes the enlarged card and the skill popup.</summary>
+	public void SetView(bool flag)
+	{
+		NGUITools.SetActive(gameObject, flag);
+		if (cardDetail != null)
+		{
+			cardDetail.SetView(flag);
+		}
+		if (!flag)
+		{
+			if (cardUpWindow != null)
+			{
+				cardUpWindow.SetView(false);
+			}
+			CardDetailSkillDialog.CardDetailSkillActionClose();
+		}
+	}
+}
