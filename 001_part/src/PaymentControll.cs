@@ -1,12 +1,13 @@
+// Store stand-in: there is no platform store here. Every payment is answered "not purchased";
+// no purchase succeeds, nothing is charged and no points are added.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Store billing of the purchase screen. This is a stand-in for the platform store: there is no
-/// store here, so every payment it starts is answered "not purchased" (the failed dialog, no
-/// result) and no purchase succeeds; nothing is charged and no points are added.
+/// Store billing of the purchase screen. As a stand-in, every payment it starts is answered
+/// "not purchased": the failed dialog shows and the callback gets no result.
 /// </summary>
 public class PaymentControll : MonoBehaviour
 {
