@@ -10,23 +10,23 @@ public class CardDetailRoot : UIControllBase
 	private CardDetailBase cardDetail;
 	private CardUpWindow cardUpWindow;
 
-	/// <summary>True once the root and its parts have woken.</summary>
+	/// <summary>True once the root has woken (its lookups are built).</summary>
 	public bool IsLoadOk { get; private set; }
 
-	protected override void startControll()
+	protected override void awakeControll()
 	{
 		IsLoadOk = true;
 	}
 
 	/// <summary>
-	/// Finds the detail panel. With ownCardUpWindow the root uses the enlarged card window of its
+	/// Finds the detail panel (the CardDetailBase kind the prefab holds). With ownCardUpWindow the root uses the enlarged card window of its
 	/// own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
 	/// skill popup of its own prefab. Everything starts hidden.
 	/// </summary>
 	public void InitObjects(bool ownCardUpWindow, bool ownSkillDialog)
 	{
-		Transform panel = transform.Find("NormalCardDetail");
-		cardDetail = (panel != null) ? panel.GetComponent<NormalCardDetail>() : null;
+		Transform panel = transform.Find("CardDetail");
+		cardDetail = (panel != null) ? panel.GetComponent<CardDetailBase>() : null;
 
 		if (ownCardUpWindow)
 		{
