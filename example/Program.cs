@@ -24,7 +24,9 @@ public static class Program
 		ls.android_bundleIdentifier = "jp.example.es1445";
 		ls.setting_ScreenSize = new Setting_ScreenSize();
 		ls.assetBundleContentsStrings = new AssetBundleContentsStrings();
-		ls.setting_AssetBundleLoad = new Setting_AssetBundleLoad();
+		// Saved files are named by the set's name: .NET's string hash codes differ in each process, so hashed
+		// names would be lost on the next start.
+		ls.setting_AssetBundleLoad = new Setting_AssetBundleLoad() { USE_HASH_OF_FILEPATH = false };
 		ls.setting_AssetBundleFilename = new Setting_AssetBundleFilename();
 		ls.setting_Debug_Flags = new Setting_Debug_Flags();
 		ls.setting_LogActivity = new Setting_LogActivity();
