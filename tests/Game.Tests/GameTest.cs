@@ -7,7 +7,8 @@ using Xunit;
 
 /// <summary>
 /// Base of the game's tests: each test starts from a reset engine stand-in (no objects, time 0, no input, no
-/// coroutines) with an empty persistent data folder (GAME_PERSISTENT_PATH), so PlayerPrefs and saved files start empty.
+/// coroutines), the program's account save handle unset, and an empty persistent data folder (GAME_PERSISTENT_PATH),
+/// so PlayerPrefs and saved files start empty.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -20,6 +21,8 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(PersistentPath);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", PersistentPath);
 		EngineLoop.Reset();
+		// The account's save handle is a static of the program, made on first use: a new start makes it again.
+		typeof(Account).GetField("_saveInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	public virtual void Dispose()

@@ -14,8 +14,6 @@ public class ServerTests : GameTest
 	public ServerTests()
 	{
 		var api = GameServer.Server.Start().TrimEnd('/');
-		// the account's save handle is a static of the program; a new start makes it again
-		typeof(Account).GetField("_saveInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		scene = new GameObject("BackGroundFrame");
 		var setting = scene.AddComponent<LoaderSetting>();
 		// inspector values of the scene: save paths by name, every log kind
