@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Logs the saved account in (LoadJsons_LoginCheck). Then runs execute_action when one is set (a
-/// relogin in the middle of play), else enters the lobby.
+/// relogin in the middle of play), else loads the player's data locations (OwnerProfileManager,
+/// MonsterManager: they stay for the whole session, the screens reload them), opens the game's
+/// bundles (the tutorial's during the tutorial) and enters the lobby.
 /// </summary>
 public class LLState_LoginCheck : LLState_Base<LoginCheck>
 {
@@ -33,6 +35,10 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 			execute_action();
 			return;
 		}
-		BackGroundFrame.next_state = new LLState_Lobby();
+		LocationEntityBase<OwnerProfileManager>.LoadLocation(null);
+		LocationEntityBase<MonsterManager>.LoadLocation(null);
+		UtilityAssetBundleLoading.UpdateAndReadyAtDefaultOrTutorial(() => {
+			BackGroundFrame.next_state = new LLState_Lobby();
+		});
 	}
 }

@@ -13,8 +13,16 @@ public class LobbyTests : GameTest
 {
 	readonly string server;
 
+	/// <summary>Each test is a new start of the game: the process statics start as at launch.</summary>
 	public LobbyTests()
 	{
+		SetStatic(typeof(BackGroundFrame), "firstWait", true);
+		SetStatic(typeof(Account), "_saveInstance", null);
+		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
+		SetStatic(typeof(LLState_Lobby).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
+		AssetBundleDLFromXML.Reset();
+		Singleton<QueboxCollection>.ClearInstance();
+		Singleton<Messages>.ClearInstance();
 		server = GameServer.Server.Start();
 	}
 
@@ -22,6 +30,11 @@ public class LobbyTests : GameTest
 	{
 		GameServer.Server.Stop();
 		base.Dispose();
+	}
+
+	static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
 	}
 
 	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
@@ -46,7 +59,7 @@ public class LobbyTests : GameTest
 	void EnterLobby()
 	{
 		Program.BuildScene(server);
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("Tap_Button") != null, 1200));
+		Assert.True(EngineLoop.RunUntil(() => Frame != null && Frame.isProgressFinish && GameObject.Find("Tap_Label") != null && GameObject.Find("Tap_Label").activeInHierarchy, 600));
 		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
 		EngineLoop.RunFrames(30);
