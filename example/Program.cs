@@ -77,7 +77,9 @@ public static class Program
 			reader.Start();
 		}
 
-		string server = GameServer.Server.Start(port);
+		// The server stand-in keeps its player beside the game's save, so the next start finds the saved account.
+		string player = Path.Combine(Application.persistentDataPath, "GameServer_player.json");
+		string server = GameServer.Server.Start(port, File.Exists(player) ? player : null);
 		Console.WriteLine("game server stand-in at " + server);
 		try {
 			BuildScene(server);
@@ -89,6 +91,7 @@ public static class Program
 				EngineLoop.Step();
 			}
 		} finally {
+			GameServer.Server.Save(player);
 			GameServer.Server.Stop();
 		}
 		return EngineLoop.Exceptions.Count == 0 ? 0 : 1;

@@ -79,6 +79,14 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Writes the player's state as it is now (same form as player.json), so a later Start can go on from it.</summary>
+		public static void Save(string playerFile)
+		{
+			lock (sync) {
+				File.WriteAllText(playerFile, State.Data.ToJson());
+			}
+		}
+
 		public static void Stop()
 		{
 			HttpListener l;
