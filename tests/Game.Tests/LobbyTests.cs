@@ -17,7 +17,6 @@ public class LobbyTests : GameTest
 	public LobbyTests()
 	{
 		SetStatic(typeof(BackGroundFrame), "firstWait", true);
-		SetStatic(typeof(Account), "_saveInstance", null);
 		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
 		SetStatic(typeof(LLState_Lobby).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
 		AssetBundleDLFromXML.Reset();
@@ -39,9 +38,11 @@ public class LobbyTests : GameTest
 
 	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
 
-	static bool Shown<T>() where T : ILocationLoaderOnState
+	static bool Shown<T>() where T : ILocationLoaderOnState { return Shown(typeof(T)); }
+
+	static bool Shown(Type t)
 	{
-		T s = Frame.getAdditionStateInstance<T>();
+		ILocationLoaderOnState s = Frame.getAdditionStateInstance(t);
 		return s != null && s.isActive() && s.location_hundler != null && s.location_hundler.isProgressFinish;
 	}
 
@@ -81,9 +82,17 @@ public class LobbyTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Label(home.transform.Find("team/card_01"), "Lv_num") == "10", 600));
 		Assert.False(home.transform.Find("team/card_03").gameObject.activeSelf);
 
-		UICamera.Tap(Part("footer_button_08"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>(), 600));
+		// Each footer button loads and shows its screen (one tap per 0.5 s, the footer's pace), Friends last.
+		Type[] screens = { typeof(LLState_Lobby_Dungeon), typeof(LLState_Lobby_Monster), typeof(LLState_Lobby_Gasha), typeof(LLState_Lobby_Pvp),
+			typeof(LLState_Lobby_Pvp24), typeof(LLState_Lobby_Shop), typeof(LLState_Lobby_Home), typeof(LLState_Lobby_Other), typeof(LLState_Lobby_Friend) };
+		string[] buttons = { "02", "03", "04", "05", "06", "07", "01", "09", "08" };
+		for (int i = 0; i < buttons.Length; i++) {
+			UICamera.Tap(Part("footer_button_" + buttons[i]));
+			Assert.True(EngineLoop.RunUntil(() => Shown(screens[i]), 600), screens[i].Name);
+			Thread.Sleep(500);
+		}
 		Assert.False(Frame.getAdditionStateInstance<LLState_Lobby_Home>().isActive());
+		Assert.False(Frame.getAdditionStateInstance<LLState_Lobby_Other>().isActive());
 		Assert.Equal("Friends", Label(LocationEntityBase<Lobby>.getInstance(), "text"));
 	}
 
