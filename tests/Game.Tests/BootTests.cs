@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// J01 from the start (first scene, preload, title, tap, account, login, lobby), the state
-/// switching rules of the background frame, and the recovery dialog of a failed login.
+/// switching rules of the background frame and of the lobby's nested screens, and the recovery
+/// dialog of a failed login.
 /// </summary>
 public class BootTests : GameTest
 {
@@ -79,6 +80,24 @@ public class BootTests : GameTest
 		Assert.Null(LocationEntityBase<LoginNotice>.getInstance());
 		Assert.Null(LocationEntityBase<Takeover>.getInstance());
 		Assert.Empty(frame.additive_state_collect);
+	}
+
+	[Fact]
+	public void ChangeStateToANestedScreenLoadsItsParentFirst()
+	{
+		Program.BuildScene(GameServer.Server.Start(0));
+		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+		EngineLoop.Tap(Vector3.zero);
+		Assert.True(EngineLoop.RunUntil(() => inLobby() && LLState_Lobby.isProgressFinishAll(), 1200));
+		Assert.Null(frame.getAdditionStateInstance<LLState_Lobby_Monster>());
+
+		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_MonsterKyouka));
+		Assert.True(EngineLoop.RunUntil(() => frame.getAdditionStateInstance<LLState_Lobby_Monster>() != null, 60), "the parent screen comes first");
+		Assert.Null(frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>());
+		Assert.True(EngineLoop.RunUntil(() => {
+			LLState_Lobby_MonsterKyouka s = frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>();
+			return s != null && s.isActive();
+		}, 600), "the nested screen follows once the parent has loaded");
 	}
 
 	[Fact]
