@@ -85,5 +85,7 @@ public class ApiTarget
 		GetGachaList,
 		GetGachaPrizeList,
 		GachaMain,
+		// other menu
+		GameSetting,
 	}
 }

@@ -129,6 +129,12 @@ public partial class DialogController : MonoBehaviour
 		Debug.Log("Dialog: {0} / {1} [{2}]", d.label(d.part("title")).text, d.label(d.part("message")).text, string.Join(",", d.callbacks.Keys));
 	}
 
+	/// <summary>Shows the title and message with the given buttons.</summary>
+	public static void setActive(string title, string message, Dictionary<selector, Customize> customize)
+	{
+		setActive(new string[] { title, message }, customize);
+	}
+
 	/// <summary>Texts are title, message, then the button texts: one button (submit) or two (yes runs the action, no closes).</summary>
 	public static void setActive(string[] texts, Action action)
 	{

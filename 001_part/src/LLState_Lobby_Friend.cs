@@ -2,11 +2,14 @@ using System;
 
 /// <summary>
 /// Friend screen of the lobby footer. It keeps the friend list that FriendTop fetched; clearing
-/// isReload makes FriendTop fetch it again. The invite screen opens inside it.
+/// isReload makes FriendTop fetch it again. The list, notice, search and invite screens open inside it.
 /// </summary>
 public class LLState_Lobby_Friend : LLState_Lobby_Base<Lobby_Friend>
 {
 	ILocationLoaderOnState[] states = new ILocationLoaderOnState[]{
+		new LLState_Lobby_FriendList(),
+		new LLState_Lobby_FriendNotice(),
+		new LLState_Lobby_FriendSearch(),
 		new LLState_Lobby_FriendInvite(),
 	};
 

@@ -1,13 +1,20 @@
 using System;
 
 /// <summary>
-/// Other menu of the lobby footer; the profile and Twitter screens open inside it.
+/// Other menu of the lobby footer; the profile, settings, serial code (campaign list and input),
+/// social, Twitter, inquiry and name change screens open inside it.
 /// </summary>
 public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 {
 	ILocationLoaderOnState[] states = new ILocationLoaderOnState[]{
 		new LLState_Lobby_OtherProfile(),
+		new LLState_Lobby_OtherSettings(),
+		new LLState_Lobby_OtherSerial(),
+		new LLState_Lobby_OtherSerialInput(),
+		new LLState_Lobby_OtherSocial(),
 		new LLState_Lobby_OtherTwitter(),
+		new LLState_Lobby_OtherInquiry(),
+		new LLState_Lobby_OtherNameModify(),
 	};
 
 	public LLState_Lobby_Other(bool startup_setactive = false) : base(startup_setactive)

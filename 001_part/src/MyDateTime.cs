@@ -22,6 +22,13 @@ public class MyDateTime
 		return d;
 	}
 
+	/// <summary>A time in Japan time: one without a kind is taken as the server's (Japan) time already.</summary>
+	public static DateTime GetJstTime(DateTime time)
+	{
+		if (time.Kind == DateTimeKind.Unspecified) return time;
+		return DateTime.SpecifyKind(time.ToUniversalTime() + JST, DateTimeKind.Unspecified);
+	}
+
 	static DateTime nowJst { get { return DateTime.UtcNow + JST; } }
 
 	/// <summary>Time since the date (negative while it is still ahead).</summary>

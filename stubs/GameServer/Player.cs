@@ -159,6 +159,8 @@ namespace GameServer
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J26 settings ------------------------------------------------------------------------
+			Handlers["GameSetting"] = Session(GameSetting);
 		}
 
 		// ===== J01 =====
@@ -840,6 +842,19 @@ namespace GameServer
 			lg["allPrizeList"] = lb["long"];
 			row["longLoginBonus"] = lg;
 			return row;
+		}
+
+		// ===== J26 =====
+
+		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
+		static JsonData GameSetting(Request r)
+		{
+			var v = r["push_notification"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Data["push_notification"] = v;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== points (stamina recovery, continue) =====
