@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Friend screen of the lobby footer. It keeps the friend list that FriendTop fetched; clearing
 /// isReload makes FriendTop fetch it again. The list, notice, search and invite screens open inside it.
@@ -22,30 +20,7 @@ public class LLState_Lobby_Friend : LLState_Lobby_Base<Lobby_Friend>
 	}
 
 	public override ILocationLoaderOnState[] subStateArray() { return states; }
-	public override void changeSubState(Type t) { changeLobbyState(t); }
 
-	/// <summary>
-	/// A sub-screen not yet loaded is added when it is the target; the target is shown and the
-	/// other shown sub-screens are hidden. A type that is none of them hides them all.
-	/// </summary>
-	public void changeLobbyState(Type t)
-	{
-		foreach (var state in states)
-		{
-			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null && state.GetType() == t)
-			{
-				BackGroundFrame.additive_state = state;
-			}
-			if (state.GetType() == t)
-			{
-				state.callActive();
-			}
-			else if (state.isActive())
-			{
-				state.callNonActive();
-			}
-		}
-	}
 
 	/// <summary>
 	/// Every visit fetches the list again.

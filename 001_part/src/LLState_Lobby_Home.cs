@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Home screen of the lobby, loaded first (LLState_Lobby.awake_states). The present box and the
 /// mission list open inside it.
@@ -21,30 +19,7 @@ public class LLState_Lobby_Home : LLState_Lobby_Base<Lobby_Home>
 	}
 
 	public override ILocationLoaderOnState[] subStateArray() { return states; }
-	public override void changeSubState(Type t) { changeLobbyState(t); }
 
-	/// <summary>
-	/// A sub-screen not yet loaded is added when it is the target; the target is shown and the
-	/// other shown sub-screens are hidden. A type that is none of them hides them all.
-	/// </summary>
-	public void changeLobbyState(Type t)
-	{
-		foreach (var state in states)
-		{
-			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null && state.GetType() == t)
-			{
-				BackGroundFrame.additive_state = state;
-			}
-			if (state.GetType() == t)
-			{
-				state.callActive();
-			}
-			else if (state.isActive())
-			{
-				state.callNonActive();
-			}
-		}
-	}
 
 	public override void callActive()
 	{

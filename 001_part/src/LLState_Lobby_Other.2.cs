@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Other menu of the lobby footer; the profile, settings, serial code (campaign list and input),
 /// social, Twitter, inquiry and name change screens open inside it.
@@ -22,30 +20,7 @@ public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 	}
 
 	public override ILocationLoaderOnState[] subStateArray() { return states; }
-	public override void changeSubState(Type t) { changeLobbyState(t); }
 
-	/// <summary>
-	/// A sub-screen not yet loaded is added when it is the target; the target is shown and the
-	/// other shown sub-screens are hidden. A type that is none of them hides them all.
-	/// </summary>
-	public void changeLobbyState(Type t)
-	{
-		foreach (var state in states)
-		{
-			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null && state.GetType() == t)
-			{
-				BackGroundFrame.additive_state = state;
-			}
-			if (state.GetType() == t)
-			{
-				state.callActive();
-			}
-			else if (state.isActive())
-			{
-				state.callNonActive();
-			}
-		}
-	}
 
 	/// <summary>
 	/// Nothing on this screen watches onBackKey: back returns home as the footer's back does.
