@@ -18,15 +18,6 @@ public class BootTests : GameTest
 
 	static bool inLobby() { return frame != null && frame.state is LLState_Lobby; }
 
-	/// <summary>Each test is a new start of the game: the process statics start as at launch.</summary>
-	public BootTests()
-	{
-		typeof(BackGroundFrame).GetField("firstWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
-		AssetBundleDLFromXML.Reset();
-		Singleton<QueboxCollection>.ClearInstance();
-		Singleton<Messages>.ClearInstance();
-	}
-
 	public override void Dispose()
 	{
 		GameServer.Server.Stop();

@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Base of the game's tests: each test starts from a reset engine stand-in (no objects, time 0, no input, no
-/// coroutines), the program's account save handle unset, and an empty persistent data folder (GAME_PERSISTENT_PATH),
+/// coroutines), the program's statics as at launch, and an empty persistent data folder (GAME_PERSISTENT_PATH),
 /// so PlayerPrefs and saved files start empty.
 /// </summary>
 public abstract class GameTest : IDisposable
@@ -21,8 +21,20 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(PersistentPath);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", PersistentPath);
 		EngineLoop.Reset();
-		// The account's save handle is a static of the program, made on first use: a new start makes it again.
-		typeof(Account).GetField("_saveInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// A new start of the program: its statics as at launch (save handles made on first use, the
+		// title's first wait, the bundle lists, queues and message tables, the footer's debounce time).
+		SetStatic(typeof(Account), "_saveInstance", null);
+		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
+		SetStatic(typeof(BackGroundFrame), "firstWait", true);
+		SetStatic(typeof(Account).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
+		AssetBundleDLFromXML.Reset();
+		Singleton<QueboxCollection>.ClearInstance();
+		Singleton<Messages>.ClearInstance();
+	}
+
+	static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
 	}
 
 	public virtual void Dispose()

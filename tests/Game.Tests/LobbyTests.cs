@@ -13,15 +13,8 @@ public class LobbyTests : GameTest
 {
 	readonly string server;
 
-	/// <summary>Each test is a new start of the game: the process statics start as at launch.</summary>
 	public LobbyTests()
 	{
-		SetStatic(typeof(BackGroundFrame), "firstWait", true);
-		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
-		SetStatic(typeof(LLState_Lobby).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
-		AssetBundleDLFromXML.Reset();
-		Singleton<QueboxCollection>.ClearInstance();
-		Singleton<Messages>.ClearInstance();
 		server = GameServer.Server.Start();
 	}
 
@@ -29,11 +22,6 @@ public class LobbyTests : GameTest
 	{
 		GameServer.Server.Stop();
 		base.Dispose();
-	}
-
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
 	}
 
 	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
