@@ -40,6 +40,9 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 	/// <summary>The data loaders of this location, or null for none.</summary>
 	protected virtual ILoadStreamUserCollection<T> getLSUserCollectionClass() { return null; }
 
+	/// <summary>The loads the location has begun, in order (its content name each time); isProgressFinish tells when they are done.</summary>
+	public System.Collections.Generic.List<string> ProgressList = new System.Collections.Generic.List<string>();
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -51,6 +54,7 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 		// One frame later, so whoever created the location has set it up.
 		yield return null;
 		string name = AutoComponentName();
+		ProgressList.Add(name);
 		AutoComponentPreAction();
 		while (!AutoComponentPreActionFinished()) yield return null;
 
