@@ -53,4 +53,27 @@ public class LLState_Base<T> : ILocationLoaderOnState where T : class
 		setactive = false;
 		apply();
 	}
+
+	/// <summary>
+	/// A sub-screen not yet loaded is added when it is the target; the target is shown and the
+	/// other shown sub-screens are hidden. A type that is none of them hides them all.
+	/// </summary>
+	public override void changeSubState(Type t)
+	{
+		foreach (var state in subStateArray())
+		{
+			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null && state.GetType() == t)
+			{
+				BackGroundFrame.additive_state = state;
+			}
+			if (state.GetType() == t)
+			{
+				state.callActive();
+			}
+			else if (state.isActive())
+			{
+				state.callNonActive();
+			}
+		}
+	}
 }

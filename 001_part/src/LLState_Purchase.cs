@@ -26,21 +26,9 @@ public class LLState_Purchase : LLState_Base<Purchase>
 	}
 
 	public override ILocationLoaderOnState[] subStateArray() { return states; }
-	public override void changeSubState(Type t) { changeState(t); }
 
 	/// <summary>Shows the sub-state of the type (loading it first), hides the others.</summary>
-	public void changeState(Type t)
-	{
-		foreach (ILocationLoaderOnState state in states) {
-			if (state.GetType() == t) {
-				if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(t) == null) BackGroundFrame.additive_state = state;
-				currentChildState = t;
-				state.callActive();
-			} else if (state.isActive()) {
-				state.callNonActive();
-			}
-		}
-	}
+	public void changeState(Type t) { changeSubState(t); }
 
 	public override void Close()
 	{
