@@ -14,86 +14,64 @@ public class LLState_QuestCheck : ILLState
 	private bool mIsQuestEnd;
 	private bool mLoaded;
 
-	public LLState_QuestCheck(int mapid, int partid, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
+	/// <summary>A quest to start in the mode: the helper, the quest's name and the team every mode sends.</summary>
+	private LLState_QuestCheck(Define.eGameMode gamemode, QuestCooper friend, string questName, int selectDeck, Action backAction)
 	{
 		telegram = new QuestCheckTelegram()
 		{
-			mapid = mapid,
-			partid = partid,
-			questid = questid,
 			friend = friend,
 			questName = questName,
 			selectDeck = selectDeck,
-			gamemode = Define.eGameMode.Normal,
+			gamemode = gamemode,
 		};
 		this.backAction = backAction;
+	}
+
+	public LLState_QuestCheck(int mapid, int partid, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
+		: this(Define.eGameMode.Normal, friend, questName, selectDeck, backAction)
+	{
+		telegram.mapid = mapid;
+		telegram.partid = partid;
+		telegram.questid = questid;
 	}
 
 	/// <summary>PVP24 battle against a rival (ghost): the ranking it counts for and the rival's ids.</summary>
 	public LLState_QuestCheck(QuestCooper friend, string questName, int selectDeck, int ranking_id, string rival_id, string rivalFriend_id, Action backAction)
+		: this(Define.eGameMode.Pvp24Ghost, friend, questName, selectDeck, backAction)
 	{
-		telegram = new QuestCheckTelegram()
-		{
-			friend = friend,
-			questName = questName,
-			selectDeck = selectDeck,
-			ranking_id = ranking_id,
-			rival_id = rival_id,
-			rivalFriend_id = rivalFriend_id,
-			gamemode = Define.eGameMode.Pvp24Ghost,
-		};
-		this.backAction = backAction;
+		telegram.ranking_id = ranking_id;
+		telegram.rival_id = rival_id;
+		telegram.rivalFriend_id = rivalFriend_id;
 	}
 
 	/// <summary>PVP24 battle against the boss that has arrived: its part and quest, and the ranking it counts for.</summary>
 	public LLState_QuestCheck(int partid, int questid, QuestCooper friend, string questName, int selectDeck, int ranking_id, Action backAction)
+		: this(Define.eGameMode.Pvp24Boss, friend, questName, selectDeck, backAction)
 	{
-		telegram = new QuestCheckTelegram()
-		{
-			partid = partid,
-			questid = questid,
-			friend = friend,
-			questName = questName,
-			selectDeck = selectDeck,
-			ranking_id = ranking_id,
-			gamemode = Define.eGameMode.Pvp24Boss,
-		};
-		this.backAction = backAction;
+		telegram.partid = partid;
+		telegram.questid = questid;
+		telegram.ranking_id = ranking_id;
 	}
 
 	/// <summary>PVP23 stage battle against a rival (ghost) of the district (its id and number), in the district's timer period.</summary>
 	public LLState_QuestCheck(string districtIndex, string timer_id, int district_id, QuestCooper friend, string questName, int selectDeck, string rival_id, string rivalFriend_id, Action backAction)
+		: this(Define.eGameMode.Pvp23Ghost, friend, questName, selectDeck, backAction)
 	{
-		telegram = new QuestCheckTelegram()
-		{
-			districtIndex = districtIndex,
-			district_id = district_id,
-			timer_id = timer_id,
-			friend = friend,
-			questName = questName,
-			selectDeck = selectDeck,
-			rival_id = rival_id,
-			rivalFriend_id = rivalFriend_id,
-			gamemode = Define.eGameMode.Pvp23Ghost,
-		};
-		this.backAction = backAction;
+		telegram.districtIndex = districtIndex;
+		telegram.district_id = district_id;
+		telegram.timer_id = timer_id;
+		telegram.rival_id = rival_id;
+		telegram.rivalFriend_id = rivalFriend_id;
 	}
 
 	/// <summary>PVP23 battle against a boss quest of the district (its id and number), in the district's (or raid's) timer period.</summary>
 	public LLState_QuestCheck(string districtIndex, string timer_id, int district_id, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
+		: this(Define.eGameMode.Pvp23Boss, friend, questName, selectDeck, backAction)
 	{
-		telegram = new QuestCheckTelegram()
-		{
-			districtIndex = districtIndex,
-			district_id = district_id,
-			timer_id = timer_id,
-			questid = questid,
-			friend = friend,
-			questName = questName,
-			selectDeck = selectDeck,
-			gamemode = Define.eGameMode.Pvp23Boss,
-		};
-		this.backAction = backAction;
+		telegram.districtIndex = districtIndex;
+		telegram.district_id = district_id;
+		telegram.timer_id = timer_id;
+		telegram.questid = questid;
 	}
 
 	public LLState_QuestCheck(Quest quest)
