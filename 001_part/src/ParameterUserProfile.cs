@@ -73,7 +73,7 @@ public class ParameterUserProfile : UIControllBase
 	{
 		attached.RemoveAll(c => c.Key == target);
 		attached.Add(new KeyValuePair<GameObject, Parameters>(target, param));
-		refreshBadge(target, param);
+		refreshBadge(target, param, OwnerProfile);
 	}
 
 	protected override void awakeControll()
@@ -122,21 +122,20 @@ public class ParameterUserProfile : UIControllBase
 		attached.RemoveAll(c => c.Key == null);
 		foreach (var c in attached)
 		{
-			refreshBadge(c.Key, c.Value);
+			refreshBadge(c.Key, c.Value, profile);
 		}
 	}
 
 	/// <summary>
-	/// The badge is the child "notice" of the button: shown with the count when there is one.
+	/// The badge is the child "notice" of the button: shown with the count of profile when there is one.
 	/// </summary>
-	static void refreshBadge(GameObject target, Parameters param)
+	static void refreshBadge(GameObject target, Parameters param, UserProfile profile)
 	{
 		Transform notice = target.transform.Find("notice");
 		if (notice == null)
 		{
 			return;
 		}
-		UserProfile profile = OwnerProfile;
 		int count = (param == Parameters.notice_gift) ? profile.presentNum : profile.FriendRequest;
 		NGUITools.SetActive(notice.gameObject, count > 0);
 		UILabel label = notice.GetComponentInChildren<UILabel>(true);
