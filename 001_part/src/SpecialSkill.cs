@@ -234,16 +234,16 @@ public class SpecialSkill : BaseSkill
 		}
 	}
 
-	/// <summary>
-	/// Re-adds only effects flagged by setWatching. Since StartApply sets flags only for
-	/// non-INVALID ids, no INVALID check is needed here.
-	/// </summary>
 	/// <summary>Wave 開始時: 条件を見直して効果をかけ直す</summary>
 	public void WaveBeginUpdate()
 	{
 		checkSkillEffective();
 	}
 
+	/// <summary>
+	/// Re-adds only effects flagged by setWatching. Since StartApply sets flags only for
+	/// non-INVALID ids, no INVALID check is needed here.
+	/// </summary>
 	public void checkSkillEffective()
 	{
 		for(int i = 0; i < 3; ++i)
