@@ -14,14 +14,6 @@ public class LobbyInformationController : UIControllBase
 		instance = this;
 	}
 
-	protected override void startControll()
-	{
-		if (label == null)
-		{
-			label = GetComponentInChildren<UILabel>(true);
-		}
-	}
-
 	protected override void destroyControll()
 	{
 		if (instance == this)
