@@ -215,7 +215,8 @@ namespace UnityEngine
 			return map.TryGetValue(original, out object result) ? (Object)result : root;
 		}
 
-		static void Register(GameObject go)
+		/// <summary>Puts the object and everything below it in the scene.</summary>
+		internal static void Register(GameObject go)
 		{
 			go.m_InScene = true;
 			objects.Add(go);

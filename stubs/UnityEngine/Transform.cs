@@ -41,20 +41,13 @@ namespace UnityEngine
 				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
 				m_LocalScale = new Vector3(ps.x != 0f ? ws.x / ps.x : ws.x, ps.y != 0f ? ws.y / ps.y : ws.y, ps.z != 0f ? ws.z / ps.z : ws.z);
 			}
-			if (p != null && p.gameObject.m_InScene && !go.m_InScene) Scene_Register(go);
+			if (p != null && p.gameObject.m_InScene && !go.m_InScene) SceneGraph.Register(go);
 			if (go.m_InScene)
 			{
 				bool now = go.activeInHierarchy;
 				if (!wasActive && now) LifeCycle.Activate(go);
 				else if (wasActive && !now) LifeCycle.Deactivate(go);
 			}
-		}
-
-		static void Scene_Register(GameObject go)
-		{
-			go.m_InScene = true;
-			SceneGraph.Add(go);
-			foreach (Transform c in go.transform.m_Children) Scene_Register(c.gameObject);
 		}
 
 		public Transform root
@@ -97,7 +90,7 @@ namespace UnityEngine
 					go.m_MadeUp = true;
 					go.transform.m_Parent = t;
 					t.m_Children.Add(go.transform);
-					if (t.gameObject.m_InScene) Scene_Register(go);
+					if (t.gameObject.m_InScene) SceneGraph.Register(go);
 					next = go.transform;
 				}
 				if (next == null) return null;
