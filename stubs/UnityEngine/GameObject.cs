@@ -429,6 +429,14 @@ namespace UnityEngine
 			return r;
 		}
 
+		/// <summary>The first method of that name that takes no argument, or null.</summary>
+		internal static MethodInfo FindNoArgs(Type type, string name)
+		{
+			foreach (MethodInfo m in Find(type, name))
+				if (m.GetParameters().Length == 0) return m;
+			return null;
+		}
+
 		internal static bool Send(GameObject go, string name, object value)
 		{
 			if (go == null || !go.activeInHierarchy) return false;

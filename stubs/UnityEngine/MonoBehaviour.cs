@@ -110,21 +110,12 @@ namespace UnityEngine
 
 		internal static void Call(MonoBehaviour mb, string name)
 		{
-			MethodInfo m = null;
-			foreach (MethodInfo x in MessageSender.Find(mb.GetType(), name))
-				if (x.GetParameters().Length == 0) { m = x; break; }
+			MethodInfo m = MessageSender.FindNoArgs(mb.GetType(), name);
 			if (m == null) return;
 			object r;
 			try { r = m.Invoke(mb, null); }
 			catch (TargetInvocationException e) { EngineLoop.Report(e.InnerException ?? e); return; }
 			if (r is IEnumerator e2 && !mb.m_Destroyed && mb.gameObject != null && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e2);
-		}
-
-		internal static bool Has(MonoBehaviour mb, string name)
-		{
-			foreach (MethodInfo x in MessageSender.Find(mb.GetType(), name))
-				if (x.GetParameters().Length == 0) return true;
-			return false;
 		}
 
 		/// <summary>The object became active (or the component was added to an active object): Awake, then OnEnable.</summary>
@@ -358,9 +349,7 @@ namespace UnityEngine
 				if (Time.time < e.due - 1E-05f || !s_invokes.Contains(e)) continue;
 				if (e.rate > 0f) e.due += e.rate;
 				else s_invokes.Remove(e);
-				MethodInfo m = null;
-				foreach (MethodInfo x in MessageSender.Find(e.owner.GetType(), e.method))
-					if (x.GetParameters().Length == 0) { m = x; break; }
+				MethodInfo m = MessageSender.FindNoArgs(e.owner.GetType(), e.method);
 				if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called."); continue; }
 				MessageSender.Invoke(e.owner, m, null);
 			}
