@@ -75,7 +75,6 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			Coroutines.Clear();
 			SceneGraph.Clear();
 			LifeCycle.all.Clear();
 			Coroutines.Clear();
