@@ -14,14 +14,13 @@ namespace UnityEngine
 
 		public TextAsset() { }
 
-		public string text
+		public string text { get { return Decode(m_Bytes); } }
+
+		/// <summary>UTF-8 text, without its byte order mark (TextAsset.text and WWW.text).</summary>
+		internal static string Decode(byte[] b)
 		{
-			get
-			{
-				byte[] b = m_Bytes;
-				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-			}
+			int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+			return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 		}
 
 		public byte[] bytes { get { return m_Bytes; } }

@@ -51,13 +51,18 @@ namespace UnityEngine
 				m_Task = Task.Run(() => Http(m_Url, postData, h));
 			else
 				m_Task = Task.FromResult(ReadFile(m_Url));
-			if (IsBundleUrl(m_Url))
-			{
-				// asset bundles are engine assets that are not here: a bundle that is not found still gives its placeholder
-				m_WantsBundle = true;
-				m_Task = m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
-			}
+			if (IsBundleUrl(m_Url)) WantBundle();
 			s_pending.Add(this);
+		}
+
+		/// <summary>
+		/// Asset bundles are engine assets that are not here: a bundle that is not found (404, no file) is no error and
+		/// still gives its placeholder.
+		/// </summary>
+		void WantBundle()
+		{
+			m_WantsBundle = true;
+			m_Task = m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
 		}
 
 		static Dictionary<string, string> ToDict(Hashtable h)
@@ -145,15 +150,7 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Bytes; } }
 		public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 
-		public string text
-		{
-			get
-			{
-				byte[] b = m_Bytes;
-				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-			}
-		}
+		public string text { get { return TextAsset.Decode(m_Bytes); } }
 
 		/// <summary>A placeholder bundle (the real bundles are engine assets).</summary>
 		public AssetBundle assetBundle
@@ -179,11 +176,7 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
 			WWW w = new WWW(url);
-			if (!w.m_WantsBundle)
-			{
-				w.m_WantsBundle = true;
-				w.m_Task = w.m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
-			}
+			if (!w.m_WantsBundle) w.WantBundle();
 			return w;
 		}
 
