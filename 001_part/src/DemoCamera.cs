@@ -26,7 +26,6 @@ public class DemoCamera : CameraBase
 	private float mTime;
 	private float mLength;
 	private bool mIsAutoReset;
-	private bool mIsVisible;
 	private bool mIsPlaying;
 	public uint mLockFlag;
 

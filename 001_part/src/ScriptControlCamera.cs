@@ -15,7 +15,6 @@ public class ScriptControlCamera : CameraBase
 	public eScriptType ScriptType;
 	private Vector3 mOffset = new Vector3(0f, 12f, -10f);
 	private bool mIsAutoReset;
-	private bool mIsVisible;
 
 	public Vector3 CameraOffset
 	{
