@@ -2,46 +2,40 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// パッシブスキルマスター (Json/LoadJsons_PassiveSkillSetting.txt)
+/// A skill master table whose rows the screens and the battle look up by id through the table's
+/// class (LoadJsons_PassiveSkillSetting.Get(id) and the like).
 /// </summary>
-public class LoadJsons_PassiveSkillSetting : ILoadJsonUserDefault<PassiveSkillSetting>
+public class LoadJsons_SkillSetting<T> : ILoadJsonUserDefault<T> where T : class
 {
 	/// <summary>The skill of id from the loaded table, or null.</summary>
-	public static PassiveSkillSetting Get(string id){
-		PassiveSkillSetting v = null;
+	public static new T Get(string id){
+		T v = null;
 		if(instance != null && id != null){
 			instance.GetAll().TryGetValue(id, out v);
 		}
 		return v;
 	}
+}
+
+/// <summary>
+/// パッシブスキルマスター (Json/LoadJsons_PassiveSkillSetting.txt)
+/// </summary>
+public class LoadJsons_PassiveSkillSetting : LoadJsons_SkillSetting<PassiveSkillSetting>
+{
 }
 
 /// <summary>
 /// リーダースキルマスター (Json/LoadJsons_LeaderSkillSetting.txt)
 /// </summary>
-public class LoadJsons_LeaderSkillSetting : ILoadJsonUserDefault<LeaderSkillSetting>
+public class LoadJsons_LeaderSkillSetting : LoadJsons_SkillSetting<LeaderSkillSetting>
 {
-	public static LeaderSkillSetting Get(string id){
-		LeaderSkillSetting v = null;
-		if(instance != null && id != null){
-			instance.GetAll().TryGetValue(id, out v);
-		}
-		return v;
-	}
 }
 
 /// <summary>
 /// アクティブ(メンバー)スキルマスター (Json/LoadJsons_MemberSkillSetting.txt)
 /// </summary>
-public class LoadJsons_MemberSkillSetting : ILoadJsonUserDefault<MemberSkillSetting>
+public class LoadJsons_MemberSkillSetting : LoadJsons_SkillSetting<MemberSkillSetting>
 {
-	public static MemberSkillSetting Get(string id){
-		MemberSkillSetting v = null;
-		if(instance != null && id != null){
-			instance.GetAll().TryGetValue(id, out v);
-		}
-		return v;
-	}
 }
 
 /// <summary>
