@@ -10,12 +10,6 @@ public class BootTests : GameTest
 {
 	static BackGroundFrame frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
 
-	static bool titleWaits()
-	{
-		GameObject label = GameObject.Find("Tap_Label");
-		return frame != null && frame.isProgressFinish && label != null && label.activeInHierarchy;
-	}
-
 	static bool inLobby() { return frame != null && frame.state is LLState_Lobby; }
 
 	public override void Dispose()
@@ -28,7 +22,7 @@ public class BootTests : GameTest
 	public void TitleTapCreatesAccountLogsInAndReachesLobby()
 	{
 		Program.BuildScene(GameServer.Server.Start(0));
-		Assert.True(EngineLoop.RunUntil(titleWaits, 600), "the title waits for a tap");
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600), "the title waits for a tap");
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("version").GetComponent<UILabel>().text != "", 10));
 		Assert.Equal("VER.1.01.00", GameObject.Find("version").GetComponent<UILabel>().text);
 		Assert.False(inLobby());
@@ -51,7 +45,7 @@ public class BootTests : GameTest
 	public void NextStateReplacesTheScreenAdditiveStatesAddOverlays()
 	{
 		Program.BuildScene(GameServer.Server.Start(0));
-		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 
 		BackGroundFrame.next_state = new LLState_Takeover();
 		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_Takeover && LocationEntityBase<Takeover>.getInstance() != null, 60));
@@ -77,7 +71,7 @@ public class BootTests : GameTest
 	public void ChangeStateToANestedScreenLoadsItsParentFirst()
 	{
 		Program.BuildScene(GameServer.Server.Start(0));
-		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		EngineLoop.Tap(Vector3.zero);
 		Assert.True(EngineLoop.RunUntil(() => inLobby() && LLState_Lobby.isProgressFinishAll(), 1200));
 		Assert.Null(frame.getAdditionStateInstance<LLState_Lobby_Monster>());
@@ -98,7 +92,7 @@ public class BootTests : GameTest
 		string url = GameServer.Server.Start(0);
 		GameServer.Server.Stop();
 		Program.BuildScene(url);
-		Assert.True(EngineLoop.RunUntil(titleWaits, 600));
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 
 		EngineLoop.Tap(Vector3.zero);
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 1200), "the login error opens the recover dialog");

@@ -37,6 +37,14 @@ public abstract class GameTest : IDisposable
 		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
 	}
 
+	/// <summary>The title is up and waits for a tap: the background frame has loaded and shows its tap prompt.</summary>
+	protected static bool TitleWaits()
+	{
+		BackGroundFrame frame = LocationEntityBase<BackGroundFrame>.getInstance();
+		GameObject label = GameObject.Find("Tap_Label");
+		return frame != null && frame.isProgressFinish && label != null && label.activeInHierarchy;
+	}
+
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();

@@ -48,7 +48,7 @@ public class LobbyTests : GameTest
 	void EnterLobby()
 	{
 		Program.BuildScene(server);
-		Assert.True(EngineLoop.RunUntil(() => Frame != null && Frame.isProgressFinish && GameObject.Find("Tap_Label") != null && GameObject.Find("Tap_Label").activeInHierarchy, 600));
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
 		EngineLoop.RunFrames(30);
