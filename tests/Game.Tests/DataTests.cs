@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,13 +15,6 @@ public class DataTests : GameTest
 	public DataTests()
 	{
 		api = GameServer.Server.Start().TrimEnd('/');
-		ResetSaveHandle();
-	}
-
-	/// <summary>The account's save handle is a static of the program; a new start makes it again.</summary>
-	static void ResetSaveHandle()
-	{
-		typeof(Account).GetField("_saveInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public override void Dispose()

@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
 		EngineLoop.Reset();
 		// A new start of the program: its statics as at launch (save handles made on first use, the
 		// title's first wait, the bundle lists, queues and message tables, the footer's debounce time).
-		SetStatic(typeof(Account), "_saveInstance", null);
+		ResetSaveHandle();
 		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
 		SetStatic(typeof(BackGroundFrame), "firstWait", true);
 		SetStatic(typeof(Account).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
@@ -35,6 +35,12 @@ public abstract class GameTest : IDisposable
 	static void SetStatic(Type type, string field, object value)
 	{
 		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// <summary>The account's save handle is a static of the program; a new start makes it again.</summary>
+	protected static void ResetSaveHandle()
+	{
+		SetStatic(typeof(Account), "_saveInstance", null);
 	}
 
 	/// <summary>The title is up and waits for a tap: the background frame has loaded and shows its tap prompt.</summary>
