@@ -12,12 +12,6 @@ public class BootTests : GameTest
 
 	static bool inLobby() { return frame != null && frame.state is LLState_Lobby; }
 
-	public override void Dispose()
-	{
-		GameServer.Server.Stop();
-		base.Dispose();
-	}
-
 	[Fact]
 	public void TitleTapCreatesAccountLogsInAndReachesLobby()
 	{

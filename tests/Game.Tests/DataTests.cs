@@ -17,12 +17,6 @@ public class DataTests : GameTest
 		api = GameServer.Server.Start().TrimEnd('/');
 	}
 
-	public override void Dispose()
-	{
-		GameServer.Server.Stop();
-		base.Dispose();
-	}
-
 	/// <summary>The first scene's settings objects and the background frame, as the engine would load them.</summary>
 	GameObject StartScene(string apiUrl = null)
 	{

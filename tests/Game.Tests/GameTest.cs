@@ -53,6 +53,7 @@ public abstract class GameTest : IDisposable
 
 	public virtual void Dispose()
 	{
+		GameServer.Server.Stop();
 		EngineLoop.Reset();
 		try { Directory.Delete(PersistentPath, true); }
 		catch (IOException) { }

@@ -18,12 +18,6 @@ public class LobbyTests : GameTest
 		server = GameServer.Server.Start();
 	}
 
-	public override void Dispose()
-	{
-		GameServer.Server.Stop();
-		base.Dispose();
-	}
-
 	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
 
 	static bool Shown<T>() where T : ILocationLoaderOnState { return Shown(typeof(T)); }

@@ -27,7 +27,6 @@ public class ServerTests : GameTest
 	public override void Dispose()
 	{
 		GameServer.Server.Maintenance = false;
-		GameServer.Server.Stop();
 		base.Dispose();
 	}
 
