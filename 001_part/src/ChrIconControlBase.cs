@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,8 +17,6 @@ public class ChrIconControlBase : MonoBehaviour
 	/// <summary>Seconds the shown HP takes to reach the real HP.</summary>
 	protected const float HP_MOVE_TIME = 0.5f;
 
-	private static Dictionary<AppCharacter, ChrIconControlBase> mInstances = new Dictionary<AppCharacter, ChrIconControlBase>();
-
 	public AppCharacter Chr;
 	public Animator mIconAnim;
 	public string[] anmNameIcon;
@@ -29,11 +26,12 @@ public class ChrIconControlBase : MonoBehaviour
 	public float mHPMoveCount = HP_MOVE_TIME;
 	private bool mStarted;
 
-	/// <summary>The icon of the character, or null if it has none.</summary>
+	/// <summary>The icon of the character (as the battle registered it under the character's name), or null if it has none.</summary>
 	public static ChrIconControlBase getInstance(AppCharacter chr)
 	{
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
 		ChrIconControlBase icon;
-		if (chr != null && mInstances.TryGetValue(chr, out icon) && icon != null)
+		if (chr != null && battle != null && battle.IconControlBaseList.TryGetValue(chr.name, out icon) && icon != null)
 		{
 			return icon;
 		}
@@ -43,15 +41,7 @@ public class ChrIconControlBase : MonoBehaviour
 	/// <summary>Binds the icon to the character.</summary>
 	public virtual void SetChr(AppCharacter chr)
 	{
-		if (Chr != null && mInstances.ContainsKey(Chr) && mInstances[Chr] == this)
-		{
-			mInstances.Remove(Chr);
-		}
 		Chr = chr;
-		if (chr != null)
-		{
-			mInstances[chr] = this;
-		}
 		misChangeAnim = true;
 	}
 
@@ -80,14 +70,6 @@ public class ChrIconControlBase : MonoBehaviour
 		if (misChangeAnim && Chr != null && mStarted)
 		{
 			ChangeIconAnime();
-		}
-	}
-
-	protected virtual void OnDestroy()
-	{
-		if (Chr != null && mInstances.ContainsKey(Chr) && mInstances[Chr] == this)
-		{
-			mInstances.Remove(Chr);
 		}
 	}
 
