@@ -17,33 +17,11 @@ public class DataTests : GameTest
 		api = GameServer.Server.Start().TrimEnd('/');
 	}
 
-	/// <summary>The first scene's settings objects and the background frame, as the engine would load them.</summary>
-	GameObject StartScene(string apiUrl = null)
-	{
-		var go = new GameObject("BackGroundFrame");
-		var setting = go.AddComponent<LoaderSetting>();
-		// Inspector values of the scene: save paths by name (.NET randomizes string hash codes per run), every log kind.
-		setting.setting_AssetBundleLoad = new Setting_AssetBundleLoad() { USE_HASH_OF_FILEPATH = false };
-		setting.setting_LogActivity = new Setting_LogActivity();
-		go.AddComponent<UrlTarget>().Api = apiUrl ?? api;
-		go.AddComponent<AppLogger>();
-		go.AddComponent<BackGroundFrame>();
-		return go;
-	}
-
 	/// <summary>A new program start: the engine's memory is gone (the persistent folder stays), and so is the save handle.</summary>
 	void Restart()
 	{
 		EngineLoop.Reset();
 		ResetSaveHandle();
-	}
-
-	static T Load<T>(GameObject go, Action<T> setup = null) where T : ILoadStreamUser
-	{
-		var loader = go.AddComponent<T>();
-		if (setup != null) setup(loader);
-		Assert.True(EngineLoop.RunUntil(() => loader.isLoaded() || loader.error != null, 600), typeof(T) + " did not answer");
-		return loader;
 	}
 
 	void CreateAccountAndLogin(GameObject go)
@@ -56,14 +34,14 @@ public class DataTests : GameTest
 	[Fact]
 	public void J31_SavedDataIsBackAfterRestart_BrokenSaveIsReportedAndSkipped()
 	{
-		StartScene();
+		StartScene(api);
 		Account.SaveAccount(new LoginCheckparams() { gameuser_id = "100000123", password = "pw", app_id = "app-1" });
 		Account.SetUserUid("000100000123");
 		Account.FinishTutorial();
 		Account.SetDecideCharID(3);
 
 		Restart();
-		StartScene();
+		StartScene(api);
 		Assert.Equal("100000123", Account.Param.gameuser_id);
 		Assert.Equal("pw", Account.Param.password);
 		Assert.True(Account.getTutorial.isFinish);
@@ -74,21 +52,21 @@ public class DataTests : GameTest
 		var file = Directory.GetFiles(PersistentPath, "*TutorialLog*", SearchOption.AllDirectories).Single();
 		File.WriteAllText(file, "<EncryptBrinenex><data>not a save</data>");
 		Restart();
-		StartScene();
+		StartScene(api);
 		Assert.False(Account.getTutorial.isFinish);
 		Assert.Equal("100000123", Account.Param.gameuser_id);
 		var log = string.Concat(Directory.GetFiles(Path.Combine(PersistentPath, "Log_v" + LoaderSetting.instance.LOG_DATA_VERSION)).Select(File.ReadAllText));
 		Assert.Contains(LoaderSetting.LoggerType.BROKEN_SAVE.ToString(), log);
 		Account.FinishTutorial();
 		Restart();
-		StartScene();
+		StartScene(api);
 		Assert.True(Account.getTutorial.isFinish);
 	}
 
 	[Fact]
 	public void DataStatusOfTheServerReachesOnDataStatusAndTheCallStillLoads()
 	{
-		var go = StartScene();
+		var go = StartScene(api);
 		CreateAccountAndLogin(go);
 		int status = 0;
 		bool finished = false;
@@ -105,7 +83,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void NullInAnAnswerIsReadAsMissing()
 	{
-		var go = StartScene();
+		var go = StartScene(api);
 		CreateAccountAndLogin(go);
 		var list = Load<LoadJsons_Gachasetting>(go);
 		Assert.Null(list.error);
@@ -116,7 +94,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void TableRowsWithoutIndexAreKeyedByPosition()
 	{
-		var go = StartScene();
+		var go = StartScene(api);
 		var table = Load<LoadJsons_LobbyMonster>(go);
 		Assert.Null(table.error);
 		Assert.Equal(new[] { "0", "1", "2" }, table.GetAll().Keys.OrderBy(k => k).ToArray());
@@ -126,7 +104,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void ServerResultCodeGoesToOnErrorWithTheCode()
 	{
-		var go = StartScene();
+		var go = StartScene(api);
 		Account.SaveAccount(new LoginCheckparams() { gameuser_id = "999999999", password = "wrong", app_id = "app-x" });
 		bool failed = false;
 		var login = Load<LoadJsons_LoginCheck>(go, l => l.onError = () => failed = true);

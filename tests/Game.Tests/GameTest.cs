@@ -43,6 +43,29 @@ public abstract class GameTest : IDisposable
 		SetStatic(typeof(Account), "_saveInstance", null);
 	}
 
+	/// <summary>The first scene's settings objects and the background frame, as the engine would load them.</summary>
+	protected static GameObject StartScene(string apiUrl)
+	{
+		var go = new GameObject("BackGroundFrame");
+		var setting = go.AddComponent<LoaderSetting>();
+		// Inspector values of the scene: save paths by name (.NET randomizes string hash codes per run), every log kind.
+		setting.setting_AssetBundleLoad = new Setting_AssetBundleLoad() { USE_HASH_OF_FILEPATH = false };
+		setting.setting_LogActivity = new Setting_LogActivity();
+		go.AddComponent<UrlTarget>().Api = apiUrl;
+		go.AddComponent<AppLogger>();
+		go.AddComponent<BackGroundFrame>();
+		return go;
+	}
+
+	/// <summary>Adds the loader to go (setup fills in its fields) and runs frames until it has loaded or failed.</summary>
+	protected static T Load<T>(GameObject go, Action<T> setup = null) where T : ILoadStreamUser
+	{
+		var loader = go.AddComponent<T>();
+		if (setup != null) setup(loader);
+		Assert.True(EngineLoop.RunUntil(() => loader.isLoaded() || loader.error != null, 600), typeof(T) + " did not answer");
+		return loader;
+	}
+
 	/// <summary>The title is up and waits for a tap: the background frame has loaded and shows its tap prompt.</summary>
 	protected static bool TitleWaits()
 	{
