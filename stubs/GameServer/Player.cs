@@ -430,12 +430,11 @@ namespace GameServer
 		/// </summary>
 		static JsonData QuestContinue(Request r)
 		{
-			var q0 = r.Player.Data["quest"];
-			if ((string)q0["stage"] == string.Empty || r["instance_id"] != q0["instanceId"].ToString()) {
-				throw new ApiStatus(160002, true);
-			}
 			var p = r.Player;
 			var q = p.Data["quest"];
+			if ((string)q["stage"] == string.Empty || r["instance_id"] != q["instanceId"].ToString()) {
+				throw new ApiStatus(160002, true);
+			}
 			if ((string)q["continueId"] == string.Empty || r["continue_id"] != (string)q["continueId"]) {
 				throw new ApiStatus(160009, true);
 			}
