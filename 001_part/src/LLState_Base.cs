@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -55,16 +56,24 @@ public class LLState_Base<T> : ILocationLoaderOnState where T : class
 	}
 
 	/// <summary>
-	/// A sub-screen not yet loaded is added when it is the target; the target is shown and the
-	/// other shown sub-screens are hidden. A type that is none of them hides them all.
+	/// Each sub-screen acts through the instance of its type the frame holds, added or queued (so
+	/// one a handler queued just before the switch is the one shown); the target with none is
+	/// queued from subStateArray. The target is shown and the other shown sub-screens are hidden.
+	/// A type that is none of them hides them all.
 	/// </summary>
 	public override void changeSubState(Type t)
 	{
-		foreach (var state in subStateArray())
+		foreach (var entry in subStateArray())
 		{
-			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == null && state.GetType() == t)
+			ILocationLoaderOnState state = LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(entry.GetType())
+				?? BackGroundFrame.additive_state_list.FirstOrDefault(c => c.GetType() == entry.GetType());
+			if (state == null && entry.GetType() == t)
 			{
-				BackGroundFrame.additive_state = state;
+				BackGroundFrame.additive_state = state = entry;
+			}
+			if (state == null)
+			{
+				continue;
 			}
 			if (state.GetType() == t)
 			{
