@@ -252,7 +252,7 @@ namespace GameServer
 			row["presentNum"] = p.List("presents").Count;
 			JsonData next;
 			row["nextExp"] = Master("MstUserLevel").TryGetValue(((int)p.Profile["level"] + 1).ToString(), out next) ? (int)next["user_exp"] : (int)p.Profile["exp"];
-			row["totalPaidPoint"] = (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"];
+			row["totalPaidPoint"] = Stones(p);
 			row["NowDateTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			return row;
 		}
@@ -261,7 +261,7 @@ namespace GameServer
 		static JsonData Recovery(Player p, string stamina, string max)
 		{
 			int cost = (int)p.Data["server"]["recovery_cost"];
-			if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) {
+			if (Stones(p) < cost) {
 				throw new ApiStatus(160007, true);	// need_paidpoint: stamina unchanged
 			}
 			UseStones(p, cost);
@@ -269,6 +269,12 @@ namespace GameServer
 			var row = PointStatus(p);
 			row[stamina] = (int)p.Profile[stamina];
 			return row;
+		}
+
+		/// <summary>The player's stones, free and paid together.</summary>
+		static int Stones(Player p)
+		{
+			return (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"];
 		}
 
 		/// <summary>Spends stones, free ones first; not enough stones is an error the client never provokes (it checks first).</summary>
@@ -439,7 +445,7 @@ namespace GameServer
 				throw new ApiStatus(160009, true);
 			}
 			int cost = (int)p.Data["server"]["continue_cost"];
-			if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) {
+			if (Stones(p) < cost) {
 				throw new ApiStatus(160007, true);
 			}
 			UseStones(p, cost);
@@ -512,7 +518,7 @@ namespace GameServer
 			}
 			switch ((int)g["costType"]) {
 			case 1:
-				if ((int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"] < cost) throw new ApiStatus(211002, true);
+				if (Stones(p) < cost) throw new ApiStatus(211002, true);
 				UseStones(p, cost);
 				break;
 			case 0:
