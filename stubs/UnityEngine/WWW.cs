@@ -26,7 +26,6 @@ namespace UnityEngine
 		string m_Error;
 		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		AssetBundle m_Bundle;
-		bool m_WantsBundle;
 
 		class Result
 		{
@@ -51,18 +50,10 @@ namespace UnityEngine
 				m_Task = Task.Run(() => Http(m_Url, postData, h));
 			else
 				m_Task = Task.FromResult(ReadFile(m_Url));
-			if (IsBundleUrl(m_Url)) WantBundle();
+			// asset bundles are engine assets that are not here: a bundle that is not found still gives its placeholder
+			if (IsBundleUrl(m_Url))
+				m_Task = m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
 			s_pending.Add(this);
-		}
-
-		/// <summary>
-		/// Asset bundles are engine assets that are not here: a bundle that is not found (404, no file) is no error and
-		/// still gives its placeholder.
-		/// </summary>
-		void WantBundle()
-		{
-			m_WantsBundle = true;
-			m_Task = m_Task.ContinueWith(t => { Result r = t.Result; if (r.error != null && (r.error.StartsWith("404") || r.error.StartsWith("Couldn't open file"))) r.error = null; return r; });
 		}
 
 		static Dictionary<string, string> ToDict(Hashtable h)
@@ -170,16 +161,6 @@ namespace UnityEngine
 			return path.EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase) || path.EndsWith(".assetbundle", StringComparison.OrdinalIgnoreCase);
 		}
 
-		/// <summary>The cache is never used: a download of the bundle, whose assetBundle is a placeholder (a 404 or a missing file is no error).</summary>
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
-
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-		{
-			WWW w = new WWW(url);
-			if (!w.m_WantsBundle) w.WantBundle();
-			return w;
-		}
-
 		/// <summary>Escapes as the engine does: UTF-8, space as '+', hex in lower case.</summary>
 		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
 
@@ -195,22 +176,6 @@ namespace UnityEngine
 				else sb.Append('%').Append(b.ToString("x2"));
 			}
 			return sb.ToString();
-		}
-
-		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-
-		public static string UnEscapeURL(string s, Encoding e)
-		{
-			if (s == null) return null;
-			List<byte> bytes = new List<byte>();
-			for (int i = 0; i < s.Length; i++)
-			{
-				char c = s[i];
-				if (c == '+') bytes.Add((byte)' ');
-				else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2])) { bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16)); i += 2; }
-				else bytes.AddRange(e.GetBytes(c.ToString()));
-			}
-			return e.GetString(bytes.ToArray());
 		}
 	}
 
