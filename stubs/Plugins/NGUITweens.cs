@@ -17,12 +17,10 @@ public abstract class UITweener : MonoBehaviour
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public AnimationCurve animationCurve;
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool steeperCurves = false;
-	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -112,12 +110,6 @@ public abstract class UITweener : MonoBehaviour
 
 	protected virtual void OnDisable () { mStarted = false; }
 
-	public void SetOnFinished (EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void SetOnFinished (EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished (EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished (EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished (EventDelegate del) { if (onFinished != null) onFinished.Remove(del); }
-
 	/// <summary>Applies the value at factor (0..1) through the easing method.</summary>
 	public void Sample (float factor, bool isFinished)
 	{
@@ -173,7 +165,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward () { Play(true); }
-	public void PlayReverse () { Play(false); }
 
 	/// <summary>Back to the start of the current direction, without playing.</summary>
 	public void ResetToBeginning ()
@@ -181,13 +172,6 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = amountPerDelta < 0f ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-
-	public void Toggle ()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	abstract protected void OnUpdate (float factor, bool isFinished);
@@ -207,9 +191,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
-
-	public virtual void SetStartToCurrentValue () { }
-	public virtual void SetEndToCurrentValue () { }
 }
 
 /// <summary>Fades the alpha of the object's widget or panel.</summary>
@@ -252,9 +233,6 @@ public class TweenAlpha : UITweener
 		}
 		return comp;
 	}
-
-	public override void SetStartToCurrentValue () { from = value; }
-	public override void SetEndToCurrentValue () { to = value; }
 }
 
 /// <summary>Changes the color of the object's widget.</summary>
@@ -282,21 +260,6 @@ public class TweenColor : UITweener
 
 	protected override void OnUpdate (float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
 
-	static public TweenColor Begin (GameObject go, float duration, Color color)
-	{
-		TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
-		comp.from = comp.value;
-		comp.to = color;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
-
-	public override void SetStartToCurrentValue () { from = value; }
-	public override void SetEndToCurrentValue () { to = value; }
 }
 
 /// <summary>Moves the object (local position, or world position when worldSpace).</summary>
@@ -333,9 +296,6 @@ public class TweenPosition : UITweener
 		}
 		return comp;
 	}
-
-	public override void SetStartToCurrentValue () { from = value; }
-	public override void SetEndToCurrentValue () { to = value; }
 }
 
 /// <summary>Scales the object (local scale).</summary>
@@ -343,19 +303,10 @@ public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
-	public bool updateTable = false;
 
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
-	protected override void OnUpdate (float factor, bool isFinished)
-	{
-		value = from * (1f - factor) + to * factor;
-		if (updateTable)
-		{
-			UITable table = NGUITools.FindInParents<UITable>(gameObject);
-			if (table != null) table.repositionNow = true;
-		}
-	}
+	protected override void OnUpdate (float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
 
 	static public TweenScale Begin (GameObject go, float duration, Vector3 scale)
 	{
@@ -369,40 +320,4 @@ public class TweenScale : UITweener
 		}
 		return comp;
 	}
-
-	public override void SetStartToCurrentValue () { from = value; }
-	public override void SetEndToCurrentValue () { to = value; }
-}
-
-/// <summary>Turns the object between two sets of Euler angles (local rotation).</summary>
-public class TweenRotation : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
-
-	public Quaternion value { get { return transform.localRotation; } set { transform.localRotation = value; } }
-
-	protected override void OnUpdate (float factor, bool isFinished)
-	{
-		value = Quaternion.Euler(new Vector3(
-			Mathf.Lerp(from.x, to.x, factor),
-			Mathf.Lerp(from.y, to.y, factor),
-			Mathf.Lerp(from.z, to.z, factor)));
-	}
-
-	static public TweenRotation Begin (GameObject go, float duration, Quaternion rot)
-	{
-		TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration);
-		comp.from = comp.value.eulerAngles;
-		comp.to = rot.eulerAngles;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
-
-	public override void SetStartToCurrentValue () { from = value.eulerAngles; }
-	public override void SetEndToCurrentValue () { to = value.eulerAngles; }
 }

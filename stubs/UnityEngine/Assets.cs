@@ -120,12 +120,6 @@ namespace UnityEngine
 
 
 
-	/// <summary>A curve the plug-ins keep in their settings (nothing evaluates it).</summary>
-	[Serializable]
-	public class AnimationCurve
-	{
-	}
-
 	public class ResourceRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
