@@ -179,8 +179,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Gets or adds the tween on go and restarts it forward, once, over duration.</summary>
 	static public T Begin<T> (GameObject go, float duration) where T : UITweener
 	{
-		T comp = go.GetComponent<T>();
-		if (comp == null) comp = go.AddComponent<T>();
+		T comp = NGUITools.AddMissingComponent<T>(go);
 		comp.mStarted = false;
 		comp.duration = duration;
 		comp.mFactor = 0f;
