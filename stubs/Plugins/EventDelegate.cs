@@ -225,13 +225,6 @@ public class EventDelegate
 		}
 	}
 
-	static public bool IsValid (List<EventDelegate> list)
-	{
-		if (list == null) return false;
-		foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
-	}
-
 	/// <summary>Replaces the list's content with this one callback.</summary>
 	static public EventDelegate Set (List<EventDelegate> list, Callback callback)
 	{

@@ -352,14 +352,6 @@ public class UIScrollView : MonoBehaviour
 		UpdateScrollbars(false);
 	}
 
-	public void MoveAbsolute (Vector3 absolute)
-	{
-		Transform parent = transform.parent;
-		Vector3 a = parent != null ? parent.InverseTransformPoint(absolute) : absolute;
-		Vector3 b = parent != null ? parent.InverseTransformPoint(Vector3.zero) : Vector3.zero;
-		MoveRelative(a - b);
-	}
-
 	/// <summary>A drag by delta (screen units) along the directions the view may move.</summary>
 	public void Drag (Vector2 delta)
 	{
@@ -423,58 +415,6 @@ static public class NGUITools
 		return Camera.main;
 	}
 
-	/// <summary>A new empty child of parent, at its origin, on its layer.</summary>
-	static public GameObject AddChild (GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(parent, go);
-		return go;
-	}
-
-	/// <summary>A copy of the prefab as a child of parent, at its origin, on its layer.</summary>
-	static public GameObject AddChild (GameObject parent, GameObject prefab)
-	{
-		GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
-		if (go != null) Attach(parent, go);
-		return go;
-	}
-
-	static void Attach (GameObject parent, GameObject go)
-	{
-		if (parent == null) return;
-		Transform t = go.transform;
-		t.parent = parent.transform;
-		t.localPosition = Vector3.zero;
-		t.localRotation = Quaternion.identity;
-		t.localScale = Vector3.one;
-		go.layer = parent.layer;
-	}
-
-	static public T AddChild<T> (GameObject parent) where T : Component
-	{
-		GameObject go = AddChild(parent);
-		go.name = typeof(T).Name;
-		return go.AddComponent<T>();
-	}
-
-	/// <summary>A new widget on a new child, drawn above the others under go.</summary>
-	static public T AddWidget<T> (GameObject go) where T : UIWidget
-	{
-		int depth = CalculateNextDepth(go);
-		T widget = AddChild<T>(go);
-		widget.width = 100;
-		widget.height = 100;
-		widget.depth = depth;
-		return widget;
-	}
-
-	static public int CalculateNextDepth (GameObject go)
-	{
-		int depth = -1;
-		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) depth = Mathf.Max(depth, w.depth);
-		return depth + 1;
-	}
-
 	static public T AddMissingComponent<T> (GameObject go) where T : Component
 	{
 		T comp = go.GetComponent<T>();
@@ -489,14 +429,6 @@ static public class NGUITools
 		GameObject go = obj as GameObject;
 		if (go != null) go.transform.parent = null;
 		UnityEngine.Object.Destroy(obj);
-	}
-
-	/// <summary>The topmost object above go.</summary>
-	static public GameObject GetRoot (GameObject go)
-	{
-		Transform t = go.transform;
-		while (t.parent != null) t = t.parent;
-		return t.gameObject;
 	}
 
 	static public T FindInParents<T> (GameObject go) where T : Component

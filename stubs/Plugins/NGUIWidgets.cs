@@ -263,13 +263,6 @@ public class UIAtlas : MonoBehaviour
 		if (string.IsNullOrEmpty(name)) return null;
 		return spriteList.Find(s => s != null && s.name == name);
 	}
-
-	public BetterList<string> GetListOfSprites ()
-	{
-		BetterList<string> list = new BetterList<string>();
-		foreach (UISpriteData sd in spriteList) if (sd != null) list.Add(sd.name);
-		return list;
-	}
 }
 
 /// <summary>A bitmap font (an atlas with glyphs); kept as a reference only.</summary>
