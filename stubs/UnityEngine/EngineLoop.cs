@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Drives the stand-in engine. Each frame: Time advances 1/60 s, the queued input of the frame is applied, finished
-	/// WWW requests complete, Start runs for new behaviours, then FixedUpdate, Update, Invoke calls and coroutines,
+	/// WWW requests complete, Start runs for new behaviours, then FixedUpdate, Update and coroutines,
 	/// LateUpdate, end-of-frame coroutines, and the destroys of the frame.
 	/// Input calls queue one frame each, in order (Tap queues two: press, release).
 	/// </summary>
@@ -44,7 +44,6 @@ namespace UnityEngine
 			LifeCycle.RunPhase("FixedUpdate");
 			Coroutines.Resume(0);
 			LifeCycle.RunPhase("Update");
-			Coroutines.RunInvokes();
 			Coroutines.Resume(1);
 			LifeCycle.RunPhase("LateUpdate");
 			Coroutines.Resume(2);
@@ -69,7 +68,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys every object and clears the engine's statics: time, input, coroutines and Invoke calls, pending WWW
+		/// Destroys every object and clears the engine's statics: time, input, coroutines, pending WWW
 		/// requests, PlayerPrefs in memory (the saved file stays and is read again on the next access), recorded
 		/// exceptions/URLs. Application paths are read again from the environment.
 		/// </summary>

@@ -1,5 +1,5 @@
 // The engine's stand-in (UnityEngine): MonoBehaviour, its life cycle (Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy), coroutines and Invoke, driven frame by frame by EngineLoop.
+// OnDisable, OnDestroy) and coroutines, driven frame by frame by EngineLoop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,18 +47,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(c => c == routine); }
 
 		public void StopAllCoroutines() { Coroutines.Stop(c => c.m_Owner == this); }
-
-		public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Coroutines.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
 	}
 
 	public class YieldInstruction
@@ -181,7 +169,6 @@ namespace UnityEngine
 			}
 			if (mb.m_Awoken) Call(mb, "OnDestroy");
 			Coroutines.Stop(co => co.m_Owner == mb);
-			Coroutines.CancelInvoke(mb, null);
 			all.Remove(mb);
 		}
 
@@ -220,19 +207,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The running coroutines and pending Invoke calls.</summary>
+	/// <summary>The running coroutines.</summary>
 	internal static class Coroutines
 	{
 		static readonly List<Coroutine> s_running = new List<Coroutine>();
-		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
-
-		class InvokeEntry
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float due;
-			public float rate;
-		}
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -326,40 +304,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
-		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, rate = rate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(e => e.owner == owner && (method == null || e.method == method));
-		}
-
-		internal static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_invokes.ToArray())
-			{
-				if (Object.IsNull(e.owner)) { s_invokes.Remove(e); continue; }
-				if (Time.time < e.due - 1E-05f || !s_invokes.Contains(e)) continue;
-				if (e.rate > 0f) e.due += e.rate;
-				else s_invokes.Remove(e);
-				MethodInfo m = MessageSender.FindNoArgs(e.owner.GetType(), e.method);
-				if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called."); continue; }
-				MessageSender.Invoke(e.owner, m, null);
-			}
-		}
-
 		internal static void Clear()
 		{
 			foreach (Coroutine co in s_running) co.m_Done = true;
 			s_running.Clear();
-			s_invokes.Clear();
 		}
 	}
 }
