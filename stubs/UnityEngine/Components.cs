@@ -473,7 +473,6 @@ namespace UnityEngine
 	}
 
 
-	/// <summary>A clip's state; it lasts its clip's length (0 for the blank clips of placeholders).</summary>
 	/// <summary>A reference the engine tracks: true while it is there.</summary>
 	public class TrackedReference
 	{
@@ -484,6 +483,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 	}
 
+	/// <summary>A clip's state; it lasts its clip's length (0 for the blank clips of placeholders).</summary>
 	public sealed class AnimationState : TrackedReference
 	{
 		internal float m_StartTime = -1f;
