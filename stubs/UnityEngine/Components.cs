@@ -210,19 +210,7 @@ namespace UnityEngine
 			Vector3 mn = lb.min, mx = lb.max;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			int axis = 0;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1E-12f)
-				{
-					if (o[i] < mn[i] || o[i] > mx[i]) return false;
-					continue;
-				}
-				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
-				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-				if (t1 > tmin) { tmin = t1; axis = i; }
-				if (t2 < tmax) tmax = t2;
-				if (tmin > tmax) return false;
-			}
+			if (!Physics.ClipToBox(o, d, mn, mx, ref tmin, ref tmax, ref axis)) return false;
 			if (tmax < 0f) return false;
 			float tl = tmin >= 0f ? tmin : 0f;
 			Vector3 lp = o + d * tl;
@@ -366,6 +354,18 @@ namespace UnityEngine
 			int axis = -1;
 			dist = 0f;
 			normal = -d;
+			if (!ClipToBox(o, d, mn, mx, ref tmin, ref tmax, ref axis)) return false;
+			dist = tmin;
+			if (axis >= 0) { normal = Vector3.zero; normal[axis] = d[axis] > 0f ? -1f : 1f; }
+			return true;
+		}
+
+		/// <summary>
+		/// Slab test of the ray o + t*d against the box mn..mx: narrows [tmin, tmax] to where the ray is inside it
+		/// (false when it never is); axis becomes the axis whose entry last raised tmin.
+		/// </summary>
+		internal static bool ClipToBox(Vector3 o, Vector3 d, Vector3 mn, Vector3 mx, ref float tmin, ref float tmax, ref int axis)
+		{
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(d[i]) < 1E-12f)
@@ -379,8 +379,6 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			dist = tmin;
-			if (axis >= 0) { normal = Vector3.zero; normal[axis] = d[axis] > 0f ? -1f : 1f; }
 			return true;
 		}
 
