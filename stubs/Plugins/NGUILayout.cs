@@ -10,10 +10,8 @@ public class UIGrid : UIWidgetContainer
 	public delegate void OnReposition ();
 
 	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -25,7 +23,6 @@ public class UIGrid : UIWidgetContainer
 	public bool sorted = false;
 
 	public OnReposition onReposition;
-	public Comparison<Transform> onCustomSort;
 
 	protected bool mReposition = false;
 	protected bool mStarted = false;
@@ -43,26 +40,20 @@ public class UIGrid : UIWidgetContainer
 		}
 	}
 
-	/// <summary>The children to lay out, in layout order.</summary>
-	public List<Transform> GetChildList ()
+	/// <summary>The children of parent to lay out (active ones only when hideInactive), in layout order (by name when sorted); UITable's too.</summary>
+	static internal List<Transform> ChildList (Transform parent, bool hideInactive, bool sorted)
 	{
 		List<Transform> list = new List<Transform>();
-		Transform myTrans = transform;
-		for (int i = 0; i < myTrans.childCount; ++i)
+		for (int i = 0; i < parent.childCount; ++i)
 		{
-			Transform t = myTrans.GetChild(i);
+			Transform t = parent.GetChild(i);
 			if (!hideInactive || (t != null && NGUITools.GetActive(t.gameObject))) list.Add(t);
 		}
-		if (sorted || sorting == Sorting.Alphabetic) list.Sort(SortByName);
-		else if (sorting == Sorting.Horizontal) list.Sort(SortHorizontal);
-		else if (sorting == Sorting.Vertical) list.Sort(SortVertical);
-		else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
+		if (sorted) list.Sort(SortByName);
 		return list;
 	}
 
 	static public int SortByName (Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); }
-	static public int SortHorizontal (Transform a, Transform b) { return a.localPosition.x.CompareTo(b.localPosition.x); }
-	static public int SortVertical (Transform a, Transform b) { return b.localPosition.y.CompareTo(a.localPosition.y); }
 
 	protected virtual void Start ()
 	{
@@ -87,7 +78,7 @@ public class UIGrid : UIWidgetContainer
 		}
 		mReposition = false;
 		int x = 0, y = 0;
-		foreach (Transform t in GetChildList())
+		foreach (Transform t in ChildList(transform, hideInactive, sorted))
 		{
 			float depth = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal) ?
@@ -111,11 +102,9 @@ public class UITable : UIWidgetContainer
 	public delegate void OnReposition ();
 
 	public enum Direction { Down, Up }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
 	public int columns = 0;
 	public Direction direction = Direction.Down;
-	public Sorting sorting = Sorting.None;
 	public bool hideInactive = true;
 	public bool keepWithinPanel = false;
 	public Vector2 padding = Vector2.zero;
@@ -124,7 +113,6 @@ public class UITable : UIWidgetContainer
 	public bool sorted = false;
 
 	public OnReposition onReposition;
-	public Comparison<Transform> onCustomSort;
 
 	protected bool mReposition = false;
 	protected bool mStarted = false;
@@ -139,22 +127,6 @@ public class UITable : UIWidgetContainer
 				enabled = true;
 			}
 		}
-	}
-
-	public List<Transform> GetChildList ()
-	{
-		List<Transform> list = new List<Transform>();
-		Transform myTrans = transform;
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || (t != null && NGUITools.GetActive(t.gameObject))) list.Add(t);
-		}
-		if (sorted || sorting == Sorting.Alphabetic) list.Sort(UIGrid.SortByName);
-		else if (sorting == Sorting.Horizontal) list.Sort(UIGrid.SortHorizontal);
-		else if (sorting == Sorting.Vertical) list.Sort(UIGrid.SortVertical);
-		else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
-		return list;
 	}
 
 	protected virtual void Start ()
@@ -182,7 +154,7 @@ public class UITable : UIWidgetContainer
 			return;
 		}
 		mReposition = false;
-		List<Transform> children = GetChildList();
+		List<Transform> children = UIGrid.ChildList(transform, hideInactive, sorted);
 		int n = children.Count;
 		int cols = columns > 0 ? Math.Min(columns, Math.Max(n, 1)) : Math.Max(n, 1);
 		int rows = (n + cols - 1) / cols;
