@@ -8,9 +8,7 @@ using Xunit;
 /// </summary>
 public class BootTests : GameTest
 {
-	static BackGroundFrame frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
-
-	static bool inLobby() { return frame != null && frame.state is LLState_Lobby; }
+	static bool inLobby() { return Frame != null && Frame.state is LLState_Lobby; }
 
 	[Fact]
 	public void TitleTapCreatesAccountLogsInAndReachesLobby()
@@ -29,7 +27,7 @@ public class BootTests : GameTest
 		// Back to the title as the game does it: the saved account logs in again.
 		GameServer.Server.Log.Clear();
 		BackGroundFrame.next_state = new LLState_BootFrame();
-		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_BootFrame, 60));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_BootFrame, 60));
 		Assert.True(EngineLoop.RunUntil(inLobby, 1200), "the saved account reaches the lobby");
 		Assert.Contains(GameServer.Server.Log, l => l.Contains("LoginCheck"));
 		Assert.DoesNotContain(GameServer.Server.Log, l => l.Contains("CreateAccount"));
@@ -42,23 +40,23 @@ public class BootTests : GameTest
 		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 
 		BackGroundFrame.next_state = new LLState_Takeover();
-		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_Takeover && LocationEntityBase<Takeover>.getInstance() != null, 60));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Takeover && LocationEntityBase<Takeover>.getInstance() != null, 60));
 
 		// An overlay comes on top of the current screen, which stays.
 		BackGroundFrame.additive_state = new LLState_LoginNotice();
-		Assert.True(EngineLoop.RunUntil(() => frame.getAdditionStateInstance<LLState_LoginNotice>() != null, 60));
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_LoginNotice>() != null, 60));
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<LoginNotice>.getInstance() != null && LocationEntityBase<LoginNotice>.getInstance().isProgressFinish, 60));
-		Assert.True(frame.state is LLState_Takeover);
+		Assert.True(Frame.state is LLState_Takeover);
 		Assert.NotNull(LocationEntityBase<Takeover>.getInstance());
 
 		// A next state replaces the whole screen: the overlay and the old screen go.
 		BackGroundFrame.next_state = new LLState_ServerMaintenance();
-		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_ServerMaintenance, 60));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_ServerMaintenance, 60));
 		EngineLoop.Step();
-		Assert.Null(frame.getAdditionStateInstance<LLState_LoginNotice>());
+		Assert.Null(Frame.getAdditionStateInstance<LLState_LoginNotice>());
 		Assert.Null(LocationEntityBase<LoginNotice>.getInstance());
 		Assert.Null(LocationEntityBase<Takeover>.getInstance());
-		Assert.Empty(frame.additive_state_collect);
+		Assert.Empty(Frame.additive_state_collect);
 	}
 
 	[Fact]
@@ -68,13 +66,13 @@ public class BootTests : GameTest
 		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		EngineLoop.Tap(Vector3.zero);
 		Assert.True(EngineLoop.RunUntil(() => inLobby() && LLState_Lobby.isProgressFinishAll(), 1200));
-		Assert.Null(frame.getAdditionStateInstance<LLState_Lobby_Monster>());
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_Monster>());
 
 		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_MonsterKyouka));
-		Assert.True(EngineLoop.RunUntil(() => frame.getAdditionStateInstance<LLState_Lobby_Monster>() != null, 60), "the parent screen comes first");
-		Assert.Null(frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>());
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_Monster>() != null, 60), "the parent screen comes first");
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>());
 		Assert.True(EngineLoop.RunUntil(() => {
-			LLState_Lobby_MonsterKyouka s = frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>();
+			LLState_Lobby_MonsterKyouka s = Frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>();
 			return s != null && s.isActive();
 		}, 600), "the nested screen follows once the parent has loaded");
 	}
@@ -96,7 +94,7 @@ public class BootTests : GameTest
 
 		EventDelegate.Execute(dialog.button(DialogController.selector.no).GetComponent<UIButton>().onClick);
 		Assert.False(DialogController.IsActiveDialog);
-		Assert.True(EngineLoop.RunUntil(() => frame.state is LLState_BootFrame && frame.laststate is LLState_BootFrame, 60), "no goes back to the boot");
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_BootFrame && Frame.laststate is LLState_BootFrame, 60), "no goes back to the boot");
 		Assert.False(inLobby());
 	}
 }

@@ -66,12 +66,14 @@ public abstract class GameTest : IDisposable
 		return loader;
 	}
 
+	/// <summary>The background frame (the first scene's location that holds the screens), or null.</summary>
+	protected static BackGroundFrame Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
+
 	/// <summary>The title is up and waits for a tap: the background frame has loaded and shows its tap prompt.</summary>
 	protected static bool TitleWaits()
 	{
-		BackGroundFrame frame = LocationEntityBase<BackGroundFrame>.getInstance();
 		GameObject label = GameObject.Find("Tap_Label");
-		return frame != null && frame.isProgressFinish && label != null && label.activeInHierarchy;
+		return Frame != null && Frame.isProgressFinish && label != null && label.activeInHierarchy;
 	}
 
 	public virtual void Dispose()

@@ -18,8 +18,6 @@ public class LobbyTests : GameTest
 		server = GameServer.Server.Start();
 	}
 
-	static LocationEntityBase<BackGroundFrame> Frame { get { return LocationEntityBase<BackGroundFrame>.getInstance(); } }
-
 	static bool Shown<T>() where T : ILocationLoaderOnState { return Shown(typeof(T)); }
 
 	static bool Shown(Type t)
