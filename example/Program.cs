@@ -2,7 +2,8 @@
 // first scene in code (what the scene file would hold: LoaderSetting, UrlTarget, the BackGroundFrame
 // location with its tap prompt) and runs the frame loop; the game's own code does the rest.
 // Options: --frames N (default 3000), --tap F (press the mouse on frame F; repeatable),
-// --port P (server port, 0 = free), --stdin (each line read from standard input taps once).
+// --port P (server port, 0 = free), --stdin (each line read from standard input taps once; the frames
+// then run at 60 a second, so there is time to type).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,8 +84,13 @@ public static class Program
 		Console.WriteLine("game server stand-in at " + server);
 		try {
 			BuildScene(server);
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			for (int f = 1; f <= frames; f++) {
-				if (taps.Contains(f) || (stdin && Interlocked.Exchange(ref pendingTaps, 0) > 0)) {
+				if (stdin) {
+					int ahead = f * 1000 / 60 - (int)clock.ElapsedMilliseconds;
+					if (ahead > 0) Thread.Sleep(ahead);
+				}
+				if (taps.Contains(f) || (stdin && Volatile.Read(ref pendingTaps) > 0 && Interlocked.Decrement(ref pendingTaps) >= 0)) {
 					Console.WriteLine("[tap at frame " + f + "]");
 					EngineLoop.Tap(Vector3.zero);
 				}
