@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,37 @@ public abstract class GameTest : IDisposable
 	{
 		GameObject label = GameObject.Find("Tap_Label");
 		return Frame != null && Frame.isProgressFinish && label != null && label.activeInHierarchy;
+	}
+
+	/// <summary>Whether the screen of state type T is up: its state active and its location loaded.</summary>
+	protected static bool Shown<T>() where T : ILocationLoaderOnState { return Shown(typeof(T)); }
+
+	protected static bool Shown(Type t)
+	{
+		ILocationLoaderOnState s = Frame.getAdditionStateInstance(t);
+		return s != null && s.isActive() && s.location_hundler != null && s.location_hundler.isProgressFinish;
+	}
+
+	/// <summary>The text of the label of that name under root (active or not).</summary>
+	protected static string Label(Component root, string name)
+	{
+		return root.GetComponentsInChildren<UILabel>(true).First(c => c.name == name).text;
+	}
+
+	/// <summary>The lobby's part of that name (footer buttons, header buttons).</summary>
+	protected static GameObject Part(string name)
+	{
+		return LocationEntityBase<Lobby>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
+	}
+
+	/// <summary>The program's start on the server stand-in: first scene, title tap, login, until the lobby shows home.</summary>
+	protected static void EnterLobby()
+	{
+		Program.BuildScene(GameServer.Server.Start());
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
+		EngineLoop.RunFrames(30);
 	}
 
 	public virtual void Dispose()

@@ -11,41 +11,6 @@ using Xunit;
 /// </summary>
 public class LobbyTests : GameTest
 {
-	readonly string server;
-
-	public LobbyTests()
-	{
-		server = GameServer.Server.Start();
-	}
-
-	static bool Shown<T>() where T : ILocationLoaderOnState { return Shown(typeof(T)); }
-
-	static bool Shown(Type t)
-	{
-		ILocationLoaderOnState s = Frame.getAdditionStateInstance(t);
-		return s != null && s.isActive() && s.location_hundler != null && s.location_hundler.isProgressFinish;
-	}
-
-	static string Label(Component root, string name)
-	{
-		return root.GetComponentsInChildren<UILabel>(true).First(c => c.name == name).text;
-	}
-
-	static GameObject Part(string name)
-	{
-		return LocationEntityBase<Lobby>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
-	}
-
-	/// <summary>The program's start: first scene, title tap, login, until the lobby shows home.</summary>
-	void EnterLobby()
-	{
-		Program.BuildScene(server);
-		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
-		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
-		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
-		EngineLoop.RunFrames(30);
-	}
-
 	[Fact]
 	public void J03_LobbyShowsProfileBadgeBannersTeamAndFooterSwitchesScreens()
 	{
