@@ -87,5 +87,12 @@ public class ApiTarget
 		GachaMain,
 		// other menu
 		GameSetting,
+		GetNavicharaList,
+		ChangeNavichara,
+		ChangeNickName,
+		GetPvpHonorList,
+		SetPvpHonorIdList,
+		SerialCode,
+		SocialLinkage,
 	}
 }

@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Title (honour) screen opened from the profile. Raising isReset makes ProfileDesignation take
+/// the saved titles again.
+/// </summary>
+public class LLState_Lobby_OtherDesignation : LLState_Lobby_ChildBase<Lobby_OtherDesignation>
+{
+	public bool isReset = false;
+
+	public LLState_Lobby_OtherDesignation(bool startup_setactive = false) : base(startup_setactive)
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Lobby screen with no behaviour beyond what Lobby_Basic gives.
+/// </summary>
+public class Lobby_OtherDesignation : Lobby_Basic<Lobby_OtherDesignation>
+{
+}
