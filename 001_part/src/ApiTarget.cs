@@ -76,6 +76,7 @@ public class ApiTarget
 		SellEquip,
 		SetDeckData,
 		SetMainDeck,
+		GetCombineCampaign,
 		// friend
 		RequestFriend,
 		ReplyRequestFriend,

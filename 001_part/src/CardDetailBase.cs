@@ -15,6 +15,8 @@ public class CardDetailBase : UIControllBase
 
 	/// <summary>The enlarged card window the card picture opens, handed by the detail root.</summary>
 	public CardUpWindow cardUpWindow;
+	/// <summary>Whether the card buttons (favourite, auto-combine) may show (CardDetailRoot.SetButtonVisible).</summary>
+	public bool buttonVisible = true;
 
 	protected MstDefines mstDefines;
 
@@ -32,14 +34,38 @@ public class CardDetailBase : UIControllBase
 		get { return CardDetailSkillDialog.getInstance(); }
 	}
 
+	private GameObject backTarget;
+	private string backMethod;
+
 	protected override void awakeControll()
 	{
 		mstDefines = MstDefinesGetter.GetCommon();
+		UIButton btn_back = getWidgetContainer<UIButton>("btn_back");
+		if (btn_back != null)
+		{
+			AddEventTrigger(btn_back.gameObject, this, "OnBackButton");
+		}
 
 		Transform card = transform.Find("card");
 		if (card != null)
 		{
 			AddEventTrigger(card.gameObject, this, "OnCardButton");
+		}
+	}
+
+	/// <summary>The detail's back button ("btn_back") calls method on target.</summary>
+	public void SetBackButtonMethod(GameObject target, string method)
+	{
+		backTarget = target;
+		backMethod = method;
+	}
+
+	void OnBackButton()
+	{
+		if (backTarget != null && !string.IsNullOrEmpty(backMethod))
+		{
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+			backTarget.SendMessage(backMethod);
 		}
 	}
 
@@ -57,7 +83,7 @@ public class CardDetailBase : UIControllBase
 	/// </summary>
 	protected virtual void UpdateParamView()
 	{
-		bool owned = (monsterJoin != null && monsterJoin.trn != null) || (equipJoin != null && equipJoin.trn != null);
+		bool owned = buttonVisible && ((monsterJoin != null && monsterJoin.trn != null) || (equipJoin != null && equipJoin.trn != null));
 		if (favorites_btn != null)
 		{
 			NGUITools.SetActive(favorites_btn.gameObject, owned);

@@ -13,8 +13,16 @@ public class CardDetailRoot : UIControllBase
 	/// <summary>True once the root has woken (its lookups are built).</summary>
 	public bool IsLoadOk { get; private set; }
 
+	private GameObject backTarget;
+	private string backMethod;
+
 	protected override void awakeControll()
 	{
+		UIButton btn_back = getWidgetContainer<UIButton>("btn_back");
+		if (btn_back != null)
+		{
+			AddEventTrigger(btn_back.gameObject, this, "OnBackButton");
+		}
 		IsLoadOk = true;
 	}
 
@@ -23,7 +31,7 @@ public class CardDetailRoot : UIControllBase
 	/// own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
 	/// skill popup of its own prefab. Everything starts hidden.
 	/// </summary>
-	public void InitObjects(bool ownCardUpWindow, bool ownSkillDialog)
+	public void InitObjects(bool ownCardUpWindow = true, bool ownSkillDialog = true)
 	{
 		Transform panel = transform.Find("CardDetail");
 		cardDetail = (panel != null) ? panel.GetComponent<CardDetailBase>() : null;
@@ -53,6 +61,34 @@ public class CardDetailRoot : UIControllBase
 		}
 		T c = part.GetComponent<T>();
 		return (c != null) ? c : part.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>The detail's back button ("btn_back") calls method on target.</summary>
+	public void SetBackButtonMethod(GameObject target, string method)
+	{
+		backTarget = target;
+		backMethod = method;
+	}
+
+	void OnBackButton()
+	{
+		if (backTarget != null && !string.IsNullOrEmpty(backMethod))
+		{
+			backTarget.SendMessage(backMethod);
+		}
+	}
+
+	/// <summary>Whether the detail shows its card buttons (favourite, auto-combine).</summary>
+	public void SetButtonVisible(bool flag)
+	{
+		if (cardDetail != null)
+		{
+			cardDetail.buttonVisible = flag;
+			if (gameObject.activeSelf)
+			{
+				cardDetail.SetView(true);
+			}
+		}
 	}
 
 	public CardUpWindow GetCardUpWindow()

@@ -23,7 +23,8 @@ public class MonsterHenseiMenu : UIControllBase
 		Balance,
 		Attack,
 		Defense,
-		max
+		max,
+		Max = max,
 	}
 
 	private enum eSkillType

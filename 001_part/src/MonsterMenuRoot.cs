@@ -11,6 +11,7 @@ public class MonsterMenuRoot : UIControllBase
 		Normal,//通常の詳細
 		Strengthening,//強化
 		Evolution,//進化
+		ViewDetail = Normal,
 	}
 
 	protected CardDetailRoot				cardDetailRoot = null;			//詳細
@@ -105,7 +106,7 @@ public class MonsterMenuRoot : UIControllBase
 	}
 
 	//ユニットの詳細表示
-	public void SelectUnitDetail(MonsterJoin mj, bool button=true)
+	public void SelectUnitDetail(MonsterJoin mj, bool button=true, bool view_skill=false)
 	{
 		// Null joins or joins with no master record are ignored; cardDetailRoot must be set before
 		// any other call.
@@ -137,7 +138,7 @@ public class MonsterMenuRoot : UIControllBase
 	}
 
 	//装備品の詳細表示
-	public void SelectUnitDetail(EquipJoin ej, bool button = true)
+	public void SelectUnitDetail(EquipJoin ej, bool button = true, bool view_skill = false)
 	{
 		if (ej != null && ej.mst != null)
 		{

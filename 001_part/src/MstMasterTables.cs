@@ -12,6 +12,8 @@ public class LoadJsons_MstBuildUp : ILoadJsonUserDefault<MstBuildUp>
 [Serializable]
 public class MstBuildUp : ISetting
 {
+	/// <summary>The exp a material card of this level gives (its exp base).</summary>
+	public int exp { get; set; }
 	public int total_exp1 { get; set; }
 	public int total_exp2 { get; set; }
 	public int total_exp3 { get; set; }

@@ -1,9 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Base of the equipment lists; the sort dialog opens on the list's current sort type.
+/// Base of the lists of owned equipment (team edit, strengthening, evolution, arousal, sale), sorted
+/// and filtered as the monster lists are, by the equipment's own rarity.
 /// </summary>
-public class TrnEquipListBase : UIControllBase
+public class TrnEquipListBase : TrnListBase<EquipJoin>
 {
-	public int NowSortTypeIndex;
+	static readonly string[] sortTexts = { "New", "Level", "Rarity", "Cost" };
+	static readonly string[] filterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
+
+	public override string[] SortButtonText { get { return sortTexts; } }
+	public override string[] FilterToggleText { get { return filterTexts; } }
+
+	/// <summary>The equipment shown, in the order of the grid.</summary>
+	protected List<EquipJoin> mEquipJoinList { get { return mJoinList; } }
+
+	/// <summary>The user equipment ids that stand in any deck (main or sub equipment).</summary>
+	protected List<int> DeckUseEquipIds()
+	{
+		return DeckData.GetAll().Values.SelectMany(d => (d.deckEquipDataList ?? new int[0]).Concat(d.deckSubEquipDataList ?? new int[0])).Where(id => id > 0).ToList();
+	}
+
+	protected override IEnumerable<EquipJoin> Having() { return MonsterManager.JoinOfHavingEquip(); }
+
+	protected override bool CheckFilterJoin(EquipJoin ej) { return CheckFilter(ej); }
+
+	protected virtual bool CheckFilter(EquipJoin ej)
+	{
+		int rare = ej.mst != null ? ej.mst.rare % 10 : 0;
+		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+	}
+
+	protected override int SortKey(EquipJoin ej, int type)
+	{
+		switch (type)
+		{
+		case 1: return ej.trn.level;
+		case 2: return ej.mst.rare;
+		case 3: return ej.mst.cost;
+		default: return ej.trn.userEquipId;
+		}
+	}
+
+	protected override void SetJoin(CardObjBase cardBase, EquipJoin ej) { cardBase.equipJoin = ej; }
+
+	protected override EquipJoin GetJoin(CardObjBase cardBase) { return cardBase.equipJoin; }
 }

@@ -1,9 +1,37 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the item lists; the sort dialog opens on the list's current sort type.
+/// Base of the lists of owned items (strengthening materials, awake items), sorted by count or rarity
+/// and filtered by rarity.
 /// </summary>
-public class TrnItemListBase : UIControllBase
+public class TrnItemListBase : TrnListBase<ItemJoin>
 {
-	public int NowSortTypeIndex;
+	static readonly string[] sortTexts = { "Count", "Rarity" };
+	static readonly string[] filterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
+
+	public override string[] SortButtonText { get { return sortTexts; } }
+	public override string[] FilterToggleText { get { return filterTexts; } }
+
+	/// <summary>The items shown, in the order of the grid.</summary>
+	protected List<ItemJoin> mItemJoinList { get { return mJoinList; } }
+
+	protected override IEnumerable<ItemJoin> Having() { return MonsterManager.JoinOfHavingItem(); }
+
+	protected override bool CheckFilterJoin(ItemJoin ij) { return CheckFilter(ij); }
+
+	protected virtual bool CheckFilter(ItemJoin ij)
+	{
+		int rare = ij.mst != null ? ij.mst.rare : 0;
+		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+	}
+
+	protected override int SortKey(ItemJoin ij, int type)
+	{
+		return type == 1 ? ij.mst.rare : ij.trn.num;
+	}
+
+	protected override void SetJoin(CardObjBase cardBase, ItemJoin ij) { cardBase.itemJoin = ij; }
+
+	protected override ItemJoin GetJoin(CardObjBase cardBase) { return cardBase.itemJoin; }
 }

@@ -14,6 +14,9 @@ public class UIControllBase : MonoBehaviour
 	protected UIWidgetContainer[] _widgetContainerArr;
 	protected Dictionary<string, UIWidgetContainer> _widgetContainer;
 
+	/// <summary>The game's sound player (button sounds).</summary>
+	protected AudioManager2 systemAudio { get { return SystemBase<AudioManager2>.Instance; } }
+
 	virtual protected void awakeControll()
 	{
 	}
@@ -94,10 +97,13 @@ public class UIControllBase : MonoBehaviour
 		return Array.Find( objs, (obj) => { return obj.name == name; } );
 	}
 	
-	protected T findMonoBehaviour<T>( GameObject gobj, string name, bool includeInactive=false ) where T : MonoBehaviour
+	/// <summary>With nullCheck a missing child is logged as an error.</summary>
+	protected T findMonoBehaviour<T>( GameObject gobj, string name, bool includeInactive=false, bool nullCheck=false ) where T : MonoBehaviour
 	{
 		T[] objs = gobj.GetComponentsInChildren<T>( includeInactive );
-		return Array.Find( objs, (obj) => { return obj.name == name; } );
+		T found = Array.Find( objs, (obj) => { return obj.name == name; } );
+		if( found == null && nullCheck ) Debug.LogError("findMonoBehaviour: {0} not found under {1}", name, gobj.name);
+		return found;
 	}
 
 	/// <summary>

@@ -204,7 +204,7 @@ public class UtilityGame
 	/// <summary>
 	/// Calcs the hp.
 	/// </summary>
-	public	static int CalcHp(int mst_id, int now_lv, int min_hp, int max_hp, int rare, int grow_type, int limit_break_count, int awake_count, bool use_awake_amount = true )
+	public	static int CalcHp(int mst_id, int now_lv, int min_hp, int max_hp, int rare, int grow_type, int limit_break_count, int awake_count, bool showAdd = true )
 	{
 		int ret = CalcPoint(mst_id, now_lv, min_hp, max_hp, rare, grow_type, limit_break_count);
 
@@ -244,7 +244,7 @@ public class UtilityGame
 		}
 
 		//	覚醒ポイントによる加算.
-		if(use_awake_amount)
+		if(showAdd)
 		{
 			// The awake amount is additive and keyed by stat kind. In the shown calls, 1 is HP, 2
 			// is attack, 3 is speed and 4 is cost.
@@ -266,7 +266,7 @@ public class UtilityGame
 	/// <param name="rare">Rare.</param>
 	/// <param name="grow_type">Grow type.</param>
 	/// <param name="limit_break_count">Limit break count.</param>
-	public	static int CalcAtk(int mst_id, int now_lv, int min_atk, int max_atk, int rare, int grow_type, int limit_break_count, int awake_count , bool use_awake_amount = true )
+	public	static int CalcAtk(int mst_id, int now_lv, int min_atk, int max_atk, int rare, int grow_type, int limit_break_count, int awake_count , bool showAdd = true )
 	{
 		int ret = CalcPoint(mst_id, now_lv, min_atk, max_atk, rare, grow_type, limit_break_count);
 		
@@ -301,7 +301,7 @@ public class UtilityGame
 		}
 
 		//	覚醒ポイントによる加算.
-		if(use_awake_amount)
+		if(showAdd)
 		{
 			ret += AwakeDataGetter.GetAwakeAmount(mst_id.ToString(), 2
 													, awake_count);
@@ -310,7 +310,7 @@ public class UtilityGame
 		return ret;
 	}
 
-	public	static int CalcSpeed(int mst_id, int now_lv, int min_speed, int max_speed, int rare, int grow_type, int limit_break_count, int awake_count , bool use_awake_amount = true )
+	public	static int CalcSpeed(int mst_id, int now_lv, int min_speed, int max_speed, int rare, int grow_type, int limit_break_count, int awake_count , bool showAdd = true )
 	{
 		// Speed gets the limit break bonus and awake amount but no awakening-table percentage,
 		// unlike HP and attack.
@@ -333,7 +333,7 @@ public class UtilityGame
 		}
 
 		//	覚醒ポイントによる加算.
-		if(use_awake_amount)
+		if(showAdd)
 		{
 			ret += AwakeDataGetter.GetAwakeAmount(mst_id.ToString(), 3
 													, awake_count);

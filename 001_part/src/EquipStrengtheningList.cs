@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Equipment list of strengthening (as MonsterStrengtheningList, for equipment). BaseSelect: a tap makes the card the base and goes on to the
+/// materials. MaterialSelect: taps choose up to MaterialMax materials (not the base, not a deck member,
+/// not a locked card); the top menu's decision button hands them to the screen.
+/// </summary>
+public class EquipStrengtheningList : TrnEquipListBase
+{
+	public enum SelectMode
+	{
+		BaseSelect,
+		MaterialSelect,
+	}
+
+	public const int MaterialMax = 10;
+
+	private MonsterStrengthening strengtheningRoot;
+	private MonsterStrengtheningListTopMenu listTopMenu;
+	private SelectMode selectMode = SelectMode.BaseSelect;
+	private Object prefabSelectCard;
+	private EquipJoin baseUnit;
+	private List<int> selectCardUserId = new List<int>();
+
+	public void SetView(bool flag)
+	{
+		camraList.ForEach(obj => {
+			obj.enabled = flag;
+			UICamera ui = obj.GetComponent<UICamera>();
+			if (ui != null) ui.enabled = flag;
+		});
+		NGUITools.SetActive(gameObject, flag);
+		if (flag && listTopMenu != null) {
+			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MaterialSelect ? gameObject : null, "OnDecisionButton");
+		}
+	}
+
+	public void SetReceiver(MonsterStrengthening root, MonsterStrengtheningListTopMenu topMenu)
+	{
+		strengtheningRoot = root;
+		listTopMenu = topMenu;
+	}
+
+	public void CreateList(Object prefabCard, Object prefabSelect)
+	{
+		prefabSelectCard = prefabSelect;
+		CreateList(prefabCard);
+	}
+
+	public void SetSelectMode(SelectMode mode, Object prefabCard)
+	{
+		selectMode = mode;
+	}
+
+	public void SetBaseUnitData(EquipJoin mj)
+	{
+		baseUnit = mj;
+	}
+
+	public int GetSelectNum()
+	{
+		return selectCardUserId.Count;
+	}
+
+	public void ResetMultiSelect()
+	{
+		selectCardUserId.Clear();
+		UpdateCardInfo();
+	}
+
+	public void UpdateCardInfo()
+	{
+		UpdateList();
+	}
+
+	void UpdateBottomMenu()
+	{
+	}
+
+	/// <summary>Whether mj can be fed to the base: not the base itself, in no deck, not locked.</summary>
+	public bool IsMaterial(EquipJoin mj)
+	{
+		return mj != null && mj.trn != null && !mj.trn.locked && !DeckUseEquipIds().Contains(mj.trn.userEquipId)
+			&& (baseUnit == null || baseUnit.trn.userEquipId != mj.trn.userEquipId);
+	}
+
+	void OnDecisionButton()
+	{
+		if (strengtheningRoot == null || selectMode != SelectMode.MaterialSelect || strengtheningRoot.GetAllSelectNum() == 0) return;
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+		EquipJoin[] mjs = selectCardUserId.Select(id => mEquipJoinList.Find(c => c.trn.userEquipId == id)).Where(c => c != null).ToArray();
+		strengtheningRoot.SelectMaterialEquip(mjs);
+	}
+
+	protected override void OnCardClick(UICardControll ucc)
+	{
+		EquipJoin mj = ucc.equipJoin;
+		if (strengtheningRoot == null || mj == null || mj.trn == null) return;
+		if (selectMode == SelectMode.BaseSelect) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+			baseUnit = mj;
+			selectCardUserId.Clear();
+			strengtheningRoot.SetBaseEquip(mj);
+			strengtheningRoot.SelectBaseEquip(mj);
+			return;
+		}
+		int id = mj.trn.userEquipId;
+		if (selectCardUserId.Contains(id)) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+			selectCardUserId.Remove(id);
+		} else if (IsMaterial(mj) && strengtheningRoot.GetAllSelectNum() < MaterialMax) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
+			selectCardUserId.Add(id);
+		}
+		UpdateList();
+	}
+
+	protected override void OnCardLongPress(UICardControll ucc)
+	{
+		if (strengtheningRoot != null && ucc.equipJoin != null && ucc.equipJoin.trn != null) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+			strengtheningRoot.SelectUnitDetail(ucc.equipJoin, true);
+		}
+	}
+
+	protected override void CardBaseSetting(ref CardObjBase cardBase)
+	{
+		base.CardBaseSetting(ref cardBase);
+		UICardControll ucc = cardBase.uiCardControll;
+		EquipJoin mj = cardBase.equipJoin;
+		if (ucc == null || mj == null || mj.trn == null) return;
+		bool selected = selectCardUserId.Contains(mj.trn.userEquipId);
+		bool enable = selectMode == SelectMode.BaseSelect || selected || IsMaterial(mj);
+		ucc.LabelParam = UICardControll.LabelParamEnum.Level;
+		ucc.Use = DeckUseEquipIds().Contains(mj.trn.userEquipId);
+		ucc.CardState = UICardControll.CardViewState.CardDefault;
+		ucc.CardState = enable ? UICardControll.CardViewState.GrayMaskOff : UICardControll.CardViewState.CardDisable;
+		ucc.SetButtonEnable(enable);
+		if (ucc.selectMark != null) {
+			ucc.selectMark.SetView(selected);
+		}
+	}
+
+	protected override UICardControll CreateCard(Object prefabCard)
+	{
+		UICardControll ucc = base.CreateCard(prefabCard);
+		if (ucc != null && prefabSelectCard != null) {
+			ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
+		}
+		return ucc;
+	}
+}

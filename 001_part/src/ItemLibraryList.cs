@@ -1,0 +1,24 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The library's item list as the filter dialog addresses it: its filter flags (one a toggle of
+/// the dialog), set by the dialog's "FilterList".
+/// </summary>
+public class ItemLibraryList : ListGridControll
+{
+	private bool[] filterFlags = Enumerable.Repeat(true, LibraryControll.FilterToggleText.Length).ToArray();
+
+	public bool[] FilterFlags
+	{
+		get { return (bool[])filterFlags.Clone(); }
+	}
+
+	void FilterList(bool[] flags)
+	{
+		if (filterFlags.Length <= flags.Length)
+		{
+			filterFlags = flags.Take(filterFlags.Length).ToArray();
+		}
+	}
+}

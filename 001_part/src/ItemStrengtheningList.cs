@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Item list of strengthening: in MaterialSelect each tap uses one more of the item (up to the count
+/// held, then back to none); ReqSelectMaterialItem hands the chosen items and counts to the screen.
+/// </summary>
+public class ItemStrengtheningList : TrnItemListBase
+{
+	public enum SelectMode
+	{
+		BaseSelect,
+		MaterialSelect,
+	}
+
+	private MonsterStrengthening strengtheningRoot;
+	private MonsterStrengtheningListTopMenu listTopMenu;
+	private SelectMode selectMode = SelectMode.BaseSelect;
+	private Object prefabSelectCard;
+	/// <summary>Use count by item id.</summary>
+	private Dictionary<string, int> useNum = new Dictionary<string, int>();
+
+	public void SetView(bool flag)
+	{
+		camraList.ForEach(obj => {
+			obj.enabled = flag;
+			UICamera ui = obj.GetComponent<UICamera>();
+			if (ui != null) ui.enabled = flag;
+		});
+		NGUITools.SetActive(gameObject, flag);
+	}
+
+	public void SetReceiver(MonsterStrengthening root, MonsterStrengtheningListTopMenu topMenu)
+	{
+		strengtheningRoot = root;
+		listTopMenu = topMenu;
+	}
+
+	public void CreateList(Object prefabCard, Object prefabSelect)
+	{
+		prefabSelectCard = prefabSelect;
+		CreateList(prefabCard);
+	}
+
+	public void SetSelectMode(SelectMode mode, Object prefabCard)
+	{
+		selectMode = mode;
+	}
+
+	public int GetSelectNum()
+	{
+		return useNum.Count;
+	}
+
+	public void ResetMultiSelect()
+	{
+		useNum.Clear();
+		UpdateCardInfo();
+	}
+
+	public void UpdateCardInfo()
+	{
+		UpdateList();
+	}
+
+	void UpdateBottomMenu()
+	{
+	}
+
+	/// <summary>Hands the chosen items and their counts to the screen's execution.</summary>
+	public void ReqSelectMaterialItem()
+	{
+		if (strengtheningRoot == null) return;
+		ItemJoin[] ijs = mItemJoinList.Where(c => useNum.ContainsKey(c.trn.item_id)).ToArray();
+		strengtheningRoot.SelectMaterialItem(ijs, ijs.Select(c => useNum[c.trn.item_id]).ToArray());
+	}
+
+	protected override void OnCardClick(UICardControll ucc)
+	{
+		ItemJoin ij = ucc.itemJoin;
+		if (strengtheningRoot == null || selectMode != SelectMode.MaterialSelect || ij == null || ij.trn == null) return;
+		int num;
+		useNum.TryGetValue(ij.trn.item_id, out num);
+		if (num < ij.trn.num) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
+			useNum[ij.trn.item_id] = num + 1;
+		} else {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+			useNum.Remove(ij.trn.item_id);
+		}
+		UpdateList();
+	}
+
+	protected override void OnCardLongPress(UICardControll ucc)
+	{
+		if (strengtheningRoot != null && ucc.itemJoin != null && ucc.itemJoin.trn != null) {
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+			strengtheningRoot.SelectUnitDetail(ucc.itemJoin);
+		}
+	}
+
+	protected override void CardBaseSetting(ref CardObjBase cardBase)
+	{
+		base.CardBaseSetting(ref cardBase);
+		UICardControll ucc = cardBase.uiCardControll;
+		ItemJoin ij = cardBase.itemJoin;
+		if (ucc == null || ij == null || ij.trn == null) return;
+		int num;
+		useNum.TryGetValue(ij.trn.item_id, out num);
+		ucc.SetButtonEnable(selectMode == SelectMode.MaterialSelect);
+		if (ucc.selectMark != null) {
+			ucc.selectMark.SetView(num > 0);
+			if (num > 0) ucc.selectMark.SetValue(num.ToString());
+		}
+	}
+
+	protected override UICardControll CreateCard(Object prefabCard)
+	{
+		UICardControll ucc = base.CreateCard(prefabCard);
+		if (ucc != null && prefabSelectCard != null) {
+			ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
+		}
+		return ucc;
+	}
+}
