@@ -30,6 +30,40 @@ public class CardDetailAbilityDialog : MonoBehaviour
 		}
 	}
 
+	public static CardDetailAbilityDialog getInstance()
+	{
+		return mInstance;
+	}
+
+	/// <summary>Lists the card's awake abilities ("pop_window/text"), those it has reached marked.</summary>
+	public void setAbilityParam(MonsterJoin mj)
+	{
+		setAbilityParam(mj.mst.index, mj.trn != null ? mj.trn.awakeCount : 0);
+	}
+
+	public void setAbilityParam(EquipJoin ej)
+	{
+		setAbilityParam(ej.mst.index, ej.trn != null ? ej.trn.awakeCount : 0);
+	}
+
+	private void setAbilityParam(string mst_id, int awakeCount)
+	{
+		Transform text = transform.Find("pop_window/text");
+		if (text == null) return;
+		var lines = new System.Collections.Generic.List<string>();
+		foreach (Awake_data data in AwakeDataGetter.GetList(mst_id))
+		{
+			Awake_Type_Mess_Icon mess = ISettingGetter<Awake_Type_Mess_Icon>.table(data.type.ToString());
+			lines.Add(string.Format("{0} {1} +{2}", data.need_awake_number <= awakeCount ? "*" : "-", mess != null ? mess.awake_skill : string.Empty, data.amount));
+		}
+		text.GetComponent<UILabel>().text = string.Join("\n", lines.ToArray());
+	}
+
+	public void setActive()
+	{
+		SetView(true);
+	}
+
 	/// <summary>Shows or hides the popup.</summary>
 	public void SetView(bool flag)
 	{

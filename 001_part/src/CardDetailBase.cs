@@ -34,6 +34,14 @@ public class CardDetailBase : UIControllBase
 		get { return CardDetailSkillDialog.getInstance(); }
 	}
 
+	protected CardDetailAbilityDialog AbilityDialog
+	{
+		get { return CardDetailAbilityDialog.getInstance(); }
+	}
+
+	/// <summary>The card picture (the parts under "card").</summary>
+	protected CardPicture mCardPicture;
+
 	private GameObject backTarget;
 	private string backMethod;
 
@@ -50,6 +58,7 @@ public class CardDetailBase : UIControllBase
 		if (card != null)
 		{
 			AddEventTrigger(card.gameObject, this, "OnCardButton");
+			mCardPicture = new CardPicture(card);
 		}
 	}
 
@@ -91,6 +100,38 @@ public class CardDetailBase : UIControllBase
 		if (automatic_btn != null)
 		{
 			NGUITools.SetActive(automatic_btn.gameObject, owned);
+		}
+	}
+
+	/// <summary>The favourite toggle marks the owned card locked (kept from sale and from being a material).</summary>
+	protected void OnFavoritesButton()
+	{
+		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.locked = favorites_tgl.value;
+		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.locked = favorites_tgl.value;
+	}
+
+	/// <summary>The auto-combine toggle keeps the owned card out of automatic combining.</summary>
+	protected void OnAutomaticButton()
+	{
+		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.autoCombineLock = automatic_tgl.value;
+		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.autoCombineLock = automatic_tgl.value;
+	}
+
+	/// <summary>
+	/// Shows the effect of each limit break reached (over_List, by step): "limit_effect_01" and on are
+	/// active for the steps below limitbreakCount that add something, up to maxLimitbreakCount
+	/// (or iconCount) steps.
+	/// </summary>
+	protected void SetLimitBreakEffect(int limitbreakCount, int maxLimitbreakCount, int iconCount = -1)
+	{
+		int steps = (iconCount < 0) ? maxLimitbreakCount : iconCount;
+		foreach (KeyValuePair<int, ChrDefine.eLimitBreakEffect> step in over_List)
+		{
+			Transform effect = transform.Find(string.Format("limit_effect_{0:00}", step.Key + 1));
+			if (effect != null)
+			{
+				NGUITools.SetActive(effect.gameObject, step.Key < limitbreakCount && step.Key < steps && step.Value != ChrDefine.eLimitBreakEffect.NONE);
+			}
 		}
 	}
 
