@@ -150,6 +150,8 @@ namespace GameServer
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J11 strengthening ---------------------------------------------------------------------
+			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
@@ -663,9 +665,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
-		/// above 1) to the money; answers {money (new total), sellMoney}.
+		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (SellPrice) to the money; answers
+		/// {money (new total), sellMoney}.
 		/// </summary>
+		/// <summary>
+		/// A card's price as the client shows it: sell_base, +10% a level above 1, +20% an awakening, times (1 + 5 a
+		/// limit break).
+		/// </summary>
+		static int SellPrice(JsonData card, int sellBase)
+		{
+			long rate = 100 + ((int)card["level"] - 1) * 10 + Int(card, "awakeCount") * 20;
+			return (int)(rate * (1 + 5 * Int(card, "limitbreakCount")) * sellBase / 100);
+		}
+
+		static int Int(JsonData row, string key)
+		{
+			return row.ContainsKey(key) ? (int)row[key] : 0;
+		}
+
 		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
 		{
 			var p = r.Player;
@@ -676,7 +693,7 @@ namespace GameServer
 				|| inDeck.Contains((int)x[key]))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
+			int gain = sold.Sum(x => SellPrice(x, (int)Master(master)[(string)x["mstId"]]["sell_base"]));
 			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
 			p.List(list).Clear();
 			keep.ForEach(x => p.List(list).Add(x));
