@@ -1,12 +1,17 @@
 // The example: does the engine's part of the start. It starts the game-server stand-in, builds the
 // first scene in code (what the scene file would hold: LoaderSetting, UrlTarget, the BackGroundFrame
 // location with its tap prompt) and runs the frame loop; the game's own code does the rest.
-// Options: --frames N (default 3000), --tap F (press the mouse on frame F; repeatable),
-// --port P (server port, 0 = free), --stdin (each line read from standard input taps once; the frames
-// then run at 60 a second, so there is time to type).
+// Options: --frames N (default 3000), --tap F (press the mouse on frame F; repeatable), --tap F:NAME (press
+// the object NAME on frame F; any input line below works there), --port P (server port, 0 = free),
+// --stdin (each line read from standard input is one input, applied on the next frame; the frames then run
+// at 60 a second, so there is time to type). An input line: empty = a tap; a name or path = a press on the
+// active object of that name; "type NAME TEXT" = typing into that input field; "back" = the back key;
+// "screen" = prints what the screen shows.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -58,22 +63,118 @@ public static class Program
 		return frame;
 	}
 
+	/// <summary>The scene's objects in scene order: each root in the order made, then its children depth first.</summary>
+	static IEnumerable<GameObject> SceneOrder()
+	{
+		foreach (GameObject go in EngineLoop.AllObjects()) {
+			if (go.transform.parent != null) continue;
+			foreach (GameObject d in Subtree(go.transform)) yield return d;
+		}
+	}
+
+	static IEnumerable<GameObject> Subtree(Transform t)
+	{
+		yield return t.gameObject;
+		for (int i = 0; i < t.childCount; i++) {
+			foreach (GameObject d in Subtree(t.GetChild(i))) yield return d;
+		}
+	}
+
+	/// <summary>The first active object in scene order whose name (or path, matched from its end) is the given one.</summary>
+	static GameObject FindActive(string path)
+	{
+		string[] names = path.Split('/');
+		foreach (GameObject go in SceneOrder()) {
+			if (!go.activeInHierarchy) continue;
+			Transform t = go.transform;
+			int i = names.Length - 1;
+			while (i >= 0 && t != null && t.name == names[i]) {
+				t = t.parent;
+				i--;
+			}
+			if (i < 0) return go;
+		}
+		Console.WriteLine("[nothing has the name " + path + "]");
+		return null;
+	}
+
+	/// <summary>One typed line as the engine's input: a tap, a press on a named object, typing, the back key, or the screen printout.</summary>
+	public static void Input(string line, int frame)
+	{
+		line = line.Trim();
+		Console.WriteLine("[" + (line.Length == 0 ? "tap" : line) + " at frame " + frame + "]");
+		if (line.Length == 0) {
+			EngineLoop.Tap(Vector3.zero);
+		} else if (line == "back") {
+			EngineLoop.KeyPress(KeyCode.Escape);
+		} else if (line == "screen") {
+			PrintScreen();
+		} else if (line.StartsWith("type ", StringComparison.Ordinal)) {
+			string[] words = line.Split(new char[] { ' ' }, 3);
+			GameObject go = FindActive(words[1]);
+			UIInput field = go != null ? go.GetComponentsInChildren<UIInput>().FirstOrDefault() : null;
+			if (go != null && field == null) Console.WriteLine("[" + words[1] + " is no input field]");
+			if (field == null) return;
+			UICamera.Tap(field.gameObject);
+			EngineLoop.TypeText(words.Length > 2 ? words[2] : "");
+		} else {
+			GameObject go = FindActive(line);
+			if (go != null) UICamera.Tap(go);
+		}
+	}
+
+	/// <summary>
+	/// Prints what the screen shows: each shown location with the texts of its active labels and the names of its
+	/// active buttons (in brackets), in scene order, then an open dialog with its texts and buttons.
+	/// </summary>
+	static void PrintScreen()
+	{
+		DialogController dialog = DialogController.IsActiveDialog ? DialogController.getInstance() : null;
+		foreach (GameObject go in SceneOrder()) {
+			if (go.activeInHierarchy && Has<ILocationEntity>(go)) PrintPart("location " + go.name, go.transform, dialog);
+		}
+		if (dialog != null) PrintPart("dialog", dialog.transform, null);
+	}
+
+	/// <summary>Whether the object holds a component of type T (asked without making one up on a placeholder).</summary>
+	static bool Has<T>(GameObject go) { return go.GetComponents<T>().Length > 0; }
+
+	static void PrintPart(string title, Transform root, DialogController dialog)
+	{
+		Console.WriteLine("== " + title);
+		Stack<Transform> open = new Stack<Transform>();
+		open.Push(root);
+		while (open.Count > 0) {
+			Transform t = open.Pop();
+			GameObject go = t.gameObject;
+			if (!go.activeInHierarchy || (t != root && (Has<ILocationEntity>(go) || (dialog != null && go == dialog.gameObject)))) continue;
+			foreach (UILabel label in go.GetComponents<UILabel>()) {
+				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + go.name + ": " + label.text);
+			}
+			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]");
+			for (int i = t.childCount - 1; i >= 0; i--) open.Push(t.GetChild(i));
+		}
+	}
+
 	public static int Main(string[] args)
 	{
 		int frames = 3000, port = 0;
 		bool stdin = false;
-		List<int> taps = new List<int>();
+		List<KeyValuePair<int, string>> taps = new List<KeyValuePair<int, string>>();
 		for (int i = 0; i < args.Length; i++) {
 			switch (args[i]) {
 			case "--frames": frames = int.Parse(args[++i]); break;
-			case "--tap": taps.Add(int.Parse(args[++i])); break;
+			case "--tap":
+				string[] tap = args[++i].Split(new char[] { ':' }, 2);
+				taps.Add(new KeyValuePair<int, string>(int.Parse(tap[0]), tap.Length > 1 ? tap[1] : ""));
+				break;
 			case "--port": port = int.Parse(args[++i]); break;
 			case "--stdin": stdin = true; break;
 			}
 		}
-		int pendingTaps = 0;
+		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
 		if (stdin) {
-			Thread reader = new Thread(() => { while (Console.ReadLine() != null) Interlocked.Increment(ref pendingTaps); });
+			Thread reader = new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line); });
 			reader.IsBackground = true;
 			reader.Start();
 		}
@@ -90,10 +191,11 @@ public static class Program
 					int ahead = f * 1000 / 60 - (int)clock.ElapsedMilliseconds;
 					if (ahead > 0) Thread.Sleep(ahead);
 				}
-				if (taps.Contains(f) || (stdin && Volatile.Read(ref pendingTaps) > 0 && Interlocked.Decrement(ref pendingTaps) >= 0)) {
-					Console.WriteLine("[tap at frame " + f + "]");
-					EngineLoop.Tap(Vector3.zero);
+				foreach (KeyValuePair<int, string> tap in taps) {
+					if (tap.Key == f) Input(tap.Value, f);
 				}
+				string line;
+				if (typed.TryDequeue(out line)) Input(line, f);
 				EngineLoop.Step();
 			}
 		} finally {
