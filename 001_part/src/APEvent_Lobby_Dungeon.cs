@@ -133,6 +133,17 @@ public class APEvent_Lobby_Dungeon : APEvent_Lobby_ChildBase
 	/// <summary>The team select's entry passed its checks: it starts the quest with current_deck.</summary>
 	void Load_Confirm(IAPEvent_Lobby_Dungeon from)
 	{
-		from.SendMessage("Event_Quest_Result");
+		StartQuest(APEvent_Lobby_DungeonCoop.Cooper.Count > 0 ? APEvent_Lobby_DungeonCoop.Cooper[0].currentdata as QuestCooper : null);
+	}
+
+	/// <summary>
+	/// Starts current_questsub with the helper and current_deck (LLState_QuestCheck: start id, stamina,
+	/// quest start, then the battle); when the start fails, the team select is shown again.
+	/// </summary>
+	public static void StartQuest(QuestCooper friend)
+	{
+		QuestListSub sub = current_questsub;
+		BackGroundFrame.additive_state = new LLState_QuestCheck(int.Parse(sub.mapId), int.Parse(sub.partId), int.Parse(sub.questId), friend, sub.name, current_deck,
+			() => changeState(typeof(LLState_Lobby_DungeonTeamselect)));
 	}
 }

@@ -36,6 +36,7 @@ public class ApiTarget
 		// quest
 		QuestListTrn,
 		QuestListSubTrn,
+		GetMapList,
 		PublishStartQuest,
 		UseQuestAp,
 		QuestStart,

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Lobby_DungeonTeamselect : Lobby_Basic<Lobby_DungeonTeamselect>
 {
+	/// <summary>The screen's parts by type, registered by its handler.</summary>
+	public Dictionary<APEvent_Lobby_DungeonTeamselect.objectType, GameObject> listObject = new Dictionary<APEvent_Lobby_DungeonTeamselect.objectType, GameObject>();
+
 	object _collection;
 	object collection
 	{

@@ -45,6 +45,7 @@ public class QuestListSub : ISetting
 
 	public string mapId { get; set; }
 	public string partId { get; set; }
+	public string questId { get; set; }
 	public string name { get; set; }
 	public int level { get; set; }
 	public int stamina { get; set; }
@@ -67,6 +68,7 @@ public class QuestListSubTrn : ISetting
 {
 	public string mapId { get; set; }
 	public string partId { get; set; }
+	public string questId { get; set; }
 	public int clear { get; set; }
 }
 

@@ -1,6 +1,8 @@
 using LitJson;
 
 public class JsonData_TrnMonster : JsonData {
+	/// <summary>Every card of the player, keyed by index.</summary>
+	public static System.Collections.Generic.Dictionary<string, TrnMonster> GetAll(){ return ISettingGetter<JsonData_TrnMonster, TrnMonster>.GetAll(); }
 }
 
 /// <summary>
