@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
@@ -27,7 +28,10 @@ public class BreakParamSaveData : ISavedata
 	public int[] EnemyBleedTurn { get; set; }
 	public int[] EnemyBreakBoxCount { get; set; }
 	public int[] EnemyBreakQuinqueCount { get; set; }
+	[XmlIgnore]
 	public List<Buff>[] EnemyBuffList { get; set; }
+	/// <summary>EnemyBuffList as the XML save writes it (the serializer takes no arrays of lists).</summary>
+	public Buff[][] EnemyBuffs { get { return ToArrays(EnemyBuffList); } set { EnemyBuffList = ToLists(value); } }
 	public int[] EnemyCombination { get; set; }
 	public Quaternion[] EnemyDir { get; set; }
 	public int[] EnemyExtendKeepTurn { get; set; }
@@ -48,7 +52,10 @@ public class BreakParamSaveData : ISavedata
 	public int[] PlayerBleedTurn { get; set; }
 	public int[] PlayerBreakBoxCount { get; set; }
 	public int[] PlayerBreakQuinqueCount { get; set; }
+	[XmlIgnore]
 	public List<Buff>[] PlayerBuffList { get; set; }
+	/// <summary>PlayerBuffList as the XML save writes it (the serializer takes no arrays of lists).</summary>
+	public Buff[][] PlayerBuffs { get { return ToArrays(PlayerBuffList); } set { PlayerBuffList = ToLists(value); } }
 	public int[] PlayerCombination { get; set; }
 	public Quaternion[] PlayerDir { get; set; }
 	public int[] PlayerExtendKeepTurn { get; set; }
@@ -75,5 +82,15 @@ public class BreakParamSaveData : ISavedata
 			}
 		}
 		return copy;
+	}
+
+	static Buff[][] ToArrays(List<Buff>[] lists)
+	{
+		return lists == null ? null : System.Array.ConvertAll(lists, l => l == null ? null : l.ToArray());
+	}
+
+	static List<Buff>[] ToLists(Buff[][] arrays)
+	{
+		return arrays == null ? null : System.Array.ConvertAll(arrays, a => a == null ? null : new List<Buff>(a));
 	}
 }

@@ -359,7 +359,10 @@ namespace GameServer
 			var row = new JsonData();
 			row["instanceId"] = (int)q["instanceId"];
 			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
-			row["helperList"] = Rows(new JsonData[0]);
+			var helper = r.Has("helper_id") ? User(r.Player, r["helper_id"]) : null;
+			if (helper != null) {
+				row["helperList"] = helper;
+			}
 			var table = new JsonData();
 			table["index"] = "0";
 			table["battleAreaRnd"] = random.Next(3);	// the battle area drawn for this run
