@@ -20,6 +20,8 @@ public class ApiTarget
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
+		GetPointUsedHistoryList,
+		GetPointGetHistoryList,
 		GetDeckDataAll,
 		GetBannerList,
 		GetLoginBonus,
