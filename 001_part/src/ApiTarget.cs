@@ -24,6 +24,12 @@ public class ApiTarget
 		GetBannerList,
 		GetLoginBonus,
 		GetEventLoginBonus,
+		// present box, missions, tutorial
+		GetPresentList,
+		ReceivePresent,
+		MissionDetail,
+		ChangeNickName,
+		InitGame,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory

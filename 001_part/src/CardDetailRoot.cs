@@ -117,4 +117,27 @@ public class CardDetailRoot : UIControllBase
 			CardDetailSkillDialog.CardDetailSkillActionClose();
 		}
 	}
+
+	/// <summary>Shows or hides the favorite buttons of every detail panel of the root (a prize's card is not the player's to mark).</summary>
+	public void SetFavotiteButtonAppearAll(bool flag)
+	{
+		setButtonsAppear("btn_favorite", flag);
+	}
+
+	/// <summary>Shows or hides the auto-combine buttons of every detail panel of the root.</summary>
+	public void SetAutoCombineButtonAppearAll(bool flag)
+	{
+		setButtonsAppear("btn_automatic_synthesis", flag);
+	}
+
+	private void setButtonsAppear(string name, bool flag)
+	{
+		foreach (UIButton btn in GetComponentsInChildren<UIButton>(true))
+		{
+			if (btn.name == name)
+			{
+				NGUITools.SetActive(btn.gameObject, flag);
+			}
+		}
+	}
 }

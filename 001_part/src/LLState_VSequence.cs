@@ -48,6 +48,7 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		{
 			return;
 		}
+		Played(state.eventid);
 		if (state.onEnd != null)
 		{
 			state.onEnd();
@@ -56,5 +57,25 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		{
 			BackGroundFrame.next_state = state.nextState;
 		}
+	}
+
+	static readonly string PLAYED_KEY = "VSequence.played";
+
+	/// <summary>Keeps the event among the stories played (the story list unlocks them).</summary>
+	static void Played(string eventid)
+	{
+		int id;
+		if (!int.TryParse(eventid, out id) || IsPlayed(id)) {
+			return;
+		}
+		string played = UnityEngine.PlayerPrefs.GetString(PLAYED_KEY, string.Empty);
+		UnityEngine.PlayerPrefs.SetString(PLAYED_KEY, played + id + ",");
+		UnityEngine.PlayerPrefs.Save();
+	}
+
+	/// <summary>Whether the story of that event has been played to its end.</summary>
+	public static bool IsPlayed(int eventid)
+	{
+		return Array.IndexOf(UnityEngine.PlayerPrefs.GetString(PLAYED_KEY, string.Empty).Split(','), eventid.ToString()) >= 0;
 	}
 }

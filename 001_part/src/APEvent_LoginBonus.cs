@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// Handler of the login bonus sheet (location LoginBonus): marks today's stamp and the next one on
+/// the sheet's cells, and closes the sheet on its button.
+/// </summary>
+public class APEvent_LoginBonus : AttachPrefabEvent_Base
+{
+	/// <summary>The cell of today's stamp and its number, or null before the sheet is built.</summary>
+	public static GameObject now_target;
+	public static int now_number;
+	/// <summary>The cell of the next stamp, or null.</summary>
+	public static GameObject next_target;
+
+	/// <summary>Today's cell: its stamp mark (first child) is shown.</summary>
+	public static void SetNowTarget(GameObject obj, int number)
+	{
+		now_target = obj;
+		now_number = number;
+		if (obj.transform.childCount > 0) {
+			obj.transform.GetChild(0).gameObject.SetActive(true);
+		}
+	}
+
+	/// <summary>Tomorrow's cell.</summary>
+	public static void SetNextTarget(GameObject obj)
+	{
+		next_target = obj;
+	}
+
+	/// <summary>Makes the sheet's back button call the method on target instead of closing the sheet.</summary>
+	public static void setBackButtonMethod(GameObject target, string method)
+	{
+		Transform back = LocationEntityBase<BackGroundFrame>.getInstance().transform.Find("LoginBonus/btn_close");
+		if (back == null) {
+			return;
+		}
+		UIButton button = back.GetComponent<UIButton>() ?? back.gameObject.AddComponent<UIButton>();
+		button.onClick.Clear();
+		EventDelegate.Add(button.onClick, () => target.SendMessage(method, SendMessageOptions.DontRequireReceiver));
+	}
+
+	/// <summary>閉じる: the sheet is done; the state goes on.</summary>
+	protected void Event_Select_Close()
+	{
+		LLState_LoginBonus.Close_Bonus();
+	}
+}
+
+/// <summary>Handler of the event login bonus sheet (location LoginEventBonus).</summary>
+public class APEvent_LoginEventBonus : AttachPrefabEvent_Base
+{
+	public static GameObject now_target;
+	public static int now_number;
+	public static GameObject next_target;
+
+	public static void SetNowTarget(GameObject obj, int number)
+	{
+		now_target = obj;
+		now_number = number;
+		if (obj.transform.childCount > 0) {
+			obj.transform.GetChild(0).gameObject.SetActive(true);
+		}
+	}
+
+	public static void SetNextTarget(GameObject obj)
+	{
+		next_target = obj;
+	}
+
+	protected void Event_Select_Close()
+	{
+		LLState_LoginBonus.Close_Bonus();
+	}
+}

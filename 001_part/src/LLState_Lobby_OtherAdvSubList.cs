@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The episodes of the chapter chosen in the story list (QuestListSub_001), built by VALVORIAOtherAdvSubList.
+/// </summary>
+public class LLState_Lobby_OtherAdvSubList : LLState_Lobby_ChildBase<Lobby_OtherAdvSubList>
+{
+	public LLState_Lobby_OtherAdvSubList(bool startup_setactive = false) : base(startup_setactive)
+	{
+	}
+}
