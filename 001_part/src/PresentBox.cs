@@ -23,6 +23,8 @@ public class PresentBox : UIControllBase
 	UIGrid grid;
 	GameObject itemOrigin;
 	PresentFilterDialog filterDialog;
+	GameObject filterDialogPrefab;
+	GameObject filterScrollPrefab;
 	LoadJsons_GetPresentList listLoader;
 
 	protected override void awakeControll()
@@ -33,6 +35,10 @@ public class PresentBox : UIControllBase
 			itemOrigin = origin.gameObject;
 			itemOrigin.SetActive(false);
 		}
+		Transform prefab = findTransform("filter_dialog");
+		filterDialogPrefab = prefab != null ? prefab.gameObject : null;
+		prefab = findTransform("filter_scroll");
+		filterScrollPrefab = prefab != null ? prefab.gameObject : null;
 		UIButton filter = getWidgetContainer<UIButton>("btn_filter");
 		if (filter != null) {
 			AddEventTrigger(filter.gameObject, this, "OnFilter");
@@ -108,7 +114,7 @@ public class PresentBox : UIControllBase
 	void OnFilter()
 	{
 		if (filterDialog == null) {
-			filterDialog = PresentFilterDialog.CreateFilterDialog(FactoryPrefab.Load<GameObject>("Prefabs/Dialog/FilterDialog"), FactoryPrefab.Load<GameObject>("Prefabs/Dialog/FilterScroll"));
+			filterDialog = PresentFilterDialog.CreateFilterDialog(filterDialogPrefab, filterScrollPrefab);
 		}
 		if (filterDialog != null) {
 			filterDialog.OpenDialog(this);

@@ -156,9 +156,14 @@ namespace GameServer
 			// --- J18 friend mock battle --------------------------------------------------------------
 			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
 			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
+			// --- J19 present box ---------------------------------------------------------------------
+			Handlers["GetPresentList"] = Session(r => r.Player.List("presents"));
+			Handlers["ReceivePresent"] = Session(ReceivePresent);
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J21 missions ------------------------------------------------------------------------
+			Handlers["MissionDetail"] = Session(MissionDetail);
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
 		}
@@ -805,6 +810,26 @@ namespace GameServer
 			return status;
 		}
 
+		// ===== J19 =====
+
+		/// <summary>
+		/// Receives the present present_id: its contents go into the player's cards, items or balance (Grant) and it
+		/// leaves the box; answers the presents left. One not in the box: data_status 170001.
+		/// </summary>
+		static JsonData ReceivePresent(Request r)
+		{
+			var box = r.Player.List("presents");
+			var present = box.Cast<JsonData>().FirstOrDefault(x => (string)x["index"] == r["present_id"]);
+			if (present == null) {
+				throw new ApiStatus(170001, true);
+			}
+			foreach (JsonData x in present["present"]) {
+				Grant(r.Player, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);
+			}
+			r.Player.Data["presents"] = Rows(box.Cast<JsonData>().Where(x => x != present));
+			return r.Player.Data["presents"];
+		}
+
 		// ===== J20 =====
 
 		/// <summary>
@@ -847,6 +872,36 @@ namespace GameServer
 			lg["allPrizeList"] = lb["long"];
 			row["longLoginBonus"] = lg;
 			return row;
+		}
+
+		// ===== J21 =====
+
+		/// <summary>
+		/// The missions with their progress, counted from the player's state: a mission's "count" names what it
+		/// counts (cards, friends, login days, level), up to its goal.
+		/// </summary>
+		static JsonData MissionDetail(Request r)
+		{
+			var p = r.Player;
+			var counts = new Dictionary<string, int> {
+				{ "cards", p.List("monsters").Count },
+				{ "friends", p.List("friends").Count },
+				{ "login_days", (int)p.Data["login_bonus"]["days"] },
+				{ "level", (int)p.Profile["level"] },
+			};
+			return Rows(p.List("missions").Cast<JsonData>().Select(m => {
+				var row = new JsonData();
+				var goal = (int)m["goal"];
+				var progress = Math.Min(goal, counts[(string)m["count"]]);
+				row["index"] = (string)m["index"];
+				row["title"] = (string)m["title"];
+				row["description"] = (string)m["description"];
+				row["progress"] = progress;
+				row["goal"] = goal;
+				row["cleared"] = progress >= goal;
+				row["reward"] = m["reward"];
+				return row;
+			}));
 		}
 
 		// ===== J26 =====
