@@ -74,6 +74,13 @@ public class LLState_QuestCheck : ILLState
 		telegram.questid = questid;
 	}
 
+	/// <summary>Mock battle against a friend's deck (the rival's id); no helper.</summary>
+	public LLState_QuestCheck(string rival_id, string questName, int selectDeck, Action backAction)
+		: this(Define.eGameMode.FriendBattle, null, questName, selectDeck, backAction)
+	{
+		telegram.rival_id = rival_id;
+	}
+
 	public LLState_QuestCheck(Quest quest)
 	{
 		telegram = quest != null ? quest.questtelegram : null;
