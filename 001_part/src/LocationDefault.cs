@@ -37,6 +37,10 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 
 	public virtual void AutoComponentPostAction() { }
 
+	/// <summary>Whether the data loaders load before the content, which then waits for ContentReady.</summary>
+	protected virtual bool DataBeforeContent { get { return false; } }
+	protected virtual bool ContentReady() { return true; }
+
 	/// <summary>The data loaders of this location, or null for none.</summary>
 	protected virtual ILoadStreamUserCollection<T> getLSUserCollectionClass() { return null; }
 
@@ -53,6 +57,14 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 	{
 		// One frame later, so whoever created the location has set it up.
 		yield return null;
+		ILoadStreamUserCollection<T> collection = getLSUserCollectionClass();
+		if (DataBeforeContent && collection != null) {
+			if (collection.gameObject == null) collection.gameObject = gameObject;
+			collection.Load();
+			while (!collection.isLoaded()) yield return null;
+		}
+		isDataLoaded = true;
+		while (!ContentReady()) yield return null;
 		string name = AutoComponentName();
 		ProgressList.Add(name);
 		AutoComponentPreAction();
@@ -67,8 +79,7 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 		System.Type apevent = LoadUri.getTypeAPEvent(transform);
 		if (apevent != null && GetComponent(apevent) == null) gameObject.AddComponent(apevent);
 
-		ILoadStreamUserCollection<T> collection = getLSUserCollectionClass();
-		if (collection != null) {
+		if (collection != null && !DataBeforeContent) {
 			if (collection.gameObject == null) collection.gameObject = gameObject;
 			collection.Load();
 			while (!collection.isLoaded()) yield return null;

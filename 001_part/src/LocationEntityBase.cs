@@ -40,11 +40,15 @@ public class LocationEntityBase<T> : MonoBehaviour, ILocationEntity where T : cl
 	}
 
 	/// <summary>Creates the location with the given loader on it.</summary>
+	/// <summary>Calls back once the location's data and that loader have loaded (or the loader failed).</summary>
 	public static void LoadLocation<TLoader>(Action callback) where TLoader : Component
 	{
 		LoadLocation(() => {
-			if (instance.GetComponent<TLoader>() == null) instance.gameObject.AddComponent<TLoader>();
-			if (callback != null) callback();
+			TLoader loader = instance.GetComponent<TLoader>() ?? instance.gameObject.AddComponent<TLoader>();
+			ILoadStreamUser user = loader as ILoadStreamUser;
+			QueboxCollection.createQueboxAndAddQue("LoadLocation." + typeof(T).Name, () => instance == null || instance.isDataLoaded && (user == null || user.isLoaded() || user.error != null), () => {
+				if (instance != null && callback != null) callback();
+			});
 		});
 	}
 
@@ -120,6 +124,8 @@ public class LocationEntityBase<T> : MonoBehaviour, ILocationEntity where T : cl
 
 	//------------------------ progress
 	public bool isProgressFinish { get; protected set; }
+	/// <summary>The location's data loaders have loaded (before its content when it loads data first).</summary>
+	public bool isDataLoaded { get; protected set; }
 
 	/// <summary>Called once when the location has finished loading.</summary>
 	public Action OnLoaded;

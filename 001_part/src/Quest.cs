@@ -136,6 +136,10 @@ public class Quest : LocationDefault<Quest>
 /// </summary>
 	private QuestCheckTelegram mQuestCheckTelegram;
 
+	/// <summary>The battle's tables load first; the stage (its name from the quest) loads once the quest is set.</summary>
+	protected override bool DataBeforeContent { get { return true; } }
+	protected override bool ContentReady() { return mQuestCheckTelegram != null; }
+
 	//override confirms. for using Legacy system of ILSU method.
 	protected override ILoadStreamUserCollection<Quest> getLSUserCollectionClass ()
 	{

@@ -358,7 +358,18 @@ namespace GameServer
 			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
 			row["instanceId"] = (int)q["instanceId"];
-			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
+			var data = JsonMapper.ToObject(st.ToJson());
+			data["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			data["EnemySetting"] = Rows(st["enemies"].Cast<JsonData>().Select((e, i) => {
+				var m = Master("MstMonster")[(string)e["mstId"]];
+				var row2 = JsonMapper.ToObject(e.ToJson());
+				row2["index"] = string.Format("Enemy_{0:00}", i + 1);
+				row2["mstId"] = int.Parse((string)e["mstId"]);
+				row2["title"] = (string)m["name"];
+				row2["nowHitpoint"] = (int)e["hitpoint"];
+				return row2;
+			}).ToList());
+			row["QuestData"] = data;
 			var helper = r.Has("helper_id") ? User(r.Player, r["helper_id"]) : null;
 			if (helper != null) {
 				row["helperList"] = helper;
@@ -368,6 +379,38 @@ namespace GameServer
 			table["battleAreaRnd"] = random.Next(3);	// the battle area drawn for this run
 			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
+		}
+
+		/// <summary>
+		/// The battle's members (PlayerSetting rows Player01-03) from the cards of deck select_deck, and the helper's leader
+		/// (helper_id) after them: master id, level, and stats grown from the master's minimum to its maximum by level.
+		/// </summary>
+		static IEnumerable<JsonData> BattleTeam(Request r)
+		{
+			var p = r.Player;
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("select_deck", 1));
+			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
+				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
+			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
+			if (helper != null) {
+				cards.Add(helper["inventoryLeader"]);
+			}
+			int n = 0;
+			foreach (var c in cards) {
+				var m = Master("MstMonster")[(string)c["mstId"]];
+				float grow = Math.Min(1f, ((int)c["level"] - 1) / 49f);
+				var row = new JsonData();
+				row["index"] = string.Format("Player{0:00}", ++n);
+				row["chrMstID"] = int.Parse((string)c["mstId"]);
+				row["level"] = (int)c["level"];
+				row["limitLevel"] = 0;
+				row["skillLevel"] = 1;
+				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+				row["defence"] = 0;
+				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+				yield return row;
+			}
 		}
 
 		/// <summary>
