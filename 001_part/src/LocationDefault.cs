@@ -74,6 +74,9 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 			LoadPrefabs prefabs = new LoadPrefabs(transform, name);
 			yield return StartCoroutine(prefabs.Load());
 			while (!Messages.isLoaded(name)) yield return null;
+		} else {
+			// No content: the location's own texts (its dialogs) are still read.
+			while (!Messages.isLoaded(gameObject.name)) yield return null;
 		}
 
 		System.Type apevent = LoadUri.getTypeAPEvent(transform);

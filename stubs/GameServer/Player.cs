@@ -367,6 +367,8 @@ namespace GameServer
 				row2["mstId"] = int.Parse((string)e["mstId"]);
 				row2["title"] = (string)m["name"];
 				row2["nowHitpoint"] = (int)e["hitpoint"];
+				row2["weaponType"] = (string)m["weapon_type"];
+				row2["activeSkillId"] = row2["leaderSkillId"] = row2["addSkill"] = row2["addSkill2"] = row2["addSkill3"] = string.Empty;
 				return row2;
 			}).ToList());
 			row["QuestData"] = data;
@@ -408,7 +410,8 @@ namespace GameServer
 				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
 				row["defence"] = 0;
 				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
-				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+				row["weaponID"] = (string)m["weapon_type"];
+				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
 			}
 		}

@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J04/J05 (quest screen, quest start) from the program's start on the server stand-in: the quest footer shows the quest
+/// screen with the quest states of the stand-in; the team select's confirm starts the chosen stage (start id, stamina,
+/// quest start) and enters the battle state with the deck and the stage's enemies; a refused start goes back.
+/// </summary>
+public class QuestTests : GameTest
+{
+	static QuestListSub Stage(string map, string part, int stamina)
+	{
+		return new QuestListSub() { mapId = map, partId = part, questId = "1", name = "Stage " + map + "-" + part, stamina = stamina, isEnabled = true };
+	}
+
+	/// <summary>The lobby's quest screen, from the footer.</summary>
+	static void EnterQuestScreen()
+	{
+		EnterLobby();
+		Thread.Sleep(600);
+		UICamera.Tap(Part("footer_button_02"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>(), 600));
+	}
+
+	[Fact]
+	public void J04_QuestFooterShowsTheQuestScreenWithTheQuestStates()
+	{
+		EnterQuestScreen();
+
+		var maps = ISettingGetter<JsonData_QuestListTrn, QuestListTrn>.GetAll();
+		Assert.Equal(2, maps.Count);
+		Assert.True(maps["2"].isEnabled);
+		Assert.Equal((int)QuestQuestType.EAnnounceType.EVENT, maps["2"].announceType);
+	}
+
+	[Fact]
+	public void J05_ConfirmStartsTheStageTakesItsStaminaAndEntersTheBattle()
+	{
+		EnterQuestScreen();
+
+		APEvent_Lobby_Dungeon.current_questsub = Stage("1", "1", 5);
+		APEvent_Lobby_Dungeon.current_deck = 1;
+		APEvent_Lobby_Dungeon.StartQuest(null);
+
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
+			&& LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
+		Assert.Equal(1, (int)GameServer.Server.State.Data["quest"]["instanceId"]);
+		// The battle has the deck's two cards and the stage's enemy, from the quest start's answer.
+		Assert.Equal(new[] { "Player01", "Player02" }, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll().Keys.OrderBy(k => k).ToArray());
+		Assert.Equal(100004, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
+		Assert.Equal("Stage 1-1", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
+	}
+
+	[Fact]
+	public void RefusedStartShowsTheErrorAndTakesNoStamina()
+	{
+		EnterQuestScreen();
+
+		// No such stage: PublishStartQuest answers 160006 (illegal quest).
+		APEvent_Lobby_Dungeon.current_questsub = Stage("9", "1", 5);
+		APEvent_Lobby_Dungeon.StartQuest(null);
+
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		EngineLoop.RunFrames(60);
+		Assert.False(Frame.state is LLState_Quest);
+		Assert.Equal(24, (int)GameServer.Server.State.Profile["stamina"]);
+		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
+	}
+}
