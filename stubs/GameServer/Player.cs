@@ -467,10 +467,22 @@ namespace GameServer
 			return row;
 		}
 
-		/// <summary>An id for a continue of the running quest (instance_id; 160002 when it is not the running one).</summary>
+		/// <summary>
+		/// An id for a continue of the running quest (instance_id): 160002 no quest running, 160010 another instance than the
+		/// running one, 160006 the running stage is gone from the quests.
+		/// </summary>
 		static JsonData PublishQuestContinueId(Request r)
 		{
-			StartedStage(r, "instance_id", "instanceId", 160002);
+			var running = r.Player.Data["quest"];
+			if ((int)running["instanceId"] == 0) {
+				throw new ApiStatus(160002);
+			}
+			if (r["instance_id"] != running["instanceId"].ToString()) {
+				throw new ApiStatus(160010);
+			}
+			if (!r.Player.List("stages").Cast<JsonData>().Any(x => (string)x["index"] == (string)running["stage"])) {
+				throw new ApiStatus(160006);
+			}
 			var q = r.Player.Data["quest"];
 			q["continueId"] = NewKey(16);
 			var row = new JsonData();

@@ -70,4 +70,15 @@ public class QuestTests : GameTest
 		Assert.Equal(24, (int)GameServer.Server.State.Profile["stamina"]);
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
 	}
+
+	[Fact]
+	public void TeamCostOverTheProfilesMaximumIsRefused()
+	{
+		EnterLobby();
+
+		DeckData deck = DeckData.GetAll()["1"];
+		Assert.False(UtilityGame.CheckDeckTeamCostOver(deck));
+		ParameterUserProfile.OwnerProfile.maxDeckCost = 1;
+		Assert.True(UtilityGame.CheckDeckTeamCostOver(deck));
+	}
 }
