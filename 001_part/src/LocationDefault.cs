@@ -37,6 +37,10 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 
 	public virtual void AutoComponentPostAction() { }
 
+	/// <summary>Whether the data loaders load before the content, which then waits for ContentReady.</summary>
+	protected virtual bool DataBeforeContent { get { return false; } }
+	protected virtual bool ContentReady() { return true; }
+
 	/// <summary>The data loaders of this location, or null for none.</summary>
 	protected virtual ILoadStreamUserCollection<T> getLSUserCollectionClass() { return null; }
 
@@ -53,6 +57,14 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 	{
 		// One frame later, so whoever created the location has set it up.
 		yield return null;
+		ILoadStreamUserCollection<T> collection = getLSUserCollectionClass();
+		if (DataBeforeContent && collection != null) {
+			if (collection.gameObject == null) collection.gameObject = gameObject;
+			collection.Load();
+			while (!collection.isLoaded()) yield return null;
+		}
+		isDataLoaded = true;
+		while (!ContentReady()) yield return null;
 		string name = AutoComponentName();
 		ProgressList.Add(name);
 		AutoComponentPreAction();
@@ -62,13 +74,15 @@ public class LocationDefault<T> : LocationEntityBase<T> where T : class
 			LoadPrefabs prefabs = new LoadPrefabs(transform, name);
 			yield return StartCoroutine(prefabs.Load());
 			while (!Messages.isLoaded(name)) yield return null;
+		} else {
+			// No content: the location's own texts (its dialogs) are still read.
+			while (!Messages.isLoaded(gameObject.name)) yield return null;
 		}
 
 		System.Type apevent = LoadUri.getTypeAPEvent(transform);
 		if (apevent != null && GetComponent(apevent) == null) gameObject.AddComponent(apevent);
 
-		ILoadStreamUserCollection<T> collection = getLSUserCollectionClass();
-		if (collection != null) {
+		if (collection != null && !DataBeforeContent) {
 			if (collection.gameObject == null) collection.gameObject = gameObject;
 			collection.Load();
 			while (!collection.isLoaded()) yield return null;
