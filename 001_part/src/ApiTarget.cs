@@ -85,6 +85,7 @@ public class ApiTarget
 		SellEquip,
 		SetDeckData,
 		SetMainDeck,
+		GetCombineCampaign,
 		// friend
 		RequestFriend,
 		ReplyRequestFriend,
@@ -96,5 +97,11 @@ public class ApiTarget
 		GachaMain,
 		// other menu
 		GameSetting,
+		GetNavicharaList,
+		ChangeNavichara,
+		GetPvpHonorList,
+		SetPvpHonorIdList,
+		SerialCode,
+		SocialLinkage,
 	}
 }

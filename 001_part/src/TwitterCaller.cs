@@ -1,36 +1,43 @@
 using UnityEngine;
 
 /// <summary>
-/// Stand-in for the Twitter sign-in and tweet service (outside service, not rebuilt): it keeps the
-/// token it is handed and records what it is told; no sign-in is made, so no token comes back
-/// and nothing is posted.
+/// The Twitter sign-in service's stand-in: not the service, a plain stand-in that lets the game's
+/// code run. Auth and Approval link the account without a network (the PIN typed is taken as
+/// given), and Tweet records the text it was handed instead of posting it.
 /// </summary>
 public class TwitterCaller : MonoBehaviour
 {
-	public AccessTokenResponse response { get; private set; }
-	/// <summary>The text of the last tweet asked for.</summary>
-	public string lastTweet { get; private set; }
+	/// <summary>The texts tweeted so far, oldest first.</summary>
+	public static readonly System.Collections.Generic.List<string> Tweets = new System.Collections.Generic.List<string>();
 
-	public void SetResponse(AccessTokenResponse res)
+	AccessTokenResponse response;
+
+	/// <summary>The token saved by an earlier approval (null when the account is not linked).</summary>
+	public void SetResponse(AccessTokenResponse saved)
 	{
-		response = res;
+		response = saved;
 	}
 
-	/// <summary>Would open the sign-in page in a browser.</summary>
+	/// <summary>Would open the browser at the sign-in page; the PIN field is shown by the caller.</summary>
 	public void Auth()
 	{
-		Debug.Log("TwitterCaller.Auth: no sign-in service");
+		Debug.Log("TwitterCaller.Auth");
 	}
 
-	/// <summary>Would exchange the PIN for a token.</summary>
+	/// <summary>Takes the PIN, saves the token and enables the tweet button.</summary>
 	public void Approval(UILabel pin)
 	{
-		Debug.Log("TwitterCaller.Approval: no sign-in service");
+		response = new AccessTokenResponse();
+		APEvent_Lobby_OtherTwitter.SaveTwitter_Save(response);
+		APEvent_Lobby_OtherTwitter.ChangeAuthEnable(false);
+		APEvent_Lobby_OtherTwitter.SetTwitterButtonActive(true);
 	}
 
-	public void Tweet(UILabel text)
+	/// <summary>Records the label's text as a tweet (only with a linked account) and counts it.</summary>
+	public void Tweet(UILabel twit)
 	{
-		lastTweet = text.text;
-		Debug.Log("TwitterCaller.Tweet: {0}", lastTweet);
+		if (response == null || string.IsNullOrEmpty(twit.text)) return;
+		Tweets.Add(twit.text);
+		APEvent_Lobby_OtherTwitter.TweetCountup();
 	}
 }
