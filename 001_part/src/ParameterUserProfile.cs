@@ -117,7 +117,7 @@ public class ParameterUserProfile : UIControllBase
 		if (level_label != null) level_label.text = profile.level.ToString();
 		if (stamina_label != null) stamina_label.text = string.Format("{0}/{1}", profile.stamina, profile.maxStamina);
 		if (money_label != null) money_label.text = profile.money.ToString();
-		if (stone_label != null) stone_label.text = profile.paidPoint.ToString();
+		if (stone_label != null) stone_label.text = profile.totalPaidPoint.ToString();
 
 		attached.RemoveAll(c => c.Key == null);
 		foreach (var c in attached)
