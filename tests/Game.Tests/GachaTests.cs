@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -94,5 +95,94 @@ public class GachaTests : GameTest
 		Assert.Equal("Premium Gacha", Label(prizes, "Label_title"));
 		Assert.Equal(new[] { "Yuna", "Kiri", "Ayame", "" }, prizes.transform.Find("grid").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_name").Select(c => c.text));
 		Assert.Equal(new[] { "25.00 %", "25.00 %", "50.00 %" }, prizes.transform.Find("grid_probability").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_probability").Select(c => c.text));
+	}
+
+	/// <summary>Home and back to the gacha screen (the footer takes a tap each 0.5 s); the screen asks the list again.</summary>
+	static void ReenterGacha()
+	{
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_04"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && Menu.gameObject.activeInHierarchy && !Menu.lotteryButtonOn, 600));
+	}
+
+	[Fact]
+	public void DrawWarningsShowTheirDialogsAndTakeNothingAndGachaZeroIsIgnored()
+	{
+		EnterGacha();
+		var profile = GameServer.Server.State.Profile;
+		var gacha = GameServer.Server.State.List("gachas")[0];
+
+		// A gacha id of 0 has nothing to draw: no dialog, no request.
+		Menu.SendMessage("Event_Select_Lottery", new Gachasetting { gachaId = 0, costType = GachaType.Stone, cost = 25, dischargeNumber = 1, name = "none" });
+		EngineLoop.RunFrames(30);
+		Assert.False(DialogController.IsActiveDialog);
+		Assert.DoesNotContain(GameServer.Server.Log.ToArray(), c => c.StartsWith("GachaMain"));
+
+		// Each status the stand-in answers from its state: box full (211001), price short (211002), gacha over (211003).
+		var cases = new (System.Action spoil, System.Action mend, string title, string message)[] {
+			(() => profile["maxInventory"] = GameServer.Server.State.List("monsters").Count, () => profile["maxInventory"] = 100, "Card box", "Your card box is full. Make room and draw again."),
+			(() => profile["freePoint"] = 10, () => profile["freePoint"] = 50, "Cost", "You have too little to pay for this draw."),
+			(() => gacha["gachaId"] = 9, () => gacha["gachaId"] = 1, "Gacha", "This gacha is over."),
+		};
+		string[] box = Box();
+		foreach (var c in cases) {
+			c.spoil();
+			UICamera.Tap(MenuPart("btn_gasha"));
+			Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+			Press(DialogController.selector.yes);
+			Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog && DialogText("title") == c.title, 600), c.title);
+			Assert.Equal(c.message, DialogText("message"));
+			Press(DialogController.selector.submit);
+			EngineLoop.RunFrames(30);
+			Assert.False(DialogController.IsActiveDialog);
+			Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_GachaResult>());
+			c.mend();
+			Assert.Equal(box, Box());
+			Assert.Equal(50, (int)profile["freePoint"]);
+			ReenterGacha();
+		}
+	}
+
+	[Fact]
+	public void ShortBalancesOfferTheirShopsAndTheStoneShopSellsNothing()
+	{
+		EnterGacha();
+		var profile = GameServer.Server.State.Profile;
+		profile["freePoint"] = 20;
+
+		// A friend point draw (120 - 100) refreshes the owner profile: 20 points and 20 crystals left.
+		UICamera.Tap(MenuPart("tub_friend_02"));
+		Assert.EndsWith("×100", Label(MenuPart("btn_gasha_point").transform, "point_01"));
+		UICamera.Tap(MenuPart("btn_gasha_point"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		Assert.Equal("Draw once for 100 friend points? (uses 100; you have 120)", DialogText("message"));
+		Press(DialogController.selector.yes);
+		DrawnCard();
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Press(DialogController.selector.no);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && !Menu.lotteryButtonOn && Label(ParameterUserProfile.instance, "stone") == "20", 600));
+		Assert.Equal(20, ParameterUserProfile.OwnerProfile.friendPoint);
+
+		UICamera.Tap(MenuPart("tub_friend_02"));
+		UICamera.Tap(MenuPart("btn_gasha_point"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		Assert.Equal("You have too few friend points (20).", DialogText("message"));
+		Press(DialogController.selector.submit);
+		EngineLoop.RunFrames(10);
+
+		// Too few crystals for the premium gacha: the stone shop; billing answers unpaid, so no crystal comes in.
+		UICamera.Tap(MenuPart("tub_premium_01"));
+		UICamera.Tap(MenuPart("btn_gasha"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		Assert.Equal("You have too few crystals. Buy some?", DialogText("message"));
+		Press(DialogController.selector.yes);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() != null, 600));
+		EngineLoop.RunFrames(60);
+		Assert.Equal(20, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+		Assert.Equal("20", Label(ParameterUserProfile.instance, "stone"));
 	}
 }
