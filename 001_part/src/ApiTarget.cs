@@ -17,6 +17,7 @@ public class ApiTarget
 		GetPvpCustomizedHonorList,
 		SetMoney,
 		GetFriendList,
+		FindFriend,
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,

@@ -18,6 +18,10 @@ public class FriendItemBase : UIControllBase
 
 	/// <summary>The player the row shows.</summary>
 	public FriendData frienddata { get { return _frienddata; } }
+	/// <summary>Told when the leader card is tapped.</summary>
+	public System.Action<FriendItemBase> onSelect;
+	/// <summary>Told the answer to a pending request: 1 accept, 0 refuse.</summary>
+	public System.Action<FriendItemBase, int> onReply;
 
 	protected override void awakeControll()
 	{
@@ -28,20 +32,29 @@ public class FriendItemBase : UIControllBase
 		UIButton refuse = getWidgetContainer<UIButton>("btn_refuse");
 		btn_accept = accept != null ? accept.gameObject : null;
 		btn_refuse = refuse != null ? refuse.gameObject : null;
+		if (btn_accept != null) AddEventTrigger(btn_accept, this, "OnAccept", "onClick");
+		if (btn_refuse != null) AddEventTrigger(btn_refuse, this, "OnRefuse", "onClick");
 	}
 
-	/// <summary>The leader card of the row, made from the card prefab under the row's "card" part.</summary>
+	/// <summary>The leader card of the row: a copy of the card prefab under the row's "UI_parts_card" part, or that part itself.</summary>
 	public void CreateIcon(GameObject prefabCard)
 	{
-		if (uiCardControll != null || prefabCard == null)
+		if (uiCardControll != null)
 		{
 			return;
 		}
-		GameObject card = Object.Instantiate(prefabCard) as GameObject;
-		card.name = "UI_parts_card";
-		Transform spot = findTransform("card");
-		SetParent(card, spot != null ? spot : transform);
-		uiCardControll = card.AddComponent<UICardControll>();
+		Transform card = findTransform("UI_parts_card");
+		if (prefabCard != null)
+		{
+			GameObject obj = Object.Instantiate(prefabCard) as GameObject;
+			SetParent(obj, card != null ? card : transform);
+			card = obj.transform;
+		}
+		if (card == null)
+		{
+			return;
+		}
+		uiCardControll = card.gameObject.AddComponent<UICardControll>();
 		uiCardControll.SetViewMode(UICardControll.ViewMode.Normal);
 		uiCardControll.SetButtonMethod(gameObject, "OnCardClick", "OnCardLongPress");
 	}
@@ -65,10 +78,21 @@ public class FriendItemBase : UIControllBase
 	/// <summary>A tap on the leader card.</summary>
 	protected virtual void OnCardClick(UICardControll ucc)
 	{
+		if (onSelect != null) onSelect(this);
 	}
 
 	/// <summary>A long press on the leader card.</summary>
 	protected virtual void OnCardLongPress(UICardControll ucc)
 	{
+	}
+
+	void OnAccept()
+	{
+		if (onReply != null) onReply(this, 1);
+	}
+
+	void OnRefuse()
+	{
+		if (onReply != null) onReply(this, 0);
 	}
 }

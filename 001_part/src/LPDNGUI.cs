@@ -46,7 +46,9 @@ public class LPDNGUI : ILoadPrefabsDecorator
 
 	/// <summary>
 	/// Makes the event (field name of UIEventTrigger, such as "onClick") call the method of the
-	/// target; "onLongPress" goes through the object's UILongPressEvent.
+	/// target; "onLongPress" goes through the object's UILongPressEvent, and so does "onClick" on an
+	/// object that has one (a click is then told from a long press, and UILongPressEvent.current
+	/// names the object to the handler, as the sort dialogs read it).
 	/// </summary>
 	public static UIEventTrigger AddEventTrigger(GameObject gobj, MonoBehaviour target, string method, string eventname = "onClick")
 	{
@@ -54,6 +56,11 @@ public class LPDNGUI : ILoadPrefabsDecorator
 		if (eventname == "onLongPress") {
 			UILongPressEvent press = gobj.GetComponent<UILongPressEvent>() ?? gobj.AddComponent<UILongPressEvent>();
 			EventDelegate.Add(press.onLongPress, new EventDelegate(target, method));
+			return trigger;
+		}
+		UILongPressEvent longpress = gobj.GetComponent<UILongPressEvent>();
+		if (eventname == "onClick" && longpress != null) {
+			EventDelegate.Add(longpress.onClick, new EventDelegate(target, method));
 			return trigger;
 		}
 		FieldInfo field = typeof(UIEventTrigger).GetField(eventname);

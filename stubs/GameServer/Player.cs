@@ -151,6 +151,8 @@ namespace GameServer
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(GetFriendList);
+			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
@@ -706,6 +708,40 @@ namespace GameServer
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
 		}
 
+		/// <summary>A player as the friend lists show it: the user row, with how long ago it last played.</summary>
+		static JsonData Cooper(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			row["type"] = 2;
+			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			return row;
+		}
+
+		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
+		static JsonData GetFriendList(Request r)
+		{
+			var p = r.Player;
+			var ids = p.List(r.Int("friend_status") == 2 ? "friend_requests" : "friends").Cast<JsonData>().Select(v => (string)v);
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(ids.Select(id => User(p, id)).Where(u => u != null).OrderByDescending(u => DateTime.Parse((string)u["lastLogin"])).Select(Cooper).ToList());
+			return row;
+		}
+
+		/// <summary>The player of the typed ID (gameuser_id); 150005 when there is none (the owner's own ID included).</summary>
+		static JsonData FindFriend(Request r)
+		{
+			var user = User(r.Player, (r["gameuser_id"] ?? string.Empty).Trim());
+			if (user == null) {
+				throw new ApiStatus(150005, true);
+			}
+			var row = JsonMapper.ToObject(user.ToJson());
+			row["hitpoint"] = (int)user["inventoryLeader"]["hitPoint"];
+			row["attack"] = (int)user["inventoryLeader"]["attack"];
+			return row;
+		}
+
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
@@ -727,7 +763,10 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		/// <summary>
+		/// Answer to a received request (consent 1 = accept): 150006 no such request; on accept 150003 already a friend (the
+		/// request goes), 150001 own list full, 150002 the other's list full.
+		/// </summary>
 		static JsonData ReplyRequestFriend(Request r)
 		{
 			var p = r.Player;
@@ -736,10 +775,19 @@ namespace GameServer
 				throw new ApiStatus(150006, true);
 			}
 			if (r.Int("consent") == 1) {
+				if (Contains(p.List("friends"), id)) {
+					Remove(p.List("friend_requests"), id);
+					throw new ApiStatus(150003, true);
+				}
 				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
 					throw new ApiStatus(150001, true);
 				}
+				var user = User(p, id);
+				if ((int)user["friendNum"] >= (int)user["maxFriend"]) {
+					throw new ApiStatus(150002, true);
+				}
 				p.List("friends").Add(id);
+				user["friendNum"] = (int)user["friendNum"] + 1;
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);

@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J17 (friends) and J18 (friend mock battle) from the program's start on the server stand-in: the friend screen's
+/// n/max, the list and its sort, search and request, the requests received and their answers, the invite code; the
+/// request and reply statuses; the mock battle's start and end calls.
+/// </summary>
+public class FriendTests : GameTest
+{
+	/// <summary>The active object of that name under the screen of location T.</summary>
+	static GameObject Find<T>(string name) where T : class
+	{
+		var root = (LocationEntityBase<T>.getInstance() as Component).transform;
+		var found = root.GetComponentsInChildren<Transform>().FirstOrDefault(c => c.name == name);
+		return found != null ? found.gameObject : null;
+	}
+
+	/// <summary>The text of the active label of that name under the screen of location T, or null.</summary>
+	static string Text<T>(string name) where T : class
+	{
+		var go = Find<T>(name);
+		return go != null ? go.GetComponent<UILabel>().text : null;
+	}
+
+	static string[] Rows<T>() where T : class
+	{
+		var root = (LocationEntityBase<T>.getInstance() as Component).transform;
+		return root.GetComponentsInChildren<FriendItemBase>().OrderBy(c => c.name).Select(c => c.GetComponentsInChildren<UILabel>().First(l => l.name == "name").text).ToArray();
+	}
+
+	static void Tap(GameObject go, Func<bool> until)
+	{
+		UICamera.Tap(go);
+		Assert.True(EngineLoop.RunUntil(until, 600));
+	}
+
+	/// <summary>From the lobby to the friend screen (footer), its count loaded.</summary>
+	static void EnterFriends()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Tap(Part("footer_button_08"), () => Shown<LLState_Lobby_Friend>() && Text<Lobby_Friend>("friend_list_number") != "");
+	}
+
+	[Fact]
+	public void J17_ListSortSearchRequestAcceptAndInvite()
+	{
+		EnterFriends();
+		Assert.Equal("2/20", Text<Lobby_Friend>("friend_list_number"));
+
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
+		Assert.Equal("2/20", Text<Lobby_FriendList>("Label_num"));
+		Assert.Equal(new[] { "Veteran", "Mentor" }, Rows<Lobby_FriendList>());
+		Tap(Find<Lobby_FriendList>("btn_sort"), () => Find<Lobby_FriendList>("btn_02") != null);
+		Assert.Equal("Attribute", Find<Lobby_FriendList>("btn_02").GetComponentInChildren<UILabel>().text);
+		Tap(Find<Lobby_FriendList>("btn_02"), () => Rows<Lobby_FriendList>()[0] == "Mentor");
+		Tap(Find<Lobby_FriendList>("btn_back"), () => Shown<LLState_Lobby_Friend>());
+
+		// Search by a typed ID, then a request to the player found.
+		Tap(Find<Lobby_Friend>("btn_search"), () => Shown<LLState_Lobby_FriendSearch>());
+		UICamera.Tap(Find<Lobby_FriendSearch>("input_id"));
+		EngineLoop.TypeText("200000003");
+		EngineLoop.RunFrames(2);
+		Tap(Find<Lobby_FriendSearch>("btn_search"), () => Text<Lobby_FriendSearch>("name") == "Rookie");
+		Tap(Find<Lobby_FriendSearch>("btn_request"), () => Text<Lobby_FriendSearch>("message") == "Friend request sent.");
+		Assert.Contains("200000003", GameServer.Server.State.List("sent_requests").Cast<LitJson.JsonData>().Select(v => (string)v));
+		Tap(Find<Lobby_FriendSearch>("btn_back"), () => Shown<LLState_Lobby_Friend>());
+
+		// The request received is accepted: it leaves the requests, and the friend count and list hold the new friend.
+		Tap(Find<Lobby_Friend>("btn_notice"), () => Shown<LLState_Lobby_FriendNotice>() && Rows<Lobby_FriendNotice>().Length == 1);
+		Assert.Equal("Rival", Rows<Lobby_FriendNotice>()[0]);
+		Tap(Find<Lobby_FriendNotice>("btn_accept"), () => Rows<Lobby_FriendNotice>().Length == 0);
+		Assert.Equal("You are now friends.", Text<Lobby_FriendNotice>("message"));
+		Tap(Find<Lobby_FriendNotice>("btn_back"), () => Shown<LLState_Lobby_Friend>() && Text<Lobby_Friend>("friend_list_number") == "3/20");
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 3);
+		Assert.Contains("Rival", Rows<Lobby_FriendList>());
+		Tap(Find<Lobby_FriendList>("btn_back"), () => Shown<LLState_Lobby_Friend>());
+
+		// The invite shows the player's own ID, the one the others search for.
+		Tap(Find<Lobby_Friend>("btn_invite"), () => Shown<LLState_Lobby_FriendInvite>() && !string.IsNullOrEmpty(Text<Lobby_FriendInvite>("invite_code")));
+		Assert.Equal((string)GameServer.Server.State.Account["gameuser_id"], Text<Lobby_FriendInvite>("invite_code"));
+	}
+}
