@@ -84,4 +84,78 @@ public class FriendTests : GameTest
 		Tap(Find<Lobby_Friend>("btn_invite"), () => Shown<LLState_Lobby_FriendInvite>() && !string.IsNullOrEmpty(Text<Lobby_FriendInvite>("invite_code")));
 		Assert.Equal((string)GameServer.Server.State.Account["gameuser_id"], Text<Lobby_FriendInvite>("invite_code"));
 	}
+
+	/// <summary>The row of the player of that name on the screen of location T.</summary>
+	static FriendItemBase Row<T>(string name) where T : class
+	{
+		var root = (LocationEntityBase<T>.getInstance() as Component).transform;
+		return root.GetComponentsInChildren<FriendItemBase>().First(c => c.GetComponentsInChildren<UILabel>().First(l => l.name == "name").text == name);
+	}
+
+	static LitJson.JsonData Server(string key) { return GameServer.Server.State.List(key); }
+
+	static void Search(string id)
+	{
+		Find<Lobby_FriendSearch>("input_id").GetComponent<UIInput>().value = string.Empty;
+		UICamera.Tap(Find<Lobby_FriendSearch>("input_id"));
+		EngineLoop.TypeText(id);
+		EngineLoop.RunFrames(2);
+		UICamera.Tap(Find<Lobby_FriendSearch>("btn_search"));
+		EngineLoop.RunFrames(60);
+	}
+
+	[Fact]
+	public void SearchAndRequestShowEachStatus()
+	{
+		EnterFriends();
+		Tap(Find<Lobby_Friend>("btn_search"), () => Shown<LLState_Lobby_FriendSearch>());
+
+		Search("");
+		Assert.Equal("Type the ID of the player to find.", Text<Lobby_FriendSearch>("message"));
+		Search("299999999");
+		Assert.Equal("No player has this ID.", Text<Lobby_FriendSearch>("message"));
+		Assert.Null(Find<Lobby_FriendSearch>("btn_request"));
+
+		Search("200000002");
+		Tap(Find<Lobby_FriendSearch>("btn_request"), () => Text<Lobby_FriendSearch>("message") == "This player is already your friend.");
+
+		Search("200000003");
+		Tap(Find<Lobby_FriendSearch>("btn_request"), () => Text<Lobby_FriendSearch>("message") == "Friend request sent.");
+		Search("200000003");
+		Tap(Find<Lobby_FriendSearch>("btn_request"), () => Text<Lobby_FriendSearch>("message") == "You have already sent this player a request.");
+
+		GameServer.Server.State.Profile["maxFriend"] = 2;
+		Search("200000001");
+		Tap(Find<Lobby_FriendSearch>("btn_request"), () => Text<Lobby_FriendSearch>("message") == "Your friend list is full.");
+		Assert.Equal(new[] { "200000003" }, Server("sent_requests").Cast<LitJson.JsonData>().Select(v => (string)v));
+	}
+
+	[Fact]
+	public void ReplyShowsEachStatusAndRefuseDropsTheRequest()
+	{
+		EnterFriends();
+		var requests = Server("friend_requests");
+		requests.Add("200000002");
+		requests.Add("200000003");
+		GameServer.Server.State.Profile["maxFriend"] = 2;
+		Tap(Find<Lobby_Friend>("btn_notice"), () => Shown<LLState_Lobby_FriendNotice>() && Rows<Lobby_FriendNotice>().Length == 3);
+		Assert.Equal("3", Text<Lobby_FriendNotice>("Label_num"));
+
+		// Own list full, then (room again) already a friend, the other's list full, a request that has gone.
+		Tap(Row<Lobby_FriendNotice>("Rival").transform.Find("btn_accept").gameObject, () => Text<Lobby_FriendNotice>("message") == "Your friend list is full.");
+		GameServer.Server.State.Profile["maxFriend"] = 20;
+		Tap(Row<Lobby_FriendNotice>("Mentor").transform.Find("btn_accept").gameObject, () => Text<Lobby_FriendNotice>("message") == "This player is already your friend.");
+		Assert.True(EngineLoop.RunUntil(() => Rows<Lobby_FriendNotice>().Length == 2, 600));
+		Server("users")[2]["friendNum"] = 20;
+		Tap(Row<Lobby_FriendNotice>("Rookie").transform.Find("btn_accept").gameObject, () => Text<Lobby_FriendNotice>("message") == "This player's friend list is full.");
+		Server("friend_requests").Clear();
+		Server("friend_requests").Add("200000003");
+		Tap(Row<Lobby_FriendNotice>("Rival").transform.Find("btn_accept").gameObject, () => Text<Lobby_FriendNotice>("message") == "This request is no longer there.");
+		Assert.Equal(2, Server("friends").Count);
+
+		Tap(Row<Lobby_FriendNotice>("Rookie").transform.Find("btn_refuse").gameObject, () => Text<Lobby_FriendNotice>("message") == "Request refused.");
+		Assert.True(EngineLoop.RunUntil(() => Rows<Lobby_FriendNotice>().Length == 0, 600));
+		Assert.Equal(0, Server("friend_requests").Count);
+		Assert.Equal(2, Server("friends").Count);
+	}
 }
