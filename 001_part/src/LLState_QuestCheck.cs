@@ -25,6 +25,8 @@ public class LLState_QuestCheck : ILLState
 			gamemode = gamemode,
 		};
 		this.backAction = backAction;
+		// The result screens choose the end call by this mode (LSUser_QuestResult, LSUser_PvpResult).
+		PvpResult.gamemode = gamemode;
 	}
 
 	public LLState_QuestCheck(int mapid, int partid, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
@@ -109,7 +111,9 @@ public class LLState_QuestCheck : ILLState
 		LocationEntityBase<DummyLocation>.LoadLocation(() =>
 		{
 			mLoaded = true;
-			QuestStart.stepCallQuestStart(telegram, QuestStart.StartQuestStep.STARTID_PUBLISH, () =>
+			// The mock battle publishes no start id and spends nothing: its chain is the battle start alone.
+			QuestStart.StartQuestStep step = telegram.gamemode == Define.eGameMode.FriendBattle ? QuestStart.StartQuestStep.STARTQUEST : QuestStart.StartQuestStep.STARTID_PUBLISH;
+			QuestStart.stepCallQuestStart(telegram, step, () =>
 			{
 				BackGroundFrame.next_state = new LLState_Quest(telegram);
 				RemoveLocation();

@@ -8,14 +8,15 @@ using System;
 public class LSUser_QuestResult<T> : ILoadStreamUserCollection<T>
 {
 	/// <summary>
-	/// Reads the static PvpResult.gamemode, not any QuestResult field.
+	/// Reads the static PvpResult.gamemode, not any QuestResult field: the mock battle ends with
+	/// EndFriendBattle, every other quest with QuestEnd.
 	/// </summary>
 	public override Type[] List()
 	{
 		if( PvpResult.gamemode == Define.eGameMode.FriendBattle)
 		{
 			return new Type[] {
-				typeof( LoadJsons_QuestEnd )
+				typeof( LoadJsons_FriendBattleEnd )
 				};
 		}else{
 			return new Type[] {

@@ -795,13 +795,24 @@ namespace GameServer
 
 		// ===== J18 =====
 
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
+		static JsonData Honors(JsonData list)
+		{
+			var ids = list.Cast<JsonData>().Select(v => (int)v).Concat(new int[3]).Take(3);
+			return Rows(ids.Select(v => new JsonData(v)).ToList());
+		}
+
+		/// <summary>
+		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
+		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
+		/// </summary>
 		static JsonData StartFriendBattle(Request r)
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
 			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (user == null || !Contains(p.List("friends"), rival) || deck == null) {
 				throw new ApiStatus(160006);
 			}
 			var q = p.Data["quest"];
@@ -814,13 +825,29 @@ namespace GameServer
 			row["status"] = Status(p, 0);
 			var info = new JsonData();
 			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
 			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
+			var data = new JsonData();
+			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
+				var c = new JsonData();
+				c["index"] = i.ToString();
+				c["chrMstID"] = int.Parse((string)m["mstId"]);
+				c["level"] = (int)m["level"];
+				return c;
+			}).ToList());
+			var leader = new JsonData();
+			leader["index"] = "0";
+			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
+			leader["weaponType"] = "1";
+			data["RivalSetting"] = Rows(new[] { leader });
+			row["QuestData"] = data;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 

@@ -158,4 +158,39 @@ public class FriendTests : GameTest
 		Assert.Equal(0, Server("friend_requests").Count);
 		Assert.Equal(2, Server("friends").Count);
 	}
+
+	[Fact]
+	public void J18_MockBattleStartsFromAFriendsDetailAndEnds()
+	{
+		EnterFriends();
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
+		Tap(Row<Lobby_FriendList>("Mentor").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
+		Assert.Equal("40", Text<Lobby_FriendList>("level"));
+		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 1200));
+		var quest = GameServer.Server.State.Data["quest"];
+		Assert.Equal("200000002", (string)quest["rival"]);
+		var telegram = SystemBase<QuestManager>.Instance.mQuestCheckTelegram;
+		Assert.Equal(Define.eGameMode.FriendBattle, telegram.gamemode);
+		Assert.Equal((int)quest["instanceId"], telegram.FrinedBattleStartResultData.instanceId);
+		Assert.Equal("Mentor", telegram.FrinedBattleStartResultData.displayInfo.rivalNickName);
+
+		// The battle itself is the battle system's (not run here). What its load and end hand on: the settings save, the
+		// instance taken from the start result to the quest manager; then the result screen's loaders end the mock battle.
+		LocationDefault<BackGroundFrame>.getSaveInstance().Store(new Savedata_OtherSettings());
+		Quest battle = LocationEntityBase<Quest>.getInstance();
+		battle.QuestInstanceID = telegram.FrinedBattleStartResultData.instanceId;
+		SystemBase<QuestManager>.Instance.setQuestResultInfo(battle);
+		Type[] loaders = new LSUser_QuestResult<QuestResult>().List();
+		Assert.Equal(new[] { typeof(LoadJsons_FriendBattleEnd) }, loaders);
+		var end = (LoadJsons_FriendBattleEnd)Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
+		Assert.Equal(0, end.response_container.result_code);
+		Assert.Contains("instance_id=" + telegram.FrinedBattleStartResultData.instanceId + "&", GameServer.Server.Log.Last(l => l.StartsWith("EndFriendBattle")));
+		Assert.Equal(string.Empty, (string)quest["rival"]);
+		Assert.NotNull(SystemBase<QuestManager>.Instance.getQuestResult());
+
+		// A second end of the same battle is refused (160002).
+		var again = Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
+		Assert.Equal((int)LoadJsons_FriendBattleEnd.ResultCode.QUEST_NO_QUEST, again.response_container.result_code);
+	}
 }
