@@ -21,10 +21,18 @@ public class ApiTarget
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
+		GetPointUsedHistoryList,
+		GetPointGetHistoryList,
 		GetDeckDataAll,
 		GetBannerList,
 		GetLoginBonus,
 		GetEventLoginBonus,
+		// present box, missions, tutorial
+		GetPresentList,
+		ReceivePresent,
+		MissionDetail,
+		ChangeNickName,
+		InitGame,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory
@@ -37,6 +45,7 @@ public class ApiTarget
 		// quest
 		QuestListTrn,
 		QuestListSubTrn,
+		GetMapList,
 		PublishStartQuest,
 		UseQuestAp,
 		QuestStart,
