@@ -151,6 +151,8 @@ namespace GameServer
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(GetFriendList);
+			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
@@ -772,6 +774,40 @@ namespace GameServer
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
 		}
 
+		/// <summary>A player as the friend lists show it: the user row, with how long ago it last played.</summary>
+		static JsonData Cooper(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			row["type"] = 2;
+			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			return row;
+		}
+
+		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
+		static JsonData GetFriendList(Request r)
+		{
+			var p = r.Player;
+			var ids = p.List(r.Int("friend_status") == 2 ? "friend_requests" : "friends").Cast<JsonData>().Select(v => (string)v);
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(ids.Select(id => User(p, id)).Where(u => u != null).OrderByDescending(u => DateTime.Parse((string)u["lastLogin"])).Select(Cooper).ToList());
+			return row;
+		}
+
+		/// <summary>The player of the typed ID (gameuser_id); 150005 when there is none (the owner's own ID included).</summary>
+		static JsonData FindFriend(Request r)
+		{
+			var user = User(r.Player, (r["gameuser_id"] ?? string.Empty).Trim());
+			if (user == null) {
+				throw new ApiStatus(150005, true);
+			}
+			var row = JsonMapper.ToObject(user.ToJson());
+			row["hitpoint"] = (int)user["inventoryLeader"]["hitPoint"];
+			row["attack"] = (int)user["inventoryLeader"]["attack"];
+			return row;
+		}
+
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
@@ -793,7 +829,10 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		/// <summary>
+		/// Answer to a received request (consent 1 = accept): 150006 no such request; on accept 150003 already a friend (the
+		/// request goes), 150001 own list full, 150002 the other's list full.
+		/// </summary>
 		static JsonData ReplyRequestFriend(Request r)
 		{
 			var p = r.Player;
@@ -802,10 +841,19 @@ namespace GameServer
 				throw new ApiStatus(150006, true);
 			}
 			if (r.Int("consent") == 1) {
+				if (Contains(p.List("friends"), id)) {
+					Remove(p.List("friend_requests"), id);
+					throw new ApiStatus(150003, true);
+				}
 				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
 					throw new ApiStatus(150001, true);
 				}
+				var user = User(p, id);
+				if ((int)user["friendNum"] >= (int)user["maxFriend"]) {
+					throw new ApiStatus(150002, true);
+				}
 				p.List("friends").Add(id);
+				user["friendNum"] = (int)user["friendNum"] + 1;
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);
@@ -813,13 +861,24 @@ namespace GameServer
 
 		// ===== J18 =====
 
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
+		static JsonData Honors(JsonData list)
+		{
+			var ids = list.Cast<JsonData>().Select(v => (int)v).Concat(new int[3]).Take(3);
+			return Rows(ids.Select(v => new JsonData(v)).ToList());
+		}
+
+		/// <summary>
+		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
+		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
+		/// </summary>
 		static JsonData StartFriendBattle(Request r)
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
 			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (user == null || !Contains(p.List("friends"), rival) || deck == null) {
 				throw new ApiStatus(160006);
 			}
 			var q = p.Data["quest"];
@@ -832,13 +891,29 @@ namespace GameServer
 			row["status"] = Status(p, 0);
 			var info = new JsonData();
 			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
 			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
+			var data = new JsonData();
+			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
+				var c = new JsonData();
+				c["index"] = i.ToString();
+				c["chrMstID"] = int.Parse((string)m["mstId"]);
+				c["level"] = (int)m["level"];
+				return c;
+			}).ToList());
+			var leader = new JsonData();
+			leader["index"] = "0";
+			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
+			leader["weaponType"] = "1";
+			data["RivalSetting"] = Rows(new[] { leader });
+			row["QuestData"] = data;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 
