@@ -61,6 +61,17 @@ public class ApiTarget
 		FixPvpSurvivalBossArrival,
 		FixPvpSurvivalProgress,
 		GetPvpSurvivalRivals,
+		// pvp district and survival
+		GetPvpDistrictList,
+		GetPvpDistrictRivals,
+		QuestCooper,
+		GetPvpSurvivalTop,
+		GetPvpRankingListHighest,
+		GetPvpRankingListHighestPreMonth,
+		GetPvpRankingListNeighbor,
+		GetPvpRankingListNeighborPreMonth,
+		GetPvpRankingRewardList,
+		CancelPvpSurvivalBossBattle,
 		// monster
 		InventoryCombineCards,
 		InventoryFreeCombine,

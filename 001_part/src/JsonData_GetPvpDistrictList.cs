@@ -77,6 +77,15 @@ public class PvpSuppressionDialogInfo
     public int difficultyType { get; set; }
     /// <summary>クリア回数</summary>
     public int clearCount { get; set; }
+
+    /// <summary>難易度タイプの値 (difficultyType)</summary>
+    public static class DifficultyType
+    {
+        public const int NONE = 0;
+        public const int NORMAL = 1;
+        public const int HARD = 2;
+        public const int NIGHTMARE = 3;
+    }
 }
 
 /// <summary>

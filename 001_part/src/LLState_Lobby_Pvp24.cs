@@ -9,11 +9,9 @@ public class LLState_Lobby_Pvp24 : LLState_Lobby_Base<Lobby_Pvp24>
 	{
 	}
 
-	/// <summary>
-	/// Nothing on this screen watches onBackKey: back returns home as the footer's back does.
-	/// </summary>
+	/// <summary>Pvp24Root watches onBackKey: one view back, or home from the menu.</summary>
 	public override void OnBackButton()
 	{
-		APEvent_Lobby.requestBackButton();
+		onBackKey = true;
 	}
 }

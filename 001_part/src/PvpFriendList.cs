@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JsonData;
+using LitJson;
 using UnityEngine;
 
 public class PvpFriendList : FriendListBase<PvpFriendListItem>

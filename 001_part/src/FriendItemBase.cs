@@ -1,0 +1,74 @@
+using UnityEngine;
+
+/// <summary>
+/// One row of a friend list (friends, pending requests, quest helpers): the player's name, level
+/// and last play, and the leader card. SetFriendData keeps the row's player in _frienddata and
+/// shows it; a row of a pending request also shows its accept and refuse buttons.
+/// </summary>
+public class FriendItemBase : UIControllBase
+{
+	protected FriendData _frienddata;
+	protected UICardControll uiCardControll;
+
+	private UILabel Label_name;
+	private UILabel Label_level;
+	private UILabel Label_login;
+	private GameObject btn_accept;
+	private GameObject btn_refuse;
+
+	/// <summary>The player the row shows.</summary>
+	public FriendData frienddata { get { return _frienddata; } }
+
+	protected override void awakeControll()
+	{
+		Label_name = getWidget<UILabel>("name");
+		Label_level = getWidget<UILabel>("level");
+		Label_login = getWidget<UILabel>("login");
+		UIButton accept = getWidgetContainer<UIButton>("btn_accept");
+		UIButton refuse = getWidgetContainer<UIButton>("btn_refuse");
+		btn_accept = accept != null ? accept.gameObject : null;
+		btn_refuse = refuse != null ? refuse.gameObject : null;
+	}
+
+	/// <summary>The leader card of the row, made from the card prefab under the row's "card" part.</summary>
+	public void CreateIcon(GameObject prefabCard)
+	{
+		if (uiCardControll != null || prefabCard == null)
+		{
+			return;
+		}
+		GameObject card = Object.Instantiate(prefabCard) as GameObject;
+		card.name = "UI_parts_card";
+		Transform spot = findTransform("card");
+		SetParent(card, spot != null ? spot : transform);
+		uiCardControll = card.AddComponent<UICardControll>();
+		uiCardControll.SetViewMode(UICardControll.ViewMode.Normal);
+		uiCardControll.SetButtonMethod(gameObject, "OnCardClick", "OnCardLongPress");
+	}
+
+	/// <summary>Shows the player; isRequest shows the accept and refuse buttons of a pending request.</summary>
+	public void SetFriendData(FriendData data, bool isRequest)
+	{
+		_frienddata = data;
+		QuestCooper player = data as QuestCooper;
+		if (player != null)
+		{
+			if (Label_name != null) Label_name.text = player.nickname;
+			if (Label_level != null) Label_level.text = player.level.ToString();
+			if (Label_login != null) Label_login.text = player.timeAgoString;
+			if (uiCardControll != null) uiCardControll.trnMonster = player.inventoryLeader;
+		}
+		if (btn_accept != null) NGUITools.SetActive(btn_accept, isRequest);
+		if (btn_refuse != null) NGUITools.SetActive(btn_refuse, isRequest);
+	}
+
+	/// <summary>A tap on the leader card.</summary>
+	protected virtual void OnCardClick(UICardControll ucc)
+	{
+	}
+
+	/// <summary>A long press on the leader card.</summary>
+	protected virtual void OnCardLongPress(UICardControll ucc)
+	{
+	}
+}

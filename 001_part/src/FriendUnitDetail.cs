@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// The detail of a friend's leader card, opened from the friend list in its place: the card's
+/// level, hit points and attack. Back closes it and shows the list again.
+/// </summary>
+public class FriendUnitDetail : UIControllBase
+{
+	private TrnMonster trnMonster;
+	private GameObject backObject;
+	private GameObject prefabSkillWin;
+
+	protected override void awakeControll()
+	{
+		UIButton back = getWidgetContainer<UIButton>("btn_back");
+		if (back != null)
+		{
+			AddEventTrigger(back.gameObject, this, "OnBack", "onClick");
+		}
+	}
+
+	public void SetTrnMonster(TrnMonster trn)
+	{
+		trnMonster = trn;
+		if (trn == null)
+		{
+			return;
+		}
+		setText("level", trn.level.ToString());
+		setText("hp", trn.hitPoint.ToString());
+		setText("attack", trn.attack.ToString());
+	}
+
+	public void SetBackObject(GameObject obj)
+	{
+		backObject = obj;
+	}
+
+	public void SetPrefabSkillWin(GameObject prefab)
+	{
+		prefabSkillWin = prefab;
+	}
+
+	void setText(string name, string text)
+	{
+		UILabel label = getWidget<UILabel>(name);
+		if (label != null)
+		{
+			label.text = text;
+		}
+	}
+
+	/// <summary>Closes the detail and shows the list it was opened from.</summary>
+	void OnBack()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+		if (backObject != null)
+		{
+			NGUITools.SetActive(backObject, true);
+		}
+		Destroy(gameObject);
+	}
+}
