@@ -161,6 +161,35 @@ namespace GameServer
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
+			// --- J23 PvP district ----------------------------------------------------------------------
+			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
+			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["QuestCooper"] = Session(QuestCooper);
+			// a PvP battle publishes its start without a stage (stamina_type 2: BP)
+			var publish = Handlers["PublishStartQuest"];
+			Handlers["PublishStartQuest"] = Session(r => r.Int("stamina_type") == 2 ? PublishPvpStart(r) : publish(r));
+			Handlers["UsePvpDistrictProgressBp"] = Session(UseBp);
+			Handlers["UsePvpDistrictBossBp"] = Session(UseBp);
+			Handlers["PvpQuestStart"] = Session(r => PvpQuestStart(r, "23ghost"));
+			Handlers["PvpBossQuestStart"] = Session(r => PvpQuestStart(r, "23boss"));
+			Handlers["PvpQuestEnd"] = Session(PvpQuestEnd);
+			Handlers["PvpBossQuestEnd"] = Session(PvpQuestEnd);
+			// --- J24 PvP24 survival ----------------------------------------------------------------------
+			Handlers["GetPvpSurvivalTop"] = Session(GetPvpSurvivalTop);
+			Handlers["UsePvpSurvivalProgressBp"] = Session(UseBp);
+			Handlers["UsePvpSurvivalBossBp"] = Session(UseBp);
+			Handlers["Pvp24QuestStart"] = Session(r => PvpQuestStart(r, "24ghost"));
+			Handlers["Pvp24BossQuestStart"] = Session(r => PvpQuestStart(r, "24boss"));
+			Handlers["Pvp24QuestEnd"] = Session(Pvp24QuestEnd);
+			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["GetPvpRankingListHighest"] = Session(r => RankingList(r.Player, "ranking", false));
+			Handlers["GetPvpRankingListNeighbor"] = Session(r => RankingList(r.Player, "ranking", true));
+			Handlers["GetPvpRankingListHighestPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", false));
+			Handlers["GetPvpRankingListNeighborPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", true));
+			Handlers["GetPvpRankingRewardList"] = Session(r => r.Player.Data["pvp24"]["rewards"]);
+			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
+			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
+			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
 		}
 
 		// ===== J01 =====
@@ -860,6 +889,453 @@ namespace GameServer
 			}
 			r.Player.Data["push_notification"] = v;
 			return Rows(new JsonData[0]);
+		}
+
+		// ===== J23 =====
+
+		/// <summary>Now in Japan time, the server's time.</summary>
+		static DateTime Jst { get { return DateTime.UtcNow.AddHours(9); } }
+
+		/// <summary>A date as the client reads it (MyDateTime).</summary>
+		static JsonData Date(DateTime jst)
+		{
+			var d = new JsonData();
+			d["date"] = jst.ToString("yyyy-MM-dd HH:mm:ss");
+			d["timezone_type"] = 3;
+			d["timezone"] = "Asia/Tokyo";
+			return d;
+		}
+
+		/// <summary>The district timer: the current period began on the hour, the next begins on the next hour; BP.</summary>
+		static JsonData PvpTimer(Player p)
+		{
+			var row = new JsonData();
+			var hour = Jst.Date.AddHours(Jst.Hour);
+			row["currentDistrictTimerId"] = (int)p.Data["pvp"]["timerId"];
+			row["nextDistrictTimerId"] = (int)p.Data["pvp"]["timerId"] + 1;
+			row["currentDistrictTimerStartDate"] = Date(hour);
+			row["nextDistrictTimerStartDate"] = Date(hour.AddHours(1));
+			row["secondsToNextDistrictTimer"] = (int)(hour.AddHours(1) - Jst).TotalSeconds;
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			return row;
+		}
+
+		static JsonData District(Player p, string id)
+		{
+			return p.Data["pvp"]["districts"].Cast<JsonData>().FirstOrDefault(d => (string)d["districtId"] == id);
+		}
+
+		/// <summary>
+		/// The district map: the timer and BP, the districts with the player's progress, the number cleared, and the
+		/// suppression dialog of the last boss beaten (shown once).
+		/// </summary>
+		static JsonData GetPvpDistrictList(Request r)
+		{
+			var p = r.Player;
+			var pvp = p.Data["pvp"];
+			var row = PvpTimer(p);
+			row["survivalModeStatus"] = 0;
+			row["rankingOpenFlag"] = true;
+			row["rankingDeadlineDate"] = Date(Jst.Date.AddDays(7));
+			row["currentRankingId"] = (int)p.Data["pvp24"]["rankingId"];
+			row["userClearDistrictCount"] = pvp["districts"].Cast<JsonData>().Count(d => (int)d["userProgressType"] == 2);
+			foreach (var k in new[] { "dialog", "bossArrival" }) {
+				row[k == "dialog" ? "dialogFlag" : "bossArrivalDialogFlag"] = pvp[k] != null;
+				if (pvp[k] != null) {
+					row[k == "dialog" ? "dialog" : "bossArrivalDialog"] = pvp[k];
+				}
+			}
+			row["completionDialogFlag"] = false;
+			row["districtList"] = JsonMapper.ToObject(pvp["districts"].ToJson());
+			pvp["dialog"] = null;
+			pvp["bossArrival"] = null;
+			return row;
+		}
+
+		/// <summary>A player of the users list as a rival (profile, leader card, deck level).</summary>
+		static JsonData Rival(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			row["inventoryLeader"]["inventoryId"] = int.Parse((string)u["inventoryLeader"]["mstId"]);
+			row["deckAvarageLevel"] = (int)u["inventoryLeader"]["level"];
+			return row;
+		}
+
+		/// <summary>The helpers for a battle: friends first (type 2, 20 friend points), then the other players (type 1, 5).</summary>
+		static JsonData QuestCooper(Request r)
+		{
+			var p = r.Player;
+			return Rows(p.List("users").Cast<JsonData>().OrderBy(u => Contains(p.List("friends"), (string)u["gameuserId"]) ? 0 : 1).Select(u => {
+				var row = Rival(u);
+				bool friend = Contains(p.List("friends"), (string)u["gameuserId"]);
+				row["type"] = friend ? 2 : 1;
+				row["point"] = friend ? 20 : 5;
+				row["timeAgoString"] = "1時間前";
+				return row;
+			}).ToList());
+		}
+
+		/// <summary>A PvP start (stamina_type 2): a start id for the BP call and the battle; the stage is the mode's start call's.</summary>
+		static JsonData PublishPvpStart(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = string.Empty;
+			q["instanceId"] = 0;
+			var row = new JsonData();
+			row["startId"] = (string)q["startId"];
+			return row;
+		}
+
+		/// <summary>
+		/// Takes the BP of a PvP battle (server.pvp_cost) for the published start (start_id): 160009 another start,
+		/// 160004 not enough BP (the client offers the recovery before, so this is the server's own check).
+		/// </summary>
+		static JsonData UseBp(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			var prof = r.Player.Profile;
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			int cost = (int)r.Player.Data["server"]["pvp_cost"];
+			if ((int)prof["pvpStamina"] < cost) {
+				throw new ApiStatus(160004);
+			}
+			prof["pvpStamina"] = (int)prof["pvpStamina"] - cost;
+			var row = new JsonData();
+			row["pvpStamina"] = (int)prof["pvpStamina"];
+			return row;
+		}
+
+		/// <summary>
+		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
+		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// </summary>
+		static JsonData PvpQuestStart(Request r, string mode)
+		{
+			var p = r.Player;
+			var q = p.Data["quest"];
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			var district = mode.StartsWith("23") ? District(p, r["district_id"]) : null;
+			if (mode.StartsWith("23") && district == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var rival = User(p, r["rival_gameuser_id"] ?? string.Empty) ?? p.List("users")[0];
+			var battle = new JsonData();
+			battle["mode"] = mode;
+			battle["district"] = r["district_id"] ?? string.Empty;
+			battle["quest"] = r.Int("quest_id");
+			battle["rival"] = (string)rival["gameuserId"];
+			q["pvp"] = battle;
+			q["instanceId"] = NewInstance(p);
+			var row = PvpTimer(p);
+			row["instanceId"] = (int)q["instanceId"];
+			var quest = new JsonData();
+			quest["questId"] = r.Int("quest_id").ToString();
+			quest["rival"] = Rival(rival);
+			row["QuestData"] = quest;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
+			var helper = User(p, r["helper_id"] ?? string.Empty);
+			if (helper != null) {
+				row["helperList"] = Rival(helper);
+			}
+			if (district != null) {
+				row["userCurrentProgress"] = (int)district["userProgress"];
+				row["districtTotalProgress"] = (int)district["totalProgress"];
+			}
+			return row;
+		}
+
+		/// <summary>The PvP battle of instance_id (160002 none), taken off the quest state.</summary>
+		static JsonData EndPvpBattle(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((int)q["instanceId"] == 0 || r["instance_id"] != q["instanceId"].ToString() || !q.ContainsKey("pvp") || q["pvp"] == null) {
+				throw new ApiStatus(160002);
+			}
+			var battle = q["pvp"];
+			q["pvp"] = null;
+			q["instanceId"] = 0;
+			q["startId"] = string.Empty;
+			var prof = r.Player.Profile;
+			bool won = r.Int("battle_result", 1) == 1;
+			prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] = (int)prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] + 1;
+			return battle;
+		}
+
+		/// <summary>
+		/// End of a district battle (battle_result 1 won). A won stage battle moves the district on by one rival; the
+		/// last one opens its boss (the map's boss arrival dialog). A won boss battle clears the district: the boss and
+		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next.
+		/// A win pays server.pvp_money. status = {exp, money (gained), level}.
+		/// </summary>
+		static JsonData PvpQuestEnd(Request r)
+		{
+			var p = r.Player;
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			var district = District(p, (string)battle["district"]);
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			if (won && (string)battle["mode"] == "23ghost" && (int)district["userProgressType"] == 0) {
+				district["userProgress"] = (int)district["userProgress"] + 1;
+				if ((int)district["userProgress"] >= (int)district["totalProgress"]) {
+					district["userProgressType"] = 1;
+					var arrival = new JsonData();
+					arrival["districtNumber"] = (int)district["number"];
+					arrival["type"] = 1;
+					p.Data["pvp"]["bossArrival"] = arrival;
+				}
+			}
+			if (won && (string)battle["mode"] == "23boss") {
+				int index = district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf((int)battle["quest"]);
+				var boss = district["bossEnemyList"][Math.Max(index, 0)];
+				boss["clearCount"] = (int)boss["clearCount"] + 1;
+				district["clearCount"] = (int)district["clearCount"] + 1;
+				district["userProgressType"] = 2;
+				int honor = (int)district["honorId"], bonus = (int)p.Data["pvp"]["clear_bonus"];
+				if (!p.Profile["honorIdList"].Cast<JsonData>().Any(h => (int)h == honor)) {
+					p.Profile["honorIdList"].Add(honor);
+				}
+				Grant(p, 4, "0", bonus);
+				var dialog = new JsonData();
+				dialog["districtNumber"] = (int)district["number"];
+				dialog["type"] = 1;
+				dialog["honorId"] = honor;
+				dialog["paidPoint"] = bonus;
+				dialog["difficultyType"] = 0;
+				dialog["clearCount"] = (int)district["clearCount"];
+				p.Data["pvp"]["dialog"] = dialog;
+			}
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		// ===== J24 =====
+
+		/// <summary>The player's rank this month: 1 + the players with more points; 0 (out of the ranking) without points.</summary>
+		public static int SurvivalRank(Player p, string list, int point)
+		{
+			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
+		}
+
+		/// <summary>The first reward row of the list (key: rank "upperRank"/"lowerRank", or points "achievePoint") the player has not reached yet.</summary>
+		static JsonData NextReward(JsonData rows, Func<JsonData, bool> reached)
+		{
+			return rows.Cast<JsonData>().FirstOrDefault(x => !reached(x));
+		}
+
+		/// <summary>
+		/// The survival top: ranking open, BP, the month's and the total points, the rank, wins and losses, the deadline
+		/// (the month's end), the boss gauge (pvp24.gauge, down pvp24.down_per_sec a second since it last moved) and an
+		/// arrived boss, the next prizes, and the prize dialogs (shown once).
+		/// </summary>
+		static JsonData GetPvpSurvivalTop(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			int point = (int)s["point"];
+			var row = new JsonData();
+			row["rankingOpenFlag"] = true;
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			var boss = s["boss"];
+			row["isBossArrival"] = boss != null;
+			if (boss != null) {
+				row["arrivalBossEndDate"] = boss["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)boss["part_id"];
+				row["arrivalBossRankingPoint"] = (int)boss["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(boss["setting"].ToJson());
+			}
+			var rewards = s["rewards"];
+			int rank = SurvivalRank(p, "ranking", point);
+			var info = new JsonData();
+			info["currentUserRank"] = rank;
+			info["currentUserPoint"] = point;
+			info["totalUserPoint"] = (int)s["total"];
+			var nextRank = NextReward(rewards["rewardRankList"], x => rank > 0 && rank <= (int)x["lowerRank"]) ?? rewards["rewardRankList"][0];
+			var rankInfo = new JsonData();
+			rankInfo["rank"] = (int)nextRank["lowerRank"];
+			rankInfo["reward"] = nextRank["reward"];
+			info["nextRankRewardInfo"] = rankInfo;
+			foreach (var k in new[] { new[] { "nextPeriodPointRewardInfo", "rewardMonthlyRpList", "point" }, new[] { "nextTotalPointRewardInfo", "rewardTotalRpList", "total" } }) {
+				var next = NextReward(rewards[k[1]], x => (int)s[k[2]] >= (int)x["achievePoint"]);
+				if (next != null) {
+					var pointInfo = new JsonData();
+					pointInfo["point"] = (int)next["achievePoint"];
+					pointInfo["reward"] = next["reward"];
+					info[k[0]] = pointInfo;
+				}
+			}
+			var period = new JsonData();
+			period["point"] = point;
+			period["rank"] = rank;
+			period["wonCount"] = (int)s["won"];
+			period["lostCount"] = (int)s["lost"];
+			period["consecutiveWon"] = (int)s["streak"];
+			period["distinctHonorCount"] = p.Profile["honorIdList"].Count;
+			var month = new DateTime(Jst.Year, Jst.Month, 1).AddMonths(1).AddSeconds(-1);
+			period["deadlineDate"] = Date(month);
+			info["currentPeriodInfo"] = period;
+			row["rankingInfo"] = info;
+			row["dialogFlag"] = s["dialogs"].Count > 0;
+			row["dialogList"] = JsonMapper.ToObject(s["dialogs"].ToJson());
+			s["dialogs"].Clear();
+			return row;
+		}
+
+		/// <summary>
+		/// The points of a won survival battle against a rival: 10, and 5 more for each win in a row before it, at most 30.
+		/// </summary>
+		public static int SurvivalPoint(int streak)
+		{
+			return Math.Min(10 + 5 * streak, 30);
+		}
+
+		/// <summary>
+		/// End of a survival battle (battle_result 1 won). A won rival battle adds SurvivalPoint(wins in a row) to the
+		/// month's and the total points and pvp24.gauge_step to the boss gauge; a full gauge (100) brings the boss for
+		/// pvp24.boss_minutes. A won boss battle adds the boss's points and sends the boss away. A loss ends the row.
+		/// A win pays server.pvp_money.
+		/// </summary>
+		static JsonData Pvp24QuestEnd(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			int add = 0;
+			if (won && (string)battle["mode"] == "24boss" && s["boss"] != null) {
+				add = (int)s["boss"]["ranking_point"];
+				s["boss"] = null;
+			} else if (won) {
+				add = SurvivalPoint((int)s["streak"]);
+				double gauge = Math.Max(0, (double)s["gauge"] - (int)(Jst - DateTime.Parse((string)s["gauge_date"]["date"])).TotalSeconds * (double)s["down_per_sec"]) + (double)s["gauge_step"];
+				if (gauge >= 100 && s["boss"] == null) {
+					var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+					boss["arrival_end_date"] = Date(Jst.AddMinutes((int)s["boss_minutes"]));
+					s["boss"] = boss;
+					gauge = 0;
+				}
+				s["gauge"] = Math.Min(gauge, 100);
+				s["gauge_date"] = Date(Jst);
+			}
+			s[won ? "won" : "lost"] = (int)s[won ? "won" : "lost"] + 1;
+			s["streak"] = won ? (int)s["streak"] + 1 : 0;
+			s["point"] = (int)s["point"] + add;
+			s["total"] = (int)s["total"] + add;
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["addRankingPoint"] = add;
+			row["monthlyRankingPointAfter"] = (int)s["point"];
+			row["totalRankingPointAfter"] = (int)s["total"];
+			row["isBossArrival"] = s["boss"] != null;
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			if (s["boss"] != null) {
+				row["arrivalBossEndDate"] = s["boss"]["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)s["boss"]["part_id"];
+				row["arrivalBossRankingPoint"] = (int)s["boss"]["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(s["boss"]["setting"].ToJson());
+			}
+			return row;
+		}
+
+		/// <summary>
+		/// A ranking list (list: this month's or last month's other players, with the player when it has points), ranked
+		/// by points: neighbor = the players from two above to two below the player, else the highest ten.
+		/// </summary>
+		static JsonData RankingList(Player p, string list, bool neighbor)
+		{
+			var s = p.Data["pvp24"];
+			int point = list == "ranking" ? (int)s["point"] : (int)s["point_pre"];
+			var me = new JsonData();
+			me["gameuserId"] = (string)p.Account["gameuser_id"];
+			me["nickname"] = (string)p.Profile["nickname"];
+			me["point"] = point;
+			var rows = s[list].Cast<JsonData>().Concat(point > 0 ? new[] { me } : new JsonData[0]).OrderByDescending(x => (int)x["point"]).ToList();
+			int at = rows.IndexOf(me);
+			var shown = neighbor ? rows.Skip(Math.Max(0, at - 2)).Take(5) : rows.Take(10);
+			var row = new JsonData();
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["rankingOpenFlag"] = true;
+			row["rankingCalculatedDate"] = Date(Jst);
+			row["userNickname"] = (string)p.Profile["nickname"];
+			row["userRankingPoint"] = point;
+			row["userRank"] = SurvivalRank(p, list, point);
+			row["rankingList"] = Rows(shown.Select(x => {
+				var e = new JsonData();
+				e["gameuserId"] = (string)x["gameuserId"];
+				e["nickname"] = (string)x["nickname"];
+				e["rankingPoint"] = (int)x["point"];
+				e["rank"] = 1 + rows.Count(y => (int)y["point"] > (int)x["point"]);
+				var u = User(p, (string)x["gameuserId"]);
+				e["honorIdList"] = u != null ? u["honorIdList"] : p.Profile["honorIdList"];
+				e["leaderInventoryId"] = u != null ? (string)u["inventoryLeader"]["mstId"] : string.Empty;
+				return e;
+			}).ToList());
+			return row;
+		}
+
+		/// <summary>Sets the arrived boss by hand (part_id, quest_id, boss_hp; arrival_end_date YYYYmmddHHiiss, else boss_minutes from now).</summary>
+		static JsonData FixPvpSurvivalBossArrival(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+			if (r.Has("part_id")) boss["part_id"] = r.Int("part_id");
+			if (r.Has("quest_id")) boss["setting"]["questId"] = r.Int("quest_id");
+			DateTime end;
+			boss["arrival_end_date"] = Date(DateTime.TryParseExact(r["arrival_end_date"] ?? string.Empty, "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out end) ? end : Jst.AddMinutes((int)s["boss_minutes"]));
+			s["boss"] = boss;
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["part_id"] = (int)boss["part_id"];
+			row["quest_id"] = (int)boss["setting"]["questId"];
+			row["type"] = r.Int("type");
+			row["boss_hp"] = r.Int("boss_hp");
+			row["arrived_date"] = Date(Jst);
+			row["arrival_end_date"] = boss["arrival_end_date"];
+			return row;
+		}
+
+		/// <summary>Sets the boss gauge by hand (boss_arrival_percent, from now on).</summary>
+		static JsonData FixPvpSurvivalProgress(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			double percent;
+			s["gauge"] = double.TryParse(r["boss_arrival_percent"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? Math.Min(Math.Max(percent, 0), 100) : (double)s["gauge"];
+			s["gauge_date"] = Date(Jst);
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["difficulty_point"] = double.TryParse(r["difficulty_point"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? percent : 0;
+			row["boss_arrival_percent"] = (double)s["gauge"];
+			row["percent_last_downed_date"] = s["gauge_date"];
+			return row;
 		}
 
 		// ===== points (stamina recovery, continue) =====
