@@ -20,10 +20,18 @@ public class ApiTarget
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
+		GetPointUsedHistoryList,
+		GetPointGetHistoryList,
 		GetDeckDataAll,
 		GetBannerList,
 		GetLoginBonus,
 		GetEventLoginBonus,
+		// present box, missions, tutorial
+		GetPresentList,
+		ReceivePresent,
+		MissionDetail,
+		ChangeNickName,
+		InitGame,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory
@@ -36,6 +44,7 @@ public class ApiTarget
 		// quest
 		QuestListTrn,
 		QuestListSubTrn,
+		GetMapList,
 		PublishStartQuest,
 		UseQuestAp,
 		QuestStart,
