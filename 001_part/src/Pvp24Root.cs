@@ -232,13 +232,20 @@ public class Pvp24Root : UIControllBase
 		LobbyFooterPartsController.SetBackBtnMethod(mode == ViewMode.Menu ? null : this.gameObject, mode == ViewMode.Menu ? null : "OnBackButton");
 	}
 
-	/// <summary>The top of the survival: the menu (with the boss offer when a boss has arrived), the record, the prize popup.</summary>
-	private void ShowTop()
+	/// <summary>
+	/// The top of the survival: the menu and the record; as it is loaded, the boss offer when a boss has arrived and
+	/// the prize popup.
+	/// </summary>
+	private void ShowTop(bool loaded)
 	{
 		PvpSurvivalTop top = PvpSurvivalTopGetter.GetData();
 		SetViewMode(ViewMode.Menu);
 		this.pvp24Menu.UpdateTop();
 		this.pvp24RecordPlayer.UpdateTop();
+		if (!loaded)
+		{
+			return;
+		}
 		if (top != null && top.isBossArrival)
 		{
 			SetViewMode(ViewMode.EnemyMenu);
@@ -272,7 +279,7 @@ public class Pvp24Root : UIControllBase
 				SetViewMode(ViewMode.FriendList);
 				break;
 			default:
-				ShowTop();
+				ShowTop(false);
 				break;
 		}
 	}
@@ -377,7 +384,7 @@ public class Pvp24Root : UIControllBase
 			case Pvp24Step.WaitGetPvpSurvivalTop:
 				if (ILoadJsonUserNlib<JsonData_GetPvpSurvivalTop, PvpSurvivalTop>.GetInstance().isLoaded())
 				{
-					ShowTop();
+					ShowTop(true);
 					this.step = Pvp24Step.Running;
 				}
 				break;

@@ -1184,7 +1184,7 @@ namespace GameServer
 		// ===== J24 =====
 
 		/// <summary>The player's rank this month: 1 + the players with more points; 0 (out of the ranking) without points.</summary>
-		public static int SurvivalRank(Player p, string list, int point)
+		static int SurvivalRank(Player p, string list, int point)
 		{
 			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
 		}
@@ -1261,7 +1261,7 @@ namespace GameServer
 		/// <summary>
 		/// The points of a won survival battle against a rival: 10, and 5 more for each win in a row before it, at most 30.
 		/// </summary>
-		public static int SurvivalPoint(int streak)
+		static int SurvivalPoint(int streak)
 		{
 			return Math.Min(10 + 5 * streak, 30);
 		}

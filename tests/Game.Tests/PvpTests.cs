@@ -1,0 +1,197 @@
+using System;
+using System.Linq;
+using System.Threading;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J23 (PvP district) and J24 (PvP24 survival) from the program's start on the server stand-in: the footer's
+/// screens with the stand-in's data, a battle chosen on them (BP spent, the battle state entered) and its end call
+/// (the points it adds); the BP rule (short: recovery with stones, without stones the shop) and the boss gauge the
+/// survival menu computes.
+/// </summary>
+public class PvpTests : GameTest
+{
+	/// <summary>The active object of that name (or "parent/name") on the location's screen.</summary>
+	static GameObject Active(Component location, string path)
+	{
+		return location.GetComponentsInChildren<Transform>(false).First(t => t.name == path || (t.parent != null && t.parent.name + "/" + t.name == path)).gameObject;
+	}
+
+	static string ActiveLabel(Component location, string path)
+	{
+		return Active(location, path).GetComponent<UILabel>().text;
+	}
+
+	static JsonData State(string key) { return GameServer.Server.State.Data[key]; }
+
+	static int Bp { get { return (int)GameServer.Server.State.Profile["pvpStamina"]; } }
+
+	/// <summary>The footer button's screen, shown and settled.</summary>
+	static Component OpenFooter<TState, TLocation>(string button) where TState : ILocationLoaderOnState where TLocation : class
+	{
+		UICamera.Tap(Part(button));
+		Assert.True(EngineLoop.RunUntil(() => Shown<TState>(), 600));
+		EngineLoop.RunFrames(60);
+		return LocationEntityBase<TLocation>.getInstance() as Component;
+	}
+
+	/// <summary>A helper of the list and the team's start: the battle's quest check runs, the battle state is entered.</summary>
+	static QuestCheckTelegram StartBattle(Component screen)
+	{
+		Assert.Equal("Mentor", ActiveLabel(screen, "item_0000/name"));
+		UICamera.Tap(Active(screen, "item_0000/btn"));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Active(screen, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 1200), "battle state");
+		return SystemBase<QuestManager>.Instance.mQuestCheckTelegram;
+	}
+
+	/// <summary>The battle's end as the battle posts it: the instance of the start and a win, on the quest manager.</summary>
+	static T EndBattle<T>(int instanceId) where T : ILoadStreamUser
+	{
+		QuestManager manager = SystemBase<QuestManager>.Instance;
+		manager.QuestInstanceID = instanceId;
+		manager.battleResult = Define.eBattleResult.WIN;
+		return Load<T>(manager.gameObject);
+	}
+
+	[Fact]
+	public void J23_DistrictMapShowsProgressAndABattleSpendsBpEntersTheBattleAndItsEndMovesTheDistrictOn()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+
+		// District 1 is taken stage by stage (one rival left), district 2's boss is open, district 3 is closed.
+		Assert.Equal("残り1人", ActiveLabel(map, "persons/rest"));
+		Assert.True(Active(map, "spot_02/boss").activeInHierarchy);
+		Assert.DoesNotContain(map.GetComponentsInChildren<Transform>(false), t => t.name == "spot_03");
+		Assert.Equal("0", ActiveLabel(map, "suppression_number"));
+
+		UICamera.Tap(Active(map, "spot_01/spot"));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		QuestCheckTelegram telegram = StartBattle(map);
+		Assert.Equal(Define.eGameMode.Pvp23Ghost, telegram.gamemode);
+		Assert.Equal("1", telegram.districtIndex);
+		Assert.Equal(2, Bp);
+
+		var end = EndBattle<LoadJsons_PvpQuestEnd>(telegram.PvpQuestStartResultData.instanceId);
+		Assert.Null(end.error);
+		Assert.Equal(200, PvpQuestEndGetter.GetAll().Values.First().status.money);
+		JsonData district = State("pvp")["districts"][0];
+		Assert.Equal(3, (int)district["userProgress"]);
+		Assert.Equal(1, (int)district["userProgressType"]);
+
+		// The same instance does not end twice.
+		Assert.NotNull(EndBattle<LoadJsons_PvpQuestEnd>(telegram.PvpQuestStartResultData.instanceId).error);
+	}
+
+	[Fact]
+	public void BpShortOffersARecoveryWithStonesElseTheShop()
+	{
+		GameServer.Server.Start();
+		GameServer.Server.State.Profile["pvpStamina"] = 0;
+		EnterLobby();
+		Thread.Sleep(500);
+		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+
+		UICamera.Tap(Active(map, "spot_01/spot"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		Assert.Equal(5, Bp);
+		Assert.Equal(49, (int)GameServer.Server.State.Profile["freePoint"]);
+		Assert.Equal(5, ParameterUserProfile.OwnerProfile.pvpStamina);
+
+		// No stones: the recovery is not asked of the server, the shop is offered, and the BP stays short.
+		GameServer.Server.State.Profile["pvpStamina"] = 0;
+		GameServer.Server.State.Profile["freePoint"] = 0;
+		ParameterUserProfile.OwnerProfile.pvpStamina = 0;
+		ParameterUserProfile.OwnerProfile.totalPaidPoint = 0;
+		Thread.Sleep(500);
+		Component pvp24 = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
+		UICamera.Tap(Active(pvp24, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(10);
+		int recoveries = GameServer.Server.Log.Count(l => l.StartsWith("RecoveryPvpEnergy"));
+		UICamera.Tap(Active(pvp24, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		EngineLoop.RunFrames(30);
+		Assert.True(DialogController.IsActiveDialog);
+		Assert.Equal("緋水晶不足", Label(DialogController.getInstance(), "title"));
+		Assert.Equal(recoveries, GameServer.Server.Log.Count(l => l.StartsWith("RecoveryPvpEnergy")));
+		Assert.Equal(0, Bp);
+	}
+
+	[Fact]
+	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndAWonBattleAddsPoints()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
+
+		Assert.Equal("120P", ActiveLabel(menu, "menu(Clone)/point"));
+		Assert.True(Active(menu, "rank03_deco_base").activeInHierarchy);
+		Assert.Equal("40", ActiveLabel(menu, "encounter_rate_percent"));
+		Assert.EndsWith("日", ActiveLabel(menu, "btn_start/Label_time"));
+		Assert.Equal("8戦　6勝 2敗", ActiveLabel(menu, "text_01/kos_text"));
+		Assert.Equal("3位", ActiveLabel(menu, "text_01/ranking_text"));
+		// The month's prize the stand-in holds pops up once.
+		Assert.Equal("月間報酬", ActiveLabel(menu, "prize_popup(Clone)/title"));
+		UICamera.Tap(Active(menu, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(10);
+
+		// The ranking: the highest list with the player among them, ranked by points.
+		UICamera.Tap(Active(menu, "btn_ranking"));
+		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Length == 4, 600));
+		Assert.Equal(new[] { "Mentor", "Rival", "Player", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
+		LLState_Lobby_Pvp24 state = Frame.getAdditionStateInstance<LLState_Lobby_Pvp24>();
+		state.OnBackButton();
+		EngineLoop.RunFrames(10);
+
+		// The prize list of the month's points.
+		UICamera.Tap(Active(menu, "tub_02"));
+		UICamera.Tap(Active(menu, "btn_prize"));
+		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
+		state.OnBackButton();
+		EngineLoop.RunFrames(10);
+
+		UICamera.Tap(Active(menu, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		QuestCheckTelegram telegram = StartBattle(menu);
+		Assert.Equal(Define.eGameMode.Pvp24Ghost, telegram.gamemode);
+		Assert.Equal(7, telegram.ranking_id);
+		Assert.Equal(2, Bp);
+
+		EndBattle<LoadJsons_Pvp24QuestEnd>(telegram.PvpQuestStartResultData.instanceId);
+		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
+		Assert.Equal(10, result.addRankingPoint);
+		Assert.Equal(130, result.monthlyRankingPointAfter);
+		Assert.Equal(830, result.totalRankingPointAfter);
+		Assert.Equal(60f, result.bossArrivalPercent);
+	}
+
+	[Fact]
+	public void SurvivalMenuGaugeFallsWithTimeAndARankWithoutPointsIsOutOfTheRanking()
+	{
+		GameServer.Server.Start();
+		JsonData s = State("pvp24");
+		s["gauge"] = 80.0;
+		s["down_per_sec"] = 1.0;
+		s["gauge_date"]["date"] = DateTime.UtcNow.AddHours(9).AddSeconds(-30).ToString("yyyy-MM-dd HH:mm:ss");
+		s["point"] = 0;
+		EnterLobby();
+		Thread.Sleep(500);
+		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
+
+		// 80 less 1 a second for the 30 seconds since it last moved (and the seconds the start took).
+		Assert.InRange(int.Parse(ActiveLabel(menu, "encounter_rate_percent")), 45, 50);
+		Assert.Equal(".00", ActiveLabel(menu, "encounter_rate_percent_small"));
+		Assert.False(Active(menu, "encounter_rate").transform.Find("encounter_rate_max").gameObject.activeSelf);
+		// No points this month: out of the ranking, whatever rank.
+		Assert.Equal("0P", ActiveLabel(menu, "menu(Clone)/point"));
+		Assert.Equal("圏外", ActiveLabel(menu, "menu(Clone)/rank"));
+	}
+}
