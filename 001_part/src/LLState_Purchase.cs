@@ -20,9 +20,13 @@ public class LLState_Purchase : LLState_Base<Purchase>
 		new LLState_PurchaseHistory(),
 	};
 
+	/// <summary>The product list shows first, once the purchase has loaded.</summary>
 	public LLState_Purchase(Action end = null)
 	{
 		end_action = end;
+		this.callback += () => {
+			changeState(typeof(LLState_PurchaseSelectProduct));
+		};
 	}
 
 	public override ILocationLoaderOnState[] subStateArray() { return states; }

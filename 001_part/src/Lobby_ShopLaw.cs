@@ -1,8 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Lobby screen with no behaviour beyond what Lobby_Basic gives.
+/// Legal page of the shop: its web view shows the page, its close button removes it.
 /// </summary>
 public class Lobby_ShopLaw : Lobby_Basic<Lobby_ShopLaw>
 {
+	void Event_Select_Close()
+	{
+		state.RemoveLocation();
+	}
 }

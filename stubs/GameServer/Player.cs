@@ -159,6 +159,12 @@ namespace GameServer
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J22 shop and purchase ---------------------------------------------------------------
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop_products").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
+			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
+			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
+			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
 		}
@@ -847,6 +853,76 @@ namespace GameServer
 			lg["allPrizeList"] = lb["long"];
 			row["longLoginBonus"] = lg;
 			return row;
+		}
+
+		// ===== J22 =====
+
+		/// <summary>The most of one item a player may hold.</summary>
+		const int MAX_ITEM = 99;
+
+		/// <summary>
+		/// Buys product shop_product_id: takes its price in stones (costType 1; free ones first), gives its card
+		/// (category 1) or item (category 2) and records the use. Answers the product; with a refusal it also
+		/// carries data_status: 271001 max_item, 271002 max_inventory, 271011 cost_short, 271012 limit_buy_item.
+		/// An unknown product answers no row.
+		/// </summary>
+		static JsonData BuyShopItem(Request r)
+		{
+			var p = r.Player;
+			var product = p.List("shop_products").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
+			if (product == null) {
+				return Rows(new JsonData[0]);
+			}
+			if (!p.Data.ContainsKey("shop_bought")) {
+				p.Data["shop_bought"] = new JsonData();
+				p.Data["shop_bought"].SetJsonType(JsonType.Object);
+			}
+			var bought = p.Data["shop_bought"];
+			var key = product["id"].ToString();
+			int times = bought.ContainsKey(key) ? (int)bought[key] : 0;
+			int count = (int)product["count"], price = (int)product["price"];
+			var itemId = product["itemId"].ToString();
+			int status = 0;
+			if ((int)product["limit"] > 0 && times >= (int)product["limit"]) {
+				status = 271012;
+			} else if ((int)product["category"] == 1 && p.List("monsters").Count + count > (int)p.Profile["maxInventory"]) {
+				status = 271002;
+			} else if ((int)product["category"] == 2 && p.List("items").Cast<JsonData>().Where(x => (string)x["item_id"] == itemId).Sum(x => (int)x["num"]) + count > MAX_ITEM) {
+				status = 271001;
+			} else if ((int)product["costType"] != 1 || Stones(p) < price) {
+				status = 271011;
+			}
+			if (status != 0) {
+				throw new ApiStatus(status, true) { Data = product };
+			}
+			int paid = (int)p.Profile["paidPoint"];
+			UseStones(p, price);
+			Grant(p, (int)product["category"], itemId, count);
+			bought[key] = times + 1;
+			var used = new JsonData();
+			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			used["itemName"] = product["name"];
+			used["paidPoint"] = paid - (int)p.Profile["paidPoint"];
+			used["freePoint"] = price - (int)used["paidPoint"];
+			p.List("point_used_history").Add(used);
+			return product;
+		}
+
+		/// <summary>The stones held (free, paid) and how many rows each stone history holds.</summary>
+		static JsonData StoneStatus(Player p)
+		{
+			var row = new JsonData();
+			row["RestPointFree"] = (int)p.Profile["freePoint"];
+			row["RestPointPaid"] = (int)p.Profile["paidPoint"];
+			row["RowCountPointGetPaid"] = p.List("point_get_history").Count;
+			row["RowCountPointUsed"] = p.List("point_used_history").Count;
+			return row;
+		}
+
+		/// <summary>A page of a stone history, newest first: limit rows from offset.</summary>
+		static JsonData HistoryPage(Request r, string key)
+		{
+			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
 		// ===== J26 =====

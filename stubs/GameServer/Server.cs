@@ -21,6 +21,8 @@ namespace GameServer
 	{
 		public int Code;
 		public bool Business;
+		/// <summary>Rows answered with a business status (null: none).</summary>
+		public JsonData Data;
 		public ApiStatus(int code, bool business = false) : base("status " + code) { Code = code; Business = business; }
 	}
 
@@ -196,6 +198,7 @@ namespace GameServer
 			} catch (ApiStatus s) {
 				if (s.Business) {
 					status = s.Code;
+					data = s.Data;
 				} else {
 					code = s.Code;
 				}
