@@ -25,7 +25,7 @@ public class LLState_Purchase : LLState_Base<Purchase>
 	{
 		end_action = end;
 		this.callback += () => {
-			changeState(typeof(LLState_PurchaseSelectProduct));
+			LocationEntityBase<Purchase>.getInstance().OnLoaded += () => changeState(typeof(LLState_PurchaseSelectProduct));
 		};
 	}
 

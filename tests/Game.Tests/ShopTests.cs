@@ -23,13 +23,19 @@ public class ShopTests : GameTest
 
 	static GameObject Item(int index) { return Shop.GetComponentsInChildren<ShopItem>().First(c => c.name == string.Format("item_{0:0000}", index)).gameObject; }
 
-	/// <summary>Presses the buy button of product index and waits for the result dialog; its text.</summary>
+	/// <summary>Presses the buy button of product index and waits for the result dialog; its texts (title, subtitle, body), then closes it.</summary>
 	static string Buy(int index)
 	{
 		UICamera.Tap(Item(index).transform.Find("btn_buy").gameObject);
+		return CloseDialog();
+	}
+
+	static string CloseDialog()
+	{
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
-		string text = Label(DialogController.getInstance(), "title") + "|" + Label(DialogController.getInstance(), "message");
-		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		GameObject submit = DialogController.getInstance().button(DialogController.selector.submit);
+		string text = Label(DialogController.getInstance(), "title") + "|" + Label(DialogController.getInstance(), "message") + "|" + submit.GetComponentInChildren<UILabel>().text;
+		UICamera.Tap(submit);
 		EngineLoop.RunFrames(2);
 		return text;
 	}
@@ -43,10 +49,80 @@ public class ShopTests : GameTest
 		Assert.Equal("Crystals", Label(Item(0).transform, "Label_cost"));
 		Assert.Equal("所持緋水晶 50", Label(Shop.transform.Find("Possession"), "Label_point1"));
 
-		Assert.Equal("Shop|Thank you", Buy(0));
+		Assert.Equal("Shop|Thank you|You bought Stamina Drink.", Buy(0));
 		Assert.Equal("所持緋水晶 45", Label(Shop.transform.Find("Possession"), "Label_point1"));
 		var p = GameServer.Server.State;
 		Assert.Equal(45, (int)p.Profile["freePoint"]);
 		Assert.Equal(1, (int)p.List("items").Cast<LitJson.JsonData>().First(x => (string)x["item_id"] == "300003")["num"]);
+	}
+
+	[Fact]
+	public void BuyRefusalsShowTheirStatusAndANullResultTheCommonError()
+	{
+		OpenShop();
+		var p = GameServer.Server.State;
+		Assert.Equal("Shop|Thank you|You bought Training Pill x3.", Buy(1));
+		Assert.Equal("Shop|Cannot buy|You have bought this item as often as allowed.", Buy(1));
+		p.List("items").Cast<LitJson.JsonData>().First(x => (string)x["item_id"] == "300001")["num"] = 99;
+		p.Data["shop_bought"]["2"] = 0;
+		Assert.Equal("Shop|Cannot buy|You hold the most of this item.", Buy(1));
+		p.Profile["maxInventory"] = 2;
+		Assert.Equal("Shop|Cannot buy|Your card box is full.", Buy(2));
+		p.Profile["maxInventory"] = 100;
+		Assert.Equal("Shop|Cannot buy|You do not have enough crystals.", Buy(3));
+		Assert.Equal(40, (int)p.Profile["freePoint"]);
+		Assert.Equal(2, p.List("monsters").Count);
+		Assert.Equal("所持緋水晶 40", Label(Shop.transform.Find("Possession"), "Label_point1"));
+
+		// A product the server no longer has: no row comes back, and the common error shows.
+		p.Data["shop_products"] = new LitJson.JsonData();
+		p.Data["shop_products"].SetJsonType(LitJson.JsonType.Array);
+		Assert.Equal("通信エラー|エラー|処理できませんでした。", Buy(0));
+		Assert.Equal(40, (int)p.Profile["freePoint"]);
+	}
+
+	static PurchaseSelectProduct Products { get { return LocationEntityBase<PurchaseSelectProduct>.getInstance(); } }
+
+	/// <summary>From the lobby home, the header's crystal button opens the purchase on its product list.</summary>
+	static void OpenPurchase()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		UICamera.Tap(LocationEntityBase<Lobby>.getInstance().transform.Find("user_profile/stone_text/button").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>() && Products.transform.Find("grid/product_3") != null, 600));
+	}
+
+	static string PayFor(string product)
+	{
+		UICamera.Tap(Products.transform.Find("grid/" + product).gameObject);
+		return CloseDialog();
+	}
+
+	[Fact]
+	public void J22_PurchaseListsPaidProductsNeverCompletesAPaymentAndOpensHistoryAndLegalPages()
+	{
+		OpenPurchase();
+		Assert.Equal("360 crystals", Label(Products.transform.Find("grid/product_2"), "Label_name"));
+		Assert.Equal("600", Label(Products.transform.Find("grid/product_2"), "Label_price"));
+
+		// The store stand-in answers unpaid: the failed dialog, no crystals, no payment counted.
+		Assert.Equal("Purchase|The purchase was not completed.|OK", PayFor("product_2"));
+		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
+		Assert.Equal(0, Purchase.PeriodPaymentPrice);
+
+		UICamera.Tap(Products.transform.Find("btn_history").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseHistory>() && LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>() != null, 600));
+		ShopHistoryMenu menu = LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>();
+		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("scroll_view/grid/row_001") != null, 600));
+		Assert.Equal("50", Label(menu.transform.Find("possession"), "num_Label"));
+		Assert.Equal("1ページ", Label(menu, "text_page"));
+		Assert.Equal("Premium Gacha", Label(menu.transform.Find("scroll_view/grid/row_000"), "name"));
+		Assert.False(menu.transform.Find("btn_next").gameObject.activeSelf);
+
+		UICamera.Tap(menu.transform.Find("btn_Law").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_ShopLaw>() && LocationEntityBase<Lobby_ShopLaw>.getInstance().GetComponentInChildren<WebViewObject>() != null, 600));
+		Assert.Contains("shop_law.html", LocationEntityBase<Lobby_ShopLaw>.getInstance().GetComponentInChildren<WebViewObject>().url);
+		UICamera.Tap(LocationEntityBase<Lobby_ShopLaw>.getInstance().transform.Find("btn_close").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_ShopLaw>() == null, 600));
 	}
 }
