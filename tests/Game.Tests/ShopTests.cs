@@ -125,4 +125,20 @@ public class ShopTests : GameTest
 		UICamera.Tap(LocationEntityBase<Lobby_ShopLaw>.getInstance().transform.Find("btn_close").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_ShopLaw>() == null, 600));
 	}
+
+	[Fact]
+	public void MonthlyCapByAgeRefusesBeforeTheStoreIsAsked()
+	{
+		OpenPurchase();
+		const string failed = "Purchase|The purchase was not completed.|OK";
+		Purchase.PeriodPaymentPrice = 4500;
+		Assert.Equal("Purchase|Your purchases this month (4,500 yen) would pass the monthly limit for your age.|OK", PayFor("product_2"));
+		Assert.Equal(failed, PayFor("product_1"));
+
+		LocationEntityBase<Purchase>.getInstance().SetAge(PaymentControll.SelectAge.over16);
+		Assert.Equal(failed, PayFor("product_2"));
+		Purchase.PeriodPaymentPrice = 6000;
+		Assert.Equal("Purchase|Your purchases this month (6,000 yen) would pass the monthly limit for your age.|OK", PayFor("product_3"));
+		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
+	}
 }
