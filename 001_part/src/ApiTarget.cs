@@ -26,6 +26,12 @@ public class ApiTarget
 		GetBannerList,
 		GetLoginBonus,
 		GetEventLoginBonus,
+		// present box, missions, tutorial
+		GetPresentList,
+		ReceivePresent,
+		MissionDetail,
+		ChangeNickName,
+		InitGame,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory
@@ -38,6 +44,7 @@ public class ApiTarget
 		// quest
 		QuestListTrn,
 		QuestListSubTrn,
+		GetMapList,
 		PublishStartQuest,
 		UseQuestAp,
 		QuestStart,
