@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The stone use history of the history screen (its usage tab): one row a copy of the
-/// scroll view's template "item" (labels date, name, num), laid out by its grid.
+/// scroll view's template "item" (labels date, name, num: the stones used), laid out by its grid.
 /// </summary>
 public class ConsumptionHistoryList : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class ConsumptionHistoryList : MonoBehaviour
 			row.SetActive(true);
 			row.transform.Find("date").GetComponent<UILabel>().text = d.date;
 			row.transform.Find("name").GetComponent<UILabel>().text = d.itemName;
-			row.transform.Find("num").GetComponent<UILabel>().text = d.paidPoint.ToString();
+			row.transform.Find("num").GetComponent<UILabel>().text = (d.paidPoint + d.freePoint).ToString();
 			rows.Add(row);
 		}
 		grid.repositionNow = true;

@@ -951,7 +951,7 @@ namespace GameServer
 				status = 271011;
 			}
 			if (status != 0) {
-				throw new ApiStatus(status, true) { Data = product };
+				throw new ApiStatus(status, true) { Result = product };
 			}
 			int paid = (int)p.Profile["paidPoint"];
 			UseStones(p, price);

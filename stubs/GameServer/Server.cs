@@ -22,7 +22,7 @@ namespace GameServer
 		public int Code;
 		public bool Business;
 		/// <summary>Rows answered with a business status (null: none).</summary>
-		public JsonData Data;
+		public JsonData Result;
 		public ApiStatus(int code, bool business = false) : base("status " + code) { Code = code; Business = business; }
 	}
 
@@ -198,7 +198,7 @@ namespace GameServer
 			} catch (ApiStatus s) {
 				if (s.Business) {
 					status = s.Code;
-					data = s.Data;
+					data = s.Result;
 				} else {
 					code = s.Code;
 				}
