@@ -45,6 +45,35 @@ public class APEvent_LoginBonus : AttachPrefabEvent_Base
 	{
 		LLState_LoginBonus.Close_Bonus();
 	}
+
+	/// <summary>
+	/// OK: the bonus list's next page: the stamp sheet, then the long-login bonus (today's prize
+	/// when one was reached, else the next prizes), then the sheet closes.
+	/// </summary>
+	protected void Event_Select_OK()
+	{
+		LoginBonusList list = GetComponentInChildren<LoginBonusList>(true);
+		if (list == null) {
+			Event_Select_Close();
+			return;
+		}
+		switch (list.step) {
+		case LoginBonusList.Step.NormalLoginUpdate:
+			list.changeStep(list.isExistLongLoginBonus() ? LoginBonusList.Step.LongLoginInit : LoginBonusList.Step.End);
+			break;
+		case LoginBonusList.Step.LongLoginStartMessage:
+			list.changeStep(LoginBonusList.Step.LongLoginPresentInit);
+			break;
+		case LoginBonusList.Step.LongLoginUpdate:
+			list.changeStep(LoginBonusList.Step.LongLoginNextInit);
+			break;
+		case LoginBonusList.Step.LongLoginNextUpdate:
+		case LoginBonusList.Step.LongLoginAttainAllBonus:
+		case LoginBonusList.Step.End:
+			Event_Select_Close();
+			break;
+		}
+	}
 }
 
 /// <summary>Handler of the event login bonus sheet (location LoginEventBonus).</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Creates the account of a new install on the server (LoadJsons_CreateAccount saves it), then
-/// goes on to the login.
+/// goes on to the login, which takes the account's tutorial progress over from the server.
 /// </summary>
 public class LLState_CreateAccount : LLState_Base<LoginCheck>
 {
@@ -23,6 +23,7 @@ public class LLState_CreateAccount : LLState_Base<LoginCheck>
 			LoadJsons_CreateAccount loader = gobj.AddComponent<LoadJsons_CreateAccount>();
 			loader.onFinish = () => {
 				LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
+				Account.RequestRecoverTutorial();
 				BackGroundFrame.additive_state = new LLState_LoginCheck();
 			};
 		};

@@ -5,7 +5,9 @@ using UnityEngine;
 /// Logs the saved account in (LoadJsons_LoginCheck). Then runs execute_action when one is set (a
 /// relogin in the middle of play), else loads the player's data locations (OwnerProfileManager,
 /// MonsterManager: they stay for the whole session, the screens reload them), opens the game's
-/// bundles (the tutorial's during the tutorial) and enters the lobby.
+/// bundles (the tutorial's during the tutorial) and enters the tutorial's name entry when the name
+/// is not decided yet (tutorial step 0), else the lobby, which shows the login bonus. A new
+/// install's tutorial progress is first taken over from the server's play log.
 /// </summary>
 public class LLState_LoginCheck : LLState_Base<LoginCheck>
 {
@@ -35,10 +37,27 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 			execute_action();
 			return;
 		}
+		if (Account.isRecoverTutorial()) {
+			LoadJsons_GetPlaylog playlog = LocationEntityBase<LoginCheck>.getInstance().gameObject.AddComponent<LoadJsons_GetPlaylog>();
+			playlog.onFinish = () => {
+				Account.TakeOverTutorial(playlog.Get("0"));
+				enter();
+			};
+			return;
+		}
+		enter();
+	}
+
+	void enter()
+	{
 		LocationEntityBase<OwnerProfileManager>.LoadLocation(null);
 		LocationEntityBase<MonsterManager>.LoadLocation(null);
 		UtilityAssetBundleLoading.UpdateAndReadyAtDefaultOrTutorial(() => {
-			BackGroundFrame.next_state = new LLState_Lobby();
+			if (Account.IsTutorial && Account.getTutorial.Step == 0) {
+				BackGroundFrame.next_state = new LLState_Tutorial();
+				return;
+			}
+			BackGroundFrame.next_state = new LLState_Lobby(() => { BackGroundFrame.additive_state = new LLState_LoginBonus(); });
 		});
 	}
 }

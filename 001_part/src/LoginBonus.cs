@@ -28,6 +28,19 @@ public class LoginBonus : LocationDefault<LoginBonus>
 	{
 		return LoadJsons_GetLoginBonus.GetSeet(ILoadJsonUserNlib<JsonData_GetLoginBonus, LoginBonusSeet>.GetInstance());
 	}
+
+	/// <summary>
+	/// The card detail part is made before the bonus list is dressed (a location's parts are built
+	/// in order), so its Attach message found no list: it is handed to the list now.
+	/// </summary>
+	public override void AutoComponentPostAction()
+	{
+		CardDetailRoot detail = GetComponentInChildren<CardDetailRoot>(true);
+		LoginBonusList list = GetComponentInChildren<LoginBonusList>(true);
+		if (detail != null && list != null) {
+			list.SendMessage("Attach_CardDetailRootPrefab", detail.GetComponent<VALVORIASendMessageTelegram>(), UnityEngine.SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
 /// <summary>

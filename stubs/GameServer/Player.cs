@@ -116,6 +116,9 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J02 tutorial ------------------------------------------------------------------------
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
@@ -242,6 +245,46 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
+		}
+
+		// ===== J02 =====
+
+		/// <summary>
+		/// The player's name: data_status 121001 empty, 121003 longer than 10, 121002 the name the player has already;
+		/// else it becomes the profile's nickname (send_auto_suffix: the stand-in's names need no suffix to be unique).
+		/// </summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0) {
+				throw new ApiStatus(121001, true);
+			}
+			if (name.Length > 10) {
+				throw new ApiStatus(121003, true);
+			}
+			if (name == (string)r.Player.Profile["nickname"]) {
+				throw new ApiStatus(121002, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return row;
+		}
+
+		/// <summary>The new player's start: the tutorial character chara_id joins the cards (once).</summary>
+		static JsonData InitGame(Request r)
+		{
+			var id = r["chara_id"];
+			if (string.IsNullOrEmpty(id) || !Master("MstMonster").ContainsKey(id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (!r.Player.Profile.ContainsKey("tutorialCharaId")) {
+				r.Player.Profile["tutorialCharaId"] = id;
+				AddCard(r.Player, id);
+			}
+			var row = new JsonData();
+			row["charaId"] = int.Parse(id);
+			return row;
 		}
 
 		// ===== J03 =====

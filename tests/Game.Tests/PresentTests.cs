@@ -56,4 +56,40 @@ public class PresentTests : GameTest
 		Assert.Equal(new[] { "present_2" }, box.GetComponentsInChildren<PresentListItem>().Select(c => c.name));
 		Assert.Equal(new[] { true, false }, box.FilterFlags);
 	}
+
+	[Fact]
+	public void J20_AfterLoginTheBonusSheetStampsTodayThenTheLongLoginAndEventBonusShow()
+	{
+		EnterLobby();
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginBonus>(), 600));
+		LoginBonus sheet = LocationEntityBase<LoginBonus>.getInstance();
+		Assert.Equal(12000 + 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.Equal("1個目のログインボーナス！", Label(sheet, "login_bonus_Label"));
+		Assert.Equal("1個目", Label(sheet, "day_01"));
+		Assert.Equal("1日目のボーナス：1000 moneyを獲得しました！", Label(sheet, "Label_message"));
+		EngineLoop.RunFrames(40);
+		Assert.True(Find(sheet, "check_mode_01").activeSelf);
+		Assert.False(Find(sheet, "check_mode_02").activeSelf);
+		// The stamp cells: today's is marked, tomorrow's is the next one.
+		Assert.Equal(5, sheet.GetComponentsInChildren<Transform>(true).Count(c => c.name.StartsWith("bonus_") && c.parent.name == "grid"));
+		Assert.Equal("bonus_1", APEvent_LoginBonus.now_target.name);
+		Assert.True(APEvent_LoginBonus.now_target.transform.GetChild(0).gameObject.activeSelf);
+		Assert.Equal("bonus_2", APEvent_LoginBonus.next_target.name);
+
+		// OK: the long-login bonus lists the prizes still to come (3 and 10 days), then closes.
+		UICamera.Tap(Find(sheet, "ok_btn"));
+		LoginBonusList list = sheet.GetComponentInChildren<LoginBonusList>();
+		Assert.True(EngineLoop.RunUntil(() => list.step == LoginBonusList.Step.LongLoginNextUpdate, 300));
+		Assert.Equal(2, sheet.GetComponentsInChildren<NextLongLoginBonusItem>().Length);
+		Assert.Equal("現在のログイン日数：1日 次のボーナス", Label(sheet, "text_long_bonus"));
+		UICamera.Tap(Find(sheet, "ok_btn"));
+
+		// The event sheet follows with its own stamp; its close ends the bonuses.
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginEventBonus>(), 600));
+		Assert.Null(Frame.getAdditionStateInstance<LLState_LoginBonus>());
+		LoginEventBonus ev = LocationEntityBase<LoginEventBonus>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => APEvent_LoginEventBonus.now_target != null && APEvent_LoginEventBonus.now_target.name == "bonus_1", 120));
+		UICamera.Tap(Find(ev, "btn_close"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_LoginEventBonus>() == null, 120));
+	}
 }
