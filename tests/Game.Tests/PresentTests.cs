@@ -92,4 +92,24 @@ public class PresentTests : GameTest
 		UICamera.Tap(Find(ev, "btn_close"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_LoginEventBonus>() == null, 120));
 	}
+
+	[Fact]
+	public void J21_HomeMissionsListTheMissionsWithTheirProgress()
+	{
+		EnterLobby();
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginBonus>(), 600));
+		UICamera.Tap(Find(LocationEntityBase<Lobby_Home>.getInstance(), "btn_mission"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MissionList>(), 600));
+		Lobby_MissionList screen = LocationEntityBase<Lobby_MissionList>.getInstance();
+		Assert.Equal(3, screen.GetComponentsInChildren<Transform>().Count(c => c.name.StartsWith("mission_") && c.name != "mission_list"));
+		Assert.Equal("Collector", Label(Find(screen, "mission_1").transform, "Label_title"));
+		Assert.Equal("2/5", Label(Find(screen, "mission_1").transform, "Label_progress"));
+		Assert.False(Find(Find(screen, "mission_1").transform, "clear").activeSelf);
+		Assert.Equal("1/1", Label(Find(screen, "mission_2").transform, "Label_progress"));
+		Assert.True(Find(Find(screen, "mission_2").transform, "clear").activeSelf);
+		Assert.Equal("1/7", Label(Find(screen, "mission_3").transform, "Label_progress"));
+
+		UICamera.Tap(Find(screen, "btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Frame.getAdditionStateInstance<LLState_Lobby_MissionList>().isActive(), 600));
+	}
 }

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J02 the tutorial of a new account from the program's start (name entry, character, InitGame,
+/// the opening story), the name's refusal, and the step kept across a restart.
+/// </summary>
+public class TutorialTests : GameTest
+{
+	readonly string api;
+
+	public TutorialTests()
+	{
+		// An account whose tutorial has not begun: the server's play log holds no tutorial part.
+		string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
+			.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 1", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
+		string file = Path.Combine(PersistentPath, "server_player.json");
+		File.WriteAllText(file, json);
+		api = GameServer.Server.Start(0, file);
+	}
+
+	/// <summary>The program's start: first scene, title, tap.</summary>
+	void Boot()
+	{
+		Program.BuildScene(api);
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+	}
+
+	/// <summary>A new start of the program on the same device: the engine and the program's statics anew, the save kept.</summary>
+	void Restart()
+	{
+		EngineLoop.Reset();
+		ResetSaveHandle();
+		Type game = typeof(Account);
+		game.Assembly.GetType("LocationDefault`1").MakeGenericType(typeof(BackGroundFrame)).GetField("saveInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		typeof(BackGroundFrame).GetField("firstWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		AssetBundleDLFromXML.Reset();
+		Singleton<QueboxCollection>.ClearInstance();
+		Singleton<Messages>.ClearInstance();
+		Boot();
+	}
+
+	static bool NameEntryShown()
+	{
+		return Frame.state is LLState_Tutorial && LocationEntityBase<Tutorial>.getInstance() != null
+			&& LocationEntityBase<Tutorial>.getInstance().isProgressFinish && DecideNameDialogController.getInstance().gameObject.activeSelf;
+	}
+
+	static UIInput NameField()
+	{
+		return DecideNameDialogController.getInstance().GetComponentInChildren<UIInput>();
+	}
+
+	static void PressOK()
+	{
+		UICamera.Tap(LocationEntityBase<Tutorial>.getInstance().GetComponentsInChildren<Transform>().First(c => c.name == "btn_ok").gameObject);
+	}
+
+	[Fact]
+	public void J02_NewAccountEntersItsNameGetsItsCharacterAndThePlayStoryStarts_AnEmptyNameIsRefused()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "a new account starts the tutorial");
+		Assert.Equal(0, Account.getTutorial.Step);
+
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("名前を入力してください。", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		Assert.True(NameEntryShown());
+		Assert.Equal("Player", (string)GameServer.Server.State.Profile["nickname"]);
+
+		int cards = GameServer.Server.State.List("monsters").Count;
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence, 600), "the opening story follows the name");
+		Assert.Equal("Taro", (string)GameServer.Server.State.Profile["nickname"]);
+		Assert.Equal("Taro", ParameterUserProfile.OwnerProfile.nickname);
+		Assert.Equal(1, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_01"]);
+		Assert.Equal(cards + 1, GameServer.Server.State.List("monsters").Count);
+		Assert.Equal(1, Account.getTutorial.Step);
+		Assert.Equal(100001, Account.getTutorial.DecideCharID);
+	}
+
+	[Fact]
+	public void TheTutorialResumesAfterARestart()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200));
+
+		// Closed before the name: the name entry again.
+		Restart();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "the name entry again");
+
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence, 600));
+
+		// Closed after it: the step kept in the save and on the server; the guided lobby follows.
+		Restart();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 1200), "the tutorial goes on in the lobby");
+		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby>.getInstance() != null && LocationEntityBase<Lobby>.getInstance().GetComponent<LobbyTutorialSystem>() != null, 600));
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Tutorial>());
+	}
+}
