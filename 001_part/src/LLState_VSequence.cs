@@ -36,7 +36,23 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		mCurrent = this;
 		int id;
 		int.TryParse(eventid, out id);
-		LocationEntityBase<VSequence>.getInstance().eventid = id;
+		VSequence location = LocationEntityBase<VSequence>.getInstance();
+		location.eventid = id;
+		LocationEntityBase<VSequence_UI>.LoadLocation(null);
+		location.OnLoaded += () => {
+			player = new LoadSequence(location);
+			location.StartCoroutine(player.Play());
+		};
+	}
+
+	/// <summary>The sequence that plays.</summary>
+	public static LoadSequence player { get; private set; }
+
+	public override void Close()
+	{
+		base.Close();
+		LocationEntityBase<VSequence_UI>.ClearLocation();
+		player = null;
 	}
 
 	/// <summary>The sequence has ended: runs the end action and moves to the next state.</summary>

@@ -108,4 +108,34 @@ public class TutorialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby>.getInstance() != null && LocationEntityBase<Lobby>.getInstance().GetComponent<LobbyTutorialSystem>() != null, 600));
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Tutorial>());
 	}
+
+	static string UIText(string part)
+	{
+		return LocationEntityBase<VSequence_UI>.getInstance().transform.Find(part + "/Label").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void J30_TheOpeningStoryShowsItsLinesInOrderKeepsThemInTheLogAndGoesOnToTheBattle()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200));
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence && LLState_VSequence.player != null, 600));
+
+		string[][] lines = { new[] { "Guide", "Welcome to the city Taro!" }, new[] { "Guide", "Your first fight is about to begin." }, new[] { "", "The city falls quiet." } };
+		for (int i = 0; i < lines.Length; i++) {
+			Assert.True(EngineLoop.RunUntil(() => SequenceLogPanelController.getInstance().messagecollection.Count == i + 1 && UIText("message") == lines[i][1], 600), lines[i][1]);
+			Assert.Equal(lines[i][0] != "", LocationEntityBase<VSequence_UI>.getInstance().transform.Find("playername").gameObject.activeSelf);
+			if (lines[i][0] != "") Assert.Equal(lines[i][0], UIText("playername"));
+			EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+		}
+		Assert.Equal(lines.Select(l => l[1]), SequenceLogPanelController.getInstance().messagecollection.Select(m => m.message));
+		// The guide was lit for the first lines and dimmed for the narration.
+		GameObject guide = LocationEntityBase<VSequence>.getInstance().characters["guide"];
+		Assert.Equal(0.4f, guide.transform.Find("cardbase/chara").GetComponent<UIWidget>().color.r, 3);
+
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 600), "the tutorial battle follows the story");
+		Assert.True(LLState_VSequence.IsPlayed(199001));
+	}
 }
