@@ -20,6 +20,8 @@ public class ApiTarget
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
+		GetPointUsedHistoryList,
+		GetPointGetHistoryList,
 		GetDeckDataAll,
 		GetBannerList,
 		GetLoginBonus,
@@ -42,6 +44,7 @@ public class ApiTarget
 		// quest
 		QuestListTrn,
 		QuestListSubTrn,
+		GetMapList,
 		PublishStartQuest,
 		UseQuestAp,
 		QuestStart,
