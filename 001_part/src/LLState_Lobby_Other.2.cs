@@ -1,11 +1,12 @@
 /// <summary>
-/// Other menu of the lobby footer; the profile, settings, serial code (campaign list and input),
+/// Other menu of the lobby footer; the profile (and its titles), settings, serial code (campaign list and input),
 /// social, Twitter, inquiry and name change screens open inside it.
 /// </summary>
 public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 {
 	ILocationLoaderOnState[] states = new ILocationLoaderOnState[]{
 		new LLState_Lobby_OtherProfile(),
+		new LLState_Lobby_OtherDesignation(),
 		new LLState_Lobby_OtherSettings(),
 		new LLState_Lobby_OtherSerial(),
 		new LLState_Lobby_OtherSerialInput(),

@@ -46,11 +46,17 @@ public class LPDNGUI : ILoadPrefabsDecorator
 
 	/// <summary>
 	/// Makes the event (field name of UIEventTrigger, such as "onClick") call the method of the
-	/// target; "onLongPress" goes through the object's UILongPressEvent.
+	/// target; "onLongPress", and "onClick" of an object that has a UILongPressEvent, go through
+	/// the UILongPressEvent (so UILongPressEvent.current tells the handler which one was pressed).
 	/// </summary>
 	public static UIEventTrigger AddEventTrigger(GameObject gobj, MonoBehaviour target, string method, string eventname = "onClick")
 	{
 		UIEventTrigger trigger = gobj.GetComponent<UIEventTrigger>() ?? gobj.AddComponent<UIEventTrigger>();
+		UILongPressEvent[] pressed = gobj.GetComponents<UILongPressEvent>();
+		if (eventname == "onClick" && pressed.Length > 0) {
+			EventDelegate.Add(pressed[0].onClick, new EventDelegate(target, method));
+			return trigger;
+		}
 		if (eventname == "onLongPress") {
 			UILongPressEvent press = gobj.GetComponent<UILongPressEvent>() ?? gobj.AddComponent<UILongPressEvent>();
 			EventDelegate.Add(press.onLongPress, new EventDelegate(target, method));

@@ -26,9 +26,8 @@ public class VALVORIAOtherSerial : VALVORIADefault
 			UILabel[] labels = row.GetComponentsInChildren<UILabel>(true);
 			if (labels.Length > 0) labels[0].text = serial.name;
 			if (labels.Length > 1) labels[1].text = ChangeFormat(serial.closedate);
-			APEvent_Lobby_OtherSerial ev = row.GetComponent<APEvent_Lobby_OtherSerial>() ?? row.AddComponent<APEvent_Lobby_OtherSerial>();
-			UIButton button = row.GetComponent<UIButton>() ?? row.AddComponent<UIButton>();
-			EventDelegate.Add(button.onClick, new EventDelegate(ev, "Event_Select_SerialInput"));
+			if (row.GetComponent<APEvent_Lobby_OtherSerial>() == null) row.AddComponent<APEvent_Lobby_OtherSerial>();
+			Attach_UIButtonMessage(row, "Event_Select_SerialInput", null, "onClick");
 		}
 		// The template is hidden once the rows are made from it.
 		newpref.SetActive(false);

@@ -12,10 +12,16 @@ public class VALVORIASendMessageTelegram : MonoBehaviour
 	public string Parameter;
 	public string functionName;
 
-	/// <summary>Calls the handler method on the location root (through its APEvent handler's gate).</summary>
+	/// <summary>
+	/// Calls the handler method on the object's own APEvent handler when it has one (a handler that
+	/// reads its own toggle or name), else on the location root's (through the handler's gate).
+	/// </summary>
 	public void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
+		foreach (AttachPrefabEvent_Base own in GetComponents<AttachPrefabEvent_Base>()) {
+			if (own.Call(functionName, this)) return;
+		}
 		Transform root = LoadUri.getRootTransform(transform);
 		foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>()) {
 			AttachPrefabEvent_Base handler = mb as AttachPrefabEvent_Base;

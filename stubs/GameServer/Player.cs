@@ -159,8 +159,18 @@ namespace GameServer
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J25 profile, titles, navigator ----------------------------------------------------------
+			Handlers["GetNavicharaList"] = Session(NavicharaList);
+			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["GetPvpHonorList"] = Session(HonorList);
+			Handlers["SetPvpHonorIdList"] = Session(SetHonorIdList);
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
+			// --- J27 serial code ---------------------------------------------------------------------
+			Handlers["SerialCode"] = Session(SerialCode);
+			// --- J28 social --------------------------------------------------------------------------
+			Handlers["SocialLinkage"] = Session(SocialLinkage);
 		}
 
 		// ===== J01 =====
@@ -849,6 +859,77 @@ namespace GameServer
 			return row;
 		}
 
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Sets the player's name: 1 to 10 characters, else data_status 121001 and the name stays.</summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0 || name.Length > 10) {
+				throw new ApiStatus(121001, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
 		// ===== J26 =====
 
 		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
@@ -860,6 +941,93 @@ namespace GameServer
 			}
 			r.Player.Data["push_notification"] = v;
 			return Rows(new JsonData[0]);
+		}
+
+		// ===== J27 =====
+
+		/// <summary>
+		/// A serial code (cp_id, code) of the state's serial_codes. Data statuses: 100006 a code that is no code (not 1-16
+		/// letters or digits), 250001 unknown code, 250003 a code of another campaign, 250002 the code's time is over,
+		/// 250005 the code was used, 250004 the player has used a code of this campaign. Else the code is used, its reward
+		/// goes to the present box and the answer names it.
+		/// </summary>
+		static JsonData SerialCode(Request r)
+		{
+			var p = r.Player;
+			var code = r["code"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(code, "^[0-9A-Za-z]{1,16}$")) {
+				throw new ApiStatus(BAD_PARAM, true);
+			}
+			var row = p.List("serial_codes").Cast<JsonData>().FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
+			if (row == null) {
+				throw new ApiStatus(250001, true);
+			}
+			if ((string)row["cp_id"] != r.Int("cp_id").ToString()) {
+				throw new ApiStatus(250003, true);
+			}
+			if (string.CompareOrdinal((string)row["closedate"], DateTime.Now.ToString("yyyyMMddHHmm")) < 0) {
+				throw new ApiStatus(250002, true);
+			}
+			if ((bool)row["used"]) {
+				throw new ApiStatus(250005, true);
+			}
+			if (Contains(p.List("serial_campaigns_used"), (string)row["cp_id"])) {
+				throw new ApiStatus(250004, true);
+			}
+			row["used"] = true;
+			p.List("serial_campaigns_used").Add((string)row["cp_id"]);
+			AddPresent(p, "Serial code " + code, row["reward"]);
+			var result = new JsonData();
+			result["itemId"] = row["reward"]["itemId"].ToString();
+			result["category"] = row["reward"]["category"].ToString();
+			result["count"] = row["reward"]["count"].ToString();
+			return Rows(new[] { result });
+		}
+
+		/// <summary>Puts a reward ({category, itemId, count}) in the present box, to be taken within a year.</summary>
+		static void AddPresent(Player p, string param, JsonData reward)
+		{
+			var presents = p.List("presents");
+			int id = presents.Cast<JsonData>().Select(x => (int)x["presentId"]).DefaultIfEmpty(0).Max() + 1;
+			var item = new JsonData();
+			item["category"] = (int)reward["category"];
+			item["itemId"] = (int)reward["itemId"];
+			item["itemKey"] = reward["itemId"].ToString();
+			item["count"] = (int)reward["count"];
+			Func<DateTime, JsonData> date = d => { var j = new JsonData(); j["date"] = d.ToString("yyyy-MM-dd HH:mm:ss"); j["timezone_type"] = 3; j["timezone"] = "Asia/Tokyo"; return j; };
+			var present = new JsonData();
+			present["index"] = id.ToString();
+			present["presentId"] = id;
+			present["param"] = param;
+			present["present"] = Rows(new[] { item });
+			present["receiveDate"] = date(DateTime.Now);
+			present["receiveLimitDate"] = date(DateTime.Now.AddYears(1));
+			presents.Add(present);
+		}
+
+		// ===== J28 =====
+
+		/// <summary>
+		/// A social link (social_type, create_date in Unix seconds): the first of each type gives the state's
+		/// social_reward (straight to the player) and the answer lists it; a later one gives nothing.
+		/// </summary>
+		static JsonData SocialLinkage(Request r)
+		{
+			var p = r.Player;
+			var type = r.Int("social_type").ToString();
+			if (!r.Has("create_date")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var given = new List<JsonData>();
+			if (!Contains(p.List("social_linked"), type)) {
+				p.List("social_linked").Add(type);
+				var reward = p.Data["social_reward"];
+				Grant(p, (int)reward["category"], reward["itemId"].ToString(), (int)reward["count"]);
+				given.Add(reward);
+			}
+			var row = new JsonData();
+			row["present"] = Rows(given);
+			return Rows(new[] { row });
 		}
 
 		// ===== points (stamina recovery, continue) =====
