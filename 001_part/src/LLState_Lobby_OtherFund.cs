@@ -9,4 +9,10 @@ public class LLState_Lobby_OtherFund : LLState_Lobby_ChildBase<Lobby_OtherFund>
 	public LLState_Lobby_OtherFund(bool startup_setactive = true) : base(startup_setactive)
 	{
 	}
+
+	/// <summary>A window that closes is gone (it is opened anew each time), so the menu takes taps again.</summary>
+	public override void callNonActive()
+	{
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
+	}
 }

@@ -9,4 +9,10 @@ public class LLState_Lobby_OtherHelp : LLState_Lobby_ChildBase<Lobby_OtherHelp>
 	public LLState_Lobby_OtherHelp(bool startup_setactive = true) : base(startup_setactive)
 	{
 	}
+
+	/// <summary>A window that closes is gone (it is opened anew each time), so the menu takes taps again.</summary>
+	public override void callNonActive()
+	{
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
+	}
 }
