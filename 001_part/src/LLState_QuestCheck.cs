@@ -25,6 +25,8 @@ public class LLState_QuestCheck : ILLState
 			gamemode = gamemode,
 		};
 		this.backAction = backAction;
+		// The result screens choose the end call by this mode (LSUser_QuestResult, LSUser_PvpResult).
+		PvpResult.gamemode = gamemode;
 	}
 
 	public LLState_QuestCheck(int mapid, int partid, int questid, QuestCooper friend, string questName, int selectDeck, Action backAction)
@@ -74,6 +76,13 @@ public class LLState_QuestCheck : ILLState
 		telegram.questid = questid;
 	}
 
+	/// <summary>Mock battle against a friend's deck (the rival's id); no helper.</summary>
+	public LLState_QuestCheck(string rival_id, string questName, int selectDeck, Action backAction)
+		: this(Define.eGameMode.FriendBattle, null, questName, selectDeck, backAction)
+	{
+		telegram.rival_id = rival_id;
+	}
+
 	public LLState_QuestCheck(Quest quest)
 	{
 		telegram = quest != null ? quest.questtelegram : null;
@@ -102,7 +111,9 @@ public class LLState_QuestCheck : ILLState
 		LocationEntityBase<DummyLocation>.LoadLocation(() =>
 		{
 			mLoaded = true;
-			QuestStart.stepCallQuestStart(telegram, QuestStart.StartQuestStep.STARTID_PUBLISH, () =>
+			// The mock battle publishes no start id and spends nothing: its chain is the battle start alone.
+			QuestStart.StartQuestStep step = telegram.gamemode == Define.eGameMode.FriendBattle ? QuestStart.StartQuestStep.STARTQUEST : QuestStart.StartQuestStep.STARTID_PUBLISH;
+			QuestStart.stepCallQuestStart(telegram, step, () =>
 			{
 				BackGroundFrame.next_state = new LLState_Quest(telegram);
 				RemoveLocation();

@@ -36,7 +36,23 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		mCurrent = this;
 		int id;
 		int.TryParse(eventid, out id);
-		LocationEntityBase<VSequence>.getInstance().eventid = id;
+		VSequence location = LocationEntityBase<VSequence>.getInstance();
+		location.eventid = id;
+		LocationEntityBase<VSequence_UI>.LoadLocation(null);
+		location.OnLoaded += () => {
+			player = new LoadSequence(location);
+			location.StartCoroutine(player.Play());
+		};
+	}
+
+	/// <summary>The sequence that plays.</summary>
+	public static LoadSequence player { get; private set; }
+
+	public override void Close()
+	{
+		base.Close();
+		LocationEntityBase<VSequence_UI>.ClearLocation();
+		player = null;
 	}
 
 	/// <summary>The sequence has ended: runs the end action and moves to the next state.</summary>
@@ -48,6 +64,7 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		{
 			return;
 		}
+		Played(state.eventid);
 		if (state.onEnd != null)
 		{
 			state.onEnd();
@@ -56,5 +73,25 @@ public class LLState_VSequence : LLState_Base<VSequence>
 		{
 			BackGroundFrame.next_state = state.nextState;
 		}
+	}
+
+	static readonly string PLAYED_KEY = "VSequence.played";
+
+	/// <summary>Keeps the event among the stories played (the story list unlocks them).</summary>
+	static void Played(string eventid)
+	{
+		int id;
+		if (!int.TryParse(eventid, out id) || IsPlayed(id)) {
+			return;
+		}
+		string played = UnityEngine.PlayerPrefs.GetString(PLAYED_KEY, string.Empty);
+		UnityEngine.PlayerPrefs.SetString(PLAYED_KEY, played + id + ",");
+		UnityEngine.PlayerPrefs.Save();
+	}
+
+	/// <summary>Whether the story of that event has been played to its end.</summary>
+	public static bool IsPlayed(int eventid)
+	{
+		return Array.IndexOf(UnityEngine.PlayerPrefs.GetString(PLAYED_KEY, string.Empty).Split(','), eventid.ToString()) >= 0;
 	}
 }

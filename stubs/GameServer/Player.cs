@@ -116,6 +116,9 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J02 tutorial ------------------------------------------------------------------------
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
@@ -153,16 +156,67 @@ namespace GameServer
 			// --- J11 strengthening ---------------------------------------------------------------------
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(GetFriendList);
+			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
 			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
 			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
+			// --- J19 present box ---------------------------------------------------------------------
+			Handlers["GetPresentList"] = Session(r => r.Player.List("presents"));
+			Handlers["ReceivePresent"] = Session(ReceivePresent);
 			// --- J20 login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
+			// --- J21 missions ------------------------------------------------------------------------
+			Handlers["MissionDetail"] = Session(MissionDetail);
+			// --- J22 shop and purchase ---------------------------------------------------------------
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop_products").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
+			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
+			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
+			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
+			// --- J23 PvP district ----------------------------------------------------------------------
+			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
+			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["QuestCooper"] = Session(QuestCooper);
+			// a PvP battle publishes its start without a stage (stamina_type 2: BP)
+			var publish = Handlers["PublishStartQuest"];
+			Handlers["PublishStartQuest"] = Session(r => r.Int("stamina_type") == 2 ? PublishPvpStart(r) : publish(r));
+			Handlers["UsePvpDistrictProgressBp"] = Session(UseBp);
+			Handlers["UsePvpDistrictBossBp"] = Session(UseBp);
+			Handlers["PvpQuestStart"] = Session(r => PvpQuestStart(r, "23ghost"));
+			Handlers["PvpBossQuestStart"] = Session(r => PvpQuestStart(r, "23boss"));
+			Handlers["PvpQuestEnd"] = Session(PvpQuestEnd);
+			Handlers["PvpBossQuestEnd"] = Session(PvpQuestEnd);
+			// --- J24 PvP24 survival ----------------------------------------------------------------------
+			Handlers["GetPvpSurvivalTop"] = Session(GetPvpSurvivalTop);
+			Handlers["UsePvpSurvivalProgressBp"] = Session(UseBp);
+			Handlers["UsePvpSurvivalBossBp"] = Session(UseBp);
+			Handlers["Pvp24QuestStart"] = Session(r => PvpQuestStart(r, "24ghost"));
+			Handlers["Pvp24BossQuestStart"] = Session(r => PvpQuestStart(r, "24boss"));
+			Handlers["Pvp24QuestEnd"] = Session(Pvp24QuestEnd);
+			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["GetPvpRankingListHighest"] = Session(r => RankingList(r.Player, "ranking", false));
+			Handlers["GetPvpRankingListNeighbor"] = Session(r => RankingList(r.Player, "ranking", true));
+			Handlers["GetPvpRankingListHighestPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", false));
+			Handlers["GetPvpRankingListNeighborPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", true));
+			Handlers["GetPvpRankingRewardList"] = Session(r => r.Player.Data["pvp24"]["rewards"]);
+			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
+			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
+			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
+			// --- J25 profile, titles, navigator ----------------------------------------------------------
+			Handlers["GetNavicharaList"] = Session(NavicharaList);
+			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
+			Handlers["GetPvpHonorList"] = Session(HonorList);
+			Handlers["SetPvpHonorIdList"] = Session(SetHonorIdList);
+			// --- J27 serial code ---------------------------------------------------------------------
+			Handlers["SerialCode"] = Session(SerialCode);
+			// --- J28 social --------------------------------------------------------------------------
+			Handlers["SocialLinkage"] = Session(SocialLinkage);
 		}
 
 		// ===== J01 =====
@@ -239,6 +293,46 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
+		}
+
+		// ===== J02 =====
+
+		/// <summary>
+		/// The player's name: data_status 121001 empty, 121003 longer than 10, 121002 the name the player has already;
+		/// else it becomes the profile's nickname (send_auto_suffix: the stand-in's names need no suffix to be unique).
+		/// </summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0) {
+				throw new ApiStatus(121001, true);
+			}
+			if (name.Length > 10) {
+				throw new ApiStatus(121003, true);
+			}
+			if (name == (string)r.Player.Profile["nickname"]) {
+				throw new ApiStatus(121002, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return row;
+		}
+
+		/// <summary>The new player's start: the tutorial character chara_id joins the cards (once).</summary>
+		static JsonData InitGame(Request r)
+		{
+			var id = r["chara_id"];
+			if (string.IsNullOrEmpty(id) || !Master("MstMonster").ContainsKey(id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (!r.Player.Profile.ContainsKey("tutorialCharaId")) {
+				r.Player.Profile["tutorialCharaId"] = id;
+				AddCard(r.Player, id);
+			}
+			var row = new JsonData();
+			row["charaId"] = int.Parse(id);
+			return row;
 		}
 
 		// ===== J03 =====
@@ -360,13 +454,62 @@ namespace GameServer
 			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
 			row["instanceId"] = (int)q["instanceId"];
-			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
-			row["helperList"] = Rows(new JsonData[0]);
+			var data = JsonMapper.ToObject(st.ToJson());
+			data["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			data["EnemySetting"] = Rows(st["enemies"].Cast<JsonData>().Select((e, i) => {
+				var m = Master("MstMonster")[(string)e["mstId"]];
+				var row2 = JsonMapper.ToObject(e.ToJson());
+				row2["index"] = string.Format("Enemy_{0:00}", i + 1);
+				row2["mstId"] = int.Parse((string)e["mstId"]);
+				row2["title"] = (string)m["name"];
+				row2["nowHitpoint"] = (int)e["hitpoint"];
+				row2["weaponType"] = (string)m["weapon_type"];
+				row2["activeSkillId"] = row2["leaderSkillId"] = row2["addSkill"] = row2["addSkill2"] = row2["addSkill3"] = string.Empty;
+				return row2;
+			}).ToList());
+			row["QuestData"] = data;
+			var helper = r.Has("helper_id") ? User(r.Player, r["helper_id"]) : null;
+			if (helper != null) {
+				row["helperList"] = helper;
+			}
 			var table = new JsonData();
 			table["index"] = "0";
 			table["battleAreaRnd"] = random.Next(3);	// the battle area drawn for this run
 			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
+		}
+
+		/// <summary>
+		/// The battle's members (PlayerSetting rows Player01-03) from the cards of deck select_deck, and the helper's leader
+		/// (helper_id) after them: master id, level, and stats grown from the master's minimum to its maximum by level.
+		/// </summary>
+		static IEnumerable<JsonData> BattleTeam(Request r)
+		{
+			var p = r.Player;
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("select_deck", 1));
+			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
+				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
+			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
+			if (helper != null) {
+				cards.Add(helper["inventoryLeader"]);
+			}
+			int n = 0;
+			foreach (var c in cards) {
+				var m = Master("MstMonster")[(string)c["mstId"]];
+				float grow = Math.Min(1f, ((int)c["level"] - 1) / 49f);
+				var row = new JsonData();
+				row["index"] = string.Format("Player{0:00}", ++n);
+				row["chrMstID"] = int.Parse((string)c["mstId"]);
+				row["level"] = (int)c["level"];
+				row["limitLevel"] = 0;
+				row["skillLevel"] = 1;
+				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+				row["defence"] = 0;
+				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+				row["weaponID"] = (string)m["weapon_type"];
+				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
+				yield return row;
+			}
 		}
 
 		/// <summary>
@@ -420,10 +563,22 @@ namespace GameServer
 			return row;
 		}
 
-		/// <summary>An id for a continue of the running quest (instance_id; 160002 when it is not the running one).</summary>
+		/// <summary>
+		/// An id for a continue of the running quest (instance_id): 160002 no quest running, 160010 another instance than the
+		/// running one, 160006 the running stage is gone from the quests.
+		/// </summary>
 		static JsonData PublishQuestContinueId(Request r)
 		{
-			StartedStage(r, "instance_id", "instanceId", 160002);
+			var running = r.Player.Data["quest"];
+			if ((int)running["instanceId"] == 0) {
+				throw new ApiStatus(160002);
+			}
+			if (r["instance_id"] != running["instanceId"].ToString()) {
+				throw new ApiStatus(160010);
+			}
+			if (!r.Player.List("stages").Cast<JsonData>().Any(x => (string)x["index"] == (string)running["stage"])) {
+				throw new ApiStatus(160006);
+			}
 			var q = r.Player.Data["quest"];
 			q["continueId"] = NewKey(16);
 			var row = new JsonData();
@@ -723,6 +878,40 @@ namespace GameServer
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
 		}
 
+		/// <summary>A player as the friend lists show it: the user row, with how long ago it last played.</summary>
+		static JsonData Cooper(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			row["type"] = 2;
+			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			return row;
+		}
+
+		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
+		static JsonData GetFriendList(Request r)
+		{
+			var p = r.Player;
+			var ids = p.List(r.Int("friend_status") == 2 ? "friend_requests" : "friends").Cast<JsonData>().Select(v => (string)v);
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(ids.Select(id => User(p, id)).Where(u => u != null).OrderByDescending(u => DateTime.Parse((string)u["lastLogin"])).Select(Cooper).ToList());
+			return row;
+		}
+
+		/// <summary>The player of the typed ID (gameuser_id); 150005 when there is none (the owner's own ID included).</summary>
+		static JsonData FindFriend(Request r)
+		{
+			var user = User(r.Player, (r["gameuser_id"] ?? string.Empty).Trim());
+			if (user == null) {
+				throw new ApiStatus(150005, true);
+			}
+			var row = JsonMapper.ToObject(user.ToJson());
+			row["hitpoint"] = (int)user["inventoryLeader"]["hitPoint"];
+			row["attack"] = (int)user["inventoryLeader"]["attack"];
+			return row;
+		}
+
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
@@ -744,7 +933,10 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		/// <summary>
+		/// Answer to a received request (consent 1 = accept): 150006 no such request; on accept 150003 already a friend (the
+		/// request goes), 150001 own list full, 150002 the other's list full.
+		/// </summary>
 		static JsonData ReplyRequestFriend(Request r)
 		{
 			var p = r.Player;
@@ -753,10 +945,19 @@ namespace GameServer
 				throw new ApiStatus(150006, true);
 			}
 			if (r.Int("consent") == 1) {
+				if (Contains(p.List("friends"), id)) {
+					Remove(p.List("friend_requests"), id);
+					throw new ApiStatus(150003, true);
+				}
 				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
 					throw new ApiStatus(150001, true);
 				}
+				var user = User(p, id);
+				if ((int)user["friendNum"] >= (int)user["maxFriend"]) {
+					throw new ApiStatus(150002, true);
+				}
 				p.List("friends").Add(id);
+				user["friendNum"] = (int)user["friendNum"] + 1;
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);
@@ -764,13 +965,24 @@ namespace GameServer
 
 		// ===== J18 =====
 
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
+		static JsonData Honors(JsonData list)
+		{
+			var ids = list.Cast<JsonData>().Select(v => (int)v).Concat(new int[3]).Take(3);
+			return Rows(ids.Select(v => new JsonData(v)).ToList());
+		}
+
+		/// <summary>
+		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
+		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
+		/// </summary>
 		static JsonData StartFriendBattle(Request r)
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
 			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (user == null || !Contains(p.List("friends"), rival) || deck == null) {
 				throw new ApiStatus(160006);
 			}
 			var q = p.Data["quest"];
@@ -783,13 +995,29 @@ namespace GameServer
 			row["status"] = Status(p, 0);
 			var info = new JsonData();
 			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
 			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
+			var data = new JsonData();
+			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
+				var c = new JsonData();
+				c["index"] = i.ToString();
+				c["chrMstID"] = int.Parse((string)m["mstId"]);
+				c["level"] = (int)m["level"];
+				return c;
+			}).ToList());
+			var leader = new JsonData();
+			leader["index"] = "0";
+			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
+			leader["weaponType"] = "1";
+			data["RivalSetting"] = Rows(new[] { leader });
+			row["QuestData"] = data;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 
@@ -820,6 +1048,26 @@ namespace GameServer
 			status["money"] = money;
 			status["level"] = (int)p.Profile["level"];
 			return status;
+		}
+
+		// ===== J19 =====
+
+		/// <summary>
+		/// Receives the present present_id: its contents go into the player's cards, items or balance (Grant) and it
+		/// leaves the box; answers the presents left. One not in the box: data_status 170001.
+		/// </summary>
+		static JsonData ReceivePresent(Request r)
+		{
+			var box = r.Player.List("presents");
+			var present = box.Cast<JsonData>().FirstOrDefault(x => (string)x["index"] == r["present_id"]);
+			if (present == null) {
+				throw new ApiStatus(170001, true);
+			}
+			foreach (JsonData x in present["present"]) {
+				Grant(r.Player, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);
+			}
+			r.Player.Data["presents"] = Rows(box.Cast<JsonData>().Where(x => x != present));
+			return r.Player.Data["presents"];
 		}
 
 		// ===== J20 =====
@@ -866,6 +1114,164 @@ namespace GameServer
 			return row;
 		}
 
+		// ===== J21 =====
+
+		/// <summary>
+		/// The missions with their progress, counted from the player's state: a mission's "count" names what it
+		/// counts (cards, friends, login days, level), up to its goal.
+		/// </summary>
+		static JsonData MissionDetail(Request r)
+		{
+			var p = r.Player;
+			var counts = new Dictionary<string, int> {
+				{ "cards", p.List("monsters").Count },
+				{ "friends", p.List("friends").Count },
+				{ "login_days", (int)p.Data["login_bonus"]["days"] },
+				{ "level", (int)p.Profile["level"] },
+			};
+			return Rows(p.List("missions").Cast<JsonData>().Select(m => {
+				var row = new JsonData();
+				var goal = (int)m["goal"];
+				var progress = Math.Min(goal, counts[(string)m["count"]]);
+				row["index"] = (string)m["index"];
+				row["title"] = (string)m["title"];
+				row["description"] = (string)m["description"];
+				row["progress"] = progress;
+				row["goal"] = goal;
+				row["cleared"] = progress >= goal;
+				row["reward"] = m["reward"];
+				return row;
+			}));
+		}
+
+		// ===== J22 =====
+
+		/// <summary>The most of one item a player may hold.</summary>
+		const int MAX_ITEM = 99;
+
+		/// <summary>
+		/// Buys product shop_product_id: takes its price in stones (costType 1; free ones first), gives its card
+		/// (category 1) or item (category 2) and records the use. Answers the product; with a refusal it also
+		/// carries data_status: 271001 max_item, 271002 max_inventory, 271011 cost_short, 271012 limit_buy_item.
+		/// An unknown product answers no row.
+		/// </summary>
+		static JsonData BuyShopItem(Request r)
+		{
+			var p = r.Player;
+			var product = p.List("shop_products").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
+			if (product == null) {
+				return Rows(new JsonData[0]);
+			}
+			if (!p.Data.ContainsKey("shop_bought")) {
+				p.Data["shop_bought"] = new JsonData();
+				p.Data["shop_bought"].SetJsonType(JsonType.Object);
+			}
+			var bought = p.Data["shop_bought"];
+			var key = product["id"].ToString();
+			int times = bought.ContainsKey(key) ? (int)bought[key] : 0;
+			int count = (int)product["count"], price = (int)product["price"];
+			var itemId = product["itemId"].ToString();
+			int status = 0;
+			if ((int)product["limit"] > 0 && times >= (int)product["limit"]) {
+				status = 271012;
+			} else if ((int)product["category"] == 1 && p.List("monsters").Count + count > (int)p.Profile["maxInventory"]) {
+				status = 271002;
+			} else if ((int)product["category"] == 2 && p.List("items").Cast<JsonData>().Where(x => (string)x["item_id"] == itemId).Sum(x => (int)x["num"]) + count > MAX_ITEM) {
+				status = 271001;
+			} else if ((int)product["costType"] != 1 || Stones(p) < price) {
+				status = 271011;
+			}
+			if (status != 0) {
+				throw new ApiStatus(status, true) { Result = product };
+			}
+			int paid = (int)p.Profile["paidPoint"];
+			UseStones(p, price);
+			Grant(p, (int)product["category"], itemId, count);
+			bought[key] = times + 1;
+			var used = new JsonData();
+			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			used["itemName"] = product["name"];
+			used["paidPoint"] = paid - (int)p.Profile["paidPoint"];
+			used["freePoint"] = price - (int)used["paidPoint"];
+			p.List("point_used_history").Add(used);
+			return product;
+		}
+
+		/// <summary>The stones held (free, paid) and how many rows each stone history holds.</summary>
+		static JsonData StoneStatus(Player p)
+		{
+			var row = new JsonData();
+			row["RestPointFree"] = (int)p.Profile["freePoint"];
+			row["RestPointPaid"] = (int)p.Profile["paidPoint"];
+			row["RowCountPointGetPaid"] = p.List("point_get_history").Count;
+			row["RowCountPointUsed"] = p.List("point_used_history").Count;
+			return row;
+		}
+
+		/// <summary>A page of a stone history, newest first: limit rows from offset.</summary>
+		static JsonData HistoryPage(Request r, string key)
+		{
+			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
+		}
+
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
 		// ===== J26 =====
 
 		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
@@ -877,6 +1283,540 @@ namespace GameServer
 			}
 			r.Player.Data["push_notification"] = v;
 			return Rows(new JsonData[0]);
+		}
+
+		// ===== J23 =====
+
+		/// <summary>Now in Japan time, the server's time.</summary>
+		static DateTime Jst { get { return DateTime.UtcNow.AddHours(9); } }
+
+		/// <summary>A date as the client reads it (MyDateTime).</summary>
+		static JsonData Date(DateTime jst)
+		{
+			var d = new JsonData();
+			d["date"] = jst.ToString("yyyy-MM-dd HH:mm:ss");
+			d["timezone_type"] = 3;
+			d["timezone"] = "Asia/Tokyo";
+			return d;
+		}
+
+		/// <summary>The district timer: the current period began on the hour, the next begins on the next hour; BP.</summary>
+		static JsonData PvpTimer(Player p)
+		{
+			var row = new JsonData();
+			var hour = Jst.Date.AddHours(Jst.Hour);
+			row["currentDistrictTimerId"] = (int)p.Data["pvp"]["timerId"];
+			row["nextDistrictTimerId"] = (int)p.Data["pvp"]["timerId"] + 1;
+			row["currentDistrictTimerStartDate"] = Date(hour);
+			row["nextDistrictTimerStartDate"] = Date(hour.AddHours(1));
+			row["secondsToNextDistrictTimer"] = (int)(hour.AddHours(1) - Jst).TotalSeconds;
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			return row;
+		}
+
+		static JsonData District(Player p, string id)
+		{
+			return p.Data["pvp"]["districts"].Cast<JsonData>().FirstOrDefault(d => (string)d["districtId"] == id);
+		}
+
+		/// <summary>
+		/// The district map: the timer and BP, the districts with the player's progress, the number cleared, and the
+		/// suppression dialog of the last boss beaten (shown once).
+		/// </summary>
+		static JsonData GetPvpDistrictList(Request r)
+		{
+			var p = r.Player;
+			var pvp = p.Data["pvp"];
+			var row = PvpTimer(p);
+			row["survivalModeStatus"] = 0;
+			row["rankingOpenFlag"] = true;
+			row["rankingDeadlineDate"] = Date(Jst.Date.AddDays(7));
+			row["currentRankingId"] = (int)p.Data["pvp24"]["rankingId"];
+			row["userClearDistrictCount"] = pvp["districts"].Cast<JsonData>().Count(d => (int)d["userProgressType"] == 2);
+			foreach (var k in new[] { "dialog", "bossArrival" }) {
+				row[k == "dialog" ? "dialogFlag" : "bossArrivalDialogFlag"] = pvp[k] != null;
+				if (pvp[k] != null) {
+					row[k == "dialog" ? "dialog" : "bossArrivalDialog"] = pvp[k];
+				}
+			}
+			row["completionDialogFlag"] = false;
+			row["districtList"] = JsonMapper.ToObject(pvp["districts"].ToJson());
+			pvp["dialog"] = null;
+			pvp["bossArrival"] = null;
+			return row;
+		}
+
+		/// <summary>A player of the users list as a rival (profile, leader card, deck level).</summary>
+		static JsonData Rival(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			row["inventoryLeader"]["inventoryId"] = int.Parse((string)u["inventoryLeader"]["mstId"]);
+			row["deckAvarageLevel"] = (int)u["inventoryLeader"]["level"];
+			return row;
+		}
+
+		/// <summary>The helpers for a battle: friends first (type 2, 20 friend points), then the other players (type 1, 5).</summary>
+		static JsonData QuestCooper(Request r)
+		{
+			var p = r.Player;
+			return Rows(p.List("users").Cast<JsonData>().OrderBy(u => Contains(p.List("friends"), (string)u["gameuserId"]) ? 0 : 1).Select(u => {
+				var row = Rival(u);
+				bool friend = Contains(p.List("friends"), (string)u["gameuserId"]);
+				row["type"] = friend ? 2 : 1;
+				row["point"] = friend ? 20 : 5;
+				row["timeAgoString"] = "1時間前";
+				return row;
+			}).ToList());
+		}
+
+		/// <summary>A PvP start (stamina_type 2): a start id for the BP call and the battle; the stage is the mode's start call's.</summary>
+		static JsonData PublishPvpStart(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = string.Empty;
+			q["instanceId"] = 0;
+			var row = new JsonData();
+			row["startId"] = (string)q["startId"];
+			return row;
+		}
+
+		/// <summary>
+		/// Takes the BP of a PvP battle (server.pvp_cost) for the published start (start_id): 160009 another start,
+		/// 160004 not enough BP (the client offers the recovery before, so this is the server's own check).
+		/// </summary>
+		static JsonData UseBp(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			var prof = r.Player.Profile;
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			int cost = (int)r.Player.Data["server"]["pvp_cost"];
+			if ((int)prof["pvpStamina"] < cost) {
+				throw new ApiStatus(160004);
+			}
+			prof["pvpStamina"] = (int)prof["pvpStamina"] - cost;
+			var row = new JsonData();
+			row["pvpStamina"] = (int)prof["pvpStamina"];
+			return row;
+		}
+
+		/// <summary>
+		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
+		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// </summary>
+		static JsonData PvpQuestStart(Request r, string mode)
+		{
+			var p = r.Player;
+			var q = p.Data["quest"];
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			var district = mode.StartsWith("23") ? District(p, r["district_id"]) : null;
+			if (mode.StartsWith("23") && district == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var rival = User(p, r["rival_gameuser_id"] ?? string.Empty) ?? p.List("users")[0];
+			var battle = new JsonData();
+			battle["mode"] = mode;
+			battle["district"] = r["district_id"] ?? string.Empty;
+			battle["quest"] = r.Int("quest_id");
+			battle["rival"] = (string)rival["gameuserId"];
+			q["pvp"] = battle;
+			q["instanceId"] = NewInstance(p);
+			var row = PvpTimer(p);
+			row["instanceId"] = (int)q["instanceId"];
+			var quest = new JsonData();
+			quest["questId"] = r.Int("quest_id").ToString();
+			quest["rival"] = Rival(rival);
+			row["QuestData"] = quest;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
+			var helper = User(p, r["helper_id"] ?? string.Empty);
+			if (helper != null) {
+				row["helperList"] = Rival(helper);
+			}
+			if (district != null) {
+				row["userCurrentProgress"] = (int)district["userProgress"];
+				row["districtTotalProgress"] = (int)district["totalProgress"];
+			}
+			return row;
+		}
+
+		/// <summary>The PvP battle of instance_id (160002 none), taken off the quest state.</summary>
+		static JsonData EndPvpBattle(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((int)q["instanceId"] == 0 || r["instance_id"] != q["instanceId"].ToString() || !q.ContainsKey("pvp") || q["pvp"] == null) {
+				throw new ApiStatus(160002);
+			}
+			var battle = q["pvp"];
+			q["pvp"] = null;
+			q["instanceId"] = 0;
+			q["startId"] = string.Empty;
+			var prof = r.Player.Profile;
+			bool won = r.Int("battle_result", 1) == 1;
+			prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] = (int)prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] + 1;
+			return battle;
+		}
+
+		/// <summary>
+		/// End of a district battle (battle_result 1 won). A won stage battle moves the district on by one rival; the
+		/// last one opens its boss (the map's boss arrival dialog). A won boss battle clears the district: the boss and
+		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next.
+		/// A win pays server.pvp_money. status = {exp, money (gained), level}.
+		/// </summary>
+		static JsonData PvpQuestEnd(Request r)
+		{
+			var p = r.Player;
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			var district = District(p, (string)battle["district"]);
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			if (won && (string)battle["mode"] == "23ghost" && (int)district["userProgressType"] == 0) {
+				district["userProgress"] = (int)district["userProgress"] + 1;
+				if ((int)district["userProgress"] >= (int)district["totalProgress"]) {
+					district["userProgressType"] = 1;
+					var arrival = new JsonData();
+					arrival["districtNumber"] = (int)district["number"];
+					arrival["type"] = 1;
+					p.Data["pvp"]["bossArrival"] = arrival;
+				}
+			}
+			if (won && (string)battle["mode"] == "23boss") {
+				int index = district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf((int)battle["quest"]);
+				var boss = district["bossEnemyList"][Math.Max(index, 0)];
+				boss["clearCount"] = (int)boss["clearCount"] + 1;
+				district["clearCount"] = (int)district["clearCount"] + 1;
+				district["userProgressType"] = 2;
+				int honor = (int)district["honorId"], bonus = (int)p.Data["pvp"]["clear_bonus"];
+				if (!p.Profile["honorIdList"].Cast<JsonData>().Any(h => (int)h == honor)) {
+					p.Profile["honorIdList"].Add(honor);
+				}
+				Grant(p, 4, "0", bonus);
+				var dialog = new JsonData();
+				dialog["districtNumber"] = (int)district["number"];
+				dialog["type"] = 1;
+				dialog["honorId"] = honor;
+				dialog["paidPoint"] = bonus;
+				dialog["difficultyType"] = 0;
+				dialog["clearCount"] = (int)district["clearCount"];
+				p.Data["pvp"]["dialog"] = dialog;
+			}
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		// ===== J24 =====
+
+		/// <summary>The player's rank this month: 1 + the players with more points; 0 (out of the ranking) without points.</summary>
+		static int SurvivalRank(Player p, string list, int point)
+		{
+			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
+		}
+
+		/// <summary>The first reward row of the list (key: rank "upperRank"/"lowerRank", or points "achievePoint") the player has not reached yet.</summary>
+		static JsonData NextReward(JsonData rows, Func<JsonData, bool> reached)
+		{
+			return rows.Cast<JsonData>().FirstOrDefault(x => !reached(x));
+		}
+
+		/// <summary>
+		/// The survival top: ranking open, BP, the month's and the total points, the rank, wins and losses, the deadline
+		/// (the month's end), the boss gauge (pvp24.gauge, down pvp24.down_per_sec a second since it last moved) and an
+		/// arrived boss, the next prizes, and the prize dialogs (shown once).
+		/// </summary>
+		static JsonData GetPvpSurvivalTop(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			int point = (int)s["point"];
+			var row = new JsonData();
+			row["rankingOpenFlag"] = true;
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			var boss = s["boss"];
+			row["isBossArrival"] = boss != null;
+			if (boss != null) {
+				row["arrivalBossEndDate"] = boss["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)boss["part_id"];
+				row["arrivalBossRankingPoint"] = (int)boss["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(boss["setting"].ToJson());
+			}
+			var rewards = s["rewards"];
+			int rank = SurvivalRank(p, "ranking", point);
+			var info = new JsonData();
+			info["currentUserRank"] = rank;
+			info["currentUserPoint"] = point;
+			info["totalUserPoint"] = (int)s["total"];
+			var nextRank = NextReward(rewards["rewardRankList"], x => rank > 0 && rank <= (int)x["lowerRank"]) ?? rewards["rewardRankList"][0];
+			var rankInfo = new JsonData();
+			rankInfo["rank"] = (int)nextRank["lowerRank"];
+			rankInfo["reward"] = nextRank["reward"];
+			info["nextRankRewardInfo"] = rankInfo;
+			foreach (var k in new[] { new[] { "nextPeriodPointRewardInfo", "rewardMonthlyRpList", "point" }, new[] { "nextTotalPointRewardInfo", "rewardTotalRpList", "total" } }) {
+				var next = NextReward(rewards[k[1]], x => (int)s[k[2]] >= (int)x["achievePoint"]);
+				if (next != null) {
+					var pointInfo = new JsonData();
+					pointInfo["point"] = (int)next["achievePoint"];
+					pointInfo["reward"] = next["reward"];
+					info[k[0]] = pointInfo;
+				}
+			}
+			var period = new JsonData();
+			period["point"] = point;
+			period["rank"] = rank;
+			period["wonCount"] = (int)s["won"];
+			period["lostCount"] = (int)s["lost"];
+			period["consecutiveWon"] = (int)s["streak"];
+			period["distinctHonorCount"] = p.Profile["honorIdList"].Count;
+			var month = new DateTime(Jst.Year, Jst.Month, 1).AddMonths(1).AddSeconds(-1);
+			period["deadlineDate"] = Date(month);
+			info["currentPeriodInfo"] = period;
+			row["rankingInfo"] = info;
+			row["dialogFlag"] = s["dialogs"].Count > 0;
+			row["dialogList"] = JsonMapper.ToObject(s["dialogs"].ToJson());
+			s["dialogs"].Clear();
+			return row;
+		}
+
+		/// <summary>
+		/// The points of a won survival battle against a rival: 10, and 5 more for each win in a row before it, at most 30.
+		/// </summary>
+		static int SurvivalPoint(int streak)
+		{
+			return Math.Min(10 + 5 * streak, 30);
+		}
+
+		/// <summary>
+		/// End of a survival battle (battle_result 1 won). A won rival battle adds SurvivalPoint(wins in a row) to the
+		/// month's and the total points and pvp24.gauge_step to the boss gauge; a full gauge (100) brings the boss for
+		/// pvp24.boss_minutes. A won boss battle adds the boss's points and sends the boss away. A loss ends the row.
+		/// A win pays server.pvp_money.
+		/// </summary>
+		static JsonData Pvp24QuestEnd(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			int add = 0;
+			if (won && (string)battle["mode"] == "24boss" && s["boss"] != null) {
+				add = (int)s["boss"]["ranking_point"];
+				s["boss"] = null;
+			} else if (won) {
+				add = SurvivalPoint((int)s["streak"]);
+				double gauge = Math.Max(0, (double)s["gauge"] - (int)(Jst - DateTime.Parse((string)s["gauge_date"]["date"])).TotalSeconds * (double)s["down_per_sec"]) + (double)s["gauge_step"];
+				if (gauge >= 100 && s["boss"] == null) {
+					var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+					boss["arrival_end_date"] = Date(Jst.AddMinutes((int)s["boss_minutes"]));
+					s["boss"] = boss;
+					gauge = 0;
+				}
+				s["gauge"] = Math.Min(gauge, 100);
+				s["gauge_date"] = Date(Jst);
+			}
+			s[won ? "won" : "lost"] = (int)s[won ? "won" : "lost"] + 1;
+			s["streak"] = won ? (int)s["streak"] + 1 : 0;
+			s["point"] = (int)s["point"] + add;
+			s["total"] = (int)s["total"] + add;
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["addRankingPoint"] = add;
+			row["monthlyRankingPointAfter"] = (int)s["point"];
+			row["totalRankingPointAfter"] = (int)s["total"];
+			row["isBossArrival"] = s["boss"] != null;
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			if (s["boss"] != null) {
+				row["arrivalBossEndDate"] = s["boss"]["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)s["boss"]["part_id"];
+				row["arrivalBossRankingPoint"] = (int)s["boss"]["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(s["boss"]["setting"].ToJson());
+			}
+			return row;
+		}
+
+		/// <summary>
+		/// A ranking list (list: this month's or last month's other players, with the player when it has points), ranked
+		/// by points: neighbor = the players from two above to two below the player, else the highest ten.
+		/// </summary>
+		static JsonData RankingList(Player p, string list, bool neighbor)
+		{
+			var s = p.Data["pvp24"];
+			int point = list == "ranking" ? (int)s["point"] : (int)s["point_pre"];
+			var me = new JsonData();
+			me["gameuserId"] = (string)p.Account["gameuser_id"];
+			me["nickname"] = (string)p.Profile["nickname"];
+			me["point"] = point;
+			var rows = s[list].Cast<JsonData>().Concat(point > 0 ? new[] { me } : new JsonData[0]).OrderByDescending(x => (int)x["point"]).ToList();
+			int at = rows.IndexOf(me);
+			var shown = neighbor ? rows.Skip(Math.Max(0, at - 2)).Take(5) : rows.Take(10);
+			var row = new JsonData();
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["rankingOpenFlag"] = true;
+			row["rankingCalculatedDate"] = Date(Jst);
+			row["userNickname"] = (string)p.Profile["nickname"];
+			row["userRankingPoint"] = point;
+			row["userRank"] = SurvivalRank(p, list, point);
+			row["rankingList"] = Rows(shown.Select(x => {
+				var e = new JsonData();
+				e["gameuserId"] = (string)x["gameuserId"];
+				e["nickname"] = (string)x["nickname"];
+				e["rankingPoint"] = (int)x["point"];
+				e["rank"] = 1 + rows.Count(y => (int)y["point"] > (int)x["point"]);
+				var u = User(p, (string)x["gameuserId"]);
+				e["honorIdList"] = u != null ? u["honorIdList"] : p.Profile["honorIdList"];
+				e["leaderInventoryId"] = u != null ? (string)u["inventoryLeader"]["mstId"] : string.Empty;
+				return e;
+			}).ToList());
+			return row;
+		}
+
+		/// <summary>Sets the arrived boss by hand (part_id, quest_id, boss_hp; arrival_end_date YYYYmmddHHiiss, else boss_minutes from now).</summary>
+		static JsonData FixPvpSurvivalBossArrival(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+			if (r.Has("part_id")) boss["part_id"] = r.Int("part_id");
+			if (r.Has("quest_id")) boss["setting"]["questId"] = r.Int("quest_id");
+			DateTime end;
+			boss["arrival_end_date"] = Date(DateTime.TryParseExact(r["arrival_end_date"] ?? string.Empty, "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out end) ? end : Jst.AddMinutes((int)s["boss_minutes"]));
+			s["boss"] = boss;
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["part_id"] = (int)boss["part_id"];
+			row["quest_id"] = (int)boss["setting"]["questId"];
+			row["type"] = r.Int("type");
+			row["boss_hp"] = r.Int("boss_hp");
+			row["arrived_date"] = Date(Jst);
+			row["arrival_end_date"] = boss["arrival_end_date"];
+			return row;
+		}
+
+		/// <summary>Sets the boss gauge by hand (boss_arrival_percent, from now on).</summary>
+		static JsonData FixPvpSurvivalProgress(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			double percent;
+			s["gauge"] = double.TryParse(r["boss_arrival_percent"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? Math.Min(Math.Max(percent, 0), 100) : (double)s["gauge"];
+			s["gauge_date"] = Date(Jst);
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["difficulty_point"] = double.TryParse(r["difficulty_point"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? percent : 0;
+			row["boss_arrival_percent"] = (double)s["gauge"];
+			row["percent_last_downed_date"] = s["gauge_date"];
+			return row;
+		}
+
+		// ===== J27 =====
+
+		/// <summary>
+		/// A serial code (cp_id, code) of the state's serial_codes. Data statuses: 100006 a code that is no code (not 1-16
+		/// letters or digits), 250001 unknown code, 250003 a code of another campaign, 250002 the code's time is over,
+		/// 250005 the code was used, 250004 the player has used a code of this campaign. Else the code is used, its reward
+		/// goes to the present box and the answer names it.
+		/// </summary>
+		static JsonData SerialCode(Request r)
+		{
+			var p = r.Player;
+			var code = r["code"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(code, "^[0-9A-Za-z]{1,16}$")) {
+				throw new ApiStatus(BAD_PARAM, true);
+			}
+			var row = p.List("serial_codes").Cast<JsonData>().FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
+			if (row == null) {
+				throw new ApiStatus(250001, true);
+			}
+			if ((string)row["cp_id"] != r.Int("cp_id").ToString()) {
+				throw new ApiStatus(250003, true);
+			}
+			if (string.CompareOrdinal((string)row["closedate"], DateTime.Now.ToString("yyyyMMddHHmm")) < 0) {
+				throw new ApiStatus(250002, true);
+			}
+			if ((bool)row["used"]) {
+				throw new ApiStatus(250005, true);
+			}
+			if (Contains(p.List("serial_campaigns_used"), (string)row["cp_id"])) {
+				throw new ApiStatus(250004, true);
+			}
+			row["used"] = true;
+			p.List("serial_campaigns_used").Add((string)row["cp_id"]);
+			AddPresent(p, "Serial code " + code, row["reward"]);
+			var result = new JsonData();
+			result["itemId"] = row["reward"]["itemId"].ToString();
+			result["category"] = row["reward"]["category"].ToString();
+			result["count"] = row["reward"]["count"].ToString();
+			return Rows(new[] { result });
+		}
+
+		/// <summary>Puts a reward ({category, itemId, count}) in the present box, to be taken within a year.</summary>
+		static void AddPresent(Player p, string param, JsonData reward)
+		{
+			var presents = p.List("presents");
+			int id = presents.Cast<JsonData>().Select(x => (int)x["presentId"]).DefaultIfEmpty(0).Max() + 1;
+			var item = new JsonData();
+			item["category"] = (int)reward["category"];
+			item["itemId"] = (int)reward["itemId"];
+			item["itemKey"] = reward["itemId"].ToString();
+			item["count"] = (int)reward["count"];
+			Func<DateTime, JsonData> date = d => { var j = new JsonData(); j["date"] = d.ToString("yyyy-MM-dd HH:mm:ss"); j["timezone_type"] = 3; j["timezone"] = "Asia/Tokyo"; return j; };
+			var present = new JsonData();
+			present["index"] = id.ToString();
+			present["presentId"] = id;
+			present["param"] = param;
+			present["present"] = Rows(new[] { item });
+			present["receiveDate"] = date(DateTime.Now);
+			present["receiveLimitDate"] = date(DateTime.Now.AddYears(1));
+			presents.Add(present);
+		}
+
+		// ===== J28 =====
+
+		/// <summary>
+		/// A social link (social_type, create_date in Unix seconds): the first of each type gives the state's
+		/// social_reward (straight to the player) and the answer lists it; a later one gives nothing.
+		/// </summary>
+		static JsonData SocialLinkage(Request r)
+		{
+			var p = r.Player;
+			var type = r.Int("social_type").ToString();
+			if (!r.Has("create_date")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var given = new List<JsonData>();
+			if (!Contains(p.List("social_linked"), type)) {
+				p.List("social_linked").Add(type);
+				var reward = p.Data["social_reward"];
+				Grant(p, (int)reward["category"], reward["itemId"].ToString(), (int)reward["count"]);
+				given.Add(reward);
+			}
+			var row = new JsonData();
+			row["present"] = Rows(given);
+			return Rows(new[] { row });
 		}
 
 		// ===== points (stamina recovery, continue) =====
