@@ -87,6 +87,7 @@ public class MonsterHenseiList : TrnMonsterListBase
 		if (removeCard != null) {
 			NGUITools.SetActive(removeCard, selectMode == SelectMode.OnceSelect && mj != null);
 		}
+		UpdateList();
 		UpdateCost();
 	}
 

@@ -124,7 +124,7 @@ namespace GameServer
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
 			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
-			Handlers["TrnMonster"] = Session(r => r.Player.List("monsters"));
+			Handlers["TrnMonster"] = Session(TrnMonster);
 			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
 			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
 			Handlers["TrnMonsterLibrary"] = Session(r => r.Player.List("monster_library"));
@@ -783,6 +783,20 @@ namespace GameServer
 		}
 
 		// ===== J10, J14 =====
+
+		/// <summary>The owned monsters; a card without skill ids gets its master's (leader skill, active skill at level 1).</summary>
+		static JsonData TrnMonster(Request r)
+		{
+			foreach (JsonData m in r.Player.List("monsters")) {
+				JsonData mst;
+				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
+					m["leader_s_id"] = (string)mst["chara_leader_s_id"];
+					m["active_s_id"] = (string)mst["chara_sp_s_id"];
+					m["active_s_lv"] = 1;
+				}
+			}
+			return r.Player.List("monsters");
+		}
 
 		static JsonData Deck(Request r)
 		{

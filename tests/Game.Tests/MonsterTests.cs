@@ -13,7 +13,37 @@ using Xunit.Abstractions;
 public class MonsterTests : GameTest
 {
 	readonly ITestOutputHelper output;
-	public MonsterTests(ITestOutputHelper output) { this.output = output; }
+	public MonsterTests(ITestOutputHelper output)
+	{
+		this.output = output;
+		// The frames a test runs repeat another's, so a press left from an earlier test could fall on the same frame
+		// number and be taken for a second one (NGUI events run once a frame).
+		UIEventTrigger.lastExecute.Clear();
+	}
+
+	/// <summary>
+	/// The program's start with more cards on the server stand-in than the seed's two (which stand in decks):
+	/// Toma (3, level 3), Kiri (4, locked), Ayame (5, level 1, Ayame's awake key), a second equipment (2) and a
+	/// ghoul awake seal; the player has read the monster menu's tutorials (team edit, strengthening, evolution,
+	/// arousal), which the seed leaves unread.
+	/// </summary>
+	static void EnterLobbyWithCards()
+	{
+		GameServer.Server.Start();
+		GameServer.Player p = GameServer.Server.State;
+		for (int i = (int)Define.eTutorialID.hensei; i <= (int)Define.eTutorialID.arousal; i++) {
+			p.Data["playlog"]["TUTORIAL_" + i] = (int)Define.eTutorialState.READED;
+		}
+		foreach (string row in new[] {
+			"{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 3, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}",
+			"{\"index\": \"4\", \"userInventoryId\": 4, \"inventoryId\": 4, \"mstId\": \"100003\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": true, \"isNew\": false}",
+			"{\"index\": \"5\", \"userInventoryId\": 5, \"inventoryId\": 5, \"mstId\": \"100001\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}" }) {
+			p.List("monsters").Add(LitJson.JsonMapper.ToObject(row));
+		}
+		p.List("equips").Add(LitJson.JsonMapper.ToObject("{\"index\": \"2\", \"userEquipId\": 2, \"equipId\": \"2\", \"mstId\": \"200003\", \"level\": 2, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0}"));
+		p.List("items").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"item_id\": \"300004\", \"category\": 3, \"num\": 1}"));
+		EnterLobby();
+	}
 
 	/// <summary>From the lobby: footer Monsters, then the menu's button of that name, until the screen of state T shows.</summary>
 	static void OpenMenu<T>(string button) where T : ILocationLoaderOnState
@@ -51,7 +81,7 @@ public class MonsterTests : GameTest
 	[Fact]
 	public void J14_SaleShowsTheTotalSellsTheChosenCardAndAddsTheMoney()
 	{
-		EnterLobby();
+		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterSale>("sale");
 		Lobby_MonsterSale screen = LocationEntityBase<Lobby_MonsterSale>.getInstance();
 
@@ -78,7 +108,7 @@ public class MonsterTests : GameTest
 	[Fact]
 	public void SaleExcludesDeckMembersAndLockedCardsAndTheServerRefusesThem()
 	{
-		EnterLobby();
+		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterSale>("sale");
 		Lobby_MonsterSale screen = LocationEntityBase<Lobby_MonsterSale>.getInstance();
 		MonsterSaleListBottomMenu bottom = screen.GetComponentInChildren<MonsterSaleListBottomMenu>();
@@ -99,5 +129,97 @@ public class MonsterTests : GameTest
 			LoadJsons_SellInventory sell = Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
 			Assert.Contains(id, ServerIds("monsters", "userInventoryId"));
 		}
+	}
+
+	static int[] DeckMembers(int deckId)
+	{
+		LitJson.JsonData deck = GameServer.Server.State.List("decks").Cast<LitJson.JsonData>().First(d => (int)d["deckId"] == deckId);
+		return deck["deckDataList"].Cast<LitJson.JsonData>().Select(v => (int)v).Take(3).ToArray();
+	}
+
+	/// <summary>Team edit from the footer, its team page ("menu") up with the main team's leader.</summary>
+	static Lobby_MonsterHensei OpenHensei()
+	{
+		OpenMenu<LLState_Lobby_MonsterHensei>("team");
+		Lobby_MonsterHensei screen = LocationEntityBase<Lobby_MonsterHensei>.getInstance();
+		LLState_Lobby_MonsterHensei state = Frame.getAdditionStateInstance<LLState_Lobby_MonsterHensei>();
+		Assert.True(EngineLoop.RunUntil(() => !state.requestGetDeck && Label(Member(screen, "leader").transform, "Lv") == "Lv.10", 600));
+		return screen;
+	}
+
+	/// <summary>Taps a member's card of the team page and waits for the monster list.</summary>
+	static MonsterHenseiList TapMember(Lobby_MonsterHensei screen, string member)
+	{
+		UICamera.Tap(Member(screen, member));
+		MonsterHenseiList list = screen.GetComponentsInChildren<MonsterHenseiList>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => list.gameObject.activeInHierarchy, 600));
+		EngineLoop.RunFrames(5);
+		return list;
+	}
+
+	static GameObject Member(Lobby_MonsterHensei screen, string member)
+	{
+		return screen.transform.Find("hensei_root/menu/team_info/" + member + "/UI_parts_card").gameObject;
+	}
+
+	[Fact]
+	public void J10_TeamEditShowsTheDeckPutsACardInASlotAndSavesItAndTheMainDeck()
+	{
+		EnterLobbyWithCards();
+		Lobby_MonsterHensei screen = OpenHensei();
+		MonsterHenseiListCostMenu cost = screen.GetComponentInChildren<MonsterHenseiListCostMenu>();
+		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
+		Assert.Equal("18/65", Label(cost, "cost_Label"));
+		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
+
+		// The leader's slot takes Toma: the list opens, a tap puts him in and the deck is saved.
+		MonsterHenseiList list = TapMember(screen, "leader");
+		UICamera.Tap(Card(list, 3).gameObject);
+		Assert.True(EngineLoop.RunUntil(() => DeckMembers(1)[0] == 3, 600));
+		Assert.Equal(new[] { 3, 2, 0 }, DeckMembers(1));
+		Assert.True(EngineLoop.RunUntil(() => Label(cost, "cost_Label") == "14/65", 600));
+
+		// The next team becomes the main one.
+		UICamera.Tap(Named(screen, "arrow_right"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_main"));
+		Assert.True(EngineLoop.RunUntil(() => (int)GameServer.Server.State.Profile["mainDeckId"] == 2, 600));
+
+		// The random pick fills the team with up to three cards.
+		UICamera.Tap(Named(screen, "btn_selected"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(screen.GetComponentInChildren<MonsterHenseiRandomDialog>().transform.Find("pop_window/btn_right").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => DeckMembers(2).Count(id => id != 0) == 3, 600));
+	}
+
+	[Fact]
+	public void TeamAndEquipmentCostOverTheLimitCannotBeChosen()
+	{
+		EnterLobbyWithCards();
+		Lobby_MonsterHensei screen = OpenHensei();
+		ParameterUserProfile.OwnerProfile.maxDeckCost = 19;
+
+		// Team 1 is Ayame (10) and Renji (8). In the leader's slot Kiri (12) would make 20 of 19, Toma (6) 14.
+		MonsterHenseiList list = TapMember(screen, "leader");
+		Assert.False(Card(list, 4).GetComponent<UIButton>().isEnabled);
+		Assert.True(Card(list, 3).GetComponent<UIButton>().isEnabled);
+		Assert.Equal(20, list.CostWith(Card(list, 4).monsterJoin));
+		UICamera.Tap(Card(list, 4).gameObject);
+		EngineLoop.RunFrames(30);
+		Assert.Equal(new[] { 1, 2, 0 }, DeckMembers(1));
+		UICamera.Tap(Card(list, 3).gameObject);
+		Assert.True(EngineLoop.RunUntil(() => DeckMembers(1)[0] == 3 && Label(Member(screen, "leader").transform, "Lv") == "Lv.3", 600));
+		EngineLoop.RunFrames(5);
+
+		// Toma (an investigator) carries 10 of equipment: the Iron Blade (10) fits his main weapon slot, the Long Spear (35) does not.
+		UICamera.Tap(screen.transform.Find("hensei_root/menu/team_info/leader/main_weapon").gameObject);
+		EngineLoop.RunFrames(5);
+		EquipHenseiList equips = screen.GetComponentInChildren<EquipHenseiList>();
+		Assert.True(equips.gameObject.activeSelf);
+		UICardControll spear = equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 2);
+		Assert.Equal(35, equips.CostWith(spear.equipJoin));
+		Assert.False(spear.GetComponent<UIButton>().isEnabled);
+		UICardControll blade = equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 1);
+		Assert.True(blade.GetComponent<UIButton>().isEnabled);
 	}
 }
