@@ -52,6 +52,9 @@ public class EquipStrengtheningList : TrnEquipListBase
 	public void SetSelectMode(SelectMode mode, Object prefabCard)
 	{
 		selectMode = mode;
+		if (listTopMenu != null && gameObject.activeSelf) {
+			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MaterialSelect ? gameObject : null, "OnDecisionButton");
+		}
 	}
 
 	public void SetBaseUnitData(EquipJoin mj)

@@ -50,6 +50,8 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 
 	void enter()
 	{
+		// The play log (the tutorials read) that Account.isReaded answers from.
+		Account.instance.initPlayLogData();
 		LocationEntityBase<OwnerProfileManager>.LoadLocation(null);
 		LocationEntityBase<MonsterManager>.LoadLocation(null);
 		UtilityAssetBundleLoading.UpdateAndReadyAtDefaultOrTutorial(() => {

@@ -155,6 +155,11 @@ namespace GameServer
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J11 strengthening ---------------------------------------------------------------------
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
+			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
+			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			// --- J13 arousal ---------------------------------------------------------------------------
+			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
+			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["GetFriendList"] = Session(GetFriendList);
 			Handlers["FindFriend"] = Session(FindFriend);
@@ -871,6 +876,115 @@ namespace GameServer
 			row["money"] = (int)p.Profile["money"];
 			row["sellMoney"] = gain;
 			return row;
+		}
+
+		// ===== J11 =====
+
+		/// <summary>The base's level reached with the master's rarity and race ("total_exp" + rare, + 30 for humans and hybrids).</summary>
+		static int LevelOf(JsonData mst, bool monster, int exp)
+		{
+			int rare = monster ? (int)mst["chara_rare"] : (int)mst["rare"] % 10;
+			int race = monster ? (int)mst["chara_race"] : 0;
+			string col = "total_exp" + (race == 2 || race == 4 ? rare + 30 : rare);
+			var table = Master("MstBuildUp");
+			for (int lv = 2; ; lv++) {
+				JsonData row;
+				if (!table.TryGetValue(lv.ToString(), out row) || !row.ContainsKey(col) || (int)row[col] == 0 || (int)row[col] > exp) {
+					return lv - 1;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Strengthening (InventoryCombineCards, EquipCombineCards): feeds material_ids (own cards, not the base, not locked,
+		/// in no deck) and item_ids (one id a use, as many as held) to base_id. The money taken is each material card's
+		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
+		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
+		/// element, +20% for the same card) and each item's exp_base. A material of the base's awake key awakes it once
+		/// (and once more a material awakening). Short money or a bad material: BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData Combine(Request r, string list, string key, string master)
+		{
+			var p = r.Player;
+			bool monster = list == "monsters";
+			var cards = p.List(list).Cast<JsonData>().ToList();
+			var baseCard = cards.FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			int[] ids = r.Ints("material_ids");
+			var fields = monster ? new[] { "deckDataList" } : new[] { "deckEquipDataList", "deckSubEquipDataList" };
+			var inDeck = p.List("decks").Cast<JsonData>().SelectMany(d => fields.SelectMany(f => d[f].Cast<JsonData>().Select(v => (int)v))).ToList();
+			var mats = cards.Where(x => ids.Contains((int)x[key])).ToList();
+			var itemIds = r.Ints("item_ids");
+			var items = p.List("items").Cast<JsonData>().ToList();
+			if (baseCard == null || mats.Count != ids.Distinct().Count() || mats.Contains(baseCard) || mats.Any(x => (x.ContainsKey("locked") && (bool)x["locked"]) || inDeck.Contains((int)x[key]))
+				|| itemIds.GroupBy(i => i).Any(g => !items.Any(it => (string)it["item_id"] == g.Key.ToString() && (int)it["num"] >= g.Count()))
+				|| mats.Count + itemIds.Length == 0) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var baseMst = Master(master)[(string)baseCard["mstId"]];
+			int price = 0, exp = 0, awake = 0;
+			foreach (var m in mats) {
+				var mst = Master(master)[(string)m["mstId"]];
+				int lv = (int)m["level"], awk = Int(m, "awakeCount"), lb = Int(m, "limitbreakCount");
+				price += (int)((long)(int)mst["sell_base"] * (1 + lb * 2) * (10 + awk) * (10 + (lv - 1) * 2) / 100);
+				JsonData row;
+				long expBase = Master("MstBuildUp").TryGetValue(lv.ToString(), out row) && row.ContainsKey("exp") ? (int)row["exp"] : 0;
+				long attr = monster && (int)baseMst["chara_element"] != 0 && (int)baseMst["chara_element"] == (int)mst["chara_element"] ? 12 : 10;
+				long chara = monster && (string)m["mstId"] == (string)baseCard["mstId"] ? 12 : 10;
+				exp += (int)((1 + lb * 5) * (100 + (lv - 1) * 5) * (10 + awk * 2) * attr * chara * expBase / 100000);
+				if (baseMst.ContainsKey("awake_key") && mst.ContainsKey("awake_key") && (string)baseMst["awake_key"] != "" && (string)baseMst["awake_key"] == (string)mst["awake_key"]) {
+					awake += 1 + awk;
+				}
+			}
+			exp += itemIds.Sum(i => Master("ItemData").ContainsKey(i.ToString()) ? (int)Master("ItemData")[i.ToString()]["exp_base"] : 0);
+			if ((int)p.Profile["money"] < price) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			p.Profile["money"] = (int)p.Profile["money"] - price;
+			foreach (var g in itemIds.GroupBy(i => i)) {
+				var it = items.First(x => (string)x["item_id"] == g.Key.ToString());
+				it["num"] = (int)it["num"] - g.Count();
+			}
+			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
+			Keep(p.List(list), cards.Except(mats));
+			baseCard["exp"] = (int)baseCard["exp"] + exp;
+			baseCard["level"] = Math.Max((int)baseCard["level"], LevelOf(baseMst, monster, (int)baseCard["exp"]));
+			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + awake;
+			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			result["success"] = 0;
+			return result;
+		}
+
+		static void Keep(JsonData list, IEnumerable<JsonData> rows)
+		{
+			var keep = rows.ToList();
+			list.Clear();
+			keep.ForEach(x => list.Add(x));
+		}
+
+		// ===== J13 =====
+
+		/// <summary>
+		/// Arousal (InventoryAwakeItem, EquipAwakeItem): uses use_count of the held awake item item_id on base_id, whose awake
+		/// count goes up by one. Too few items held (or none asked for): BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData AwakeItem(Request r, string list, string key)
+		{
+			var p = r.Player;
+			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			var item = p.List("items").Cast<JsonData>().FirstOrDefault(x => (string)x["item_id"] == r.Int("item_id").ToString());
+			int use = r.Int("use_count");
+			if (baseCard == null || item == null || use <= 0 || (int)item["num"] < use) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			item["num"] = (int)item["num"] - use;
+			Keep(p.List("items"), p.List("items").Cast<JsonData>().Where(x => (int)x["num"] > 0));
+			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + 1;
+			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			return result;
 		}
 
 		// ===== J17 =====

@@ -222,4 +222,40 @@ public class MonsterTests : GameTest
 		UICardControll blade = equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 1);
 		Assert.True(blade.GetComponent<UIButton>().isEnabled);
 	}
+
+	[Fact]
+	public void J11_StrengtheningTakesTheMaterialAndMoneyAndShowsTheNewLevelAndAbility()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		MonsterStrengtheningList list = screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First();
+		int money = (int)GameServer.Server.State.Profile["money"];
+
+		// Ayame (5, level 1) is the base, Toma (level 3) the material.
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 3).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		MonsterStrengtheningExecution execution = screen.GetComponentInChildren<MonsterStrengtheningExecution>();
+		Assert.True(execution.gameObject.activeSelf);
+		Assert.Equal("Ayame", Label(execution, "name_Label"));
+		Assert.Equal("1", Label(execution, "material_num_Label"));
+		// sell_base 100 at level 3: 100 * 1 * 10 * 14 / 100; exp: level 3's 90, same element (x1.2), level rate 110%.
+		Assert.Equal("140", Label(execution, "price_Label"));
+		Assert.Equal("118", Label(execution, "exp_Label"));
+
+		UICamera.Tap(Named(execution, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => !ServerIds("monsters", "userInventoryId").Contains(3), 600));
+		Assert.Equal(money - 140, (int)GameServer.Server.State.Profile["money"]);
+		// Ayame (rare 3) with 118 exp reaches level 2 (100); Toma's awake key awakes her once, which opens her first ability.
+		MonsterStrengtheningResult result = screen.GetComponentsInChildren<MonsterStrengtheningResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
+		Assert.Equal("Ayame", Label(result, "name_Label"));
+		Assert.Equal("118", Label(result, "exp_Label"));
+		Assert.Equal("2", Label(result, "level_Label"));
+		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
+	}
 }
