@@ -258,4 +258,40 @@ public class MonsterTests : GameTest
 		Assert.Equal("2", Label(result, "level_Label"));
 		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
 	}
+
+	[Fact]
+	public void J13_ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterArousal>("item");
+		Lobby_MonsterArousal screen = LocationEntityBase<Lobby_MonsterArousal>.getInstance();
+		MonsterArousalList list = screen.GetComponentsInChildren<MonsterArousalList>(true).First();
+
+		// Ayame, a ghoul, takes one ghoul awake seal (the player holds one).
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		MonsterArousalExecution execution = screen.GetComponentInChildren<MonsterArousalExecution>();
+		Assert.Equal("0", Label(execution, "awake_Label"));
+		Assert.Equal("Ghoul Awake Seal", Label(execution, "item_name_Label"));
+		Assert.Equal("1/1", Label(execution, "item_num_Label"));
+		UICamera.Tap(Named(execution, "btn_arousal"));
+		Assert.True(EngineLoop.RunUntil(() => !GameServer.Server.State.List("items").Cast<LitJson.JsonData>().Any(i => (string)i["item_id"] == "300004"), 600));
+		LitJson.JsonData ayame = GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == 5);
+		Assert.Equal(1, (int)ayame["awakeCount"]);
+		MonsterArousalResult result = screen.GetComponentsInChildren<MonsterArousalResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
+		Assert.Equal("Ayame", Label(result, "name_Label"));
+
+		// No seal is left: the next arousal of a ghoul is refused and nothing is sent.
+		UICamera.Tap(Named(result, "btn_ok"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 1).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.Equal("0/1", Label(execution, "item_num_Label"));
+		Assert.False(Named(execution, "btn_arousal").GetComponent<UIButton>().isEnabled);
+		int calls = GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem"));
+		UICamera.Tap(Named(execution, "btn_arousal"));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem")));
+	}
 }
