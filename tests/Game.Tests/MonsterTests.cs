@@ -294,4 +294,40 @@ public class MonsterTests : GameTest
 		EngineLoop.RunFrames(30);
 		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem")));
 	}
+
+	/// <summary>The owned monsters the list shows, in the grid's order.</summary>
+	static int[] Shown(TrnMonsterListBase list)
+	{
+		return list.GetComponentsInChildren<CardObjBase>().OrderBy(c => c.IndexNo).Select(c => c.monsterJoin.trn.userInventoryId).ToArray();
+	}
+
+	[Fact]
+	public void SortDialogOrdersTheListAndFilterDialogNarrowsIt()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterSale>("sale");
+		Lobby_MonsterSale screen = LocationEntityBase<Lobby_MonsterSale>.getInstance();
+		MonsterSaleList list = screen.GetComponentsInChildren<MonsterSaleList>(true).First();
+		// Newest first by default.
+		Assert.Equal(new[] { 5, 4, 3, 2, 1 }, Shown(list));
+
+		// Rarity, highest first (Kiri 4, Ayame 3 twice, Renji 2, Toma 1), in the order owned among equals.
+		UICamera.Tap(Named(screen, "btn_sorting"));
+		EngineLoop.RunFrames(3);
+		TrnMonsterSortDialog sort = screen.GetComponentsInChildren<TrnMonsterSortDialog>().First();
+		UICamera.Tap(Named(sort, "btn_02"));
+		EngineLoop.RunFrames(3);
+		Assert.False(sort.IsActive);
+		Assert.Equal(new[] { 4, 1, 5, 2, 3 }, Shown(list));
+
+		// Without the commonest rarity Toma is not shown.
+		UICamera.Tap(Named(screen, "btn_refinement"));
+		EngineLoop.RunFrames(3);
+		TrnMonsterFilterDialog filter = screen.GetComponentsInChildren<TrnMonsterFilterDialog>().First();
+		Named(filter, "btn_00").GetComponent<UIToggle>().value = false;
+		UICamera.Tap(Named(filter, "btn_ok"));
+		EngineLoop.RunFrames(3);
+		Assert.Equal(new[] { 4, 1, 5, 2 }, Shown(list));
+		Assert.False(list.FilterFlags[0]);
+	}
 }
