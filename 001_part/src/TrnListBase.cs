@@ -130,12 +130,26 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 		}
 	}
 
+	/// <summary>The screen whose card detail a tap opens, for a list that takes no tap of its own (the card box).</summary>
+	public MonsterMenuRoot detailReceiver;
+
 	protected virtual void OnCardClick(UICardControll ucc)
 	{
+		ShowDetail(ucc);
 	}
 
 	protected virtual void OnCardLongPress(UICardControll ucc)
 	{
+		ShowDetail(ucc);
+	}
+
+	private void ShowDetail(UICardControll ucc)
+	{
+		if (detailReceiver == null) return;
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
+		if (ucc.monsterJoin != null) detailReceiver.SelectUnitDetail(ucc.monsterJoin);
+		else if (ucc.equipJoin != null) detailReceiver.SelectUnitDetail(ucc.equipJoin);
+		else if (ucc.itemJoin != null) detailReceiver.SelectUnitDetail(ucc.itemJoin);
 	}
 
 	/// <summary>Redraws the cards after a favourite or lock changed.</summary>

@@ -92,13 +92,14 @@ public class Utility
 	}
 
 	//------------------------ checks
+	/// <summary>True (and the message logged) when obj is missing.</summary>
 	public static bool NullObjectCheck(UnityEngine.Object obj, string message)
 	{
 		if (obj == null) {
 			Debug.LogError(message);
-			return false;
+			return true;
 		}
-		return true;
+		return false;
 	}
 
 	//------------------------ queue waits

@@ -789,13 +789,17 @@ namespace GameServer
 
 		// ===== J10, J14 =====
 
-		/// <summary>The owned monsters; a card without skill ids gets its master's (leader skill, active skill at level 1).</summary>
+		/// <summary>
+		/// The owned monsters; a card without skill ids gets its master's (leader skill, "Ldr_skl_None" for none; active
+		/// skill at level 1).
+		/// </summary>
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
 				JsonData mst;
 				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
-					m["leader_s_id"] = (string)mst["chara_leader_s_id"];
+					string leader = (string)mst["chara_leader_s_id"];
+					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
 					m["active_s_id"] = (string)mst["chara_sp_s_id"];
 					m["active_s_lv"] = 1;
 				}

@@ -330,4 +330,31 @@ public class MonsterTests : GameTest
 		Assert.Equal(new[] { 4, 1, 5, 2 }, Shown(list));
 		Assert.False(list.FilterFlags[0]);
 	}
+
+	[Fact]
+	public void J16_CardBoxListsTheCardsByTabShowsTheDetailAndKeepsTheFavourite()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
+		Lobby_MonsterCardBox screen = LocationEntityBase<Lobby_MonsterCardBox>.getInstance();
+		TrnMonsterListBase monsters = screen.GetComponentsInChildren<TrnMonsterListBase>(true).First();
+		TrnEquipListBase equips = screen.GetComponentsInChildren<TrnEquipListBase>(true).First();
+		Assert.True(monsters.gameObject.activeSelf);
+		Assert.Equal(5, monsters.GetComponentsInChildren<UICardControll>().Length);
+
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(3);
+		Assert.True(equips.gameObject.activeSelf && !monsters.gameObject.activeSelf);
+		Assert.Equal(2, equips.GetComponentsInChildren<UICardControll>().Length);
+
+		// Ayame's detail: name, level, and the favourite toggle locks her.
+		UICamera.Tap(Named(screen, "tub_01"));
+		EngineLoop.RunFrames(3);
+		UICamera.Tap(Card(monsters, 5).gameObject);
+		EngineLoop.RunFrames(3);
+		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
+		Assert.Equal("Ayame", detail.transform.Find("window/card_name/name").GetComponent<UILabel>().text);
+		Named(detail, "btn_favorite").GetComponent<UIToggle>().value = true;
+		Assert.True(MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.locked);
+	}
 }
