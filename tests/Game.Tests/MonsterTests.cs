@@ -357,4 +357,35 @@ public class MonsterTests : GameTest
 		Named(detail, "btn_favorite").GetComponent<UIToggle>().value = true;
 		Assert.True(MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.locked);
 	}
+
+	[Fact]
+	public void J15_LibraryShowsCollectedOfTotalAndSortsAndFilters()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterZukan>("zukan");
+		Lobby_MonsterZukan screen = LocationEntityBase<Lobby_MonsterZukan>.getInstance();
+		LibraryControll library = screen.GetComponentInChildren<LibraryControll>();
+		CollectionButton collection = screen.GetComponentInChildren<CollectionButton>();
+		// The seed's library holds 2 of the master's 5 monsters.
+		Assert.True(EngineLoop.RunUntil(() => Label(collection, "Label") == "2/5", 600));
+
+		// Sort by rarity, highest first.
+		UICamera.Tap(Named(collection, "UI_btn_01"));
+		EngineLoop.RunFrames(3);
+		LibrarySortDialog sort = screen.GetComponentsInChildren<LibrarySortDialog>().First();
+		UICamera.Tap(Named(sort, "btn_02"));
+		EngineLoop.RunFrames(3);
+		Assert.Equal(LibraryControll.SortType.RareRev, library.NowSortType);
+		Assert.False(sort.IsActive);
+
+		// The filter keeps what the toggles keep.
+		UICamera.Tap(Named(collection, "UI_btn_02"));
+		EngineLoop.RunFrames(3);
+		LibraryFilterDialog filter = screen.GetComponentsInChildren<LibraryFilterDialog>().First();
+		Named(filter, "btn_00").GetComponentInChildren<UIToggle>().value = false;
+		UICamera.Tap(Named(filter, "btn_ok"));
+		EngineLoop.RunFrames(3);
+		Assert.False(library.FilterFlags[0]);
+		Assert.True(library.FilterFlags[1]);
+	}
 }
