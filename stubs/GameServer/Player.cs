@@ -157,6 +157,9 @@ namespace GameServer
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			// --- J12 limit break --------------------------------------------------------------------------
+			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
+			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
 			// --- J13 arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
@@ -965,6 +968,45 @@ namespace GameServer
 			var keep = rows.ToList();
 			list.Clear();
 			keep.ForEach(x => list.Add(x));
+		}
+
+		// ===== J12 =====
+
+		/// <summary>
+		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
+		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
+		/// held and the money, they are taken and the limit-break count goes up by one. Otherwise BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData LimitBreak(Request r, string list, string key)
+		{
+			var p = r.Player;
+			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			if (baseCard == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int count = Int(baseCard, "limitbreakCount");
+			var table = Master("LimitBreak");
+			JsonData step;
+			if (!table.TryGetValue((string)baseCard["mstId"] + "_" + count, out step) || !table.ContainsKey((string)baseCard["mstId"] + "_" + (count + 1))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var needs = step.Keys.Where(k => k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
+			var items = p.List("items").Cast<JsonData>().ToList();
+			int cost = (int)step["synthetic_cost"];
+			if (needs.Any(g => !items.Any(it => (string)it["item_id"] == g.Key && (int)it["num"] >= g.Count())) || (int)p.Profile["money"] < cost) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			foreach (var g in needs) {
+				var it = items.First(x => (string)x["item_id"] == g.Key);
+				it["num"] = (int)it["num"] - g.Count();
+			}
+			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
+			p.Profile["money"] = (int)p.Profile["money"] - cost;
+			baseCard["limitbreakCount"] = count + 1;
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			result["success"] = 0;
+			return result;
 		}
 
 		// ===== J13 =====

@@ -388,4 +388,34 @@ public class MonsterTests : GameTest
 		Assert.False(library.FilterFlags[0]);
 		Assert.True(library.FilterFlags[1]);
 	}
+
+	static int LimitBreaks(int userInventoryId)
+	{
+		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
+	}
+
+	[Fact]
+	public void J12_LimitBreakTakesTheMaterialsAndMoneyAndAShortageIsRefused()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
+		Lobby_MonsterShinka screen = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
+		MonsterEvolution evolution = screen.GetComponentInChildren<MonsterEvolution>();
+		MonsterEvolutionList list = screen.GetComponentsInChildren<MonsterEvolutionList>(true).First();
+		// Every card of the list can break its limit (the LimitBreak table has a next step for each).
+		Assert.True(Card(list, 5).GetComponent<UIButton>().isEnabled);
+		int money = (int)GameServer.Server.State.Profile["money"];
+
+		// Ayame (5): her first limit break takes an awake stone and 1000.
+		evolution.ReqEvolveInventory(5, new[] { 300002 });
+		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
+		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
+
+		// The second stone breaks Ayame (1)'s limit; with none left Toma's limit break is refused and nothing is taken.
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 1; l.item_ids.Add(300002); });
+		Assert.Equal(1, LimitBreaks(1));
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb2"), l => { l.base_id = 3; l.item_ids.Add(300002); });
+		Assert.Equal(0, LimitBreaks(3));
+		Assert.Equal(money - 1000 - 1000, (int)GameServer.Server.State.Profile["money"]);
+	}
 }
