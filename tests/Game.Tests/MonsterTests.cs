@@ -1,21 +1,17 @@
 using System;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
-/// The monster menu's jobs from the program's start on the server stand-in: J10 team edit, J14 sale,
-/// J15 library, J16 card box and card detail; and their rules (team cost, sort and filter, the cards
-/// a sale excludes).
+/// The monster menu's jobs from the program's start on the server stand-in: J10 team edit, J11 strengthening,
+/// J12 limit break, J13 arousal, J14 sale, J15 library, J16 card box and card detail; and their rules (team and
+/// equipment cost, sort and filter, money and materials, the cards a sale excludes).
 /// </summary>
 public class MonsterTests : GameTest
 {
-	readonly ITestOutputHelper output;
-	public MonsterTests(ITestOutputHelper output)
+	public MonsterTests()
 	{
-		this.output = output;
 		// The frames a test runs repeat another's, so a press left from an earlier test could fall on the same frame
 		// number and be taken for a second one (NGUI events run once a frame).
 		UIEventTrigger.lastExecute.Clear();
@@ -54,12 +50,6 @@ public class MonsterTests : GameTest
 		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == button).gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Shown<T>(), 600), typeof(T).Name);
 		EngineLoop.RunFrames(60);
-	}
-
-	void Dump(Transform t, string indent = "")
-	{
-		output.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)) + "]");
-		foreach (Transform c in t) Dump(c, indent + "  ");
 	}
 
 	/// <summary>The card of the list under root that shows the owned monster userInventoryId.</summary>
@@ -126,7 +116,7 @@ public class MonsterTests : GameTest
 
 		// The server stand-in refuses a deck member or a locked card even when asked directly.
 		foreach (int id in new[] { 2, 4 }) {
-			LoadJsons_SellInventory sell = Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
+			Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
 			Assert.Contains(id, ServerIds("monsters", "userInventoryId"));
 		}
 	}
