@@ -112,4 +112,44 @@ public class PresentTests : GameTest
 		UICamera.Tap(Find(screen, "btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Frame.getAdditionStateInstance<LLState_Lobby_MissionList>().isActive(), 600));
 	}
+
+	[Fact]
+	public void ARowWithoutDataOrAPresentGoneIgnoresTheTap()
+	{
+		PresentBox box = OpenBox();
+		foreach (string row in new[] { "present_1", "present_2" }) {
+			UICamera.Tap(Find(box.GetComponentsInChildren<PresentListItem>().First(c => c.name == row), "btn_buy"));
+			Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().All(c => c.name != row), 600));
+		}
+		Assert.Empty(box.GetComponentsInChildren<PresentListItem>());
+		Assert.Equal(0, GameServer.Server.State.List("presents").Count);
+
+		// A row that holds no present yet: its button sends nothing.
+		GameObject empty = new GameObject("present_x");
+		new GameObject("btn_buy").AddComponent<UIButton>().transform.parent = empty.transform;
+		empty.AddComponent<PresentListItem>();
+		GameServer.Server.Log.Clear();
+		UICamera.Tap(empty.transform.Find("btn_buy").gameObject);
+		EngineLoop.RunFrames(30);
+		Assert.DoesNotContain(GameServer.Server.Log, l => l.Contains("ReceivePresent"));
+
+		// A present no longer in the box (received elsewhere): the server refuses it, the box is as it was.
+		LoadJsons_ReceivePresent stale = Load<LoadJsons_ReceivePresent>(empty, l => l.present_id = "1");
+		Assert.Equal(170001, stale.response_container.data_status);
+	}
+
+	[Fact]
+	public void ASheetThatIsMissingShowsNoStamps()
+	{
+		Program.BuildScene(GameServer.Server.Start());
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		LocationEntityBase<LoginBonus>.LoadLocation(null);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<LoginBonus>.getInstance().GetComponentInChildren<LoginBonusList>(true) != null, 600));
+		LoginBonus sheet = LocationEntityBase<LoginBonus>.getInstance();
+		Assert.DoesNotContain(sheet.GetComponentsInChildren<Transform>(true), c => c.name.StartsWith("bonus_") && c.parent.name == "grid");
+		Assert.False(Find(sheet, "bonus").activeSelf);
+		Assert.All(new[] { "item01", "item02", "item03", "item04" }, n => Assert.False(Find(sheet, n).activeSelf));
+		Assert.Equal("", Label(sheet, "login_bonus_Label"));
+		Assert.False(Find(sheet, "icon").activeSelf);
+	}
 }
