@@ -17,6 +17,7 @@ public class ApiTarget
 		GetPvpCustomizedHonorList,
 		SetMoney,
 		GetFriendList,
+		FindFriend,
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
@@ -70,6 +71,17 @@ public class ApiTarget
 		FixPvpSurvivalBossArrival,
 		FixPvpSurvivalProgress,
 		GetPvpSurvivalRivals,
+		// pvp district and survival
+		GetPvpDistrictList,
+		GetPvpDistrictRivals,
+		QuestCooper,
+		GetPvpSurvivalTop,
+		GetPvpRankingListHighest,
+		GetPvpRankingListHighestPreMonth,
+		GetPvpRankingListNeighbor,
+		GetPvpRankingListNeighborPreMonth,
+		GetPvpRankingRewardList,
+		CancelPvpSurvivalBossBattle,
 		// monster
 		InventoryCombineCards,
 		InventoryFreeCombine,
@@ -85,6 +97,7 @@ public class ApiTarget
 		SellEquip,
 		SetDeckData,
 		SetMainDeck,
+		GetCombineCampaign,
 		// friend
 		RequestFriend,
 		ReplyRequestFriend,
@@ -96,5 +109,11 @@ public class ApiTarget
 		GachaMain,
 		// other menu
 		GameSetting,
+		GetNavicharaList,
+		ChangeNavichara,
+		GetPvpHonorList,
+		SetPvpHonorIdList,
+		SerialCode,
+		SocialLinkage,
 	}
 }

@@ -1,28 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LitJson;
 
-/// <summary>The name the server gave the player (with its suffix when one was asked for).</summary>
+public class JsonData_ChangeNickName : JsonData {}
+
+/// <summary>
+/// The name the server has set (API ChangeNickName).
+/// </summary>
 [Serializable]
 public class ChangeNickName : ISetting
 {
 	public string nickname { get; set; }
 }
 
-public class JsonData_ChangeNickName : JsonData {}
-
 /// <summary>
-/// ニックネーム変更 (API ChangeNickName): posts nickname and send_auto_suffix; data_status tells a
-/// refused name (121001 empty, 121003 too long …), 0 is done.
+/// 名前変更 (API ChangeNickName): sends the new nickname (send_auto_suffix 1 lets the server make
+/// it unique). data_status is 0 when it was set, else the server's status.
 /// </summary>
 public class LoadJsons_ChangeNickName : ILoadJsonUserNlib<JsonData_ChangeNickName, ChangeNickName>
 {
 	public string nickname;
 	public int send_auto_suffix;
-
-	/// <summary>The server's status of the change (0: changed).</summary>
-	public int data_status { get { return response_container != null ? response_container.data_status : 0; } }
+	public int data_status;
 
 	public override string getMyApiName(){ return ApiTarget.Name.ChangeNickName.ToString(); }
 
@@ -34,9 +33,19 @@ public class LoadJsons_ChangeNickName : ILoadJsonUserNlib<JsonData_ChangeNickNam
 		return param;
 	}
 
-	/// <summary>The name of the last change, or null.</summary>
+	public override void OnDataStatus(int status)
+	{
+		data_status = status;
+		base.OnDataStatus(status);
+	}
+
+	/// <summary>The name of the last answer, or null.</summary>
 	public static ChangeNickName getChangeNickNameResult()
 	{
-		return instance != null ? instance.GetAll().Values.FirstOrDefault() : null;
+		foreach (var v in ISettingGetter<JsonData_ChangeNickName, ChangeNickName>.GetAll().Values)
+		{
+			return v;
+		}
+		return null;
 	}
 }

@@ -85,6 +85,12 @@ public class QuestTeamSelectMenuRoot : UIControllBase
 		UpdateTotalValue();
 	}
 
+	/// <summary>The mask status window of the helper's sub equipment.</summary>
+	public void SetFriendMaskStatus(FriendMaskStatus status)
+	{
+		friendMaskStatus = status;
+	}
+
 	/// <summary>The deck page shown, "now/max".</summary>
 	protected void SetPageNum(int now, int max)
 	{
