@@ -16,6 +16,8 @@ public class LLState_LoginBonus : LLState_Base<LoginBonus>
 		QueboxCollection.createQueboxAndAddQue(GetHashCode() + ".GetLoginBonus", () => loader.isLoaded(), () => {
 			LoginBonusSeet seet = LoadJsons_GetLoginBonus.GetSeet(loader);
 			if (seet != null && seet.normalFlag) {
+				// Today's prize is in: the header shows the new balances.
+				OwnerProfileManager.Reload();
 				base.Execute();
 			} else {
 				Close_Bonus();
@@ -58,6 +60,7 @@ public class LLState_LoginEventBonus : LLState_Base<LoginEventBonus>
 		QueboxCollection.createQueboxAndAddQue(GetHashCode() + ".GetEventLoginBonus", () => loader.isLoaded(), () => {
 			LoginBonusSeet seet = LoadJsons_GetLoginBonus.GetSeet(loader);
 			if (seet != null && seet.normalFlag && seet.bonus_prize_list != null && seet.bonus_prize_list.Length > 0) {
+				OwnerProfileManager.Reload();
 				base.Execute();
 			} else {
 				LLState_LoginBonus.Close_Bonus();

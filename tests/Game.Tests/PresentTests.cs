@@ -86,6 +86,7 @@ public class PresentTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginBonus>(), 600));
 		LoginBonus sheet = LocationEntityBase<LoginBonus>.getInstance();
 		Assert.Equal(12000 + 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "money") == "13000", 600));
 		Assert.Equal("1個目のログインボーナス！", Label(sheet, "login_bonus_Label"));
 		Assert.Equal("1個目", Label(sheet, "day_01"));
 		Assert.Equal("1日目のボーナス：1000 moneyを獲得しました！", Label(sheet, "Label_message"));
