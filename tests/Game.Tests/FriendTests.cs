@@ -167,7 +167,7 @@ public class FriendTests : GameTest
 		Tap(Row<Lobby_FriendList>("Mentor").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
 		Assert.Equal("40", Text<Lobby_FriendList>("level"));
 		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
-		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 1200));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 		var quest = GameServer.Server.State.Data["quest"];
 		Assert.Equal("200000002", (string)quest["rival"]);
 		var telegram = SystemBase<QuestManager>.Instance.mQuestCheckTelegram;
@@ -175,12 +175,9 @@ public class FriendTests : GameTest
 		Assert.Equal((int)quest["instanceId"], telegram.FrinedBattleStartResultData.instanceId);
 		Assert.Equal("Mentor", telegram.FrinedBattleStartResultData.displayInfo.rivalNickName);
 
-		// The battle itself is the battle system's (not run here). What its load and end hand on: the settings save, the
-		// instance taken from the start result to the quest manager; then the result screen's loaders end the mock battle.
-		LocationDefault<BackGroundFrame>.getSaveInstance().Store(new Savedata_OtherSettings());
-		Quest battle = LocationEntityBase<Quest>.getInstance();
-		battle.QuestInstanceID = telegram.FrinedBattleStartResultData.instanceId;
-		SystemBase<QuestManager>.Instance.setQuestResultInfo(battle);
+		// The battle itself is the battle system's (not run to its end here). Its end as the battle hands it on: the
+		// instance of the start on the quest manager; the result screen's loaders then end the mock battle.
+		SystemBase<QuestManager>.Instance.QuestInstanceID = telegram.FrinedBattleStartResultData.instanceId;
 		Type[] loaders = new LSUser_QuestResult<QuestResult>().List();
 		Assert.Equal(new[] { typeof(LoadJsons_FriendBattleEnd) }, loaders);
 		var end = (LoadJsons_FriendBattleEnd)Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
