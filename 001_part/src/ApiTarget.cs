@@ -20,10 +20,18 @@ public class ApiTarget
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
+		GetPointUsedHistoryList,
+		GetPointGetHistoryList,
 		GetDeckDataAll,
 		GetBannerList,
 		GetLoginBonus,
 		GetEventLoginBonus,
+		// present box, missions, tutorial
+		GetPresentList,
+		ReceivePresent,
+		MissionDetail,
+		ChangeNickName,
+		InitGame,
 		RecoveryEnergy,
 		RecoveryPvpEnergy,
 		// inventory
