@@ -14,6 +14,8 @@ public class PlayerSetting : ISetting
 	public int level { get; set; }
 	public int limitLevel { get; set; }
 	public int skillLevel { get; set; }
+	/// <summary>Hit points of the member (the battle's status takes it from here).</summary>
+	public int hitpoint { get; set; }
 	public float attack { get; set; }
 	public float defence { get; set; }
 	public float speedMax { get; set; }

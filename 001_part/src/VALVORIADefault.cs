@@ -37,10 +37,16 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 	/// <summary>Makes (or takes) the object and places it; its own parts may then be built under it.</summary>
 	public GameObject Make(GameObject gobj)
 	{
-		newpref = gobj != null ? gobj : makeObject();
-		if (newpref == null) return null;
+		if (gobj != null) {
+			newpref = gobj;
+			preAction();
+			return newpref;
+		}
+		// A part made here is made from what its decorator's preAction sets up (its bundle and resource).
 		preAction();
-		if (gobj == null) SetTransform();
+		newpref = makeObject();
+		if (newpref == null) return null;
+		SetTransform();
 		return newpref;
 	}
 

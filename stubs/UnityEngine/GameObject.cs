@@ -15,6 +15,8 @@ namespace UnityEngine
 		internal bool m_InScene;
 		/// <summary>Stands for a prefab (or a part of one) whose content is missing: asked for what it lacks, it makes it.</summary>
 		internal bool m_Placeholder;
+		/// <summary>How deep in a placeholder's filled references this placeholder was made (its components fill no references from 3 on).</summary>
+		internal int m_PlaceholderDepth;
 		/// <summary>Made up by a placeholder for a child or reference it lacked.</summary>
 		internal bool m_MadeUp;
 		readonly Transform m_Transform;
@@ -144,7 +146,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && m_Placeholder) c = GetOrMakeComponent(type, 0);
+			if (c == null && m_Placeholder) c = GetOrMakeComponent(type, m_PlaceholderDepth);
 			return c;
 		}
 
@@ -161,7 +163,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			Component c = FindInChildren(type, includeInactive);
-			if (c == null && m_Placeholder) c = GetOrMakeComponent(type, 0);
+			if (c == null && m_Placeholder) c = GetOrMakeComponent(type, m_PlaceholderDepth);
 			return c;
 		}
 
@@ -190,7 +192,7 @@ namespace UnityEngine
 				Component c = t.gameObject.FindComponent(type);
 				if (c != null) return c;
 			}
-			return m_Placeholder ? GetOrMakeComponent(type, 0) : null;
+			return m_Placeholder ? GetOrMakeComponent(type, m_PlaceholderDepth) : null;
 		}
 
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }

@@ -230,6 +230,7 @@ namespace UnityEngine
 			go.m_Tag = src.m_Tag;
 			go.m_Layer = src.m_Layer;
 			go.m_Placeholder = src.m_Placeholder;
+			go.m_PlaceholderDepth = src.m_PlaceholderDepth;
 			go.m_MadeUp = src.m_MadeUp;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
@@ -335,10 +336,13 @@ namespace UnityEngine
 				if (v != null) continue;
 				if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// a reference to another object of the component's own kind (a target, a partner) is no part of its prefab
+				else if (ft.IsAssignableFrom(c.GetType()) && typeof(MonoBehaviour).IsAssignableFrom(ft)) continue;
 				else if (depth < 3 && (ft == typeof(GameObject) || ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))))
 				{
 					Transform child = c.transform.FindOrMakeChild(f.Name);
 					if (child == null) continue;
+					child.gameObject.m_PlaceholderDepth = Math.Max(child.gameObject.m_PlaceholderDepth, depth + 1);
 					if (ft == typeof(GameObject)) f.SetValue(c, child.gameObject);
 					else if (ft == typeof(Transform)) f.SetValue(c, child);
 					else f.SetValue(c, child.gameObject.GetOrMakeComponent(ft, depth + 1));

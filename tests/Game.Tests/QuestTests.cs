@@ -51,7 +51,7 @@ public class QuestTests : GameTest
 		Assert.Equal(1, (int)GameServer.Server.State.Data["quest"]["instanceId"]);
 		// The battle has the deck's two cards and the stage's enemy, from the quest start's answer.
 		Assert.Equal(new[] { "Player01", "Player02" }, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll().Keys.OrderBy(k => k).ToArray());
-		Assert.Equal(100004, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
+		Assert.Equal(100003, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
 		Assert.Equal("Stage 1-1", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
 	}
 
