@@ -147,22 +147,35 @@ public class GachaTests : GameTest
 	}
 
 	[Fact]
-	public void ShortBalancesOfferTheirShopsAndTheStoneShopSellsNothing()
+	public void PluralDrawListsItsCardsThenShortBalancesOfferTheirShopsAndTheStoneShopSellsNothing()
 	{
 		EnterGacha();
 		var profile = GameServer.Server.State.Profile;
 		profile["freePoint"] = 20;
+		string[] box = Box();
 
-		// A friend point draw (120 - 100) refreshes the owner profile: 20 points and 20 crystals left.
+		// The friend point page offers one draw (50) and two (100); two draws list both cards.
 		UICamera.Tap(MenuPart("tub_friend_02"));
-		Assert.EndsWith("×100", Label(MenuPart("btn_gasha_point").transform, "point_01"));
-		UICamera.Tap(MenuPart("btn_gasha_point"));
+		Assert.Equal("フレンドP ×100", Label(MenuPart("btn_gasha_point_02").transform, "point_02"));
+		Assert.Equal("2連ガシャを引く", Label(MenuPart("btn_gasha_point_02").transform, "gasha_label_02"));
+		UICamera.Tap(MenuPart("btn_gasha_point_02"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
-		Assert.Equal("Draw once for 100 friend points? (uses 100; you have 120)", DialogText("message"));
+		Assert.Equal("Needs 100 friend points: draw 2 times for 100? (you have 120)", DialogText("message"));
 		Press(DialogController.selector.yes);
-		DrawnCard();
-		UICamera.Tap(Part("btn_back"));
-		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+
+		// Each new card opens its detail (back goes on); the list's OK then offers one more.
+		Assert.True(EngineLoop.RunUntil(() => {
+			GachaResult result = Object.FindObjectOfType<GachaResult>();
+			GachaResultList list = result != null ? result.GetComponentInChildren<GachaResultList>() : null;
+			if (list == null) return false;
+			if (result.cardDetailRoot.gameObject.activeInHierarchy) UICamera.Tap(Part("btn_back"));
+			else UICamera.Tap(list.transform.Find("ok_btn").gameObject);
+			return DialogController.IsActiveDialog;
+		}, 1200));
+		UICardControll[] cards = Object.FindObjectOfType<GachaResult>().GetComponentInChildren<GachaResultList>().transform.Find("grid").GetComponentsInChildren<UICardControll>();
+		string[] drawn = cards.Select(c => c.monsterJoin != null ? c.monsterJoin.mst.index.ToString() : c.equipJoin.mst.index.ToString()).ToArray();
+		Assert.Equal(2, drawn.Length);
+		Assert.Equal(box.Concat(drawn).OrderBy(c => c), Box().OrderBy(c => c));
 		Press(DialogController.selector.no);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && !Menu.lotteryButtonOn && Label(ParameterUserProfile.instance, "stone") == "20", 600));
 		Assert.Equal(20, ParameterUserProfile.OwnerProfile.friendPoint);
