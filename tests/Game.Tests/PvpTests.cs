@@ -58,11 +58,19 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J23_DistrictMapShowsProgressAndABattleSpendsBpEntersTheBattleAndItsEndMovesTheDistrictOn()
+	public void J23_DistrictMapShowsProgressAndSuppressionAndABattleSpendsBpEntersTheBattleAndItsEndMovesTheDistrictOn()
 	{
+		// A district beaten before: its suppression (honour 2, 5 stones) waits to be told.
+		GameServer.Server.Start();
+		State("pvp")["dialog"] = JsonMapper.ToObject("{\"districtNumber\": 2, \"type\": 1, \"honorId\": 2, \"paidPoint\": 5, \"difficultyType\": 0, \"clearCount\": 1}");
 		EnterLobby();
 		Thread.Sleep(500);
 		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+		Assert.Equal("制圧完了", ActiveLabel(map, "prize_popup(Clone)/title"));
+		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		UICamera.Tap(Active(map, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 
 		// District 1 is taken stage by stage (one rival left), district 2's boss is open, district 3 is closed.
 		Assert.Equal("残り1人", ActiveLabel(map, "persons/rest"));
@@ -86,6 +94,36 @@ public class PvpTests : GameTest
 
 		// The same instance does not end twice.
 		Assert.NotNull(EndBattle<LoadJsons_PvpQuestEnd>(telegram.PvpQuestStartResultData.instanceId).error);
+	}
+
+	[Fact]
+	public void J23_ABeatenBossClearsTheDistrictAndTheMapShowsItsSuppressionWithHonourAndStones()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+
+		// District 2's boss: its offer, then the helper and the team as for a rival.
+		UICamera.Tap(Active(map, "spot_02/spot"));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("2区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
+		UICamera.Tap(Active(map, "boss(Clone)/ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		QuestCheckTelegram telegram = StartBattle(map);
+		Assert.Equal(Define.eGameMode.Pvp23Boss, telegram.gamemode);
+		Assert.Equal(21, telegram.questid);
+		EndBattle<LoadJsons_PvpBossQuestEnd>(telegram.PvpBossQuestStartResultData.instanceId);
+		Assert.Equal(2, (int)State("pvp")["districts"][1]["userProgressType"]);
+		Assert.Equal(55, (int)GameServer.Server.State.Profile["freePoint"]);
+
+		// The map's next load tells the suppression once (district 2, its honour, the stones) and counts the district.
+		Load<LoadJsons_GetPvpDistrictList>(new GameObject("map_load"));
+		PvpDistrictList list = PvpDistrictListGetter.GetData();
+		Assert.True(list.dialogFlag);
+		Assert.Equal(new[] { 2, 2, 5 }, new[] { list.dialog.districtNumber, list.dialog.honorId, list.dialog.paidPoint });
+		Assert.Equal(1, list.userClearDistrictCount);
+		Load<LoadJsons_GetPvpDistrictList>(new GameObject("map_load"));
+		Assert.False(PvpDistrictListGetter.GetData().dialogFlag);
 	}
 
 	[Fact]
