@@ -23,6 +23,7 @@ public class Pvp24Root : UIControllBase
 	protected Object prefabRanking = null;
 	protected Object prefabRankingPrizes = null;
 	protected Object prefabPrizePopup = null;
+	protected CardDetailRoot cardDetailRoot = null;
 
 	#endregion
 	#region Installs
@@ -62,8 +63,11 @@ public class Pvp24Root : UIControllBase
 		TeamSelect,		// 編成
 		Ranking,		// ランキング
 		RankingPrizes,	// 報酬一覧
+		CardDetail,		// カード詳細
 	}
 	private ViewMode viewMode = ViewMode.Menu;
+	/// <summary>The view a card detail was opened from, which back returns to.</summary>
+	private ViewMode detailFrom = ViewMode.Menu;
 
 	#endregion
 	#region Privates
@@ -78,7 +82,8 @@ public class Pvp24Root : UIControllBase
 		get
 		{
 			return prefabMenu && prefabRecord && prefabEnemyMenu && prefabFriendList && prefabFriendNone
-				&& prefabTeamSelect && prefabRanking && prefabRankingPrizes && prefabPrizePopup;
+				&& prefabTeamSelect && prefabRanking && prefabRankingPrizes && prefabPrizePopup
+				&& cardDetailRoot != null && cardDetailRoot.IsLoadOk;
 		}
 	}
 
@@ -154,12 +159,14 @@ public class Pvp24Root : UIControllBase
 		}
 	}
 
-	/// <summary>A card of the helper or team list: only its detail is logged (the survival screen has no card detail).</summary>
+	/// <summary>A normal card of the helper or team list opens its detail; back returns to the list.</summary>
 	public void SelectUnitDetail(MonsterJoin mj)
 	{
-		if (mj != null && mj.mst != null)
+		if (mj != null && mj.mst != null && UtilityGame.IsCardTypeNormal(mj.mst.card_type))
 		{
-			Debug.Log("Pvp24 unit:" + mj.mst.name);
+			cardDetailRoot.SetMonsterJoin(mj);
+			detailFrom = viewMode;
+			SetViewMode(ViewMode.CardDetail);
 		}
 	}
 
@@ -216,6 +223,8 @@ public class Pvp24Root : UIControllBase
 		pvp24PrizePopup = go.AddComponent<Pvp24PrizePopup>();
 		pvp24PrizePopup.SetView(false);
 		pvp24PrizePopup.SetFinishAciton(() => pvp24PrizePopup.SetView(false));
+
+		cardDetailRoot.InitObjects(true, true);
 	}
 
 	private void SetViewMode(ViewMode mode)
@@ -228,6 +237,7 @@ public class Pvp24Root : UIControllBase
 		pvp24TeamSelect.SetView(mode == ViewMode.TeamSelect);
 		pvp24Ranking.SetView(mode == ViewMode.Ranking);
 		pvp24RankingPrizes.SetView(mode == ViewMode.RankingPrizes);
+		cardDetailRoot.SetView(mode == ViewMode.CardDetail);
 		// The footer's back button goes home from the menu, one view back elsewhere.
 		LobbyFooterPartsController.SetBackBtnMethod(mode == ViewMode.Menu ? null : this.gameObject, mode == ViewMode.Menu ? null : "OnBackButton");
 	}
@@ -277,6 +287,9 @@ public class Pvp24Root : UIControllBase
 				break;
 			case ViewMode.TeamSelect:
 				SetViewMode(ViewMode.FriendList);
+				break;
+			case ViewMode.CardDetail:
+				SetViewMode(detailFrom);
 				break;
 			default:
 				ShowTop(false);
@@ -357,6 +370,7 @@ public class Pvp24Root : UIControllBase
 	private void Attach_RankingPrefab(VALVORIASendMessageTelegram arg) { this.prefabRanking = arg.gameObject; }
 	private void Attach_RankingPrizesPrefab(VALVORIASendMessageTelegram arg) { this.prefabRankingPrizes = arg.gameObject; }
 	private void Attach_PrizePopupPrefab(VALVORIASendMessageTelegram arg) { this.prefabPrizePopup = arg.gameObject; }
+	private void Attach_CardDetailRootPrefab(VALVORIASendMessageTelegram arg) { this.cardDetailRoot = arg.gameObject.GetComponent<CardDetailRoot>(); }
 
 	#endregion
 
