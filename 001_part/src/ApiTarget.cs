@@ -17,6 +17,7 @@ public class ApiTarget
 		GetPvpCustomizedHonorList,
 		SetMoney,
 		GetFriendList,
+		FindFriend,
 		BuyShopItem,
 		GetShopProductList,
 		GetPointStatus,
@@ -96,6 +97,7 @@ public class ApiTarget
 		SellEquip,
 		SetDeckData,
 		SetMainDeck,
+		GetCombineCampaign,
 		// friend
 		RequestFriend,
 		ReplyRequestFriend,
@@ -107,5 +109,11 @@ public class ApiTarget
 		GachaMain,
 		// other menu
 		GameSetting,
+		GetNavicharaList,
+		ChangeNavichara,
+		GetPvpHonorList,
+		SetPvpHonorIdList,
+		SerialCode,
+		SocialLinkage,
 	}
 }

@@ -116,6 +116,9 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J02 tutorial ------------------------------------------------------------------------
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
@@ -151,6 +154,8 @@ namespace GameServer
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(GetFriendList);
+			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
@@ -164,6 +169,12 @@ namespace GameServer
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
 			// --- J21 missions ------------------------------------------------------------------------
 			Handlers["MissionDetail"] = Session(MissionDetail);
+			// --- J22 shop and purchase ---------------------------------------------------------------
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop_products").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
+			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
+			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
+			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J23 PvP district ----------------------------------------------------------------------
@@ -271,6 +282,46 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
+		}
+
+		// ===== J02 =====
+
+		/// <summary>
+		/// The player's name: data_status 121001 empty, 121003 longer than 10, 121002 the name the player has already;
+		/// else it becomes the profile's nickname (send_auto_suffix: the stand-in's names need no suffix to be unique).
+		/// </summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0) {
+				throw new ApiStatus(121001, true);
+			}
+			if (name.Length > 10) {
+				throw new ApiStatus(121003, true);
+			}
+			if (name == (string)r.Player.Profile["nickname"]) {
+				throw new ApiStatus(121002, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return row;
+		}
+
+		/// <summary>The new player's start: the tutorial character chara_id joins the cards (once).</summary>
+		static JsonData InitGame(Request r)
+		{
+			var id = r["chara_id"];
+			if (string.IsNullOrEmpty(id) || !Master("MstMonster").ContainsKey(id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (!r.Player.Profile.ContainsKey("tutorialCharaId")) {
+				r.Player.Profile["tutorialCharaId"] = id;
+				AddCard(r.Player, id);
+			}
+			var row = new JsonData();
+			row["charaId"] = int.Parse(id);
+			return row;
 		}
 
 		// ===== J03 =====
@@ -392,7 +443,20 @@ namespace GameServer
 			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
 			row["instanceId"] = (int)q["instanceId"];
-			row["QuestData"] = JsonMapper.ToObject(st.ToJson());
+			var data = JsonMapper.ToObject(st.ToJson());
+			data["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			data["EnemySetting"] = Rows(st["enemies"].Cast<JsonData>().Select((e, i) => {
+				var m = Master("MstMonster")[(string)e["mstId"]];
+				var row2 = JsonMapper.ToObject(e.ToJson());
+				row2["index"] = string.Format("Enemy_{0:00}", i + 1);
+				row2["mstId"] = int.Parse((string)e["mstId"]);
+				row2["title"] = (string)m["name"];
+				row2["nowHitpoint"] = (int)e["hitpoint"];
+				row2["weaponType"] = (string)m["weapon_type"];
+				row2["activeSkillId"] = row2["leaderSkillId"] = row2["addSkill"] = row2["addSkill2"] = row2["addSkill3"] = string.Empty;
+				return row2;
+			}).ToList());
+			row["QuestData"] = data;
 			var helper = r.Has("helper_id") ? User(r.Player, r["helper_id"]) : null;
 			if (helper != null) {
 				row["helperList"] = helper;
@@ -402,6 +466,39 @@ namespace GameServer
 			table["battleAreaRnd"] = random.Next(3);	// the battle area drawn for this run
 			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
+		}
+
+		/// <summary>
+		/// The battle's members (PlayerSetting rows Player01-03) from the cards of deck select_deck, and the helper's leader
+		/// (helper_id) after them: master id, level, and stats grown from the master's minimum to its maximum by level.
+		/// </summary>
+		static IEnumerable<JsonData> BattleTeam(Request r)
+		{
+			var p = r.Player;
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("select_deck", 1));
+			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
+				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
+			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
+			if (helper != null) {
+				cards.Add(helper["inventoryLeader"]);
+			}
+			int n = 0;
+			foreach (var c in cards) {
+				var m = Master("MstMonster")[(string)c["mstId"]];
+				float grow = Math.Min(1f, ((int)c["level"] - 1) / 49f);
+				var row = new JsonData();
+				row["index"] = string.Format("Player{0:00}", ++n);
+				row["chrMstID"] = int.Parse((string)c["mstId"]);
+				row["level"] = (int)c["level"];
+				row["limitLevel"] = 0;
+				row["skillLevel"] = 1;
+				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+				row["defence"] = 0;
+				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+				row["weaponID"] = (string)m["weapon_type"];
+				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
+				yield return row;
+			}
 		}
 
 		/// <summary>
@@ -455,10 +552,22 @@ namespace GameServer
 			return row;
 		}
 
-		/// <summary>An id for a continue of the running quest (instance_id; 160002 when it is not the running one).</summary>
+		/// <summary>
+		/// An id for a continue of the running quest (instance_id): 160002 no quest running, 160010 another instance than the
+		/// running one, 160006 the running stage is gone from the quests.
+		/// </summary>
 		static JsonData PublishQuestContinueId(Request r)
 		{
-			StartedStage(r, "instance_id", "instanceId", 160002);
+			var running = r.Player.Data["quest"];
+			if ((int)running["instanceId"] == 0) {
+				throw new ApiStatus(160002);
+			}
+			if (r["instance_id"] != running["instanceId"].ToString()) {
+				throw new ApiStatus(160010);
+			}
+			if (!r.Player.List("stages").Cast<JsonData>().Any(x => (string)x["index"] == (string)running["stage"])) {
+				throw new ApiStatus(160006);
+			}
 			var q = r.Player.Data["quest"];
 			q["continueId"] = NewKey(16);
 			var row = new JsonData();
@@ -743,6 +852,40 @@ namespace GameServer
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
 		}
 
+		/// <summary>A player as the friend lists show it: the user row, with how long ago it last played.</summary>
+		static JsonData Cooper(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			row["type"] = 2;
+			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			return row;
+		}
+
+		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
+		static JsonData GetFriendList(Request r)
+		{
+			var p = r.Player;
+			var ids = p.List(r.Int("friend_status") == 2 ? "friend_requests" : "friends").Cast<JsonData>().Select(v => (string)v);
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(ids.Select(id => User(p, id)).Where(u => u != null).OrderByDescending(u => DateTime.Parse((string)u["lastLogin"])).Select(Cooper).ToList());
+			return row;
+		}
+
+		/// <summary>The player of the typed ID (gameuser_id); 150005 when there is none (the owner's own ID included).</summary>
+		static JsonData FindFriend(Request r)
+		{
+			var user = User(r.Player, (r["gameuser_id"] ?? string.Empty).Trim());
+			if (user == null) {
+				throw new ApiStatus(150005, true);
+			}
+			var row = JsonMapper.ToObject(user.ToJson());
+			row["hitpoint"] = (int)user["inventoryLeader"]["hitPoint"];
+			row["attack"] = (int)user["inventoryLeader"]["attack"];
+			return row;
+		}
+
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
 		static JsonData RequestFriend(Request r)
 		{
@@ -764,7 +907,10 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		/// <summary>
+		/// Answer to a received request (consent 1 = accept): 150006 no such request; on accept 150003 already a friend (the
+		/// request goes), 150001 own list full, 150002 the other's list full.
+		/// </summary>
 		static JsonData ReplyRequestFriend(Request r)
 		{
 			var p = r.Player;
@@ -773,10 +919,19 @@ namespace GameServer
 				throw new ApiStatus(150006, true);
 			}
 			if (r.Int("consent") == 1) {
+				if (Contains(p.List("friends"), id)) {
+					Remove(p.List("friend_requests"), id);
+					throw new ApiStatus(150003, true);
+				}
 				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
 					throw new ApiStatus(150001, true);
 				}
+				var user = User(p, id);
+				if ((int)user["friendNum"] >= (int)user["maxFriend"]) {
+					throw new ApiStatus(150002, true);
+				}
 				p.List("friends").Add(id);
+				user["friendNum"] = (int)user["friendNum"] + 1;
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);
@@ -784,13 +939,24 @@ namespace GameServer
 
 		// ===== J18 =====
 
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
+		static JsonData Honors(JsonData list)
+		{
+			var ids = list.Cast<JsonData>().Select(v => (int)v).Concat(new int[3]).Take(3);
+			return Rows(ids.Select(v => new JsonData(v)).ToList());
+		}
+
+		/// <summary>
+		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
+		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
+		/// </summary>
 		static JsonData StartFriendBattle(Request r)
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
 			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (user == null || !Contains(p.List("friends"), rival) || deck == null) {
 				throw new ApiStatus(160006);
 			}
 			var q = p.Data["quest"];
@@ -803,13 +969,29 @@ namespace GameServer
 			row["status"] = Status(p, 0);
 			var info = new JsonData();
 			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
 			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
+			var data = new JsonData();
+			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
+				var c = new JsonData();
+				c["index"] = i.ToString();
+				c["chrMstID"] = int.Parse((string)m["mstId"]);
+				c["level"] = (int)m["level"];
+				return c;
+			}).ToList());
+			var leader = new JsonData();
+			leader["index"] = "0";
+			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
+			leader["weaponType"] = "1";
+			data["RivalSetting"] = Rows(new[] { leader });
+			row["QuestData"] = data;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 
@@ -934,6 +1116,76 @@ namespace GameServer
 				row["reward"] = m["reward"];
 				return row;
 			}));
+		}
+
+		// ===== J22 =====
+
+		/// <summary>The most of one item a player may hold.</summary>
+		const int MAX_ITEM = 99;
+
+		/// <summary>
+		/// Buys product shop_product_id: takes its price in stones (costType 1; free ones first), gives its card
+		/// (category 1) or item (category 2) and records the use. Answers the product; with a refusal it also
+		/// carries data_status: 271001 max_item, 271002 max_inventory, 271011 cost_short, 271012 limit_buy_item.
+		/// An unknown product answers no row.
+		/// </summary>
+		static JsonData BuyShopItem(Request r)
+		{
+			var p = r.Player;
+			var product = p.List("shop_products").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
+			if (product == null) {
+				return Rows(new JsonData[0]);
+			}
+			if (!p.Data.ContainsKey("shop_bought")) {
+				p.Data["shop_bought"] = new JsonData();
+				p.Data["shop_bought"].SetJsonType(JsonType.Object);
+			}
+			var bought = p.Data["shop_bought"];
+			var key = product["id"].ToString();
+			int times = bought.ContainsKey(key) ? (int)bought[key] : 0;
+			int count = (int)product["count"], price = (int)product["price"];
+			var itemId = product["itemId"].ToString();
+			int status = 0;
+			if ((int)product["limit"] > 0 && times >= (int)product["limit"]) {
+				status = 271012;
+			} else if ((int)product["category"] == 1 && p.List("monsters").Count + count > (int)p.Profile["maxInventory"]) {
+				status = 271002;
+			} else if ((int)product["category"] == 2 && p.List("items").Cast<JsonData>().Where(x => (string)x["item_id"] == itemId).Sum(x => (int)x["num"]) + count > MAX_ITEM) {
+				status = 271001;
+			} else if ((int)product["costType"] != 1 || Stones(p) < price) {
+				status = 271011;
+			}
+			if (status != 0) {
+				throw new ApiStatus(status, true) { Result = product };
+			}
+			int paid = (int)p.Profile["paidPoint"];
+			UseStones(p, price);
+			Grant(p, (int)product["category"], itemId, count);
+			bought[key] = times + 1;
+			var used = new JsonData();
+			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			used["itemName"] = product["name"];
+			used["paidPoint"] = paid - (int)p.Profile["paidPoint"];
+			used["freePoint"] = price - (int)used["paidPoint"];
+			p.List("point_used_history").Add(used);
+			return product;
+		}
+
+		/// <summary>The stones held (free, paid) and how many rows each stone history holds.</summary>
+		static JsonData StoneStatus(Player p)
+		{
+			var row = new JsonData();
+			row["RestPointFree"] = (int)p.Profile["freePoint"];
+			row["RestPointPaid"] = (int)p.Profile["paidPoint"];
+			row["RowCountPointGetPaid"] = p.List("point_get_history").Count;
+			row["RowCountPointUsed"] = p.List("point_used_history").Count;
+			return row;
+		}
+
+		/// <summary>A page of a stone history, newest first: limit rows from offset.</summary>
+		static JsonData HistoryPage(Request r, string key)
+		{
+			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
 		// ===== J26 =====
