@@ -1388,6 +1388,8 @@ namespace GameServer
 		/// <summary>
 		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
 		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// The quest data: the team of select_deck with the helper (PlayerSetting) against the rival's leader card
+		/// (RivalSetting), or against the district's or the survival's boss (EnemySetting).
 		/// </summary>
 		static JsonData PvpQuestStart(Request r, string mode)
 		{
@@ -1410,9 +1412,43 @@ namespace GameServer
 			q["instanceId"] = NewInstance(p);
 			var row = PvpTimer(p);
 			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
+			info["rivalNickName"] = (string)rival["nickname"];
+			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
+			row["displayInfo"] = info;
+			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
-			quest["rival"] = Rival(rival);
+			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			if (mode.EndsWith("ghost")) {
+				var leader = new JsonData();
+				leader["index"] = "0";
+				leader["chrMstID"] = int.Parse((string)rival["inventoryLeader"]["mstId"]);
+				leader["level"] = (int)rival["inventoryLeader"]["level"];
+				leader["weaponType"] = (string)Master("MstMonster")[(string)rival["inventoryLeader"]["mstId"]]["weapon_type"];
+				quest["RivalSetting"] = Rows(new[] { leader });
+			} else {
+				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				var m = Master("MstMonster")[mstId];
+				var boss = new JsonData();
+				boss["index"] = "Enemy_01";
+				boss["mstId"] = int.Parse(mstId);
+				boss["title"] = (string)m["name"];
+				boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_max_hp"];
+				boss["attack"] = (int)m["chara_max_atk"];
+				boss["defence"] = 0;
+				boss["speedMax"] = (int)m["chara_max_speed"];
+				boss["weaponType"] = (string)m["weapon_type"];
+				boss["aiType"] = "0";
+				boss["atkTurnFirst"] = 1;
+				boss["atkTurnMax"] = 2;
+				boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
+				quest["EnemySetting"] = Rows(new[] { boss });
+			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";
