@@ -141,4 +141,42 @@ public class ShopTests : GameTest
 		Assert.Equal("Purchase|Your purchases this month (6,000 yen) would pass the monthly limit for your age.|OK", PayFor("product_3"));
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
 	}
+
+	[Fact]
+	public void HistoryPagesByHundredsAndThePurchaseTabShowsNoHistory()
+	{
+		OpenPurchase();
+		var used = GameServer.Server.State.List("point_used_history");
+		for (int i = 0; i < 148; i++) {
+			var row = new LitJson.JsonData();
+			row["date"] = "2026-12-10 00:00:00";
+			row["itemName"] = "use " + i;
+			row["paidPoint"] = 0;
+			row["freePoint"] = 1;
+			used.Add(row);
+		}
+		UICamera.Tap(Products.transform.Find("btn_history").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PurchaseHistory>.getInstance() != null && LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>() != null, 600));
+		ShopHistoryMenu menu = LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>();
+		Func<int> rows = () => menu.transform.Find("scroll_view/grid").childCount - 1;
+		Assert.True(EngineLoop.RunUntil(() => rows() == 100, 600));
+		Assert.Equal("use 147", Label(menu.transform.Find("scroll_view/grid/row_000"), "name"));
+		Assert.Equal("1ページ", Label(menu, "text_page"));
+		Assert.False(menu.transform.Find("btn_back").gameObject.activeSelf);
+
+		UICamera.Tap(menu.transform.Find("tub_01").gameObject);
+		UICamera.Tap(menu.transform.Find("btn_next").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => rows() == 50, 600));
+		Assert.Equal("2ページ", Label(menu, "text_page"));
+		Assert.Equal("use 47", Label(menu.transform.Find("scroll_view/grid/row_000"), "name"));
+		Assert.False(menu.transform.Find("btn_next").gameObject.activeSelf);
+		UICamera.Tap(menu.transform.Find("btn_back").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => rows() == 100, 600));
+		Assert.Equal("1ページ", Label(menu, "text_page"));
+
+		// No paid purchase ever completed: the purchase tab has no rows.
+		UICamera.Tap(menu.transform.Find("tub_02").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("Label_no_history").gameObject.activeSelf, 600));
+		Assert.False(menu.transform.Find("scroll_view").gameObject.activeSelf);
+	}
 }
