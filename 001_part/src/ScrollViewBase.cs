@@ -49,16 +49,6 @@ public abstract class ScrollViewBase : MonoBehaviour
 		createListItem();
 	}
 
-	/// <summary>Drops the items and asks for the data again; the list is built anew once it is ready.</summary>
-	public void ReloadList()
-	{
-		items.ForEach(c => Destroy(c.gameObject));
-		items.Clear();
-		listBuilt = false;
-		resettingList();
-		getListStart();
-	}
-
 	void Attach_ListView(VALVORIASendMessageTelegram arg)
 	{
 		if (arg == null || arg.gameObject == null) return;

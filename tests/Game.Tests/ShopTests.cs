@@ -124,6 +124,10 @@ public class ShopTests : GameTest
 		Assert.Contains("shop_law.html", LocationEntityBase<Lobby_ShopLaw>.getInstance().GetComponentInChildren<WebViewObject>().url);
 		UICamera.Tap(LocationEntityBase<Lobby_ShopLaw>.getInstance().transform.Find("btn_close").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_ShopLaw>() == null, 600));
+
+		// The footer's back leaves the history for the product list.
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>() && !Frame.getAdditionStateInstance<LLState_PurchaseHistory>().isActive(), 600));
 	}
 
 	[Fact]
