@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// The stone shop (purchase) as an overlay on the current screen: its screens are sub-states
-/// switched by changeState; the end action runs once the shop is closed.
+/// switched by changeState; the end action of its opener runs when the player closes it.
 /// </summary>
 public class LLState_Purchase : LLState_Base<Purchase>
 {
@@ -34,14 +34,22 @@ public class LLState_Purchase : LLState_Base<Purchase>
 	/// <summary>Shows the sub-state of the type (loading it first), hides the others.</summary>
 	public void changeState(Type t) { changeSubState(t); }
 
+	/// <summary>
+	/// The player closes the purchase: its opener's end action runs (it removes this state), or with
+	/// none the state is removed.
+	/// </summary>
+	public override void OnBackButton()
+	{
+		if (end_action != null) end_action();
+		else RemoveLocation();
+	}
+
+	/// <summary>Removed (closed, or dropped by a footer switch): its screens go with it.</summary>
 	public override void Close()
 	{
 		foreach (ILocationLoaderOnState state in states)
 			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == state)
 				LocationEntityBase<BackGroundFrame>.RemoveLocation(state);
 		base.Close();
-		Action a = end_action;
-		end_action = null;
-		if (a != null) a();
 	}
 }

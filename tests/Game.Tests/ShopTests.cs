@@ -128,6 +128,11 @@ public class ShopTests : GameTest
 		// The footer's back leaves the history for the product list.
 		UICamera.Tap(Part("btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>() && !Frame.getAdditionStateInstance<LLState_PurchaseHistory>().isActive(), 600));
+
+		// Closing the purchase brings the home screen back.
+		UICamera.Tap(LocationEntityBase<Purchase>.getInstance().transform.Find("btn_close").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() == null && Shown<LLState_Lobby_Home>(), 600));
+		Assert.Null(LocationEntityBase<PurchaseSelectProduct>.getInstance());
 	}
 
 	[Fact]
