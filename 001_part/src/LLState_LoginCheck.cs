@@ -6,8 +6,8 @@ using UnityEngine;
 /// relogin in the middle of play), else loads the player's data locations (OwnerProfileManager,
 /// MonsterManager: they stay for the whole session, the screens reload them), opens the game's
 /// bundles (the tutorial's during the tutorial) and enters the tutorial's name entry when the name
-/// is not decided yet (tutorial step 0), else the lobby, which shows the login bonus. A new
-/// install's tutorial progress is first taken over from the server's play log.
+/// is not decided yet (tutorial step 0), else the lobby, which shows the login bonus. The play log
+/// comes first (which tutorial parts are read); a new install takes its tutorial progress over from it.
 /// </summary>
 public class LLState_LoginCheck : LLState_Base<LoginCheck>
 {
@@ -37,15 +37,17 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 			execute_action();
 			return;
 		}
-		if (Account.isRecoverTutorial()) {
-			LoadJsons_GetPlaylog playlog = LocationEntityBase<LoginCheck>.getInstance().gameObject.AddComponent<LoadJsons_GetPlaylog>();
-			playlog.onFinish = () => {
+		// The player's play log (the tutorial parts read); a new install takes its tutorial progress over from it.
+		LoadJsons_GetPlaylog playlog = LocationEntityBase<LoginCheck>.getInstance().gameObject.AddComponent<LoadJsons_GetPlaylog>();
+		playlog.onFinish = () => {
+			if (playlog.Get("0") != null) {
+				Account.instance.updatePlayLogData(playlog.Get("0"));
+			}
+			if (Account.isRecoverTutorial()) {
 				Account.TakeOverTutorial(playlog.Get("0"));
-				enter();
-			};
-			return;
-		}
-		enter();
+			}
+			enter();
+		};
 	}
 
 	void enter()

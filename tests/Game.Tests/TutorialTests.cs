@@ -16,7 +16,7 @@ public class TutorialTests : GameTest
 	{
 		// An account whose tutorial has not begun: the server's play log holds no tutorial part.
 		string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
-			.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 1", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
+			.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 2", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
 		string file = Path.Combine(PersistentPath, "server_player.json");
 		File.WriteAllText(file, json);
 		api = GameServer.Server.Start(0, file);
