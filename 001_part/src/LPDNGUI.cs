@@ -53,6 +53,11 @@ public class LPDNGUI : ILoadPrefabsDecorator
 	public static UIEventTrigger AddEventTrigger(GameObject gobj, MonoBehaviour target, string method, string eventname = "onClick")
 	{
 		UIEventTrigger trigger = gobj.GetComponent<UIEventTrigger>() ?? gobj.AddComponent<UIEventTrigger>();
+		UILongPressEvent[] pressed = gobj.GetComponents<UILongPressEvent>();
+		if (eventname == "onClick" && pressed.Length > 0) {
+			EventDelegate.Add(pressed[0].onClick, new EventDelegate(target, method));
+			return trigger;
+		}
 		if (eventname == "onLongPress") {
 			UILongPressEvent press = gobj.GetComponent<UILongPressEvent>() ?? gobj.AddComponent<UILongPressEvent>();
 			EventDelegate.Add(press.onLongPress, new EventDelegate(target, method));
