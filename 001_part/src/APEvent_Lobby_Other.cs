@@ -38,6 +38,7 @@ class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 	void Event_Select_Serial() { Select(typeof(LLState_Lobby_OtherSerial)); }
 	void Event_Select_Social() { Select(typeof(LLState_Lobby_OtherSocial)); }
 	void Event_Select_Inquiry() { Select(typeof(LLState_Lobby_OtherInquiry)); }
+	void Event_Select_AdvList() { Select(typeof(LLState_Lobby_OtherAdvList)); }
 
 	void Event_Select_Help() { Open(new LLState_Lobby_OtherHelp()); }
 	void Event_Select_Credit() { Open(new LLState_Lobby_OtherCredit()); }

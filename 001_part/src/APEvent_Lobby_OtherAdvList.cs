@@ -10,6 +10,12 @@ public class APEvent_Lobby_OtherAdvList : APEvent_Lobby_ChildBase
 	public string index;
 	public bool btnEnable;
 
+	protected override Type backState()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel", null);
+		return typeof(LLState_Lobby_Other);
+	}
+
 	/// <summary>Locked: the chapter's first story (event key, e.g. 103001) has not been played yet.</summary>
 	public static bool CheckAdvList(int advKey)
 	{
@@ -45,9 +51,14 @@ public class APEvent_Lobby_OtherAdvSubList : APEvent_Lobby_ChildBase
 		return !LLState_VSequence.IsPlayed(advKey);
 	}
 
+	/// <summary>Back to the chapters; this chapter's list goes, so the next chapter's is made anew.</summary>
 	protected override Type backState()
 	{
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel", null);
+		ILocationLoaderOnState self = LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(typeof(LLState_Lobby_OtherAdvSubList));
+		if (self != null) {
+			LocationEntityBase<BackGroundFrame>.RemoveLocation(self);
+		}
 		return typeof(LLState_Lobby_OtherAdvList);
 	}
 

@@ -10,22 +10,25 @@ using Xunit;
 /// </summary>
 public class TutorialTests : GameTest
 {
-	readonly string api;
+	string api;
 
-	public TutorialTests()
+	/// <summary>The server stand-in with an account whose tutorial has not begun: the server's play log holds no tutorial part.</summary>
+	string NewAccountServer()
 	{
-		// An account whose tutorial has not begun: the server's play log holds no tutorial part.
-		string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
-			.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 2", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
-		string file = Path.Combine(PersistentPath, "server_player.json");
-		File.WriteAllText(file, json);
-		api = GameServer.Server.Start(0, file);
+		if (api == null) {
+			string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
+				.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 2", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
+			string file = Path.Combine(PersistentPath, "server_player.json");
+			File.WriteAllText(file, json);
+			api = GameServer.Server.Start(0, file);
+		}
+		return api;
 	}
 
 	/// <summary>The program's start: first scene, title, tap.</summary>
 	void Boot()
 	{
-		Program.BuildScene(api);
+		Program.BuildScene(NewAccountServer());
 		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 	}
@@ -137,5 +140,43 @@ public class TutorialTests : GameTest
 
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 600), "the tutorial battle follows the story");
 		Assert.True(LLState_VSequence.IsPlayed(199001));
+	}
+
+	[Fact]
+	public void TheStoryListLocksTheStoriesNotPlayedAndReplaysAnEpisode()
+	{
+		EnterLobby();
+		UICamera.Tap(Part("footer_button_09"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>(), 600));
+		UICamera.Tap(LocationEntityBase<Lobby_Other>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "btn_story").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherAdvList>(), 600));
+		Lobby_OtherAdvList chapters = LocationEntityBase<Lobby_OtherAdvList>.getInstance();
+		// The first chapter is always open; the second waits until its first story has been played.
+		Assert.Equal("Chapter 1", Label(Named(chapters, "Chapter 1").transform, "Label"));
+		Assert.Equal("???", Label(Named(chapters, "Chapter 2").transform, "Label"));
+		Assert.False(Named(chapters, "Chapter 2").GetComponent<UIButton>().isEnabled);
+
+		UICamera.Tap(Named(chapters, "Chapter 1"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherAdvSubList>(), 600));
+		Lobby_OtherAdvSubList episodes = LocationEntityBase<Lobby_OtherAdvSubList>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => episodes.GetComponentsInChildren<APEvent_Lobby_OtherAdvSubList>().Count(e => e.questid != null) == 4, 60));
+		Assert.Equal("???", Label(Named(episodes, "The first night").transform, "Label"));
+
+		// The opening story (chapter 1's first battle) plays again, then the lobby comes back.
+		UICamera.Tap(Named(episodes, "喰種と捜査官と"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence && LLState_VSequence.player != null, 600));
+		Assert.True(EngineLoop.RunUntil(() => UIText("message") == "Welcome to the city Player!", 600));
+		for (int i = 0; i < 3; i++) {
+			EngineLoop.RunFrames(90);
+			EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+			EngineLoop.RunFrames(5);
+		}
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 1200), "back to the lobby");
+		Assert.True(LLState_VSequence.IsPlayed(199001));
+	}
+
+	static GameObject Named(Component root, string name)
+	{
+		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
 	}
 }
