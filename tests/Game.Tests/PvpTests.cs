@@ -161,6 +161,10 @@ public class PvpTests : GameTest
 		Assert.Equal("緋水晶不足", Label(DialogController.getInstance(), "title"));
 		Assert.Equal(recoveries, GameServer.Server.Log.Count(l => l.StartsWith("RecoveryPvpEnergy")));
 		Assert.Equal(0, Bp);
+		// Its yes goes to the shop (whose purchases the billing stand-in answers unpaid).
+		Thread.Sleep(500);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Shop>(), 600));
 	}
 
 	[Fact]
