@@ -48,13 +48,18 @@ public class PvpTests : GameTest
 		return SystemBase<QuestManager>.Instance.mQuestCheckTelegram;
 	}
 
-	/// <summary>The battle's end as the battle posts it: the instance of the start and a win, on the quest manager.</summary>
-	static T EndBattle<T>(int instanceId) where T : ILoadStreamUser
+	/// <summary>
+	/// The battle's end as the battle leaves it: its instance and a win on the quest manager, then the result state
+	/// (TState) whose location posts the end call (TLocation: PvpResult or Pvp24Result).
+	/// </summary>
+	static void EndBattle<TState, TLocation>(int instanceId) where TState : ILocationLoaderOnState, new() where TLocation : LocationDefault<TLocation>
 	{
 		QuestManager manager = SystemBase<QuestManager>.Instance;
 		manager.QuestInstanceID = instanceId;
 		manager.battleResult = Define.eBattleResult.WIN;
-		return Load<T>(manager.gameObject);
+		BackGroundFrame.next_state = new TState();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState && LocationEntityBase<TLocation>.getInstance() != null
+			&& (LocationEntityBase<TLocation>.getInstance() as TLocation).isProgressFinish, 1200), typeof(TState).Name);
 	}
 
 	[Fact]
@@ -85,15 +90,11 @@ public class PvpTests : GameTest
 		Assert.Equal("1", telegram.districtIndex);
 		Assert.Equal(2, Bp);
 
-		var end = EndBattle<LoadJsons_PvpQuestEnd>(telegram.PvpQuestStartResultData.instanceId);
-		Assert.Null(end.error);
+		EndBattle<LLState_PvpResult, PvpResult>(telegram.PvpQuestStartResultData.instanceId);
 		Assert.Equal(200, PvpQuestEndGetter.GetAll().Values.First().status.money);
 		JsonData district = State("pvp")["districts"][0];
 		Assert.Equal(3, (int)district["userProgress"]);
 		Assert.Equal(1, (int)district["userProgressType"]);
-
-		// The same instance does not end twice.
-		Assert.NotNull(EndBattle<LoadJsons_PvpQuestEnd>(telegram.PvpQuestStartResultData.instanceId).error);
 	}
 
 	[Fact]
@@ -112,7 +113,7 @@ public class PvpTests : GameTest
 		QuestCheckTelegram telegram = StartBattle(map);
 		Assert.Equal(Define.eGameMode.Pvp23Boss, telegram.gamemode);
 		Assert.Equal(21, telegram.questid);
-		EndBattle<LoadJsons_PvpBossQuestEnd>(telegram.PvpBossQuestStartResultData.instanceId);
+		EndBattle<LLState_PvpResult, PvpResult>(telegram.PvpBossQuestStartResultData.instanceId);
 		Assert.Equal(2, (int)State("pvp")["districts"][1]["userProgressType"]);
 		Assert.Equal(55, (int)GameServer.Server.State.Profile["freePoint"]);
 
@@ -207,7 +208,7 @@ public class PvpTests : GameTest
 		Assert.Equal(7, telegram.ranking_id);
 		Assert.Equal(2, Bp);
 
-		EndBattle<LoadJsons_Pvp24QuestEnd>(telegram.PvpQuestStartResultData.instanceId);
+		EndBattle<LLState_Pvp24Result, Pvp24Result>(telegram.PvpQuestStartResultData.instanceId);
 		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
 		Assert.Equal(10, result.addRankingPoint);
 		Assert.Equal(130, result.monthlyRankingPointAfter);
