@@ -175,8 +175,6 @@ namespace GameServer
 			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
 			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
 			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
-			// --- J26 settings ------------------------------------------------------------------------
-			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J23 PvP district ----------------------------------------------------------------------
 			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
 			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
@@ -206,6 +204,8 @@ namespace GameServer
 			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
 			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
 			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
+			// --- J26 settings ------------------------------------------------------------------------
+			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J25 profile, titles, navigator ----------------------------------------------------------
 			Handlers["GetNavicharaList"] = Session(NavicharaList);
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
@@ -1197,77 +1197,6 @@ namespace GameServer
 			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
-		// ===== J25 =====
-
-		/// <summary>The navigator characters the player has: one row with the list.</summary>
-		static JsonData NavicharaList(Request r)
-		{
-			var row = new JsonData();
-			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
-		static JsonData ChangeNavichara(Request r)
-		{
-			var id = r["navichara_id"];
-			if (!Contains(r.Player.List("navicharas"), id)) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
-			var navi = new JsonData();
-			navi["navicharaId"] = id;
-			r.Player.Profile["navicharaInfo"] = navi;
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
-		static JsonData HonorList(Request r)
-		{
-			var p = r.Player;
-			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			var row = new JsonData();
-			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
-				var h = new JsonData();
-				h["honorId"] = id;
-				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
-				h["isSet"] = set.Contains(id);
-				return h;
-			}));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
-		static JsonData SetHonorIdList(Request r)
-		{
-			var p = r.Player;
-			var ids = r.Ints("send_id_list");
-			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			var honors = new JsonData();
-			honors["index"] = "0";
-			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			p.Data["honors"] = Rows(new[] { honors });
-			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			var row = new JsonData();
-			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			return Rows(new[] { row });
-		}
-
-		// ===== J26 =====
-
-		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
-		static JsonData GameSetting(Request r)
-		{
-			var v = r["push_notification"] ?? string.Empty;
-			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Data["push_notification"] = v;
-			return Rows(new JsonData[0]);
-		}
-
 		// ===== J23 =====
 
 		/// <summary>Now in Japan time, the server's time.</summary>
@@ -1749,6 +1678,77 @@ namespace GameServer
 			row["boss_arrival_percent"] = (double)s["gauge"];
 			row["percent_last_downed_date"] = s["gauge_date"];
 			return row;
+		}
+
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
+		// ===== J26 =====
+
+		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
+		static JsonData GameSetting(Request r)
+		{
+			var v = r["push_notification"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Data["push_notification"] = v;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J27 =====
