@@ -124,6 +124,15 @@ public class ShopTests : GameTest
 		Assert.Contains("shop_law.html", LocationEntityBase<Lobby_ShopLaw>.getInstance().GetComponentInChildren<WebViewObject>().url);
 		UICamera.Tap(LocationEntityBase<Lobby_ShopLaw>.getInstance().transform.Find("btn_close").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Lobby_ShopLaw>() == null, 600));
+
+		// The footer's back leaves the history for the product list.
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>() && !Frame.getAdditionStateInstance<LLState_PurchaseHistory>().isActive(), 600));
+
+		// Closing the purchase brings the home screen back.
+		UICamera.Tap(LocationEntityBase<Purchase>.getInstance().transform.Find("btn_close").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() == null && Shown<LLState_Lobby_Home>(), 600));
+		Assert.Null(LocationEntityBase<PurchaseSelectProduct>.getInstance());
 	}
 
 	[Fact]
@@ -140,5 +149,43 @@ public class ShopTests : GameTest
 		Purchase.PeriodPaymentPrice = 6000;
 		Assert.Equal("Purchase|Your purchases this month (6,000 yen) would pass the monthly limit for your age.|OK", PayFor("product_3"));
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
+	}
+
+	[Fact]
+	public void HistoryPagesByHundredsAndThePurchaseTabShowsNoHistory()
+	{
+		OpenPurchase();
+		var used = GameServer.Server.State.List("point_used_history");
+		for (int i = 0; i < 148; i++) {
+			var row = new LitJson.JsonData();
+			row["date"] = "2026-12-10 00:00:00";
+			row["itemName"] = "use " + i;
+			row["paidPoint"] = 0;
+			row["freePoint"] = 1;
+			used.Add(row);
+		}
+		UICamera.Tap(Products.transform.Find("btn_history").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PurchaseHistory>.getInstance() != null && LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>() != null, 600));
+		ShopHistoryMenu menu = LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>();
+		Func<int> rows = () => menu.transform.Find("scroll_view/grid").childCount - 1;
+		Assert.True(EngineLoop.RunUntil(() => rows() == 100, 600));
+		Assert.Equal("use 147", Label(menu.transform.Find("scroll_view/grid/row_000"), "name"));
+		Assert.Equal("1ページ", Label(menu, "text_page"));
+		Assert.False(menu.transform.Find("btn_back").gameObject.activeSelf);
+
+		UICamera.Tap(menu.transform.Find("tub_01").gameObject);
+		UICamera.Tap(menu.transform.Find("btn_next").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => rows() == 50, 600));
+		Assert.Equal("2ページ", Label(menu, "text_page"));
+		Assert.Equal("use 47", Label(menu.transform.Find("scroll_view/grid/row_000"), "name"));
+		Assert.False(menu.transform.Find("btn_next").gameObject.activeSelf);
+		UICamera.Tap(menu.transform.Find("btn_back").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => rows() == 100, 600));
+		Assert.Equal("1ページ", Label(menu, "text_page"));
+
+		// No paid purchase ever completed: the purchase tab has no rows.
+		UICamera.Tap(menu.transform.Find("tub_02").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("Label_no_history").gameObject.activeSelf, 600));
+		Assert.False(menu.transform.Find("scroll_view").gameObject.activeSelf);
 	}
 }
