@@ -277,7 +277,8 @@ public partial class AppCharacter
 	public int calcDamageForDirectAtk(AppCharacter atkChr, bool isSkill)
 	{
 		float atk = atkChr.mAttack + atkChr.mAddAttack + atkChr.Weapon.AddAttack + (atkChr.Kamen != null ? atkChr.Kamen.AddAttack : 0);
-		float damage = atk * CalcElementDamageRate(atkChr.mElement);
+		// CalcElementDamageRate is an offset (-0.25 strong, +0.5 weak, 0 even), not a multiplier.
+		float damage = atk * (1f + CalcElementDamageRate(atkChr.mElement));
 		if (isSkill) damage *= CalcSkillDamageRate(atkChr);
 		return Mathf.Max((int)damage, 1);
 	}
@@ -286,7 +287,7 @@ public partial class AppCharacter
 	public int calcDamageForSkill(AppCharacter atkChr, int fixedDamage, float rate)
 	{
 		if (fixedDamage > 0) return fixedDamage;
-		return Mathf.Max((int)(atkChr.GetSeedAttack() * rate * CalcElementDamageRate(atkChr.mElement)), 1);
+		return Mathf.Max((int)(atkChr.GetSeedAttack() * rate * (1f + CalcElementDamageRate(atkChr.mElement))), 1);
 	}
 
 	/// <summary>被ダメージ時のバフ(DamageBuffEffective から)。TAKE_ 系のタイミングで効果を出す</summary>

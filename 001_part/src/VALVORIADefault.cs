@@ -106,8 +106,9 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 	/// <summary>The components, bindings and messages every element gets from its attributes.</summary>
 	public void AddComponentFixList()
 	{
-		if (!string.IsNullOrEmpty(element.Component)) {
-			Type t = findType(element.Component);
+		// Component may name several, comma separated (a prefab's object with more than one script).
+		foreach (string name in (element.Component ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)) {
+			Type t = findType(name.Trim());
 			if (t != null && newpref.GetComponent(t) == null) newpref.AddComponent(t);
 		}
 		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent)) {

@@ -2,17 +2,51 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J06 (battle) from a quest start: the continue id of the running quest and its statuses.
+/// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy and waits for the player's
+/// input; the direct attack's damage rule; the continue id of the running quest and its statuses.
 /// </summary>
 public class BattleTests : GameTest
 {
-	[Fact]
-	public void ContinueIdOnlyForTheRunningInstance()
+	/// <summary>Stage 1-1 started from the lobby with deck 1, until the battle waits for the player's input.</summary>
+	static BattleSystem StartBattle()
 	{
 		EnterLobby();
 		APEvent_Lobby_Dungeon.current_questsub = new QuestListSub() { mapId = "1", partId = "1", questId = "1", name = "Stage 1-1", stamina = 5 };
+		APEvent_Lobby_Dungeon.current_deck = 1;
 		APEvent_Lobby_Dungeon.StartQuest(null);
-		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Quest>.getInstance() != null && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		return SystemBase<BattleSystem>.Instance;
+	}
+
+	[Fact]
+	public void J06_BattleComesUpWithTheDeckAndTheEnemyAndWaitsForThePlayer()
+	{
+		BattleSystem battle = StartBattle();
+
+		Assert.Equal(BattleSystem.eGSTEP.MAIN, battle.GameStep);
+		Assert.Equal(2, battle.PlList1.Count);
+		Assert.Single(battle.EmList);
+		Assert.Equal(600, battle.EmList[0].Status.HitPoint);
+		Assert.Equal(100003, battle.EmList[0].mChrIndexID);
+	}
+
+	[Fact]
+	public void DirectAttackTakesTheAttackWithTheElementOffset()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0], enemy = battle.EmList[0];
+
+		// Attack 697 (level 10 of 450-1800), an element the enemy is weak to: -25 %.
+		Assert.Equal(-0.25f, enemy.CalcElementDamageRate(player.mElement));
+		enemy.GetPlayerAtkDamage(player);
+		Assert.Equal(600 - 522, enemy.Status.HitPoint);
+	}
+
+	[Fact]
+	public void ContinueIdOnlyForTheRunningInstance()
+	{
+		StartBattle();
 
 		var running = Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1);
 		Assert.Null(running.error);
