@@ -106,6 +106,18 @@ public class PlInputSystem : SystemBase<PlInputSystem>
     void Start()
     {
         Input.multiTouchEnabled = false;
+        // A press on the field (no widget under it) comes here.
+        UICamera.fallThrough = gameObject;
+    }
+
+    void OnPress(bool isDown)
+    {
+        ReqOnPress(isDown);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        ReqOnDrag(delta);
     }
 
     /// <summary>

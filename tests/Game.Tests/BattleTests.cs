@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy and waits for the player's
-/// input; the direct attack's damage rule; the continue id of the running quest and its statuses.
+/// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
+/// plays a turn (player, then enemy); the direct attack's damage rule; the continue id of the running quest and its statuses.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -29,6 +29,20 @@ public class BattleTests : GameTest
 		Assert.Single(battle.EmList);
 		Assert.Equal(600, battle.EmList[0].Status.HitPoint);
 		Assert.Equal(100003, battle.EmList[0].mChrIndexID);
+
+		// The player's flick on the field (press, pull back, release): the player attacks, then the enemy, then it is the
+		// player's turn again.
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		EngineLoop.MouseDown(center);
+		EngineLoop.RunFrames(5);
+		for (int i = 1; i <= 10; i++) {
+			EngineLoop.MouseMove(center - new Vector3(0f, 20f * i, 0f));
+			EngineLoop.RunFrames(2);
+		}
+		EngineLoop.MouseUp(center - new Vector3(0f, 200f, 0f));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
 	}
 
 	[Fact]
