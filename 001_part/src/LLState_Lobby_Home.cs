@@ -26,4 +26,15 @@ public class LLState_Lobby_Home : LLState_Lobby_Base<Lobby_Home>
 		resetBanner = true;
 		base.callActive();
 	}
+
+	/// <summary>
+	/// Home goes without the footer's back and home buttons (the login bonus over it hides them,
+	/// as returning to home from the purchase does); the screen the player goes to shows them again.
+	/// </summary>
+	public override void callNonActive()
+	{
+		LobbyFooterPartsController.SetBtnVisibiltyBack(true);
+		LobbyFooterPartsController.SetBtnVisibiltyHome(true);
+		base.callNonActive();
+	}
 }
