@@ -57,9 +57,31 @@ public class PresentTests : GameTest
 		Assert.Equal(new[] { true, false }, box.FilterFlags);
 	}
 
+	/// <summary>The login bonus campaign of these tests: a daily sheet of 5 stamps with long-login prizes at 3 and 10 days, an event sheet of 2.</summary>
+	const string Sheets = @"""login_bonus"": {""sheetId"": 1, ""stamp"": 0, ""last_day"": """", ""days"": 0,
+		""prizes"": [{""stamp"": 1, ""category"": 5, ""gettype"": 4, ""itemId"": 0, ""count"": 1000, ""name"": ""1000 money""}, {""stamp"": 2, ""category"": 4, ""gettype"": 3, ""itemId"": 0, ""count"": 5, ""name"": ""5 stones""},
+			{""stamp"": 3, ""category"": 2, ""gettype"": 5, ""itemId"": 300001, ""count"": 2, ""name"": ""Training Pill x2""}, {""stamp"": 4, ""category"": 6, ""gettype"": 6, ""itemId"": 0, ""count"": 50, ""name"": ""50 friend points""},
+			{""stamp"": 5, ""category"": 1, ""gettype"": 1, ""itemId"": 100004, ""count"": 1, ""name"": ""Toma""}],
+		""long"": [{""days"": 3, ""list"": [{""category"": 4, ""itemId"": 0, ""count"": 10}]}, {""days"": 10, ""list"": [{""category"": 1, ""itemId"": 100003, ""count"": 1}]}]},
+	""event_login_bonus"": {""sheetId"": 2, ""stamp"": 0, ""last_day"": """", ""days"": 0,
+		""prizes"": [{""stamp"": 1, ""category"": 2, ""gettype"": 5, ""itemId"": 300003, ""count"": 1, ""name"": ""Stamina Drink""}, {""stamp"": 2, ""category"": 4, ""gettype"": 3, ""itemId"": 0, ""count"": 10, ""name"": ""10 stones""}],
+		""long"": []}";
+
+	/// <summary>The server stand-in with the player of player.json running the bonus sheets above (the seeded player has none).</summary>
+	void StartWithBonusSheets()
+	{
+		string json = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "player.json"));
+		json = System.Text.RegularExpressions.Regex.Replace(json, "\"login_bonus\": \\{[^\n]*\n\t\"event_login_bonus\": \\{[^\n]*\n", Sheets.Replace("$", "$$") + ",\n");
+		string file = System.IO.Path.Combine(PersistentPath, "server_player.json");
+		System.IO.File.WriteAllText(file, json);
+		GameServer.Server.Start(0, file);
+	}
+
 	[Fact]
 	public void J20_AfterLoginTheBonusSheetStampsTodayThenTheLongLoginAndEventBonusShow()
 	{
+		StartWithBonusSheets();
+		Assert.Contains("Training Pill", GameServer.Server.State.Data["login_bonus"].ToJson());
 		EnterLobby();
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginBonus>(), 600));
 		LoginBonus sheet = LocationEntityBase<LoginBonus>.getInstance();
@@ -96,6 +118,7 @@ public class PresentTests : GameTest
 	[Fact]
 	public void J21_HomeMissionsListTheMissionsWithTheirProgress()
 	{
+		StartWithBonusSheets();
 		EnterLobby();
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_LoginBonus>(), 600));
 		UICamera.Tap(Find(LocationEntityBase<Lobby_Home>.getInstance(), "btn_mission"));
@@ -111,5 +134,45 @@ public class PresentTests : GameTest
 
 		UICamera.Tap(Find(screen, "btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Frame.getAdditionStateInstance<LLState_Lobby_MissionList>().isActive(), 600));
+	}
+
+	[Fact]
+	public void ARowWithoutDataOrAPresentGoneIgnoresTheTap()
+	{
+		PresentBox box = OpenBox();
+		foreach (string row in new[] { "present_1", "present_2" }) {
+			UICamera.Tap(Find(box.GetComponentsInChildren<PresentListItem>().First(c => c.name == row), "btn_buy"));
+			Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().All(c => c.name != row), 600));
+		}
+		Assert.Empty(box.GetComponentsInChildren<PresentListItem>());
+		Assert.Equal(0, GameServer.Server.State.List("presents").Count);
+
+		// A row that holds no present yet: its button sends nothing.
+		GameObject empty = new GameObject("present_x");
+		new GameObject("btn_buy").AddComponent<UIButton>().transform.parent = empty.transform;
+		empty.AddComponent<PresentListItem>();
+		GameServer.Server.Log.Clear();
+		UICamera.Tap(empty.transform.Find("btn_buy").gameObject);
+		EngineLoop.RunFrames(30);
+		Assert.DoesNotContain(GameServer.Server.Log, l => l.Contains("ReceivePresent"));
+
+		// A present no longer in the box (received elsewhere): the server refuses it, the box is as it was.
+		LoadJsons_ReceivePresent stale = Load<LoadJsons_ReceivePresent>(empty, l => l.present_id = "1");
+		Assert.Equal(170001, stale.response_container.data_status);
+	}
+
+	[Fact]
+	public void ASheetThatIsMissingShowsNoStamps()
+	{
+		Program.BuildScene(GameServer.Server.Start());
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		LocationEntityBase<LoginBonus>.LoadLocation(null);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<LoginBonus>.getInstance().GetComponentInChildren<LoginBonusList>(true) != null, 600));
+		LoginBonus sheet = LocationEntityBase<LoginBonus>.getInstance();
+		Assert.DoesNotContain(sheet.GetComponentsInChildren<Transform>(true), c => c.name.StartsWith("bonus_") && c.parent.name == "grid");
+		Assert.False(Find(sheet, "bonus").activeSelf);
+		Assert.All(new[] { "item01", "item02", "item03", "item04" }, n => Assert.False(Find(sheet, n).activeSelf));
+		Assert.Equal("", Label(sheet, "login_bonus_Label"));
+		Assert.False(Find(sheet, "icon").activeSelf);
 	}
 }
