@@ -87,10 +87,12 @@ public class GachaTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && Frame.getAdditionStateInstance<LLState_Lobby_GachaResult>() == null && !Menu.lotteryButtonOn, 600));
 		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stone") == "0", 600));
 
-		// The detail lists the shown gacha's prizes: chance per rarity, then the cards.
+		// The detail shows the gacha's page and lists its prizes: chance per rarity, then the cards.
 		UICamera.Tap(MenuPart("btn_details_confirmation"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_GachaDetail>(), 600));
 		GachaTopDetail prizes = LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<GachaTopDetail>();
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<WebViewObject>() != null, 600));
+		Assert.Contains("gacha_detail.html", LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<WebViewObject>().url);
 		Assert.True(EngineLoop.RunUntil(() => prizes.transform.Find("grid").childCount == 5, 600));
 		Assert.Equal("Premium Gacha", Label(prizes, "Label_title"));
 		Assert.Equal(new[] { "Yuna", "Kiri", "Ayame", "" }, prizes.transform.Find("grid").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_name").Select(c => c.text));
