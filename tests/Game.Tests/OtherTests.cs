@@ -165,9 +165,7 @@ public class OtherTests : GameTest
 		Assert.False(Obj<Lobby_OtherTwitter>("field_pin").activeSelf);
 		Tap(Obj<Lobby_OtherTwitter>("btn_auth"));
 		Assert.True(Obj<Lobby_OtherTwitter>("field_pin").activeSelf);
-		GameObject pin = Obj<Lobby_OtherTwitter>("field_pin_base");
-		pin.GetComponent<UIInput>();
-		UICamera.Tap(pin);
+		UICamera.Tap(Obj<Lobby_OtherTwitter>("field_pin_base").GetComponentInChildren<UIInput>().gameObject);
 		EngineLoop.TypeText("1234567");
 		EngineLoop.RunFrames(3);
 		Tap(Obj<Lobby_OtherTwitter>("btn_approval"));
@@ -257,9 +255,7 @@ public class OtherTests : GameTest
 	/// <summary>Types the code into the field (over what is there), presses the button, and returns the dialog's message.</summary>
 	static string SendCode(string code)
 	{
-		GameObject field = Obj<Lobby_OtherSerialInput>("field_serial");
-		field.GetComponent<UIInput>();
-		UICamera.Tap(field);
+		UICamera.Tap(Obj<Lobby_OtherSerialInput>("field_serial").GetComponentInChildren<UIInput>().gameObject);
 		EngineLoop.TypeText(new string('\b', 16) + code);
 		EngineLoop.RunFrames(3);
 		Tap(Obj<Lobby_OtherSerialInput>("btn_input"));
