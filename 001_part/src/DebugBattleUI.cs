@@ -31,4 +31,15 @@ public class DebugBattleUI : LocationDefault<DebugBattleUI>
 			return _collection;
 		}
 	}
+
+	/// <summary>
+	/// The switches start checked, as the panel takes them: a checked switch is one not asked for yet
+	/// (the panel reads a switch whose value equals its battle flag as pressed).
+	/// </summary>
+	public override void AutoComponentPostAction()
+	{
+		foreach (UIToggle toggle in GetComponentsInChildren<UIToggle>(true)) {
+			toggle.value = true;
+		}
+	}
 }

@@ -179,4 +179,34 @@ public class TutorialTests : GameTest
 	{
 		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
 	}
+
+	[Fact]
+	public void J32_TheBattlesDebugSwitchesOpenWhenTheDataSetsThemAndSetTheBattlesFlags()
+	{
+		EnterLobby();
+		MstDefinesGetter.GetCommon().debug_dip_enable = true;
+		APEvent_Lobby_Dungeon.current_questsub = new QuestListSub() { mapId = "1", partId = "1", questId = "1", name = "Stage 1-1", stamina = 5 };
+		APEvent_Lobby_Dungeon.current_deck = 1;
+		APEvent_Lobby_Dungeon.StartQuest(null);
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		DebugBattleUIControl dip = DebugBattleUIControl.getInstance();
+		Assert.NotNull(dip);
+		EngineLoop.RunFrames(2);
+		Assert.False(Named(dip, "No Death").activeSelf);
+
+		// Dip Start opens the switches; No Death is a switch kept on, Debug Win a one-shot that ends the wave.
+		UICamera.Tap(Named(dip, "Dip Start"));
+		EngineLoop.RunFrames(2);
+		Assert.True(Named(dip, "No Death").activeSelf);
+		UICamera.Tap(Named(dip, "No Death"));
+		EngineLoop.RunFrames(2);
+		Assert.True(battle.mDebugNoDeath);
+		Assert.False(battle.mDebugWin);
+		UICamera.Tap(Named(dip, "Debug Win"));
+		Assert.True(EngineLoop.RunUntil(() => battle.IsAllEnemyDead(), 120));
+		UICamera.Tap(Named(dip, "No Death"));
+		EngineLoop.RunFrames(2);
+		Assert.False(battle.mDebugNoDeath);
+	}
 }
