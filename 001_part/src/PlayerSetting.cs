@@ -36,8 +36,9 @@ public class PlayerSetting : ISetting
 /// </summary>
 public class PlayersettingGetter : ISettingGetter<PlayerSetting>
 {
-	public static string leaderName;
-	public static string friendName;
+	/// <summary>The leader is the deck's first member; the helper is renamed Helper01 when it joins (VALVORIAAppPlayer).</summary>
+	public static string leaderName = "Player01";
+	public static string friendName = "Helper01";
 	public static PvpEvaluationParameter EvaluationParameter;
 }
 
