@@ -81,4 +81,43 @@ public class QuestTests : GameTest
 		ParameterUserProfile.OwnerProfile.maxDeckCost = 1;
 		Assert.True(UtilityGame.CheckDeckTeamCostOver(deck));
 	}
+
+	/// <summary>A sub-quest row of the quest screen (its handler with the stage as its data), tapped.</summary>
+	static void EnterStage(QuestListSub stage)
+	{
+		APEvent_Lobby_Dungeon.current_quest = new QuestList();
+		var row = new GameObject("MenuSub_Item");
+		row.transform.parent = LocationEntityBase<Lobby_Dungeon>.getInstance().transform;
+		row.AddComponent<APEvent_Lobby_DungeonSubMenu>().currentdata = stage;
+		row.SendMessage("Event_Select_EntryOf_MenuSub_Item");
+		Assert.True(DialogController.IsActiveDialog);
+	}
+
+	[Fact]
+	public void EnteringAStageChecksTheUnitBoxTheMaximumAndTheStamina()
+	{
+		EnterQuestScreen();
+		var dialog = DialogController.getInstance();
+
+		// A cost over the maximum stamina (30) can never be paid.
+		EnterStage(Stage("1", "1", 31));
+		Assert.Equal("This stage costs more stamina than your maximum.", Label(dialog, "message"));
+		UICamera.Tap(dialog.button(DialogController.selector.submit));
+		EngineLoop.RunFrames(30);
+
+		// A cost over the stamina (24) offers the recovery, which refills it from the stones.
+		EnterStage(Stage("1", "1", 25));
+		Assert.Equal("Not enough stamina. Recover it with a stone?", Label(dialog, "message"));
+		UICamera.Tap(dialog.button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stamina") == "30/30", 600));
+		Assert.Equal(49, (int)GameServer.Server.State.Profile["freePoint"]);
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(dialog.button(DialogController.selector.submit));
+		EngineLoop.RunFrames(30);
+
+		// More cards than the unit box holds: to the unit box first.
+		ParameterUserProfile.OwnerProfile.maxInventory = 1;
+		EnterStage(Stage("1", "1", 5));
+		Assert.Equal("The unit box is full. Sell or combine units first.", Label(dialog, "message"));
+	}
 }
