@@ -15,4 +15,10 @@ public class LLState_Lobby_OtherHelp : LLState_Lobby_ChildBase<Lobby_OtherHelp>
 	{
 		LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
 	}
+
+	/// <summary>Back closes the window.</summary>
+	public override void OnBackButton()
+	{
+		callNonActive();
+	}
 }

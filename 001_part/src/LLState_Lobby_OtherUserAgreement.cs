@@ -15,4 +15,10 @@ public class LLState_Lobby_OtherUserAgreement : LLState_Lobby_ChildBase<Lobby_Ot
 	{
 		LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
 	}
+
+	/// <summary>Back closes the window.</summary>
+	public override void OnBackButton()
+	{
+		callNonActive();
+	}
 }

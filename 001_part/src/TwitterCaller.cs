@@ -38,6 +38,7 @@ public class TwitterCaller : MonoBehaviour
 	{
 		if (response == null || string.IsNullOrEmpty(twit.text)) return;
 		Tweets.Add(twit.text);
+		Debug.Log("TwitterCaller.Tweet: {0}", twit.text);
 		APEvent_Lobby_OtherTwitter.TweetCountup();
 	}
 }
