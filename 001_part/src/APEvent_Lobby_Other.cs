@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Handler of the other menu: its entries open the profile, settings, serial code, social and
-/// inquiry screens inside the menu, and the information pages (help, credits, fund settlement
+/// inquiry screens inside the menu, and the information pages (help, FAQ, credits, fund settlement
 /// law, terms, specified commercial transactions) as windows over it. Each selection is ignored
 /// while another window is open.
 /// </summary>
@@ -40,6 +40,7 @@ class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 	void Event_Select_Inquiry() { Select(typeof(LLState_Lobby_OtherInquiry)); }
 
 	void Event_Select_Help() { Open(new LLState_Lobby_OtherHelp()); }
+	void Event_Select_Faq() { Open(new LLState_Lobby_OtherFaq()); }
 	void Event_Select_Credit() { Open(new LLState_Lobby_OtherCredit()); }
 	void Event_Select_Fund() { Open(new LLState_Lobby_OtherFund()); }
 	void Event_Select_UserAgreement() { Open(new LLState_Lobby_OtherUserAgreement()); }

@@ -201,6 +201,7 @@ public class OtherTests : GameTest
 		// The windows over the menu: each shows its page; the page (or the close button) closes it.
 		var windows = new[] {
 			new object[] { "btn_help", typeof(LLState_Lobby_OtherHelp), "help.html" },
+			new object[] { "btn_faq", typeof(LLState_Lobby_OtherFaq), "faq.html" },
 			new object[] { "btn_credit", typeof(LLState_Lobby_OtherCredit), "credit.html" },
 			new object[] { "btn_fund", typeof(LLState_Lobby_OtherFund), "fund.html" },
 			new object[] { "btn_agreement", typeof(LLState_Lobby_OtherUserAgreement), "terms.html" },
