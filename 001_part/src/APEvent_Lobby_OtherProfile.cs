@@ -26,10 +26,6 @@ public class APEvent_Lobby_OtherProfile : APEvent_Lobby_ChildBase
 	/// </summary>
 	void Event_Name_Modify(string nickname)
 	{
-		if (string.IsNullOrEmpty(nickname) || nickname == ParameterUserProfile.OwnerProfile.nickname)
-		{
-			return;
-		}
 		var work = new GameObject();
 		var load = work.AddComponent<LoadJsons_ChangeNickName>();
 		load.nickname = nickname;
