@@ -37,10 +37,16 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 	/// <summary>Makes (or takes) the object and places it; its own parts may then be built under it.</summary>
 	public GameObject Make(GameObject gobj)
 	{
-		newpref = gobj != null ? gobj : makeObject();
-		if (newpref == null) return null;
+		if (gobj != null) {
+			newpref = gobj;
+			preAction();
+			return newpref;
+		}
+		// A part made here is made from what its decorator's preAction sets up (its bundle and resource).
 		preAction();
-		if (gobj == null) SetTransform();
+		newpref = makeObject();
+		if (newpref == null) return null;
+		SetTransform();
 		return newpref;
 	}
 
@@ -100,8 +106,9 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 	/// <summary>The components, bindings and messages every element gets from its attributes.</summary>
 	public void AddComponentFixList()
 	{
-		if (!string.IsNullOrEmpty(element.Component)) {
-			Type t = findType(element.Component);
+		// Component may name several, comma separated (a prefab's object with more than one script).
+		foreach (string name in (element.Component ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)) {
+			Type t = findType(name.Trim());
 			if (t != null && newpref.GetComponent(t) == null) newpref.AddComponent(t);
 		}
 		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent)) {

@@ -153,6 +153,8 @@ namespace GameServer
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J11 strengthening ---------------------------------------------------------------------
+			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			// --- J17 friends -----------------------------------------------------------------------
 			Handlers["GetFriendList"] = Session(GetFriendList);
 			Handlers["FindFriend"] = Session(FindFriend);
@@ -175,8 +177,6 @@ namespace GameServer
 			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
 			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
 			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
-			// --- J26 settings ------------------------------------------------------------------------
-			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J23 PvP district ----------------------------------------------------------------------
 			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
 			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
@@ -206,6 +206,8 @@ namespace GameServer
 			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
 			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
 			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
+			// --- J26 settings ------------------------------------------------------------------------
+			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J25 profile, titles, navigator ----------------------------------------------------------
 			Handlers["GetNavicharaList"] = Session(NavicharaList);
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
@@ -504,6 +506,7 @@ namespace GameServer
 				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
 				row["defence"] = 0;
 				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
 				row["weaponID"] = (string)m["weapon_type"];
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
@@ -818,9 +821,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
-		/// above 1) to the money; answers {money (new total), sellMoney}.
+		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (SellPrice) to the money; answers
+		/// {money (new total), sellMoney}.
 		/// </summary>
+		/// <summary>
+		/// A card's price as the client shows it: sell_base, +10% a level above 1, +20% an awakening, times (1 + 5 a
+		/// limit break).
+		/// </summary>
+		static int SellPrice(JsonData card, int sellBase)
+		{
+			long rate = 100 + ((int)card["level"] - 1) * 10 + Int(card, "awakeCount") * 20;
+			return (int)(rate * (1 + 5 * Int(card, "limitbreakCount")) * sellBase / 100);
+		}
+
+		static int Int(JsonData row, string key)
+		{
+			return row.ContainsKey(key) ? (int)row[key] : 0;
+		}
+
 		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
 		{
 			var p = r.Player;
@@ -831,7 +849,7 @@ namespace GameServer
 				|| inDeck.Contains((int)x[key]))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
+			int gain = sold.Sum(x => SellPrice(x, (int)Master(master)[(string)x["mstId"]]["sell_base"]));
 			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
 			p.List(list).Clear();
 			keep.ForEach(x => p.List(list).Add(x));
@@ -1197,77 +1215,6 @@ namespace GameServer
 			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
-		// ===== J25 =====
-
-		/// <summary>The navigator characters the player has: one row with the list.</summary>
-		static JsonData NavicharaList(Request r)
-		{
-			var row = new JsonData();
-			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
-		static JsonData ChangeNavichara(Request r)
-		{
-			var id = r["navichara_id"];
-			if (!Contains(r.Player.List("navicharas"), id)) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
-			var navi = new JsonData();
-			navi["navicharaId"] = id;
-			r.Player.Profile["navicharaInfo"] = navi;
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
-		static JsonData HonorList(Request r)
-		{
-			var p = r.Player;
-			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			var row = new JsonData();
-			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
-				var h = new JsonData();
-				h["honorId"] = id;
-				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
-				h["isSet"] = set.Contains(id);
-				return h;
-			}));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
-		static JsonData SetHonorIdList(Request r)
-		{
-			var p = r.Player;
-			var ids = r.Ints("send_id_list");
-			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			var honors = new JsonData();
-			honors["index"] = "0";
-			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			p.Data["honors"] = Rows(new[] { honors });
-			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			var row = new JsonData();
-			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			return Rows(new[] { row });
-		}
-
-		// ===== J26 =====
-
-		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
-		static JsonData GameSetting(Request r)
-		{
-			var v = r["push_notification"] ?? string.Empty;
-			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Data["push_notification"] = v;
-			return Rows(new JsonData[0]);
-		}
-
 		// ===== J23 =====
 
 		/// <summary>Now in Japan time, the server's time.</summary>
@@ -1388,6 +1335,8 @@ namespace GameServer
 		/// <summary>
 		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
 		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// The quest data: the team of select_deck with the helper (PlayerSetting) against the rival's leader card
+		/// (RivalSetting), or against the district's or the survival's boss (EnemySetting).
 		/// </summary>
 		static JsonData PvpQuestStart(Request r, string mode)
 		{
@@ -1410,9 +1359,43 @@ namespace GameServer
 			q["instanceId"] = NewInstance(p);
 			var row = PvpTimer(p);
 			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
+			info["rivalNickName"] = (string)rival["nickname"];
+			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
+			row["displayInfo"] = info;
+			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
-			quest["rival"] = Rival(rival);
+			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			if (mode.EndsWith("ghost")) {
+				var leader = new JsonData();
+				leader["index"] = "0";
+				leader["chrMstID"] = int.Parse((string)rival["inventoryLeader"]["mstId"]);
+				leader["level"] = (int)rival["inventoryLeader"]["level"];
+				leader["weaponType"] = (string)Master("MstMonster")[(string)rival["inventoryLeader"]["mstId"]]["weapon_type"];
+				quest["RivalSetting"] = Rows(new[] { leader });
+			} else {
+				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				var m = Master("MstMonster")[mstId];
+				var boss = new JsonData();
+				boss["index"] = "Enemy_01";
+				boss["mstId"] = int.Parse(mstId);
+				boss["title"] = (string)m["name"];
+				boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_max_hp"];
+				boss["attack"] = (int)m["chara_max_atk"];
+				boss["defence"] = 0;
+				boss["speedMax"] = (int)m["chara_max_speed"];
+				boss["weaponType"] = (string)m["weapon_type"];
+				boss["aiType"] = "0";
+				boss["atkTurnFirst"] = 1;
+				boss["atkTurnMax"] = 2;
+				boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
+				quest["EnemySetting"] = Rows(new[] { boss });
+			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";
@@ -1713,6 +1696,77 @@ namespace GameServer
 			row["boss_arrival_percent"] = (double)s["gauge"];
 			row["percent_last_downed_date"] = s["gauge_date"];
 			return row;
+		}
+
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
+		// ===== J26 =====
+
+		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
+		static JsonData GameSetting(Request r)
+		{
+			var v = r["push_notification"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Data["push_notification"] = v;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J27 =====
