@@ -30,7 +30,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J25_ProfileShowsThePlayerAndChangesTitleNavigatorAndName()
+	public void J25_ProfileShowsThePlayerAndChangesTitleAndNavigator()
 	{
 		OpenOther<LLState_Lobby_OtherProfile>("btn_profile");
 		var profile = LocationEntityBase<Lobby_OtherProfile>.getInstance();
