@@ -43,8 +43,9 @@ public class QuestTests : GameTest
 
 		APEvent_Lobby_Dungeon.current_questsub = Stage("1", "1", 5);
 		APEvent_Lobby_Dungeon.current_deck = 1;
-		APEvent_Lobby_Dungeon.StartQuest(null);
+		ConfirmTeam();
 
+		Assert.False(DialogController.IsActiveDialog);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
 			&& LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
@@ -71,15 +72,30 @@ public class QuestTests : GameTest
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
 	}
 
+	/// <summary>The team select's confirm, on a part that also carries the quest screen's handler (as its view builds it).</summary>
+	static void ConfirmTeam()
+	{
+		var part = new GameObject("Teamselect");
+		part.transform.parent = LocationEntityBase<Lobby_Dungeon>.getInstance().transform;
+		part.AddComponent<APEvent_Lobby_Dungeon>();
+		part.AddComponent<APEvent_Lobby_DungeonTeamselect>();
+		part.SendMessage("Event_Select_Entry");
+	}
+
 	[Fact]
 	public void TeamCostOverTheProfilesMaximumIsRefused()
 	{
-		EnterLobby();
+		EnterQuestScreen();
+		APEvent_Lobby_Dungeon.current_questsub = Stage("1", "1", 5);
+		APEvent_Lobby_Dungeon.current_deck = 1;
 
-		DeckData deck = DeckData.GetAll()["1"];
-		Assert.False(UtilityGame.CheckDeckTeamCostOver(deck));
 		ParameterUserProfile.OwnerProfile.maxDeckCost = 1;
-		Assert.True(UtilityGame.CheckDeckTeamCostOver(deck));
+		ConfirmTeam();
+		Assert.True(DialogController.IsActiveDialog);
+		Assert.Equal("The team's cost is over the maximum.", Label(DialogController.getInstance(), "message"));
+		EngineLoop.RunFrames(120);
+		Assert.False(Frame.state is LLState_Quest);
+		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
 	}
 
 	/// <summary>A sub-quest row of the quest screen (its handler with the stage as its data), tapped.</summary>
