@@ -40,7 +40,8 @@ public class LLState_Base<T> : ILocationLoaderOnState where T : class
 
 	public override void Close()
 	{
-		if (location != null && location.state == this) LocationEntityBase<T>.ClearLocation();
+		// A location no state claimed (loaded by the state's own Execute, as the battle's) goes with the state too.
+		if (location != null && (location.state == this || location.state == null)) LocationEntityBase<T>.ClearLocation();
 	}
 
 	public override void callActive()

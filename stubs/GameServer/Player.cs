@@ -228,6 +228,9 @@ namespace GameServer
 		/// <summary>Play log set: '*'-separated keys and values, stored as numbers; answers the whole log.</summary>
 		static JsonData SetPlaylog(Request r)
 		{
+			if (string.IsNullOrEmpty(r["playlog_keys"]) && string.IsNullOrEmpty(r["playlog_values"])) {
+				return r.Player.Data["playlog"];	// no keys (the battle's end sends the log as it stands)
+			}
 			var keys = (r["playlog_keys"] ?? string.Empty).Split('*');
 			var values = (r["playlog_values"] ?? string.Empty).Split('*');
 			if (keys.Length != values.Length) {

@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
-/// plays a turn (player, then enemy); the direct attack's damage rule; the continue id of the running quest and its statuses.
+/// plays a turn (player, then enemy); the direct attack's damage rule; retire from the battle menu; the continue id of the
+/// running quest and its statuses.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -72,5 +73,20 @@ public class BattleTests : GameTest
 		Assert.Equal(160006, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
 		GameServer.Server.State.Data["quest"]["instanceId"] = 0;
 		Assert.Equal(160002, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
+	}
+
+	[Fact]
+	public void RetireFromTheBattleMenuEndsTheQuestAndReturnsToTheLobby()
+	{
+		StartBattle();
+
+		LocationEntityBase<QuestMainMenu>.getInstance().SendMessage("Event_BattleMenuDialog_Retire");
+		Assert.True(DialogController.IsActiveDialog);
+		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Null(LocationEntityBase<Quest>.getInstance());
+		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
 	}
 }
