@@ -141,6 +141,12 @@ namespace GameServer
 			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
 			Handlers["QuestContinue"] = Session(QuestContinue);
+			// --- J08 coop ----------------------------------------------------------------------------
+			Handlers["CoopQuestList"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)
+				.Select(st => (string)st["mapId"]).Distinct().Select(id => { var map = new JsonData(); map["index"] = id; map["name"] = "Coop " + id; map["isEnabled"] = true; map["boostType"] = 0; return map; }).ToList()));
+			Handlers["CoopQuestListSub"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)));
+			Handlers["CoopQuestStart"] = Session(CoopQuestStart);
+			Handlers["CoopCancelMatching"] = Session(CoopCancelMatching);
 			// --- J09 gacha -------------------------------------------------------------------------
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
@@ -361,7 +367,12 @@ namespace GameServer
 		/// <summary>Opens the quest instance of the published start: its id and the stage.</summary>
 		static JsonData QuestStart(Request r)
 		{
-			var st = StartedStage(r, "start_id", "startId", 160009);
+			return OpenInstance(r, StartedStage(r, "start_id", "startId", 160009));
+		}
+
+		/// <summary>The quest instance of stage st: its id, the stage with the battle's members and enemies, the helper, the battle area.</summary>
+		static JsonData OpenInstance(Request r, JsonData st)
+		{
 			var q = r.Player.Data["quest"];
 			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
@@ -526,6 +537,34 @@ namespace GameServer
 			row["count"] = cost;
 			row["cost"] = cost;
 			return row;
+		}
+
+		// ===== J08 =====
+
+		/// <summary>
+		/// A coop quest with its partners (partner_ids): the stage of map_id/part_id/quest_id (160006 none, 160004 not enough
+		/// stamina) takes its stamina and opens its instance as a quest start does.
+		/// </summary>
+		static JsonData CoopQuestStart(Request r)
+		{
+			var st = Stage(r);
+			var p = r.Player.Profile;
+			if ((int)p["stamina"] < (int)st["stamina"]) {
+				throw new ApiStatus(160004);
+			}
+			p["stamina"] = (int)p["stamina"] - (int)st["stamina"];
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = (string)st["index"];
+			q["partners"] = r["partner_ids"] ?? string.Empty;
+			return OpenInstance(r, st);
+		}
+
+		/// <summary>Leaving the matching: the partners found so far are let go.</summary>
+		static JsonData CoopCancelMatching(Request r)
+		{
+			r.Player.Data["quest"]["partners"] = string.Empty;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J09 =====

@@ -136,4 +136,25 @@ public class QuestTests : GameTest
 		EnterStage(Stage("1", "1", 5));
 		Assert.Equal("The unit box is full. Sell or combine units first.", Label(dialog, "message"));
 	}
+
+	[Fact]
+	public void J08_CoopScreenListsTheCoopQuestsAndLeavingTheCheckStartCancelsTheMatching()
+	{
+		EnterLobby();
+		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_Coop));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Coop>(), 600));
+		LLState_Lobby_Coop coop = Frame.getAdditionStateInstance<LLState_Lobby_Coop>();
+
+		coop.changeLobbyState(typeof(LLState_Lobby_CoopMatching));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopMatching>(), 600));
+		Assert.Equal("Coop 3", ILoadJsonUserNlib<JsonData_CoopQuestList, QuestList>.GetInstance().GetAll()["3"].name);
+		Assert.Equal(12, ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll()["3_1"].stamina);
+
+		coop.changeLobbyState(typeof(LLState_Lobby_CoopCheckStart));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopCheckStart>(), 600));
+		GameServer.Server.State.Data["quest"]["partners"] = "200000002";
+		coop.changeLobbyState(typeof(LLState_Lobby_CoopMenu));
+		Assert.True(EngineLoop.RunUntil(() => (string)GameServer.Server.State.Data["quest"]["partners"] == string.Empty, 600));
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_CoopCheckStart>());
+	}
 }
