@@ -5,7 +5,8 @@
 // the object NAME on frame F; any input line below works there), --port P (server port, 0 = free),
 // --stdin (each line read from standard input is one input, applied on the next frame; the frames then run
 // at 60 a second, so there is time to type). An input line: empty = a tap; a name or path = a press on the
-// active object of that name; "type NAME TEXT" = typing into that input field; "back" = the back key;
+// active object of that name; "type NAME TEXT" = typing into that input field; "enter NAME" = its return key;
+// "back" = the back key;
 // "screen" = prints what the screen shows.
 using System;
 using System.Collections.Concurrent;
@@ -109,14 +110,17 @@ public static class Program
 			EngineLoop.KeyPress(KeyCode.Escape);
 		} else if (line == "screen") {
 			PrintScreen();
-		} else if (line.StartsWith("type ", StringComparison.Ordinal)) {
-			string[] words = line.Split(new char[] { ' ' }, 3);
+		} else if (line.StartsWith("type ", StringComparison.Ordinal) || line.StartsWith("enter ", StringComparison.Ordinal)) {
+			// "enter NAME" is the return key typed into the field
+			string[] words = line.StartsWith("enter ", StringComparison.Ordinal) ? new string[] { "enter", line.Substring(6), "\n" } : line.Split(new char[] { ' ' }, 3);
 			GameObject go = FindActive(words[1]);
 			UIInput field = go != null ? go.GetComponentsInChildren<UIInput>().FirstOrDefault() : null;
 			if (go != null && field == null) Console.WriteLine("[" + words[1] + " is no input field]");
 			if (field == null) return;
 			UICamera.Tap(field.gameObject);
-			EngineLoop.TypeText(words.Length > 2 ? words[2] : "");
+			// typing replaces what the field holds: its text is deleted key by key first (return keeps it)
+			string text = words.Length > 2 ? words[2] : "";
+			EngineLoop.TypeText(text == "\n" ? text : new string('\b', field.value.Length) + text);
 		} else {
 			GameObject go = FindActive(line);
 			if (go != null) UICamera.Tap(go);
