@@ -111,6 +111,8 @@ public class LLState_QuestCheck : ILLState
 			mLoaded = true;
 			QuestStart.stepCallQuestStart(telegram, QuestStart.StartQuestStep.STARTID_PUBLISH, () =>
 			{
+				// The profile as the quest starts: the result measures the exp gained and the level up from it.
+				if (telegram.profile == null) telegram.profile = ParameterUserProfile.OwnerProfile;
 				BackGroundFrame.next_state = new LLState_Quest(telegram);
 				RemoveLocation();
 			}, back);

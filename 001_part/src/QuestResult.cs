@@ -1,5 +1,8 @@
 public class QuestResult : LocationDefault<QuestResult>
 {
+	/// <summary>The quest end's answer is there before the result dialog, which reads it when it wakes.</summary>
+	protected override bool DataBeforeContent { get { return true; } }
+
 	//override confirms. for using Legacy system of ILSU method.
 	protected override ILoadStreamUserCollection<QuestResult> getLSUserCollectionClass ()
 	{

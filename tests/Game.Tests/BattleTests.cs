@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy); the direct attack's damage rule; retire from the battle menu; the continue id of the
-/// running quest and its statuses.
+/// running quest and its statuses; J07, the won quest's end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -88,5 +88,25 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
 		Assert.Null(LocationEntityBase<Quest>.getInstance());
 		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
+	}
+
+	[Fact]
+	public void J07_WonQuestEndsOnTheServerAndTheResultShowsTheStageAndTheExp()
+	{
+		StartBattle();
+
+		// As the battle's last step does once the enemies are down (the win itself is not reached by play yet).
+		SystemBase<QuestManager>.Instance.battleResult = Define.eBattleResult.WIN;
+		SystemBase<QuestManager>.Instance.setQuestResultInfo(LocationEntityBase<Quest>.getInstance());
+		BackGroundFrame.next_state = new LLState_QuestResult();
+
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 1200));
+		var profile = GameServer.Server.State.Profile;
+		Assert.Equal(420 + 60, (int)profile["exp"]);
+		Assert.Equal(12000 + 300, (int)profile["money"]);
+		var result = QuestResultDialogController.getInstance();
+		Assert.Equal("Stage 1-1", Label(result, "text_stage"));
+		// Level 5's next level is 180 exp away (from 420, as the quest started).
+		Assert.Equal("180", Label(result, "num_next"));
 	}
 }
