@@ -15,6 +15,8 @@ public class CardDetailBase : UIControllBase
 
 	/// <summary>The enlarged card window the card picture opens, handed by the detail root.</summary>
 	public CardUpWindow cardUpWindow;
+	/// <summary>Whether the card buttons (favourite, auto-combine) may show (CardDetailRoot.SetButtonVisible).</summary>
+	public bool buttonVisible = true;
 
 	protected MstDefines mstDefines;
 
@@ -32,14 +34,47 @@ public class CardDetailBase : UIControllBase
 		get { return CardDetailSkillDialog.getInstance(); }
 	}
 
+	protected CardDetailAbilityDialog AbilityDialog
+	{
+		get { return CardDetailAbilityDialog.getInstance(); }
+	}
+
+	/// <summary>The card picture (the parts under "card").</summary>
+	protected CardPicture mCardPicture;
+
+	private GameObject backTarget;
+	private string backMethod;
+
 	protected override void awakeControll()
 	{
 		mstDefines = MstDefinesGetter.GetCommon();
+		UIButton btn_back = getWidgetContainer<UIButton>("btn_back");
+		if (btn_back != null)
+		{
+			AddEventTrigger(btn_back.gameObject, this, "OnBackButton");
+		}
 
 		Transform card = transform.Find("card");
 		if (card != null)
 		{
 			AddEventTrigger(card.gameObject, this, "OnCardButton");
+			mCardPicture = new CardPicture(card);
+		}
+	}
+
+	/// <summary>The detail's back button ("btn_back") calls method on target.</summary>
+	public void SetBackButtonMethod(GameObject target, string method)
+	{
+		backTarget = target;
+		backMethod = method;
+	}
+
+	void OnBackButton()
+	{
+		if (backTarget != null && !string.IsNullOrEmpty(backMethod))
+		{
+			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+			backTarget.SendMessage(backMethod);
 		}
 	}
 
@@ -57,7 +92,7 @@ public class CardDetailBase : UIControllBase
 	/// </summary>
 	protected virtual void UpdateParamView()
 	{
-		bool owned = (monsterJoin != null && monsterJoin.trn != null) || (equipJoin != null && equipJoin.trn != null);
+		bool owned = buttonVisible && ((monsterJoin != null && monsterJoin.trn != null) || (equipJoin != null && equipJoin.trn != null));
 		if (favorites_btn != null)
 		{
 			NGUITools.SetActive(favorites_btn.gameObject, owned);
@@ -65,6 +100,38 @@ public class CardDetailBase : UIControllBase
 		if (automatic_btn != null)
 		{
 			NGUITools.SetActive(automatic_btn.gameObject, owned);
+		}
+	}
+
+	/// <summary>The favourite toggle marks the owned card locked (kept from sale and from being a material).</summary>
+	protected void OnFavoritesButton()
+	{
+		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.locked = favorites_tgl.value;
+		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.locked = favorites_tgl.value;
+	}
+
+	/// <summary>The auto-combine toggle keeps the owned card out of automatic combining.</summary>
+	protected void OnAutomaticButton()
+	{
+		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.autoCombineLock = automatic_tgl.value;
+		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.autoCombineLock = automatic_tgl.value;
+	}
+
+	/// <summary>
+	/// Shows the effect of each limit break reached (over_List, by step): "limit_effect_01" and on are
+	/// active for the steps below limitbreakCount that add something, up to maxLimitbreakCount
+	/// (or iconCount) steps.
+	/// </summary>
+	protected void SetLimitBreakEffect(int limitbreakCount, int maxLimitbreakCount, int iconCount = -1)
+	{
+		int steps = (iconCount < 0) ? maxLimitbreakCount : iconCount;
+		foreach (KeyValuePair<int, ChrDefine.eLimitBreakEffect> step in over_List)
+		{
+			Transform effect = transform.Find(string.Format("limit_effect_{0:00}", step.Key + 1));
+			if (effect != null)
+			{
+				NGUITools.SetActive(effect.gameObject, step.Key < limitbreakCount && step.Key < steps && step.Value != ChrDefine.eLimitBreakEffect.NONE);
+			}
 		}
 	}
 

@@ -116,12 +116,15 @@ namespace GameServer
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
+			// --- J02 tutorial ------------------------------------------------------------------------
+			Handlers["ChangeNickName"] = Session(ChangeNickName);
+			Handlers["InitGame"] = Session(InitGame);
 			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
 			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
-			Handlers["TrnMonster"] = Session(r => r.Player.List("monsters"));
+			Handlers["TrnMonster"] = Session(TrnMonster);
 			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
 			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
 			Handlers["TrnMonsterLibrary"] = Session(r => r.Player.List("monster_library"));
@@ -156,7 +159,16 @@ namespace GameServer
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
+			// --- J11 strengthening ---------------------------------------------------------------------
+			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
+			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
+			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			// --- J13 arousal ---------------------------------------------------------------------------
+			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
+			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
 			// --- J17 friends -----------------------------------------------------------------------
+			Handlers["GetFriendList"] = Session(GetFriendList);
+			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
 			// --- J18 friend mock battle --------------------------------------------------------------
@@ -170,8 +182,52 @@ namespace GameServer
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
 			// --- J21 missions ------------------------------------------------------------------------
 			Handlers["MissionDetail"] = Session(MissionDetail);
+			// --- J22 shop and purchase ---------------------------------------------------------------
+			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop_products").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shop_id"] ?? "0"))));
+			Handlers["BuyShopItem"] = Session(BuyShopItem);
+			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
+			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
+			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
+			// --- J23 PvP district ----------------------------------------------------------------------
+			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
+			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["QuestCooper"] = Session(QuestCooper);
+			// a PvP battle publishes its start without a stage (stamina_type 2: BP)
+			var publish = Handlers["PublishStartQuest"];
+			Handlers["PublishStartQuest"] = Session(r => r.Int("stamina_type") == 2 ? PublishPvpStart(r) : publish(r));
+			Handlers["UsePvpDistrictProgressBp"] = Session(UseBp);
+			Handlers["UsePvpDistrictBossBp"] = Session(UseBp);
+			Handlers["PvpQuestStart"] = Session(r => PvpQuestStart(r, "23ghost"));
+			Handlers["PvpBossQuestStart"] = Session(r => PvpQuestStart(r, "23boss"));
+			Handlers["PvpQuestEnd"] = Session(PvpQuestEnd);
+			Handlers["PvpBossQuestEnd"] = Session(PvpQuestEnd);
+			// --- J24 PvP24 survival ----------------------------------------------------------------------
+			Handlers["GetPvpSurvivalTop"] = Session(GetPvpSurvivalTop);
+			Handlers["UsePvpSurvivalProgressBp"] = Session(UseBp);
+			Handlers["UsePvpSurvivalBossBp"] = Session(UseBp);
+			Handlers["Pvp24QuestStart"] = Session(r => PvpQuestStart(r, "24ghost"));
+			Handlers["Pvp24BossQuestStart"] = Session(r => PvpQuestStart(r, "24boss"));
+			Handlers["Pvp24QuestEnd"] = Session(Pvp24QuestEnd);
+			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["GetPvpRankingListHighest"] = Session(r => RankingList(r.Player, "ranking", false));
+			Handlers["GetPvpRankingListNeighbor"] = Session(r => RankingList(r.Player, "ranking", true));
+			Handlers["GetPvpRankingListHighestPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", false));
+			Handlers["GetPvpRankingListNeighborPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", true));
+			Handlers["GetPvpRankingRewardList"] = Session(r => r.Player.Data["pvp24"]["rewards"]);
+			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
+			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
+			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
 			// --- J26 settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
+			// --- J25 profile, titles, navigator ----------------------------------------------------------
+			Handlers["GetNavicharaList"] = Session(NavicharaList);
+			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
+			Handlers["GetPvpHonorList"] = Session(HonorList);
+			Handlers["SetPvpHonorIdList"] = Session(SetHonorIdList);
+			// --- J27 serial code ---------------------------------------------------------------------
+			Handlers["SerialCode"] = Session(SerialCode);
+			// --- J28 social --------------------------------------------------------------------------
+			Handlers["SocialLinkage"] = Session(SocialLinkage);
 		}
 
 		// ===== J01 =====
@@ -251,6 +307,46 @@ namespace GameServer
 				log[keys[i]] = v;
 			}
 			return log;
+		}
+
+		// ===== J02 =====
+
+		/// <summary>
+		/// The player's name: data_status 121001 empty, 121003 longer than 10, 121002 the name the player has already;
+		/// else it becomes the profile's nickname (send_auto_suffix: the stand-in's names need no suffix to be unique).
+		/// </summary>
+		static JsonData ChangeNickName(Request r)
+		{
+			var name = (r["nickname"] ?? string.Empty).Trim();
+			if (name.Length == 0) {
+				throw new ApiStatus(121001, true);
+			}
+			if (name.Length > 10) {
+				throw new ApiStatus(121003, true);
+			}
+			if (name == (string)r.Player.Profile["nickname"]) {
+				throw new ApiStatus(121002, true);
+			}
+			r.Player.Profile["nickname"] = name;
+			var row = new JsonData();
+			row["nickname"] = name;
+			return row;
+		}
+
+		/// <summary>The new player's start: the tutorial character chara_id joins the cards (once).</summary>
+		static JsonData InitGame(Request r)
+		{
+			var id = r["chara_id"];
+			if (string.IsNullOrEmpty(id) || !Master("MstMonster").ContainsKey(id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			if (!r.Player.Profile.ContainsKey("tutorialCharaId")) {
+				r.Player.Profile["tutorialCharaId"] = id;
+				AddCard(r.Player, id);
+			}
+			var row = new JsonData();
+			row["charaId"] = int.Parse(id);
+			return row;
 		}
 
 		// ===== J03 =====
@@ -736,6 +832,20 @@ namespace GameServer
 
 		// ===== J10, J14 =====
 
+		/// <summary>The owned monsters; a card without skill ids gets its master's (leader skill, active skill at level 1).</summary>
+		static JsonData TrnMonster(Request r)
+		{
+			foreach (JsonData m in r.Player.List("monsters")) {
+				JsonData mst;
+				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
+					m["leader_s_id"] = (string)mst["chara_leader_s_id"];
+					m["active_s_id"] = (string)mst["chara_sp_s_id"];
+					m["active_s_lv"] = 1;
+				}
+			}
+			return r.Player.List("monsters");
+		}
+
 		static JsonData Deck(Request r)
 		{
 			var deck = r.Player.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
@@ -772,9 +882,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (master sell_base + 10 per level
-		/// above 1) to the money; answers {money (new total), sellMoney}.
+		/// Sale: removes the cards (own, not locked, in no deck) and adds their price (SellPrice) to the money; answers
+		/// {money (new total), sellMoney}.
 		/// </summary>
+		/// <summary>
+		/// A card's price as the client shows it: sell_base, +10% a level above 1, +20% an awakening, times (1 + 5 a
+		/// limit break).
+		/// </summary>
+		static int SellPrice(JsonData card, int sellBase)
+		{
+			long rate = 100 + ((int)card["level"] - 1) * 10 + Int(card, "awakeCount") * 20;
+			return (int)(rate * (1 + 5 * Int(card, "limitbreakCount")) * sellBase / 100);
+		}
+
+		static int Int(JsonData row, string key)
+		{
+			return row.ContainsKey(key) ? (int)row[key] : 0;
+		}
+
 		static JsonData Sell(Request r, string list, string key, int[] ids, string master)
 		{
 			var p = r.Player;
@@ -785,7 +910,7 @@ namespace GameServer
 				|| inDeck.Contains((int)x[key]))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			int gain = sold.Sum(x => (int)Master(master)[(string)x["mstId"]]["sell_base"] + 10 * ((int)x["level"] - 1));
+			int gain = sold.Sum(x => SellPrice(x, (int)Master(master)[(string)x["mstId"]]["sell_base"]));
 			var keep = p.List(list).Cast<JsonData>().Except(sold).ToList();
 			p.List(list).Clear();
 			keep.ForEach(x => p.List(list).Add(x));
@@ -794,6 +919,115 @@ namespace GameServer
 			row["money"] = (int)p.Profile["money"];
 			row["sellMoney"] = gain;
 			return row;
+		}
+
+		// ===== J11 =====
+
+		/// <summary>The base's level reached with the master's rarity and race ("total_exp" + rare, + 30 for humans and hybrids).</summary>
+		static int LevelOf(JsonData mst, bool monster, int exp)
+		{
+			int rare = monster ? (int)mst["chara_rare"] : (int)mst["rare"] % 10;
+			int race = monster ? (int)mst["chara_race"] : 0;
+			string col = "total_exp" + (race == 2 || race == 4 ? rare + 30 : rare);
+			var table = Master("MstBuildUp");
+			for (int lv = 2; ; lv++) {
+				JsonData row;
+				if (!table.TryGetValue(lv.ToString(), out row) || !row.ContainsKey(col) || (int)row[col] == 0 || (int)row[col] > exp) {
+					return lv - 1;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Strengthening (InventoryCombineCards, EquipCombineCards): feeds material_ids (own cards, not the base, not locked,
+		/// in no deck) and item_ids (one id a use, as many as held) to base_id. The money taken is each material card's
+		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
+		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
+		/// element, +20% for the same card) and each item's exp_base. A material of the base's awake key awakes it once
+		/// (and once more a material awakening). Short money or a bad material: BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData Combine(Request r, string list, string key, string master)
+		{
+			var p = r.Player;
+			bool monster = list == "monsters";
+			var cards = p.List(list).Cast<JsonData>().ToList();
+			var baseCard = cards.FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			int[] ids = r.Ints("material_ids");
+			var fields = monster ? new[] { "deckDataList" } : new[] { "deckEquipDataList", "deckSubEquipDataList" };
+			var inDeck = p.List("decks").Cast<JsonData>().SelectMany(d => fields.SelectMany(f => d[f].Cast<JsonData>().Select(v => (int)v))).ToList();
+			var mats = cards.Where(x => ids.Contains((int)x[key])).ToList();
+			var itemIds = r.Ints("item_ids");
+			var items = p.List("items").Cast<JsonData>().ToList();
+			if (baseCard == null || mats.Count != ids.Distinct().Count() || mats.Contains(baseCard) || mats.Any(x => (x.ContainsKey("locked") && (bool)x["locked"]) || inDeck.Contains((int)x[key]))
+				|| itemIds.GroupBy(i => i).Any(g => !items.Any(it => (string)it["item_id"] == g.Key.ToString() && (int)it["num"] >= g.Count()))
+				|| mats.Count + itemIds.Length == 0) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var baseMst = Master(master)[(string)baseCard["mstId"]];
+			int price = 0, exp = 0, awake = 0;
+			foreach (var m in mats) {
+				var mst = Master(master)[(string)m["mstId"]];
+				int lv = (int)m["level"], awk = Int(m, "awakeCount"), lb = Int(m, "limitbreakCount");
+				price += (int)((long)(int)mst["sell_base"] * (1 + lb * 2) * (10 + awk) * (10 + (lv - 1) * 2) / 100);
+				JsonData row;
+				long expBase = Master("MstBuildUp").TryGetValue(lv.ToString(), out row) && row.ContainsKey("exp") ? (int)row["exp"] : 0;
+				long attr = monster && (int)baseMst["chara_element"] != 0 && (int)baseMst["chara_element"] == (int)mst["chara_element"] ? 12 : 10;
+				long chara = monster && (string)m["mstId"] == (string)baseCard["mstId"] ? 12 : 10;
+				exp += (int)((1 + lb * 5) * (100 + (lv - 1) * 5) * (10 + awk * 2) * attr * chara * expBase / 100000);
+				if (baseMst.ContainsKey("awake_key") && mst.ContainsKey("awake_key") && (string)baseMst["awake_key"] != "" && (string)baseMst["awake_key"] == (string)mst["awake_key"]) {
+					awake += 1 + awk;
+				}
+			}
+			exp += itemIds.Sum(i => Master("ItemData").ContainsKey(i.ToString()) ? (int)Master("ItemData")[i.ToString()]["exp_base"] : 0);
+			if ((int)p.Profile["money"] < price) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			p.Profile["money"] = (int)p.Profile["money"] - price;
+			foreach (var g in itemIds.GroupBy(i => i)) {
+				var it = items.First(x => (string)x["item_id"] == g.Key.ToString());
+				it["num"] = (int)it["num"] - g.Count();
+			}
+			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
+			Keep(p.List(list), cards.Except(mats));
+			baseCard["exp"] = (int)baseCard["exp"] + exp;
+			baseCard["level"] = Math.Max((int)baseCard["level"], LevelOf(baseMst, monster, (int)baseCard["exp"]));
+			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + awake;
+			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			result["success"] = 0;
+			return result;
+		}
+
+		static void Keep(JsonData list, IEnumerable<JsonData> rows)
+		{
+			var keep = rows.ToList();
+			list.Clear();
+			keep.ForEach(x => list.Add(x));
+		}
+
+		// ===== J13 =====
+
+		/// <summary>
+		/// Arousal (InventoryAwakeItem, EquipAwakeItem): uses use_count of the held awake item item_id on base_id, whose awake
+		/// count goes up by one. Too few items held (or none asked for): BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData AwakeItem(Request r, string list, string key)
+		{
+			var p = r.Player;
+			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			var item = p.List("items").Cast<JsonData>().FirstOrDefault(x => (string)x["item_id"] == r.Int("item_id").ToString());
+			int use = r.Int("use_count");
+			if (baseCard == null || item == null || use <= 0 || (int)item["num"] < use) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			item["num"] = (int)item["num"] - use;
+			Keep(p.List("items"), p.List("items").Cast<JsonData>().Where(x => (int)x["num"] > 0));
+			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + 1;
+			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			return result;
 		}
 
 		// ===== J17 =====
@@ -813,6 +1047,40 @@ namespace GameServer
 		static JsonData User(Player p, string id)
 		{
 			return p.List("users").Cast<JsonData>().FirstOrDefault(u => (string)u["gameuserId"] == id);
+		}
+
+		/// <summary>A player as the friend lists show it: the user row, with how long ago it last played.</summary>
+		static JsonData Cooper(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			row["type"] = 2;
+			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			return row;
+		}
+
+		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
+		static JsonData GetFriendList(Request r)
+		{
+			var p = r.Player;
+			var ids = p.List(r.Int("friend_status") == 2 ? "friend_requests" : "friends").Cast<JsonData>().Select(v => (string)v);
+			var row = new JsonData();
+			row["friendNum"] = p.List("friends").Count;
+			row["list"] = Rows(ids.Select(id => User(p, id)).Where(u => u != null).OrderByDescending(u => DateTime.Parse((string)u["lastLogin"])).Select(Cooper).ToList());
+			return row;
+		}
+
+		/// <summary>The player of the typed ID (gameuser_id); 150005 when there is none (the owner's own ID included).</summary>
+		static JsonData FindFriend(Request r)
+		{
+			var user = User(r.Player, (r["gameuser_id"] ?? string.Empty).Trim());
+			if (user == null) {
+				throw new ApiStatus(150005, true);
+			}
+			var row = JsonMapper.ToObject(user.ToJson());
+			row["hitpoint"] = (int)user["inventoryLeader"]["hitPoint"];
+			row["attack"] = (int)user["inventoryLeader"]["attack"];
+			return row;
 		}
 
 		/// <summary>Friend request to gameuser_id: 150003 already a friend, 150004 already asked, 150001 own list full; else stored.</summary>
@@ -836,7 +1104,10 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		/// <summary>Answer to a received request (consent 1 = accept): 150006 no such request, 150001 own list full.</summary>
+		/// <summary>
+		/// Answer to a received request (consent 1 = accept): 150006 no such request; on accept 150003 already a friend (the
+		/// request goes), 150001 own list full, 150002 the other's list full.
+		/// </summary>
 		static JsonData ReplyRequestFriend(Request r)
 		{
 			var p = r.Player;
@@ -845,10 +1116,19 @@ namespace GameServer
 				throw new ApiStatus(150006, true);
 			}
 			if (r.Int("consent") == 1) {
+				if (Contains(p.List("friends"), id)) {
+					Remove(p.List("friend_requests"), id);
+					throw new ApiStatus(150003, true);
+				}
 				if (p.List("friends").Count >= (int)p.Profile["maxFriend"]) {
 					throw new ApiStatus(150001, true);
 				}
+				var user = User(p, id);
+				if ((int)user["friendNum"] >= (int)user["maxFriend"]) {
+					throw new ApiStatus(150002, true);
+				}
 				p.List("friends").Add(id);
+				user["friendNum"] = (int)user["friendNum"] + 1;
 			}
 			Remove(p.List("friend_requests"), id);
 			return Rows(new JsonData[0]);
@@ -856,13 +1136,24 @@ namespace GameServer
 
 		// ===== J18 =====
 
-		/// <summary>Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend.</summary>
+		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
+		static JsonData Honors(JsonData list)
+		{
+			var ids = list.Cast<JsonData>().Select(v => (int)v).Concat(new int[3]).Take(3);
+			return Rows(ids.Select(v => new JsonData(v)).ToList());
+		}
+
+		/// <summary>
+		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
+		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
+		/// </summary>
 		static JsonData StartFriendBattle(Request r)
 		{
 			var p = r.Player;
 			var rival = r["rival_gameuser_id"];
 			var user = User(p, rival);
-			if (user == null || !Contains(p.List("friends"), rival) || !p.List("decks").Cast<JsonData>().Any(d => (int)d["deckId"] == r.Int("deck_id"))) {
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("deck_id"));
+			if (user == null || !Contains(p.List("friends"), rival) || deck == null) {
 				throw new ApiStatus(160006);
 			}
 			var q = p.Data["quest"];
@@ -875,13 +1166,29 @@ namespace GameServer
 			row["status"] = Status(p, 0);
 			var info = new JsonData();
 			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = JsonMapper.ToObject(p.Profile["honorIdList"].ToJson());
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
 			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Rows(new JsonData[0]);
+			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			row["QuestData"] = JsonMapper.ToObject(user.ToJson());
-			row["battleTableSetting"] = new JsonData();
-			row["battleTableSetting"].SetJsonType(JsonType.Object);
+			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
+			var data = new JsonData();
+			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
+				var c = new JsonData();
+				c["index"] = i.ToString();
+				c["chrMstID"] = int.Parse((string)m["mstId"]);
+				c["level"] = (int)m["level"];
+				return c;
+			}).ToList());
+			var leader = new JsonData();
+			leader["index"] = "0";
+			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
+			leader["weaponType"] = "1";
+			data["RivalSetting"] = Rows(new[] { leader });
+			row["QuestData"] = data;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
 			return row;
 		}
 
@@ -1008,6 +1315,617 @@ namespace GameServer
 			}));
 		}
 
+		// ===== J22 =====
+
+		/// <summary>The most of one item a player may hold.</summary>
+		const int MAX_ITEM = 99;
+
+		/// <summary>
+		/// Buys product shop_product_id: takes its price in stones (costType 1; free ones first), gives its card
+		/// (category 1) or item (category 2) and records the use. Answers the product; with a refusal it also
+		/// carries data_status: 271001 max_item, 271002 max_inventory, 271011 cost_short, 271012 limit_buy_item.
+		/// An unknown product answers no row.
+		/// </summary>
+		static JsonData BuyShopItem(Request r)
+		{
+			var p = r.Player;
+			var product = p.List("shop_products").Cast<JsonData>().FirstOrDefault(x => x["id"].ToString() == r["shop_product_id"]);
+			if (product == null) {
+				return Rows(new JsonData[0]);
+			}
+			if (!p.Data.ContainsKey("shop_bought")) {
+				p.Data["shop_bought"] = new JsonData();
+				p.Data["shop_bought"].SetJsonType(JsonType.Object);
+			}
+			var bought = p.Data["shop_bought"];
+			var key = product["id"].ToString();
+			int times = bought.ContainsKey(key) ? (int)bought[key] : 0;
+			int count = (int)product["count"], price = (int)product["price"];
+			var itemId = product["itemId"].ToString();
+			int status = 0;
+			if ((int)product["limit"] > 0 && times >= (int)product["limit"]) {
+				status = 271012;
+			} else if ((int)product["category"] == 1 && p.List("monsters").Count + count > (int)p.Profile["maxInventory"]) {
+				status = 271002;
+			} else if ((int)product["category"] == 2 && p.List("items").Cast<JsonData>().Where(x => (string)x["item_id"] == itemId).Sum(x => (int)x["num"]) + count > MAX_ITEM) {
+				status = 271001;
+			} else if ((int)product["costType"] != 1 || Stones(p) < price) {
+				status = 271011;
+			}
+			if (status != 0) {
+				throw new ApiStatus(status, true) { Result = product };
+			}
+			int paid = (int)p.Profile["paidPoint"];
+			UseStones(p, price);
+			Grant(p, (int)product["category"], itemId, count);
+			bought[key] = times + 1;
+			var used = new JsonData();
+			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			used["itemName"] = product["name"];
+			used["paidPoint"] = paid - (int)p.Profile["paidPoint"];
+			used["freePoint"] = price - (int)used["paidPoint"];
+			p.List("point_used_history").Add(used);
+			return product;
+		}
+
+		/// <summary>The stones held (free, paid) and how many rows each stone history holds.</summary>
+		static JsonData StoneStatus(Player p)
+		{
+			var row = new JsonData();
+			row["RestPointFree"] = (int)p.Profile["freePoint"];
+			row["RestPointPaid"] = (int)p.Profile["paidPoint"];
+			row["RowCountPointGetPaid"] = p.List("point_get_history").Count;
+			row["RowCountPointUsed"] = p.List("point_used_history").Count;
+			return row;
+		}
+
+		/// <summary>A page of a stone history, newest first: limit rows from offset.</summary>
+		static JsonData HistoryPage(Request r, string key)
+		{
+			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
+		}
+
+		// ===== J23 =====
+
+		/// <summary>Now in Japan time, the server's time.</summary>
+		static DateTime Jst { get { return DateTime.UtcNow.AddHours(9); } }
+
+		/// <summary>A date as the client reads it (MyDateTime).</summary>
+		static JsonData Date(DateTime jst)
+		{
+			var d = new JsonData();
+			d["date"] = jst.ToString("yyyy-MM-dd HH:mm:ss");
+			d["timezone_type"] = 3;
+			d["timezone"] = "Asia/Tokyo";
+			return d;
+		}
+
+		/// <summary>The district timer: the current period began on the hour, the next begins on the next hour; BP.</summary>
+		static JsonData PvpTimer(Player p)
+		{
+			var row = new JsonData();
+			var hour = Jst.Date.AddHours(Jst.Hour);
+			row["currentDistrictTimerId"] = (int)p.Data["pvp"]["timerId"];
+			row["nextDistrictTimerId"] = (int)p.Data["pvp"]["timerId"] + 1;
+			row["currentDistrictTimerStartDate"] = Date(hour);
+			row["nextDistrictTimerStartDate"] = Date(hour.AddHours(1));
+			row["secondsToNextDistrictTimer"] = (int)(hour.AddHours(1) - Jst).TotalSeconds;
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			return row;
+		}
+
+		static JsonData District(Player p, string id)
+		{
+			return p.Data["pvp"]["districts"].Cast<JsonData>().FirstOrDefault(d => (string)d["districtId"] == id);
+		}
+
+		/// <summary>
+		/// The district map: the timer and BP, the districts with the player's progress, the number cleared, and the
+		/// suppression dialog of the last boss beaten (shown once).
+		/// </summary>
+		static JsonData GetPvpDistrictList(Request r)
+		{
+			var p = r.Player;
+			var pvp = p.Data["pvp"];
+			var row = PvpTimer(p);
+			row["survivalModeStatus"] = 0;
+			row["rankingOpenFlag"] = true;
+			row["rankingDeadlineDate"] = Date(Jst.Date.AddDays(7));
+			row["currentRankingId"] = (int)p.Data["pvp24"]["rankingId"];
+			row["userClearDistrictCount"] = pvp["districts"].Cast<JsonData>().Count(d => (int)d["userProgressType"] == 2);
+			foreach (var k in new[] { "dialog", "bossArrival" }) {
+				row[k == "dialog" ? "dialogFlag" : "bossArrivalDialogFlag"] = pvp[k] != null;
+				if (pvp[k] != null) {
+					row[k == "dialog" ? "dialog" : "bossArrivalDialog"] = pvp[k];
+				}
+			}
+			row["completionDialogFlag"] = false;
+			row["districtList"] = JsonMapper.ToObject(pvp["districts"].ToJson());
+			pvp["dialog"] = null;
+			pvp["bossArrival"] = null;
+			return row;
+		}
+
+		/// <summary>A player of the users list as a rival (profile, leader card, deck level).</summary>
+		static JsonData Rival(JsonData u)
+		{
+			var row = JsonMapper.ToObject(u.ToJson());
+			row["inventoryLeader"]["inventoryId"] = int.Parse((string)u["inventoryLeader"]["mstId"]);
+			row["deckAvarageLevel"] = (int)u["inventoryLeader"]["level"];
+			return row;
+		}
+
+		/// <summary>The helpers for a battle: friends first (type 2, 20 friend points), then the other players (type 1, 5).</summary>
+		static JsonData QuestCooper(Request r)
+		{
+			var p = r.Player;
+			return Rows(p.List("users").Cast<JsonData>().OrderBy(u => Contains(p.List("friends"), (string)u["gameuserId"]) ? 0 : 1).Select(u => {
+				var row = Rival(u);
+				bool friend = Contains(p.List("friends"), (string)u["gameuserId"]);
+				row["type"] = friend ? 2 : 1;
+				row["point"] = friend ? 20 : 5;
+				row["timeAgoString"] = "1時間前";
+				return row;
+			}).ToList());
+		}
+
+		/// <summary>A PvP start (stamina_type 2): a start id for the BP call and the battle; the stage is the mode's start call's.</summary>
+		static JsonData PublishPvpStart(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = string.Empty;
+			q["instanceId"] = 0;
+			var row = new JsonData();
+			row["startId"] = (string)q["startId"];
+			return row;
+		}
+
+		/// <summary>
+		/// Takes the BP of a PvP battle (server.pvp_cost) for the published start (start_id): 160009 another start,
+		/// 160004 not enough BP (the client offers the recovery before, so this is the server's own check).
+		/// </summary>
+		static JsonData UseBp(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			var prof = r.Player.Profile;
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			int cost = (int)r.Player.Data["server"]["pvp_cost"];
+			if ((int)prof["pvpStamina"] < cost) {
+				throw new ApiStatus(160004);
+			}
+			prof["pvpStamina"] = (int)prof["pvpStamina"] - cost;
+			var row = new JsonData();
+			row["pvpStamina"] = (int)prof["pvpStamina"];
+			return row;
+		}
+
+		/// <summary>
+		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
+		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// The quest data: the team of select_deck with the helper (PlayerSetting) against the rival's leader card
+		/// (RivalSetting), or against the district's or the survival's boss (EnemySetting).
+		/// </summary>
+		static JsonData PvpQuestStart(Request r, string mode)
+		{
+			var p = r.Player;
+			var q = p.Data["quest"];
+			if ((string)q["startId"] == string.Empty || r["start_id"] != (string)q["startId"]) {
+				throw new ApiStatus(160009);
+			}
+			var district = mode.StartsWith("23") ? District(p, r["district_id"]) : null;
+			if (mode.StartsWith("23") && district == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var rival = User(p, r["rival_gameuser_id"] ?? string.Empty) ?? p.List("users")[0];
+			var battle = new JsonData();
+			battle["mode"] = mode;
+			battle["district"] = r["district_id"] ?? string.Empty;
+			battle["quest"] = r.Int("quest_id");
+			battle["rival"] = (string)rival["gameuserId"];
+			q["pvp"] = battle;
+			q["instanceId"] = NewInstance(p);
+			var row = PvpTimer(p);
+			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
+			info["rivalNickName"] = (string)rival["nickname"];
+			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
+			row["displayInfo"] = info;
+			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
+			var quest = new JsonData();
+			quest["questId"] = r.Int("quest_id").ToString();
+			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			if (mode.EndsWith("ghost")) {
+				var leader = new JsonData();
+				leader["index"] = "0";
+				leader["chrMstID"] = int.Parse((string)rival["inventoryLeader"]["mstId"]);
+				leader["level"] = (int)rival["inventoryLeader"]["level"];
+				leader["weaponType"] = (string)Master("MstMonster")[(string)rival["inventoryLeader"]["mstId"]]["weapon_type"];
+				quest["RivalSetting"] = Rows(new[] { leader });
+			} else {
+				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				var m = Master("MstMonster")[mstId];
+				var boss = new JsonData();
+				boss["index"] = "Enemy_01";
+				boss["mstId"] = int.Parse(mstId);
+				boss["title"] = (string)m["name"];
+				boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_max_hp"];
+				boss["attack"] = (int)m["chara_max_atk"];
+				boss["defence"] = 0;
+				boss["speedMax"] = (int)m["chara_max_speed"];
+				boss["weaponType"] = (string)m["weapon_type"];
+				boss["aiType"] = "0";
+				boss["atkTurnFirst"] = 1;
+				boss["atkTurnMax"] = 2;
+				boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
+				quest["EnemySetting"] = Rows(new[] { boss });
+			}
+			row["QuestData"] = quest;
+			var table = new JsonData();
+			table["index"] = "0";
+			table["battleAreaRnd"] = random.Next(3);
+			row["battleTableSetting"] = Rows(new[] { table });
+			var helper = User(p, r["helper_id"] ?? string.Empty);
+			if (helper != null) {
+				row["helperList"] = Rival(helper);
+			}
+			if (district != null) {
+				row["userCurrentProgress"] = (int)district["userProgress"];
+				row["districtTotalProgress"] = (int)district["totalProgress"];
+			}
+			return row;
+		}
+
+		/// <summary>The PvP battle of instance_id (160002 none), taken off the quest state.</summary>
+		static JsonData EndPvpBattle(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((int)q["instanceId"] == 0 || r["instance_id"] != q["instanceId"].ToString() || !q.ContainsKey("pvp") || q["pvp"] == null) {
+				throw new ApiStatus(160002);
+			}
+			var battle = q["pvp"];
+			q["pvp"] = null;
+			q["instanceId"] = 0;
+			q["startId"] = string.Empty;
+			var prof = r.Player.Profile;
+			bool won = r.Int("battle_result", 1) == 1;
+			prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] = (int)prof[won ? "pvpTotalWonCount" : "pvpTotalLostCount"] + 1;
+			return battle;
+		}
+
+		/// <summary>
+		/// End of a district battle (battle_result 1 won). A won stage battle moves the district on by one rival; the
+		/// last one opens its boss (the map's boss arrival dialog). A won boss battle clears the district: the boss and
+		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next.
+		/// A win pays server.pvp_money. status = {exp, money (gained), level}.
+		/// </summary>
+		static JsonData PvpQuestEnd(Request r)
+		{
+			var p = r.Player;
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			var district = District(p, (string)battle["district"]);
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			if (won && (string)battle["mode"] == "23ghost" && (int)district["userProgressType"] == 0) {
+				district["userProgress"] = (int)district["userProgress"] + 1;
+				if ((int)district["userProgress"] >= (int)district["totalProgress"]) {
+					district["userProgressType"] = 1;
+					var arrival = new JsonData();
+					arrival["districtNumber"] = (int)district["number"];
+					arrival["type"] = 1;
+					p.Data["pvp"]["bossArrival"] = arrival;
+				}
+			}
+			if (won && (string)battle["mode"] == "23boss") {
+				int index = district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf((int)battle["quest"]);
+				var boss = district["bossEnemyList"][Math.Max(index, 0)];
+				boss["clearCount"] = (int)boss["clearCount"] + 1;
+				district["clearCount"] = (int)district["clearCount"] + 1;
+				district["userProgressType"] = 2;
+				int honor = (int)district["honorId"], bonus = (int)p.Data["pvp"]["clear_bonus"];
+				if (!p.Profile["honorIdList"].Cast<JsonData>().Any(h => (int)h == honor)) {
+					p.Profile["honorIdList"].Add(honor);
+				}
+				Grant(p, 4, "0", bonus);
+				var dialog = new JsonData();
+				dialog["districtNumber"] = (int)district["number"];
+				dialog["type"] = 1;
+				dialog["honorId"] = honor;
+				dialog["paidPoint"] = bonus;
+				dialog["difficultyType"] = 0;
+				dialog["clearCount"] = (int)district["clearCount"];
+				p.Data["pvp"]["dialog"] = dialog;
+			}
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["roundClearCount"] = 0;
+			row["roundClearInfoList"] = Rows(new JsonData[0]);
+			return row;
+		}
+
+		// ===== J24 =====
+
+		/// <summary>The player's rank this month: 1 + the players with more points; 0 (out of the ranking) without points.</summary>
+		static int SurvivalRank(Player p, string list, int point)
+		{
+			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
+		}
+
+		/// <summary>The first reward row of the list (key: rank "upperRank"/"lowerRank", or points "achievePoint") the player has not reached yet.</summary>
+		static JsonData NextReward(JsonData rows, Func<JsonData, bool> reached)
+		{
+			return rows.Cast<JsonData>().FirstOrDefault(x => !reached(x));
+		}
+
+		/// <summary>
+		/// The survival top: ranking open, BP, the month's and the total points, the rank, wins and losses, the deadline
+		/// (the month's end), the boss gauge (pvp24.gauge, down pvp24.down_per_sec a second since it last moved) and an
+		/// arrived boss, the next prizes, and the prize dialogs (shown once).
+		/// </summary>
+		static JsonData GetPvpSurvivalTop(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			int point = (int)s["point"];
+			var row = new JsonData();
+			row["rankingOpenFlag"] = true;
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["consumableCost"] = (int)p.Profile["pvpStamina"];
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			var boss = s["boss"];
+			row["isBossArrival"] = boss != null;
+			if (boss != null) {
+				row["arrivalBossEndDate"] = boss["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)boss["part_id"];
+				row["arrivalBossRankingPoint"] = (int)boss["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(boss["setting"].ToJson());
+			}
+			var rewards = s["rewards"];
+			int rank = SurvivalRank(p, "ranking", point);
+			var info = new JsonData();
+			info["currentUserRank"] = rank;
+			info["currentUserPoint"] = point;
+			info["totalUserPoint"] = (int)s["total"];
+			var nextRank = NextReward(rewards["rewardRankList"], x => rank > 0 && rank <= (int)x["lowerRank"]) ?? rewards["rewardRankList"][0];
+			var rankInfo = new JsonData();
+			rankInfo["rank"] = (int)nextRank["lowerRank"];
+			rankInfo["reward"] = nextRank["reward"];
+			info["nextRankRewardInfo"] = rankInfo;
+			foreach (var k in new[] { new[] { "nextPeriodPointRewardInfo", "rewardMonthlyRpList", "point" }, new[] { "nextTotalPointRewardInfo", "rewardTotalRpList", "total" } }) {
+				var next = NextReward(rewards[k[1]], x => (int)s[k[2]] >= (int)x["achievePoint"]);
+				if (next != null) {
+					var pointInfo = new JsonData();
+					pointInfo["point"] = (int)next["achievePoint"];
+					pointInfo["reward"] = next["reward"];
+					info[k[0]] = pointInfo;
+				}
+			}
+			var period = new JsonData();
+			period["point"] = point;
+			period["rank"] = rank;
+			period["wonCount"] = (int)s["won"];
+			period["lostCount"] = (int)s["lost"];
+			period["consecutiveWon"] = (int)s["streak"];
+			period["distinctHonorCount"] = p.Profile["honorIdList"].Count;
+			var month = new DateTime(Jst.Year, Jst.Month, 1).AddMonths(1).AddSeconds(-1);
+			period["deadlineDate"] = Date(month);
+			info["currentPeriodInfo"] = period;
+			row["rankingInfo"] = info;
+			row["dialogFlag"] = s["dialogs"].Count > 0;
+			row["dialogList"] = JsonMapper.ToObject(s["dialogs"].ToJson());
+			s["dialogs"].Clear();
+			return row;
+		}
+
+		/// <summary>
+		/// The points of a won survival battle against a rival: 10, and 5 more for each win in a row before it, at most 30.
+		/// </summary>
+		static int SurvivalPoint(int streak)
+		{
+			return Math.Min(10 + 5 * streak, 30);
+		}
+
+		/// <summary>
+		/// End of a survival battle (battle_result 1 won). A won rival battle adds SurvivalPoint(wins in a row) to the
+		/// month's and the total points and pvp24.gauge_step to the boss gauge; a full gauge (100) brings the boss for
+		/// pvp24.boss_minutes. A won boss battle adds the boss's points and sends the boss away. A loss ends the row.
+		/// A win pays server.pvp_money.
+		/// </summary>
+		static JsonData Pvp24QuestEnd(Request r)
+		{
+			var p = r.Player;
+			var s = p.Data["pvp24"];
+			var battle = EndPvpBattle(r);
+			bool won = r.Int("battle_result", 1) == 1;
+			int add = 0;
+			if (won && (string)battle["mode"] == "24boss" && s["boss"] != null) {
+				add = (int)s["boss"]["ranking_point"];
+				s["boss"] = null;
+			} else if (won) {
+				add = SurvivalPoint((int)s["streak"]);
+				double gauge = Math.Max(0, (double)s["gauge"] - (int)(Jst - DateTime.Parse((string)s["gauge_date"]["date"])).TotalSeconds * (double)s["down_per_sec"]) + (double)s["gauge_step"];
+				if (gauge >= 100 && s["boss"] == null) {
+					var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+					boss["arrival_end_date"] = Date(Jst.AddMinutes((int)s["boss_minutes"]));
+					s["boss"] = boss;
+					gauge = 0;
+				}
+				s["gauge"] = Math.Min(gauge, 100);
+				s["gauge_date"] = Date(Jst);
+			}
+			s[won ? "won" : "lost"] = (int)s[won ? "won" : "lost"] + 1;
+			s["streak"] = won ? (int)s["streak"] + 1 : 0;
+			s["point"] = (int)s["point"] + add;
+			s["total"] = (int)s["total"] + add;
+			int money = won ? (int)p.Data["server"]["pvp_money"] : 0;
+			p.Profile["money"] = (int)p.Profile["money"] + money;
+			var row = new JsonData();
+			row["isLevelUp"] = false;
+			row["status"] = Status(p, money);
+			row["commonDropList"] = Rows(new JsonData[0]);
+			row["maskInfoList"] = Rows(new JsonData[0]);
+			row["addRankingPoint"] = add;
+			row["monthlyRankingPointAfter"] = (int)s["point"];
+			row["totalRankingPointAfter"] = (int)s["total"];
+			row["isBossArrival"] = s["boss"] != null;
+			row["bossArrivalPercent"] = (double)s["gauge"];
+			row["bossArrivalPercentDownedDate"] = s["gauge_date"];
+			row["bossArrivalPercentDownPerSec"] = (double)s["down_per_sec"];
+			row["bossArrivalMaxPercent"] = 100;
+			if (s["boss"] != null) {
+				row["arrivalBossEndDate"] = s["boss"]["arrival_end_date"];
+				row["arrivalBossPartId"] = (int)s["boss"]["part_id"];
+				row["arrivalBossRankingPoint"] = (int)s["boss"]["ranking_point"];
+				row["arrivalBossEnemySetting"] = JsonMapper.ToObject(s["boss"]["setting"].ToJson());
+			}
+			return row;
+		}
+
+		/// <summary>
+		/// A ranking list (list: this month's or last month's other players, with the player when it has points), ranked
+		/// by points: neighbor = the players from two above to two below the player, else the highest ten.
+		/// </summary>
+		static JsonData RankingList(Player p, string list, bool neighbor)
+		{
+			var s = p.Data["pvp24"];
+			int point = list == "ranking" ? (int)s["point"] : (int)s["point_pre"];
+			var me = new JsonData();
+			me["gameuserId"] = (string)p.Account["gameuser_id"];
+			me["nickname"] = (string)p.Profile["nickname"];
+			me["point"] = point;
+			var rows = s[list].Cast<JsonData>().Concat(point > 0 ? new[] { me } : new JsonData[0]).OrderByDescending(x => (int)x["point"]).ToList();
+			int at = rows.IndexOf(me);
+			var shown = neighbor ? rows.Skip(Math.Max(0, at - 2)).Take(5) : rows.Take(10);
+			var row = new JsonData();
+			row["currentRankingId"] = (int)s["rankingId"];
+			row["rankingOpenFlag"] = true;
+			row["rankingCalculatedDate"] = Date(Jst);
+			row["userNickname"] = (string)p.Profile["nickname"];
+			row["userRankingPoint"] = point;
+			row["userRank"] = SurvivalRank(p, list, point);
+			row["rankingList"] = Rows(shown.Select(x => {
+				var e = new JsonData();
+				e["gameuserId"] = (string)x["gameuserId"];
+				e["nickname"] = (string)x["nickname"];
+				e["rankingPoint"] = (int)x["point"];
+				e["rank"] = 1 + rows.Count(y => (int)y["point"] > (int)x["point"]);
+				var u = User(p, (string)x["gameuserId"]);
+				e["honorIdList"] = u != null ? u["honorIdList"] : p.Profile["honorIdList"];
+				e["leaderInventoryId"] = u != null ? (string)u["inventoryLeader"]["mstId"] : string.Empty;
+				return e;
+			}).ToList());
+			return row;
+		}
+
+		/// <summary>Sets the arrived boss by hand (part_id, quest_id, boss_hp; arrival_end_date YYYYmmddHHiiss, else boss_minutes from now).</summary>
+		static JsonData FixPvpSurvivalBossArrival(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			var boss = JsonMapper.ToObject(s["boss_setting"].ToJson());
+			if (r.Has("part_id")) boss["part_id"] = r.Int("part_id");
+			if (r.Has("quest_id")) boss["setting"]["questId"] = r.Int("quest_id");
+			DateTime end;
+			boss["arrival_end_date"] = Date(DateTime.TryParseExact(r["arrival_end_date"] ?? string.Empty, "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out end) ? end : Jst.AddMinutes((int)s["boss_minutes"]));
+			s["boss"] = boss;
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["part_id"] = (int)boss["part_id"];
+			row["quest_id"] = (int)boss["setting"]["questId"];
+			row["type"] = r.Int("type");
+			row["boss_hp"] = r.Int("boss_hp");
+			row["arrived_date"] = Date(Jst);
+			row["arrival_end_date"] = boss["arrival_end_date"];
+			return row;
+		}
+
+		/// <summary>Sets the boss gauge by hand (boss_arrival_percent, from now on).</summary>
+		static JsonData FixPvpSurvivalProgress(Request r)
+		{
+			var s = r.Player.Data["pvp24"];
+			double percent;
+			s["gauge"] = double.TryParse(r["boss_arrival_percent"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? Math.Min(Math.Max(percent, 0), 100) : (double)s["gauge"];
+			s["gauge_date"] = Date(Jst);
+			var row = new JsonData();
+			row["gameuser_id"] = (string)r.Player.Account["gameuser_id"];
+			row["ranking_id"] = (int)s["rankingId"];
+			row["difficulty_point"] = double.TryParse(r["difficulty_point"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? percent : 0;
+			row["boss_arrival_percent"] = (double)s["gauge"];
+			row["percent_last_downed_date"] = s["gauge_date"];
+			return row;
+		}
+
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
 		// ===== J26 =====
 
 		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
@@ -1019,6 +1937,93 @@ namespace GameServer
 			}
 			r.Player.Data["push_notification"] = v;
 			return Rows(new JsonData[0]);
+		}
+
+		// ===== J27 =====
+
+		/// <summary>
+		/// A serial code (cp_id, code) of the state's serial_codes. Data statuses: 100006 a code that is no code (not 1-16
+		/// letters or digits), 250001 unknown code, 250003 a code of another campaign, 250002 the code's time is over,
+		/// 250005 the code was used, 250004 the player has used a code of this campaign. Else the code is used, its reward
+		/// goes to the present box and the answer names it.
+		/// </summary>
+		static JsonData SerialCode(Request r)
+		{
+			var p = r.Player;
+			var code = r["code"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(code, "^[0-9A-Za-z]{1,16}$")) {
+				throw new ApiStatus(BAD_PARAM, true);
+			}
+			var row = p.List("serial_codes").Cast<JsonData>().FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
+			if (row == null) {
+				throw new ApiStatus(250001, true);
+			}
+			if ((string)row["cp_id"] != r.Int("cp_id").ToString()) {
+				throw new ApiStatus(250003, true);
+			}
+			if (string.CompareOrdinal((string)row["closedate"], DateTime.Now.ToString("yyyyMMddHHmm")) < 0) {
+				throw new ApiStatus(250002, true);
+			}
+			if ((bool)row["used"]) {
+				throw new ApiStatus(250005, true);
+			}
+			if (Contains(p.List("serial_campaigns_used"), (string)row["cp_id"])) {
+				throw new ApiStatus(250004, true);
+			}
+			row["used"] = true;
+			p.List("serial_campaigns_used").Add((string)row["cp_id"]);
+			AddPresent(p, "Serial code " + code, row["reward"]);
+			var result = new JsonData();
+			result["itemId"] = row["reward"]["itemId"].ToString();
+			result["category"] = row["reward"]["category"].ToString();
+			result["count"] = row["reward"]["count"].ToString();
+			return Rows(new[] { result });
+		}
+
+		/// <summary>Puts a reward ({category, itemId, count}) in the present box, to be taken within a year.</summary>
+		static void AddPresent(Player p, string param, JsonData reward)
+		{
+			var presents = p.List("presents");
+			int id = presents.Cast<JsonData>().Select(x => (int)x["presentId"]).DefaultIfEmpty(0).Max() + 1;
+			var item = new JsonData();
+			item["category"] = (int)reward["category"];
+			item["itemId"] = (int)reward["itemId"];
+			item["itemKey"] = reward["itemId"].ToString();
+			item["count"] = (int)reward["count"];
+			Func<DateTime, JsonData> date = d => { var j = new JsonData(); j["date"] = d.ToString("yyyy-MM-dd HH:mm:ss"); j["timezone_type"] = 3; j["timezone"] = "Asia/Tokyo"; return j; };
+			var present = new JsonData();
+			present["index"] = id.ToString();
+			present["presentId"] = id;
+			present["param"] = param;
+			present["present"] = Rows(new[] { item });
+			present["receiveDate"] = date(DateTime.Now);
+			present["receiveLimitDate"] = date(DateTime.Now.AddYears(1));
+			presents.Add(present);
+		}
+
+		// ===== J28 =====
+
+		/// <summary>
+		/// A social link (social_type, create_date in Unix seconds): the first of each type gives the state's
+		/// social_reward (straight to the player) and the answer lists it; a later one gives nothing.
+		/// </summary>
+		static JsonData SocialLinkage(Request r)
+		{
+			var p = r.Player;
+			var type = r.Int("social_type").ToString();
+			if (!r.Has("create_date")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var given = new List<JsonData>();
+			if (!Contains(p.List("social_linked"), type)) {
+				p.List("social_linked").Add(type);
+				var reward = p.Data["social_reward"];
+				Grant(p, (int)reward["category"], reward["itemId"].ToString(), (int)reward["count"]);
+				given.Add(reward);
+			}
+			var row = new JsonData();
+			row["present"] = Rows(given);
+			return Rows(new[] { row });
 		}
 
 		// ===== points (stamina recovery, continue) =====

@@ -1,0 +1,212 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J02 the tutorial of a new account from the program's start (name entry, character, InitGame,
+/// the opening story), the name's refusal, and the step kept across a restart.
+/// </summary>
+public class TutorialTests : GameTest
+{
+	string api;
+
+	/// <summary>The server stand-in with an account whose tutorial has not begun: the server's play log holds no tutorial part.</summary>
+	string NewAccountServer()
+	{
+		if (api == null) {
+			string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
+				.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 2", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
+			string file = Path.Combine(PersistentPath, "server_player.json");
+			File.WriteAllText(file, json);
+			api = GameServer.Server.Start(0, file);
+		}
+		return api;
+	}
+
+	/// <summary>The program's start: first scene, title, tap.</summary>
+	void Boot()
+	{
+		Program.BuildScene(NewAccountServer());
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+	}
+
+	/// <summary>A new start of the program on the same device: the engine and the program's statics anew, the save kept.</summary>
+	void Restart()
+	{
+		EngineLoop.Reset();
+		ResetSaveHandle();
+		Type game = typeof(Account);
+		game.Assembly.GetType("LocationDefault`1").MakeGenericType(typeof(BackGroundFrame)).GetField("saveInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		typeof(BackGroundFrame).GetField("firstWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		AssetBundleDLFromXML.Reset();
+		Singleton<QueboxCollection>.ClearInstance();
+		Singleton<Messages>.ClearInstance();
+		Boot();
+	}
+
+	static bool NameEntryShown()
+	{
+		return Frame.state is LLState_Tutorial && LocationEntityBase<Tutorial>.getInstance() != null
+			&& LocationEntityBase<Tutorial>.getInstance().isProgressFinish && DecideNameDialogController.getInstance().gameObject.activeSelf;
+	}
+
+	static UIInput NameField()
+	{
+		return DecideNameDialogController.getInstance().GetComponentInChildren<UIInput>();
+	}
+
+	static void PressOK()
+	{
+		UICamera.Tap(LocationEntityBase<Tutorial>.getInstance().GetComponentsInChildren<Transform>().First(c => c.name == "btn_ok").gameObject);
+	}
+
+	[Fact]
+	public void J02_NewAccountEntersItsNameGetsItsCharacterAndThePlayStoryStarts_AnEmptyNameIsRefused()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "a new account starts the tutorial");
+		Assert.Equal(0, Account.getTutorial.Step);
+
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("名前を入力してください。", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		Assert.True(NameEntryShown());
+		Assert.Equal("Player", (string)GameServer.Server.State.Profile["nickname"]);
+
+		int cards = GameServer.Server.State.List("monsters").Count;
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence, 600), "the opening story follows the name");
+		Assert.Equal("Taro", (string)GameServer.Server.State.Profile["nickname"]);
+		Assert.Equal("Taro", ParameterUserProfile.OwnerProfile.nickname);
+		Assert.Equal(1, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_01"]);
+		Assert.Equal(cards + 1, GameServer.Server.State.List("monsters").Count);
+		Assert.Equal(1, Account.getTutorial.Step);
+		Assert.Equal(100001, Account.getTutorial.DecideCharID);
+	}
+
+	[Fact]
+	public void TheTutorialResumesAfterARestart()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200));
+
+		// Closed before the name: the name entry again.
+		Restart();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "the name entry again");
+
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence, 600));
+
+		// Closed after it: the step kept in the save and on the server; the guided lobby follows.
+		Restart();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 1200), "the tutorial goes on in the lobby");
+		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby>.getInstance() != null && LocationEntityBase<Lobby>.getInstance().GetComponent<LobbyTutorialSystem>() != null, 600));
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Tutorial>());
+	}
+
+	static string UIText(string part)
+	{
+		return LocationEntityBase<VSequence_UI>.getInstance().transform.Find(part + "/Label").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void J30_TheOpeningStoryShowsItsLinesInOrderKeepsThemInTheLogAndGoesOnToTheBattle()
+	{
+		Boot();
+		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200));
+		NameField().value = "Taro";
+		PressOK();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence && LLState_VSequence.player != null, 600));
+
+		string[][] lines = { new[] { "Guide", "Welcome to the city Taro!" }, new[] { "Guide", "Your first fight is about to begin." }, new[] { "", "The city falls quiet." } };
+		for (int i = 0; i < lines.Length; i++) {
+			Assert.True(EngineLoop.RunUntil(() => SequenceLogPanelController.getInstance().messagecollection.Count == i + 1 && UIText("message") == lines[i][1], 600), lines[i][1]);
+			Assert.Equal(lines[i][0] != "", LocationEntityBase<VSequence_UI>.getInstance().transform.Find("playername").gameObject.activeSelf);
+			if (lines[i][0] != "") Assert.Equal(lines[i][0], UIText("playername"));
+			EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+		}
+		Assert.Equal(lines.Select(l => l[1]), SequenceLogPanelController.getInstance().messagecollection.Select(m => m.message));
+		// The guide was lit for the first lines and dimmed for the narration.
+		GameObject guide = LocationEntityBase<VSequence>.getInstance().characters["guide"];
+		Assert.Equal(0.4f, guide.transform.Find("cardbase/chara").GetComponent<UIWidget>().color.r, 3);
+
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 600), "the tutorial battle follows the story");
+		Assert.True(LLState_VSequence.IsPlayed(199001));
+	}
+
+	[Fact]
+	public void TheStoryListLocksTheStoriesNotPlayedAndReplaysAnEpisode()
+	{
+		EnterLobby();
+		UICamera.Tap(Part("footer_button_09"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>(), 600));
+		UICamera.Tap(LocationEntityBase<Lobby_Other>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "btn_story").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherAdvList>(), 600));
+		Lobby_OtherAdvList chapters = LocationEntityBase<Lobby_OtherAdvList>.getInstance();
+		// The first chapter is always open; the second waits until its first story has been played.
+		Assert.Equal("Chapter 1", Label(Named(chapters, "Chapter 1").transform, "Label"));
+		Assert.Equal("???", Label(Named(chapters, "Chapter 2").transform, "Label"));
+		Assert.False(Named(chapters, "Chapter 2").GetComponent<UIButton>().isEnabled);
+
+		UICamera.Tap(Named(chapters, "Chapter 1"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherAdvSubList>(), 600));
+		Lobby_OtherAdvSubList episodes = LocationEntityBase<Lobby_OtherAdvSubList>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => episodes.GetComponentsInChildren<APEvent_Lobby_OtherAdvSubList>().Count(e => e.questid != null) == 4, 60));
+		Assert.Equal("???", Label(Named(episodes, "The first night").transform, "Label"));
+
+		// The opening story (chapter 1's first battle) plays again, then the lobby comes back.
+		UICamera.Tap(Named(episodes, "喰種と捜査官と"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence && LLState_VSequence.player != null, 600));
+		Assert.True(EngineLoop.RunUntil(() => UIText("message") == "Welcome to the city Player!", 600));
+		for (int i = 0; i < 3; i++) {
+			EngineLoop.RunFrames(90);
+			EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+			EngineLoop.RunFrames(5);
+		}
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 1200), "back to the lobby");
+		Assert.True(LLState_VSequence.IsPlayed(199001));
+	}
+
+	static GameObject Named(Component root, string name)
+	{
+		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
+	}
+
+	[Fact]
+	public void J32_TheBattlesDebugSwitchesOpenWhenTheDataSetsThemAndSetTheBattlesFlags()
+	{
+		EnterLobby();
+		MstDefinesGetter.GetCommon().debug_dip_enable = true;
+		APEvent_Lobby_Dungeon.current_questsub = new QuestListSub() { mapId = "1", partId = "1", questId = "1", name = "Stage 1-1", stamina = 5 };
+		APEvent_Lobby_Dungeon.current_deck = 1;
+		APEvent_Lobby_Dungeon.StartQuest(null);
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		DebugBattleUIControl dip = DebugBattleUIControl.getInstance();
+		Assert.NotNull(dip);
+		EngineLoop.RunFrames(2);
+		Assert.False(Named(dip, "No Death").activeSelf);
+
+		// Dip Start opens the switches; No Death is a switch kept on, Debug Win a one-shot that ends the wave.
+		UICamera.Tap(Named(dip, "Dip Start"));
+		EngineLoop.RunFrames(2);
+		Assert.True(Named(dip, "No Death").activeSelf);
+		UICamera.Tap(Named(dip, "No Death"));
+		EngineLoop.RunFrames(2);
+		Assert.True(battle.mDebugNoDeath);
+		Assert.False(battle.mDebugWin);
+		UICamera.Tap(Named(dip, "Debug Win"));
+		Assert.True(EngineLoop.RunUntil(() => battle.IsAllEnemyDead(), 120));
+		UICamera.Tap(Named(dip, "No Death"));
+		EngineLoop.RunFrames(2);
+		Assert.False(battle.mDebugNoDeath);
+	}
+}
