@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
-/// plays a turn (player, then enemy); the direct attack's damage rule; retire from the battle menu; the continue id of the
+/// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
 /// running quest and its statuses; J07, the won quest's end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
@@ -33,6 +33,15 @@ public class BattleTests : GameTest
 
 		// The player's flick on the field (press, pull back, release): the player attacks, then the enemy, then it is the
 		// player's turn again.
+		Flick();
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+	}
+
+	/// <summary>The player's flick on the field: press, pull back, release.</summary>
+	static void Flick()
+	{
 		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 		EngineLoop.MouseDown(center);
 		EngineLoop.RunFrames(5);
@@ -41,9 +50,24 @@ public class BattleTests : GameTest
 			EngineLoop.RunFrames(2);
 		}
 		EngineLoop.MouseUp(center - new Vector3(0f, 200f, 0f));
-		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+	}
+
+	[Fact]
+	public void BuffForOneTurnAppliesAndIsClearedAtTheTurnsEnd()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0];
+		var buff = new Buff(50, Buff.eEffectiveType.ATK_UP, Buff.eBuffTiming.MY_TURN, Buff.eCountTiming.ALL_TURN, 1, "test_atk_up", true);
+		// +50 % of the attack (697) for the player's own turns, counted down once a turn.
+		Assert.True(player.addBuff(buff));
+		Assert.Contains(buff, player.BuffList);
+		Assert.Equal(348.5f, player.mAddAttack);
+
+		Flick();
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+		Assert.DoesNotContain(buff, player.BuffList);
+		Assert.Equal(0f, player.mAddAttack);
 	}
 
 	[Fact]
