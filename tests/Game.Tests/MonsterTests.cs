@@ -258,4 +258,76 @@ public class MonsterTests : GameTest
 		Assert.Equal("2", Label(result, "level_Label"));
 		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
 	}
+
+	[Fact]
+	public void J13_ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterArousal>("item");
+		Lobby_MonsterArousal screen = LocationEntityBase<Lobby_MonsterArousal>.getInstance();
+		MonsterArousalList list = screen.GetComponentsInChildren<MonsterArousalList>(true).First();
+
+		// Ayame, a ghoul, takes one ghoul awake seal (the player holds one).
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		MonsterArousalExecution execution = screen.GetComponentInChildren<MonsterArousalExecution>();
+		Assert.Equal("0", Label(execution, "awake_Label"));
+		Assert.Equal("Ghoul Awake Seal", Label(execution, "item_name_Label"));
+		Assert.Equal("1/1", Label(execution, "item_num_Label"));
+		UICamera.Tap(Named(execution, "btn_arousal"));
+		Assert.True(EngineLoop.RunUntil(() => !GameServer.Server.State.List("items").Cast<LitJson.JsonData>().Any(i => (string)i["item_id"] == "300004"), 600));
+		LitJson.JsonData ayame = GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == 5);
+		Assert.Equal(1, (int)ayame["awakeCount"]);
+		MonsterArousalResult result = screen.GetComponentsInChildren<MonsterArousalResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
+		Assert.Equal("Ayame", Label(result, "name_Label"));
+
+		// No seal is left: the next arousal of a ghoul is refused and nothing is sent.
+		UICamera.Tap(Named(result, "btn_ok"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 1).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.Equal("0/1", Label(execution, "item_num_Label"));
+		Assert.False(Named(execution, "btn_arousal").GetComponent<UIButton>().isEnabled);
+		int calls = GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem"));
+		UICamera.Tap(Named(execution, "btn_arousal"));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem")));
+	}
+
+	/// <summary>The owned monsters the list shows, in the grid's order.</summary>
+	static int[] Shown(TrnMonsterListBase list)
+	{
+		return list.GetComponentsInChildren<CardObjBase>().OrderBy(c => c.IndexNo).Select(c => c.monsterJoin.trn.userInventoryId).ToArray();
+	}
+
+	[Fact]
+	public void SortDialogOrdersTheListAndFilterDialogNarrowsIt()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterSale>("sale");
+		Lobby_MonsterSale screen = LocationEntityBase<Lobby_MonsterSale>.getInstance();
+		MonsterSaleList list = screen.GetComponentsInChildren<MonsterSaleList>(true).First();
+		// Newest first by default.
+		Assert.Equal(new[] { 5, 4, 3, 2, 1 }, Shown(list));
+
+		// Rarity, highest first (Kiri 4, Ayame 3 twice, Renji 2, Toma 1), in the order owned among equals.
+		UICamera.Tap(Named(screen, "btn_sorting"));
+		EngineLoop.RunFrames(3);
+		TrnMonsterSortDialog sort = screen.GetComponentsInChildren<TrnMonsterSortDialog>().First();
+		UICamera.Tap(Named(sort, "btn_02"));
+		EngineLoop.RunFrames(3);
+		Assert.False(sort.IsActive);
+		Assert.Equal(new[] { 4, 1, 5, 2, 3 }, Shown(list));
+
+		// Without the commonest rarity Toma is not shown.
+		UICamera.Tap(Named(screen, "btn_refinement"));
+		EngineLoop.RunFrames(3);
+		TrnMonsterFilterDialog filter = screen.GetComponentsInChildren<TrnMonsterFilterDialog>().First();
+		Named(filter, "btn_00").GetComponent<UIToggle>().value = false;
+		UICamera.Tap(Named(filter, "btn_ok"));
+		EngineLoop.RunFrames(3);
+		Assert.Equal(new[] { 4, 1, 5, 2 }, Shown(list));
+		Assert.False(list.FilterFlags[0]);
+	}
 }
