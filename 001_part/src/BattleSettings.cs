@@ -35,13 +35,12 @@ public class WaveOptionData : ISetting
 }
 
 /// <summary>
-/// A rival (PvP ghost) as the battle builds it: its character and weapon kind.
+/// A rival (PvP ghost) as the battle builds it: its character and weapon kind, and its stats as an enemy's.
 /// </summary>
 [Serializable]
-public class RivalSetting : ISetting
+public class RivalSetting : EnemySetting
 {
 	public int chrMstID { get; set; }
-	public string weaponType { get; set; }
 }
 
 /// <summary>

@@ -1371,31 +1371,25 @@ namespace GameServer
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
 			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
-			if (mode.EndsWith("ghost")) {
-				var leader = new JsonData();
-				leader["index"] = "0";
-				leader["chrMstID"] = int.Parse((string)rival["inventoryLeader"]["mstId"]);
-				leader["level"] = (int)rival["inventoryLeader"]["level"];
-				leader["weaponType"] = (string)Master("MstMonster")[(string)rival["inventoryLeader"]["mstId"]]["weapon_type"];
-				quest["RivalSetting"] = Rows(new[] { leader });
-			} else {
-				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-				var m = Master("MstMonster")[mstId];
-				var boss = new JsonData();
-				boss["index"] = "Enemy_01";
-				boss["mstId"] = int.Parse(mstId);
-				boss["title"] = (string)m["name"];
-				boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_max_hp"];
-				boss["attack"] = (int)m["chara_max_atk"];
-				boss["defence"] = 0;
-				boss["speedMax"] = (int)m["chara_max_speed"];
-				boss["weaponType"] = (string)m["weapon_type"];
-				boss["aiType"] = "0";
-				boss["atkTurnFirst"] = 1;
-				boss["atkTurnMax"] = 2;
-				boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
-				quest["EnemySetting"] = Rows(new[] { boss });
-			}
+			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the boss at its maximum
+			bool ghost = mode.EndsWith("ghost");
+			var mstId = ghost ? (string)rival["inventoryLeader"]["mstId"] : district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+			var m = Master("MstMonster")[mstId];
+			float grow = ghost ? Math.Min(1f, ((int)rival["inventoryLeader"]["level"] - 1) / 49f) : 1f;
+			var boss = new JsonData();
+			boss["index"] = ghost ? "Rival01" : "Enemy_01";
+			boss["mstId"] = boss["chrMstID"] = int.Parse(mstId);
+			boss["title"] = (string)m["name"];
+			boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+			boss["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			boss["defence"] = 0;
+			boss["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			boss["weaponType"] = (string)m["weapon_type"];
+			boss["aiType"] = "0";
+			boss["atkTurnFirst"] = 1;
+			boss["atkTurnMax"] = 2;
+			boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
+			quest[ghost ? "RivalSetting" : "EnemySetting"] = Rows(new[] { boss });
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";
