@@ -14,6 +14,8 @@ public class PlayerSetting : ISetting
 	public int level { get; set; }
 	public int limitLevel { get; set; }
 	public int skillLevel { get; set; }
+	/// <summary>Hit points of the member (the battle's status takes it from here).</summary>
+	public int hitpoint { get; set; }
 	public float attack { get; set; }
 	public float defence { get; set; }
 	public float speedMax { get; set; }
@@ -34,8 +36,9 @@ public class PlayerSetting : ISetting
 /// </summary>
 public class PlayersettingGetter : ISettingGetter<PlayerSetting>
 {
-	public static string leaderName;
-	public static string friendName;
+	/// <summary>The leader is the deck's first member; the helper is renamed Helper01 when it joins (VALVORIAAppPlayer).</summary>
+	public static string leaderName = "Player01";
+	public static string friendName = "Helper01";
 	public static PvpEvaluationParameter EvaluationParameter;
 }
 

@@ -144,6 +144,12 @@ namespace GameServer
 			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
 			Handlers["QuestContinue"] = Session(QuestContinue);
+			// --- J08 coop ----------------------------------------------------------------------------
+			Handlers["CoopQuestList"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)
+				.Select(st => (string)st["mapId"]).Distinct().Select(id => { var map = new JsonData(); map["index"] = id; map["name"] = "Coop " + id; map["isEnabled"] = true; map["boostType"] = 0; return map; }).ToList()));
+			Handlers["CoopQuestListSub"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)));
+			Handlers["CoopQuestStart"] = Session(CoopQuestStart);
+			Handlers["CoopCancelMatching"] = Session(CoopCancelMatching);
 			// --- J09 gacha -------------------------------------------------------------------------
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
@@ -185,8 +191,6 @@ namespace GameServer
 			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
 			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
 			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
-			// --- J26 settings ------------------------------------------------------------------------
-			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J23 PvP district ----------------------------------------------------------------------
 			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
 			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
@@ -216,6 +220,8 @@ namespace GameServer
 			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
 			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
 			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
+			// --- J26 settings ------------------------------------------------------------------------
+			Handlers["GameSetting"] = Session(GameSetting);
 			// --- J25 profile, titles, navigator ----------------------------------------------------------
 			Handlers["GetNavicharaList"] = Session(NavicharaList);
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
@@ -287,6 +293,9 @@ namespace GameServer
 		/// <summary>Play log set: '*'-separated keys and values, stored as numbers; answers the whole log.</summary>
 		static JsonData SetPlaylog(Request r)
 		{
+			if (string.IsNullOrEmpty(r["playlog_keys"]) && string.IsNullOrEmpty(r["playlog_values"])) {
+				return r.Player.Data["playlog"];	// no keys (the battle's end sends the log as it stands)
+			}
 			var keys = (r["playlog_keys"] ?? string.Empty).Split('*');
 			var values = (r["playlog_values"] ?? string.Empty).Split('*');
 			if (keys.Length != values.Length) {
@@ -457,7 +466,12 @@ namespace GameServer
 		/// <summary>Opens the quest instance of the published start: its id and the stage.</summary>
 		static JsonData QuestStart(Request r)
 		{
-			var st = StartedStage(r, "start_id", "startId", 160009);
+			return OpenInstance(r, StartedStage(r, "start_id", "startId", 160009));
+		}
+
+		/// <summary>The quest instance of stage st: its id, the stage with the battle's members and enemies, the helper, the battle area.</summary>
+		static JsonData OpenInstance(Request r, JsonData st)
+		{
 			var q = r.Player.Data["quest"];
 			q["instanceId"] = NewInstance(r.Player);
 			var row = new JsonData();
@@ -514,6 +528,7 @@ namespace GameServer
 				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
 				row["defence"] = 0;
 				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
 				row["weaponID"] = (string)m["weapon_type"];
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
@@ -621,6 +636,34 @@ namespace GameServer
 			row["count"] = cost;
 			row["cost"] = cost;
 			return row;
+		}
+
+		// ===== J08 =====
+
+		/// <summary>
+		/// A coop quest with its partners (partner_ids): the stage of map_id/part_id/quest_id (160006 none, 160004 not enough
+		/// stamina) takes its stamina and opens its instance as a quest start does.
+		/// </summary>
+		static JsonData CoopQuestStart(Request r)
+		{
+			var st = Stage(r);
+			var p = r.Player.Profile;
+			if ((int)p["stamina"] < (int)st["stamina"]) {
+				throw new ApiStatus(160004);
+			}
+			p["stamina"] = (int)p["stamina"] - (int)st["stamina"];
+			var q = r.Player.Data["quest"];
+			q["startId"] = NewKey(16);
+			q["stage"] = (string)st["index"];
+			q["partners"] = r["partner_ids"] ?? string.Empty;
+			return OpenInstance(r, st);
+		}
+
+		/// <summary>Leaving the matching: the partners found so far are let go.</summary>
+		static JsonData CoopCancelMatching(Request r)
+		{
+			r.Player.Data["quest"]["partners"] = string.Empty;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J09 =====
@@ -1388,77 +1431,6 @@ namespace GameServer
 			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
-		// ===== J25 =====
-
-		/// <summary>The navigator characters the player has: one row with the list.</summary>
-		static JsonData NavicharaList(Request r)
-		{
-			var row = new JsonData();
-			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
-		static JsonData ChangeNavichara(Request r)
-		{
-			var id = r["navichara_id"];
-			if (!Contains(r.Player.List("navicharas"), id)) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
-			var navi = new JsonData();
-			navi["navicharaId"] = id;
-			r.Player.Profile["navicharaInfo"] = navi;
-			return Rows(new JsonData[0]);
-		}
-
-		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
-		static JsonData HonorList(Request r)
-		{
-			var p = r.Player;
-			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
-			var row = new JsonData();
-			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
-				var h = new JsonData();
-				h["honorId"] = id;
-				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
-				h["isSet"] = set.Contains(id);
-				return h;
-			}));
-			return Rows(new[] { row });
-		}
-
-		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
-		static JsonData SetHonorIdList(Request r)
-		{
-			var p = r.Player;
-			var ids = r.Ints("send_id_list");
-			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			var honors = new JsonData();
-			honors["index"] = "0";
-			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			p.Data["honors"] = Rows(new[] { honors });
-			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			var row = new JsonData();
-			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
-			return Rows(new[] { row });
-		}
-
-		// ===== J26 =====
-
-		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
-		static JsonData GameSetting(Request r)
-		{
-			var v = r["push_notification"] ?? string.Empty;
-			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
-				throw new ApiStatus(BAD_PARAM);
-			}
-			r.Player.Data["push_notification"] = v;
-			return Rows(new JsonData[0]);
-		}
-
 		// ===== J23 =====
 
 		/// <summary>Now in Japan time, the server's time.</summary>
@@ -1579,6 +1551,8 @@ namespace GameServer
 		/// <summary>
 		/// Opens the battle of the published start (160009 another start): the mode, the district (district_id) or
 		/// ranking, the quest and the rival are kept for its end. The rival is rival_gameuser_id, or the first other player.
+		/// The quest data: the team of select_deck with the helper (PlayerSetting) against the rival's leader card
+		/// (RivalSetting), or against the district's or the survival's boss (EnemySetting).
 		/// </summary>
 		static JsonData PvpQuestStart(Request r, string mode)
 		{
@@ -1601,9 +1575,37 @@ namespace GameServer
 			q["instanceId"] = NewInstance(p);
 			var row = PvpTimer(p);
 			row["instanceId"] = (int)q["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
+			info["rivalNickName"] = (string)rival["nickname"];
+			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
+			row["displayInfo"] = info;
+			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
-			quest["rival"] = Rival(rival);
+			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
+			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the boss at its maximum
+			bool ghost = mode.EndsWith("ghost");
+			var mstId = ghost ? (string)rival["inventoryLeader"]["mstId"] : district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+			var m = Master("MstMonster")[mstId];
+			float grow = ghost ? Math.Min(1f, ((int)rival["inventoryLeader"]["level"] - 1) / 49f) : 1f;
+			var boss = new JsonData();
+			boss["index"] = ghost ? "Rival01" : "Enemy_01";
+			boss["mstId"] = boss["chrMstID"] = int.Parse(mstId);
+			boss["title"] = (string)m["name"];
+			boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+			boss["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			boss["defence"] = 0;
+			boss["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			boss["weaponType"] = (string)m["weapon_type"];
+			boss["aiType"] = "0";
+			boss["atkTurnFirst"] = 1;
+			boss["atkTurnMax"] = 2;
+			boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
+			quest[ghost ? "RivalSetting" : "EnemySetting"] = Rows(new[] { boss });
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";
@@ -1904,6 +1906,77 @@ namespace GameServer
 			row["boss_arrival_percent"] = (double)s["gauge"];
 			row["percent_last_downed_date"] = s["gauge_date"];
 			return row;
+		}
+
+		// ===== J25 =====
+
+		/// <summary>The navigator characters the player has: one row with the list.</summary>
+		static JsonData NavicharaList(Request r)
+		{
+			var row = new JsonData();
+			row["list"] = Rows(r.Player.List("navicharas").Cast<JsonData>().Select(id => { var n = new JsonData(); n["navicharaId"] = (string)id; return n; }));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the navigator to navichara_id, one the player has (else a bad request).</summary>
+		static JsonData ChangeNavichara(Request r)
+		{
+			var id = r["navichara_id"];
+			if (!Contains(r.Player.List("navicharas"), id)) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			// A new object, not a changed one: LitJson keeps the profile's JSON text until a key of its own is set.
+			var navi = new JsonData();
+			navi["navicharaId"] = id;
+			r.Player.Profile["navicharaInfo"] = navi;
+			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>Every title word of the master, whether the player has it and whether it is set.</summary>
+		static JsonData HonorList(Request r)
+		{
+			var p = r.Player;
+			var set = p.List("honors")[0]["honorIdList"].Cast<JsonData>().Select(v => (int)v).ToList();
+			var row = new JsonData();
+			row["list"] = Rows(Master("TitleData").Keys.Select(int.Parse).Select(id => {
+				var h = new JsonData();
+				h["honorId"] = id;
+				h["has"] = p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id);
+				h["isSet"] = set.Contains(id);
+				return h;
+			}));
+			return Rows(new[] { row });
+		}
+
+		/// <summary>Sets the three title slots (send_id_list "1,3,2"): each a word the player has, else a bad request.</summary>
+		static JsonData SetHonorIdList(Request r)
+		{
+			var p = r.Player;
+			var ids = r.Ints("send_id_list");
+			if (ids.Length != 3 || ids.Any(id => !p.List("honor_owned").Cast<JsonData>().Any(v => (int)v == id))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var honors = new JsonData();
+			honors["index"] = "0";
+			honors["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			p.Data["honors"] = Rows(new[] { honors });
+			p.Profile["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			var row = new JsonData();
+			row["honorIdList"] = Rows(ids.Select(id => new JsonData(id)));
+			return Rows(new[] { row });
+		}
+
+		// ===== J26 =====
+
+		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
+		static JsonData GameSetting(Request r)
+		{
+			var v = r["push_notification"] ?? string.Empty;
+			if (!System.Text.RegularExpressions.Regex.IsMatch(v, "^[01]\\*[01]\\*[01]$")) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			r.Player.Data["push_notification"] = v;
+			return Rows(new JsonData[0]);
 		}
 
 		// ===== J27 =====

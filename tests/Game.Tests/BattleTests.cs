@@ -2,17 +2,90 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J06 (battle) from a quest start: the continue id of the running quest and its statuses.
+/// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
+/// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
+/// running quest and its statuses; J07, the won quest's end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
-	[Fact]
-	public void ContinueIdOnlyForTheRunningInstance()
+	/// <summary>Stage 1-1 started from the lobby with deck 1, until the battle waits for the player's input.</summary>
+	static BattleSystem StartBattle()
 	{
 		EnterLobby();
 		APEvent_Lobby_Dungeon.current_questsub = new QuestListSub() { mapId = "1", partId = "1", questId = "1", name = "Stage 1-1", stamina = 5 };
+		APEvent_Lobby_Dungeon.current_deck = 1;
 		APEvent_Lobby_Dungeon.StartQuest(null);
-		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Quest>.getInstance() != null && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		return SystemBase<BattleSystem>.Instance;
+	}
+
+	[Fact]
+	public void J06_BattleComesUpWithTheDeckAndTheEnemyAndWaitsForThePlayer()
+	{
+		BattleSystem battle = StartBattle();
+
+		Assert.Equal(BattleSystem.eGSTEP.MAIN, battle.GameStep);
+		Assert.Equal(2, battle.PlList1.Count);
+		Assert.Single(battle.EmList);
+		Assert.Equal(600, battle.EmList[0].Status.HitPoint);
+		Assert.Equal(100003, battle.EmList[0].mChrIndexID);
+
+		// The player's flick on the field (press, pull back, release): the player attacks, then the enemy, then it is the
+		// player's turn again.
+		Flick();
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+	}
+
+	/// <summary>The player's flick on the field: press, pull back, release.</summary>
+	static void Flick()
+	{
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		EngineLoop.MouseDown(center);
+		EngineLoop.RunFrames(5);
+		for (int i = 1; i <= 10; i++) {
+			EngineLoop.MouseMove(center - new Vector3(0f, 20f * i, 0f));
+			EngineLoop.RunFrames(2);
+		}
+		EngineLoop.MouseUp(center - new Vector3(0f, 200f, 0f));
+	}
+
+	[Fact]
+	public void BuffForOneTurnAppliesAndIsClearedAtTheTurnsEnd()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0];
+		var buff = new Buff(50, Buff.eEffectiveType.ATK_UP, Buff.eBuffTiming.MY_TURN, Buff.eCountTiming.ALL_TURN, 1, "test_atk_up", true);
+		// +50 % of the attack (697) for the player's own turns, counted down once a turn.
+		Assert.True(player.addBuff(buff));
+		Assert.Contains(buff, player.BuffList);
+		Assert.Equal(348.5f, player.mAddAttack);
+
+		Flick();
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+		Assert.DoesNotContain(buff, player.BuffList);
+		Assert.Equal(0f, player.mAddAttack);
+	}
+
+	[Fact]
+	public void DirectAttackTakesTheAttackWithTheElementOffset()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0], enemy = battle.EmList[0];
+
+		// Attack 697 (level 10 of 450-1800), an element the enemy is weak to: -25 %.
+		Assert.Equal(-0.25f, enemy.CalcElementDamageRate(player.mElement));
+		enemy.GetPlayerAtkDamage(player);
+		Assert.Equal(600 - 522, enemy.Status.HitPoint);
+	}
+
+	[Fact]
+	public void ContinueIdOnlyForTheRunningInstance()
+	{
+		StartBattle();
 
 		var running = Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1);
 		Assert.Null(running.error);
@@ -24,5 +97,40 @@ public class BattleTests : GameTest
 		Assert.Equal(160006, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
 		GameServer.Server.State.Data["quest"]["instanceId"] = 0;
 		Assert.Equal(160002, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
+	}
+
+	[Fact]
+	public void RetireFromTheBattleMenuEndsTheQuestAndReturnsToTheLobby()
+	{
+		StartBattle();
+
+		LocationEntityBase<QuestMainMenu>.getInstance().SendMessage("Event_BattleMenuDialog_Retire");
+		Assert.True(DialogController.IsActiveDialog);
+		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Null(LocationEntityBase<Quest>.getInstance());
+		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
+	}
+
+	[Fact]
+	public void J07_WonQuestEndsOnTheServerAndTheResultShowsTheStageAndTheExp()
+	{
+		StartBattle();
+
+		// As the battle's last step does once the enemies are down (the win itself is not reached by play yet).
+		SystemBase<QuestManager>.Instance.battleResult = Define.eBattleResult.WIN;
+		SystemBase<QuestManager>.Instance.setQuestResultInfo(LocationEntityBase<Quest>.getInstance());
+		BackGroundFrame.next_state = new LLState_QuestResult();
+
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 1200));
+		var profile = GameServer.Server.State.Profile;
+		Assert.Equal(420 + 60, (int)profile["exp"]);
+		Assert.Equal(12000 + 300, (int)profile["money"]);
+		var result = QuestResultDialogController.getInstance();
+		Assert.Equal("Stage 1-1", Label(result, "text_stage"));
+		// Level 5's next level is 180 exp away (from 420, as the quest started).
+		Assert.Equal("180", Label(result, "num_next"));
 	}
 }

@@ -30,7 +30,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J25_ProfileShowsThePlayerAndChangesTitleNavigatorAndName()
+	public void J25_ProfileShowsThePlayerAndChangesTitleAndNavigator()
 	{
 		OpenOther<LLState_Lobby_OtherProfile>("btn_profile");
 		var profile = LocationEntityBase<Lobby_OtherProfile>.getInstance();
@@ -165,9 +165,7 @@ public class OtherTests : GameTest
 		Assert.False(Obj<Lobby_OtherTwitter>("field_pin").activeSelf);
 		Tap(Obj<Lobby_OtherTwitter>("btn_auth"));
 		Assert.True(Obj<Lobby_OtherTwitter>("field_pin").activeSelf);
-		GameObject pin = Obj<Lobby_OtherTwitter>("field_pin_base");
-		pin.GetComponent<UIInput>();
-		UICamera.Tap(pin);
+		UICamera.Tap(Obj<Lobby_OtherTwitter>("field_pin_base").GetComponentInChildren<UIInput>().gameObject);
 		EngineLoop.TypeText("1234567");
 		EngineLoop.RunFrames(3);
 		Tap(Obj<Lobby_OtherTwitter>("btn_approval"));
@@ -203,6 +201,7 @@ public class OtherTests : GameTest
 		// The windows over the menu: each shows its page; the page (or the close button) closes it.
 		var windows = new[] {
 			new object[] { "btn_help", typeof(LLState_Lobby_OtherHelp), "help.html" },
+			new object[] { "btn_faq", typeof(LLState_Lobby_OtherFaq), "faq.html" },
 			new object[] { "btn_credit", typeof(LLState_Lobby_OtherCredit), "credit.html" },
 			new object[] { "btn_fund", typeof(LLState_Lobby_OtherFund), "fund.html" },
 			new object[] { "btn_agreement", typeof(LLState_Lobby_OtherUserAgreement), "terms.html" },
@@ -257,9 +256,7 @@ public class OtherTests : GameTest
 	/// <summary>Types the code into the field (over what is there), presses the button, and returns the dialog's message.</summary>
 	static string SendCode(string code)
 	{
-		GameObject field = Obj<Lobby_OtherSerialInput>("field_serial");
-		field.GetComponent<UIInput>();
-		UICamera.Tap(field);
+		UICamera.Tap(Obj<Lobby_OtherSerialInput>("field_serial").GetComponentInChildren<UIInput>().gameObject);
 		EngineLoop.TypeText(new string('\b', 16) + code);
 		EngineLoop.RunFrames(3);
 		Tap(Obj<Lobby_OtherSerialInput>("btn_input"));
