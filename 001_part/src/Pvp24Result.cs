@@ -18,6 +18,9 @@ public class Pvp24Result : LocationDefault<Pvp24Result>
 	}
 
 
+	/// <summary>The end call loads first: the result root builds itself as soon as its parts arrive and reads the end result.</summary>
+	protected override bool DataBeforeContent { get { return true; } }
+
 	//override confirms. for using Legacy system of ILSU method.
 	protected override ILoadStreamUserCollection<Pvp24Result> getLSUserCollectionClass ()
 	{

@@ -483,10 +483,10 @@ namespace GameServer
 		/// The battle's members (PlayerSetting rows Player01-03) from the cards of deck select_deck, and the helper's leader
 		/// (helper_id) after them: master id, level, and stats grown from the master's minimum to its maximum by level.
 		/// </summary>
-		static IEnumerable<JsonData> BattleTeam(Request r)
+		static IEnumerable<JsonData> BattleTeam(Request r, string deckField = "select_deck")
 		{
 			var p = r.Player;
-			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("select_deck", 1));
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int(deckField, 1));
 			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
 				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
 			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
@@ -511,6 +511,31 @@ namespace GameServer
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
 			}
+		}
+
+		/// <summary>
+		/// A battle's enemy row named index (a boss, or a rival of a ghost battle, whose rows are read as enemy settings) of
+		/// master card mstId: its stats grown from the master's minimum to its maximum by level (50 and up: the maximum).
+		/// </summary>
+		static JsonData Enemy(string mstId, int level, string index)
+		{
+			var m = Master("MstMonster")[mstId];
+			float grow = Math.Min(1f, (level - 1) / 49f);
+			var row = new JsonData();
+			row["index"] = index;
+			row["mstId"] = row["chrMstID"] = int.Parse(mstId);
+			row["level"] = level;
+			row["title"] = (string)m["name"];
+			row["hitpoint"] = row["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+			row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			row["defence"] = 0;
+			row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			row["weaponType"] = (string)m["weapon_type"];
+			row["aiType"] = "0";
+			row["atkTurnFirst"] = 1;
+			row["atkTurnMax"] = 2;
+			row["activeSkillId"] = row["leaderSkillId"] = row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
+			return row;
 		}
 
 		/// <summary>
@@ -1000,20 +1025,9 @@ namespace GameServer
 			info["rivalNickName"] = (string)user["nickname"];
 			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
 			var data = new JsonData();
-			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
-				var c = new JsonData();
-				c["index"] = i.ToString();
-				c["chrMstID"] = int.Parse((string)m["mstId"]);
-				c["level"] = (int)m["level"];
-				return c;
-			}).ToList());
-			var leader = new JsonData();
-			leader["index"] = "0";
-			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
-			leader["weaponType"] = "1";
-			data["RivalSetting"] = Rows(new[] { leader });
+			data["PlayerSetting"] = Rows(BattleTeam(r, "deck_id").ToList());
+			data["RivalSetting"] = Rows(new[] { Enemy((string)user["inventoryLeader"]["mstId"], (int)user["inventoryLeader"]["level"], "Rival01") });
 			row["QuestData"] = data;
 			var table = new JsonData();
 			table["index"] = "0";
@@ -1372,24 +1386,12 @@ namespace GameServer
 			quest["questId"] = r.Int("quest_id").ToString();
 			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
 			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the boss at its maximum
-			bool ghost = mode.EndsWith("ghost");
-			var mstId = ghost ? (string)rival["inventoryLeader"]["mstId"] : district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-			var m = Master("MstMonster")[mstId];
-			float grow = ghost ? Math.Min(1f, ((int)rival["inventoryLeader"]["level"] - 1) / 49f) : 1f;
-			var boss = new JsonData();
-			boss["index"] = ghost ? "Rival01" : "Enemy_01";
-			boss["mstId"] = boss["chrMstID"] = int.Parse(mstId);
-			boss["title"] = (string)m["name"];
-			boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
-			boss["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
-			boss["defence"] = 0;
-			boss["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
-			boss["weaponType"] = (string)m["weapon_type"];
-			boss["aiType"] = "0";
-			boss["atkTurnFirst"] = 1;
-			boss["atkTurnMax"] = 2;
-			boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
-			quest[ghost ? "RivalSetting" : "EnemySetting"] = Rows(new[] { boss });
+			if (mode.EndsWith("ghost")) {
+				quest["RivalSetting"] = Rows(new[] { Enemy((string)rival["inventoryLeader"]["mstId"], (int)rival["inventoryLeader"]["level"], "Rival01") });
+			} else {
+				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, 50, "Enemy_01") });
+			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";

@@ -207,6 +207,10 @@ public class PvpTests : GameTest
 		Assert.Equal(Define.eGameMode.Pvp24Ghost, telegram.gamemode);
 		Assert.Equal(7, telegram.ranking_id);
 		Assert.Equal(2, Bp);
+		// The ghost battle comes up with the team against the rival's leader and waits for the player.
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
+		Assert.Equal(new[] { "Rival01" }, SystemBase<BattleSystem>.Instance.EmList.Select(e => e.name));
 
 		EndBattle<LLState_Pvp24Result, Pvp24Result>(telegram.PvpQuestStartResultData.instanceId);
 		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
@@ -214,6 +218,11 @@ public class PvpTests : GameTest
 		Assert.Equal(130, result.monthlyRankingPointAfter);
 		Assert.Equal(830, result.totalRankingPointAfter);
 		Assert.Equal(60f, result.bossArrivalPercent);
+		// The result screen counts the added points up to what the stand-in computed.
+		Component shown = LocationEntityBase<Pvp24Result>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => Pvp24QuestResultRoot.getInstance() != null
+			&& shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
+		Assert.Equal(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy, true);
 	}
 
 	[Fact]
