@@ -23,8 +23,6 @@ public class LLState_QuestCheck : ILLState
 			questName = questName,
 			selectDeck = selectDeck,
 			gamemode = gamemode,
-			// The profile before the battle: the result screens count the exp gained from it.
-			profile = ParameterUserProfile.OwnerProfile,
 		};
 		this.backAction = backAction;
 		// The result screens choose the end call by this mode (LSUser_QuestResult, LSUser_PvpResult).
