@@ -14,6 +14,12 @@ public class PvpResultDialogController : MonoBehaviour
 	void Awake()
 	{
 		mInstance = this;
+		// Its OK button closes it.
+		Transform ok = transform.Find("ok_btn");
+		if (ok != null)
+		{
+			EventDelegate.Add((ok.GetComponent<UIButton>() ?? ok.gameObject.AddComponent<UIButton>()).onClick, OnClose);
+		}
 	}
 
 	void OnDestroy()
@@ -29,10 +35,11 @@ public class PvpResultDialogController : MonoBehaviour
 		return mIsEnd;
 	}
 
-	/// <summary>The player closes the result.</summary>
+	/// <summary>The player closes the result: the quest is finalized (back to the lobby), as the quest result does.</summary>
 	public void OnClose()
 	{
 		mIsEnd = true;
 		gameObject.SetActive(false);
+		SystemBase<QuestManager>.Instance.QuestFinalize();
 	}
 }

@@ -49,14 +49,20 @@ public class PvpTests : GameTest
 	}
 
 	/// <summary>
-	/// The battle's end as the battle leaves it: its instance and a win on the quest manager, then the result state
+	/// The battle, up and waiting for the player, ends as the battle leaves it: its instance, a win and the quest's
+	/// result info on the quest manager, then the result state
 	/// (TState) whose location posts the end call (TLocation: PvpResult or Pvp24Result).
 	/// </summary>
 	static void EndBattle<TState, TLocation>(int instanceId) where TState : ILocationLoaderOnState, new() where TLocation : LocationDefault<TLocation>
 	{
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
+		// Against the rival's leader (a ghost battle) or the boss.
+		Assert.Equal(LocationEntityBase<Quest>.getInstance().isGhostMode ? "Rival01" : "Enemy_01", SystemBase<BattleSystem>.Instance.EmList.Single().name);
 		QuestManager manager = SystemBase<QuestManager>.Instance;
 		manager.QuestInstanceID = instanceId;
 		manager.battleResult = Define.eBattleResult.WIN;
+		manager.setQuestResultInfo(LocationEntityBase<Quest>.getInstance());
 		BackGroundFrame.next_state = new TState();
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState && LocationEntityBase<TLocation>.getInstance() != null
 			&& (LocationEntityBase<TLocation>.getInstance() as TLocation).isProgressFinish, 1200), typeof(TState).Name);
@@ -95,6 +101,10 @@ public class PvpTests : GameTest
 		JsonData district = State("pvp")["districts"][0];
 		Assert.Equal(3, (int)district["userProgress"]);
 		Assert.Equal(1, (int)district["userProgressType"]);
+
+		// The result's OK ends the quest and goes back to the lobby.
+		UICamera.Tap(Active(LocationEntityBase<PvpResult>.getInstance(), "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
 	}
 
 	[Fact]
@@ -207,11 +217,6 @@ public class PvpTests : GameTest
 		Assert.Equal(Define.eGameMode.Pvp24Ghost, telegram.gamemode);
 		Assert.Equal(7, telegram.ranking_id);
 		Assert.Equal(2, Bp);
-		// The ghost battle comes up with the team against the rival's leader and waits for the player.
-		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
-			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
-		Assert.Equal(new[] { "Rival01" }, SystemBase<BattleSystem>.Instance.EmList.Select(e => e.name));
-
 		EndBattle<LLState_Pvp24Result, Pvp24Result>(telegram.PvpQuestStartResultData.instanceId);
 		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
 		Assert.Equal(10, result.addRankingPoint);
