@@ -18,7 +18,7 @@ public class EnemySetting : ISetting
 	public int healPower { get; set; }
 	public string aiType { get; set; }
 	public string appEnemyType { get; set; }
-	public string attackType { get; set; }
+	public int attackType { get; set; }
 	public int atkTurnFirst { get; set; }
 	public int atkTurnMax { get; set; }
 	public int limitCount { get; set; }

@@ -550,6 +550,8 @@ namespace GameServer
 			row["defence"] = 0;
 			row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
 			row["weaponType"] = (string)m["weapon_type"];
+			row["weaponType2"] = string.Empty;
+			row["attackType"] = (int)m["atktype"];
 			row["aiType"] = "0";
 			row["atkTurnFirst"] = 1;
 			row["atkTurnMax"] = 2;
