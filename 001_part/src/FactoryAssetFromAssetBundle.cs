@@ -74,16 +74,18 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 
 		if (AssetBundleDLFromXML.instance == null) {
 			Debug.LogError ("Missing asset! \n ...{0},  {1}", name, path);
-			yield break;
+			goto finish;
 		}
 		
 		// A load is started only when the bundle is missing and no load entry is already pending,
 		// so concurrent calls for one name wait instead of starting another.
 		if(isMissing() && !isReserve()){
 			
-			AssetBundleDLFromXML.LoadFromKeys(new string[]{name}, () => {}, showinfo);
-			// There is no timeout; if the bundle never loads, this loop never ends.
-			while (isMissing()) { yield return true; }
+			// The wait ends when the bundle arrives or the load run ends without it (no list names it,
+			// or its download failed).
+			bool loadRunEnded = false;
+			AssetBundleDLFromXML.LoadFromKeys(new string[]{name}, () => { loadRunEnded = true; }, showinfo);
+			while (isMissing() && !loadRunEnded) { yield return true; }
 		}         
 		
 		//pass asset
@@ -100,7 +102,7 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 				AssetBundle table = null;
 				TryLoop preload = new TryLoop ().setMethod (() => { 
 					table = getAsset();
-					return (table == null);
+					return (table == null && !isError());
 				});
 				
 				while(preload.Next ()) {
@@ -109,14 +111,14 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 				
 				if (table == null) {
 					Debug.LogError("Missing asset table!\n ...{0}", name);
-					yield break;
+					goto finish;
 				}
 				
 				if (!string.IsNullOrEmpty (path)) {
 					AssetBundleRequest request = table.LoadAsync (path, typeof(T));
 					if(request == null){
 						Debug.LogWarning ("Missing asset request!\n ...{0},{1}", path, typeof(T));
-						yield break;
+						goto finish;
 					}
 					TryLoop loop = new TryLoop().setMethod(() =>{
 						progress = request.progress;
@@ -140,8 +142,8 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 				}
 			}
 		}
-		// isLoaded is never set on the early-exit paths, so callers that poll it keep waiting
-		// there.
+		// Every exit after the mark ends here, so callers that poll isLoaded go on and the mark is cleared.
+		finish:
 		isLoaded = true;
 		
 		LoadBase.isLoadingHidden (false, this);
