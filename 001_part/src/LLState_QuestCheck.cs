@@ -115,6 +115,8 @@ public class LLState_QuestCheck : ILLState
 			QuestStart.StartQuestStep step = telegram.gamemode == Define.eGameMode.FriendBattle ? QuestStart.StartQuestStep.STARTQUEST : QuestStart.StartQuestStep.STARTID_PUBLISH;
 			QuestStart.stepCallQuestStart(telegram, step, () =>
 			{
+				// The profile as the quest starts: the result measures the exp gained and the level up from it.
+				if (telegram.profile == null) telegram.profile = ParameterUserProfile.OwnerProfile;
 				BackGroundFrame.next_state = new LLState_Quest(telegram);
 				RemoveLocation();
 			}, back);
