@@ -21,6 +21,11 @@ public class LLState_Lobby_Dungeon : LLState_Lobby_Base<Lobby_Dungeon>{
 	public System.Type currentLobbyState{ get; set;}
     public bool webViewPermit { get; set; }
 
+    /// <summary>The areas' table (QuestList_001) is loaded before the screen builds its map.</summary>
+    public override void Execute(){
+        LLState_Lobby_OtherAdvList.LoadTables(base.Execute);
+    }
+
     public override ILocationLoaderOnState[] subStateArray(){return states;}
 	public override void changeSubState(Type t){
 		changeLobbyState (t);

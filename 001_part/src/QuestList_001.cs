@@ -1,12 +1,14 @@
 using System;
 
 /// <summary>
-/// A chapter of the main story as the story list shows it (table QuestList_001): its number (index) and name.
+/// A chapter of the main story as the story list shows it (table QuestList_001): its number (index) and name; on the
+/// quest screen an area (map), with the card shown on it (inventoryId, a part of a card id).
 /// </summary>
 [Serializable]
 public class QuestList_001 : ISetting
 {
 	public string name { get; set; }
+	public string inventoryId { get; set; }
 }
 
 /// <summary>
