@@ -23,37 +23,62 @@ public class QuestTests : GameTest
 		Thread.Sleep(600);
 		UICamera.Tap(Part("footer_button_02"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>(), 600));
+		EngineLoop.RunFrames(2);
+	}
+
+	/// <summary>The active parts of that name on a location.</summary>
+	static GameObject[] Parts<T>(string name) where T : class
+	{
+		return (LocationEntityBase<T>.getInstance() as Component).GetComponentsInChildren<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
+	}
+
+	/// <summary>By taps from the footer: the first area, its first stage, the first helper; the team select shows.</summary>
+	static void TapToTheTeamSelect()
+	{
+		EnterQuestScreen();
+		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[0]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
+		UICamera.Tap(Parts<Lobby_DungeonSubMenu>("MenuSub_Item")[0]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
+		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
 	}
 
 	[Fact]
-	public void J04_QuestFooterShowsTheQuestScreenWithTheQuestStates()
+	public void J04_QuestFooterListsTheAreasAndAnAreasStagesWithTheirCostUpToTheTeamSelect()
 	{
 		EnterQuestScreen();
+		Assert.Equal(new[] { "Chapter 1", "Chapter 2" }, Parts<Lobby_Dungeon>("spot").Select(s => Label(s.transform, "name")).ToArray());
 
-		var maps = ISettingGetter<JsonData_QuestListTrn, QuestListTrn>.GetAll();
-		Assert.Equal(2, maps.Count);
-		Assert.True(maps["2"].isEnabled);
-		Assert.Equal((int)QuestQuestType.EAnnounceType.EVENT, maps["2"].announceType);
+		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[0]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
+		GameObject[] stages = Parts<Lobby_DungeonSubMenu>("MenuSub_Item");
+		Assert.Equal(new[] { "The first night", "Into the ward" }, stages.Select(r => Label(r.transform, "quest_name")).ToArray());
+		Assert.Equal("必要AP[add8e6] 8[-]", Label(stages[1].transform, "AP"));
+
+		UICamera.Tap(stages[1]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
+		Assert.Equal("2", APEvent_Lobby_Dungeon.current_questsub.partId);
+		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
+		Assert.Single(APEvent_Lobby_DungeonCoop.Cooper);
 	}
 
 	[Fact]
 	public void J05_ConfirmStartsTheStageTakesItsStaminaAndEntersTheBattle()
 	{
-		EnterQuestScreen();
-
-		APEvent_Lobby_Dungeon.current_questsub = Stage("1", "1", 5);
-		APEvent_Lobby_Dungeon.current_deck = 1;
-		ConfirmTeam();
+		TapToTheTeamSelect();
+		UICamera.Tap(Parts<Lobby_DungeonTeamselect>("Teamselect_Item")[0]);
 
 		Assert.False(DialogController.IsActiveDialog);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
 			&& LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
 		Assert.Equal(1, (int)GameServer.Server.State.Data["quest"]["instanceId"]);
-		// The battle has the deck's two cards and the stage's enemy, from the quest start's answer.
-		Assert.Equal(new[] { "Player01", "Player02" }, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll().Keys.OrderBy(k => k).ToArray());
+		// The battle has the deck's two cards, the helper's leader and the stage's enemy, from the quest start's answer.
+		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll().Keys.OrderBy(k => k).ToArray());
 		Assert.Equal(100003, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
-		Assert.Equal("Stage 1-1", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
+		Assert.Equal("The first night", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
 	}
 
 	[Fact]
