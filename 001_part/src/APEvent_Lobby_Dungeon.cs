@@ -110,6 +110,8 @@ public class APEvent_Lobby_Dungeon : APEvent_Lobby_ChildBase
 	void Load_MenuSub(IAPEvent_Lobby_Dungeon from)
 	{
 		current_quest = from.currentdata as QuestList;
+		// The rows are built for current_quest: a list built for another area is dropped first.
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance<LLState_Lobby_DungeonSubMenu>());
 		changeState(typeof(LLState_Lobby_DungeonSubMenu));
 	}
 

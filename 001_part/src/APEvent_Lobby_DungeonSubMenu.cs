@@ -425,6 +425,7 @@ public class APEvent_Lobby_DungeonSubMenu : IAPEvent_Lobby_Dungeon {
 		if( IsSelected == true ){ return;}
 		IsSelected = true;
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+		APEvent_Lobby_Dungeon.StaticEvent_Select_Prev();
 	}
 	
 	/// <summary>

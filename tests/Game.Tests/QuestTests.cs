@@ -56,9 +56,18 @@ public class QuestTests : GameTest
 		Assert.Equal(new[] { "The first night", "Into the ward" }, stages.Select(r => Label(r.transform, "quest_name")).ToArray());
 		Assert.Equal("必要AP[add8e6] 8[-]", Label(stages[1].transform, "AP"));
 
-		UICamera.Tap(stages[1]);
+		// Back to the map, and the other area: its own stages.
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_DungeonSubMenu>(), 600));
+		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[1]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
+		stages = Parts<Lobby_DungeonSubMenu>("MenuSub_Item");
+		Assert.Equal("Night raid", Label(stages.Single().transform, "quest_name"));
+		Assert.Equal("必要AP[add8e6]10[-]", Label(stages[0].transform, "AP"));
+
+		UICamera.Tap(stages[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
-		Assert.Equal("2", APEvent_Lobby_Dungeon.current_questsub.partId);
+		Assert.Equal("2", APEvent_Lobby_Dungeon.current_questsub.mapId);
 		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
 		Assert.Single(APEvent_Lobby_DungeonCoop.Cooper);
