@@ -23,7 +23,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", PersistentPath);
 		EngineLoop.Reset();
 		// A new start of the program: its statics as at launch (save handles made on first use, the
-		// title's first wait, the bundle lists, queues and message tables, the footer's debounce time).
+		// title's first wait, the bundle lists, queues and message tables, the footer's debounce time, the load and
+		// mask marks).
 		ResetSaveHandle();
 		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
 		SetStatic(typeof(BackGroundFrame), "firstWait", true);
@@ -31,6 +32,15 @@ public abstract class GameTest : IDisposable
 		AssetBundleDLFromXML.Reset();
 		Singleton<QueboxCollection>.ClearInstance();
 		Singleton<Messages>.ClearInstance();
+		// no loads, waits or screen masks marked
+		foreach (string set in new[] { "loading", "hidden", "waiting" }) ClearStatic(typeof(LoadBase), set);
+		ClearStatic(typeof(ScreenMaskController), "keys");
+	}
+
+	static void ClearStatic(Type type, string field)
+	{
+		object marks = type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		marks.GetType().GetMethod("Clear").Invoke(marks, null);
 	}
 
 	static void SetStatic(Type type, string field, object value)
