@@ -18,4 +18,11 @@ public class LLState_Lobby_GachaResult : LLState_Lobby_ChildBase<Lobby_GachaResu
 	{
 		onBackKey = true;
 	}
+
+	/// <summary>Back on the gacha screen, its web page shows again.</summary>
+	public override void Close()
+	{
+		base.Close();
+		if (GachaTopMenu.getInstance() != null) GachaTopMenu.getInstance().SetWebviewVisible(true);
+	}
 }

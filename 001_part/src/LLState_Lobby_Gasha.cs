@@ -1,5 +1,6 @@
 /// <summary>
-/// Gacha screen of the lobby footer. webviewVisible tells whether the gacha's web page is shown.
+/// Gacha screen of the lobby footer. webviewVisible tells whether the gacha's web page is shown: it is when the
+/// screen opens, a draw hides it under its result and closing the result shows it again.
 /// The draw's result screen opens inside it: the gacha handler queues it with its draw just before
 /// it switches to it, and changeSubState shows that instance.
 /// </summary>
@@ -9,7 +10,7 @@ public class LLState_Lobby_Gasha : LLState_Lobby_Base<Lobby_Gasha>
 		new LLState_Lobby_GachaResult(null),
 	};
 
-	public bool webviewVisible = false;
+	public bool webviewVisible = true;
 
 	public LLState_Lobby_Gasha(bool startup_setactive = false) : base(startup_setactive)
 	{

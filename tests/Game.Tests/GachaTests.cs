@@ -200,4 +200,23 @@ public class GachaTests : GameTest
 		Assert.Equal(20, (int)profile["freePoint"] + (int)profile["paidPoint"]);
 		Assert.Equal("20", Label(ParameterUserProfile.instance, "stone"));
 	}
+
+	/// <summary>The gacha screen's web page is shown when it opens and again when a draw's result closes: back goes home then.</summary>
+	[Fact]
+	public void BackKeyGoesHomeFromTheGachaScreenAfterADraw()
+	{
+		EnterGacha();
+		UICamera.Tap(MenuPart("btn_gasha"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		Press(DialogController.selector.yes);
+		DrawnCard();
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Press(DialogController.selector.no);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && Frame.getAdditionStateInstance<LLState_Lobby_GachaResult>() == null, 600));
+		EngineLoop.RunFrames(30);
+
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_Gasha>(), 600));
+	}
 }
