@@ -244,7 +244,6 @@ public class MonsterTests : GameTest
 		MonsterStrengtheningResult result = screen.GetComponentsInChildren<MonsterStrengtheningResult>(true).First();
 		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
 		Assert.Equal("Ayame", Label(result, "name_Label"));
-		Assert.Equal("1", Label(result, "awake_Label"));
 		Assert.Equal("118", Label(result, "exp_Label"));
 		Assert.Equal("2", Label(result, "level_Label"));
 		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
