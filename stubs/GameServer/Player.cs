@@ -850,6 +850,7 @@ namespace GameServer
 					m["active_s_lv"] = 1;
 				}
 			}
+			Keep(r.Player.List("monsters"), r.Player.List("monsters").Cast<JsonData>());
 			return r.Player.List("monsters");
 		}
 
@@ -879,6 +880,8 @@ namespace GameServer
 			deck["deckDataList"] = Owned(r.Player, "monsters", "userInventoryId", r.Ints("user_inventory_ids"));
 			deck["deckEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids"));
 			deck["deckSubEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids_sub"));
+			// The list is set again: LitJson keeps a list's JSON text from an earlier answer, which an edited row does not clear.
+			Keep(r.Player.List("decks"), r.Player.List("decks").Cast<JsonData>());
 			return r.Player.List("decks");
 		}
 
@@ -1046,6 +1049,7 @@ namespace GameServer
 			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
 			p.Profile["money"] = (int)p.Profile["money"] - cost;
 			baseCard["limitbreakCount"] = count + 1;
+			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
 			result["success"] = 0;
@@ -1071,6 +1075,8 @@ namespace GameServer
 			Keep(p.List("items"), p.List("items").Cast<JsonData>().Where(x => (int)x["num"] > 0));
 			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + 1;
 			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			// The list is set again: LitJson keeps a list's JSON text from an earlier answer, which an edited row does not clear.
+			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
 			return result;

@@ -271,6 +271,7 @@ public class MonsterTests : GameTest
 		MonsterArousalResult result = screen.GetComponentsInChildren<MonsterArousalResult>(true).First();
 		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
 		Assert.Equal("Ayame", Label(result, "name_Label"));
+		Assert.Equal("1", Label(result, "awake_Label"));
 
 		// No seal is left: the next arousal of a ghoul is refused and nothing is sent.
 		UICamera.Tap(Named(result, "btn_ok"));
