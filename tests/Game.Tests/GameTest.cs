@@ -35,6 +35,9 @@ public abstract class GameTest : IDisposable
 		// no loads, waits or screen masks marked
 		foreach (string set in new[] { "loading", "hidden", "waiting" }) ClearStatic(typeof(LoadBase), set);
 		ClearStatic(typeof(ScreenMaskController), "keys");
+		// the frames a test runs repeat another's: a press left from an earlier test would be taken for a second one
+		// on the same frame number (NGUI's event triggers run once a frame)
+		UIEventTrigger.lastExecute.Clear();
 	}
 
 	static void ClearStatic(Type type, string field)

@@ -10,13 +10,6 @@ using Xunit;
 /// </summary>
 public class MonsterTests : GameTest
 {
-	public MonsterTests()
-	{
-		// The frames a test runs repeat another's, so a press left from an earlier test could fall on the same frame
-		// number and be taken for a second one (NGUI events run once a frame).
-		UIEventTrigger.lastExecute.Clear();
-	}
-
 	/// <summary>
 	/// The program's start with more cards on the server stand-in than the seed's two (which stand in decks):
 	/// Toma (3, level 3), Kiri (4, locked), Ayame (5, level 1, Ayame's awake key), a second equipment (2) and a
