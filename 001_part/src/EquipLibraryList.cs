@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The library's equipment list as the filter dialog addresses it: its filter flags (one a toggle of
+/// The library's equipment list (and the item list, ItemLibraryList) as the filter dialog addresses it: its filter flags (one a toggle of
 /// the dialog), set by the dialog's "FilterList".
 /// </summary>
 public class EquipLibraryList : ListGridControll

@@ -1,24 +1,7 @@
-using System.Linq;
-using UnityEngine;
-
 /// <summary>
-/// The library's item list as the filter dialog addresses it: its filter flags (one a toggle of
-/// the dialog), set by the dialog's "FilterList".
+/// The library's item list as the filter dialog addresses it: its filter flags and "FilterList" are
+/// those of the equipment list (EquipLibraryList).
 /// </summary>
-public class ItemLibraryList : ListGridControll
+public class ItemLibraryList : EquipLibraryList
 {
-	private bool[] filterFlags = Enumerable.Repeat(true, LibraryControll.FilterToggleText.Length).ToArray();
-
-	public bool[] FilterFlags
-	{
-		get { return (bool[])filterFlags.Clone(); }
-	}
-
-	void FilterList(bool[] flags)
-	{
-		if (filterFlags.Length <= flags.Length)
-		{
-			filterFlags = flags.Take(filterFlags.Length).ToArray();
-		}
-	}
 }
