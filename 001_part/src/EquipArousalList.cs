@@ -8,15 +8,10 @@ public class EquipArousalList : TrnEquipListBase
 {
 	MonsterArousal arousalRoot;
 
-	public void SetView(bool flag)
+	/// <summary>Turns the list's cameras on or off; the list object stays as it is.</summary>
+	public override void SetView(bool flag)
 	{
-		camraList.ForEach(obj =>
-		{
-			obj.enabled = flag;
-			var uc = obj.GetComponent<UICamera>();
-			if (uc != null)
-				uc.enabled = flag;
-		});
+		SetCameraEnable(flag);
 	}
 
 	public void SetReceiver(MonsterArousal root)

@@ -10,15 +10,10 @@ public class EquipEvolutionList : TrnEquipListBase
 	private MonsterEvolution evolutionRoot;
 	private MonsterEvolutionExecution evolutionExecution;
 
-	public void SetView(bool flag)
+	/// <summary>Turns the list's cameras on or off; the list object stays as it is.</summary>
+	public override void SetView(bool flag)
 	{
-		camraList.ForEach(obj => {
-			obj.enabled = flag;
-			UICamera uicamera = obj.GetComponent<UICamera>();
-			if (uicamera != null) {
-				uicamera.enabled = flag;
-			}
-		});
+		SetCameraEnable(flag);
 	}
 
 	public void SetReceiver(MonsterEvolution root, MonsterEvolutionExecution execution)

@@ -17,29 +17,12 @@ public class EquipHenseiList : TrnEquipListBase
 	private MonsterHensei henseiRoot;
 	private MonsterHenseiListTopMenu listTopMenu;
 	private SelectMode selectMode = SelectMode.Main;
-	private Object prefabSelectCard;
 	private EquipJoin[] selectEquips = new EquipJoin[0];
-
-	public void SetView(bool flag)
-	{
-		camraList.ForEach(obj => {
-			obj.enabled = flag;
-			UICamera ui = obj.GetComponent<UICamera>();
-			if (ui != null) ui.enabled = flag;
-		});
-		NGUITools.SetActive(gameObject, flag);
-	}
 
 	public void SetReceiver(MonsterHensei root, MonsterHenseiListTopMenu topMenu)
 	{
 		henseiRoot = root;
 		listTopMenu = topMenu;
-	}
-
-	public void CreateList(Object prefabCard, Object prefabSelect)
-	{
-		prefabSelectCard = prefabSelect;
-		CreateList(prefabCard);
 	}
 
 	public void SetRemoveCard(GameObject go)
@@ -113,12 +96,8 @@ public class EquipHenseiList : TrnEquipListBase
 		ucc.SetButtonEnable(!costOver);
 	}
 
-	protected override UICardControll CreateCard(Object prefabCard)
+	protected override void AddSelectMark(UICardControll ucc)
 	{
-		UICardControll ucc = base.CreateCard(prefabCard);
-		if (ucc != null && prefabSelectCard != null) {
-			ucc.CreateSelectMark<MonsterHenseiSelectCard>(prefabSelectCard);
-		}
-		return ucc;
+		ucc.CreateSelectMark<MonsterHenseiSelectCard>(prefabSelectCard);
 	}
 }

@@ -11,19 +11,11 @@ public class EquipSaleList : TrnEquipListBase
 	private MonsterSale saleRoot;
 	private MonsterSaleListBottomMenu saleListBottomMenu;
 	private MonsterSaleListTopMenu saleListTopMenu;
-	private Object prefabSelectCard;
 	private List<int> selectCardUserId = new List<int>();
 
-	public void SetView(bool flag)
+	public override void SetView(bool flag)
 	{
-		camraList.ForEach((obj) => {
-			obj.enabled = flag;
-			UICamera ui = obj.GetComponent<UICamera>();
-			if (ui != null) {
-				ui.enabled = flag;
-			}
-		});
-		NGUITools.SetActive(gameObject, flag);
+		base.SetView(flag);
 		if (flag) {
 			UpdateBottomMenu();
 			saleListTopMenu.SetOkBtnMethod(gameObject, "OnSaleButton");
@@ -36,12 +28,6 @@ public class EquipSaleList : TrnEquipListBase
 		saleRoot = root;
 		saleListBottomMenu = bottomMenu;
 		saleListTopMenu = topMenu;
-	}
-
-	public void CreateList(Object prefabCard, Object prefabSelect)
-	{
-		prefabSelectCard = prefabSelect;
-		CreateList(prefabCard);
 	}
 
 	public int GetSelectNum()
@@ -161,13 +147,9 @@ public class EquipSaleList : TrnEquipListBase
 		base.FilterList(flags);
 	}
 
-	protected override UICardControll CreateCard(Object prefabCard)
+	protected override void AddSelectMark(UICardControll ucc)
 	{
-		var card = base.CreateCard(prefabCard);
-		if (card != null && prefabSelectCard != null) {
-			MonsterSaleSelectCard selectCard = card.CreateSelectMark<MonsterSaleSelectCard>(prefabSelectCard);
-			selectCard.SetValue("1", SelectCardBase.eSpriteName.menu_number_base);
-		}
-		return card;
+		MonsterSaleSelectCard selectCard = ucc.CreateSelectMark<MonsterSaleSelectCard>(prefabSelectCard);
+		selectCard.SetValue("1", SelectCardBase.eSpriteName.menu_number_base);
 	}
 }

@@ -17,30 +17,13 @@ public class ItemStrengtheningList : TrnItemListBase
 	private MonsterStrengthening strengtheningRoot;
 	private MonsterStrengtheningListTopMenu listTopMenu;
 	private SelectMode selectMode = SelectMode.BaseSelect;
-	private Object prefabSelectCard;
 	/// <summary>Use count by item id.</summary>
 	private Dictionary<string, int> useNum = new Dictionary<string, int>();
-
-	public void SetView(bool flag)
-	{
-		camraList.ForEach(obj => {
-			obj.enabled = flag;
-			UICamera ui = obj.GetComponent<UICamera>();
-			if (ui != null) ui.enabled = flag;
-		});
-		NGUITools.SetActive(gameObject, flag);
-	}
 
 	public void SetReceiver(MonsterStrengthening root, MonsterStrengtheningListTopMenu topMenu)
 	{
 		strengtheningRoot = root;
 		listTopMenu = topMenu;
-	}
-
-	public void CreateList(Object prefabCard, Object prefabSelect)
-	{
-		prefabSelectCard = prefabSelect;
-		CreateList(prefabCard);
 	}
 
 	public void SetSelectMode(SelectMode mode, Object prefabCard)
@@ -115,12 +98,8 @@ public class ItemStrengtheningList : TrnItemListBase
 		}
 	}
 
-	protected override UICardControll CreateCard(Object prefabCard)
+	protected override void AddSelectMark(UICardControll ucc)
 	{
-		UICardControll ucc = base.CreateCard(prefabCard);
-		if (ucc != null && prefabSelectCard != null) {
-			ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
-		}
-		return ucc;
+		ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
 	}
 }

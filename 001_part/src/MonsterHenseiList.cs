@@ -20,7 +20,6 @@ public class MonsterHenseiList : TrnMonsterListBase
 	private MonsterHenseiListTopMenu listTopMenu;
 	private MonsterHenseiListCostMenu costMenu;
 	private SelectMode selectMode = SelectMode.OnceSelect;
-	private Object prefabSelectCard;
 	private GameObject removeCard;
 	private MonsterJoin currentMj;
 	/// <summary>The team as it stands in the list (three slots, null = empty).</summary>
@@ -28,14 +27,9 @@ public class MonsterHenseiList : TrnMonsterListBase
 	/// <summary>MultiSelect: the members chosen so far, in order.</summary>
 	private List<MonsterJoin> multiSelect = new List<MonsterJoin>();
 
-	public void SetView(bool flag)
+	public override void SetView(bool flag)
 	{
-		camraList.ForEach(obj => {
-			obj.enabled = flag;
-			UICamera ui = obj.GetComponent<UICamera>();
-			if (ui != null) ui.enabled = flag;
-		});
-		NGUITools.SetActive(gameObject, flag);
+		base.SetView(flag);
 		if (flag && listTopMenu != null) {
 			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MultiSelect ? gameObject : null, "OnDecisionButton");
 		}
@@ -50,12 +44,6 @@ public class MonsterHenseiList : TrnMonsterListBase
 	public void SetCostMenu(MonsterHenseiListCostMenu menu)
 	{
 		costMenu = menu;
-	}
-
-	public void CreateList(Object prefabCard, Object prefabSelect)
-	{
-		prefabSelectCard = prefabSelect;
-		CreateList(prefabCard);
 	}
 
 	/// <summary>The card that empties the slot being edited (shown in OnceSelect while the slot holds a card).</summary>
@@ -202,12 +190,8 @@ public class MonsterHenseiList : TrnMonsterListBase
 		}
 	}
 
-	protected override UICardControll CreateCard(Object prefabCard)
+	protected override void AddSelectMark(UICardControll ucc)
 	{
-		UICardControll ucc = base.CreateCard(prefabCard);
-		if (ucc != null && prefabSelectCard != null) {
-			ucc.CreateSelectMark<MonsterHenseiSelectCard>(prefabSelectCard);
-		}
-		return ucc;
+		ucc.CreateSelectMark<MonsterHenseiSelectCard>(prefabSelectCard);
 	}
 }

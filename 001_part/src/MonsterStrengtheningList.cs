@@ -20,18 +20,12 @@ public class MonsterStrengtheningList : TrnMonsterListBase
 	private MonsterStrengthening strengtheningRoot;
 	private MonsterStrengtheningListTopMenu listTopMenu;
 	private SelectMode selectMode = SelectMode.BaseSelect;
-	private Object prefabSelectCard;
 	private MonsterJoin baseUnit;
 	private List<int> selectCardUserId = new List<int>();
 
-	public void SetView(bool flag)
+	public override void SetView(bool flag)
 	{
-		camraList.ForEach(obj => {
-			obj.enabled = flag;
-			UICamera ui = obj.GetComponent<UICamera>();
-			if (ui != null) ui.enabled = flag;
-		});
-		NGUITools.SetActive(gameObject, flag);
+		base.SetView(flag);
 		if (flag && listTopMenu != null) {
 			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MaterialSelect ? gameObject : null, "OnDecisionButton");
 		}
@@ -41,12 +35,6 @@ public class MonsterStrengtheningList : TrnMonsterListBase
 	{
 		strengtheningRoot = root;
 		listTopMenu = topMenu;
-	}
-
-	public void CreateList(Object prefabCard, Object prefabSelect)
-	{
-		prefabSelectCard = prefabSelect;
-		CreateList(prefabCard);
 	}
 
 	public void SetSelectMode(SelectMode mode, Object prefabCard)
@@ -146,12 +134,8 @@ public class MonsterStrengtheningList : TrnMonsterListBase
 		}
 	}
 
-	protected override UICardControll CreateCard(Object prefabCard)
+	protected override void AddSelectMark(UICardControll ucc)
 	{
-		UICardControll ucc = base.CreateCard(prefabCard);
-		if (ucc != null && prefabSelectCard != null) {
-			ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
-		}
-		return ucc;
+		ucc.CreateSelectMark<MonsterStrengthSelectCard>(prefabSelectCard);
 	}
 }

@@ -12,6 +12,8 @@ using UnityEngine;
 public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 {
 	protected UnityEngine.Object prefabCard = null;
+	/// <summary>The select mark put on each card (AddSelectMark), when the list was made with one.</summary>
+	protected UnityEngine.Object prefabSelectCard = null;
 	protected int mSortType = 0;
 	protected bool[] mFilterFlag = null;
 	/// <summary>The joins shown, in the order of the grid (filtered and sorted).</summary>
@@ -44,6 +46,30 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 		this.prefabCard = prefabCard;
 		InitGridObject();
 		UpdateList();
+	}
+
+	/// <summary>Builds the grid with a select mark on each card (AddSelectMark) and fills it.</summary>
+	public void CreateList(UnityEngine.Object prefabCard, UnityEngine.Object prefabSelect)
+	{
+		prefabSelectCard = prefabSelect;
+		CreateList(prefabCard);
+	}
+
+	/// <summary>Turns the list's cameras (and their UICamera) on or off.</summary>
+	protected void SetCameraEnable(bool flag)
+	{
+		camraList.ForEach(obj => {
+			obj.enabled = flag;
+			UICamera ui = obj.GetComponent<UICamera>();
+			if (ui != null) ui.enabled = flag;
+		});
+	}
+
+	/// <summary>Shows or hides the list with its cameras.</summary>
+	public virtual void SetView(bool flag)
+	{
+		SetCameraEnable(flag);
+		NGUITools.SetActive(gameObject, flag);
 	}
 
 	/// <summary>Reads the owned cards again and shows them with the current sort and filter.</summary>
@@ -119,7 +145,16 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 		card.name = prefabCard.name;
 		UICardControll ucc = card.AddComponent<UICardControll>();
 		ucc.SetButtonMethod(gameObject, "OnCardClick", "OnCardLongPress");
+		if (prefabSelectCard != null)
+		{
+			AddSelectMark(ucc);
+		}
 		return ucc;
+	}
+
+	/// <summary>Puts the list's kind of select mark (made from prefabSelectCard) on a new card.</summary>
+	protected virtual void AddSelectMark(UICardControll ucc)
+	{
 	}
 
 	protected virtual void CardBaseSetting(ref CardObjBase cardBase)
