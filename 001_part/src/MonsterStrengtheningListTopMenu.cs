@@ -3,14 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Top menu of strengthening's lists: title, the monster/equipment/item tabs (the item tab only while
 /// materials are chosen), the chosen base (in the base card menu's "name_Label"), sort, filter and the
-/// decision button of the material choice (sent to the object set with SetOkBtnMethod).
+/// decision button of the material choice (sent to the object set with SetOkBtnMethod), which it takes
+/// from team edit's top menu (MonsterHenseiListTopMenu).
 /// </summary>
-public class MonsterStrengtheningListTopMenu : TrnMonsterListTopMenuBase
+public class MonsterStrengtheningListTopMenu : MonsterHenseiListTopMenu
 {
 	private GameObject baseCardMenu;
 	private UILabel base_name_Label;
-	private GameObject okBtnObj;
-	private string okBtnMethod;
 
 	public void SetTubButtonMethod(MonoBehaviour target, string[] methodName)
 	{
@@ -61,32 +60,12 @@ public class MonsterStrengtheningListTopMenu : TrnMonsterListTopMenuBase
 		NGUITools.SetActive(tub_03.gameObject, flag);
 	}
 
-	/// <summary>Shows the decision button while a receiver is set (null hides it).</summary>
-	public void SetOkBtnMethod(GameObject obj, string methodName)
-	{
-		okBtnObj = obj;
-		okBtnMethod = methodName;
-		if (btn_decision != null) {
-			NGUITools.SetActive(btn_decision.gameObject, obj != null);
-		}
-	}
-
-	private void OnDecisionBtn()
-	{
-		if (okBtnObj != null) {
-			okBtnObj.SendMessage(okBtnMethod);
-		}
-	}
-
 	protected override void awakeControll()
 	{
 		base.awakeControll();
 		MonsterStrengthening root = transform.parent.GetComponent<MonsterStrengthening>();
 		if (root != null) {
 			root.SetStrengtheningListTopMenu(this);
-		}
-		if (btn_decision != null) {
-			AddEventTrigger(btn_decision.gameObject, this, "OnDecisionBtn", "onClick");
 		}
 	}
 }
