@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Handler of the login bonus sheet (location LoginBonus): marks today's stamp and the next one on
-/// the sheet's cells, and closes the sheet on its button.
+/// What the two login bonus sheets (APEvent_LoginBonus, APEvent_LoginEventBonus) share: today's and
+/// the next stamp's cells (kept apart for each sheet: TSheet is the sheet's own class) and the close.
 /// </summary>
-public class APEvent_LoginBonus : AttachPrefabEvent_Base
+public class APEvent_LoginBonusSheet<TSheet> : AttachPrefabEvent_Base where TSheet : APEvent_LoginBonusSheet<TSheet>
 {
 	/// <summary>The cell of today's stamp and its number, or null before the sheet is built.</summary>
 	public static GameObject now_target;
@@ -28,6 +28,19 @@ public class APEvent_LoginBonus : AttachPrefabEvent_Base
 		next_target = obj;
 	}
 
+	/// <summary>閉じる: the sheet is done; the state goes on.</summary>
+	protected void Event_Select_Close()
+	{
+		LLState_LoginBonus.Close_Bonus();
+	}
+}
+
+/// <summary>
+/// Handler of the login bonus sheet (location LoginBonus): marks today's stamp and the next one on
+/// the sheet's cells, and closes the sheet on its button.
+/// </summary>
+public class APEvent_LoginBonus : APEvent_LoginBonusSheet<APEvent_LoginBonus>
+{
 	/// <summary>Makes the sheet's back button call the method on target instead of closing the sheet.</summary>
 	public static void setBackButtonMethod(GameObject target, string method)
 	{
@@ -38,12 +51,6 @@ public class APEvent_LoginBonus : AttachPrefabEvent_Base
 		UIButton button = back.GetComponent<UIButton>() ?? back.gameObject.AddComponent<UIButton>();
 		button.onClick.Clear();
 		EventDelegate.Add(button.onClick, () => target.SendMessage(method, SendMessageOptions.DontRequireReceiver));
-	}
-
-	/// <summary>閉じる: the sheet is done; the state goes on.</summary>
-	protected void Event_Select_Close()
-	{
-		LLState_LoginBonus.Close_Bonus();
 	}
 
 	/// <summary>
@@ -77,28 +84,6 @@ public class APEvent_LoginBonus : AttachPrefabEvent_Base
 }
 
 /// <summary>Handler of the event login bonus sheet (location LoginEventBonus).</summary>
-public class APEvent_LoginEventBonus : AttachPrefabEvent_Base
+public class APEvent_LoginEventBonus : APEvent_LoginBonusSheet<APEvent_LoginEventBonus>
 {
-	public static GameObject now_target;
-	public static int now_number;
-	public static GameObject next_target;
-
-	public static void SetNowTarget(GameObject obj, int number)
-	{
-		now_target = obj;
-		now_number = number;
-		if (obj.transform.childCount > 0) {
-			obj.transform.GetChild(0).gameObject.SetActive(true);
-		}
-	}
-
-	public static void SetNextTarget(GameObject obj)
-	{
-		next_target = obj;
-	}
-
-	protected void Event_Select_Close()
-	{
-		LLState_LoginBonus.Close_Bonus();
-	}
 }
