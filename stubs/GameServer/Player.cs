@@ -1223,6 +1223,24 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The start of a battle against a rival user (a friend's mock battle, a pvp battle): the quest's instance, not
+		/// cleared, the status, and the display of both players' nicknames and honors.
+		/// </summary>
+		static JsonData VersusRow(JsonData row, Player p, JsonData rival)
+		{
+			row["instanceId"] = (int)p.Data["quest"]["instanceId"];
+			row["clear"] = 0;
+			row["status"] = Status(p, 0);
+			var info = new JsonData();
+			info["playerNickName"] = (string)p.Profile["nickname"];
+			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
+			info["rivalNickName"] = (string)rival["nickname"];
+			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
+			row["displayInfo"] = info;
+			return row;
+		}
+
+		/// <summary>
 		/// Mock battle with a friend (rival_gameuser_id, deck_id): no stamina; 160006 when the rival is no friend or the team
 		/// is unknown. The quest data: the team's cards (PlayerSetting) against the friend's leader card (RivalSetting).
 		/// </summary>
@@ -1239,16 +1257,7 @@ namespace GameServer
 			q["instanceId"] = NewInstance(p);
 			q["rival"] = rival;
 			q["stage"] = string.Empty;
-			var row = new JsonData();
-			row["instanceId"] = (int)q["instanceId"];
-			row["clear"] = 0;
-			row["status"] = Status(p, 0);
-			var info = new JsonData();
-			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
-			info["rivalNickName"] = (string)user["nickname"];
-			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
-			row["displayInfo"] = info;
+			var row = VersusRow(new JsonData(), p, user);
 			var data = new JsonData();
 			data["PlayerSetting"] = Rows(BattleTeam(r, "deck_id").ToList());
 			data["RivalSetting"] = Rows(new[] { Enemy((string)user["inventoryLeader"]["mstId"], (int)user["inventoryLeader"]["level"], "Rival01") });
@@ -1595,16 +1604,7 @@ namespace GameServer
 			battle["rival"] = (string)rival["gameuserId"];
 			q["pvp"] = battle;
 			q["instanceId"] = NewInstance(p);
-			var row = PvpTimer(p);
-			row["instanceId"] = (int)q["instanceId"];
-			row["clear"] = 0;
-			row["status"] = Status(p, 0);
-			var info = new JsonData();
-			info["playerNickName"] = (string)p.Profile["nickname"];
-			info["playerHonorIdList"] = Honors(p.Profile["honorIdList"]);
-			info["rivalNickName"] = (string)rival["nickname"];
-			info["rivalHonorIdList"] = Honors(rival["honorIdList"]);
-			row["displayInfo"] = info;
+			var row = VersusRow(PvpTimer(p), p, rival);
 			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
