@@ -10,16 +10,24 @@ public class CoopTeamSelectMenu : UIControllBase
 
 	public void SelectUnitDetail(MonsterJoin mj)
 	{
-		if (detailRoot != null) { detailRoot.SetMonsterJoin(mj); detailRoot.SetView(true); }
+		ShowDetail(detailRoot, mj, null, null);
 	}
 
 	public void SelectUnitDetail(EquipJoin ej)
 	{
-		if (detailRoot != null) { detailRoot.SetEquipJoin(ej); detailRoot.SetView(true); }
+		ShowDetail(detailRoot, null, ej, null);
 	}
 
 	public void SelectUnitDetail(ItemJoin ij)
 	{
-		if (detailRoot != null) { detailRoot.SetItemJoin(ij); detailRoot.SetView(true); }
+		ShowDetail(detailRoot, null, null, ij);
+	}
+
+	/// <summary>Opens the detail view with the card (the one join given), when there is a detail view.</summary>
+	public static void ShowDetail(CardDetailRoot root, MonsterJoin mj, EquipJoin ej, ItemJoin ij)
+	{
+		if (root == null) { return; }
+		if (mj != null) { root.SetMonsterJoin(mj); } else if (ej != null) { root.SetEquipJoin(ej); } else { root.SetItemJoin(ij); }
+		root.SetView(true);
 	}
 }

@@ -22,21 +22,21 @@ public class QuestCoopList : MonoBehaviour
 	{
 		if (trn == null) { return; }
 		MonsterJoin mj = new MonsterJoin() { trn = trn, mst = ISettingGetter<LitJson.JsonData, MstMonster>.table(trn.mstId) };
-		if (detailRoot != null) { detailRoot.SetMonsterJoin(mj); detailRoot.SetView(true); }
+		CoopTeamSelectMenu.ShowDetail(detailRoot, mj, null, null);
 	}
 
 	public void SelectUnitDetail(MonsterJoin mj)
 	{
-		if (detailRoot != null) { detailRoot.SetMonsterJoin(mj); detailRoot.SetView(true); }
+		CoopTeamSelectMenu.ShowDetail(detailRoot, mj, null, null);
 	}
 
 	public void SelectUnitDetail(EquipJoin ej)
 	{
-		if (detailRoot != null) { detailRoot.SetEquipJoin(ej); detailRoot.SetView(true); }
+		CoopTeamSelectMenu.ShowDetail(detailRoot, null, ej, null);
 	}
 
 	public void SelectUnitDetail(ItemJoin ij)
 	{
-		if (detailRoot != null) { detailRoot.SetItemJoin(ij); detailRoot.SetView(true); }
+		CoopTeamSelectMenu.ShowDetail(detailRoot, null, null, ij);
 	}
 }
