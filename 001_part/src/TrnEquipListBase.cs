@@ -9,10 +9,8 @@ using UnityEngine;
 public class TrnEquipListBase : TrnListBase<EquipJoin>
 {
 	static readonly string[] sortTexts = { "New", "Level", "Rarity", "Cost" };
-	static readonly string[] filterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
 
 	public override string[] SortButtonText { get { return sortTexts; } }
-	public override string[] FilterToggleText { get { return filterTexts; } }
 
 	/// <summary>The equipment shown, in the order of the grid.</summary>
 	protected List<EquipJoin> mEquipJoinList { get { return mJoinList; } }
@@ -29,8 +27,7 @@ public class TrnEquipListBase : TrnListBase<EquipJoin>
 
 	protected virtual bool CheckFilter(EquipJoin ej)
 	{
-		int rare = ej.mst != null ? ej.mst.rare % 10 : 0;
-		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+		return IsRareShown(ej.mst != null ? ej.mst.rare % 10 : 0);
 	}
 
 	protected override int SortKey(EquipJoin ej, int type)

@@ -8,10 +8,8 @@ using UnityEngine;
 public class TrnItemListBase : TrnListBase<ItemJoin>
 {
 	static readonly string[] sortTexts = { "Count", "Rarity" };
-	static readonly string[] filterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
 
 	public override string[] SortButtonText { get { return sortTexts; } }
-	public override string[] FilterToggleText { get { return filterTexts; } }
 
 	/// <summary>The items shown, in the order of the grid.</summary>
 	protected List<ItemJoin> mItemJoinList { get { return mJoinList; } }
@@ -22,8 +20,7 @@ public class TrnItemListBase : TrnListBase<ItemJoin>
 
 	protected virtual bool CheckFilter(ItemJoin ij)
 	{
-		int rare = ij.mst != null ? ij.mst.rare : 0;
-		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+		return IsRareShown(ij.mst != null ? ij.mst.rare : 0);
 	}
 
 	protected override int SortKey(ItemJoin ij, int type)

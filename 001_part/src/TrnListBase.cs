@@ -21,8 +21,10 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 
 	/// <summary>The labels of the sort dialog's buttons; the index of a label is the sort type.</summary>
 	public abstract string[] SortButtonText { get; }
-	/// <summary>The labels of the filter dialog's toggles; one filter flag each.</summary>
-	public abstract string[] FilterToggleText { get; }
+	static readonly string[] rareFilterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
+
+	/// <summary>The labels of the filter dialog's toggles; one filter flag each (by default a rarity, 1 to 6).</summary>
+	public virtual string[] FilterToggleText { get { return rareFilterTexts; } }
 
 	public int NowSortTypeIndex { get { return mSortType; } }
 
@@ -37,6 +39,12 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 	/// <summary>The joins the player owns, before filter and sort.</summary>
 	protected abstract IEnumerable<TJoin> Having();
 	protected abstract bool CheckFilterJoin(TJoin join);
+
+	/// <summary>Whether the rarity filter keeps a card of that rarity (one outside the flags is kept).</summary>
+	protected bool IsRareShown(int rare)
+	{
+		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+	}
 	protected abstract int SortKey(TJoin join, int type);
 	protected abstract void SetJoin(CardObjBase cardBase, TJoin join);
 

@@ -10,10 +10,8 @@ using UnityEngine;
 public class TrnMonsterListBase : TrnListBase<MonsterJoin>
 {
 	static readonly string[] sortTexts = { "New", "Level", "Rarity", "Cost" };
-	static readonly string[] filterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
 
 	public override string[] SortButtonText { get { return sortTexts; } }
-	public override string[] FilterToggleText { get { return filterTexts; } }
 
 	/// <summary>The monsters shown, in the order of the grid.</summary>
 	protected List<MonsterJoin> mMonsterJoinList { get { return mJoinList; } }
@@ -30,8 +28,7 @@ public class TrnMonsterListBase : TrnListBase<MonsterJoin>
 
 	protected virtual bool CheckFilter(MonsterJoin mj)
 	{
-		int rare = mj.mst != null ? mj.mst.chara_rare : 0;
-		return rare < 1 || rare > mFilterFlag.Length || mFilterFlag[rare - 1];
+		return IsRareShown(mj.mst != null ? mj.mst.chara_rare : 0);
 	}
 
 	protected override int SortKey(MonsterJoin mj, int type)
