@@ -8,10 +8,6 @@ using UnityEngine;
 /// </summary>
 public class TrnEquipListBase : TrnListBase<EquipJoin>
 {
-	static readonly string[] sortTexts = { "New", "Level", "Rarity", "Cost" };
-
-	public override string[] SortButtonText { get { return sortTexts; } }
-
 	/// <summary>The equipment shown, in the order of the grid.</summary>
 	protected List<EquipJoin> mEquipJoinList { get { return mJoinList; } }
 

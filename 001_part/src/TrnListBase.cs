@@ -19,8 +19,10 @@ public abstract class TrnListBase<TJoin> : ListGridControll where TJoin : class
 	/// <summary>The joins shown, in the order of the grid (filtered and sorted).</summary>
 	protected List<TJoin> mJoinList = new List<TJoin>();
 
-	/// <summary>The labels of the sort dialog's buttons; the index of a label is the sort type.</summary>
-	public abstract string[] SortButtonText { get; }
+	static readonly string[] cardSortTexts = { "New", "Level", "Rarity", "Cost" };
+
+	/// <summary>The labels of the sort dialog's buttons; the index of a label is the sort type (by default the cards' sorts, SortKey).</summary>
+	public virtual string[] SortButtonText { get { return cardSortTexts; } }
 	static readonly string[] rareFilterTexts = { "Rare1", "Rare2", "Rare3", "Rare4", "Rare5", "Rare6" };
 
 	/// <summary>The labels of the filter dialog's toggles; one filter flag each (by default a rarity, 1 to 6).</summary>

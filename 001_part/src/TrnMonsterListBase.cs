@@ -9,10 +9,6 @@ using UnityEngine;
 /// </summary>
 public class TrnMonsterListBase : TrnListBase<MonsterJoin>
 {
-	static readonly string[] sortTexts = { "New", "Level", "Rarity", "Cost" };
-
-	public override string[] SortButtonText { get { return sortTexts; } }
-
 	/// <summary>The monsters shown, in the order of the grid.</summary>
 	protected List<MonsterJoin> mMonsterJoinList { get { return mJoinList; } }
 
