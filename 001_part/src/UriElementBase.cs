@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The attributes every prefab element may carry: what to make (resource, assetbundle, find),
-/// where (name, position, rotation, scale), how to dress it (decorat, Component, SendMessage,
+/// where (name, position, rotation, scale, layer, tag), how to dress it (decorat, Component, SendMessage,
 /// UIButtonMessage, UILabel, UISprite_Color, APEvent, UIButton_isEnabled).
 /// </summary>
 public class UriElementBase
@@ -27,6 +27,9 @@ public class UriElementBase
 	public Vector3 scale { get; set; }
 	public float alpha { get; set; }
 	public bool active { get; set; } = true;
+	/// <summary>Layer name and tag the object carries (a battle body: Layer3D; an arena wall: Map, Wall).</summary>
+	public string layer { get; set; }
+	public string tag { get; set; }
 
 	/// <summary>Component type added to the object.</summary>
 	public string Component { get; set; }

@@ -95,6 +95,8 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 		newpref.transform.localPosition = element.position;
 		newpref.transform.localEulerAngles = element.rotation;
 		newpref.transform.localScale = element.scale;
+		if (!string.IsNullOrEmpty(element.layer)) newpref.layer = LayerMask.NameToLayer(element.layer);
+		if (!string.IsNullOrEmpty(element.tag)) newpref.tag = element.tag;
 		newpref.SetActive(element.active);
 	}
 

@@ -152,10 +152,14 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
+		/// <summary>
+		/// A look-up by name only finds: it asks whether the object holds that component now (as an animation request asks
+		/// whether that animation runs), so a placeholder makes nothing up for it.
+		/// </summary>
 		public Component GetComponent(string type)
 		{
 			Type t = FindType(type);
-			return t == null ? null : GetComponent(t);
+			return t == null ? null : FindComponent(t);
 		}
 
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
@@ -257,7 +261,11 @@ namespace UnityEngine
 
 		// ---- Unity 4 shortcuts ----
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		/// <summary>
+		/// The renderer attached, or null: a placeholder makes none up here, as callers ask it whether the object is drawn
+		/// (a prefab's bare collision volume has none; its drawn model sits on a child).
+		/// </summary>
+		public Renderer renderer { get { return (Renderer)FindComponent(typeof(Renderer)); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -391,7 +399,7 @@ namespace UnityEngine
 
 		// ---- Unity 4 shortcuts ----
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
-/// running quest and its statuses; J07, the won quest's end on the server and its result screen.
+/// running quest and its statuses; J07, the quest won by flicks at the enemy, its end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -31,25 +31,28 @@ public class BattleTests : GameTest
 		Assert.Equal(600, battle.EmList[0].Status.HitPoint);
 		Assert.Equal(100003, battle.EmList[0].mChrIndexID);
 
-		// The player's flick on the field (press, pull back, release): the player attacks, then the enemy, then it is the
-		// player's turn again.
-		Flick();
+		// The player's flick at the enemy: the player attacks (through the enemy: 600 - 522), then the enemy, then it is
+		// the player's turn again.
+		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.Equal(600 - 522, battle.EmList[0].Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
 	}
 
-	/// <summary>The player's flick on the field: press, pull back, release.</summary>
-	static void Flick()
+	/// <summary>The player's flick on the field: press, pull back (away from the target), release; the attacker is launched at the target.</summary>
+	static void Flick(BattleSystem battle, Vector3 target)
 	{
+		Vector3 d = target - battle.PlChr1_Ctrl.transform.position;
+		Vector3 pull = -new Vector3(d.x, d.z, 0f).normalized * 20f;
 		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 		EngineLoop.MouseDown(center);
 		EngineLoop.RunFrames(5);
 		for (int i = 1; i <= 10; i++) {
-			EngineLoop.MouseMove(center - new Vector3(0f, 20f * i, 0f));
+			EngineLoop.MouseMove(center + pull * i);
 			EngineLoop.RunFrames(2);
 		}
-		EngineLoop.MouseUp(center - new Vector3(0f, 200f, 0f));
+		EngineLoop.MouseUp(center + pull * 10);
 	}
 
 	[Fact]
@@ -57,13 +60,13 @@ public class BattleTests : GameTest
 	{
 		BattleSystem battle = StartBattle();
 		AppCharacter player = battle.PlList1[0];
-		var buff = new Buff(50, Buff.eEffectiveType.ATK_UP, Buff.eBuffTiming.MY_TURN, Buff.eCountTiming.ALL_TURN, 1, "test_atk_up", true);
-		// +50 % of the attack (697) for the player's own turns, counted down once a turn.
+		var buff = new Buff(10, Buff.eEffectiveType.ATK_UP, Buff.eBuffTiming.MY_TURN, Buff.eCountTiming.ALL_TURN, 1, "test_atk_up", true);
+		// +10 % of the attack (697) for the player's own turns, counted down once a turn.
 		Assert.True(player.addBuff(buff));
 		Assert.Contains(buff, player.BuffList);
-		Assert.Equal(348.5f, player.mAddAttack);
+		Assert.Equal(69.7f, player.mAddAttack, 3);
 
-		Flick();
+		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
 		Assert.DoesNotContain(buff, player.BuffList);
@@ -115,16 +118,19 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void J07_WonQuestEndsOnTheServerAndTheResultShowsTheStageAndTheExp()
+	public void J07_FlicksAtTheEnemyWinTheQuestAndTheResultShowsItsRewards()
 	{
-		StartBattle();
+		BattleSystem battle = StartBattle();
 
-		// As the battle's last step does once the enemies are down (the win itself is not reached by play yet).
-		SystemBase<QuestManager>.Instance.battleResult = Define.eBattleResult.WIN;
-		SystemBase<QuestManager>.Instance.setQuestResultInfo(LocationEntityBase<Quest>.getInstance());
-		BackGroundFrame.next_state = new LLState_QuestResult();
-
-		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 1200));
+		// Each player turn the attacker is flicked at the enemy, until it is down (522 a hit on 600) and the quest is won.
+		for (int turn = 0; turn < 4 && battle.EmList[0].Status.HitPoint > 0; turn++) {
+			Flick(battle, battle.EmList[0].transform.position);
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || battle.EmList[0].Status.HitPoint <= 0, 2400));
+		}
+		Assert.Equal(0, battle.EmList[0].Status.HitPoint);
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
+		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
 		var profile = GameServer.Server.State.Profile;
 		Assert.Equal(420 + 60, (int)profile["exp"]);
 		Assert.Equal(12000 + 300, (int)profile["money"]);
