@@ -138,5 +138,7 @@ public class BattleTests : GameTest
 		Assert.Equal("Stage 1-1", Label(result, "text_stage"));
 		// Level 5's next level is 180 exp away (from 420, as the quest started).
 		Assert.Equal("180", Label(result, "num_next"));
+		// The coins count up to the stage's money (the count waits for the dialog's bonus popup).
+		Assert.True(EngineLoop.RunUntil(() => Label(result, "earn_credit_num") == "300", 600));
 	}
 }
