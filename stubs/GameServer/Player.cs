@@ -163,6 +163,9 @@ namespace GameServer
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			// --- J12 limit break --------------------------------------------------------------------------
+			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
+			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
 			// --- J13 arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
@@ -502,10 +505,10 @@ namespace GameServer
 		/// The battle's members (PlayerSetting rows Player01-03) from the cards of deck select_deck, and the helper's leader
 		/// (helper_id) after them: master id, level, and stats grown from the master's minimum to its maximum by level.
 		/// </summary>
-		static IEnumerable<JsonData> BattleTeam(Request r)
+		static IEnumerable<JsonData> BattleTeam(Request r, string deckField = "select_deck")
 		{
 			var p = r.Player;
-			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int("select_deck", 1));
+			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int(deckField, 1));
 			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
 				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
 			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
@@ -530,6 +533,33 @@ namespace GameServer
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
 			}
+		}
+
+		/// <summary>
+		/// A battle's enemy row named index (a boss, or a rival of a ghost battle, whose rows are read as enemy settings) of
+		/// master card mstId: its stats grown from the master's minimum to its maximum by level (50 and up: the maximum).
+		/// </summary>
+		static JsonData Enemy(string mstId, int level, string index)
+		{
+			var m = Master("MstMonster")[mstId];
+			float grow = Math.Min(1f, (level - 1) / 49f);
+			var row = new JsonData();
+			row["index"] = index;
+			row["mstId"] = row["chrMstID"] = int.Parse(mstId);
+			row["level"] = level;
+			row["title"] = (string)m["name"];
+			row["hitpoint"] = row["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+			row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			row["defence"] = 0;
+			row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			row["weaponType"] = (string)m["weapon_type"];
+			row["weaponType2"] = string.Empty;
+			row["attackType"] = (int)m["atktype"];
+			row["aiType"] = "0";
+			row["atkTurnFirst"] = 1;
+			row["atkTurnMax"] = 2;
+			row["activeSkillId"] = row["leaderSkillId"] = row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
+			return row;
 		}
 
 		/// <summary>
@@ -832,17 +862,22 @@ namespace GameServer
 
 		// ===== J10, J14 =====
 
-		/// <summary>The owned monsters; a card without skill ids gets its master's (leader skill, active skill at level 1).</summary>
+		/// <summary>
+		/// The owned monsters; a card without skill ids gets its master's (leader skill, "Ldr_skl_None" for none; active
+		/// skill at level 1).
+		/// </summary>
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
 				JsonData mst;
 				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
-					m["leader_s_id"] = (string)mst["chara_leader_s_id"];
+					string leader = (string)mst["chara_leader_s_id"];
+					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
 					m["active_s_id"] = (string)mst["chara_sp_s_id"];
 					m["active_s_lv"] = 1;
 				}
 			}
+			Keep(r.Player.List("monsters"), r.Player.List("monsters").Cast<JsonData>());
 			return r.Player.List("monsters");
 		}
 
@@ -872,6 +907,8 @@ namespace GameServer
 			deck["deckDataList"] = Owned(r.Player, "monsters", "userInventoryId", r.Ints("user_inventory_ids"));
 			deck["deckEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids"));
 			deck["deckSubEquipDataList"] = Owned(r.Player, "equips", "userEquipId", r.Ints("user_equip_ids_sub"));
+			// The list is set again: LitJson keeps a list's JSON text from an earlier answer, which an edited row does not clear.
+			Keep(r.Player.List("decks"), r.Player.List("decks").Cast<JsonData>());
 			return r.Player.List("decks");
 		}
 
@@ -1006,6 +1043,46 @@ namespace GameServer
 			keep.ForEach(x => list.Add(x));
 		}
 
+		// ===== J12 =====
+
+		/// <summary>
+		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
+		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
+		/// held and the money, they are taken and the limit-break count goes up by one. Otherwise BAD_PARAM, nothing changes.
+		/// </summary>
+		static JsonData LimitBreak(Request r, string list, string key)
+		{
+			var p = r.Player;
+			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
+			if (baseCard == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			int count = Int(baseCard, "limitbreakCount");
+			var table = Master("LimitBreak");
+			JsonData step;
+			if (!table.TryGetValue((string)baseCard["mstId"] + "_" + count, out step) || !table.ContainsKey((string)baseCard["mstId"] + "_" + (count + 1))) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var needs = step.Keys.Where(k => k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
+			var items = p.List("items").Cast<JsonData>().ToList();
+			int cost = (int)step["synthetic_cost"];
+			if (needs.Any(g => !items.Any(it => (string)it["item_id"] == g.Key && (int)it["num"] >= g.Count())) || (int)p.Profile["money"] < cost) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			foreach (var g in needs) {
+				var it = items.First(x => (string)x["item_id"] == g.Key);
+				it["num"] = (int)it["num"] - g.Count();
+			}
+			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
+			p.Profile["money"] = (int)p.Profile["money"] - cost;
+			baseCard["limitbreakCount"] = count + 1;
+			Keep(p.List(list), p.List(list).Cast<JsonData>());
+			var result = new JsonData();
+			result["base_id"] = (int)baseCard[key];
+			result["success"] = 0;
+			return result;
+		}
+
 		// ===== J13 =====
 
 		/// <summary>
@@ -1025,6 +1102,8 @@ namespace GameServer
 			Keep(p.List("items"), p.List("items").Cast<JsonData>().Where(x => (int)x["num"] > 0));
 			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + 1;
 			baseCard["awkCount"] = (int)baseCard["awakeCount"];
+			// The list is set again: LitJson keeps a list's JSON text from an earlier answer, which an edited row does not clear.
+			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
 			return result;
@@ -1170,20 +1249,9 @@ namespace GameServer
 			info["rivalNickName"] = (string)user["nickname"];
 			info["rivalHonorIdList"] = Honors(user["honorIdList"]);
 			row["displayInfo"] = info;
-			var cards = deck["deckDataList"].Cast<JsonData>().Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null);
 			var data = new JsonData();
-			data["PlayerSetting"] = Rows(cards.Select((m, i) => {
-				var c = new JsonData();
-				c["index"] = i.ToString();
-				c["chrMstID"] = int.Parse((string)m["mstId"]);
-				c["level"] = (int)m["level"];
-				return c;
-			}).ToList());
-			var leader = new JsonData();
-			leader["index"] = "0";
-			leader["chrMstID"] = int.Parse((string)user["inventoryLeader"]["mstId"]);
-			leader["weaponType"] = "1";
-			data["RivalSetting"] = Rows(new[] { leader });
+			data["PlayerSetting"] = Rows(BattleTeam(r, "deck_id").ToList());
+			data["RivalSetting"] = Rows(new[] { Enemy((string)user["inventoryLeader"]["mstId"], (int)user["inventoryLeader"]["level"], "Rival01") });
 			row["QuestData"] = data;
 			var table = new JsonData();
 			table["index"] = "0";
@@ -1542,24 +1610,12 @@ namespace GameServer
 			quest["questId"] = r.Int("quest_id").ToString();
 			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
 			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the boss at its maximum
-			bool ghost = mode.EndsWith("ghost");
-			var mstId = ghost ? (string)rival["inventoryLeader"]["mstId"] : district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-			var m = Master("MstMonster")[mstId];
-			float grow = ghost ? Math.Min(1f, ((int)rival["inventoryLeader"]["level"] - 1) / 49f) : 1f;
-			var boss = new JsonData();
-			boss["index"] = ghost ? "Rival01" : "Enemy_01";
-			boss["mstId"] = boss["chrMstID"] = int.Parse(mstId);
-			boss["title"] = (string)m["name"];
-			boss["hitpoint"] = boss["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
-			boss["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
-			boss["defence"] = 0;
-			boss["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
-			boss["weaponType"] = (string)m["weapon_type"];
-			boss["aiType"] = "0";
-			boss["atkTurnFirst"] = 1;
-			boss["atkTurnMax"] = 2;
-			boss["activeSkillId"] = boss["leaderSkillId"] = boss["addSkill"] = boss["addSkill2"] = boss["addSkill3"] = string.Empty;
-			quest[ghost ? "RivalSetting" : "EnemySetting"] = Rows(new[] { boss });
+			if (mode.EndsWith("ghost")) {
+				quest["RivalSetting"] = Rows(new[] { Enemy((string)rival["inventoryLeader"]["mstId"], (int)rival["inventoryLeader"]["level"], "Rival01") });
+			} else {
+				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, 50, "Enemy_01") });
+			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
 			table["index"] = "0";

@@ -1,26 +1,15 @@
 using System;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
-/// The monster menu's jobs from the program's start on the server stand-in: J10 team edit, J14 sale,
-/// J15 library, J16 card box and card detail; and their rules (team cost, sort and filter, the cards
-/// a sale excludes).
+/// The monster menu's jobs from the program's start on the server stand-in: J10 team edit, J11 strengthening,
+/// J12 limit break, J13 arousal, J14 sale, J15 library, J16 card box and card detail; and their rules (team and
+/// equipment cost, sort and filter, money and materials, the cards a sale excludes).
 /// </summary>
 public class MonsterTests : GameTest
 {
-	readonly ITestOutputHelper output;
-	public MonsterTests(ITestOutputHelper output)
-	{
-		this.output = output;
-		// The frames a test runs repeat another's, so a press left from an earlier test could fall on the same frame
-		// number and be taken for a second one (NGUI events run once a frame).
-		UIEventTrigger.lastExecute.Clear();
-	}
-
 	/// <summary>
 	/// The program's start with more cards on the server stand-in than the seed's two (which stand in decks):
 	/// Toma (3, level 3), Kiri (4, locked), Ayame (5, level 1, Ayame's awake key), a second equipment (2) and a
@@ -54,12 +43,6 @@ public class MonsterTests : GameTest
 		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == button).gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Shown<T>(), 600), typeof(T).Name);
 		EngineLoop.RunFrames(60);
-	}
-
-	void Dump(Transform t, string indent = "")
-	{
-		output.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)) + "]");
-		foreach (Transform c in t) Dump(c, indent + "  ");
 	}
 
 	/// <summary>The card of the list under root that shows the owned monster userInventoryId.</summary>
@@ -126,7 +109,7 @@ public class MonsterTests : GameTest
 
 		// The server stand-in refuses a deck member or a locked card even when asked directly.
 		foreach (int id in new[] { 2, 4 }) {
-			LoadJsons_SellInventory sell = Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
+			Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
 			Assert.Contains(id, ServerIds("monsters", "userInventoryId"));
 		}
 	}
@@ -281,6 +264,7 @@ public class MonsterTests : GameTest
 		MonsterArousalResult result = screen.GetComponentsInChildren<MonsterArousalResult>(true).First();
 		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
 		Assert.Equal("Ayame", Label(result, "name_Label"));
+		Assert.Equal("1", Label(result, "awake_Label"));
 
 		// No seal is left: the next arousal of a ghoul is refused and nothing is sent.
 		UICamera.Tap(Named(result, "btn_ok"));
@@ -329,5 +313,93 @@ public class MonsterTests : GameTest
 		EngineLoop.RunFrames(3);
 		Assert.Equal(new[] { 4, 1, 5, 2 }, Shown(list));
 		Assert.False(list.FilterFlags[0]);
+	}
+
+	[Fact]
+	public void J16_CardBoxListsTheCardsByTabShowsTheDetailAndKeepsTheFavourite()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
+		Lobby_MonsterCardBox screen = LocationEntityBase<Lobby_MonsterCardBox>.getInstance();
+		TrnMonsterListBase monsters = screen.GetComponentsInChildren<TrnMonsterListBase>(true).First();
+		TrnEquipListBase equips = screen.GetComponentsInChildren<TrnEquipListBase>(true).First();
+		Assert.True(monsters.gameObject.activeSelf);
+		Assert.Equal(5, monsters.GetComponentsInChildren<UICardControll>().Length);
+
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(3);
+		Assert.True(equips.gameObject.activeSelf && !monsters.gameObject.activeSelf);
+		Assert.Equal(2, equips.GetComponentsInChildren<UICardControll>().Length);
+
+		// Ayame's detail: name, level, and the favourite toggle locks her.
+		UICamera.Tap(Named(screen, "tub_01"));
+		EngineLoop.RunFrames(3);
+		UICamera.Tap(Card(monsters, 5).gameObject);
+		EngineLoop.RunFrames(3);
+		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
+		Assert.Equal("Ayame", detail.transform.Find("window/card_name/name").GetComponent<UILabel>().text);
+		Named(detail, "btn_favorite").GetComponent<UIToggle>().value = true;
+		Assert.True(MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.locked);
+	}
+
+	[Fact]
+	public void J15_LibraryShowsCollectedOfTotalAndSortsAndFilters()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterZukan>("zukan");
+		Lobby_MonsterZukan screen = LocationEntityBase<Lobby_MonsterZukan>.getInstance();
+		LibraryControll library = screen.GetComponentInChildren<LibraryControll>();
+		CollectionButton collection = screen.GetComponentInChildren<CollectionButton>();
+		// The seed's library holds 2 of the master's 5 monsters.
+		Assert.True(EngineLoop.RunUntil(() => Label(collection, "Label") == "2/5", 600));
+
+		// Sort by rarity, highest first.
+		UICamera.Tap(Named(collection, "UI_btn_01"));
+		EngineLoop.RunFrames(3);
+		LibrarySortDialog sort = screen.GetComponentsInChildren<LibrarySortDialog>().First();
+		UICamera.Tap(Named(sort, "btn_02"));
+		EngineLoop.RunFrames(3);
+		Assert.Equal(LibraryControll.SortType.RareRev, library.NowSortType);
+		Assert.False(sort.IsActive);
+
+		// The filter keeps what the toggles keep.
+		UICamera.Tap(Named(collection, "UI_btn_02"));
+		EngineLoop.RunFrames(3);
+		LibraryFilterDialog filter = screen.GetComponentsInChildren<LibraryFilterDialog>().First();
+		Named(filter, "btn_00").GetComponentInChildren<UIToggle>().value = false;
+		UICamera.Tap(Named(filter, "btn_ok"));
+		EngineLoop.RunFrames(3);
+		Assert.False(library.FilterFlags[0]);
+		Assert.True(library.FilterFlags[1]);
+	}
+
+	static int LimitBreaks(int userInventoryId)
+	{
+		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
+	}
+
+	[Fact]
+	public void J12_LimitBreakTakesTheMaterialsAndMoneyAndAShortageIsRefused()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
+		Lobby_MonsterShinka screen = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
+		MonsterEvolution evolution = screen.GetComponentInChildren<MonsterEvolution>();
+		MonsterEvolutionList list = screen.GetComponentsInChildren<MonsterEvolutionList>(true).First();
+		// Every card of the list can break its limit (the LimitBreak table has a next step for each).
+		Assert.True(Card(list, 5).GetComponent<UIButton>().isEnabled);
+		int money = (int)GameServer.Server.State.Profile["money"];
+
+		// Ayame (5): her first limit break takes an awake stone and 1000.
+		evolution.ReqEvolveInventory(5, new[] { 300002 });
+		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
+		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
+
+		// The second stone breaks Ayame (1)'s limit; with none left Toma's limit break is refused and nothing is taken.
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 1; l.item_ids.Add(300002); });
+		Assert.Equal(1, LimitBreaks(1));
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb2"), l => { l.base_id = 3; l.item_ids.Add(300002); });
+		Assert.Equal(0, LimitBreaks(3));
+		Assert.Equal(money - 1000 - 1000, (int)GameServer.Server.State.Profile["money"]);
 	}
 }

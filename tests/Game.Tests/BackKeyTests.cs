@@ -1,0 +1,39 @@
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The back key (Escape, read by MasterInputManager) in the lobby, from the program's start.</summary>
+public class BackKeyTests : GameTest
+{
+	/// <summary>A load whose bundle never arrives (no list names it) ends, so the back key is not held off as if loading.</summary>
+	[Fact]
+	public void BackKeyClosesTheHelpWindowAfterALoadWhoseBundleNeverArrives()
+	{
+		EnterLobby();
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", "SE_NotListed");
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_09"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>(), 600));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(LocationEntityBase<Lobby_Other>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "btn_help").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherHelp>(), 600));
+		EngineLoop.RunFrames(30);
+
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_OtherHelp>() && Shown<LLState_Lobby_Other>(), 600));
+	}
+
+	/// <summary>The quest screen's title check lowers the mask its screen switch raised, so back goes home from it.</summary>
+	[Fact]
+	public void BackKeyGoesHomeFromTheQuestScreen()
+	{
+		EnterLobby();
+		UICamera.Tap(Part("footer_button_02"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>(), 600));
+		EngineLoop.RunFrames(30);
+
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_Dungeon>(), 600));
+	}
+}
