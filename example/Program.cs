@@ -6,7 +6,7 @@
 // --stdin (each line read from standard input is one input, applied on the next frame; the frames then run
 // at 60 a second, so there is time to type). An input line: empty = a tap; a name or path = a press on the
 // active object of that name; "type NAME TEXT" = typing into that input field; "enter NAME" = its return key;
-// "back" = the back key;
+// "drag DX DY" = a finger drawn by DX DY from the screen's centre; "back" = the back key;
 // "screen" = prints what the screen shows.
 using System;
 using System.Collections.Concurrent;
@@ -110,6 +110,17 @@ public static class Program
 			EngineLoop.KeyPress(KeyCode.Escape);
 		} else if (line == "screen") {
 			PrintScreen();
+		} else if (line.StartsWith("drag ", StringComparison.Ordinal)) {
+			// a finger down at the screen's centre, moved by DX DY over 20 frames, then lifted (the battle's flick)
+			string[] d = line.Split(' ');
+			Vector3 from = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f), by = new Vector3(float.Parse(d[1]), float.Parse(d[2]), 0f) / 10f;
+			EngineLoop.MouseDown(from);
+			for (int i = 0; i < 4; i++) EngineLoop.NoInput();
+			for (int i = 1; i <= 10; i++) {
+				EngineLoop.MouseMove(from + by * i);
+				EngineLoop.NoInput();
+			}
+			EngineLoop.MouseUp(from + by * 10);
 		} else if (line.StartsWith("type ", StringComparison.Ordinal) || line.StartsWith("enter ", StringComparison.Ordinal)) {
 			// "enter NAME" is the return key typed into the field
 			string[] words = line.StartsWith("enter ", StringComparison.Ordinal) ? new string[] { "enter", line.Substring(6), "\n" } : line.Split(new char[] { ' ' }, 3);
