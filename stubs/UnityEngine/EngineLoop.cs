@@ -27,10 +27,15 @@ namespace UnityEngine
 		/// <summary>Number of frames run since the last Reset.</summary>
 		public static int FrameCount { get { return Time.frameCount; } }
 
+		/// <summary>The exceptions printed since the last Reset (their text with the stack).</summary>
+		static readonly HashSet<string> s_printed = new HashSet<string>();
+
 		internal static void Report(Exception e)
 		{
 			Exceptions.Add(e);
-			Debug.LogException(e);
+			// the same exception from the same place again (an Update that throws each frame) is printed once, as the
+			// engine console's Collapse shows it
+			if (s_printed.Add(e.ToString())) Debug.LogException(e);
 		}
 
 		/// <summary>Runs one frame.</summary>
@@ -86,6 +91,7 @@ namespace UnityEngine
 			Random.Reset();
 			AssetStore.Reset();
 			Exceptions.Clear();
+			s_printed.Clear();
 		}
 
 		// ---- scene ----
