@@ -16,6 +16,8 @@ public class APEvent_Lobby_Coop : APEvent_Lobby_ChildBase
 
 	public static Dictionary<objectMainType, GameObject> listMainObject = new Dictionary<objectMainType, GameObject>();
 	public static QuestList current_quest = null;
+	/// <summary>The coop sub-quest the start check (matching) was opened for.</summary>
+	public static QuestListSub current_questsub = null;
 
 	public static readonly string methodname_Load_MenuSub = "Load_MenuSub";
 	public static readonly string methodname_Load_CheckStart_Host = "Load_CheckStart_Host";
@@ -44,6 +46,7 @@ public class APEvent_Lobby_Coop : APEvent_Lobby_ChildBase
 	/// <summary>The player hosts the chosen sub-quest: the start check (matching) opens.</summary>
 	void Load_CheckStart_Host(IAPEvent_Lobby_Coop from)
 	{
+		current_questsub = from.currentdata as QuestListSub;
 		changeState(typeof(LLState_Lobby_CoopCheckStart));
 	}
 }

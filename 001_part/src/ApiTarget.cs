@@ -53,6 +53,7 @@ public class ApiTarget
 		CoopQuestList,
 		CoopQuestListSub,
 		CoopCancelMatching,
+		CoopMatching,
 		PvpQuestStart,
 		PvpBossQuestStart,
 		Pvp24QuestStart,

@@ -111,6 +111,13 @@ public class LLState_QuestCheck : ILLState
 		LocationEntityBase<DummyLocation>.LoadLocation(() =>
 		{
 			mLoaded = true;
+			// A matched coop quest starts in one call with its partners, which takes the stamina and enters the quest.
+			if (telegram.matchingflg)
+			{
+				if (telegram.profile == null) telegram.profile = ParameterUserProfile.OwnerProfile;
+				QuestStart.callQuestStartMatching(telegram, null, back);
+				return;
+			}
 			// The mock battle publishes no start id and spends nothing: its chain is the battle start alone.
 			QuestStart.StartQuestStep step = telegram.gamemode == Define.eGameMode.FriendBattle ? QuestStart.StartQuestStep.STARTQUEST : QuestStart.StartQuestStep.STARTID_PUBLISH;
 			QuestStart.stepCallQuestStart(telegram, step, () =>

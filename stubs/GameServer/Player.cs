@@ -150,6 +150,7 @@ namespace GameServer
 			Handlers["CoopQuestListSub"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)));
 			Handlers["CoopQuestStart"] = Session(CoopQuestStart);
 			Handlers["CoopCancelMatching"] = Session(CoopCancelMatching);
+			Handlers["CoopMatching"] = Session(CoopMatching);
 			// --- J09 gacha -------------------------------------------------------------------------
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
@@ -691,6 +692,28 @@ namespace GameServer
 		{
 			r.Player.Data["quest"]["partners"] = string.Empty;
 			return Rows(new JsonData[0]);
+		}
+
+		/// <summary>
+		/// The matching of the stage of map_id/part_id/quest_id (160006 none): the room on this server (its host and port, a
+		/// room id and password) and the partner who joins it, a friend first as the helpers are ordered; quest.partners keeps
+		/// it until the start or the cancel.
+		/// </summary>
+		static JsonData CoopMatching(Request r)
+		{
+			Stage(r);
+			var p = r.Player;
+			var partner = p.List("users").Cast<JsonData>().OrderBy(u => Contains(p.List("friends"), (string)u["gameuserId"]) ? 0 : 1).FirstOrDefault();
+			var url = new Uri(Server.BaseUrl);
+			var row = new JsonData();
+			row["host"] = url.Host;
+			row["port"] = url.Port;
+			row["serverVersion"] = "1";
+			row["pass"] = NewKey(8);
+			row["roomId"] = NewKey(16);
+			row["partnerIds"] = partner != null ? (string)partner["gameuserId"] : string.Empty;
+			p.Data["quest"]["partners"] = (string)row["partnerIds"];
+			return row;
 		}
 
 		// ===== J09 =====

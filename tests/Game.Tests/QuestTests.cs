@@ -172,7 +172,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J08_CoopScreenListsTheCoopQuestsAndLeavingTheCheckStartCancelsTheMatching()
+	public void J08_CoopMatchingJoinsTheRoomWithItsPartnerLeavingCancelsItAndCheckStartEntersTheBattle()
 	{
 		EnterLobby();
 		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_Coop));
@@ -184,11 +184,28 @@ public class QuestTests : GameTest
 		Assert.Equal("Coop 3", ILoadJsonUserNlib<JsonData_CoopQuestList, QuestList>.GetInstance().GetAll()["3"].name);
 		Assert.Equal(12, ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll()["3_1"].stamina);
 
-		coop.changeLobbyState(typeof(LLState_Lobby_CoopCheckStart));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopCheckStart>(), 600));
-		GameServer.Server.State.Data["quest"]["partners"] = "200000002";
+		// The matching joins the room with its partner; leaving the check-start cancels it.
+		APEvent_Lobby_Coop.current_questsub = ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll()["3_1"];
+		CBASchLib.Room room = JoinCoopRoom(coop);
+		Assert.Equal((string)GameServer.Server.State.Data["quest"]["partners"], room.getRoomMember(1).mUserId);
 		coop.changeLobbyState(typeof(LLState_Lobby_CoopMenu));
 		Assert.True(EngineLoop.RunUntil(() => (string)GameServer.Server.State.Data["quest"]["partners"] == string.Empty, 600));
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_CoopCheckStart>());
+		Assert.Equal(0, room.mRoomMemberNum);
+
+		// Check-start with the partner ready starts the coop quest: the battle state.
+		JoinCoopRoom(coop);
+		UICamera.Tap(GameObject.Find("UI_layout_coopteam_check"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
+			&& LocationEntityBase<Quest>.getInstance().matchingflg && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+	}
+
+	static CBASchLib.Room JoinCoopRoom(LLState_Lobby_Coop coop)
+	{
+		coop.changeLobbyState(typeof(LLState_Lobby_CoopCheckStart));
+		CBASchLib.Room room = null;
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UI_layout_coopteam_check") != null
+			&& (room = GameObject.Find("UI_layout_coopteam_check").GetComponent<CheckStartMenu>().status.mClient) != null && room.mRoomMemberNum == 2, 600));
+		return room;
 	}
 }
