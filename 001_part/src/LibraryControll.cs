@@ -540,6 +540,11 @@ public class LibraryControll : ListGridControll
     static bool CheckFilterParam(MstMonster mm, bool[] flags)
     {
         bool flag = true;
+        // The card's element (from 1) picks an attribute flag and its rarity (from 1) a rarity flag; a value
+        // past the flags passes.
+        int attr = mm.chara_element - 1, rare = (int)FilterFlag.Rare01 + mm.chara_rare - 1;
+        if (0 <= attr && attr < (int)FilterFlag.Rare01 && !flags[attr]) flag = false;
+        if ((int)FilterFlag.Rare01 <= rare && rare < flags.Length && !flags[rare]) flag = false;
 
         return flag;
     }

@@ -352,6 +352,8 @@ public class MonsterTests : GameTest
 		CollectionButton collection = screen.GetComponentInChildren<CollectionButton>();
 		// The seed's library holds 2 of the master's 5 monsters.
 		Assert.True(EngineLoop.RunUntil(() => Label(collection, "Label") == "2/5", 600));
+		// The grid holds a card for each of the master's monsters, in card number order.
+		Assert.Equal(new[] { "100001", "100002", "100003", "100004", "100005" }, GridCards(library));
 
 		// Sort by rarity, highest first.
 		UICamera.Tap(Named(collection, "UI_btn_01"));
@@ -361,6 +363,7 @@ public class MonsterTests : GameTest
 		EngineLoop.RunFrames(3);
 		Assert.Equal(LibraryControll.SortType.RareRev, library.NowSortType);
 		Assert.False(sort.IsActive);
+		Assert.Equal(new[] { "100005", "100003", "100001", "100002", "100004" }, GridCards(library));
 
 		// The filter keeps what the toggles keep.
 		UICamera.Tap(Named(collection, "UI_btn_02"));
@@ -371,6 +374,13 @@ public class MonsterTests : GameTest
 		EngineLoop.RunFrames(3);
 		Assert.False(library.FilterFlags[0]);
 		Assert.True(library.FilterFlags[1]);
+		// The first attribute's cards (100001, 100004) leave the grid; the rest keep the rarity order.
+		Assert.Equal(new[] { "100005", "100003", "100002" }, GridCards(library));
+	}
+
+	static string[] GridCards(LibraryControll library)
+	{
+		return library.GetComponentInChildren<UIGrid>().GetComponentsInChildren<UICardControll>().Select(c => c.monsterJoin.mst.index).ToArray();
 	}
 
 	static int LimitBreaks(int userInventoryId)
