@@ -664,8 +664,8 @@ public partial class BattleSystem : SystemBase<BattleSystem>
     }
     
     /// <summary>
-    /// Waits until every non-null player is in the STAND animation before ending the continue. One
-    /// player in any other animation keeps the step waiting.
+    /// Waits until every non-null player is in the idle stance (KAMAE, the motion a revive requests) before
+    /// ending the continue. One player in any other animation keeps the step waiting.
     /// </summary>
     void GstepAllRevive(){
         bool allStandOrRun = true;
@@ -675,7 +675,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             if( work_chr == null ){
                 continue;
             }
-            if( work_chr.CurrentAnim.getAnimNo() != AnimBase.eANIMNO.STAND ){
+            if( work_chr.CurrentAnim.getAnimNo() != AnimBase.eANIMNO.KAMAE ){
                 allStandOrRun = false;
                 break;
             }

@@ -141,4 +141,44 @@ public class BattleTests : GameTest
 		// The coins count up to the stage's money (the count waits for the dialog's bonus popup).
 		Assert.True(EngineLoop.RunUntil(() => Label(result, "earn_credit_num") == "300", 600));
 	}
+
+	/// <summary>
+	/// The second player down (the enemy's hit) and the first at 1 HP: a flick, the enemy's attack downs it, and the battle
+	/// shows its continue dialog.
+	/// </summary>
+	static ContinueDialogController LoseToTheContinueDialog(BattleSystem battle)
+	{
+		Assert.False(ContinueDialogController.getInstance().gameObject.activeSelf);
+		battle.PlList1[0].Status.HitPoint = 1;
+		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => ContinueDialogController.getInstance().gameObject.activeSelf, 3000));
+		Assert.True(battle.IsAllPlayerDead());
+		Assert.Equal(BattleSystem.eGSTEP.CONTINUE_WAIT, battle.GameStep);
+		return ContinueDialogController.getInstance();
+	}
+
+	static GameObject Button(Component root, string name)
+	{
+		return System.Linq.Enumerable.First(root.GetComponentsInChildren<Transform>(true), c => c.name == name).gameObject;
+	}
+
+	[Fact]
+	public void LostBattleContinuesForTheStonesAndGoesOn()
+	{
+		BattleSystem battle = StartBattle();
+		ContinueDialogController dialog = LoseToTheContinueDialog(battle);
+		Assert.Equal("Continue", Label(dialog, "title"));
+		EngineLoop.RunFrames(1);
+		Assert.Equal("50", Label(dialog, "jem_num"));
+
+		// Yes: a continue id, the continue (5 of the 50 stones), all members back at full HP and the battle goes on.
+		UICamera.Tap(Button(dialog, "btn_yes"));
+		Assert.True(EngineLoop.RunUntil(() => battle.GameStep == BattleSystem.eGSTEP.MAIN && battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.Equal(45, (int)GameServer.Server.State.Profile["freePoint"]);
+		Assert.False(battle.IsAllPlayerDead());
+		Assert.All(battle.PlList1, p => Assert.Equal(p.Status.HitPointMax, p.Status.HitPoint));
+		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["continueId"]);
+	}
 }
