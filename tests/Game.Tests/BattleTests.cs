@@ -181,4 +181,38 @@ public class BattleTests : GameTest
 		Assert.All(battle.PlList1, p => Assert.Equal(p.Status.HitPointMax, p.Status.HitPoint));
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["continueId"]);
 	}
+
+	[Fact]
+	public void TooFewStonesOpenThePurchaseWhichStaysUnpaidAndNoEndsTheQuestAsALoss()
+	{
+		BattleSystem battle = StartBattle();
+		var profile = GameServer.Server.State.Profile;
+		profile["freePoint"] = 2;
+		ContinueDialogController dialog = LoseToTheContinueDialog(battle);
+
+		// Yes with 2 of the 5 stones: the continue is refused (160007), the notice offers the shop.
+		UICamera.Tap(Button(dialog, "btn_yes"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("You have too few stones to continue. Buy stones in the shop?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>()
+			&& LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2") != null, 600));
+
+		// The billing stand-in answers unpaid: no stone comes in; closing the shop brings the continue dialog back.
+		UICamera.Tap(LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("The purchase was not completed.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		Assert.Equal(2, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+		UICamera.Tap(LocationEntityBase<Purchase>.getInstance().transform.Find("btn_close").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() == null && dialog.gameObject.activeSelf, 600));
+
+		// No, then retire: the quest ends as a loss and the lobby comes back.
+		UICamera.Tap(Button(dialog, "btn_no"));
+		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Equal(Define.eBattleProgress.GAMEOVER, SystemBase<QuestManager>.Instance.battleProgress);
+		Assert.Equal(2, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+	}
 }
