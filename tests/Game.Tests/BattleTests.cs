@@ -141,4 +141,78 @@ public class BattleTests : GameTest
 		// The coins count up to the stage's money (the count waits for the dialog's bonus popup).
 		Assert.True(EngineLoop.RunUntil(() => Label(result, "earn_credit_num") == "300", 600));
 	}
+
+	/// <summary>
+	/// The second player down (the enemy's hit) and the first at 1 HP: a flick, the enemy's attack downs it, and the battle
+	/// shows its continue dialog.
+	/// </summary>
+	static ContinueDialogController LoseToTheContinueDialog(BattleSystem battle)
+	{
+		Assert.False(ContinueDialogController.getInstance().gameObject.activeSelf);
+		battle.PlList1[0].Status.HitPoint = 1;
+		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => ContinueDialogController.getInstance().gameObject.activeSelf, 3000));
+		Assert.True(battle.IsAllPlayerDead());
+		Assert.Equal(BattleSystem.eGSTEP.CONTINUE_WAIT, battle.GameStep);
+		return ContinueDialogController.getInstance();
+	}
+
+	static GameObject Button(Component root, string name)
+	{
+		return System.Linq.Enumerable.First(root.GetComponentsInChildren<Transform>(true), c => c.name == name).gameObject;
+	}
+
+	[Fact]
+	public void LostBattleContinuesForTheStonesAndGoesOn()
+	{
+		BattleSystem battle = StartBattle();
+		ContinueDialogController dialog = LoseToTheContinueDialog(battle);
+		Assert.Equal("Continue", Label(dialog, "title"));
+		EngineLoop.RunFrames(1);
+		Assert.Equal("50", Label(dialog, "jem_num"));
+
+		// Yes: a continue id, the continue (5 of the 50 stones), all members back at full HP and the battle goes on.
+		UICamera.Tap(Button(dialog, "btn_yes"));
+		Assert.True(EngineLoop.RunUntil(() => battle.GameStep == BattleSystem.eGSTEP.MAIN && battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.Equal(45, (int)GameServer.Server.State.Profile["freePoint"]);
+		Assert.False(battle.IsAllPlayerDead());
+		Assert.All(battle.PlList1, p => Assert.Equal(p.Status.HitPointMax, p.Status.HitPoint));
+		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["continueId"]);
+	}
+
+	[Fact]
+	public void TooFewStonesOpenThePurchaseWhichStaysUnpaidAndNoEndsTheQuestAsALoss()
+	{
+		BattleSystem battle = StartBattle();
+		var profile = GameServer.Server.State.Profile;
+		profile["freePoint"] = 2;
+		ContinueDialogController dialog = LoseToTheContinueDialog(battle);
+
+		// Yes with 2 of the 5 stones: the continue is refused (160007), the notice offers the shop.
+		UICamera.Tap(Button(dialog, "btn_yes"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("You have too few stones to continue. Buy stones in the shop?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>()
+			&& LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2") != null, 600));
+
+		// The billing stand-in answers unpaid: no stone comes in; closing the shop brings the continue dialog back.
+		UICamera.Tap(LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("The purchase was not completed.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		Assert.Equal(2, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+		UICamera.Tap(LocationEntityBase<Purchase>.getInstance().transform.Find("btn_close").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() == null && dialog.gameObject.activeSelf, 600));
+
+		// No, then retire: the quest ends as a loss and the lobby comes back.
+		UICamera.Tap(Button(dialog, "btn_no"));
+		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Equal(Define.eBattleProgress.GAMEOVER, SystemBase<QuestManager>.Instance.battleProgress);
+		Assert.Equal(2, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+	}
 }
