@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// Builds the sub-quests of the area chosen on the quest screen (APEvent_Lobby_Dungeon.current_quest): one copy of
 /// the row template per stage of the QuestListSub table on that map, its APEvent_Lobby_DungeonSubMenu holding the
 /// stage. The row's parts are handed to it (SetTarget_QuestListSub, with their telegrams) and its tap enters the stage.
+/// A row template of the coop screens (an IAPEvent_Lobby_Coop) gets the coop quests (APEvent_Lobby_CoopMenu) or the coop
+/// sub-quests of APEvent_Lobby_Coop.current_quest instead, loaded by the coop matching screen.
 /// </summary>
 public class VALVORIAQuestListSub : VALVORIADefault
 {
@@ -12,6 +16,12 @@ public class VALVORIAQuestListSub : VALVORIADefault
 	public override void PostAction()
 	{
 		base.PostAction();
+		IAPEvent_Lobby_Coop coop = newpref.GetComponent<IAPEvent_Lobby_Coop>();
+		if (coop != null)
+		{
+			BuildCoop(coop is APEvent_Lobby_CoopMenu);
+			return;
+		}
 		foreach (QuestListSub sub in ILoadJsonUserDefault<QuestListSub>.GetInstance().GetAll().Values)
 		{
 			if (sub.mapId != APEvent_Lobby_Dungeon.current_quest.index) { continue; }
@@ -22,6 +32,23 @@ public class VALVORIAQuestListSub : VALVORIADefault
 				if (part.gameObject != row) { row.SendMessage("SetTarget_QuestListSub", part); }
 			}
 			Attach_UIButtonMessage(row, "Event_Select_EntryOf_MenuSub_Item", null, "OnClick");
+		}
+		newpref.SetActive(false);
+	}
+
+	void BuildCoop(bool menu)
+	{
+		IEnumerable<object> rows = menu ? ILoadJsonUserNlib<JsonData_CoopQuestList, QuestList>.GetInstance().GetAll().Values.Cast<object>()
+			: ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll().Values.Where(sub => sub.mapId == APEvent_Lobby_Coop.current_quest.index).Cast<object>();
+		foreach (object data in rows)
+		{
+			GameObject row = FactoryPrefab.Create(newpref, newpref.name);
+			row.GetComponent<IAPEvent_Lobby_Coop>().currentdata = data;
+			foreach (VALVORIASendMessageTelegram part in row.GetComponentsInChildren<VALVORIASendMessageTelegram>(true))
+			{
+				if (part.gameObject != row) { row.SendMessage(menu ? "SetTarget_CoopMenu" : "SetTarget_QuestListSub", part); }
+			}
+			Attach_UIButtonMessage(row, menu ? "Event_Select_EntryOf_Menu_Item" : "Event_Select_EntryOf_MenuSub_Item", null, "OnClick");
 		}
 		newpref.SetActive(false);
 	}

@@ -174,35 +174,48 @@ public class QuestTests : GameTest
 	[Fact]
 	public void J08_CoopMatchingJoinsTheRoomWithItsPartnerLeavingCancelsItAndCheckStartEntersTheBattle()
 	{
+		// A home banner leads to the coop screen: its matching top loads the coop quests, its button lists them.
+		GameServer.Server.Start();
+		GameServer.Server.State.Data["banners"].Add(LitJson.JsonMapper.ToObject("{\"bannerId\": 3, \"index\": \"3\", \"type\": \"game\", "
+			+ "\"State\": \"LLState_Lobby_CoopMatching\", \"Bundle\": \"Banner\", \"Atlas\": \"BannerAtlas\", \"Image\": \"banner_coop\"}"));
 		EnterLobby();
-		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_Coop));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Coop>(), 600));
+		HomeBannerSprite banner = null;
+		Assert.True(EngineLoop.RunUntil(() => (banner = LocationEntityBase<Lobby_Home>.getInstance().GetComponentsInChildren<HomeBannerSprite>(true)
+			.FirstOrDefault(c => c.BannerInfo != null && c.BannerInfo.bannerId == 3)) != null, 600));
+		TapUntil<Lobby_CoopMatching>(banner.gameObject, "btn_coop_quest");
 		LLState_Lobby_Coop coop = Frame.getAdditionStateInstance<LLState_Lobby_Coop>();
-
-		coop.changeLobbyState(typeof(LLState_Lobby_CoopMatching));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopMatching>(), 600));
-		Assert.Equal("Coop 3", ILoadJsonUserNlib<JsonData_CoopQuestList, QuestList>.GetInstance().GetAll()["3"].name);
-		Assert.Equal(12, ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll()["3_1"].stamina);
+		Assert.Equal("Coop 3", Label(TapUntil<Lobby_CoopMenu>(GameObject.Find("btn_coop_quest"), "Menu_Item").transform, "quest_name"));
+		GameObject row = TapUntil<Lobby_CoopSubMenu>(Parts<Lobby_CoopMenu>("Menu_Item")[0], "MenuSub_Item");
+		Assert.Equal("12", Label(row.transform, "LP"));
 
 		// The matching joins the room with its partner; leaving the check-start cancels it.
-		APEvent_Lobby_Coop.current_questsub = ILoadJsonUserNlib<JsonData_CoopQuestListSub, QuestListSub>.GetInstance().GetAll()["3_1"];
-		CBASchLib.Room room = JoinCoopRoom(coop);
+		UICamera.Tap(row);
+		CBASchLib.Room room = JoinCoopRoom();
 		Assert.Equal((string)GameServer.Server.State.Data["quest"]["partners"], room.getRoomMember(1).mUserId);
 		coop.changeLobbyState(typeof(LLState_Lobby_CoopMenu));
+		row = TapUntil<Lobby_CoopSubMenu>(Parts<Lobby_CoopMenu>("Menu_Item")[0], "MenuSub_Item");
 		Assert.True(EngineLoop.RunUntil(() => (string)GameServer.Server.State.Data["quest"]["partners"] == string.Empty, 600));
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_CoopCheckStart>());
 		Assert.Equal(0, room.mRoomMemberNum);
 
 		// Check-start with the partner ready starts the coop quest: the battle state.
-		JoinCoopRoom(coop);
+		UICamera.Tap(row);
+		JoinCoopRoom();
 		UICamera.Tap(GameObject.Find("UI_layout_coopteam_check"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
 			&& LocationEntityBase<Quest>.getInstance().matchingflg && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 	}
 
-	static CBASchLib.Room JoinCoopRoom(LLState_Lobby_Coop coop)
+	/// <summary>Taps go, then waits for the active object named next (the screen it opens) and returns it.</summary>
+	static GameObject TapUntil<T>(GameObject go, string next) where T : class
 	{
-		coop.changeLobbyState(typeof(LLState_Lobby_CoopCheckStart));
+		UICamera.Tap(go);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<T>.getInstance() != null && Parts<T>(next).Length > 0, 600), next);
+		return Parts<T>(next)[0];
+	}
+
+	static CBASchLib.Room JoinCoopRoom()
+	{
 		CBASchLib.Room room = null;
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("UI_layout_coopteam_check") != null
 			&& (room = GameObject.Find("UI_layout_coopteam_check").GetComponent<CheckStartMenu>().status.mClient) != null && room.mRoomMemberNum == 2, 600));
