@@ -22,7 +22,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("1", Part("footer_button_08").GetComponentInChildren<RequestFriendCountUpdater>().GetComponentInChildren<UILabel>().text);
 
 		Lobby_Home home = LocationEntityBase<Lobby_Home>.getInstance();
-		Assert.True(EngineLoop.RunUntil(() => home.GetComponentsInChildren<HomeBannerSprite>(true).Count(c => c.BannerInfo != null) == 2, 600));
+		Assert.True(EngineLoop.RunUntil(() => home.GetComponentsInChildren<HomeBannerSprite>(true).Count(c => c.BannerInfo != null) == 3, 600));
 		Assert.Equal(1, home.GetComponentsInChildren<HomeBannerSprite>(true).First(c => c.name == "banner_01").BannerInfo.bannerId);
 		Assert.True(EngineLoop.RunUntil(() => Label(home.transform.Find("team/card_01"), "Lv_num") == "10", 600));
 		Assert.False(home.transform.Find("team/card_03").gameObject.activeSelf);

@@ -175,9 +175,6 @@ public class QuestTests : GameTest
 	public void J08_CoopMatchingJoinsTheRoomWithItsPartnerLeavingCancelsItAndCheckStartEntersTheBattle()
 	{
 		// A home banner leads to the coop screen: its matching top loads the coop quests, its button lists them.
-		GameServer.Server.Start();
-		GameServer.Server.State.Data["banners"].Add(LitJson.JsonMapper.ToObject("{\"bannerId\": 3, \"index\": \"3\", \"type\": \"game\", "
-			+ "\"State\": \"LLState_Lobby_CoopMatching\", \"Bundle\": \"Banner\", \"Atlas\": \"BannerAtlas\", \"Image\": \"banner_coop\"}"));
 		EnterLobby();
 		HomeBannerSprite banner = null;
 		Assert.True(EngineLoop.RunUntil(() => (banner = LocationEntityBase<Lobby_Home>.getInstance().GetComponentsInChildren<HomeBannerSprite>(true)
