@@ -4,7 +4,8 @@ using Xunit;
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
-/// running quest and its statuses; J07, the quest won by flicks at the enemy, its end on the server and its result screen.
+/// running quest and its statuses; a lost battle's continue dialog (continued for the stones; too few: the purchase,
+/// unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
