@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// J17 (friends) and J18 (friend mock battle) from the program's start on the server stand-in: the friend screen's
 /// n/max, the list and its sort, search and request, the requests received and their answers, the invite code; the
-/// request and reply statuses; the mock battle's start and end calls.
+/// request and reply statuses; the mock battle: its start, won by flicks, and its end call.
 /// </summary>
 public class FriendTests : GameTest
 {
@@ -160,7 +160,7 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
-	public void J18_MockBattleStartsFromAFriendsDetailAndEnds()
+	public void J18_MockBattleStartsFromAFriendsDetailIsWonByFlicksAndEnds()
 	{
 		EnterFriends();
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
@@ -175,13 +175,10 @@ public class FriendTests : GameTest
 		Assert.Equal((int)quest["instanceId"], telegram.FrinedBattleStartResultData.instanceId);
 		Assert.Equal("Mentor", telegram.FrinedBattleStartResultData.displayInfo.rivalNickName);
 
-		// The battle itself is the battle system's (not run to its end here). Its end as the battle hands it on: the
-		// instance of the start on the quest manager; the result screen's loaders then end the mock battle.
-		SystemBase<QuestManager>.Instance.QuestInstanceID = telegram.FrinedBattleStartResultData.instanceId;
-		Type[] loaders = new LSUser_QuestResult<QuestResult>().List();
-		Assert.Equal(new[] { typeof(LoadJsons_FriendBattleEnd) }, loaders);
-		var end = (LoadJsons_FriendBattleEnd)Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
-		Assert.Equal(0, end.response_container.result_code);
+		// The battle won by flicks at the friend's leader (Mentor's, 4642 HP; the leader hits 1045); the result screen's
+		// loaders end the mock battle with the instance of the start.
+		PvpTests.WinByFlicks<LLState_QuestResult>(12);
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
 		Assert.Contains("instance_id=" + telegram.FrinedBattleStartResultData.instanceId + "&", GameServer.Server.Log.Last(l => l.StartsWith("EndFriendBattle")));
 		Assert.Equal(string.Empty, (string)quest["rival"]);
 		Assert.NotNull(SystemBase<QuestManager>.Instance.getQuestResult());

@@ -7,8 +7,8 @@ using Xunit;
 
 /// <summary>
 /// J23 (PvP district) and J24 (PvP24 survival) from the program's start on the server stand-in: the footer's
-/// screens with the stand-in's data, a battle chosen on them (BP spent, the battle state entered) and its end call
-/// (the points it adds); the BP rule (short: recovery with stones, without stones the shop) and the boss gauge the
+/// screens with the stand-in's data, a battle chosen on them (BP spent, the battle state entered), won by flicks at the
+/// rival, and its end call (the points it adds); the BP rule (short: recovery with stones, without stones the shop) and the boss gauge the
 /// survival menu computes.
 /// </summary>
 public class PvpTests : GameTest
@@ -49,7 +49,39 @@ public class PvpTests : GameTest
 	}
 
 	/// <summary>
-	/// The battle, up and waiting for the player, ends as the battle leaves it: its instance, a win and the quest's
+	/// The ghost battle, up and waiting for the player, won by play: each turn the attacker is flicked at the rival (aimed
+	/// through the field's camera: pull back on the screen, away from the rival) until the rival is down; then the
+	/// battle goes on to its result state TState.
+	/// </summary>
+	internal static void WinByFlicks<TState>(int turns)
+	{
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		AppCharacter rival = battle.EmList.Single();
+		Assert.Equal("Rival01", rival.name);
+		Camera camera = SystemBase<BattleCameraSystem>.Instance.GetCamera(BattleCameraSystem.eBCamera.UP);
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		for (int turn = 0; turn < turns && rival.Status.HitPoint > 0; turn++) {
+			Vector3 d = camera.WorldToScreenPoint(rival.transform.position) - camera.WorldToScreenPoint(battle.PlChr1_Ctrl.transform.position);
+			Vector3 pull = -new Vector3(d.x, d.y, 0f).normalized * 20f;
+			EngineLoop.MouseDown(center);
+			EngineLoop.RunFrames(5);
+			for (int i = 1; i <= 10; i++) {
+				EngineLoop.MouseMove(center + pull * i);
+				EngineLoop.RunFrames(2);
+			}
+			EngineLoop.MouseUp(center + pull * 10);
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || rival.Status.HitPoint <= 0, 2400));
+		}
+		Assert.Equal(0, rival.Status.HitPoint);
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState, 3000), typeof(TState).Name);
+		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
+	}
+
+	/// <summary>
+	/// The boss battle, up and waiting for the player, ends as the battle leaves it: its instance, a win and the quest's
 	/// result info on the quest manager, then the result state
 	/// (TState) whose location posts the end call (TLocation: PvpResult or Pvp24Result).
 	/// </summary>
@@ -57,8 +89,8 @@ public class PvpTests : GameTest
 	{
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
 			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
-		// Against the rival's leader (a ghost battle) or the boss.
-		Assert.Equal(LocationEntityBase<Quest>.getInstance().isGhostMode ? "Rival01" : "Enemy_01", SystemBase<BattleSystem>.Instance.EmList.Single().name);
+		// Against the boss.
+		Assert.Equal("Enemy_01", SystemBase<BattleSystem>.Instance.EmList.Single().name);
 		QuestManager manager = SystemBase<QuestManager>.Instance;
 		manager.QuestInstanceID = instanceId;
 		manager.battleResult = Define.eBattleResult.WIN;
@@ -96,7 +128,9 @@ public class PvpTests : GameTest
 		Assert.Equal("1", telegram.districtIndex);
 		Assert.Equal(2, Bp);
 
-		EndBattle<LLState_PvpResult, PvpResult>(telegram.PvpQuestStartResultData.instanceId);
+		// Two hits of the team's leader down the rival's (1377 HP).
+		WinByFlicks<LLState_PvpResult>(4);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
 		Assert.Equal(200, PvpQuestEndGetter.GetAll().Values.First().status.money);
 		JsonData district = State("pvp")["districts"][0];
 		Assert.Equal(3, (int)district["userProgress"]);
@@ -217,7 +251,8 @@ public class PvpTests : GameTest
 		Assert.Equal(Define.eGameMode.Pvp24Ghost, telegram.gamemode);
 		Assert.Equal(7, telegram.ranking_id);
 		Assert.Equal(2, Bp);
-		EndBattle<LLState_Pvp24Result, Pvp24Result>(telegram.PvpQuestStartResultData.instanceId);
+		WinByFlicks<LLState_Pvp24Result>(4);
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance().isProgressFinish, 1200));
 		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
 		Assert.Equal(10, result.addRankingPoint);
 		Assert.Equal(130, result.monthlyRankingPointAfter);
@@ -227,7 +262,7 @@ public class PvpTests : GameTest
 		Component shown = LocationEntityBase<Pvp24Result>.getInstance();
 		Assert.True(EngineLoop.RunUntil(() => Pvp24QuestResultRoot.getInstance() != null
 			&& shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
-		Assert.Equal(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy, true);
+		Assert.True(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy);
 	}
 
 	[Fact]
