@@ -263,6 +263,16 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Pvp24QuestResultRoot.getInstance() != null
 			&& shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
 		Assert.True(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy);
+
+		// Its OK: the next-battle popup with the month's points; leaving it (and saying yes) goes back to the lobby.
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Active(shown, "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "btn_left"), 600), "popup");
+		Assert.Equal("130P", ActiveLabel(shown, "rank_point_num"));
+		UICamera.Tap(Active(shown, "btn_left"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
 	}
 
 	[Fact]
