@@ -17,9 +17,11 @@ public class LoadJsons_Pvp24QuestEnd : ILoadJsonUserNlib<JsonData_Pvp24QuestEndD
 	public override void Awake()
 	{
 		base.Awake();
-		// The battle is read when the loader is added, before the quest manager moves on.
+		// The battle is read when the loader is added, before the quest manager moves on: the running battle's
+		// instance (a lost battle sends its end before the quest manager has taken the battle's result info).
 		if(SystemBase<QuestManager>.Instance != null){
-			send_instanceId = SystemBase<QuestManager>.Instance.QuestInstanceID;
+			Quest quest = LocationEntityBase<Quest>.getInstance();
+			send_instanceId = quest != null ? quest.QuestInstanceID : SystemBase<QuestManager>.Instance.QuestInstanceID;
 			send_result = (int)SystemBase<QuestManager>.Instance.battleResult;
 			send_boss_hp = SystemBase<QuestManager>.Instance.lastBossHitpoint;
 		}

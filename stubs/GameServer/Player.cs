@@ -1853,6 +1853,8 @@ namespace GameServer
 			row["addRankingPoint"] = add;
 			row["monthlyRankingPointAfter"] = (int)s["point"];
 			row["totalRankingPointAfter"] = (int)s["total"];
+			// the month's ranking ends with it, as on the survival top
+			row["rankingDeadlineDate"] = Date(new DateTime(Jst.Year, Jst.Month, 1).AddMonths(1).AddSeconds(-1));
 			row["isBossArrival"] = s["boss"] != null;
 			row["bossArrivalPercent"] = (double)s["gauge"];
 			row["bossArrivalPercentDownedDate"] = s["gauge_date"];

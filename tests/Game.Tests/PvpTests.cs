@@ -8,8 +8,8 @@ using Xunit;
 /// <summary>
 /// J23 (PvP district) and J24 (PvP24 survival) from the program's start on the server stand-in: the footer's
 /// screens with the stand-in's data, a battle chosen on them (BP spent, the battle state entered), won by flicks at the
-/// rival, and its end call (the points it adds); the BP rule (short: recovery with stones, without stones the shop) and the boss gauge the
-/// survival menu computes.
+/// rival, and its end call (the points it adds); the BP rule (short: recovery with stones, without stones the shop), a lost
+/// survival battle's end, and the boss gauge the survival menu computes.
 /// </summary>
 public class PvpTests : GameTest
 {
@@ -60,24 +60,30 @@ public class PvpTests : GameTest
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
 		AppCharacter rival = battle.EmList.Single();
 		Assert.Equal("Rival01", rival.name);
-		Camera camera = SystemBase<BattleCameraSystem>.Instance.GetCamera(BattleCameraSystem.eBCamera.UP);
-		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 		for (int turn = 0; turn < turns && rival.Status.HitPoint > 0; turn++) {
-			Vector3 d = camera.WorldToScreenPoint(rival.transform.position) - camera.WorldToScreenPoint(battle.PlChr1_Ctrl.transform.position);
-			Vector3 pull = -new Vector3(d.x, d.y, 0f).normalized * 20f;
-			EngineLoop.MouseDown(center);
-			EngineLoop.RunFrames(5);
-			for (int i = 1; i <= 10; i++) {
-				EngineLoop.MouseMove(center + pull * i);
-				EngineLoop.RunFrames(2);
-			}
-			EngineLoop.MouseUp(center + pull * 10);
+			Flick(battle, rival);
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || rival.Status.HitPoint <= 0, 2400));
 		}
 		Assert.Equal(0, rival.Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState, 3000), typeof(TState).Name);
 		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
+	}
+
+	/// <summary>The attacker flicked at the target: pulled back on the screen (from its centre) away from it, and let go.</summary>
+	static void Flick(BattleSystem battle, AppCharacter target)
+	{
+		Camera camera = SystemBase<BattleCameraSystem>.Instance.GetCamera(BattleCameraSystem.eBCamera.UP);
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		Vector3 d = camera.WorldToScreenPoint(target.transform.position) - camera.WorldToScreenPoint(battle.PlChr1_Ctrl.transform.position);
+		Vector3 pull = -new Vector3(d.x, d.y, 0f).normalized * 20f;
+		EngineLoop.MouseDown(center);
+		EngineLoop.RunFrames(5);
+		for (int i = 1; i <= 10; i++) {
+			EngineLoop.MouseMove(center + pull * i);
+			EngineLoop.RunFrames(2);
+		}
+		EngineLoop.MouseUp(center + pull * 10);
 	}
 
 	/// <summary>
@@ -273,6 +279,33 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
+	}
+
+	[Fact]
+	public void ALostSurvivalBattleEndsOnTheServerAsALossAndGoesBackToTheSurvivalScreen()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
+		UICamera.Tap(Active(menu, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(10);
+		UICamera.Tap(Active(menu, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		int instance = StartBattle(menu).PvpQuestStartResultData.instanceId;
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
+
+		// The second member down and the leader at 1 HP: after the flick the rival's attack downs the team.
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		battle.PlList1[0].Status.HitPoint = 1;
+		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
+		Flick(battle, battle.EmList[0]);
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Pvp24>(), 3000), "survival " + Frame.state);
+
+		// The end of the battle that ran, as a loss: the lost count up, the row of wins over, no points.
+		Assert.Contains("instance_id=" + instance + "&battle_result=" + (int)Define.eBattleResult.LOSE, GameServer.Server.Log.Last(l => l.StartsWith("Pvp24QuestEnd")));
+		JsonData s = State("pvp24");
+		Assert.Equal(new[] { 6, 3, 0, 120 }, new[] { (int)s["won"], (int)s["lost"], (int)s["streak"], (int)s["point"] });
 	}
 
 	[Fact]
