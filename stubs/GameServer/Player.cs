@@ -164,6 +164,7 @@ namespace GameServer
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			Handlers["CombineInventory"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			// --- J12 limit break --------------------------------------------------------------------------
 			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
 			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
@@ -999,7 +1000,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Strengthening (InventoryCombineCards, EquipCombineCards): feeds material_ids (own cards, not the base, not locked,
+		/// Strengthening (InventoryCombineCards, EquipCombineCards; CombineInventory, the automatic combine of a drawn
+		/// duplicate): feeds material_ids (own cards, not the base, not locked,
 		/// in no deck) and item_ids (one id a use, as many as held) to base_id. The money taken is each material card's
 		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
 		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
@@ -1071,7 +1073,8 @@ namespace GameServer
 		/// <summary>
 		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
 		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
-		/// held and the money, they are taken and the limit-break count goes up by one. Otherwise BAD_PARAM, nothing changes.
+		/// held and the money, they are taken and the limit-break count goes up by one (the answer tells the level and count
+		/// before). Otherwise BAD_PARAM, nothing changes.
 		/// </summary>
 		static JsonData LimitBreak(Request r, string list, string key)
 		{
@@ -1102,6 +1105,8 @@ namespace GameServer
 			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
+			result["old_level"] = (int)baseCard["level"];
+			result["old_limitbreakCount"] = count;
 			result["success"] = 0;
 			return result;
 		}

@@ -16,7 +16,7 @@ public class MonsterTests : GameTest
 	/// ghoul awake seal; the player has read the monster menu's tutorials (team edit, strengthening, evolution,
 	/// arousal), which the seed leaves unread.
 	/// </summary>
-	static void EnterLobbyWithCards()
+	static void EnterLobbyWithCards(Action<GameServer.Player> more = null)
 	{
 		GameServer.Server.Start();
 		GameServer.Player p = GameServer.Server.State;
@@ -31,6 +31,7 @@ public class MonsterTests : GameTest
 		}
 		p.List("equips").Add(LitJson.JsonMapper.ToObject("{\"index\": \"2\", \"userEquipId\": 2, \"equipId\": \"2\", \"mstId\": \"200003\", \"level\": 2, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0}"));
 		p.List("items").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"item_id\": \"300004\", \"category\": 3, \"num\": 1}"));
+		if (more != null) more(p);
 		EnterLobby();
 	}
 
@@ -388,28 +389,60 @@ public class MonsterTests : GameTest
 		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
 	}
 
-	[Fact]
-	public void J12_LimitBreakTakesTheMaterialsAndMoneyAndAShortageIsRefused()
+	static LitJson.JsonData ServerCard(int userInventoryId)
 	{
-		EnterLobbyWithCards();
+		return GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId);
+	}
+
+	[Fact]
+	public void J12_LimitBreakTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
+	{
+		// Ayame (5) and Toma (3) stand at their first cap (50, 30); the player holds one awake stone.
+		EnterLobbyWithCards(p => {
+			ServerCard(5)["level"] = 50;
+			ServerCard(3)["level"] = 30;
+			p.List("items").Cast<LitJson.JsonData>().First(i => (string)i["item_id"] == "300002")["num"] = 1;
+		});
 		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
 		Lobby_MonsterShinka screen = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
-		MonsterEvolution evolution = screen.GetComponentInChildren<MonsterEvolution>();
 		MonsterEvolutionList list = screen.GetComponentsInChildren<MonsterEvolutionList>(true).First();
-		// Every card of the list can break its limit (the LimitBreak table has a next step for each).
-		Assert.True(Card(list, 5).GetComponent<UIButton>().isEnabled);
+		MonsterEvolutionExecution execution = screen.GetComponentsInChildren<MonsterEvolutionExecution>(true).First();
 		int money = (int)GameServer.Server.State.Profile["money"];
+		Assert.Equal("限界突破可能", Label(Card(list, 5), "right_up_text"));
 
-		// Ayame (5): her first limit break takes an awake stone and 1000.
-		evolution.ReqEvolveInventory(5, new[] { 300002 });
+		// Ayame's first limit break: an awake stone (a rare one, so it asks first) and 1000.
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.True(execution.gameObject.activeSelf);
+		Assert.Equal("1000", Label(execution, "coin_num"));
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.Equal("Break the limit of this card?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
 		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.DoesNotContain(GameServer.Server.State.List("items").Cast<LitJson.JsonData>(), i => (string)i["item_id"] == "300002");
 
-		// The second stone breaks Ayame (1)'s limit; with none left Toma's limit break is refused and nothing is taken.
-		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 1; l.item_ids.Add(300002); });
-		Assert.Equal(1, LimitBreaks(1));
-		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb2"), l => { l.base_id = 3; l.item_ids.Add(300002); });
+		// The drama plays, then the result shows Ayame's level under the new cap.
+		MonsterEvolutionResult result = screen.GetComponentsInChildren<MonsterEvolutionResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 1200));
+		Assert.Equal("Ayame", Label(result, "title_Label"));
+		Assert.Equal("50", Label(result, "lv_number"));
+		Assert.Equal("50", Label(result, "lv_number_max"));
+		Assert.Equal("55", Label(result, "lv_number_max_after"));
+
+		// No stone is left: Toma's limit break can't start and nothing is sent; the server refuses it too.
+		UICamera.Tap(Named(result, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 3).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.False(Named(execution, "synthetic_btn").GetComponent<UIButton>().isEnabled);
+		int calls = GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem"));
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem")));
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 3; l.item_ids.Add(300002); });
 		Assert.Equal(0, LimitBreaks(3));
-		Assert.Equal(money - 1000 - 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
 	}
 }
