@@ -6,8 +6,9 @@ public class LoadJsons_MstBuildUp : ILoadJsonUserDefault<MstBuildUp>
 }
 
 /// <summary>
-/// Total experience of a level (row key) for each rarity: total_exp1..6, and total_exp31..36 for
-/// humans and hybrids (UtilityGame reads the column by name).
+/// Total experience of a level (row key) for each rarity: total_exp1..6, total_exp31..36 for
+/// humans and hybrids, and total_exp11..16 / 21..26 for quinques and masks, whose rare is 10 / 20 +
+/// the rarity (UtilityGame reads the column by name).
 /// </summary>
 [Serializable]
 public class MstBuildUp : ISetting
@@ -26,6 +27,18 @@ public class MstBuildUp : ISetting
 	public int total_exp34 { get; set; }
 	public int total_exp35 { get; set; }
 	public int total_exp36 { get; set; }
+	public int total_exp11 { get; set; }
+	public int total_exp12 { get; set; }
+	public int total_exp13 { get; set; }
+	public int total_exp14 { get; set; }
+	public int total_exp15 { get; set; }
+	public int total_exp16 { get; set; }
+	public int total_exp21 { get; set; }
+	public int total_exp22 { get; set; }
+	public int total_exp23 { get; set; }
+	public int total_exp24 { get; set; }
+	public int total_exp25 { get; set; }
+	public int total_exp26 { get; set; }
 }
 
 /// <summary>成長係数マスター (Json/LoadJsons_MstGrowCoef.txt)</summary>

@@ -168,6 +168,7 @@ namespace GameServer
 			// --- J12 limit break --------------------------------------------------------------------------
 			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
 			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
+			Handlers["InventoryFreeLimitbreak"] = Session(r => LimitBreak(r, "monsters", "userInventoryId", true));
 			// --- J13 arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
@@ -1074,9 +1075,10 @@ namespace GameServer
 		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
 		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
 		/// held and the money, they are taken and the limit-break count goes up by one (the answer tells the level and count
-		/// before). Otherwise BAD_PARAM, nothing changes.
+		/// before). Otherwise BAD_PARAM, nothing changes. The free one (InventoryFreeLimitbreak, the evolution tutorial's)
+		/// takes nothing, once: it marks the play log's EXEC_FREE_LIMITBREAK and is refused after.
 		/// </summary>
-		static JsonData LimitBreak(Request r, string list, string key)
+		static JsonData LimitBreak(Request r, string list, string key, bool free = false)
 		{
 			var p = r.Player;
 			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
@@ -1089,9 +1091,13 @@ namespace GameServer
 			if (!table.TryGetValue((string)baseCard["mstId"] + "_" + count, out step) || !table.ContainsKey((string)baseCard["mstId"] + "_" + (count + 1))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			var needs = step.Keys.Where(k => k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
+			var log = p.Data["playlog"];
+			if (free && log.ContainsKey("EXEC_FREE_LIMITBREAK") && (int)log["EXEC_FREE_LIMITBREAK"] == 1) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var needs = step.Keys.Where(k => !free && k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
 			var items = p.List("items").Cast<JsonData>().ToList();
-			int cost = (int)step["synthetic_cost"];
+			int cost = free ? 0 : (int)step["synthetic_cost"];
 			if (needs.Any(g => !items.Any(it => (string)it["item_id"] == g.Key && (int)it["num"] >= g.Count())) || (int)p.Profile["money"] < cost) {
 				throw new ApiStatus(BAD_PARAM);
 			}
@@ -1102,6 +1108,9 @@ namespace GameServer
 			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
 			p.Profile["money"] = (int)p.Profile["money"] - cost;
 			baseCard["limitbreakCount"] = count + 1;
+			if (free) {
+				log["EXEC_FREE_LIMITBREAK"] = 1;
+			}
 			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];

@@ -395,13 +395,13 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J12_LimitBreakTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
+	public void J12_LimitBreakOfAMonsterAndAnEquipmentTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
 	{
-		// Ayame (5) and Toma (3) stand at their first cap (50, 30); the player holds one awake stone.
+		// Ayame (5), Toma (3) and the Iron Blade (1) stand at their first cap (50, 30, 40); the player holds two awake stones.
 		EnterLobbyWithCards(p => {
 			ServerCard(5)["level"] = 50;
 			ServerCard(3)["level"] = 30;
-			p.List("items").Cast<LitJson.JsonData>().First(i => (string)i["item_id"] == "300002")["num"] = 1;
+			p.List("equips").Cast<LitJson.JsonData>().First(e => (int)e["userEquipId"] == 1)["level"] = 40;
 		});
 		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
 		Lobby_MonsterShinka screen = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
@@ -421,7 +421,6 @@ public class MonsterTests : GameTest
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
 		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
-		Assert.DoesNotContain(GameServer.Server.State.List("items").Cast<LitJson.JsonData>(), i => (string)i["item_id"] == "300002");
 
 		// The drama plays, then the result shows Ayame's level under the new cap.
 		MonsterEvolutionResult result = screen.GetComponentsInChildren<MonsterEvolutionResult>(true).First();
@@ -431,8 +430,34 @@ public class MonsterTests : GameTest
 		Assert.Equal("50", Label(result, "lv_number_max"));
 		Assert.Equal("55", Label(result, "lv_number_max_after"));
 
+		// OK lists the bonus (Ayame's next step: HP +50, attack +20, speed +1, ...), then back to the list.
+		UICamera.Tap(Named(result, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.StartsWith("HP +50\nAttack +20\nSpeed +1\n", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		Assert.False(result.gameObject.activeInHierarchy);
+
+		// The equipment tab: the Iron Blade's limit break takes the second stone.
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		EquipEvolutionList equips = screen.GetComponentsInChildren<EquipEvolutionList>(true).First();
+		UICamera.Tap(equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 1).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy && Label(result, "title_Label") == "Iron Blade", 1200));
+		Assert.Equal("45", Label(result, "lv_number_max_after"));
+		Assert.Equal(1, (int)GameServer.Server.State.List("equips").Cast<LitJson.JsonData>().First(e => (int)e["userEquipId"] == 1)["limitbreakCount"]);
+		Assert.DoesNotContain(GameServer.Server.State.List("items").Cast<LitJson.JsonData>(), i => (string)i["item_id"] == "300002");
+
 		// No stone is left: Toma's limit break can't start and nothing is sent; the server refuses it too.
 		UICamera.Tap(Named(result, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "tub_01"));
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(Card(list, 3).gameObject);
 		EngineLoop.RunFrames(5);
@@ -443,6 +468,6 @@ public class MonsterTests : GameTest
 		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem")));
 		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 3; l.item_ids.Add(300002); });
 		Assert.Equal(0, LimitBreaks(3));
-		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.Equal(money - 2000, (int)GameServer.Server.State.Profile["money"]);
 	}
 }
