@@ -384,6 +384,21 @@ public class MonsterTests : GameTest
 		return library.GetComponentInChildren<UIGrid>().GetComponentsInChildren<UICardControll>().Select(c => c.monsterJoin.mst.index).ToArray();
 	}
 
+	[Fact]
+	public void AGotDuplicateIsCombinedIntoTheOwnedCopyOfTheHighestLevel()
+	{
+		// A second Toma (6, level 1) just got, as a gacha draw or a quest drop hands it on.
+		EnterLobbyWithCards(p => p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"6\", \"userInventoryId\": 6, \"inventoryId\": 6, \"mstId\": \"100004\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": true}")));
+		int exp = (int)ServerCard(3)["exp"];
+		AutoSyntheticController.getInstance().SetInventoryId(100004);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("The duplicate cards were combined into the ones you had.", Label(DialogController.getInstance(), "message"));
+		Assert.DoesNotContain(6, ServerIds("monsters", "userInventoryId"));
+		Assert.True((int)ServerCard(3)["exp"] > exp);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		Assert.True(EngineLoop.RunUntil(() => AutoSyntheticController.getInstance().isFinish, 600));
+	}
+
 	static int LimitBreaks(int userInventoryId)
 	{
 		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
