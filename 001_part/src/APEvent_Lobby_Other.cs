@@ -1,10 +1,11 @@
 using System;
 
 /// <summary>
-/// Handler of the other menu: its entries open the profile, settings, serial code, social and
-/// inquiry screens inside the menu, and the information pages (help, FAQ, credits, fund settlement
-/// law, terms, specified commercial transactions) as windows over it. Each selection is ignored
-/// while another window is open.
+/// Handler of the other menu: its entries open the profile, settings, serial code, social,
+/// inquiry, name change and ID issue screens inside the menu, and the information pages (help,
+/// FAQ, credits, fund settlement law, terms, specified commercial transactions) as windows over
+/// it. Each selection is ignored while another window is open; a screen with an information message
+/// (APEvent_Lobby_Home.InfomationMessage) shows it.
 /// </summary>
 class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 {
@@ -21,6 +22,7 @@ class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 		{
 			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
 			changeState(state);
+			APEvent_Lobby_Home.callInformationWindow(state);
 		}
 	}
 
@@ -38,6 +40,8 @@ class APEvent_Lobby_Other : APEvent_Lobby_ChildBase
 	void Event_Select_Serial() { Select(typeof(LLState_Lobby_OtherSerial)); }
 	void Event_Select_Social() { Select(typeof(LLState_Lobby_OtherSocial)); }
 	void Event_Select_Inquiry() { Select(typeof(LLState_Lobby_OtherInquiry)); }
+	void Event_Select_NameModify() { Select(typeof(LLState_Lobby_OtherNameModify)); }
+	void Event_Select_Takeover() { Select(typeof(LLState_Lobby_OtherIdIssued)); }
 	void Event_Select_AdvList() { Select(typeof(LLState_Lobby_OtherAdvList)); }
 
 	void Event_Select_Help() { Open(new LLState_Lobby_OtherHelp()); }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Other menu of the lobby footer; the profile (and its titles), settings, serial code (campaign list and input),
-/// social, Twitter, inquiry and name change screens, and the story list with a chapter's episodes, open inside it.
+/// social, Twitter, inquiry, name change and ID issue screens, and the story list with a chapter's episodes, open inside it.
 /// </summary>
 public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 {
@@ -14,6 +14,7 @@ public class LLState_Lobby_Other : LLState_Lobby_Base<Lobby_Other>
 		new LLState_Lobby_OtherTwitter(),
 		new LLState_Lobby_OtherInquiry(),
 		new LLState_Lobby_OtherNameModify(),
+		new LLState_Lobby_OtherIdIssued(),
 		new LLState_Lobby_OtherAdvList(),
 		new LLState_Lobby_OtherAdvSubList(),
 	};

@@ -221,10 +221,10 @@ public class OtherTests : GameTest
 		Tap(Obj<Lobby_OtherSpecific>("btn_close"));
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_OtherSpecific>());
 
-		// Name change: the name typed on the profile is posted and shown.
-		Tap(Obj<Lobby_Other>("btn_profile"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherProfile>(), 600));
-		GameObject input = Obj<Lobby_OtherProfile>("user_change_btn");
+		// Name change: the name typed on the name change page (the profile's name part) is posted and shown.
+		Tap(Obj<Lobby_Other>("btn_name"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherNameModify>(), 600));
+		GameObject input = Obj<Lobby_OtherNameModify>("user_change_btn");
 		UICamera.Tap(input);
 		EngineLoop.TypeText(new string('\b', 10) + "Ken\n");
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
@@ -232,7 +232,18 @@ public class OtherTests : GameTest
 		Assert.Equal("Ken", (string)GameServer.Server.State.Profile["nickname"]);
 		EngineLoop.RunFrames(2);
 		Assert.Equal("Ken", Label(ParameterUserProfile.instance, "name"));
-		Assert.Equal("Ken", Label(LocationEntityBase<Lobby_OtherProfile>.getInstance(), "user_name_text"));
+		Assert.Equal("Ken", Label(LocationEntityBase<Lobby_OtherNameModify>.getInstance(), "user_name_text"));
+	}
+
+	[Fact]
+	public void J29_IdIssuePageShowsTheAccountsTransferIdAndBackReturnsToTheMenu()
+	{
+		OpenOther<LLState_Lobby_OtherIdIssued>("btn_takeover");
+		Assert.Equal("Data transfer", Label(LocationEntityBase<Lobby>.getInstance(), "text"));
+		Assert.Equal(GameServer.Server.State.Account["userUidD12"].ToString(), Label(LocationEntityBase<Lobby_OtherIdIssued>.getInstance(), "user_id_text"));
+		Thread.Sleep(500);
+		Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>() && !Shown<LLState_Lobby_OtherIdIssued>(), 600));
 	}
 
 	/// <summary>The URL the web view of location T's webview_area was told to load, or null.</summary>
