@@ -399,14 +399,14 @@ public class MonsterTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => AutoSyntheticController.getInstance().isFinish, 600));
 	}
 
-	static int LimitBreaks(int userInventoryId)
-	{
-		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
-	}
-
 	static LitJson.JsonData ServerCard(int userInventoryId)
 	{
 		return GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId);
+	}
+
+	static int LimitBreaks(int userInventoryId)
+	{
+		return (int)ServerCard(userInventoryId)["limitbreakCount"];
 	}
 
 	[Fact]
