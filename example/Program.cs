@@ -86,7 +86,7 @@ public static class Program
 	{
 		string[] names = path.Split('/');
 		foreach (GameObject go in SceneOrder()) {
-			if (!go.activeInHierarchy) continue;
+			if (!go.activeInHierarchy || !Seen(go)) continue;
 			Transform t = go.transform;
 			int i = names.Length - 1;
 			while (i >= 0 && t != null && t.name == names[i]) {
@@ -97,6 +97,19 @@ public static class Program
 		}
 		Console.WriteLine("[nothing has the name " + path + "]");
 		return null;
+	}
+
+	/// <summary>
+	/// Whether a finger can reach the object: the nearest parent that holds cameras (a list's own cameras) has one of
+	/// them on; a list that is put away has its cameras switched off while its cards stay active.
+	/// </summary>
+	static bool Seen(GameObject go)
+	{
+		for (Transform t = go.transform.parent; t != null; t = t.parent) {
+			Camera[] cameras = Enumerable.Range(0, t.childCount).SelectMany(i => t.GetChild(i).gameObject.GetComponents<Camera>()).ToArray();
+			if (cameras.Length > 0) return cameras.Any(c => c.enabled);
+		}
+		return true;
 	}
 
 	/// <summary>One typed line as the engine's input: a tap, a press on a named object, typing, the back key, or the screen printout.</summary>
