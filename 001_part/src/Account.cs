@@ -138,14 +138,16 @@ public class Account : MonoBehaviour
 	public static bool IsTutorial { get{ return LoaderSetting.instance.Use_Offline_Quest ? false : !getTutorial.isFinish; } }
 	
 	/// <summary>
-	/// Values of TutorialLog.Step in the lobby tutorial: the navigator girl is chosen at 0, the
-	/// training battle follows at 1 and the final camp at 2; 3 and up is past the lobby tutorial.
+	/// Values of TutorialLog.Step at which the lobby holds the tutorial's windows (LLState_Lobby): 2 after the
+	/// tutorial battle (the opening menu tutorial, TutorialWindowController category 7), 3 after it (the menu's end
+	/// and the lobby screens' own tutorials, which ask the window from step 3 on) and 4, the step a skipped
+	/// tutorial ends at (ForceEndTutorial). Steps 0 and 1 are the name entry and the tutorial battle.
 	/// </summary>
 	public static class TutorialStepType
 	{
-		public const int GirlSelect = 0;
-		public const int TrainingBattle = 1;
-		public const int FinalCamp = 2;
+		public const int GirlSelect = 2;
+		public const int TrainingBattle = 3;
+		public const int FinalCamp = 4;
 	}
 	
 	public static TutorialLog getTutorial{

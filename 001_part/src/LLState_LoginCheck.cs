@@ -6,7 +6,7 @@ using UnityEngine;
 /// relogin in the middle of play), else loads the player's data locations (OwnerProfileManager,
 /// MonsterManager: they stay for the whole session, the screens reload them), opens the game's
 /// bundles (the tutorial's during the tutorial) and enters the tutorial's name entry when the name
-/// is not decided yet (tutorial step 0), else the lobby, which shows the login bonus. The play log
+/// is not decided yet (tutorial step 0), its battle when it is (step 1), else the lobby, which shows the login bonus. The play log
 /// comes first (which tutorial parts are read); a new install takes its tutorial progress over from it.
 /// </summary>
 public class LLState_LoginCheck : LLState_Base<LoginCheck>
@@ -59,6 +59,11 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 		UtilityAssetBundleLoading.UpdateAndReadyAtDefaultOrTutorial(() => {
 			if (Account.IsTutorial && Account.getTutorial.Step == 0) {
 				BackGroundFrame.next_state = new LLState_Tutorial();
+				return;
+			}
+			// The character decided (step 1): the tutorial battle again, as the character's confirm starts it.
+			if (Account.IsTutorial && Account.getTutorial.Step == 1) {
+				BackGroundFrame.next_state = new LLState_Quest(new QuestCheckTelegram() { mapid = 1, partid = 99, questid = 1 }, false);
 				return;
 			}
 			BackGroundFrame.next_state = new LLState_Lobby(() => { BackGroundFrame.additive_state = new LLState_LoginBonus(); });

@@ -15,10 +15,14 @@ public class LLState_Tutorial : LLState_Base<Tutorial>
 		base.Execute();
 	}
 
-	/// <summary>The dialogs start as the name entry: the name field empty, the character confirm hidden.</summary>
+	/// <summary>
+	/// The dialogs start as the name entry: the name field empty, the character select and its confirm hidden
+	/// (the name's OK confirms character 100001 itself: DecideNameDialogController.DispResult).
+	/// </summary>
 	void ready()
 	{
 		DecideNameDialogController.getInstance().InitSetting();
 		DecideCharacterDialogController.getInstance().InitSetting();
+		CharacterSelectDialogController.getInstance().gameObject.SetActive(false);
 	}
 }

@@ -88,6 +88,81 @@ public class TutorialTests : GameTest
 		Assert.Equal(cards + 1, GameServer.Server.State.List("monsters").Count);
 		Assert.Equal(1, Account.getTutorial.Step);
 		Assert.Equal(100001, Account.getTutorial.DecideCharID);
+
+		// The story, then the tutorial battle: its windows guide the flick, and one flick defeats its enemy.
+		Assert.True(TapThrough(() => Frame.state is LLState_Quest, 1200), "the tutorial battle follows the story");
+		BattleSystem battle = TutorialBattleWaitsForTheFlick();
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => battle.EmList[0].Status.HitPoint == 0, 600), "one flick defeats the enemy");
+
+		// Won (the wave's windows read): the tutorial is finished and the story after it plays, then the login check
+		// leads to the guided lobby.
+		Assert.True(TapThrough(() => Frame.state is LLState_VSequence, 3000), "the story after the battle");
+		Assert.True(Account.getTutorial.isFinish);
+		Assert.Equal(Account.TutorialStepType.GirlSelect, Account.getTutorial.Step);
+		Assert.True(EngineLoop.RunUntil(() => LLState_VSequence.player != null && UIText("message") == "You won your first fight Taro.", 600));
+		Assert.True(TapThrough(() => Frame.state is LLState_Lobby && Window != null && Window.TapMode, 2400), "the guided lobby");
+		int thrown = EngineLoop.Exceptions.Count;
+		Assert.Equal((int)TutorialWindowController.eStepCategoryTutorial.MenuStart, Window.TutorialCategoryStep);
+		Assert.Equal("This is your base. From here you start quests, build your team and more.", WindowText());
+
+		// The menu tutorial: its windows by taps until the frame shows the monster button, the monster menu, the
+		// windows again, home, and the menu's end; then the account is past the lobby tutorial.
+		Assert.True(TapThrough(() => TutorialFrameController.IsActiveFrame && !Window.GetActive(), 1200), "the frame over the monster button");
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>() && Window.TapMode, 1200), "the tutorial goes on in the monster menu");
+		Assert.Equal("Here you edit your team and make your cards stronger.", WindowText());
+		Assert.True(TapThrough(() => Window.TutorialCategoryStep == (int)TutorialWindowController.eStepCategoryTutorial.MenuEnd, 600));
+		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
+		Assert.True(TapThrough(() => Window.TutorialCategoryStep == 0 && !Window.GetActive(), 1200), "the menu's end");
+		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
+		Assert.True(Account.getTutorial.isMenu);
+		// The server's play log holds the menu's part, from which a new install takes step 3 over.
+		Assert.True((int)GameServer.Server.State.Data["playlog"]["TUTORIAL_16"] > 0);
+		Assert.True(Shown<LLState_Lobby_Home>());
+		// The lobby's screens found the tutorial's windows that they ask (no null error).
+		Assert.Equal(thrown, EngineLoop.Exceptions.Count);
+	}
+
+	/// <summary>The player's flick from the screen's centre: press, pull back away from the target, release.</summary>
+	static void Flick(BattleSystem battle, Vector3 target)
+	{
+		Vector3 d = target - battle.PlChr1_Ctrl.transform.position;
+		Vector3 pull = -new Vector3(d.x, d.z, 0f).normalized * 20f;
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		EngineLoop.MouseDown(center);
+		EngineLoop.RunFrames(5);
+		for (int i = 1; i <= 10; i++) {
+			EngineLoop.MouseMove(center + pull * i);
+			EngineLoop.RunFrames(2);
+		}
+		EngineLoop.MouseUp(center + pull * 10);
+	}
+
+	static TutorialWindowController Window { get { return SystemBase<TutorialWindowController>.Instance; } }
+
+	/// <summary>Runs frames, tapping each tutorial window that waits for a tap (and the story's lines), until done.</summary>
+	static bool TapThrough(Func<bool> done, int frames)
+	{
+		for (int f = 0; f < frames; f += 30) {
+			if (done()) return true;
+			if (Window != null && Window.TapMode) UICamera.Tap(Window.transform.Find("Sprite").gameObject);
+			else if (Frame.state is LLState_VSequence && LLState_VSequence.player != null) EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+			EngineLoop.RunFrames(30);
+		}
+		return done();
+	}
+
+	static string WindowText() { return Window.transform.Find("draw/Label").GetComponent<UILabel>().text; }
+
+	/// <summary>The tutorial battle (stage 1-99-1) waits for the player's flick, its first windows read.</summary>
+	static BattleSystem TutorialBattleWaitsForTheFlick()
+	{
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "the tutorial battle");
+		Assert.True(LocationEntityBase<Quest>.getInstance().IsFirstTutorialStage());
+		// The third stays shown while the battle waits for the flick (BattleSystem.MstepInputWait_Update).
+		Assert.True(TapThrough(() => Window.TutorialPartStep == 3 && WindowText() == "Now defeat the enemy!" && !Window.TapMode, 1200), "its three first windows");
+		return SystemBase<BattleSystem>.Instance;
 	}
 
 	[Fact]
@@ -104,11 +179,11 @@ public class TutorialTests : GameTest
 		PressOK();
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_VSequence, 600));
 
-		// Closed after it: the step kept in the save and on the server; the guided lobby follows.
+		// Closed after it (step 1, kept in the save and on the server): the tutorial battle again.
 		Restart();
-		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 1200), "the tutorial goes on in the lobby");
-		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
-		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby>.getInstance() != null && LocationEntityBase<Lobby>.getInstance().GetComponent<LobbyTutorialSystem>() != null, 600));
+		TutorialBattleWaitsForTheFlick();
+		Assert.Equal(1, Account.getTutorial.Step);
+		Assert.False(Account.getTutorial.isFinish);
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Tutorial>());
 	}
 
