@@ -6,18 +6,18 @@ using Xunit;
 
 /// <summary>
 /// J02 the tutorial of a new account from the program's start (name entry, character, InitGame,
-/// the opening story), the name's refusal, and the step kept across a restart.
+/// the opening story, the tutorial battle won by a flick, the story after it, the guided lobby), the name's
+/// refusal, and the step kept across a restart.
 /// </summary>
 public class TutorialTests : GameTest
 {
 	string api;
 
-	/// <summary>The server stand-in with an account whose tutorial has not begun: the server's play log holds no tutorial part.</summary>
+	/// <summary>The server stand-in with an account whose tutorial has not begun: the server's play log has read no tutorial part.</summary>
 	string NewAccountServer()
 	{
 		if (api == null) {
-			string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json"))
-				.Replace("\"TUTORIAL_01\": 1, \"TUTORIAL_14\": 1, \"TUTORIAL_16\": 2", "\"TUTORIAL_01\": 0, \"TUTORIAL_14\": 0, \"TUTORIAL_16\": 0");
+			string json = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "player.json")), "\"TUTORIAL_(\\d\\d)\": \\d", "\"TUTORIAL_$1\": 0");
 			string file = Path.Combine(PersistentPath, "server_player.json");
 			File.WriteAllText(file, json);
 			api = GameServer.Server.Start(0, file);
@@ -64,7 +64,7 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void J02_NewAccountEntersItsNameGetsItsCharacterAndThePlayStoryStarts_AnEmptyNameIsRefused()
+	public void J02_NewAccountEntersItsNameWinsTheTutorialBattleAndIsGuidedThroughTheLobby_AnEmptyNameIsRefused()
 	{
 		Boot();
 		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "a new account starts the tutorial");
@@ -120,7 +120,8 @@ public class TutorialTests : GameTest
 		// The server's play log holds the menu's part, from which a new install takes step 3 over.
 		Assert.True((int)GameServer.Server.State.Data["playlog"]["TUTORIAL_16"] > 0);
 		Assert.True(Shown<LLState_Lobby_Home>());
-		// The lobby's screens found the tutorial's windows that they ask (no null error).
+
+		// The lobby's screens (the monster menu asked them once the step was 3) found the tutorial's windows: no null error.
 		Assert.Equal(thrown, EngineLoop.Exceptions.Count);
 	}
 
