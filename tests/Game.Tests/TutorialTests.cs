@@ -186,6 +186,16 @@ public class TutorialTests : GameTest
 		Assert.Equal(1, Account.getTutorial.Step);
 		Assert.False(Account.getTutorial.isFinish);
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Tutorial>());
+
+		// Won, then closed in the guided lobby (step 2): the lobby, its menu tutorial from its first part.
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(TapThrough(() => Frame.state is LLState_Lobby && Window != null && Window.TapMode, 4800), "the guided lobby");
+		TapThrough(() => Window.TutorialPartStep == 3, 600);
+		Restart();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Window != null && Window.TapMode, 1200), "the guided lobby again");
+		Assert.Equal(Account.TutorialStepType.GirlSelect, Account.getTutorial.Step);
+		Assert.Equal("This is your base. From here you start quests, build your team and more.", WindowText());
 	}
 
 	static string UIText(string part)
