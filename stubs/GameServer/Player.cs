@@ -164,9 +164,11 @@ namespace GameServer
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			Handlers["CombineInventory"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			// --- J12 limit break --------------------------------------------------------------------------
 			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
 			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
+			Handlers["InventoryFreeLimitbreak"] = Session(r => LimitBreak(r, "monsters", "userInventoryId", true));
 			// --- J13 arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
@@ -999,7 +1001,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Strengthening (InventoryCombineCards, EquipCombineCards): feeds material_ids (own cards, not the base, not locked,
+		/// Strengthening (InventoryCombineCards, EquipCombineCards; CombineInventory, the automatic combine of a drawn
+		/// duplicate): feeds material_ids (own cards, not the base, not locked,
 		/// in no deck) and item_ids (one id a use, as many as held) to base_id. The money taken is each material card's
 		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
 		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
@@ -1071,9 +1074,11 @@ namespace GameServer
 		/// <summary>
 		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
 		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
-		/// held and the money, they are taken and the limit-break count goes up by one. Otherwise BAD_PARAM, nothing changes.
+		/// held and the money, they are taken and the limit-break count goes up by one (the answer tells the level and count
+		/// before). Otherwise BAD_PARAM, nothing changes. The free one (InventoryFreeLimitbreak, the evolution tutorial's)
+		/// takes nothing, once: it marks the play log's EXEC_FREE_LIMITBREAK and is refused after.
 		/// </summary>
-		static JsonData LimitBreak(Request r, string list, string key)
+		static JsonData LimitBreak(Request r, string list, string key, bool free = false)
 		{
 			var p = r.Player;
 			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
@@ -1086,9 +1091,13 @@ namespace GameServer
 			if (!table.TryGetValue((string)baseCard["mstId"] + "_" + count, out step) || !table.ContainsKey((string)baseCard["mstId"] + "_" + (count + 1))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			var needs = step.Keys.Where(k => k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
+			var log = p.Data["playlog"];
+			if (free && log.ContainsKey("EXEC_FREE_LIMITBREAK") && (int)log["EXEC_FREE_LIMITBREAK"] == 1) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var needs = step.Keys.Where(k => !free && k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
 			var items = p.List("items").Cast<JsonData>().ToList();
-			int cost = (int)step["synthetic_cost"];
+			int cost = free ? 0 : (int)step["synthetic_cost"];
 			if (needs.Any(g => !items.Any(it => (string)it["item_id"] == g.Key && (int)it["num"] >= g.Count())) || (int)p.Profile["money"] < cost) {
 				throw new ApiStatus(BAD_PARAM);
 			}
@@ -1099,9 +1108,14 @@ namespace GameServer
 			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
 			p.Profile["money"] = (int)p.Profile["money"] - cost;
 			baseCard["limitbreakCount"] = count + 1;
+			if (free) {
+				log["EXEC_FREE_LIMITBREAK"] = 1;
+			}
 			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
+			result["old_level"] = (int)baseCard["level"];
+			result["old_limitbreakCount"] = count;
 			result["success"] = 0;
 			return result;
 		}
