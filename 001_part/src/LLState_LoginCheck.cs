@@ -37,13 +37,15 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 			execute_action();
 			return;
 		}
-		// The player's play log (the tutorial parts read); a new install takes its tutorial progress over from it.
+		// The player's play log (the tutorial parts read); a new install (no step made on this device) takes its tutorial
+		// progress over from it when the account has begun the tutorial elsewhere (a new player's blank log has nothing
+		// to take over: the take-over would mark the lobby screens' tutorials read).
 		LoadJsons_GetPlaylog playlog = LocationEntityBase<LoginCheck>.getInstance().gameObject.AddComponent<LoadJsons_GetPlaylog>();
 		playlog.onFinish = () => {
 			if (playlog.Get("0") != null) {
 				Account.instance.updatePlayLogData(playlog.Get("0"));
 			}
-			if (Account.isRecoverTutorial()) {
+			if (Account.isRecoverTutorial() && Account.getTutorial.Step == 0 && playlog.Get("0") != null && playlog.Get("0").TUTORIAL_01 > 0) {
 				Account.TakeOverTutorial(playlog.Get("0"));
 			}
 			enter();

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// J02 the tutorial of a new account from the program's start (name entry, character, InitGame,
 /// the opening story, the tutorial battle won by a flick, the story after it, the guided lobby), the name's
-/// refusal, and the step kept across a restart.
+/// refusal, the lobby screens' own tutorials (the team edit's on the first visit), and the step kept across a restart.
 /// </summary>
 public class TutorialTests : GameTest
 {
@@ -122,6 +122,17 @@ public class TutorialTests : GameTest
 		Assert.True(Shown<LLState_Lobby_Home>());
 
 		// The lobby's screens (the monster menu asked them once the step was 3) found the tutorial's windows: no null error.
+		Assert.Equal(thrown, EngineLoop.Exceptions.Count);
+
+		// The team edit's own tutorial on the first visit of the monster menu after the guide: its windows by taps to its
+		// end, which the server's play log keeps read.
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>() && Window.TapMode, 1200), "the team edit's tutorial");
+		Assert.Equal((int)TutorialWindowController.eStepCategoryTutorial.HenseiEnd, Window.TutorialCategoryStep);
+		Assert.Equal("This is the monster menu.", WindowText());
+		Assert.True(TapThrough(() => Account.isReaded(Define.eTutorialID.hensei), 1200), "the team edit's tutorial to its end");
+		Assert.Equal(2, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_18"]);
 		Assert.Equal(thrown, EngineLoop.Exceptions.Count);
 	}
 
