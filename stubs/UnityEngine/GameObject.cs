@@ -119,10 +119,17 @@ namespace UnityEngine
 			return c;
 		}
 
+		/// <summary>
+		/// The game's behaviours that are no prefab's content: the game adds them at run time to the objects it picks
+		/// (BattleSystem.setWallColorAnim: the drawn walls' colour animation), so a placeholder makes none up (the battle
+		/// camera's sphere cast asks each body it meets, the characters too, whether it holds one).
+		/// </summary>
+		static readonly HashSet<string> s_AddedAtRunTime = new HashSet<string> { "WallColorAnim" };
+
 		internal Component GetOrMakeComponent(Type type, int depth)
 		{
 			Component c = FindComponent(type);
-			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)) c = AddComponentInternal(type, depth);
+			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !s_AddedAtRunTime.Contains(type.FullName)) c = AddComponentInternal(type, depth);
 			return c;
 		}
 

@@ -141,6 +141,8 @@ public class BattleTests : GameTest
 		Assert.Equal("180", Label(result, "num_next"));
 		// The coins count up to the stage's money (the count waits for the dialog's bonus popup).
 		Assert.True(EngineLoop.RunUntil(() => Label(result, "earn_credit_num") == "300", 600));
+		// The battle's views hold what its HUD looks up (combo counter, HP gauges): nothing was thrown on the way.
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	/// <summary>

@@ -133,7 +133,8 @@ public class TutorialTests : GameTest
 		Assert.Equal("This is the monster menu.", WindowText());
 		Assert.True(TapThrough(() => Account.isReaded(Define.eTutorialID.hensei), 1200), "the team edit's tutorial to its end");
 		Assert.Equal(2, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_18"]);
-		Assert.Equal(thrown, EngineLoop.Exceptions.Count);
+		// Nothing was thrown from the start: the tutorial battle's HUD found its parts, the lobby its tutorials' rows.
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	/// <summary>The player's flick from the screen's centre: press, pull back away from the target, release.</summary>
