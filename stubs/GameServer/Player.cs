@@ -43,7 +43,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A master table the game reads too (StreamingAssets/Json/LoadJsons_&lt;name&gt;.txt, copied beside this assembly,
-		/// else found above the working folder), rows by index.
+		/// else found above the working folder), rows by index (a table of one row without one, MstDefines: "0").
 		/// </summary>
 		public static Dictionary<string, JsonData> Master(string name)
 		{
@@ -55,7 +55,7 @@ namespace GameServer
 					for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); !File.Exists(path) && dir != null; dir = dir.Parent) {
 						path = Path.Combine(dir.FullName, "StreamingAssets", "Json", file);
 					}
-					rows = JsonMapper.ToObject(File.ReadAllText(path)).Cast<JsonData>().ToDictionary(r => (string)r["index"]);
+					rows = JsonMapper.ToObject(File.ReadAllText(path)).Cast<JsonData>().ToDictionary(r => r.ContainsKey("index") ? (string)r["index"] : "0");
 					masters[name] = rows;
 				}
 				return rows;
@@ -125,7 +125,7 @@ namespace GameServer
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
 			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
 			Handlers["TrnMonster"] = Session(TrnMonster);
-			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
+			Handlers["TrnEquip"] = Session(TrnEquip);
 			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
 			Handlers["TrnMonsterLibrary"] = Session(r => r.Player.List("monster_library"));
 			Handlers["TrnEquipLibrary"] = Session(r => r.Player.List("equip_library"));
@@ -521,21 +521,30 @@ namespace GameServer
 			int n = 0;
 			foreach (var c in cards) {
 				var m = Master("MstMonster")[(string)c["mstId"]];
-				float grow = Math.Min(1f, ((int)c["level"] - 1) / 49f);
 				var row = new JsonData();
 				row["index"] = string.Format("Player{0:00}", ++n);
 				row["chrMstID"] = int.Parse((string)c["mstId"]);
 				row["level"] = (int)c["level"];
 				row["limitLevel"] = 0;
 				row["skillLevel"] = 1;
-				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+				row["attack"] = Grown(m, "chara_", "atk", (int)c["level"]);
 				row["defence"] = 0;
-				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
-				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+				row["speedMax"] = Grown(m, "chara_", "speed", (int)c["level"]);
+				row["hitpoint"] = Grown(m, "chara_", "hp", (int)c["level"]);
 				row["weaponID"] = (string)m["weapon_type"];
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
 			}
+		}
+
+		/// <summary>
+		/// Stat (hp, atk, speed) of master row m, its columns named prefix + "mini_"/"max_" + stat, grown from the minimum to
+		/// the maximum by level (50 and up: the maximum).
+		/// </summary>
+		static int Grown(JsonData m, string prefix, string stat, int level)
+		{
+			int min = (int)m[prefix + "mini_" + stat], max = (int)m[prefix + "max_" + stat];
+			return min + (int)((max - min) * Math.Min(1f, (level - 1) / 49f));
 		}
 
 		/// <summary>
@@ -545,16 +554,15 @@ namespace GameServer
 		static JsonData Enemy(string mstId, int level, string index)
 		{
 			var m = Master("MstMonster")[mstId];
-			float grow = Math.Min(1f, (level - 1) / 49f);
 			var row = new JsonData();
 			row["index"] = index;
 			row["mstId"] = row["chrMstID"] = int.Parse(mstId);
 			row["level"] = level;
 			row["title"] = (string)m["name"];
-			row["hitpoint"] = row["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
-			row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			row["hitpoint"] = row["nowHitpoint"] = Grown(m, "chara_", "hp", level);
+			row["attack"] = Grown(m, "chara_", "atk", level);
 			row["defence"] = 0;
-			row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			row["speedMax"] = Grown(m, "chara_", "speed", level);
 			row["weaponType"] = (string)m["weapon_type"];
 			row["weaponType2"] = string.Empty;
 			row["attackType"] = (int)m["atktype"];
@@ -888,13 +896,14 @@ namespace GameServer
 		// ===== J10, J14 =====
 
 		/// <summary>
-		/// The owned monsters; a card without skill ids gets its master's (leader skill, "Ldr_skl_None" for none; active
-		/// skill at level 1).
+		/// The owned monsters with their stats (Stats); a card without skill ids gets its master's (leader skill,
+		/// "Ldr_skl_None" for none; active skill at level 1).
 		/// </summary>
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
 				JsonData mst;
+				Stats(m, Master("MstMonster")[(string)m["mstId"]], "chara_", "chara_rare");
 				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
 					string leader = (string)mst["chara_leader_s_id"];
 					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
@@ -904,6 +913,44 @@ namespace GameServer
 			}
 			Keep(r.Player.List("monsters"), r.Player.List("monsters").Cast<JsonData>());
 			return r.Player.List("monsters");
+		}
+
+		/// <summary>The owned equipment with their stats (Stats).</summary>
+		static JsonData TrnEquip(Request r)
+		{
+			foreach (JsonData e in r.Player.List("equips")) {
+				Stats(e, Master("WeaponData")[(string)e["mstId"]], "add_", "rare");
+			}
+			Keep(r.Player.List("equips"), r.Player.List("equips").Cast<JsonData>());
+			return r.Player.List("equips");
+		}
+
+		/// <summary>
+		/// An owned card's hitPoint, attack and speed as the client reckons them (UtilityGame.CalcHp, CalcAtk, CalcSpeed),
+		/// from its level, limit breaks and awakenings: grown by level (Grown, master columns prefix + "mini_"/"max_"), plus
+		/// its LimitBreak row's hp, attack, speed, plus its awakenings' part (awkLife, awkAttack, awkSpeed): for hit points
+		/// and attack MstAwaking's value times MstDefines.awake_coef of the rarity (column rare, % 10) in millionths of the
+		/// maximum, and Awake_data's amounts reached (type 1 hp, 2 attack, 3 speed).
+		/// </summary>
+		static void Stats(JsonData card, JsonData mst, string prefix, string rare)
+		{
+			string id = (string)card["mstId"];
+			int level = (int)card["level"], awk = Int(card, "awakeCount");
+			JsonData step;
+			Master("LimitBreak").TryGetValue(id + "_" + Int(card, "limitbreakCount"), out step);
+			var awaking = Master("MstAwaking").Values.FirstOrDefault(x => (int)x["level"] == awk);
+			long coef = (int)Master("MstDefines")["0"]["awake_coef"][((int)mst[rare] % 10).ToString()];
+			string[] stats = { "hp", "atk", "speed" }, steps = { "hp", "attack", "speed" };
+			string[] fields = { "hitPoint", "attack", "speed" }, awakes = { "awkLife", "awkAttack", "awkSpeed" };
+			for (int i = 0; i < 3; i++) {
+				int awake = Master("Awake_data").Values.Where(x => (string)x["mst_id"] == id && (int)x["type"] == i + 1
+					&& (int)x["need_awake_number"] <= awk).Sum(x => (int)x["amount"]);
+				if (i < 2 && awaking != null) {
+					awake += (int)((int)awaking["value"] * coef * (int)mst[prefix + "max_" + stats[i]] / 1000000);
+				}
+				card[awakes[i]] = awake;
+				card[fields[i]] = Grown(mst, prefix, stats[i], level) + (step == null ? 0 : (int)step[steps[i]]) + awake;
+			}
 		}
 
 		static JsonData Deck(Request r)
