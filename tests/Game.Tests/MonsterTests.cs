@@ -155,6 +155,9 @@ public class MonsterTests : GameTest
 		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
 		Assert.Equal("18/65", Label(cost, "cost_Label"));
 		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
+		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 over levels 1-50).
+		Assert.Equal("697", screen.transform.Find("hensei_root/menu/team_info/leader/atk/num").GetComponent<UILabel>().text);
+		Assert.Equal("1724", screen.transform.Find("hensei_root/menu/team_info/leader/HP/num").GetComponent<UILabel>().text);
 
 		// The leader's slot takes Toma: the list opens, a tap puts him in and the deck is saved.
 		MonsterHenseiList list = TapMember(screen, "leader");
@@ -449,6 +452,7 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(result, "ok_btn"));
 		EngineLoop.RunFrames(5);
 		Assert.StartsWith("HP +50\nAttack +20\nSpeed +1\n", Label(DialogController.getInstance(), "message"));
+		Assert.Equal(1800 + 20, MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.attack);
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
 		EngineLoop.RunFrames(5);
 		Assert.False(result.gameObject.activeInHierarchy);
