@@ -539,17 +539,29 @@ namespace GameServer
 
 		/// <summary>
 		/// Stat (hp, atk, speed) of master row m, its columns named prefix + "mini_"/"max_" + stat, grown from the minimum to
-		/// the maximum by level (50 and up: the maximum).
+		/// the maximum by level as the client's UtilityGame.CalcPoint does: level 1 and below the minimum, else MstGrowCoef's
+		/// row of the level, its column of the card's growth type (grow_type_id 1 flat_n, 2 slow_n, 3 wave_n, 4 mask_flat; n =
+		/// rare % 10; a card's columns "chara_"-prefixed), in 1/10000 of the way (0 when the row or column is missing).
 		/// </summary>
 		static int Grown(JsonData m, string prefix, string stat, int level)
 		{
 			int min = (int)m[prefix + "mini_" + stat], max = (int)m[prefix + "max_" + stat];
-			return min + (int)((max - min) * Math.Min(1f, (level - 1) / 49f));
+			if (level <= 1) {
+				return min;
+			}
+			string kind = prefix == "chara_" ? prefix : string.Empty;
+			string column = string.Format(new[] { "", "flat_{0}", "slow_{0}", "wave_{0}", "mask_flat" }[(int)m[kind + "grow_type_id"]],
+				(int)m[kind + "rare"] % 10);
+			JsonData coef;
+			if (!Master("MstGrowCoef").TryGetValue(level.ToString(), out coef) || !coef.ContainsKey(column)) {
+				return 0;
+			}
+			return min + (max - min) * (int)coef[column] / 10000;
 		}
 
 		/// <summary>
 		/// A battle's enemy row named index (a boss, or a rival of a ghost battle, whose rows are read as enemy settings) of
-		/// master card mstId: its stats grown from the master's minimum to its maximum by level (50 and up: the maximum).
+		/// master card mstId: its stats grown from the master's minimum to its maximum by level (Grown).
 		/// </summary>
 		static JsonData Enemy(string mstId, int level, string index)
 		{
