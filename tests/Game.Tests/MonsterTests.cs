@@ -155,9 +155,13 @@ public class MonsterTests : GameTest
 		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
 		Assert.Equal("18/65", Label(cost, "cost_Label"));
 		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
-		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 over levels 1-50).
+		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 on her curve flat_3).
 		Assert.Equal("697", screen.transform.Find("hensei_root/menu/team_info/leader/atk/num").GetComponent<UILabel>().text);
 		Assert.Equal("1724", screen.transform.Find("hensei_root/menu/team_info/leader/HP/num").GetComponent<UILabel>().text);
+		// Renji (growth curve slow_2, not flat): the server's HP is the one his card detail reckons (UtilityGame.CalcHp).
+		MonsterJoin renji = MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 2);
+		Assert.Equal(UtilityGame.CalcHp(int.Parse(renji.mst.index), renji.trn.level, renji.mst.chara_mini_hp, renji.mst.chara_max_hp, renji.mst.chara_rare, renji.mst.chara_grow_type_id, 0, 0).ToString(),
+			screen.transform.Find("hensei_root/menu/team_info/member1/HP/num").GetComponent<UILabel>().text);
 
 		// The leader's slot takes Toma: the list opens, a tap puts him in and the deck is saved.
 		MonsterHenseiList list = TapMember(screen, "leader");
