@@ -43,7 +43,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A master table the game reads too (StreamingAssets/Json/LoadJsons_&lt;name&gt;.txt, copied beside this assembly,
-		/// else found above the working folder), rows by index.
+		/// else found above the working folder), rows by index (a table of one row without one, MstDefines: "0").
 		/// </summary>
 		public static Dictionary<string, JsonData> Master(string name)
 		{
@@ -55,7 +55,7 @@ namespace GameServer
 					for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); !File.Exists(path) && dir != null; dir = dir.Parent) {
 						path = Path.Combine(dir.FullName, "StreamingAssets", "Json", file);
 					}
-					rows = JsonMapper.ToObject(File.ReadAllText(path)).Cast<JsonData>().ToDictionary(r => (string)r["index"]);
+					rows = JsonMapper.ToObject(File.ReadAllText(path)).Cast<JsonData>().ToDictionary(r => r.ContainsKey("index") ? (string)r["index"] : "0");
 					masters[name] = rows;
 				}
 				return rows;
@@ -125,7 +125,7 @@ namespace GameServer
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
 			Handlers["GetPvpCustomizedHonorList"] = Session(r => r.Player.List("honors"));
 			Handlers["TrnMonster"] = Session(TrnMonster);
-			Handlers["TrnEquip"] = Session(r => r.Player.List("equips"));
+			Handlers["TrnEquip"] = Session(TrnEquip);
 			Handlers["TrnItem"] = Session(r => r.Player.List("items"));
 			Handlers["TrnMonsterLibrary"] = Session(r => r.Player.List("monster_library"));
 			Handlers["TrnEquipLibrary"] = Session(r => r.Player.List("equip_library"));
@@ -164,9 +164,11 @@ namespace GameServer
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
+			Handlers["CombineInventory"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			// --- J12 limit break --------------------------------------------------------------------------
 			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
 			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
+			Handlers["InventoryFreeLimitbreak"] = Session(r => LimitBreak(r, "monsters", "userInventoryId", true));
 			// --- J13 arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
@@ -519,17 +521,16 @@ namespace GameServer
 			int n = 0;
 			foreach (var c in cards) {
 				var m = Master("MstMonster")[(string)c["mstId"]];
-				float grow = Math.Min(1f, ((int)c["level"] - 1) / 49f);
 				var row = new JsonData();
 				row["index"] = string.Format("Player{0:00}", ++n);
 				row["chrMstID"] = int.Parse((string)c["mstId"]);
 				row["level"] = (int)c["level"];
 				row["limitLevel"] = 0;
 				row["skillLevel"] = 1;
-				row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+				row["attack"] = Grown(m, "chara_", "atk", (int)c["level"]);
 				row["defence"] = 0;
-				row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
-				row["hitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
+				row["speedMax"] = Grown(m, "chara_", "speed", (int)c["level"]);
+				row["hitpoint"] = Grown(m, "chara_", "hp", (int)c["level"]);
 				row["weaponID"] = (string)m["weapon_type"];
 				row["addSkill"] = row["addSkill2"] = row["addSkill3"] = string.Empty;
 				yield return row;
@@ -537,22 +538,43 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Stat (hp, atk, speed) of master row m, its columns named prefix + "mini_"/"max_" + stat, grown from the minimum to
+		/// the maximum by level as the client's UtilityGame.CalcPoint does: level 1 and below the minimum, else MstGrowCoef's
+		/// row of the level, its column of the card's growth type (grow_type_id 1 flat_n, 2 slow_n, 3 wave_n, 4 mask_flat; n =
+		/// rare % 10; a card's columns "chara_"-prefixed), in 1/10000 of the way (0 when the row or column is missing).
+		/// </summary>
+		static int Grown(JsonData m, string prefix, string stat, int level)
+		{
+			int min = (int)m[prefix + "mini_" + stat], max = (int)m[prefix + "max_" + stat];
+			if (level <= 1) {
+				return min;
+			}
+			string kind = prefix == "chara_" ? prefix : string.Empty;
+			string column = string.Format(new[] { "", "flat_{0}", "slow_{0}", "wave_{0}", "mask_flat" }[(int)m[kind + "grow_type_id"]],
+				(int)m[kind + "rare"] % 10);
+			JsonData coef;
+			if (!Master("MstGrowCoef").TryGetValue(level.ToString(), out coef) || !coef.ContainsKey(column)) {
+				return 0;
+			}
+			return min + (max - min) * (int)coef[column] / 10000;
+		}
+
+		/// <summary>
 		/// A battle's enemy row named index (a boss, or a rival of a ghost battle, whose rows are read as enemy settings) of
-		/// master card mstId: its stats grown from the master's minimum to its maximum by level (50 and up: the maximum).
+		/// master card mstId: its stats grown from the master's minimum to its maximum by level (Grown).
 		/// </summary>
 		static JsonData Enemy(string mstId, int level, string index)
 		{
 			var m = Master("MstMonster")[mstId];
-			float grow = Math.Min(1f, (level - 1) / 49f);
 			var row = new JsonData();
 			row["index"] = index;
 			row["mstId"] = row["chrMstID"] = int.Parse(mstId);
 			row["level"] = level;
 			row["title"] = (string)m["name"];
-			row["hitpoint"] = row["nowHitpoint"] = (int)m["chara_mini_hp"] + (int)(((int)m["chara_max_hp"] - (int)m["chara_mini_hp"]) * grow);
-			row["attack"] = (int)m["chara_mini_atk"] + (int)(((int)m["chara_max_atk"] - (int)m["chara_mini_atk"]) * grow);
+			row["hitpoint"] = row["nowHitpoint"] = Grown(m, "chara_", "hp", level);
+			row["attack"] = Grown(m, "chara_", "atk", level);
 			row["defence"] = 0;
-			row["speedMax"] = (int)m["chara_mini_speed"] + (int)(((int)m["chara_max_speed"] - (int)m["chara_mini_speed"]) * grow);
+			row["speedMax"] = Grown(m, "chara_", "speed", level);
 			row["weaponType"] = (string)m["weapon_type"];
 			row["weaponType2"] = string.Empty;
 			row["attackType"] = (int)m["atktype"];
@@ -886,13 +908,14 @@ namespace GameServer
 		// ===== J10, J14 =====
 
 		/// <summary>
-		/// The owned monsters; a card without skill ids gets its master's (leader skill, "Ldr_skl_None" for none; active
-		/// skill at level 1).
+		/// The owned monsters with their stats (Stats); a card without skill ids gets its master's (leader skill,
+		/// "Ldr_skl_None" for none; active skill at level 1).
 		/// </summary>
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
 				JsonData mst;
+				Stats(m, Master("MstMonster")[(string)m["mstId"]], "chara_", "chara_rare");
 				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
 					string leader = (string)mst["chara_leader_s_id"];
 					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
@@ -902,6 +925,44 @@ namespace GameServer
 			}
 			Keep(r.Player.List("monsters"), r.Player.List("monsters").Cast<JsonData>());
 			return r.Player.List("monsters");
+		}
+
+		/// <summary>The owned equipment with their stats (Stats).</summary>
+		static JsonData TrnEquip(Request r)
+		{
+			foreach (JsonData e in r.Player.List("equips")) {
+				Stats(e, Master("WeaponData")[(string)e["mstId"]], "add_", "rare");
+			}
+			Keep(r.Player.List("equips"), r.Player.List("equips").Cast<JsonData>());
+			return r.Player.List("equips");
+		}
+
+		/// <summary>
+		/// An owned card's hitPoint, attack and speed as the client reckons them (UtilityGame.CalcHp, CalcAtk, CalcSpeed),
+		/// from its level, limit breaks and awakenings: grown by level (Grown, master columns prefix + "mini_"/"max_"), plus
+		/// its LimitBreak row's hp, attack, speed, plus its awakenings' part (awkLife, awkAttack, awkSpeed): for hit points
+		/// and attack MstAwaking's value times MstDefines.awake_coef of the rarity (column rare, % 10) in millionths of the
+		/// maximum, and Awake_data's amounts reached (type 1 hp, 2 attack, 3 speed).
+		/// </summary>
+		static void Stats(JsonData card, JsonData mst, string prefix, string rare)
+		{
+			string id = (string)card["mstId"];
+			int level = (int)card["level"], awk = Int(card, "awakeCount");
+			JsonData step;
+			Master("LimitBreak").TryGetValue(id + "_" + Int(card, "limitbreakCount"), out step);
+			var awaking = Master("MstAwaking").Values.FirstOrDefault(x => (int)x["level"] == awk);
+			long coef = (int)Master("MstDefines")["0"]["awake_coef"][((int)mst[rare] % 10).ToString()];
+			string[] stats = { "hp", "atk", "speed" }, steps = { "hp", "attack", "speed" };
+			string[] fields = { "hitPoint", "attack", "speed" }, awakes = { "awkLife", "awkAttack", "awkSpeed" };
+			for (int i = 0; i < 3; i++) {
+				int awake = Master("Awake_data").Values.Where(x => (string)x["mst_id"] == id && (int)x["type"] == i + 1
+					&& (int)x["need_awake_number"] <= awk).Sum(x => (int)x["amount"]);
+				if (i < 2 && awaking != null) {
+					awake += (int)((int)awaking["value"] * coef * (int)mst[prefix + "max_" + stats[i]] / 1000000);
+				}
+				card[awakes[i]] = awake;
+				card[fields[i]] = Grown(mst, prefix, stats[i], level) + (step == null ? 0 : (int)step[steps[i]]) + awake;
+			}
 		}
 
 		static JsonData Deck(Request r)
@@ -999,7 +1060,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Strengthening (InventoryCombineCards, EquipCombineCards): feeds material_ids (own cards, not the base, not locked,
+		/// Strengthening (InventoryCombineCards, EquipCombineCards; CombineInventory, the automatic combine of a drawn
+		/// duplicate): feeds material_ids (own cards, not the base, not locked,
 		/// in no deck) and item_ids (one id a use, as many as held) to base_id. The money taken is each material card's
 		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
 		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
@@ -1071,9 +1133,11 @@ namespace GameServer
 		/// <summary>
 		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
 		/// materials (material1.., an item each) and the money (synthetic_cost); with a next row to reach, every material
-		/// held and the money, they are taken and the limit-break count goes up by one. Otherwise BAD_PARAM, nothing changes.
+		/// held and the money, they are taken and the limit-break count goes up by one (the answer tells the level and count
+		/// before). Otherwise BAD_PARAM, nothing changes. The free one (InventoryFreeLimitbreak, the evolution tutorial's)
+		/// takes nothing, once: it marks the play log's EXEC_FREE_LIMITBREAK and is refused after.
 		/// </summary>
-		static JsonData LimitBreak(Request r, string list, string key)
+		static JsonData LimitBreak(Request r, string list, string key, bool free = false)
 		{
 			var p = r.Player;
 			var baseCard = p.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == r.Int("base_id"));
@@ -1086,9 +1150,13 @@ namespace GameServer
 			if (!table.TryGetValue((string)baseCard["mstId"] + "_" + count, out step) || !table.ContainsKey((string)baseCard["mstId"] + "_" + (count + 1))) {
 				throw new ApiStatus(BAD_PARAM);
 			}
-			var needs = step.Keys.Where(k => k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
+			var log = p.Data["playlog"];
+			if (free && log.ContainsKey("EXEC_FREE_LIMITBREAK") && (int)log["EXEC_FREE_LIMITBREAK"] == 1) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			var needs = step.Keys.Where(k => !free && k.StartsWith("material") && (string)step[k] != "").Select(k => (string)step[k]).GroupBy(id => id).ToList();
 			var items = p.List("items").Cast<JsonData>().ToList();
-			int cost = (int)step["synthetic_cost"];
+			int cost = free ? 0 : (int)step["synthetic_cost"];
 			if (needs.Any(g => !items.Any(it => (string)it["item_id"] == g.Key && (int)it["num"] >= g.Count())) || (int)p.Profile["money"] < cost) {
 				throw new ApiStatus(BAD_PARAM);
 			}
@@ -1099,9 +1167,14 @@ namespace GameServer
 			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
 			p.Profile["money"] = (int)p.Profile["money"] - cost;
 			baseCard["limitbreakCount"] = count + 1;
+			if (free) {
+				log["EXEC_FREE_LIMITBREAK"] = 1;
+			}
 			Keep(p.List(list), p.List(list).Cast<JsonData>());
 			var result = new JsonData();
 			result["base_id"] = (int)baseCard[key];
+			result["old_level"] = (int)baseCard["level"];
+			result["old_limitbreakCount"] = count;
 			result["success"] = 0;
 			return result;
 		}

@@ -16,7 +16,7 @@ public class MonsterTests : GameTest
 	/// ghoul awake seal; the player has read the monster menu's tutorials (team edit, strengthening, evolution,
 	/// arousal), which the seed leaves unread.
 	/// </summary>
-	static void EnterLobbyWithCards()
+	static void EnterLobbyWithCards(Action<GameServer.Player> more = null)
 	{
 		GameServer.Server.Start();
 		GameServer.Player p = GameServer.Server.State;
@@ -31,6 +31,7 @@ public class MonsterTests : GameTest
 		}
 		p.List("equips").Add(LitJson.JsonMapper.ToObject("{\"index\": \"2\", \"userEquipId\": 2, \"equipId\": \"2\", \"mstId\": \"200003\", \"level\": 2, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0}"));
 		p.List("items").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"item_id\": \"300004\", \"category\": 3, \"num\": 1}"));
+		if (more != null) more(p);
 		EnterLobby();
 	}
 
@@ -154,6 +155,13 @@ public class MonsterTests : GameTest
 		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
 		Assert.Equal("18/65", Label(cost, "cost_Label"));
 		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
+		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 on her curve flat_3).
+		Assert.Equal("697", screen.transform.Find("hensei_root/menu/team_info/leader/atk/num").GetComponent<UILabel>().text);
+		Assert.Equal("1724", screen.transform.Find("hensei_root/menu/team_info/leader/HP/num").GetComponent<UILabel>().text);
+		// Renji (growth curve slow_2, not flat): the server's HP is the one his card detail reckons (UtilityGame.CalcHp).
+		MonsterJoin renji = MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 2);
+		Assert.Equal(UtilityGame.CalcHp(int.Parse(renji.mst.index), renji.trn.level, renji.mst.chara_mini_hp, renji.mst.chara_max_hp, renji.mst.chara_rare, renji.mst.chara_grow_type_id, 0, 0).ToString(),
+			screen.transform.Find("hensei_root/menu/team_info/member1/HP/num").GetComponent<UILabel>().text);
 
 		// The leader's slot takes Toma: the list opens, a tap puts him in and the deck is saved.
 		MonsterHenseiList list = TapMember(screen, "leader");
@@ -383,33 +391,106 @@ public class MonsterTests : GameTest
 		return library.GetComponentInChildren<UIGrid>().GetComponentsInChildren<UICardControll>().Select(c => c.monsterJoin.mst.index).ToArray();
 	}
 
+	[Fact]
+	public void AGotDuplicateIsCombinedIntoTheOwnedCopyOfTheHighestLevel()
+	{
+		// A second Toma (6, level 1) just got, as a gacha draw or a quest drop hands it on.
+		EnterLobbyWithCards(p => p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"6\", \"userInventoryId\": 6, \"inventoryId\": 6, \"mstId\": \"100004\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": true}")));
+		int exp = (int)ServerCard(3)["exp"];
+		AutoSyntheticController.getInstance().SetInventoryId(100004);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("The duplicate cards were combined into the ones you had.", Label(DialogController.getInstance(), "message"));
+		Assert.DoesNotContain(6, ServerIds("monsters", "userInventoryId"));
+		Assert.True((int)ServerCard(3)["exp"] > exp);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		Assert.True(EngineLoop.RunUntil(() => AutoSyntheticController.getInstance().isFinish, 600));
+	}
+
+	static LitJson.JsonData ServerCard(int userInventoryId)
+	{
+		return GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId);
+	}
+
 	static int LimitBreaks(int userInventoryId)
 	{
-		return (int)GameServer.Server.State.List("monsters").Cast<LitJson.JsonData>().First(m => (int)m["userInventoryId"] == userInventoryId)["limitbreakCount"];
+		return (int)ServerCard(userInventoryId)["limitbreakCount"];
 	}
 
 	[Fact]
-	public void J12_LimitBreakTakesTheMaterialsAndMoneyAndAShortageIsRefused()
+	public void J12_LimitBreakOfAMonsterAndAnEquipmentTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
 	{
-		EnterLobbyWithCards();
+		// Ayame (5), Toma (3) and the Iron Blade (1) stand at their first cap (50, 30, 40); the player holds two awake stones.
+		EnterLobbyWithCards(p => {
+			ServerCard(5)["level"] = 50;
+			ServerCard(3)["level"] = 30;
+			p.List("equips").Cast<LitJson.JsonData>().First(e => (int)e["userEquipId"] == 1)["level"] = 40;
+		});
 		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
 		Lobby_MonsterShinka screen = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
-		MonsterEvolution evolution = screen.GetComponentInChildren<MonsterEvolution>();
 		MonsterEvolutionList list = screen.GetComponentsInChildren<MonsterEvolutionList>(true).First();
-		// Every card of the list can break its limit (the LimitBreak table has a next step for each).
-		Assert.True(Card(list, 5).GetComponent<UIButton>().isEnabled);
+		MonsterEvolutionExecution execution = screen.GetComponentsInChildren<MonsterEvolutionExecution>(true).First();
 		int money = (int)GameServer.Server.State.Profile["money"];
+		Assert.Equal("限界突破可能", Label(Card(list, 5), "right_up_text"));
 
-		// Ayame (5): her first limit break takes an awake stone and 1000.
-		evolution.ReqEvolveInventory(5, new[] { 300002 });
+		// Ayame's first limit break: an awake stone (a rare one, so it asks first) and 1000.
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.True(execution.gameObject.activeSelf);
+		Assert.Equal("1000", Label(execution, "coin_num"));
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.Equal("Break the limit of this card?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
 		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
 
-		// The second stone breaks Ayame (1)'s limit; with none left Toma's limit break is refused and nothing is taken.
-		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 1; l.item_ids.Add(300002); });
-		Assert.Equal(1, LimitBreaks(1));
-		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb2"), l => { l.base_id = 3; l.item_ids.Add(300002); });
+		// The drama plays, then the result shows Ayame's level under the new cap.
+		MonsterEvolutionResult result = screen.GetComponentsInChildren<MonsterEvolutionResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 1200));
+		Assert.Equal("Ayame", Label(result, "title_Label"));
+		Assert.Equal("50", Label(result, "lv_number"));
+		Assert.Equal("50", Label(result, "lv_number_max"));
+		Assert.Equal("55", Label(result, "lv_number_max_after"));
+
+		// OK lists the bonus (Ayame's next step: HP +50, attack +20, speed +1, ...), then back to the list.
+		UICamera.Tap(Named(result, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.StartsWith("HP +50\nAttack +20\nSpeed +1\n", Label(DialogController.getInstance(), "message"));
+		Assert.Equal(1800 + 20, MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.attack);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		Assert.False(result.gameObject.activeInHierarchy);
+
+		// The equipment tab: the Iron Blade's limit break takes the second stone.
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		EquipEvolutionList equips = screen.GetComponentsInChildren<EquipEvolutionList>(true).First();
+		UICamera.Tap(equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 1).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy && Label(result, "title_Label") == "Iron Blade", 1200));
+		Assert.Equal("45", Label(result, "lv_number_max_after"));
+		Assert.Equal(1, (int)GameServer.Server.State.List("equips").Cast<LitJson.JsonData>().First(e => (int)e["userEquipId"] == 1)["limitbreakCount"]);
+		Assert.DoesNotContain(GameServer.Server.State.List("items").Cast<LitJson.JsonData>(), i => (string)i["item_id"] == "300002");
+
+		// No stone is left: Toma's limit break can't start and nothing is sent; the server refuses it too.
+		UICamera.Tap(Named(result, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "tub_01"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 3).gameObject);
+		EngineLoop.RunFrames(5);
+		Assert.False(Named(execution, "synthetic_btn").GetComponent<UIButton>().isEnabled);
+		int calls = GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem"));
+		UICamera.Tap(Named(execution, "synthetic_btn"));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem")));
+		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 3; l.item_ids.Add(300002); });
 		Assert.Equal(0, LimitBreaks(3));
-		Assert.Equal(money - 1000 - 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.Equal(money - 2000, (int)GameServer.Server.State.Profile["money"]);
 	}
 }
