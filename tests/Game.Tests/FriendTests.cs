@@ -175,7 +175,7 @@ public class FriendTests : GameTest
 		Assert.Equal((int)quest["instanceId"], telegram.FrinedBattleStartResultData.instanceId);
 		Assert.Equal("Mentor", telegram.FrinedBattleStartResultData.displayInfo.rivalNickName);
 
-		// The battle won by flicks at the friend's leader (Mentor's, 4642 HP; the leader hits 1045); the result screen's
+		// The battle won by flicks at the friend's leader (Mentor's, 3673 HP; the leader hits 1045); the result screen's
 		// loaders end the mock battle with the instance of the start.
 		PvpTests.WinByFlicks<LLState_QuestResult>(12);
 		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
