@@ -31,6 +31,8 @@ public class BattleTests : GameTest
 		Assert.Single(battle.EmList);
 		Assert.Equal(600, battle.EmList[0].Status.HitPoint);
 		Assert.Equal(100003, battle.EmList[0].mChrIndexID);
+		// Each player's icon button is bound to its character (the press that uses its skill).
+		Assert.Same(battle.PlList1[1], battle.getBattleUICharaOffset.transform.Find("PlButton02").GetComponent<ChrIconControl>().Chr);
 
 		// The player's flick at the enemy: the player attacks (through the enemy: 600 - 522), then the enemy, then it is
 		// the player's turn again.
