@@ -68,6 +68,9 @@ public class ItemStrengtheningList : TrnItemListBase
 		if (num < ij.trn.num) {
 			SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
 			useNum[ij.trn.item_id] = num + 1;
+			if (SystemBase<LobbyTutorialSystem>.Instance.mIsPlayTutorial) {
+				SystemBase<LobbyTutorialSystem>.Instance.mLocalTutorialStep = (int)LobbyTutorialSystem.eStrengthingStep.ItemSelect;
+			}
 		} else {
 			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
 			useNum.Remove(ij.trn.item_id);

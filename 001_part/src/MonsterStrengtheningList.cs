@@ -95,6 +95,12 @@ public class MonsterStrengtheningList : TrnMonsterListBase
 			selectCardUserId.Clear();
 			strengtheningRoot.SetBaseUnit(mj);
 			strengtheningRoot.SelectBaseUnit(mj);
+			if (SystemBase<LobbyTutorialSystem>.Instance.mIsPlayTutorial) {
+				// The tutorial's card is one below level 15 (the tutorial starts for such a card,
+				// LobbyTutorialSystem.isCheckStrengthingTutorial); any other pick is its failure.
+				SystemBase<LobbyTutorialSystem>.Instance.mLocalTutorialStep = mj.trn.level < 15
+					? (int)LobbyTutorialSystem.eStrengthingStep.CharaSelect : (int)LobbyTutorialSystem.eStrengthingStep.FailedCharaSelect;
+			}
 			return;
 		}
 		int id = mj.trn.userInventoryId;

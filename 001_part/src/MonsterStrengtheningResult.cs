@@ -42,6 +42,9 @@ public class MonsterStrengtheningResult : UIControllBase
 		MonsterJoin mj = MonsterManager.JoinOfHaving().FirstOrDefault(c => c.trn.userInventoryId == result.base_id);
 		if (mj == null) return;
 		SetLabels(mj.mst.name, mj.trn.level, mj.trn.exp);
+		if (SystemBase<LobbyTutorialSystem>.Instance.mIsPlayTutorial) {
+			SystemBase<LobbyTutorialSystem>.Instance.mLocalTutorialStep = (int)LobbyTutorialSystem.eStrengthingStep.StrengthingFinish;
+		}
 		List<Awake_data> reached = AwakeDataGetter.GetList(mj.mst.index)
 			.Where(c => c.need_awake_number == mj.trn.awakeCount).ToList();
 		if (abilityPopup != null && 0 < reached.Count) {

@@ -133,6 +133,32 @@ public class TutorialTests : GameTest
 		Assert.Equal("This is the monster menu.", WindowText());
 		Assert.True(TapThrough(() => Account.isReaded(Define.eTutorialID.hensei), 1200), "the team edit's tutorial to its end");
 		Assert.Equal(2, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_18"]);
+
+		// The strengthening tutorial follows on the monster menu: its windows to the frame over the strengthening
+		// button, a base below level 15 (the right pick), its windows, an item as material, the start; the result ends
+		// it, which the server's play log keeps read.
+		Assert.True(TapThrough(() => TutorialFrameController.IsActiveFrame && !Window.GetActive(), 600), "the frame over the strengthening button");
+		Assert.Equal((int)TutorialWindowController.eStepCategoryTutorial.Strengthing, Window.TutorialCategoryStep);
+		UICamera.Tap(Named(LocationEntityBase<Lobby_Monster>.getInstance(), "strengthen"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MonsterKyouka>(), 600));
+		EngineLoop.RunFrames(60);
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		UICamera.Tap(screen.GetComponentInChildren<MonsterStrengtheningList>().GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin != null && c.monsterJoin.trn.level < 15).gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Window.TapMode, 300));
+		Assert.Equal("Good. Now choose the materials.", WindowText());
+		Assert.True(TapThrough(() => Window.TutorialPartStep == 11 && !Window.TapMode, 600), "the windows up to the last part, which waits for the result");
+		UICamera.Tap(Named(screen, "tub_03"));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(screen.GetComponentInChildren<ItemStrengtheningList>().GetComponentsInChildren<UICardControll>().First(c => c.itemJoin != null).gameObject);
+		UICamera.Tap(Named(screen, "tub_01"));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Named(screen.GetComponentInChildren<MonsterStrengtheningExecution>(), "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => Window.TapMode, 600), "the result shows the tutorial's last part");
+		Assert.Equal("Well done: your card is stronger!", WindowText());
+		Assert.True(TapThrough(() => Account.isReaded(Define.eTutorialID.strengthing), 300));
+		Assert.Equal(2, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_19"]);
 		// Nothing was thrown from the start: the tutorial battle's HUD found its parts, the lobby its tutorials' rows.
 		Assert.Empty(EngineLoop.Exceptions);
 	}
