@@ -43,21 +43,6 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
 	}
 
-	/// <summary>The player's flick on the field: press, pull back (away from the target), release; the attacker is launched at the target.</summary>
-	static void Flick(BattleSystem battle, Vector3 target)
-	{
-		Vector3 d = target - battle.PlChr1_Ctrl.transform.position;
-		Vector3 pull = -new Vector3(d.x, d.z, 0f).normalized * 20f;
-		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
-		EngineLoop.MouseDown(center);
-		EngineLoop.RunFrames(5);
-		for (int i = 1; i <= 10; i++) {
-			EngineLoop.MouseMove(center + pull * i);
-			EngineLoop.RunFrames(2);
-		}
-		EngineLoop.MouseUp(center + pull * 10);
-	}
-
 	[Fact]
 	public void BuffForOneTurnAppliesAndIsClearedAtTheTurnsEnd()
 	{

@@ -128,4 +128,23 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(PersistentPath, true); }
 		catch (IOException) { }
 	}
+
+	/// <summary>
+	/// The player's flick at a target on the field, as the battle's camera shows it: pressed at the screen's centre,
+	/// pulled back away from the target, let go; the attacker is launched at it.
+	/// </summary>
+	protected static void Flick(BattleSystem battle, Vector3 target)
+	{
+		Camera camera = SystemBase<BattleCameraSystem>.Instance.GetCamera(BattleCameraSystem.eBCamera.UP);
+		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+		Vector3 d = camera.WorldToScreenPoint(target) - camera.WorldToScreenPoint(battle.PlChr1_Ctrl.transform.position);
+		Vector3 pull = -new Vector3(d.x, d.y, 0f).normalized * 20f;
+		EngineLoop.MouseDown(center);
+		EngineLoop.RunFrames(5);
+		for (int i = 1; i <= 10; i++) {
+			EngineLoop.MouseMove(center + pull * i);
+			EngineLoop.RunFrames(2);
+		}
+		EngineLoop.MouseUp(center + pull * 10);
+	}
 }

@@ -61,29 +61,13 @@ public class PvpTests : GameTest
 		AppCharacter rival = battle.EmList.Single();
 		Assert.Equal("Rival01", rival.name);
 		for (int turn = 0; turn < turns && rival.Status.HitPoint > 0; turn++) {
-			Flick(battle, rival);
+			Flick(battle, rival.transform.position);
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || rival.Status.HitPoint <= 0, 2400));
 		}
 		Assert.Equal(0, rival.Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState, 3000), typeof(TState).Name);
 		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
-	}
-
-	/// <summary>The attacker flicked at the target: pulled back on the screen (from its centre) away from it, and let go.</summary>
-	static void Flick(BattleSystem battle, AppCharacter target)
-	{
-		Camera camera = SystemBase<BattleCameraSystem>.Instance.GetCamera(BattleCameraSystem.eBCamera.UP);
-		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
-		Vector3 d = camera.WorldToScreenPoint(target.transform.position) - camera.WorldToScreenPoint(battle.PlChr1_Ctrl.transform.position);
-		Vector3 pull = -new Vector3(d.x, d.y, 0f).normalized * 20f;
-		EngineLoop.MouseDown(center);
-		EngineLoop.RunFrames(5);
-		for (int i = 1; i <= 10; i++) {
-			EngineLoop.MouseMove(center + pull * i);
-			EngineLoop.RunFrames(2);
-		}
-		EngineLoop.MouseUp(center + pull * 10);
 	}
 
 	/// <summary>
@@ -299,7 +283,7 @@ public class PvpTests : GameTest
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
 		battle.PlList1[0].Status.HitPoint = 1;
 		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
-		Flick(battle, battle.EmList[0]);
+		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Pvp24>(), 3000), "survival " + Frame.state);
 
 		// The end of the battle that ran, as a loss: the lost count up, the row of wins over, no points.

@@ -163,21 +163,6 @@ public class TutorialTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	/// <summary>The player's flick from the screen's centre: press, pull back away from the target, release.</summary>
-	static void Flick(BattleSystem battle, Vector3 target)
-	{
-		Vector3 d = target - battle.PlChr1_Ctrl.transform.position;
-		Vector3 pull = -new Vector3(d.x, d.z, 0f).normalized * 20f;
-		var center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
-		EngineLoop.MouseDown(center);
-		EngineLoop.RunFrames(5);
-		for (int i = 1; i <= 10; i++) {
-			EngineLoop.MouseMove(center + pull * i);
-			EngineLoop.RunFrames(2);
-		}
-		EngineLoop.MouseUp(center + pull * 10);
-	}
-
 	static TutorialWindowController Window { get { return SystemBase<TutorialWindowController>.Instance; } }
 
 	/// <summary>Runs frames, tapping each tutorial window that waits for a tap (and the story's lines), until done.</summary>
