@@ -81,10 +81,15 @@ public static class Program
 		}
 	}
 
-	/// <summary>The first active object in scene order whose name (or path, matched from its end) is the given one.</summary>
+	/// <summary>
+	/// The first active object in scene order whose name (or path, matched from its end) is the given one. A view's
+	/// template (a prefab the screen makes its copies from, which the stand-in keeps in the scene) gives way to its
+	/// copy: `btn_start` is the one in `StrengtheningExecution(Clone)`, not in the template `StrengtheningExecution`.
+	/// </summary>
 	static GameObject FindActive(string path)
 	{
 		string[] names = path.Split('/');
+		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject go in SceneOrder()) {
 			if (!go.activeInHierarchy || !Seen(go)) continue;
 			Transform t = go.transform;
@@ -93,10 +98,23 @@ public static class Program
 				t = t.parent;
 				i--;
 			}
-			if (i < 0) return go;
+			if (i < 0) found.Add(go);
 		}
+		List<string> paths = found.Select(PathOf).ToList();
+		for (int n = 0; n < found.Count; n++) {
+			string copy = paths[n];
+			if (!paths.Any(other => other != copy && other.Replace("(Clone)", "") == copy)) return found[n];
+		}
+		if (found.Count > 0) return found[0];
 		Console.WriteLine("[nothing has the name " + path + "]");
 		return null;
+	}
+
+	static string PathOf(GameObject go)
+	{
+		string path = go.name;
+		for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+		return path;
 	}
 
 	/// <summary>
