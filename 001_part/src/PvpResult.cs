@@ -1,5 +1,8 @@
 public class PvpResult : LocationDefault<PvpResult>
 {
+	/// <summary>The end call's answer is there before the result dialog, which shows it when it wakes.</summary>
+	protected override bool DataBeforeContent { get { return true; } }
+
 	/// <summary>
 	/// Static mode shared by all instances; both LSUser_PvpResult and LSUser_QuestResult read it.
 	/// </summary>

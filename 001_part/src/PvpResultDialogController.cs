@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The result dialog of a PvP battle; IsEnd once the player has closed it.</summary>
+/// <summary>The result dialog of a PvP battle: the exp and money the end call gave; IsEnd once the player has closed it.</summary>
 public class PvpResultDialogController : MonoBehaviour
 {
 	private static PvpResultDialogController mInstance;
@@ -14,6 +14,12 @@ public class PvpResultDialogController : MonoBehaviour
 	void Awake()
 	{
 		mInstance = this;
+		QuestEndResult result = SystemBase<QuestManager>.Instance.getQuestResult();
+		foreach (UILabel label in GetComponentsInChildren<UILabel>(true))
+		{
+			if (label.name == "exp_num") label.text = result.status.exp.ToString();
+			if (label.name == "money_num") label.text = result.status.money.ToString();
+		}
 		// Its OK button closes it.
 		Transform ok = transform.Find("ok_btn");
 		if (ok != null)

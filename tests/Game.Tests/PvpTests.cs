@@ -122,6 +122,7 @@ public class PvpTests : GameTest
 		WinByFlicks<LLState_PvpResult>(4);
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
 		Assert.Equal(200, PvpQuestEndGetter.GetAll().Values.First().status.money);
+		Assert.Equal("200", ActiveLabel(LocationEntityBase<PvpResult>.getInstance(), "money_num"));
 		JsonData district = State("pvp")["districts"][0];
 		Assert.Equal(3, (int)district["userProgress"]);
 		Assert.Equal(1, (int)district["userProgressType"]);
