@@ -13,4 +13,10 @@ public class LLState_Lobby_OtherIdIssued : LLState_Lobby_ChildBase<Lobby_OtherId
         : base(startup_setactive)
     {
     }
+
+    /// <summary>Back does what the footer's back does here: the menu again.</summary>
+    public override void OnBackButton()
+    {
+        APEvent_Lobby.requestBackButton();
+    }
 }

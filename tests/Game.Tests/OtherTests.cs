@@ -244,6 +244,13 @@ public class OtherTests : GameTest
 		Thread.Sleep(500);
 		Tap(Part("btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>() && !Shown<LLState_Lobby_OtherIdIssued>(), 600));
+		// The device's back key does the same.
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Obj<Lobby_Other>("btn_takeover"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherIdIssued>(), 600));
+		EngineLoop.RunFrames(30);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>() && !Shown<LLState_Lobby_OtherIdIssued>(), 600));
 	}
 
 	/// <summary>The URL the web view of location T's webview_area was told to load, or null.</summary>
