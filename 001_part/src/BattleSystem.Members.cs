@@ -15,12 +15,14 @@ public partial class BattleSystem
 		FullAuto,
 	}
 
-	/// <summary>Slots of the shared textures (cut-in frames and icons).</summary>
+	/// <summary>Slots of the shared weapon (kagune) textures, as loadCommonMaterial fills them: the player's main and
+	/// sub, then the enemy's, each base (_00) followed by its higher-rarity variant (_10), which selectTexture takes
+	/// by adding one to PLAYER_/ENEMY_ BASE or SUB.</summary>
 	public enum eCmnTex
 	{
 		MAIN_L, SUB_L, MAIN_R, SUB_R,
 		MAIN_L_BUF, SUB_L_BUF, MAIN_R_BUF, SUB_R_BUF,
-		ENEMY_BASE, ENEMY_SUB, PLAYER_BASE, PLAYER_SUB,
+		PLAYER_BASE = MAIN_L, PLAYER_SUB = MAIN_R, ENEMY_BASE = MAIN_L_BUF, ENEMY_SUB = MAIN_R_BUF,
 	}
 
 	/// <summary>Common actions queued by RequestCommonActironQue.</summary>
@@ -108,7 +110,8 @@ public partial class BattleSystem
 
 	/// <summary>
 	/// enable false hides the battle UI (UILayer/Panel/BattleUI of the quest menu) for the
-	/// situation, true ends it; the UI shows while no situation hides it.
+	/// situation, true ends it; the UI shows while no situation hides it, and then draws the
+	/// icon slots of the team's members only (AddBattleUIControl.SetDraw).
 	/// </summary>
 	public void SetUIEnable(eSituation situation, bool enable)
 	{
@@ -124,6 +127,10 @@ public partial class BattleSystem
 		if (ui != null)
 		{
 			ui.SetActive(mUIDisabled.Count == 0);
+		}
+		if (AddBattleUIControl.getInstance() != null)
+		{
+			AddBattleUIControl.getInstance().SetDraw(mUIDisabled.Count == 0);
 		}
 	}
 

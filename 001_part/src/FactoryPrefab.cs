@@ -17,10 +17,12 @@ public class FactoryPrefab
 		return Create(original, original.transform.parent, name);
 	}
 
-	/// <summary>A copy of the original under the parent.</summary>
+	/// <summary>A copy of the original under the parent, named as its prefab: a loaded copy's "(Clone)" is left off, as
+	/// the callers find the copy under the prefab's name.</summary>
 	public static GameObject Create(GameObject original, GameObject parent)
 	{
-		return Create(original, parent != null ? parent.transform : null, original.name);
+		string name = original.name.EndsWith("(Clone)") ? original.name.Substring(0, original.name.Length - "(Clone)".Length) : original.name;
+		return Create(original, parent != null ? parent.transform : null, name);
 	}
 
 	public static GameObject Create(GameObject original, Transform parent, string name, bool active = true)

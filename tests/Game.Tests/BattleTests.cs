@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -5,7 +6,8 @@ using Xunit;
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
 /// running quest and its statuses; a lost battle's continue dialog (continued for the stones; too few: the purchase,
-/// unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its result screen.
+/// unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its result screen;
+/// the friend mock battle's loading (the rival's weapon, the cut-ins' places, the team's icons only).
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -204,5 +206,42 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
 		Assert.Equal(Define.eBattleProgress.GAMEOVER, SystemBase<QuestManager>.Instance.battleProgress);
 		Assert.Equal(2, (int)profile["freePoint"] + (int)profile["paidPoint"]);
+	}
+
+	/// <summary>The active object of that name under the screen of location T, once there.</summary>
+	static GameObject Shows<T>(string name) where T : class
+	{
+		GameObject found = null;
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<T>.getInstance() != null && (found = (LocationEntityBase<T>.getInstance() as Component)
+			.GetComponentsInChildren<Transform>().Where(c => c.name == name).Select(c => c.gameObject).FirstOrDefault()) != null, 600), name);
+		return found;
+	}
+
+	/// <summary>
+	/// The friend mock battle from the friend list (the rival, with a weapon, against the team of two): the rival's weapon
+	/// takes its texture slots, each member's cut-in has its place, and only the team's icons show; nothing is thrown.
+	/// </summary>
+	[Fact]
+	public void MockBattleLoadsTheRivalsWeaponAndTheCutinsAndShowsTheTeamsIconsOnly()
+	{
+		EnterLobby();
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_08"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>(), 600));
+		EngineLoop.RunFrames(60);
+		UICamera.Tap(Shows<Lobby_Friend>("btn_list"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_FriendList>() && LocationEntityBase<Lobby_FriendList>.getInstance().GetComponentsInChildren<FriendItemBase>().Length == 2, 600));
+		UICamera.Tap(LocationEntityBase<Lobby_FriendList>.getInstance().GetComponentsInChildren<FriendItemBase>()
+			.First(row => row.GetComponentsInChildren<UILabel>().First(l => l.name == "name").text == "Mentor").transform.Find("UI_parts_card").gameObject);
+		UICamera.Tap(Shows<Lobby_FriendList>("btn_battle"));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+
+		Assert.NotNull(battle.EmList.Single().MainWeapon.mObject);
+		Assert.NotNull(battle.GetCutinParent(battle.PlList1[1], ChrDefine.eCutinType.SPSkill).GetComponent<CharaCutinControl>());
+		Assert.NotNull(GameObject.Find("PlButton02"));
+		Assert.Null(GameObject.Find("PlButton03"));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }
