@@ -129,7 +129,13 @@ namespace UnityEngine
 		internal Component GetOrMakeComponent(Type type, int depth)
 		{
 			Component c = FindComponent(type);
-			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !s_AddedAtRunTime.Contains(type.FullName)) c = AddComponentInternal(type, depth);
+			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !s_AddedAtRunTime.Contains(type.FullName))
+			{
+				c = AddComponentInternal(type, depth);
+				// a character's ignore sphere only holds the radius BattleSystem.calcIgnoreSphereRad reads: no body the hit
+				// tests meet (the game makes a body passable through its one collider, the capsule it moves)
+				if (c is SphereCollider sphere) sphere.enabled = false;
+			}
 			return c;
 		}
 

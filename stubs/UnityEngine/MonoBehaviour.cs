@@ -190,10 +190,18 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// The project's script execution order (a setting of the engine's project, not code): these run after the other
+		/// behaviours. ChrPostProcessSystem resolves in LateUpdate the hits that the characters' moves reported that frame.
+		/// </summary>
+		static readonly HashSet<string> s_RunLast = new HashSet<string> { "ChrPostProcessSystem" };
+
 		internal static void RunPhase(string name)
 		{
-			foreach (MonoBehaviour mb in all.ToArray())
-				if (mb.m_Started && Runs(mb)) Call(mb, name);
+			MonoBehaviour[] list = all.ToArray();
+			foreach (bool last in new[] { false, true })
+				foreach (MonoBehaviour mb in list)
+					if (s_RunLast.Contains(mb.GetType().FullName) == last && mb.m_Started && Runs(mb)) Call(mb, name);
 		}
 
 		internal static void Broadcast(string name, object arg)
