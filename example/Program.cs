@@ -182,6 +182,21 @@ public static class Program
 		if (dialog != null) PrintPart("dialog", dialog.transform, null);
 	}
 
+	/// <summary>
+	/// Where a field object (a collider on a layer of its own, outside the UI's panels: a battle's fighters and walls) stands on the screen,
+	/// as the camera that draws its layer shows it: " at X,Y" in pixels from the bottom left; a flick ("drag DX DY") pulls
+	/// away from the target, so the attacker is launched by (-DX, -DY) on the screen.
+	/// </summary>
+	static string FieldPosition(GameObject go)
+	{
+		if (!Has<Collider>(go) || go.layer == 0) return "";
+		for (Transform t = go.transform; t != null; t = t.parent) if (Has<UIWidget>(t.gameObject) || Has<UIPanel>(t.gameObject)) return "";
+		Camera cam = NGUITools.FindCameraForLayer(go.layer);
+		if (cam == null || cam.GetComponents<UICamera>().Length > 0) return "";
+		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		return " at " + Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y);
+	}
+
 	/// <summary>Whether the object holds a component of type T (asked without making one up on a placeholder).</summary>
 	static bool Has<T>(GameObject go) { return go.GetComponents<T>().Length > 0; }
 
@@ -197,7 +212,7 @@ public static class Program
 			foreach (UILabel label in go.GetComponents<UILabel>()) {
 				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + go.name + ": " + label.text);
 			}
-			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]");
+			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]" + FieldPosition(go));
 			for (int i = t.childCount - 1; i >= 0; i--) open.Push(t.GetChild(i));
 		}
 	}

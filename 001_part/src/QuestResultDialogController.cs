@@ -302,9 +302,12 @@ public class QuestResultDialogController : MonoBehaviour
         }
         mInstance.gameObject.SetActive(true);
 
-        Dictionary<string, QuestEndResult> resultMap = ISettingGetter<JsonData_QuestEndDummy, QuestEndResult>.GetAll(); 
+        // The mock battle ends through EndFriendBattle's loader (LSUser_QuestResult), every other quest through QuestEnd's.
+        bool isFriendBattle = SystemBase<QuestManager>.Instance.mGameMode == Define.eGameMode.FriendBattle;
+        Dictionary<string, QuestEndResult> resultMap = isFriendBattle ? ISettingGetter<JsonData_FriendBattleEndDummy, QuestEndResult>.GetAll() : ISettingGetter<JsonData_QuestEndDummy, QuestEndResult>.GetAll(); 
+        ILoadStreamUser endLoader = isFriendBattle ? (ILoadStreamUser)ILoadJsonUserNlib<JsonData_FriendBattleEndDummy, QuestEndResult>.GetInstance() : ILoadJsonUserNlib<JsonData_QuestEndDummy, QuestEndResult>.GetInstance();
         // エラーコードチェック
-        if (ILoadJsonUserNlib<JsonData_QuestEndDummy, QuestEndResult>.GetInstance().response_container.result_code == 160002)
+        if (endLoader.response_container.result_code == 160002)
         {
             string mes = Messages.get(LocationEntityBase<QuestResult>.getInstance().transform, "QuestResultDialogController.no_quest");
             if (mes != null)
@@ -329,9 +332,9 @@ public class QuestResultDialogController : MonoBehaviour
             return;
         }
 
-        if(ILoadJsonUserNlib<JsonData_QuestEndDummy, QuestEndResult>.GetInstance().response_container.result_code != 0 || !resultMap.ContainsKey("0"))
+        if(endLoader.response_container.result_code != 0 || !resultMap.ContainsKey("0"))
         {
-            string mes = Messages.get(LocationEntityBase<QuestResult>.getInstance().transform, "QuestResultDialogController.quest_error", ILoadJsonUserNlib<JsonData_QuestEndDummy, QuestEndResult>.GetInstance().response_container.result_code);
+            string mes = Messages.get(LocationEntityBase<QuestResult>.getInstance().transform, "QuestResultDialogController.quest_error", endLoader.response_container.result_code);
             if (mes != null)
             {
                 string[] texts = mes.Split(',');

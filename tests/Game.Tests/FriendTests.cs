@@ -183,6 +183,15 @@ public class FriendTests : GameTest
 		Assert.Equal(string.Empty, (string)quest["rival"]);
 		Assert.NotNull(SystemBase<QuestManager>.Instance.getQuestResult());
 
+		// The result dialog shows the mock battle (read from the friend battle's end); taps on it close it, to the lobby.
+		var result = QuestResultDialogController.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => Label(result, "text_stage") == "Mentor", 600));
+		for (int tap = 0; tap < 5 && !(Frame.state is LLState_Lobby); tap++) {
+			UICamera.Tap(result.gameObject);
+			EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 300);
+		}
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+
 		// A second end of the same battle is refused (160002).
 		var again = Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
 		Assert.Equal((int)LoadJsons_FriendBattleEnd.ResultCode.QUEST_NO_QUEST, again.response_container.result_code);
