@@ -1,11 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Equipment list of strengthening (as MonsterStrengtheningList, for equipment). BaseSelect: a tap makes the card the base and goes on to the
-/// materials. MaterialSelect: taps choose up to MaterialMax materials (not the base, not a deck member,
-/// not a locked card); the top menu's decision button hands them to the screen.
+/// Equipment list of strengthening: the base, then the materials, chosen as StrengtheningListSelection says.
 /// </summary>
 public class EquipStrengtheningList : TrnEquipListBase
 {
@@ -15,123 +11,50 @@ public class EquipStrengtheningList : TrnEquipListBase
 		MaterialSelect,
 	}
 
-	public const int MaterialMax = 10;
-
-	private MonsterStrengthening strengtheningRoot;
-	private MonsterStrengtheningListTopMenu listTopMenu;
-	private SelectMode selectMode = SelectMode.BaseSelect;
-	private EquipJoin baseUnit;
-	private List<int> selectCardUserId = new List<int>();
+	private StrengtheningListSelection<EquipJoin> selection;
 
 	public override void SetView(bool flag)
 	{
 		base.SetView(flag);
-		if (flag && listTopMenu != null) {
-			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MaterialSelect ? gameObject : null, "OnDecisionButton");
-		}
+		if (flag && selection != null) selection.ShowDecision();
 	}
 
 	public void SetReceiver(MonsterStrengthening root, MonsterStrengtheningListTopMenu topMenu)
 	{
-		strengtheningRoot = root;
-		listTopMenu = topMenu;
+		selection = new StrengtheningListSelection<EquipJoin>(this, root, topMenu,
+			ej => ej.trn != null ? ej.trn.userEquipId : 0, ej => ej.trn.locked, DeckUseEquipIds);
 	}
 
-	public void SetSelectMode(SelectMode mode, Object prefabCard)
-	{
-		selectMode = mode;
-		if (listTopMenu != null && gameObject.activeSelf) {
-			listTopMenu.SetOkBtnMethod(selectMode == SelectMode.MaterialSelect ? gameObject : null, "OnDecisionButton");
-		}
-	}
+	public void SetSelectMode(SelectMode mode, Object prefabCard) { selection.SetSelectMode(mode == SelectMode.MaterialSelect); }
 
-	public void SetBaseUnitData(EquipJoin mj)
-	{
-		baseUnit = mj;
-	}
+	public void SetBaseUnitData(EquipJoin ej) { selection.baseUnit = ej; }
 
-	public int GetSelectNum()
-	{
-		return selectCardUserId.Count;
-	}
+	public int GetSelectNum() { return selection.selected.Count; }
 
 	public void ResetMultiSelect()
 	{
-		selectCardUserId.Clear();
+		selection.selected.Clear();
 		UpdateCardInfo();
 	}
 
-	public void UpdateCardInfo()
-	{
-		UpdateList();
-	}
+	public void UpdateCardInfo() { UpdateList(); }
 
-	void UpdateBottomMenu()
-	{
-	}
+	void UpdateBottomMenu() { }
 
-	/// <summary>Whether mj can be fed to the base: not the base itself, in no deck, not locked.</summary>
-	public bool IsMaterial(EquipJoin mj)
-	{
-		return mj != null && mj.trn != null && !mj.trn.locked && !DeckUseEquipIds().Contains(mj.trn.userEquipId)
-			&& (baseUnit == null || baseUnit.trn.userEquipId != mj.trn.userEquipId);
-	}
-
-	void OnDecisionButton()
-	{
-		if (strengtheningRoot == null || selectMode != SelectMode.MaterialSelect || strengtheningRoot.GetAllSelectNum() == 0) return;
-		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
-		EquipJoin[] mjs = selectCardUserId.Select(id => mEquipJoinList.Find(c => c.trn.userEquipId == id)).Where(c => c != null).ToArray();
-		strengtheningRoot.SelectMaterialEquip(mjs);
-	}
+	public void OnDecisionButton() { selection.Decide(mEquipJoinList, selection.root.SelectMaterialEquip); }
 
 	protected override void OnCardClick(UICardControll ucc)
 	{
-		EquipJoin mj = ucc.equipJoin;
-		if (strengtheningRoot == null || mj == null || mj.trn == null) return;
-		if (selectMode == SelectMode.BaseSelect) {
-			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
-			baseUnit = mj;
-			selectCardUserId.Clear();
-			strengtheningRoot.SetBaseEquip(mj);
-			strengtheningRoot.SelectBaseEquip(mj);
-			return;
-		}
-		int id = mj.trn.userEquipId;
-		if (selectCardUserId.Contains(id)) {
-			SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
-			selectCardUserId.Remove(id);
-		} else if (IsMaterial(mj) && strengtheningRoot.GetAllSelectNum() < MaterialMax) {
-			SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
-			selectCardUserId.Add(id);
-		}
-		UpdateList();
-	}
-
-	protected override void OnCardLongPress(UICardControll ucc)
-	{
-		if (strengtheningRoot != null && ucc.equipJoin != null && ucc.equipJoin.trn != null) {
-			SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
-			strengtheningRoot.SelectUnitDetail(ucc.equipJoin, true);
-		}
+		selection.Click(ucc.equipJoin, ej => {
+			selection.root.SetBaseEquip(ej);
+			selection.root.SelectBaseEquip(ej);
+		});
 	}
 
 	protected override void CardBaseSetting(ref CardObjBase cardBase)
 	{
 		base.CardBaseSetting(ref cardBase);
-		UICardControll ucc = cardBase.uiCardControll;
-		EquipJoin mj = cardBase.equipJoin;
-		if (ucc == null || mj == null || mj.trn == null) return;
-		bool selected = selectCardUserId.Contains(mj.trn.userEquipId);
-		bool enable = selectMode == SelectMode.BaseSelect || selected || IsMaterial(mj);
-		ucc.LabelParam = UICardControll.LabelParamEnum.Level;
-		ucc.Use = DeckUseEquipIds().Contains(mj.trn.userEquipId);
-		ucc.CardState = UICardControll.CardViewState.CardDefault;
-		ucc.CardState = enable ? UICardControll.CardViewState.GrayMaskOff : UICardControll.CardViewState.CardDisable;
-		ucc.SetButtonEnable(enable);
-		if (ucc.selectMark != null) {
-			ucc.selectMark.SetView(selected);
-		}
+		selection.CardSetting(cardBase.uiCardControll, cardBase.equipJoin);
 	}
 
 	protected override void AddSelectMark(UICardControll ucc)
