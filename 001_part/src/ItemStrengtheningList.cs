@@ -20,6 +20,23 @@ public class ItemStrengtheningList : TrnItemListBase
 	/// <summary>Use count by item id.</summary>
 	private Dictionary<string, int> useNum = new Dictionary<string, int>();
 
+	/// <summary>
+	/// The item tab shows only while materials are chosen. Its decision is the one of the base's list (which the
+	/// top menu's button reached, hidden behind this list, where no message arrives): that list hands its
+	/// materials, and with them these items, to the screen.
+	/// </summary>
+	public override void SetView(bool flag)
+	{
+		base.SetView(flag);
+		if (flag && listTopMenu != null) listTopMenu.SetOkBtnMethod(gameObject, "OnDecisionButton");
+	}
+
+	void OnDecisionButton()
+	{
+		if (strengtheningRoot.isUnitSelected()) transform.parent.GetComponentInChildren<MonsterStrengtheningList>(true).OnDecisionButton();
+		else transform.parent.GetComponentInChildren<EquipStrengtheningList>(true).OnDecisionButton();
+	}
+
 	public void SetReceiver(MonsterStrengthening root, MonsterStrengtheningListTopMenu topMenu)
 	{
 		strengtheningRoot = root;

@@ -251,6 +251,26 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void J11_TheItemTabsDecisionHandsTheChosenItemToTheExecution()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		UICamera.Tap(Card(screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First(), 5).gameObject);
+		EngineLoop.RunFrames(5);
+		// The decision on the item tab, with the base's (monster) list hidden behind it.
+		UICamera.Tap(Named(screen, "tub_03"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(screen.GetComponentInChildren<ItemStrengtheningList>().GetComponentsInChildren<UICardControll>().First().gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		MonsterStrengtheningExecution execution = screen.GetComponentInChildren<MonsterStrengtheningExecution>();
+		Assert.True(execution != null && execution.gameObject.activeSelf);
+		Assert.Equal("1", Label(execution, "material_num_Label"));
+	}
+
+	[Fact]
 	public void J13_ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
 	{
 		EnterLobbyWithCards();
