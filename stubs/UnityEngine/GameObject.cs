@@ -120,16 +120,24 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The game's behaviours that are no prefab's content: the game adds them at run time to the objects it picks
-		/// (BattleSystem.setWallColorAnim: the drawn walls' colour animation), so a placeholder makes none up (the battle
-		/// camera's sphere cast asks each body it meets, the characters too, whether it holds one).
+		/// The game's behaviours that are no prefab's content: the game adds them at run time to the objects it picks, so a
+		/// placeholder makes none up, asked for one or filling a reference to one. WallColorAnim: BattleSystem.setWallColorAnim
+		/// adds the drawn walls' colour animation (the battle camera's sphere cast asks each body it meets, the characters
+		/// too, whether it holds one). AppCharacter (and its kinds): a battle character is built from the quest's settings;
+		/// a prefab's reference to one (the enemy attack camera's attacker and target, the turn banner's enemy) is the game's to set.
 		/// </summary>
-		static readonly HashSet<string> s_AddedAtRunTime = new HashSet<string> { "WallColorAnim" };
+		static readonly HashSet<string> s_AddedAtRunTime = new HashSet<string> { "WallColorAnim", "AppCharacter" };
+
+		internal static bool AddedAtRunTime(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType) if (s_AddedAtRunTime.Contains(t.FullName)) return true;
+			return false;
+		}
 
 		internal Component GetOrMakeComponent(Type type, int depth)
 		{
 			Component c = FindComponent(type);
-			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !s_AddedAtRunTime.Contains(type.FullName))
+			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !AddedAtRunTime(type))
 			{
 				c = AddComponentInternal(type, depth);
 				// a character's ignore sphere only holds the radius BattleSystem.calcIgnoreSphereRad reads: no body the hit

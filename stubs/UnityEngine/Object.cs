@@ -338,9 +338,8 @@ namespace UnityEngine
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				// a reference to another object of the component's own kind (a target, a partner) is no part of its prefab
 				else if (ft.IsAssignableFrom(c.GetType()) && typeof(MonoBehaviour).IsAssignableFrom(ft)) continue;
-				// a battle character (the game's AppCharacter) is built at run time from the quest's settings: a prefab's
-				// reference to one (the enemy attack camera's attacker and target, the turn banner's enemy) is the game's to set
-				else if (IsRunTimeCharacter(ft)) continue;
+				// a behaviour the game adds at run time is no part of a prefab (GameObject.AddedAtRunTime)
+				else if (GameObject.AddedAtRunTime(ft)) continue;
 				else if (depth < 3 && (ft == typeof(GameObject) || ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))))
 				{
 					Transform child = c.transform.FindOrMakeChild(f.Name);
@@ -357,12 +356,6 @@ namespace UnityEngine
 					try { f.SetValue(c, CreateInstance(ft)); } catch (Exception) { }
 				}
 			}
-		}
-
-		static bool IsRunTimeCharacter(Type t)
-		{
-			for (; t != null; t = t.BaseType) if (t.FullName == "AppCharacter") return true;
-			return false;
 		}
 
 		/// <summary>Serialized arrays, lists and plain serializable classes of a new component are never null in the engine.</summary>
