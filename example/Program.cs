@@ -4,7 +4,8 @@
 // Options: --frames N (default 3000), --tap F (press the mouse on frame F; repeatable), --tap F:NAME (press
 // the object NAME on frame F; any input line below works there), --port P (server port, 0 = free),
 // --stdin (each line read from standard input is one input, applied on the next frame; the frames then run
-// at 60 a second, so there is time to type). An input line: empty = a tap; a name or path = a press on the
+// at 60 a second, so there is time to type; the end of input ends the run once the last input is applied),
+// --maintenance (the server stand-in answers every call with its maintenance status). An input line: empty = a tap; a name or path = a press on the
 // active object of that name; "type NAME TEXT" = typing into that input field; "enter NAME" = its return key;
 // "drag DX DY" = a finger drawn by DX DY from the screen's centre; "back" = the back key;
 // "screen" = prints what the screen shows.
@@ -210,9 +211,11 @@ public static class Program
 			GameObject go = t.gameObject;
 			if (!go.activeInHierarchy || (t != root && (Has<ILocationEntity>(go) || (dialog != null && go == dialog.gameObject)))) continue;
 			foreach (UILabel label in go.GetComponents<UILabel>()) {
-				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + go.name + ": " + label.text);
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + go.name + ": " + label.text);
 			}
-			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]" + FieldPosition(go));
+			foreach (UISlider slider in go.GetComponents<UISlider>()) Console.WriteLine("  " + go.name + ": " + slider.value.ToString("0.##"));
+			string toggle = string.Concat(go.GetComponents<UIToggle>().Select(t => t.value ? " on" : " off"));
+			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]" + toggle + FieldPosition(go));
 			for (int i = t.childCount - 1; i >= 0; i--) open.Push(t.GetChild(i));
 		}
 	}
@@ -231,11 +234,17 @@ public static class Program
 				break;
 			case "--port": port = int.Parse(args[++i]); break;
 			case "--stdin": stdin = true; break;
+			case "--maintenance": GameServer.Server.Maintenance = true; break;
 			}
 		}
 		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+		// the end of input, Ctrl-C or a stop signal end the frames; the server's state is saved as at their end
+		bool ended = false, stop = false;
+		Action<System.Runtime.InteropServices.PosixSignalContext> onSignal = c => { c.Cancel = true; stop = true; };
+		using var sigint = System.Runtime.InteropServices.PosixSignalRegistration.Create(System.Runtime.InteropServices.PosixSignal.SIGINT, onSignal);
+		using var sigterm = System.Runtime.InteropServices.PosixSignalRegistration.Create(System.Runtime.InteropServices.PosixSignal.SIGTERM, onSignal);
 		if (stdin) {
-			Thread reader = new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line); });
+			Thread reader = new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line); ended = true; });
 			reader.IsBackground = true;
 			reader.Start();
 		}
@@ -247,7 +256,7 @@ public static class Program
 		try {
 			BuildScene(server);
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-			for (int f = 1; f <= frames; f++) {
+			for (int f = 1; f <= frames && !stop; f++) {
 				if (stdin) {
 					int ahead = f * 1000 / 60 - (int)clock.ElapsedMilliseconds;
 					if (ahead > 0) Thread.Sleep(ahead);
@@ -258,6 +267,7 @@ public static class Program
 				string line;
 				if (typed.TryDequeue(out line)) Input(line, f);
 				EngineLoop.Step();
+				if (ended && typed.IsEmpty && !taps.Any(t => t.Key > f)) break;
 			}
 		} finally {
 			GameServer.Server.Save(player);
