@@ -179,11 +179,6 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 		mBlockEnd = block;
 	}
 
-	public void ReceiveBlockEnd(int block)
-	{
-		mPartnerBlockEnd = block;
-	}
-
 	/// <summary>NEXT_BLOCK once both sides have ended the block, the current step until then.</summary>
 	public BattleSystem.eGSTEP syncBlockEnd()
 	{
@@ -207,11 +202,6 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 	{
 		mContinueID = continueId;
 		mContinueStep = step;
-	}
-
-	public void ReceiveContinue(string continueId, BattleSystem.eGSTEP step)
-	{
-		sendContinue(continueId, step);
 	}
 
 	/// <summary>The agreed step after the continue, CONTINUE_WAIT while undecided.</summary>
