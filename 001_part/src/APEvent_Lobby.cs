@@ -250,6 +250,7 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_ShopASCT>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherSpecific>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherHelp>()
+        ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherFaq>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherUserAgreement>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherCredit>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_OtherFund>()

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Inquiry画面のステート
 /// </summary>
-public class LLState_Lobby_OtherInquiry : LLState_Lobby_ChildBase<Lobby_OtherInquiry>
+public class LLState_Lobby_OtherInquiry : LLState_Lobby_OtherChildBase<Lobby_OtherInquiry>
 {
     /// <summary>
     /// コンストラクタ
@@ -20,7 +20,7 @@ public class LLState_Lobby_OtherInquiry : LLState_Lobby_ChildBase<Lobby_OtherInq
 /// <summary>
 /// ネーム編集画面のステート
 /// </summary>
-public class LLState_Lobby_OtherNameModify : LLState_Lobby_ChildBase<Lobby_OtherNameModify>
+public class LLState_Lobby_OtherNameModify : LLState_Lobby_OtherChildBase<Lobby_OtherNameModify>
 {
     /// <summary>
     /// コンストラクタ
@@ -37,7 +37,7 @@ public class LLState_Lobby_OtherNameModify : LLState_Lobby_ChildBase<Lobby_Other
 /// <summary>
 /// シリアル入力画面のステート
 /// </summary>
-public class LLState_Lobby_OtherSerialInput : LLState_Lobby_ChildBase<Lobby_OtherSerialInput>
+public class LLState_Lobby_OtherSerialInput : LLState_Lobby_OtherChildBase<Lobby_OtherSerialInput>
 {
     /// <summary>
     /// コンストラクタ
@@ -71,7 +71,7 @@ public class LLState_Lobby_OtherSerialInput : LLState_Lobby_ChildBase<Lobby_Othe
 /// <summary>
 /// 設定画面のステート
 /// </summary>
-public class LLState_Lobby_OtherSettings : LLState_Lobby_ChildBase<Lobby_OtherSettings>
+public class LLState_Lobby_OtherSettings : LLState_Lobby_OtherChildBase<Lobby_OtherSettings>
 {
     /// <summary>
     /// コンストラクタ
@@ -153,7 +153,7 @@ public class LLState_Lobby_OtherSettings : LLState_Lobby_ChildBase<Lobby_OtherSe
 /// <summary>
 /// フレンド画面のステート
 /// </summary>
-public class LLState_Lobby_OtherSocial : LLState_Lobby_ChildBase<Lobby_OtherSocial>
+public class LLState_Lobby_OtherSocial : LLState_Lobby_OtherChildBase<Lobby_OtherSocial>
 {
     /// <summary>
     /// コンストラクタ

@@ -4,7 +4,7 @@ using System;
 /// Story list of the other menu: the chapters (QuestList_001), built by VALVORIAOtherAdvList as the
 /// list is made, so the chapter and episode tables are loaded first.
 /// </summary>
-public class LLState_Lobby_OtherAdvList : LLState_Lobby_ChildBase<Lobby_OtherAdvList>
+public class LLState_Lobby_OtherAdvList : LLState_Lobby_OtherChildBase<Lobby_OtherAdvList>
 {
 	public LLState_Lobby_OtherAdvList(bool startup_setactive = false) : base(startup_setactive)
 	{

@@ -4,7 +4,7 @@ using System;
 /// Title (honour) screen opened from the profile. Raising isReset makes ProfileDesignation take
 /// the saved titles again.
 /// </summary>
-public class LLState_Lobby_OtherDesignation : LLState_Lobby_ChildBase<Lobby_OtherDesignation>
+public class LLState_Lobby_OtherDesignation : LLState_Lobby_OtherChildBase<Lobby_OtherDesignation>
 {
 	public bool isReset = false;
 

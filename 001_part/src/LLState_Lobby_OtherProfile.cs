@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Profile screen of the other menu. Clearing isReload makes ProfileTop fetch the titles again.
 /// </summary>
-public class LLState_Lobby_OtherProfile : LLState_Lobby_ChildBase<Lobby_OtherProfile>
+public class LLState_Lobby_OtherProfile : LLState_Lobby_OtherChildBase<Lobby_OtherProfile>
 {
 	public bool isReload = false;
 

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Serial code campaign list of the other menu. isInit tells whether the screen has bound the footer's back button since it was loaded.
 /// </summary>
-public class LLState_Lobby_OtherSerial : LLState_Lobby_ChildBase<Lobby_OtherSerial>
+public class LLState_Lobby_OtherSerial : LLState_Lobby_OtherChildBase<Lobby_OtherSerial>
 {
 	public bool isInit = false;
 
