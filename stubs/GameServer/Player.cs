@@ -864,7 +864,7 @@ namespace GameServer
 				int id = NextId(p.List("monsters"), "userInventoryId");
 				mon["index"] = id.ToString();
 				mon["userInventoryId"] = id;
-				mon["inventoryId"] = id;
+				mon["inventoryId"] = int.Parse(mstId);
 				mon["mstId"] = mstId;
 				mon["level"] = 1;
 				mon["exp"] = 0;
@@ -927,11 +927,17 @@ namespace GameServer
 			return r.Player.List("monsters");
 		}
 
-		/// <summary>The owned equipment with their stats (Stats).</summary>
+		/// <summary>The owned equipment with their stats (Stats); a card without skill ids gets its master's.</summary>
 		static JsonData TrnEquip(Request r)
 		{
 			foreach (JsonData e in r.Player.List("equips")) {
-				Stats(e, Master("WeaponData")[(string)e["mstId"]], "add_", "rare");
+				JsonData mst = Master("WeaponData")[(string)e["mstId"]];
+				Stats(e, mst, "add_", "rare");
+				if (!e.ContainsKey("active_s_id")) {
+					e["active_s_id"] = (string)mst["active_s_id"];
+					e["active_s_lv"] = 1;
+					e["passive_s_id"] = (string)mst["passive_s_id"];
+				}
 			}
 			Keep(r.Player.List("equips"), r.Player.List("equips").Cast<JsonData>());
 			return r.Player.List("equips");

@@ -24,9 +24,9 @@ public class MonsterTests : GameTest
 			p.Data["playlog"]["TUTORIAL_" + i] = (int)Define.eTutorialState.READED;
 		}
 		foreach (string row in new[] {
-			"{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 3, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}",
-			"{\"index\": \"4\", \"userInventoryId\": 4, \"inventoryId\": 4, \"mstId\": \"100003\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": true, \"isNew\": false}",
-			"{\"index\": \"5\", \"userInventoryId\": 5, \"inventoryId\": 5, \"mstId\": \"100001\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}" }) {
+			"{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 100004, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}",
+			"{\"index\": \"4\", \"userInventoryId\": 4, \"inventoryId\": 100003, \"mstId\": \"100003\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": true, \"isNew\": false}",
+			"{\"index\": \"5\", \"userInventoryId\": 5, \"inventoryId\": 100001, \"mstId\": \"100001\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}" }) {
 			p.List("monsters").Add(LitJson.JsonMapper.ToObject(row));
 		}
 		p.List("equips").Add(LitJson.JsonMapper.ToObject("{\"index\": \"2\", \"userEquipId\": 2, \"equipId\": \"2\", \"mstId\": \"200003\", \"level\": 2, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0}"));
@@ -415,7 +415,7 @@ public class MonsterTests : GameTest
 	public void AGotDuplicateIsCombinedIntoTheOwnedCopyOfTheHighestLevel()
 	{
 		// A second Toma (6, level 1) just got, as a gacha draw or a quest drop hands it on.
-		EnterLobbyWithCards(p => p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"6\", \"userInventoryId\": 6, \"inventoryId\": 6, \"mstId\": \"100004\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": true}")));
+		EnterLobbyWithCards(p => p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"6\", \"userInventoryId\": 6, \"inventoryId\": 100004, \"mstId\": \"100004\", \"level\": 1, \"exp\": 0, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": true}")));
 		int exp = (int)ServerCard(3)["exp"];
 		AutoSyntheticController.getInstance().SetInventoryId(100004);
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
