@@ -50,6 +50,17 @@ public class NaviCharacterController : UIControllBase
 		}
 	}
 
+	bool isInitialize = false;
+
+	/// <summary>Once the lobby has shown the navigator, home shows the one set now each time it shows again.</summary>
+	void OnEnable()
+	{
+		if (isInitialize)
+		{
+			InitViewReflesh(false);
+		}
+	}
+
 	/// <summary>
 	/// Shows the owner's navigator; skipped while CharaLoadCancel is set. plain_entry tells that the
 	/// lobby was entered without a caller action (LLState_Lobby then plays the home voice itself).
@@ -60,6 +71,7 @@ public class NaviCharacterController : UIControllBase
 		{
 			return;
 		}
+		isInitialize = true;
 		InitializeObject();
 		UILabel navi_name = getWidget<UILabel>("navi_name");
 		UserProfile profile = ParameterUserProfile.OwnerProfile;
