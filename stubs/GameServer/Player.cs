@@ -2158,8 +2158,8 @@ namespace GameServer
 		// ===== J28 =====
 
 		/// <summary>
-		/// A social link (social_type, create_date in Unix seconds): the first of each type gives the state's
-		/// social_reward (straight to the player) and the answer lists it; a later one gives nothing.
+		/// A social link (social_type, create_date in Unix seconds): the first of each type puts the state's
+		/// social_reward in the present box and the answer lists it; a later one gives nothing.
 		/// </summary>
 		static JsonData SocialLinkage(Request r)
 		{
@@ -2172,7 +2172,7 @@ namespace GameServer
 			if (!Contains(p.List("social_linked"), type)) {
 				p.List("social_linked").Add(type);
 				var reward = p.Data["social_reward"];
-				Grant(p, (int)reward["category"], reward["itemId"].ToString(), (int)reward["count"]);
+				AddPresent(p, "Review", reward);
 				given.Add(reward);
 			}
 			var row = new JsonData();

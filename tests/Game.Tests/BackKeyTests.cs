@@ -6,9 +6,9 @@ using Xunit;
 /// <summary>The back key (Escape, read by MasterInputManager) in the lobby, from the program's start.</summary>
 public class BackKeyTests : GameTest
 {
-	/// <summary>A load whose bundle never arrives (no list names it) ends, so the back key is not held off as if loading.</summary>
+	/// <summary>A load whose bundle never arrives (no list names it) ends, so the back key is not held off as if loading; back from the other menu's windows and pages returns to the menu.</summary>
 	[Fact]
-	public void BackKeyClosesTheHelpWindowAfterALoadWhoseBundleNeverArrives()
+	public void BackKeyReturnsToTheOtherMenuFromItsWindowsAndPagesAfterALoadWhoseBundleNeverArrives()
 	{
 		EnterLobby();
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", "SE_NotListed");
@@ -22,6 +22,17 @@ public class BackKeyTests : GameTest
 
 		EngineLoop.KeyPress(KeyCode.Escape);
 		Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_OtherHelp>() && Shown<LLState_Lobby_Other>(), 600));
+
+		// the FAQ window and a page of the menu (settings) go back to the menu too, not home
+		foreach (string entry in new[] { "btn_faq", "btn_settings" }) {
+			EngineLoop.RunFrames(30);
+			UICamera.Tap(LocationEntityBase<Lobby_Other>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == entry).gameObject);
+			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherFaq>() || Shown<LLState_Lobby_OtherSettings>(), 600));
+			EngineLoop.RunFrames(30);
+			EngineLoop.KeyPress(KeyCode.Escape);
+			Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_OtherFaq>() && !Shown<LLState_Lobby_OtherSettings>() && Shown<LLState_Lobby_Other>(), 600));
+			Assert.False(Shown<LLState_Lobby_Home>());
+		}
 	}
 
 	/// <summary>The quest screen's title check lowers the mask its screen switch raised, so back goes home from it.</summary>

@@ -144,18 +144,18 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J28_ReviewLinkRewardsOnceAndTwitterSignsInThenTweetsTheConfirmedText()
+	public void J28_ReviewLinkRewardsOnceToThePresentBoxAndTwitterSignsInThenTweetsTheTypedText()
 	{
 		OpenOther<LLState_Lobby_OtherSocial>("btn_social");
-		int stones = (int)GameServer.Server.State.Profile["freePoint"];
+		int presents = GameServer.Server.State.List("presents").Count;
 		Tap(Obj<Lobby_OtherSocial>("btn_review"));
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.OpenedURLs.Contains("market://details?id=game"), 600));
 		Assert.Contains(GameServer.Server.Log, l => l.StartsWith("SocialLinkage") && l.Contains("social_type=0"));
-		Assert.Equal(stones + 5, (int)GameServer.Server.State.Profile["freePoint"]);
+		Assert.Equal(presents + 1, GameServer.Server.State.List("presents").Count);
 		Tap(Obj<Lobby_OtherSocial>("btn_review"));
 		EngineLoop.RunFrames(60);
 		Assert.Equal(2, GameServer.Server.Log.Count(l => l.StartsWith("SocialLinkage")));
-		Assert.Equal(stones + 5, (int)GameServer.Server.State.Profile["freePoint"]);
+		Assert.Equal(presents + 1, GameServer.Server.State.List("presents").Count);
 
 		// Twitter: the tweet button waits for the sign-in (Auth shows the PIN field, Approval takes the PIN).
 		Tap(Obj<Lobby_OtherSocial>("btn_twitter"));
@@ -171,7 +171,7 @@ public class OtherTests : GameTest
 		Tap(Obj<Lobby_OtherTwitter>("btn_approval"));
 		Assert.True(Obj<Lobby_OtherTwitter>("btn_twitter").GetComponent<UIButton>().isEnabled);
 
-		// The tweet: the text is confirmed in a dialog, then handed to the service; an empty text does nothing.
+		// The tweet: the text is confirmed in a dialog, then handed to the service.
 		string text = Label(LocationEntityBase<Lobby_OtherTwitter>.getInstance(), "Label_twitter_string");
 		Assert.Equal("I am playing now! #game", text);
 		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
@@ -182,10 +182,19 @@ public class OtherTests : GameTest
 		Assert.Equal(tweets + 1, TwitterCaller.Tweets.Count);
 		Assert.Equal(text, TwitterCaller.Tweets.Last());
 
-		Obj<Lobby_OtherTwitter>("Label_twitter_string").GetComponent<UILabel>().text = "";
+		// what the player types is tweeted; an empty text does nothing
+		UICamera.Tap(Obj<Lobby_OtherTwitter>("twitter_message"));
+		EngineLoop.TypeText("Hello");
+		EngineLoop.RunFrames(3);
+		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
+		Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.Equal("Hello", TwitterCaller.Tweets.Last());
+		UICamera.Tap(Obj<Lobby_OtherTwitter>("twitter_message"));
+		EngineLoop.TypeText("\b\b\b\b\b");
+		EngineLoop.RunFrames(3);
 		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
 		Assert.False(DialogController.IsActiveDialog);
-		Assert.Equal(tweets + 1, TwitterCaller.Tweets.Count);
+		Assert.Equal(tweets + 2, TwitterCaller.Tweets.Count);
 	}
 
 	[Fact]
