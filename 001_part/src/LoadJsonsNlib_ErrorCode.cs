@@ -19,7 +19,7 @@ public static class LoadJsonsNlib_ErrorCode
 	{
 		{ (int)Code.no_account,		(info) => LoadRecoverActions.toResetAccount(info) },
 		{ (int)Code.session_error,	(info) => LoadRecoverActions.toLogin(info) },
-		{ (int)Code.maintenance,	(info) => LoadRecoverActions.toMaintenanceTG(info) },
+		{ (int)Code.maintenance,	(info) => LoadRecoverActions.toMaintenance(info) },
 		{ (int)Code.version_up,		(info) => LoadRecoverActions.toVersionUp(info) },
 	};
 }

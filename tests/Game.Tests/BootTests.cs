@@ -10,6 +10,12 @@ public class BootTests : GameTest
 {
 	static bool inLobby() { return Frame != null && Frame.state is LLState_Lobby; }
 
+	public override void Dispose()
+	{
+		GameServer.Server.Maintenance = false;
+		base.Dispose();
+	}
+
 	[Fact]
 	public void TitleTapCreatesAccountLogsInAndReachesLobby()
 	{
@@ -75,6 +81,25 @@ public class BootTests : GameTest
 			LLState_Lobby_MonsterKyouka s = Frame.getAdditionStateInstance<LLState_Lobby_MonsterKyouka>();
 			return s != null && s.isActive();
 		}, 600), "the nested screen follows once the parent has loaded");
+	}
+
+	[Fact]
+	public void J01_MaintenanceShowsItsNoticeAndLeadsToTheTitle_AfterItARetryLogsIn()
+	{
+		GameServer.Server.Maintenance = true;
+		Program.BuildScene(GameServer.Server.Start(0));
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		EngineLoop.Tap(Vector3.zero);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 1200), "the maintenance notice");
+		Assert.Contains("(code:100003)", Label(DialogController.getInstance(), "message"));
+
+		// To the title: the boot meets maintenance again; once it has ended a retry logs in.
+		GameServer.Server.Log.Clear();
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.no));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog && GameServer.Server.Log.Count > 0, 1200));
+		GameServer.Server.Maintenance = false;
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(inLobby, 1200), "the login passes after maintenance");
 	}
 
 	[Fact]

@@ -1,11 +1,10 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The server's answers that the login handles (J01): maintenance and an expired session, through the game's own
-/// loaders and recover actions.
+/// The server's answers that the login handles (J01): an expired session, through the game's own loaders and recover
+/// actions (maintenance: BootTests).
 /// </summary>
 public class ServerTests : GameTest
 {
@@ -14,29 +13,6 @@ public class ServerTests : GameTest
 	public ServerTests()
 	{
 		scene = StartScene(GameServer.Server.Start().TrimEnd('/'));
-	}
-
-	public override void Dispose()
-	{
-		GameServer.Server.Maintenance = false;
-		base.Dispose();
-	}
-
-	[Fact]
-	public void J01_MaintenanceFlagSendsTheLoginToTheMaintenanceScreen_AfterItTheLoginPasses()
-	{
-		Load<LoadJsons_CreateAccount>(scene);
-		GameServer.Server.Maintenance = true;
-		var login = Load<LoadJsons_LoginCheck>(scene);
-		Assert.Equal((int)LoadJsonsNlib_ErrorCode.Code.maintenance, login.response_container.result_code);
-		Assert.Contains(LoadRecoverActions.ActionType.toMaintenance, login.RecoverActions);
-		Assert.True(BackGroundFrame.additive_state_list.OfType<LLState_ServerMaintenance>().Any()
-			|| BackGroundFrame.getInstance().getAdditionStateInstance<LLState_ServerMaintenance>() != null);
-		Assert.False(Account.isLogin);
-
-		GameServer.Server.Maintenance = false;
-		Load<LoadJsons_LoginCheck>(scene);
-		Assert.True(Account.isLogin);
 	}
 
 	[Fact]
