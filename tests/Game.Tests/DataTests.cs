@@ -48,15 +48,19 @@ public class DataTests : GameTest
 		Assert.Equal(3, Account.getTutorial.DecideCharID);
 		Assert.Equal("000100000123", Account.getTutorial.userUidD12);
 
-		// A broken tutorial save: reported as BROKEN_SAVE, read as no save, and the game saves anew.
+		// Broken saves, the tutorial's and the settings' (read as the audio starts, before the title): each reported in
+		// the client log of the program's start, read as no save, and the game saves anew.
 		var file = Directory.GetFiles(PersistentPath, "*TutorialLog*", SearchOption.AllDirectories).Single();
 		File.WriteAllText(file, "<EncryptBrinenex><data>not a save</data>");
+		File.WriteAllText(file.Replace("TutorialLog", "Savedata_OtherSettings"), "<EncryptBrinenex><data>not");
 		Restart();
-		StartScene(api);
+		Program.BuildScene(api);
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		Assert.False(Account.getTutorial.isFinish);
 		Assert.Equal("100000123", Account.Param.gameuser_id);
 		var log = string.Concat(Directory.GetFiles(Path.Combine(PersistentPath, "Log_v" + LoaderSetting.instance.LOG_DATA_VERSION)).Select(File.ReadAllText));
-		Assert.Contains(LoaderSetting.LoggerType.BROKEN_SAVE.ToString(), log);
+		Assert.Contains("BROKEN_SAVE,TutorialLog", log);
+		Assert.Contains("BROKEN_SAVE,Savedata_OtherSettings", log);
 		Account.FinishTutorial();
 		Restart();
 		StartScene(api);
