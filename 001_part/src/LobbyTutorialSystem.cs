@@ -72,7 +72,8 @@ public class LobbyTutorialSystem : SystemBase<LobbyTutorialSystem>
 				//メニュー終了レベルチュートリアル
 				if (mIsWindowActive == false
 				    && Account.isReaded(Define.eTutorialID.menu) == false
-				    && TutorialWindowController.Instance.TutorialPartStep <= 12)
+				    && TutorialWindowController.Instance.TutorialPartStep <= 12
+					&& TutorialWindowController.Instance.TutorialReady == true)
 				{
 					// The guard above caps the step at 12, so this test only passes at exactly 12.
 					// Parts 1 to 11 are shown with no callback, part 12 carries the finish action,

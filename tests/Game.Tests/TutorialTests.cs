@@ -219,6 +219,15 @@ public class TutorialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Window != null && Window.TapMode, 1200), "the guided lobby again");
 		Assert.Equal(Account.TutorialStepType.GirlSelect, Account.getTutorial.Step);
 		Assert.Equal("This is your base. From here you start quests, build your team and more.", WindowText());
+
+		// Closed at the menu's end (step 3): the lobby, the menu's end from its first window (its messages loaded first).
+		Assert.True(TapThrough(() => TutorialFrameController.IsActiveFrame && !Window.GetActive(), 1200));
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(TapThrough(() => Window.TutorialCategoryStep == (int)TutorialWindowController.eStepCategoryTutorial.MenuEnd, 1800));
+		Restart();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Window != null && Window.TapMode, 1200), "the menu's end again");
+		Assert.Equal(Account.TutorialStepType.TrainingBattle, Account.getTutorial.Step);
+		Assert.Equal("Quest: the story goes on here.", WindowText());
 	}
 
 	static string UIText(string part)
