@@ -98,6 +98,8 @@ public class ApiTarget
 		SellEquip,
 		SetDeckData,
 		SetMainDeck,
+		SetInventoryUserData,
+		SetEquipUserData,
 		GetCombineCampaign,
 		// friend
 		RequestFriend,

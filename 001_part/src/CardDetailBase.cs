@@ -88,33 +88,78 @@ public class CardDetailBase : UIControllBase
 	}
 
 	/// <summary>
-	/// The favorite and auto-combine buttons are shown only for a card the player owns.
+	/// The favorite and auto-combine buttons are shown only for a card the player owns, set as its flags are.
 	/// </summary>
 	protected virtual void UpdateParamView()
 	{
-		bool owned = buttonVisible && ((monsterJoin != null && monsterJoin.trn != null) || (equipJoin != null && equipJoin.trn != null));
+		bool monster = monsterJoin != null && monsterJoin.trn != null, equip = equipJoin != null && equipJoin.trn != null;
+		bool owned = buttonVisible && (monster || equip);
 		if (favorites_btn != null)
 		{
 			NGUITools.SetActive(favorites_btn.gameObject, owned);
+			if (monster || equip) favorites_tgl.value = monster ? monsterJoin.trn.locked : equipJoin.trn.locked;
 		}
 		if (automatic_btn != null)
 		{
 			NGUITools.SetActive(automatic_btn.gameObject, owned);
+			if (monster || equip) automatic_tgl.value = monster ? monsterJoin.trn.autoCombineLock : equipJoin.trn.autoCombineLock;
 		}
+	}
+
+	/// <summary>A press on the favourite or auto-combine toggle (its change is OnFavoritesButton, OnAutomaticButton).</summary>
+	protected void OnClickBtn()
+	{
+		SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
 	}
 
 	/// <summary>The favourite toggle marks the owned card locked (kept from sale and from being a material).</summary>
 	protected void OnFavoritesButton()
 	{
-		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.locked = favorites_tgl.value;
-		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.locked = favorites_tgl.value;
+		if (monsterJoin != null && monsterJoin.trn != null && monsterJoin.trn.locked != favorites_tgl.value)
+		{
+			monsterJoin.trn.locked = favorites_tgl.value;
+			SendUserData();
+		}
+		else if (equipJoin != null && equipJoin.trn != null && equipJoin.trn.locked != favorites_tgl.value)
+		{
+			equipJoin.trn.locked = favorites_tgl.value;
+			SendUserData();
+		}
 	}
 
 	/// <summary>The auto-combine toggle keeps the owned card out of automatic combining.</summary>
 	protected void OnAutomaticButton()
 	{
-		if (monsterJoin != null && monsterJoin.trn != null) monsterJoin.trn.autoCombineLock = automatic_tgl.value;
-		if (equipJoin != null && equipJoin.trn != null) equipJoin.trn.autoCombineLock = automatic_tgl.value;
+		if (monsterJoin != null && monsterJoin.trn != null && monsterJoin.trn.autoCombineLock != automatic_tgl.value)
+		{
+			monsterJoin.trn.autoCombineLock = automatic_tgl.value;
+			SendUserData();
+		}
+		else if (equipJoin != null && equipJoin.trn != null && equipJoin.trn.autoCombineLock != automatic_tgl.value)
+		{
+			equipJoin.trn.autoCombineLock = automatic_tgl.value;
+			SendUserData();
+		}
+	}
+
+	/// <summary>The card's flags go to the server, which keeps the player's cards (SetInventoryUserData, SetEquipUserData).</summary>
+	private void SendUserData()
+	{
+		GameObject frame = LocationEntityBase<BackGroundFrame>.getInstance().gameObject;
+		if (monsterJoin != null && monsterJoin.trn != null)
+		{
+			LoadJsons_SetInventoryUserData lj = frame.AddComponent<LoadJsons_SetInventoryUserData>();
+			lj.user_inventory_id = monsterJoin.trn.userInventoryId;
+			lj.locked = monsterJoin.trn.locked;
+			lj.autoCombineLock = monsterJoin.trn.autoCombineLock;
+		}
+		else
+		{
+			LoadJsons_SetEquipUserData lj = frame.AddComponent<LoadJsons_SetEquipUserData>();
+			lj.user_equip_id = equipJoin.trn.userEquipId;
+			lj.locked = equipJoin.trn.locked;
+			lj.autoCombineLock = equipJoin.trn.autoCombineLock;
+		}
 	}
 
 	/// <summary>

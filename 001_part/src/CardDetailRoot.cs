@@ -7,7 +7,13 @@ using UnityEngine;
 /// </summary>
 public class CardDetailRoot : UIControllBase
 {
+	/// <summary>
+	/// The panel of the card shown: the monster's ("CardDetail"), or the equipment's ("CardDetailQuinque") when the
+	/// prefab has one.
+	/// </summary>
 	private CardDetailBase cardDetail;
+	private CardDetailBase monsterDetail;
+	private CardDetailBase equipDetail;
 	private CardUpWindow cardUpWindow;
 
 	/// <summary>True once the root has woken (its lookups are built).</summary>
@@ -27,14 +33,20 @@ public class CardDetailRoot : UIControllBase
 	}
 
 	/// <summary>
-	/// Finds the detail panel (the CardDetailBase kind the prefab holds). With ownCardUpWindow the root uses the enlarged card window of its
-	/// own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
+	/// Finds the detail panels (the CardDetailBase kind the prefab holds, and the equipment's). With ownCardUpWindow
+	/// the root uses the enlarged card window of its own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
 	/// skill popup of its own prefab. Everything starts hidden.
 	/// </summary>
 	public void InitObjects(bool ownCardUpWindow = true, bool ownSkillDialog = true)
 	{
 		Transform panel = transform.Find("CardDetail");
-		cardDetail = (panel != null) ? panel.GetComponent<CardDetailBase>() : null;
+		cardDetail = monsterDetail = (panel != null) ? panel.GetComponent<CardDetailBase>() : null;
+		panel = transform.Find("CardDetailQuinque");
+		equipDetail = (panel != null) ? panel.GetComponent<CardDetailBase>() : null;
+		if (equipDetail != null)
+		{
+			equipDetail.SetView(false);
+		}
 
 		if (ownCardUpWindow)
 		{
@@ -99,9 +111,13 @@ public class CardDetailRoot : UIControllBase
 	public void SetCardUpWindow(CardUpWindow window)
 	{
 		cardUpWindow = window;
-		if (cardDetail != null)
+		if (monsterDetail != null)
 		{
-			cardDetail.cardUpWindow = window;
+			monsterDetail.cardUpWindow = window;
+		}
+		if (equipDetail != null)
+		{
+			equipDetail.cardUpWindow = window;
 		}
 	}
 
@@ -120,9 +136,14 @@ public class CardDetailRoot : UIControllBase
 		setJoin(null, null, ij);
 	}
 
-	/// <summary>One card at a time: the joins of the other kinds are cleared.</summary>
+	/// <summary>One card at a time: the joins of the other kinds are cleared; equipment shows in its own panel.</summary>
 	private void setJoin(MonsterJoin mj, EquipJoin ej, ItemJoin ij)
 	{
+		if (equipDetail != null && cardDetail != null)
+		{
+			cardDetail.SetView(false);
+			cardDetail = (ej != null) ? equipDetail : monsterDetail;
+		}
 		if (cardDetail == null)
 		{
 			return;

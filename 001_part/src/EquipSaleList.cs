@@ -42,11 +42,11 @@ public class EquipSaleList : TrnEquipListBase
 		UpdateBottomMenu();
 	}
 
-	/// <summary>Hands the chosen equipment to the sale screen's confirmation.</summary>
+	/// <summary>Hands the chosen equipment (none clears an earlier sale's) to the sale screen's confirmation.</summary>
 	public void SetSaleEquipList()
 	{
 		var sale = mEquipJoinList.FindAll(c => selectCardUserId.Contains(c.trn.userEquipId));
-		if (sale.Count > 0 && sale.Count <= MonsterSale.sale_max) {
+		if (sale.Count <= MonsterSale.sale_max) {
 			saleRoot.SalelEquip(sale.ToArray());
 		}
 	}

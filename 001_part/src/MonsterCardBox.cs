@@ -90,9 +90,9 @@ public class MonsterCardBox : MonsterMenuRoot
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
 		if (cardDetailRoot != null && cardDetailRoot.gameObject.activeSelf)
 		{
-			// The favourite may have changed: the list shows the card again.
-			(isEquip ? (MonoBehaviour)equipList : unitList).SendMessage("UpdateCardFavorite");
+			// The favourite may have changed: the list, shown again, shows the card again.
 			ShowList(isEquip);
+			if (isEquip) equipList.UpdateCardFavorite(); else unitList.UpdateCardFavorite();
 			return;
 		}
 		SendMessage("Event_Select_Back");

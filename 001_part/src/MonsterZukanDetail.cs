@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The library's card detail: the master card's name, rarity and stat range; "btn_back" closes it and
-/// shows the library grid again. The skill window prefab is kept for the skill buttons.
+/// shows the library grid again. The skill window prefab is kept for the skill buttons. It hands itself to the
+/// library (LibraryControll.libraryDetail), whose card taps open it, and starts hidden.
 /// </summary>
 public class MonsterZukanDetail : UIControllBase
 {
@@ -61,5 +62,11 @@ public class MonsterZukanDetail : UIControllBase
 		{
 			AddEventTrigger(btn_back.gameObject, this, "OnBackButton");
 		}
+		LibraryControll library = FindObjectOfType<LibraryControll>();
+		if (library != null)
+		{
+			library.libraryDetail = this;
+		}
+		SetView(false);
 	}
 }

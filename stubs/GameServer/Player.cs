@@ -158,6 +158,8 @@ namespace GameServer
 			// --- J10 team edit, J14 sale ------------------------------------------------------------
 			Handlers["SetDeckData"] = Session(SetDeckData);
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
+			Handlers["SetInventoryUserData"] = Session(r => SetUserData(r, "monsters", "userInventoryId", r.Int("user_inventory_id")));
+			Handlers["SetEquipUserData"] = Session(r => SetUserData(r, "equips", "userEquipId", r.Int("user_equip_id")));
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
 			// --- J11 strengthening ---------------------------------------------------------------------
@@ -908,14 +910,15 @@ namespace GameServer
 		// ===== J10, J14 =====
 
 		/// <summary>
-		/// The owned monsters with their stats (Stats); a card without skill ids gets its master's (leader skill,
-		/// "Ldr_skl_None" for none; active skill at level 1).
+		/// The owned monsters with their stats (Stats) and sale price (SellPrice); a card without skill ids gets its
+		/// master's (leader skill, "Ldr_skl_None" for none; active skill at level 1).
 		/// </summary>
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
 				JsonData mst;
 				Stats(m, Master("MstMonster")[(string)m["mstId"]], "chara_", "chara_rare");
+				m["price"] = SellPrice(m, (int)Master("MstMonster")[(string)m["mstId"]]["sell_base"]);
 				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
 					string leader = (string)mst["chara_leader_s_id"];
 					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
@@ -927,11 +930,22 @@ namespace GameServer
 			return r.Player.List("monsters");
 		}
 
-		/// <summary>The owned equipment with their stats (Stats).</summary>
+		/// <summary>
+		/// The owned equipment with their stats (Stats) and sale price (SellPrice); one without skill ids gets its
+		/// master's (active skill at level 1, "Pas_skl_None" for no passive skill).
+		/// </summary>
 		static JsonData TrnEquip(Request r)
 		{
 			foreach (JsonData e in r.Player.List("equips")) {
-				Stats(e, Master("WeaponData")[(string)e["mstId"]], "add_", "rare");
+				JsonData mst = Master("WeaponData")[(string)e["mstId"]];
+				Stats(e, mst, "add_", "rare");
+				e["price"] = SellPrice(e, (int)mst["sell_base"]);
+				if (!e.ContainsKey("active_s_id")) {
+					string passive = (string)mst["passive_s_id"];
+					e["active_s_id"] = (string)mst["active_s_id"];
+					e["active_s_lv"] = 1;
+					e["passive_s_id"] = string.IsNullOrEmpty(passive) || passive == "0" ? "Pas_skl_None" : passive;
+				}
 			}
 			Keep(r.Player.List("equips"), r.Player.List("equips").Cast<JsonData>());
 			return r.Player.List("equips");
@@ -1000,6 +1014,18 @@ namespace GameServer
 		{
 			r.Player.Profile["mainDeckId"] = (int)Deck(r)["deckId"];
 			return r.Player.List("decks");
+		}
+
+		/// <summary>The owned card's flags as the card detail's toggles set them (locked, autoCombineLock: 1 or 0); answers the card.</summary>
+		static JsonData SetUserData(Request r, string list, string key, int id)
+		{
+			var card = r.Player.List(list).Cast<JsonData>().FirstOrDefault(x => (int)x[key] == id);
+			if (card == null) {
+				throw new ApiStatus(BAD_PARAM);
+			}
+			card["locked"] = r.Int("locked") == 1;
+			card["autoCombineLock"] = r.Int("autoCombineLock") == 1;
+			return card;
 		}
 
 		/// <summary>

@@ -72,7 +72,8 @@ public class MonsterTests : GameTest
 		MonsterSaleListBottomMenu bottom = screen.GetComponentInChildren<MonsterSaleListBottomMenu>();
 		int money = (int)GameServer.Server.State.Profile["money"];
 
-		// Toma, level 3: sell_base 100 * (100 + 2 * 10) / 100.
+		// Toma, level 3: sell_base 100 * (100 + 2 * 10) / 100, as his card shows it.
+		Assert.Equal("120", Label(Card(screen, 3), "Lv"));
 		UICamera.Tap(Card(screen, 3).gameObject);
 		EngineLoop.RunFrames(5);
 		Assert.Equal("120", bottom.sale_number.text);
@@ -87,6 +88,21 @@ public class MonsterTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => !ServerIds("monsters", "userInventoryId").Contains(3), 600));
 		Assert.Equal(money + 120, (int)GameServer.Server.State.Profile["money"]);
 		Assert.True(EngineLoop.RunUntil(() => !execution.gameObject.activeSelf && !screen.GetComponentsInChildren<UICardControll>().Any(c => c.monsterJoin != null && c.monsterJoin.trn.userInventoryId == 3), 600));
+
+		// A second, smaller sale on the equipment tab (the monster list put away): the Long Spear (2, level 2) alone.
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		Assert.False(screen.GetComponentsInChildren<MonsterSaleList>(true).First().transform.Find("Camera").GetComponent<Camera>().enabled);
+		UICamera.Tap(screen.GetComponentsInChildren<EquipSaleList>().First().GetComponentsInChildren<UICardControll>().First(c => c.equipJoin.trn.userEquipId == 2).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		Assert.Equal("220", Label(execution, "sum_num"));
+		UICamera.Tap(Named(execution, "btn_right"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => !ServerIds("equips", "userEquipId").Contains(2), 600));
+		Assert.Equal(money + 120 + 220, (int)GameServer.Server.State.Profile["money"]);
 	}
 
 	[Fact]
@@ -359,15 +375,23 @@ public class MonsterTests : GameTest
 		Assert.True(equips.gameObject.activeSelf && !monsters.gameObject.activeSelf);
 		Assert.Equal(2, equips.GetComponentsInChildren<UICardControll>().Length);
 
-		// Ayame's detail: name, level, and the favourite toggle locks her.
+		// The equipment's detail (CardDetailQuinque); the device's back closes it.
+		UICamera.Tap(equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin.trn.userEquipId == 2).gameObject);
+		EngineLoop.RunFrames(3);
+		CardDetailQuinque equipDetail = screen.GetComponentInChildren<CardDetailQuinque>();
+		Assert.Equal("Long Spear", equipDetail.transform.Find("window/card_name/name").GetComponent<UILabel>().text);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => equips.gameObject.activeSelf && !equipDetail.gameObject.activeInHierarchy, 60));
+
+		// Ayame's detail: name, level, and the favourite toggle locks her on the server.
 		UICamera.Tap(Named(screen, "tub_01"));
 		EngineLoop.RunFrames(3);
 		UICamera.Tap(Card(monsters, 5).gameObject);
 		EngineLoop.RunFrames(3);
 		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
 		Assert.Equal("Ayame", detail.transform.Find("window/card_name/name").GetComponent<UILabel>().text);
-		Named(detail, "btn_favorite").GetComponent<UIToggle>().value = true;
-		Assert.True(MonsterManager.JoinOfHaving().First(m => m.trn.userInventoryId == 5).trn.locked);
+		UICamera.Tap(Named(detail, "btn_favorite"));
+		Assert.True(EngineLoop.RunUntil(() => (bool)ServerCard(5)["locked"], 600));
 	}
 
 	[Fact]
@@ -383,6 +407,15 @@ public class MonsterTests : GameTest
 		// The grid holds a card for each of the master's monsters, in card number order.
 		Assert.Equal(new[] { "100001", "100002", "100003", "100004", "100005" }, GridCards(library));
 
+		// A collected card (Ayame) opens its detail; its back shows the grid again.
+		UICamera.Tap(library.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin.mst.index == "100001").gameObject);
+		EngineLoop.RunFrames(3);
+		MonsterZukanDetail detail = screen.GetComponentInChildren<MonsterZukanDetail>();
+		Assert.Equal("Ayame", Label(detail, "name_Label"));
+		UICamera.Tap(Named(detail, "btn_back"));
+		EngineLoop.RunFrames(3);
+		Assert.False(detail.gameObject.activeSelf);
+
 		// Sort by rarity, highest first.
 		UICamera.Tap(Named(collection, "UI_btn_01"));
 		EngineLoop.RunFrames(3);
@@ -397,7 +430,7 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(collection, "UI_btn_02"));
 		EngineLoop.RunFrames(3);
 		LibraryFilterDialog filter = screen.GetComponentsInChildren<LibraryFilterDialog>().First();
-		Named(filter, "btn_00").GetComponentInChildren<UIToggle>().value = false;
+		UICamera.Tap(Named(filter, "btn_00"));
 		UICamera.Tap(Named(filter, "btn_ok"));
 		EngineLoop.RunFrames(3);
 		Assert.False(library.FilterFlags[0]);
@@ -485,6 +518,7 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(screen, "tub_02"));
 		EngineLoop.RunFrames(5);
 		EquipEvolutionList equips = screen.GetComponentsInChildren<EquipEvolutionList>(true).First();
+		Assert.False(list.transform.Find("Camera").GetComponent<Camera>().enabled);
 		UICamera.Tap(equips.GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 1).gameObject);
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(Named(execution, "synthetic_btn"));
