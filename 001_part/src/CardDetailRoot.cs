@@ -34,8 +34,8 @@ public class CardDetailRoot : UIControllBase
 
 	/// <summary>
 	/// Finds the detail panels (the CardDetailBase kind the prefab holds, and the equipment's). With ownCardUpWindow
-	/// the root uses the enlarged card window of its own prefab (else the screen hands one with SetCardUpWindow); with ownSkillDialog, the
-	/// skill popup of its own prefab. Everything starts hidden.
+	/// the root uses the enlarged card window of its own prefab (else the screen hands one with SetCardUpWindow); with
+	/// ownSkillDialog, the skill popup of its own prefab. Everything starts hidden.
 	/// </summary>
 	public void InitObjects(bool ownCardUpWindow = true, bool ownSkillDialog = true)
 	{
