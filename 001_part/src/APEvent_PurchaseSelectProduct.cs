@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Event handler of the stone product list: lists the products of MstPaymentProduct (a copy of the
 /// template "grid/product" each: Label_name, Label_price), a product's button starts its payment
-/// (OnStartPayment of the screen), and the history and contract pages open from it.
+/// (OnStartPayment of the screen; the age question first, before the first payment), and the
+/// history and contract pages open from it.
 /// </summary>
 public class APEvent_PurchaseSelectProduct : AttachPrefabEvent_Base
 {
@@ -26,9 +27,19 @@ public class APEvent_PurchaseSelectProduct : AttachPrefabEvent_Base
 			item.transform.Find("Label_price").GetComponent<UILabel>().text = data.price.ToString();
 			MstPaymentProduct.Data product = data;
 			UIButton button = item.GetComponent<UIButton>() ?? item.AddComponent<UIButton>();
-			EventDelegate.Add(button.onClick, () => SendMessage("OnStartPayment", product));
+			EventDelegate.Add(button.onClick, () => startPayment(product));
 		}
 		grid.repositionNow = true;
+	}
+
+	/// <summary>Before the first payment the age question comes (LLState_PurchaseConfirmAge); its answer goes on with the payment.</summary>
+	void startPayment(MstPaymentProduct.Data product)
+	{
+		if (!LocationEntityBase<Purchase>.getInstance().GetComponent<PaymentControll>().IsAgeSelected) {
+			BackGroundFrame.additive_state = new LLState_PurchaseConfirmAge(product);
+			return;
+		}
+		SendMessage("OnStartPayment", product);
 	}
 
 	void Event_Select_History()

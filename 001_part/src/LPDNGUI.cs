@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// NGUI decorator of a part: sets its label text and button state from the element, and binds
+/// NGUI decorator of a part: sets its label text, button state and toggle's starting state from the element, and binds
 /// the button to the OnClick of the element's APEvent handler. Also the NGUI event and panel
 /// helpers the screens use.
 /// </summary>
@@ -27,13 +27,17 @@ public class LPDNGUI : ILoadPrefabsDecorator
 	{
 		newpref = gobj;
 		if (!string.IsNullOrEmpty(element.UILabel)) {
-			UILabel label = gobj.GetComponentInChildren<UILabel>();
+			UILabel label = gobj.GetComponentInChildren<UILabel>(true);
 			if (label != null) label.text = element.UILabel;
 		}
 		UIButton button = null;
 		if (!string.IsNullOrEmpty(element.UIButton_isEnabled)) {
-			button = gobj.GetComponentInChildren<UIButton>();
+			button = gobj.GetComponentInChildren<UIButton>(true);
 			if (button != null) button.isEnabled = bool.Parse(element.UIButton_isEnabled);
+		}
+		if (!string.IsNullOrEmpty(element.UIToggle)) {
+			UIToggle toggle = gobj.GetComponentInChildren<UIToggle>(true);
+			if (toggle != null) toggle.startsActive = bool.Parse(element.UIToggle);
 		}
 		if (!string.IsNullOrEmpty(element.APEvent)) {
 			Type t = Type.GetType(element.APEvent);

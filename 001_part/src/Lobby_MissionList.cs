@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The mission list screen: its loader (LSUser_LobbyMission) gets the missions, then MissionList
-/// lists them.
+/// lists them; shown again, it asks the server for their progress again.
 /// </summary>
 public class Lobby_MissionList : Lobby_Basic<Lobby_MissionList>
 {
@@ -25,5 +25,18 @@ public class Lobby_MissionList : Lobby_Basic<Lobby_MissionList>
 	{
 		MissionList list = GetComponentInChildren<MissionList>(true);
 		if (list != null) list.Refresh();
+	}
+
+	void OnEnable()
+	{
+		if (isProgressFinish) StartCoroutine(reload());
+	}
+
+	System.Collections.IEnumerator reload()
+	{
+		LoadJsons_MissionDetail loader = GetComponent<LoadJsons_MissionDetail>();
+		loader.Reload();
+		while (!loader.isLoaded()) yield return null;
+		AutoComponentPostAction();
 	}
 }

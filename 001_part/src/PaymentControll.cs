@@ -11,12 +11,15 @@ using UnityEngine;
 /// </summary>
 public class PaymentControll : MonoBehaviour
 {
-	/// <summary>Age band the player chose; it picks the monthly payment limit.</summary>
+	/// <summary>Age band the player chose; it picks the monthly payment limit (20 and over: none).</summary>
 	public enum SelectAge
 	{
 		under16,
 		over16,
+		over20,
 	}
+
+	const string AGE_KEY = "PaymentControll.Age";
 
 	/// <summary>Dialogs of the payment flow, each shown with the message set by SetDialogContentId.</summary>
 	public enum DialogKey
@@ -28,7 +31,15 @@ public class PaymentControll : MonoBehaviour
 		complete,
 	}
 
-	public SelectAge Age { get; set; }
+	/// <summary>The band the player answered, kept on the device; under16 until the question is answered.</summary>
+	public SelectAge Age
+	{
+		get { return (SelectAge)PlayerPrefs.GetInt(AGE_KEY, (int)SelectAge.under16); }
+		set { PlayerPrefs.SetInt(AGE_KEY, (int)value); PlayerPrefs.Save(); }
+	}
+
+	/// <summary>Whether the age question was answered (PurchaseConfirmAge, before the first payment).</summary>
+	public bool IsAgeSelected { get { return PlayerPrefs.HasKey(AGE_KEY); } }
 
 	/// <summary>The messages of the dialogs are looked up in this location.</summary>
 	public Transform messageTransform;

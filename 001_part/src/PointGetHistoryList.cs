@@ -20,10 +20,10 @@ public class PointGetHistoryList : ISetting
 
 public class PointGetHistoryListGetter : ISettingGetter<JsonData_GetPointGetHistoryList, PointGetHistoryList>
 {
-	/// <summary>The rows of the loaded page, in the server's order.</summary>
+	/// <summary>The rows of the loaded page, in the server's order; null when it holds none.</summary>
 	public static List<PointGetHistoryList> GetDataList()
 	{
-		return GetAll().Values.ToList();
+		return GetAll().Count == 0 ? null : GetAll().Values.ToList();
 	}
 }
 

@@ -173,7 +173,7 @@ public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : 
 
 	/// <summary>
 	/// A null result shows the generic error. Every message resource is a comma-separated
-	/// "title,subtitle,body" and needs at least three parts.
+	/// "title,message,button" and needs at least three parts.
 	/// </summary>
 	protected virtual void buyItemDelegate(LoadJsons_BuyShopItem api, ShopProductData itemData) {
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The attributes every prefab element may carry: what to make (resource, assetbundle, find),
 /// where (name, position, rotation, scale, layer, tag), how to dress it (decorat, Component, SendMessage,
-/// UIButtonMessage, UILabel, UISprite_Color, APEvent, UIButton_isEnabled).
+/// UIButtonMessage, UILabel, UISprite_Color, APEvent, UIButton_isEnabled, UIToggle).
 /// </summary>
 public class UriElementBase
 {
@@ -43,6 +43,8 @@ public class UriElementBase
 	public string APEvent { get; set; }
 	public string UIButton_isEnabled { get; set; }
 	public string UILabel { get; set; }
+	/// <summary>The starting state (true/false) of the object's toggle.</summary>
+	public string UIToggle { get; set; }
 	public string UISprite_Color { get; set; }
 	public string CutinID { get; set; }
 	public string VALVORIAStopNowLoadingKey { get; set; }

@@ -113,7 +113,7 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 			Type t = findType(name.Trim());
 			if (t != null && newpref.GetComponent(t) == null) newpref.AddComponent(t);
 		}
-		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent)) {
+		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent) || !string.IsNullOrEmpty(element.UIToggle)) {
 			new LPDNGUI().Ready(parent_transform, element).Execute(newpref);
 		}
 		if (!string.IsNullOrEmpty(element.UISprite_Color)) {

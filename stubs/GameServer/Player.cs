@@ -1398,7 +1398,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Receives the present present_id: its contents go into the player's cards, items or balance (Grant) and it
-		/// leaves the box; answers the presents left. One not in the box: data_status 170001.
+		/// leaves the box; answers the presents left. One not in the box: data_status 170001; cards past the unit box's
+		/// limit (maxInventory): 170002.
 		/// </summary>
 		static JsonData ReceivePresent(Request r)
 		{
@@ -1406,6 +1407,10 @@ namespace GameServer
 			var present = box.Cast<JsonData>().FirstOrDefault(x => (string)x["index"] == r["present_id"]);
 			if (present == null) {
 				throw new ApiStatus(170001, true);
+			}
+			int cards = present["present"].Cast<JsonData>().Where(x => (int)x["category"] == 1).Sum(x => (int)x["count"]);
+			if (cards > 0 && r.Player.List("monsters").Count + cards > (int)r.Player.Profile["maxInventory"]) {
+				throw new ApiStatus(170002, true);
 			}
 			foreach (JsonData x in present["present"]) {
 				Grant(r.Player, (int)x["category"], x["itemId"].ToString(), (int)x["count"]);

@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// J19 present box, J20 login bonus and J21 missions from the program's start on the server
-/// stand-in; the present box's kind filter, and a tap with no data ignored.
+/// stand-in; the present box's kind filter, a tap with no data ignored and the refused receives.
 /// </summary>
 public class PresentTests : GameTest
 {
@@ -13,13 +13,13 @@ public class PresentTests : GameTest
 		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
 	}
 
-	static PresentBox OpenBox()
+	static PresentBox OpenBox(int rows = 2, bool enter = true)
 	{
-		EnterLobby();
+		if (enter) EnterLobby();
 		UICamera.Tap(Find(LocationEntityBase<Lobby_Home>.getInstance(), "home_button_02"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_PresentBox>(), 600));
 		PresentBox box = LocationEntityBase<Lobby_PresentBox>.getInstance().GetComponentInChildren<PresentBox>(true);
-		Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().Length == 2, 600));
+		Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().Length == rows, 600));
 		return box;
 	}
 
@@ -135,6 +135,12 @@ public class PresentTests : GameTest
 
 		UICamera.Tap(Find(screen, "btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Frame.getAdditionStateInstance<LLState_Lobby_MissionList>().isActive(), 600));
+
+		// Three cards came in: the list opened again shows the server's progress.
+		for (int i = 0; i < 3; i++) GameServer.Player.AddCard(GameServer.Server.State, "100003");
+		UICamera.Tap(Find(LocationEntityBase<Lobby_Home>.getInstance(), "btn_mission"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MissionList>() && Label(Find(screen, "mission_1").transform, "Label_progress") == "5/5", 600));
+		Assert.True(Find(Find(screen, "mission_1").transform, "clear").activeSelf);
 	}
 
 	[Fact]
@@ -156,10 +162,40 @@ public class PresentTests : GameTest
 		UICamera.Tap(empty.transform.Find("btn_buy").gameObject);
 		EngineLoop.RunFrames(30);
 		Assert.DoesNotContain(GameServer.Server.Log, l => l.Contains("ReceivePresent"));
+	}
 
-		// A present no longer in the box (received elsewhere): the server refuses it, the box is as it was.
-		LoadJsons_ReceivePresent stale = Load<LoadJsons_ReceivePresent>(empty, l => l.present_id = "1");
-		Assert.Equal(170001, stale.response_container.data_status);
+	/// <summary>The dialog of a refused receive (title, message, button), then closes it.</summary>
+	static string CloseDialog()
+	{
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		GameObject submit = DialogController.getInstance().button(DialogController.selector.submit);
+		string text = Label(DialogController.getInstance(), "title") + "|" + Label(DialogController.getInstance(), "message") + "|" + submit.GetComponentInChildren<UILabel>().text;
+		UICamera.Tap(submit);
+		return text;
+	}
+
+	[Fact]
+	public void ARefusedReceiveShowsTheDialogOfItsStatus()
+	{
+		EnterLobby();
+		var p = GameServer.Server.State;
+		p.Profile["maxInventory"] = 4;
+		p.List("presents").Add(LitJson.JsonMapper.ToObject(@"{""index"": ""3"", ""presentId"": 3, ""param"": ""Three cards"", ""present"": [{""category"": 1, ""itemId"": 100003, ""itemKey"": ""100003"", ""count"": 3}],
+			""receiveDate"": {""date"": ""2026-12-11 12:00:00""}, ""receiveLimitDate"": {""date"": ""2030-12-31 23:59:59""}}"));
+		PresentBox box = OpenBox(3, false);
+
+		// Three cards into a box of 2 against a limit of 4: refused, the present stays.
+		UICamera.Tap(Find(box.GetComponentsInChildren<PresentListItem>().First(c => c.name == "present_3"), "btn_buy"));
+		Assert.Equal("Present box|Your unit box is full. Sell or combine units first.|OK", CloseDialog());
+		Assert.Equal(2, p.List("monsters").Count);
+		Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().Length == 3, 600));
+
+		// A second press on a present before the box is listed again: the server finds it gone.
+		GameObject buy = Find(box.GetComponentsInChildren<PresentListItem>().First(c => c.name == "present_1"), "btn_buy");
+		UICamera.Tap(buy);
+		UICamera.Tap(buy);
+		Assert.Equal("Present box|This present has already been received.|OK", CloseDialog());
+		Assert.True(EngineLoop.RunUntil(() => box.GetComponentsInChildren<PresentListItem>().Length == 2, 600));
 	}
 
 	[Fact]

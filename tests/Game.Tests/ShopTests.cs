@@ -23,7 +23,7 @@ public class ShopTests : GameTest
 
 	static GameObject Item(int index) { return Shop.GetComponentsInChildren<ShopItem>().First(c => c.name == string.Format("item_{0:0000}", index)).gameObject; }
 
-	/// <summary>Presses the buy button of product index and waits for the result dialog; its texts (title, subtitle, body), then closes it.</summary>
+	/// <summary>Presses the buy button of product index and waits for the result dialog; its texts (title, message, button), then closes it.</summary>
 	static string Buy(int index)
 	{
 		UICamera.Tap(Item(index).transform.Find("btn_buy").gameObject);
@@ -49,7 +49,7 @@ public class ShopTests : GameTest
 		Assert.Equal("Crystals", Label(Item(0).transform, "Label_cost"));
 		Assert.Equal("所持緋水晶 50", Label(Shop.transform.Find("Possession"), "Label_point1"));
 
-		Assert.Equal("Shop|Thank you|You bought Stamina Drink.", Buy(0));
+		Assert.Equal("Shop|You bought Stamina Drink.|OK", Buy(0));
 		Assert.Equal("所持緋水晶 45", Label(Shop.transform.Find("Possession"), "Label_point1"));
 		var p = GameServer.Server.State;
 		Assert.Equal(45, (int)p.Profile["freePoint"]);
@@ -61,15 +61,15 @@ public class ShopTests : GameTest
 	{
 		OpenShop();
 		var p = GameServer.Server.State;
-		Assert.Equal("Shop|Thank you|You bought Training Pill x3.", Buy(1));
-		Assert.Equal("Shop|Cannot buy|You have bought this item as often as allowed.", Buy(1));
+		Assert.Equal("Shop|You bought Training Pill x3.|OK", Buy(1));
+		Assert.Equal("Cannot buy|You have bought this item as often as allowed.|OK", Buy(1));
 		p.List("items").Cast<LitJson.JsonData>().First(x => (string)x["item_id"] == "300001")["num"] = 99;
 		p.Data["shop_bought"]["2"] = 0;
-		Assert.Equal("Shop|Cannot buy|You hold the most of this item.", Buy(1));
+		Assert.Equal("Cannot buy|You hold the most of this item.|OK", Buy(1));
 		p.Profile["maxInventory"] = 2;
-		Assert.Equal("Shop|Cannot buy|Your card box is full.", Buy(2));
+		Assert.Equal("Cannot buy|Your card box is full.|OK", Buy(2));
 		p.Profile["maxInventory"] = 100;
-		Assert.Equal("Shop|Cannot buy|You do not have enough crystals.", Buy(3));
+		Assert.Equal("Cannot buy|You do not have enough crystals.|OK", Buy(3));
 		Assert.Equal(40, (int)p.Profile["freePoint"]);
 		Assert.Equal(2, p.List("monsters").Count);
 		Assert.Equal("所持緋水晶 40", Label(Shop.transform.Find("Possession"), "Label_point1"));
@@ -77,7 +77,7 @@ public class ShopTests : GameTest
 		// A product the server no longer has: no row comes back, and the common error shows.
 		p.Data["shop_products"] = new LitJson.JsonData();
 		p.Data["shop_products"].SetJsonType(LitJson.JsonType.Array);
-		Assert.Equal("通信エラー|エラー|処理できませんでした。", Buy(0));
+		Assert.Equal("通信エラー|処理できませんでした。|OK", Buy(0));
 		Assert.Equal(40, (int)p.Profile["freePoint"]);
 	}
 
@@ -92,9 +92,14 @@ public class ShopTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>() && Products.transform.Find("grid/product_3") != null, 600));
 	}
 
-	static string PayFor(string product)
+	/// <summary>Presses the product (and the age band when the question comes), then closes the dialog.</summary>
+	static string PayFor(string product, string age = null)
 	{
 		UICamera.Tap(Products.transform.Find("grid/" + product).gameObject);
+		if (age != null) {
+			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseConfirmAge>() && LocationEntityBase<PurchaseConfirmAge>.getInstance().transform.Find(age) != null, 600));
+			UICamera.Tap(LocationEntityBase<PurchaseConfirmAge>.getInstance().transform.Find(age).gameObject);
+		}
 		return CloseDialog();
 	}
 
@@ -105,10 +110,12 @@ public class ShopTests : GameTest
 		Assert.Equal("360 crystals", Label(Products.transform.Find("grid/product_2"), "Label_name"));
 		Assert.Equal("600", Label(Products.transform.Find("grid/product_2"), "Label_price"));
 
-		// The store stand-in answers unpaid: the failed dialog, no crystals, no payment counted.
-		Assert.Equal("Purchase|The purchase was not completed.|OK", PayFor("product_2"));
+		// The first payment asks the age first (20 and over: no monthly cap); the store stand-in then answers unpaid:
+		// the failed dialog, no crystals, no payment counted.
+		Purchase.PeriodPaymentPrice = 20000;
+		Assert.Equal("Purchase|The purchase was not completed.|OK", PayFor("product_2", "btn_over20"));
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
-		Assert.Equal(0, Purchase.PeriodPaymentPrice);
+		Assert.Equal(20000, Purchase.PeriodPaymentPrice);
 
 		UICamera.Tap(Products.transform.Find("btn_history").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseHistory>() && LocationEntityBase<PurchaseHistory>.getInstance().GetComponentInChildren<ShopHistoryMenu>() != null, 600));
@@ -136,18 +143,15 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void MonthlyCapByAgeRefusesBeforeTheStoreIsAsked()
+	public void TheAgeAnsweredBeforeTheFirstPaymentPicksTheMonthlyCap()
 	{
 		OpenPurchase();
-		const string failed = "Purchase|The purchase was not completed.|OK";
 		Purchase.PeriodPaymentPrice = 4500;
-		Assert.Equal("Purchase|Your purchases this month (4,500 yen) would pass the monthly limit for your age.|OK", PayFor("product_2"));
-		Assert.Equal(failed, PayFor("product_1"));
-
-		LocationEntityBase<Purchase>.getInstance().SetAge(PaymentControll.SelectAge.over16);
-		Assert.Equal(failed, PayFor("product_2"));
-		Purchase.PeriodPaymentPrice = 6000;
-		Assert.Equal("Purchase|Your purchases this month (6,000 yen) would pass the monthly limit for your age.|OK", PayFor("product_3"));
+		Assert.Equal("Purchase|Your purchases this month (4,500 yen) would pass the monthly limit for your age.|OK", PayFor("product_2", "btn_under16"));
+		Assert.Equal(PaymentControll.SelectAge.under16, LocationEntityBase<Purchase>.getInstance().GetAge());
+		// Answered once: the next payment asks no more.
+		Assert.Equal("Purchase|The purchase was not completed.|OK", PayFor("product_1"));
+		Assert.Null(LocationEntityBase<PurchaseConfirmAge>.getInstance());
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
 	}
 
@@ -173,7 +177,6 @@ public class ShopTests : GameTest
 		Assert.Equal("1ページ", Label(menu, "text_page"));
 		Assert.False(menu.transform.Find("btn_back").gameObject.activeSelf);
 
-		UICamera.Tap(menu.transform.Find("tub_01").gameObject);
 		UICamera.Tap(menu.transform.Find("btn_next").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => rows() == 50, 600));
 		Assert.Equal("2ページ", Label(menu, "text_page"));
@@ -186,6 +189,7 @@ public class ShopTests : GameTest
 		// No paid purchase ever completed: the purchase tab has no rows.
 		UICamera.Tap(menu.transform.Find("tub_02").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("Label_no_history").gameObject.activeSelf, 600));
+		Assert.Equal("No history", Label(menu, "Label_no_history"));
 		Assert.False(menu.transform.Find("scroll_view").gameObject.activeSelf);
 	}
 }
