@@ -44,12 +44,14 @@ public class LLState_Purchase : LLState_Base<Purchase>
 		else RemoveLocation();
 	}
 
-	/// <summary>Removed (closed, or dropped by a footer switch): its screens go with it.</summary>
+	/// <summary>Removed (closed, or dropped by a footer switch): its screens and an open age question go with it.</summary>
 	public override void Close()
 	{
 		foreach (ILocationLoaderOnState state in states)
 			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == state)
 				LocationEntityBase<BackGroundFrame>.RemoveLocation(state);
+		LLState_PurchaseConfirmAge age = LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance<LLState_PurchaseConfirmAge>();
+		if (age != null) LocationEntityBase<BackGroundFrame>.RemoveLocation(age);
 		base.Close();
 	}
 }

@@ -190,8 +190,10 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>()
 			&& LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2") != null, 600));
 
-		// The billing stand-in answers unpaid: no stone comes in; closing the shop brings the continue dialog back.
+		// The age question of the first payment, then the billing stand-in answers unpaid: no stone comes in; closing
+		// the shop brings the continue dialog back.
 		UICamera.Tap(LocationEntityBase<PurchaseSelectProduct>.getInstance().transform.Find("grid/product_2").gameObject);
+		UICamera.Tap(Shows<PurchaseConfirmAge>("btn_over20"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
 		Assert.Equal("The purchase was not completed.", Label(DialogController.getInstance(), "message"));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
