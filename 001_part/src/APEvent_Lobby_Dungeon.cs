@@ -129,6 +129,8 @@ public class APEvent_Lobby_Dungeon : APEvent_Lobby_ChildBase
 
 	void Load_Teamselect(IAPEvent_Lobby_Dungeon from)
 	{
+		// The team select is built for the chosen helper: one built for another helper is dropped first.
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance<LLState_Lobby_DungeonTeamselect>());
 		changeState(typeof(LLState_Lobby_DungeonTeamselect));
 	}
 

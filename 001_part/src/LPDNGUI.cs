@@ -4,9 +4,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// NGUI decorator of a part: sets its label text and button state from the element, and binds
-/// the button to the OnClick of the element's APEvent handler. Also the NGUI event and panel
-/// helpers the screens use.
+/// NGUI decorator of a part: sets its label text and button state from the element, and gives
+/// the part the element's APEvent handler (a click on the part reaches its OnClick as NGUI sends
+/// it). Also the NGUI event and panel helpers the screens use.
 /// </summary>
 public class LPDNGUI : ILoadPrefabsDecorator
 {
@@ -37,10 +37,7 @@ public class LPDNGUI : ILoadPrefabsDecorator
 		}
 		if (!string.IsNullOrEmpty(element.APEvent)) {
 			Type t = Type.GetType(element.APEvent);
-			if (t == null) return;
-			MonoBehaviour handler = (gobj.GetComponent(t) ?? gobj.AddComponent(t)) as MonoBehaviour;
-			if (button == null) button = gobj.GetComponentInChildren<UIButton>();
-			if (button != null) EventDelegate.Add(button.onClick, new EventDelegate(handler, "OnClick"));
+			if (t != null && gobj.GetComponent(t) == null) gobj.AddComponent(t);
 		}
 	}
 

@@ -8,6 +8,15 @@ public class QuestRoot : MonoBehaviour
 {
 	public QuestCooper cooper;
 
+	/// <summary>Joins the view's team select (team_select) to this root, with the helper chosen before it.</summary>
+	void Start()
+	{
+		cooper = APEvent_Lobby_DungeonCoop.Cooper.Count > 0 ? APEvent_Lobby_DungeonCoop.Cooper[0].currentdata as QuestCooper : null;
+		QuestTeamSelect select = transform.Find("team_select").gameObject.AddComponent<QuestTeamSelect>();
+		select.SetReceiver(this);
+		select.SetCooperData(cooper);
+	}
+
 	/// <summary>Starts the quest with that deck.</summary>
 	public void ReqBattleStart(int deckId)
 	{
@@ -15,7 +24,7 @@ public class QuestRoot : MonoBehaviour
 		APEvent_Lobby_Dungeon.StartQuest(cooper);
 	}
 
-	/// <summary>The helper's equipment window opens over the team select.</summary>
+	/// <summary>Told before the team select opens the helper's equipment window beside it; the root has no view to switch.</summary>
 	public void ReqFrienfEq()
 	{
 	}

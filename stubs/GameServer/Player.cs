@@ -489,6 +489,7 @@ namespace GameServer
 				row2["title"] = (string)m["name"];
 				row2["nowHitpoint"] = (int)e["hitpoint"];
 				row2["weaponType"] = (string)m["weapon_type"];
+				row2["weaponType2"] = string.Empty;
 				row2["activeSkillId"] = row2["leaderSkillId"] = row2["addSkill"] = row2["addSkill2"] = row2["addSkill3"] = string.Empty;
 				return row2;
 			}).ToList());

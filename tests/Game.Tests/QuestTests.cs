@@ -6,8 +6,9 @@ using Xunit;
 
 /// <summary>
 /// J04/J05 (quest screen, quest start) from the program's start on the server stand-in: the quest footer shows the quest
-/// screen with the quest states of the stand-in; the team select's confirm starts the chosen stage (start id, stamina,
-/// quest start) and enters the battle state with the deck and the stage's enemies; a refused start goes back.
+/// screen with the quest states of the stand-in; the team select pages the decks and starts the chosen stage with the
+/// deck shown (start id, stamina, quest start) and enters the battle state with the deck, the helper and the stage's
+/// enemies; a refused start goes back.
 /// </summary>
 public class QuestTests : GameTest
 {
@@ -32,16 +33,18 @@ public class QuestTests : GameTest
 		return (LocationEntityBase<T>.getInstance() as Component).GetComponentsInChildren<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
 	}
 
-	/// <summary>By taps from the footer: the first area, its first stage, the first helper; the team select shows.</summary>
-	static void TapToTheTeamSelect()
+	/// <summary>By taps from the footer: the first area, its stage of that row, the first helper; the team select shows.</summary>
+	static Component TapToTheTeamSelect(string row)
 	{
 		EnterQuestScreen();
 		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
-		UICamera.Tap(Parts<Lobby_DungeonSubMenu>("MenuSub_Item")[0]);
+		UICamera.Tap(Parts<Lobby_DungeonSubMenu>(row)[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
 		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
+		EngineLoop.RunFrames(2);
+		return LocationEntityBase<Lobby_DungeonTeamselect>.getInstance() as Component;
 	}
 
 	[Fact]
@@ -52,7 +55,7 @@ public class QuestTests : GameTest
 
 		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
-		GameObject[] stages = Parts<Lobby_DungeonSubMenu>("MenuSub_Item");
+		GameObject[] stages = { Parts<Lobby_DungeonSubMenu>("MenuSub_Item01")[0], Parts<Lobby_DungeonSubMenu>("MenuSub_Item02")[0] };
 		Assert.Equal(new[] { "The first night", "Into the ward" }, stages.Select(r => Label(r.transform, "quest_name")).ToArray());
 		Assert.Equal("必要AP[add8e6] 8[-]", Label(stages[1].transform, "AP"));
 
@@ -61,7 +64,7 @@ public class QuestTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_DungeonSubMenu>(), 600));
 		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[1]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
-		stages = Parts<Lobby_DungeonSubMenu>("MenuSub_Item");
+		stages = Parts<Lobby_DungeonSubMenu>("MenuSub_Item01");
 		Assert.Equal("Night raid", Label(stages.Single().transform, "quest_name"));
 		Assert.Equal("必要AP[add8e6]10[-]", Label(stages[0].transform, "AP"));
 
@@ -74,20 +77,25 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J05_ConfirmStartsTheStageTakesItsStaminaAndEntersTheBattle()
+	public void J05_TheTeamSelectShowsTheDeckAndTheHelperAndItsStartEntersTheBattleWhereTheHelperFights()
 	{
-		TapToTheTeamSelect();
-		UICamera.Tap(Parts<Lobby_DungeonTeamselect>("Teamselect_Item")[0]);
+		// The second stage of the area (1-2): the main deck's cards, the helper's leader, the deck pages.
+		Component select = TapToTheTeamSelect("MenuSub_Item02");
+		Assert.Equal(new[] { "Lv.10", "Lv.5", "Lv.40" }, select.GetComponentsInChildren<UILabel>().Where(l => l.name == "Lv").Select(l => l.text).ToArray());
+		Assert.Equal("1/2", Label(select, "page_num"));
+		UICamera.Tap(GameObject.Find("btn_start"));
 
 		Assert.False(DialogController.IsActiveDialog);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
 			&& LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
-		Assert.Equal(19, (int)GameServer.Server.State.Profile["stamina"]);
+		Assert.Equal(16, (int)GameServer.Server.State.Profile["stamina"]);
 		Assert.Equal(1, (int)GameServer.Server.State.Data["quest"]["instanceId"]);
-		// The battle has the deck's two cards, the helper's leader and the stage's enemy, from the quest start's answer.
-		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll().Keys.OrderBy(k => k).ToArray());
-		Assert.Equal(100003, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
-		Assert.Equal("The first night", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
+		// The deck's two cards, the helper's leader (Player03) and the stage's two enemies fight, from the quest start's answer.
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.EmList.Count == 2, 600));
+		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, LocationEntityBase<Quest>.getInstance().GetComponentsInChildren<AppCharacter>()
+			.Where(c => c.name.StartsWith("Player")).Select(c => c.name).OrderBy(n => n).ToArray());
+		Assert.Equal(100004, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
+		Assert.Equal("Into the ward", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
 	}
 
 	[Fact]
@@ -106,68 +114,70 @@ public class QuestTests : GameTest
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
 	}
 
-	/// <summary>The team select's confirm, on a part that also carries the quest screen's handler (as its view builds it).</summary>
-	static void ConfirmTeam()
-	{
-		var part = new GameObject("Teamselect");
-		part.transform.parent = LocationEntityBase<Lobby_Dungeon>.getInstance().transform;
-		part.AddComponent<APEvent_Lobby_Dungeon>();
-		part.AddComponent<APEvent_Lobby_DungeonTeamselect>();
-		part.SendMessage("Event_Select_Entry");
-	}
-
 	[Fact]
-	public void TeamCostOverTheProfilesMaximumIsRefused()
+	public void TeamCostOverTheProfilesMaximumIsRefusedAndThePagedDeckStarts()
 	{
-		EnterQuestScreen();
-		APEvent_Lobby_Dungeon.current_questsub = Stage("1", "1", 5);
-		APEvent_Lobby_Dungeon.current_deck = 1;
-
-		ParameterUserProfile.OwnerProfile.maxDeckCost = 1;
-		ConfirmTeam();
+		// The main deck costs 18, the second 8: over a maximum of 10 only the first.
+		GameServer.Server.Start();
+		GameServer.Server.State.Profile["maxDeckCost"] = 10;
+		Component select = TapToTheTeamSelect("MenuSub_Item01");
+		UICamera.Tap(GameObject.Find("btn_start"));
 		Assert.True(DialogController.IsActiveDialog);
 		Assert.Equal("The team's cost is over the maximum.", Label(DialogController.getInstance(), "message"));
 		EngineLoop.RunFrames(120);
 		Assert.False(Frame.state is LLState_Quest);
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["startId"]);
+
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(GameObject.Find("btn_arrow_right"));
+		Assert.Equal("Team 2", Label(select, "team_name"));
+		UICamera.Tap(GameObject.Find("btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
+			&& LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+		Assert.Equal(100002, ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll()["Player01"].chrMstID);
 	}
 
-	/// <summary>A sub-quest row of the quest screen (its handler with the stage as its data), tapped.</summary>
-	static void EnterStage(QuestListSub stage)
+	/// <summary>The sub-quest row of area (spot index) tapped on the quest screen: its entry's dialog shows.</summary>
+	static void EnterStage(int area, string row)
 	{
-		APEvent_Lobby_Dungeon.current_quest = new QuestList();
-		var row = new GameObject("MenuSub_Item");
-		row.transform.parent = LocationEntityBase<Lobby_Dungeon>.getInstance().transform;
-		row.AddComponent<APEvent_Lobby_DungeonSubMenu>().currentdata = stage;
-		row.SendMessage("Event_Select_EntryOf_MenuSub_Item");
+		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[area]);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>() && Parts<Lobby_DungeonSubMenu>(row).Length > 0, 600));
+		UICamera.Tap(Parts<Lobby_DungeonSubMenu>(row)[0]);
 		Assert.True(DialogController.IsActiveDialog);
 	}
 
 	[Fact]
 	public void EnteringAStageChecksTheUnitBoxTheMaximumAndTheStamina()
 	{
+		// Stamina 3 of 9: stage 1-1 costs 5, stage 2-1 10.
+		GameServer.Server.Start();
+		GameServer.Server.State.Profile["stamina"] = 3;
+		GameServer.Server.State.Profile["maxStamina"] = 9;
 		EnterQuestScreen();
 		var dialog = DialogController.getInstance();
 
-		// A cost over the maximum stamina (30) can never be paid.
-		EnterStage(Stage("1", "1", 31));
-		Assert.Equal("This stage costs more stamina than your maximum.", Label(dialog, "message"));
-		UICamera.Tap(dialog.button(DialogController.selector.submit));
-		EngineLoop.RunFrames(30);
-
-		// A cost over the stamina (24) offers the recovery, which refills it from the stones.
-		EnterStage(Stage("1", "1", 25));
+		// A cost over the stamina offers the recovery, which refills it from the stones.
+		EnterStage(0, "MenuSub_Item01");
 		Assert.Equal("Not enough stamina. Recover it with a stone?", Label(dialog, "message"));
 		UICamera.Tap(dialog.button(DialogController.selector.yes));
-		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stamina") == "30/30", 600));
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stamina") == "9/9", 600));
 		Assert.Equal(49, (int)GameServer.Server.State.Profile["freePoint"]);
 		EngineLoop.RunFrames(30);
 		UICamera.Tap(dialog.button(DialogController.selector.submit));
 		EngineLoop.RunFrames(30);
 
+		// A cost over the maximum stamina can never be paid.
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => !Shown<LLState_Lobby_DungeonSubMenu>(), 600));
+		EnterStage(1, "MenuSub_Item01");
+		Assert.Equal("This stage costs more stamina than your maximum.", Label(dialog, "message"));
+		UICamera.Tap(dialog.button(DialogController.selector.submit));
+		EngineLoop.RunFrames(30);
+
 		// More cards than the unit box holds: to the unit box first.
 		ParameterUserProfile.OwnerProfile.maxInventory = 1;
-		EnterStage(Stage("1", "1", 5));
+		UICamera.Tap(Parts<Lobby_DungeonSubMenu>("MenuSub_Item01")[0]);
 		Assert.Equal("The unit box is full. Sell or combine units first.", Label(dialog, "message"));
 	}
 
