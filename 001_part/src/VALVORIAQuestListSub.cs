@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Builds the sub-quests of the area chosen on the quest screen (APEvent_Lobby_Dungeon.current_quest): one copy of
 /// the row template per stage of the QuestListSub table on that map, named by its part (MenuSub_Item01), its
-/// APEvent_Lobby_DungeonSubMenu holding the stage. The row's parts are handed to it (SetTarget_QuestListSub, with their telegrams) and its tap enters the stage.
+/// APEvent_Lobby_DungeonSubMenu holding the stage. The row's parts are handed to it (SetTarget_QuestListSub, with
+/// their telegrams) and its tap enters the stage.
 /// A row template of the coop screens (an IAPEvent_Lobby_Coop) gets the coop quests (APEvent_Lobby_CoopMenu) or the coop
 /// sub-quests of APEvent_Lobby_Coop.current_quest instead, loaded by the coop matching screen.
 /// </summary>
