@@ -69,7 +69,7 @@ public class FriendItemBase : UIControllBase
 			if (Label_name != null) Label_name.text = player.nickname;
 			if (Label_level != null) Label_level.text = player.level.ToString();
 			if (Label_login != null) Label_login.text = player.timeAgoString;
-			if (uiCardControll != null) uiCardControll.trnMonster = player.inventoryLeader;
+			if (uiCardControll != null) uiCardControll.monsterJoin = new MonsterJoin() { mst = ISettingGetter<LitJson.JsonData, MstMonster>.table(player.inventoryLeader.mstId), trn = player.inventoryLeader };
 		}
 		if (btn_accept != null) NGUITools.SetActive(btn_accept, isRequest);
 		if (btn_refuse != null) NGUITools.SetActive(btn_refuse, isRequest);

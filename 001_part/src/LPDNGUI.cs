@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// NGUI decorator of a part: sets its label text and button state from the element, and binds
+/// NGUI decorator of a part: sets its label text, button state and tab toggle from the element, and binds
 /// the button to the OnClick of the element's APEvent handler. Also the NGUI event and panel
 /// helpers the screens use.
 /// </summary>
@@ -34,6 +34,16 @@ public class LPDNGUI : ILoadPrefabsDecorator
 		if (!string.IsNullOrEmpty(element.UIButton_isEnabled)) {
 			button = gobj.GetComponentInChildren<UIButton>();
 			if (button != null) button.isEnabled = bool.Parse(element.UIButton_isEnabled);
+		}
+		UIToggle toggle = gobj.GetComponent<UIToggle>();
+		if (toggle != null && !string.IsNullOrEmpty(element.UIToggle_group)) toggle.group = int.Parse(element.UIToggle_group);
+		if (toggle != null && !string.IsNullOrEmpty(element.UIToggle_startsActive)) toggle.startsActive = bool.Parse(element.UIToggle_startsActive);
+		if (!string.IsNullOrEmpty(element.UIToggledObjects_activate)) {
+			UIToggledObjects toggled = gobj.GetComponent<UIToggledObjects>() ?? gobj.AddComponent<UIToggledObjects>();
+			foreach (string name in element.UIToggledObjects_activate.Split(',')) {
+				Transform page = gobj.transform.parent != null ? gobj.transform.parent.Find(name) : null;
+				if (page != null) toggled.activate.Add(page.gameObject);
+			}
 		}
 		if (!string.IsNullOrEmpty(element.APEvent)) {
 			Type t = Type.GetType(element.APEvent);

@@ -2,7 +2,7 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// Season record panel; only the current-period labels are filled, from PvpSurvivalTop.
+/// Season record panel: the current period's labels and, on the second tab, the totals, from PvpSurvivalTop.
 /// </summary>
 public class Pvp24RecordPlayer : UIControllBase
 {
@@ -53,11 +53,21 @@ public class Pvp24RecordPlayer : UIControllBase
             if (kos_text != null) { kos_text.text = string.Format("{0}戦　{1}勝 {2}敗", info.wonCount + info.lostCount, info.wonCount, info.lostCount); }
             if (medal_count_text != null) { medal_count_text.text = string.Format("{0}種類", info.distinctHonorCount); }
         }
+        // The second tab's record: the bests and sums of all months.
+        if (_pvpSurvivalTop != null && _pvpSurvivalTop.rankingInfo != null && _pvpSurvivalTop.rankingInfo.totalInfo != null)
+        {
+            Pvp24TotalInfo total = JsonMapper.ToObject<Pvp24TotalInfo>(_pvpSurvivalTop.rankingInfo.totalInfo.ToJson());
+            if (total_ranking_points_text != null) { total_ranking_points_text.text = string.Format("{0}P", total.mostMonthlyPoint); }
+            if (total_ranking_text != null) { total_ranking_text.text = string.Format("{0}位", total.mostRank); }
+            if (total_kos_text != null) { total_kos_text.text = string.Format("{0}戦　{1}勝 {2}敗", total.totalWonCount + total.totalLostCount, total.totalWonCount, total.totalLostCount); }
+            if (total_medal_count_text != null) { total_medal_count_text.text = string.Format("{0}種類", total.totalDistinctHonorCount); }
+            if (all_ranking_points_text != null) { all_ranking_points_text.text = string.Format("{0}P", total.totalPoint); }
+        }
     }
 
 
     /// <summary>
-    /// The two tabs only play a sound; they switch no content here.
+    /// The two tabs only play a sound; their toggles switch the pages (text_01, text_02) in the view.
     /// </summary>
     private void OnTub()
     {

@@ -5,8 +5,8 @@ using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// Team select screen for the special battle; it reuses the quest team select layout, hides the
-/// friend slot and starts the battle through Pvp24Root.
+/// Team select screen for the special battle; it reuses the quest team select layout, shows the
+/// chosen helper in the friend slot and starts the battle through Pvp24Root.
 /// </summary>
 public class Pvp24TeamSelect : QuestTeamSelectMenuRoot
 {
@@ -29,7 +29,7 @@ public class Pvp24TeamSelect : QuestTeamSelectMenuRoot
 	}
 
 	/// <summary>
-	/// The cooper is only stored here; the deck shown always comes from the player's own deck list.
+	/// The cooper fills the friend slot; the deck shown always comes from the player's own deck list.
 	/// </summary>
 	public void SetCooperData(QuestCooper cooper)
 	{
@@ -82,16 +82,16 @@ public class Pvp24TeamSelect : QuestTeamSelectMenuRoot
 			this.friendBgObj = transform.gameObject;
 		}
 
-		// The friend slot, friend skill and friend background are hidden because this battle is
-		// started without a helper; each object is optional in the layout.
+		// The friend slot, friend skill and friend background show the chosen helper, who goes into
+		// the battle, and are hidden without one; each object is optional in the layout.
 		if (this.friendObj != null){
-			NGUITools.SetActive(this.friendObj, false);
+			NGUITools.SetActive(this.friendObj, this.quest_cooper != null);
 		}
 		if (this.friendSkillObj != null){
-			NGUITools.SetActive(this.friendSkillObj, false);
+			NGUITools.SetActive(this.friendSkillObj, this.quest_cooper != null);
 		}
 		if (this.friendBgObj != null){
-			NGUITools.SetActive(this.friendBgObj, false);
+			NGUITools.SetActive(this.friendBgObj, this.quest_cooper != null);
 		}
 	}
 

@@ -186,10 +186,10 @@ public class PvpQuestRoot : UIControllBase
 		{
 			// 地域制圧中
 			case (int)PvpDistrictProgressType.STAGE:
-				// A district being taken goes straight to the box and stamina checks, with no
-				// rival chosen. Progress types not listed here do nothing.
+				// A district being taken lists its rivals; the chosen one goes on to the box and
+				// stamina checks. Progress types not listed here do nothing.
 				this.pvpQuestList.SetParam(data);
-				this.ReqProgressBattle(data, null);
+				this.ReqGetPvpDistrictRivals();
 				break;
 			// ボス登校
 			case (int)PvpDistrictProgressType.BOSS_this_NOT_CERTIFY:
@@ -286,14 +286,14 @@ public class PvpQuestRoot : UIControllBase
 		}
 
 		
-		// A stage battle passes no quest id and uses the current district timer id.
+		// A stage battle passes no quest id but the chosen rival, and uses the current district timer id.
 		if (battlemode == -1)
 		{
 			// ステージの場合
 			System.Action statemachineAction = () => {};	// ** ダミー
 			BackGroundFrame.additive_state = new LLState_QuestCheck(this.battleDistrictData.districtId, PvpDistrictListGetter.GetData().currentDistrictTimerId.ToString()
 			                                                        , this.battleDistrictData.number, this.battleCooper, this.battleDistrictData.name, deckIndex
-			                                                        , string.Empty, string.Empty
+			                                                        , this.battleRivaldata.gameuserId, string.Empty
 			                                                       , statemachineAction);
 		}
 		else

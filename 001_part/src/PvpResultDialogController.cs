@@ -17,7 +17,7 @@ public class PvpResultDialogController : MonoBehaviour
 		QuestEndResult result = SystemBase<QuestManager>.Instance.getQuestResult();
 		foreach (UILabel label in GetComponentsInChildren<UILabel>(true))
 		{
-			if (label.name == "exp_num") label.text = result.status.exp.ToString();
+			if (label.name == "exp_num") label.text = (result.status.exp - (int)SystemBase<QuestManager>.Instance.mQuestCheckTelegram.profile.exp).ToString();
 			if (label.name == "money_num") label.text = result.status.money.ToString();
 		}
 		// Its OK button closes it.

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The attributes every prefab element may carry: what to make (resource, assetbundle, find),
 /// where (name, position, rotation, scale, layer, tag), how to dress it (decorat, Component, SendMessage,
-/// UIButtonMessage, UILabel, UISprite_Color, APEvent, UIButton_isEnabled).
+/// UIButtonMessage, UILabel, UISprite_Color, APEvent, UIButton_isEnabled, UIToggle_*, UIToggledObjects_activate).
 /// </summary>
 public class UriElementBase
 {
@@ -42,6 +42,10 @@ public class UriElementBase
 
 	public string APEvent { get; set; }
 	public string UIButton_isEnabled { get; set; }
+	/// <summary>A tab's UIToggle: its group and whether it starts on; UIToggledObjects_activate names the siblings it shows while on.</summary>
+	public string UIToggle_group { get; set; }
+	public string UIToggle_startsActive { get; set; }
+	public string UIToggledObjects_activate { get; set; }
 	public string UILabel { get; set; }
 	public string UISprite_Color { get; set; }
 	public string CutinID { get; set; }

@@ -113,7 +113,8 @@ public class VALVORIADefault : ILoadPrefabsDecorator
 			Type t = findType(name.Trim());
 			if (t != null && newpref.GetComponent(t) == null) newpref.AddComponent(t);
 		}
-		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent)) {
+		if (!string.IsNullOrEmpty(element.UILabel) || !string.IsNullOrEmpty(element.UIButton_isEnabled) || !string.IsNullOrEmpty(element.APEvent)
+			|| !string.IsNullOrEmpty(element.UIToggle_group) || !string.IsNullOrEmpty(element.UIToggle_startsActive) || !string.IsNullOrEmpty(element.UIToggledObjects_activate)) {
 			new LPDNGUI().Ready(parent_transform, element).Execute(newpref);
 		}
 		if (!string.IsNullOrEmpty(element.UISprite_Color)) {

@@ -1613,7 +1613,7 @@ namespace GameServer
 				}
 			}
 			row["completionDialogFlag"] = false;
-			row["districtList"] = JsonMapper.ToObject(pvp["districts"].ToJson());
+			row["districtList"] = pvp["districts"];
 			pvp["dialog"] = null;
 			pvp["bossArrival"] = null;
 			return row;
@@ -1869,6 +1869,17 @@ namespace GameServer
 			var month = new DateTime(Jst.Year, Jst.Month, 1).AddMonths(1).AddSeconds(-1);
 			period["deadlineDate"] = Date(month);
 			info["currentPeriodInfo"] = period;
+			// the record of all months: the stand-in keeps this month's wins and losses and both months' points
+			var total = new JsonData();
+			int preRank = SurvivalRank(p, "ranking_pre", (int)s["point_pre"]);
+			total["mostMonthlyPoint"] = Math.Max(point, (int)s["point_pre"]);
+			total["mostRank"] = rank == 0 || preRank == 0 ? Math.Max(rank, preRank) : Math.Min(rank, preRank);
+			total["mostConsecutiveWon"] = (int)s["streak"];
+			total["totalWonCount"] = (int)s["won"];
+			total["totalLostCount"] = (int)s["lost"];
+			total["totalDistinctHonorCount"] = p.Profile["honorIdList"].Count;
+			total["totalPoint"] = (int)s["total"];
+			info["totalInfo"] = total;
 			row["rankingInfo"] = info;
 			row["dialogFlag"] = s["dialogs"].Count > 0;
 			row["dialogList"] = JsonMapper.ToObject(s["dialogs"].ToJson());
