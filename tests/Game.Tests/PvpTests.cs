@@ -38,11 +38,12 @@ public class PvpTests : GameTest
 	}
 
 	/// <summary>A helper of the list and the team's start: the battle's quest check runs, the battle state is entered.</summary>
-	static QuestCheckTelegram StartBattle(Component screen)
+	static QuestCheckTelegram StartBattle(Component screen, bool helperShown = false)
 	{
 		Assert.Equal("Mentor", ActiveLabel(screen, "item_0000/name"));
 		UICamera.Tap(Active(screen, "item_0000/btn"));
 		EngineLoop.RunFrames(30);
+		if (helperShown) Assert.Equal("Lv.40", ActiveLabel(screen, "friend/Lv"));
 		UICamera.Tap(Active(screen, "btn_start"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 1200), "battle state");
 		return SystemBase<QuestManager>.Instance.mQuestCheckTelegram;
@@ -111,9 +112,15 @@ public class PvpTests : GameTest
 		Assert.DoesNotContain(map.GetComponentsInChildren<Transform>(false), t => t.name == "spot_03");
 		Assert.Equal("0", ActiveLabel(map, "suppression_number"));
 
+		// The district's rivals: the one chosen is fought.
 		UICamera.Tap(Active(map, "spot_01/spot"));
-		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<PvpQuestListItem>(false).Length == 4, 600));
+		Assert.Equal("Rival", ActiveLabel(map, "item_0000/list_name"));
+		UICamera.Tap(Active(map, "item_0000"));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<PvpFriendListItem>(false).Length > 0, 600));
+		Assert.Equal("Lv.40", ActiveLabel(map, "UI_parts_card/Lv"));
 		QuestCheckTelegram telegram = StartBattle(map);
+		Assert.Contains("rival_gameuser_id=200000001", GameServer.Server.Log.Last(l => l.StartsWith("PvpQuestStart")));
 		Assert.Equal(Define.eGameMode.Pvp23Ghost, telegram.gamemode);
 		Assert.Equal("1", telegram.districtIndex);
 		Assert.Equal(2, Bp);
@@ -123,13 +130,22 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
 		Assert.Equal(200, PvpQuestEndGetter.GetAll().Values.First().status.money);
 		Assert.Equal("200", ActiveLabel(LocationEntityBase<PvpResult>.getInstance(), "money_num"));
+		Assert.Equal("0", ActiveLabel(LocationEntityBase<PvpResult>.getInstance(), "exp_num"));
 		JsonData district = State("pvp")["districts"][0];
 		Assert.Equal(3, (int)district["userProgress"]);
 		Assert.Equal(1, (int)district["userProgressType"]);
 
-		// The result's OK ends the quest and goes back to the lobby.
+		// The result's OK ends the quest and goes back to the lobby; the map then offers district 1's boss.
 		UICamera.Tap(Active(LocationEntityBase<PvpResult>.getInstance(), "ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
+		EngineLoop.RunFrames(600);
+		map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		UICamera.Tap(Active(map, "spot_01/spot"));
+		EngineLoop.RunFrames(10);
+		Assert.Equal("1区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
+		Assert.Equal("Lv.50", ActiveLabel(map, "boss(Clone)/recommend_Lv_text"));
 	}
 
 	[Fact]
@@ -172,9 +188,11 @@ public class PvpTests : GameTest
 		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
 
 		UICamera.Tap(Active(map, "spot_01/spot"));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<PvpQuestListItem>(false).Length > 0, 600));
+		UICamera.Tap(Active(map, "item_0000"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
-		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<PvpFriendListItem>(false).Length > 0, 600));
 		Assert.Equal(5, Bp);
 		Assert.Equal(49, (int)GameServer.Server.State.Profile["freePoint"]);
 		Assert.Equal(5, ParameterUserProfile.OwnerProfile.pvpStamina);
@@ -229,16 +247,18 @@ public class PvpTests : GameTest
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 
-		// The prize list of the month's points.
-		UICamera.Tap(Active(menu, "tub_02"));
+		// The prize list of the first tab (ranks), then the record's second tab (all months).
 		UICamera.Tap(Active(menu, "btn_prize"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
+		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
+		UICamera.Tap(Active(menu, "record(Clone)/tub_02"));
+		Assert.Equal("820P", ActiveLabel(menu, "text_02/all_ranking_points_text"));
 
 		UICamera.Tap(Active(menu, "btn_start"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
-		QuestCheckTelegram telegram = StartBattle(menu);
+		QuestCheckTelegram telegram = StartBattle(menu, true);
 		Assert.Equal(Define.eGameMode.Pvp24Ghost, telegram.gamemode);
 		Assert.Equal(7, telegram.ranking_id);
 		Assert.Equal(2, Bp);
