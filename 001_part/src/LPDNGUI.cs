@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// NGUI decorator of a part: sets its label text, button state and toggle's starting state from the element, and gives
+/// NGUI decorator of a part: sets its label text, button state and tab toggle from the element, and gives
 /// the part the element's APEvent handler (a click on the part reaches its OnClick as NGUI sends
 /// it). Also the NGUI event and panel helpers the screens use.
 /// </summary>
@@ -35,9 +35,15 @@ public class LPDNGUI : ILoadPrefabsDecorator
 			button = gobj.GetComponentInChildren<UIButton>(true);
 			if (button != null) button.isEnabled = bool.Parse(element.UIButton_isEnabled);
 		}
-		if (!string.IsNullOrEmpty(element.UIToggle)) {
-			UIToggle toggle = gobj.GetComponentInChildren<UIToggle>(true);
-			if (toggle != null) toggle.startsActive = bool.Parse(element.UIToggle);
+		UIToggle toggle = gobj.GetComponent<UIToggle>();
+		if (toggle != null && !string.IsNullOrEmpty(element.UIToggle_group)) toggle.group = int.Parse(element.UIToggle_group);
+		if (toggle != null && !string.IsNullOrEmpty(element.UIToggle_startsActive)) toggle.startsActive = bool.Parse(element.UIToggle_startsActive);
+		if (!string.IsNullOrEmpty(element.UIToggledObjects_activate)) {
+			UIToggledObjects toggled = gobj.GetComponent<UIToggledObjects>() ?? gobj.AddComponent<UIToggledObjects>();
+			foreach (string name in element.UIToggledObjects_activate.Split(',')) {
+				Transform page = gobj.transform.parent != null ? gobj.transform.parent.Find(name) : null;
+				if (page != null) toggled.activate.Add(page.gameObject);
+			}
 		}
 		if (!string.IsNullOrEmpty(element.APEvent)) {
 			Type t = Type.GetType(element.APEvent);
