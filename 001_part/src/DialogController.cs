@@ -123,8 +123,8 @@ public partial class DialogController : MonoBehaviour
 			d.label(b.transform).text = c.text;
 			UIButton ub = b.GetComponent<UIButton>() ?? b.AddComponent<UIButton>();
 			selector pressed = s;
-			ub.onClick.Clear();
-			EventDelegate.Add(ub.onClick, () => d.press(pressed));
+			// Wired once: a press runs the action shown then, and a dialog opened by it waits for its own press.
+			if (ub.onClick.Count == 0) EventDelegate.Add(ub.onClick, () => d.press(pressed));
 		}
 		Debug.Log("Dialog: {0} / {1} [{2}]", d.label(d.part("title")).text, d.label(d.part("message")).text, string.Join(",", d.callbacks.Keys));
 	}

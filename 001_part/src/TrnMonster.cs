@@ -41,15 +41,31 @@ public class TrnMonster : ISetting
 	public int chara_element { get; set; }
 	public string skillId { get; set; }
 	public int skillLevel { get; set; }
-	public string active_s_id { get; set; }
-	public int active_s_lv { get; set; }
-	public string leader_s_id { get; set; }
+	string activeSkill, leaderSkill;
+	/// <summary>The card's skills; a card the client makes from its master (a drawn card, a prize) has the master's at level 1, as a new card of the server.</summary>
+	public string active_s_id { get { return activeSkill ?? (master() != null ? master().chara_sp_s_id : null); } set { activeSkill = value; } }
+	public int active_s_lv { get; set; } = 1;
+	public string leader_s_id
+	{
+		get
+		{
+			string leader = leaderSkill ?? (master() != null ? master().chara_leader_s_id : null);
+			return string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
+		}
+		set { leaderSkill = value; }
+	}
 	public int weaponType { get; set; }
 	public int weaponType2 { get; set; }
 	public int price { get; set; }
 	public bool locked { get; set; }
 	public bool autoCombineLock { get; set; }
 	public bool isNew { get; set; }
+
+	MstMonster master()
+	{
+		MstMonster mst;
+		return mstId != null && ISettingGetter<JsonData, MstMonster>.GetAll().TryGetValue(mstId, out mst) ? mst : null;
+	}
 }
 
 /// <summary>

@@ -48,10 +48,13 @@ public class GachaTests : GameTest
 			EngineLoop.Tap(new Vector3(10f, 10f, 0f));
 			GachaResult result = Object.FindObjectOfType<GachaResult>();
 			detail = result != null && result.cardDetailRoot != null ? result.cardDetailRoot.GetComponentInChildren<CardDetailBase>() : null;
-			return detail != null && detail.gameObject.activeInHierarchy && (detail.monsterJoin != null || detail.equipJoin != null);
+			return detail != null && detail.gameObject.activeInHierarchy && detail.monsterJoin != null;
 		}, 1200));
 		EngineLoop.RunFrames(10);
-		return detail.monsterJoin != null ? detail.monsterJoin.mst.index.ToString() : detail.equipJoin.mst.index.ToString();
+		// The card as the card box shows it.
+		Assert.Equal(detail.monsterJoin.mst.name, Label(detail, "name"));
+		Assert.Equal("Lv.1", Label(detail, "active_skill_Lv"));
+		return detail.monsterJoin.mst.index.ToString();
 	}
 
 	[Fact]
@@ -81,8 +84,13 @@ public class GachaTests : GameTest
 		Assert.Equal(box.Append(first).Append(second).OrderBy(c => c), Box().OrderBy(c => c));
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["freePoint"]);
 
+		// One more with too few crystals offers the stone shop and waits for the answer.
 		UICamera.Tap(Part("btn_back"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Press(DialogController.selector.yes);
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog && DialogText("message") == "You have too few crystals. Buy some?", 60));
+		EngineLoop.RunFrames(30);
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Purchase>());
 		Press(DialogController.selector.no);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Gasha>() && Frame.getAdditionStateInstance<LLState_Lobby_GachaResult>() == null && !Menu.lotteryButtonOn, 600));
 		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stone") == "0", 600));
@@ -93,10 +101,10 @@ public class GachaTests : GameTest
 		GachaTopDetail prizes = LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<GachaTopDetail>();
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<WebViewObject>() != null, 600));
 		Assert.Contains("gacha_detail.html", LocationEntityBase<Lobby_GachaDetail>.getInstance().GetComponentInChildren<WebViewObject>().url);
-		Assert.True(EngineLoop.RunUntil(() => prizes.transform.Find("grid").childCount == 5, 600));
+		Assert.True(EngineLoop.RunUntil(() => prizes.transform.Find("grid").childCount == 4, 600));
 		Assert.Equal("Premium Gacha", Label(prizes, "Label_title"));
-		Assert.Equal(new[] { "Yuna", "Kiri", "Ayame", "" }, prizes.transform.Find("grid").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_name").Select(c => c.text));
-		Assert.Equal(new[] { "25.00 %", "25.00 %", "50.00 %" }, prizes.transform.Find("grid_probability").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_probability").Select(c => c.text));
+		Assert.Equal(new[] { "Yuna", "Kiri", "Ayame" }, prizes.transform.Find("grid").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_name").Select(c => c.text));
+		Assert.Equal(new[] { "33.33 %", "33.33 %", "33.33 %" }, prizes.transform.Find("grid_probability").GetComponentsInChildren<UILabel>().Where(c => c.name == "Label_probability").Select(c => c.text));
 	}
 
 	/// <summary>Home and back to the gacha screen (the footer takes a tap each 0.5 s); the screen asks the list again.</summary>
@@ -175,7 +183,7 @@ public class GachaTests : GameTest
 			return DialogController.IsActiveDialog;
 		}, 1200));
 		UICardControll[] cards = Object.FindObjectOfType<GachaResult>().GetComponentInChildren<GachaResultList>().transform.Find("grid").GetComponentsInChildren<UICardControll>();
-		string[] drawn = cards.Select(c => c.monsterJoin != null ? c.monsterJoin.mst.index.ToString() : c.equipJoin.mst.index.ToString()).ToArray();
+		string[] drawn = cards.Select(c => c.monsterJoin.mst.index.ToString()).ToArray();
 		Assert.Equal(2, drawn.Length);
 		Assert.Equal(box.Concat(drawn).OrderBy(c => c), Box().OrderBy(c => c));
 		Press(DialogController.selector.no);
