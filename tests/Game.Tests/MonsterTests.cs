@@ -153,6 +153,7 @@ public class MonsterTests : GameTest
 		Lobby_MonsterHensei screen = OpenHensei();
 		MonsterHenseiListCostMenu cost = screen.GetComponentInChildren<MonsterHenseiListCostMenu>();
 		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
+		Assert.Equal("Team 1", Label(screen, "text_team"));
 		Assert.Equal("18/65", Label(cost, "cost_Label"));
 		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
 		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 on her curve flat_3).
@@ -173,6 +174,7 @@ public class MonsterTests : GameTest
 		// The next team becomes the main one.
 		UICamera.Tap(Named(screen, "arrow_right"));
 		EngineLoop.RunFrames(5);
+		Assert.Equal("Team 2", Label(screen, "text_team"));
 		UICamera.Tap(Named(screen, "btn_main"));
 		Assert.True(EngineLoop.RunUntil(() => (int)GameServer.Server.State.Profile["mainDeckId"] == 2, 600));
 
