@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Strengthening's result: the base's name, its new level and exp, read from the reloaded owned cards;
 /// the awake ability of its awake count (reached when a material of its awake key awoke it) opens in
-/// the ability popup. "btn_ok" (or the back key, by
-/// OnOk) goes back to the base choice.
+/// the ability popup (its "btn_center" closes it). "btn_ok" (or the back key, by OnOk) goes back to the base
+/// choice, with the header and footer.
 /// </summary>
 public class MonsterStrengtheningResult : UIControllBase
 {
@@ -34,6 +34,7 @@ public class MonsterStrengtheningResult : UIControllBase
 		obj.name = "AbilityPopup";
 		SetParent(obj, gameObject);
 		abilityPopup = obj.AddComponent<MonsterStrengtheningAbilityDialog>();
+		abilityPopup.SetCloseAction(() => abilityPopup.SetView(false));
 		abilityPopup.SetView(false);
 	}
 
@@ -48,8 +49,9 @@ public class MonsterStrengtheningResult : UIControllBase
 		List<Awake_data> reached = AwakeDataGetter.GetList(mj.mst.index)
 			.Where(c => c.need_awake_number == mj.trn.awakeCount).ToList();
 		if (abilityPopup != null && 0 < reached.Count) {
-			abilityPopup.SetParam(reached);
+			// Shown first: its rows wake (and find their labels) only in an active popup.
 			abilityPopup.SetView(true);
+			abilityPopup.SetParam(reached);
 		}
 	}
 
@@ -71,6 +73,10 @@ public class MonsterStrengtheningResult : UIControllBase
 	{
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
 		if (abilityPopup != null) abilityPopup.SetView(false);
+		// The drama and the result hid the header and footer; the base choice shows them.
+		ParameterUserProfile.SetVisibilty(true);
+		LobbyFooterButtonController.SetVisibilty(true);
+		LobbyFooterPartsController.SetVisibilty(true);
 		strengtheningRoot.SendMessage("GoToCardList");
 	}
 

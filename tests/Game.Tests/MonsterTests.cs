@@ -249,7 +249,16 @@ public class MonsterTests : GameTest
 		Assert.Equal("Ayame", Label(result, "name_Label"));
 		Assert.Equal("118", Label(result, "exp_Label"));
 		Assert.Equal("2", Label(result, "level_Label"));
-		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
+		MonsterStrengtheningAbilityDialog ability = result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>();
+		Assert.Equal("HP +100", Label(ability.GetComponentInChildren<MonsterStrengtheningAbilityItem>(), "ability_text"));
+		Assert.False(ParameterUserProfile.instance.gameObject.activeInHierarchy);
+
+		// The popup closes; OK goes back to the base choice with the header and footer.
+		UICamera.Tap(Named(ability, "btn_center"));
+		Assert.False(ability.gameObject.activeSelf);
+		UICamera.Tap(Named(result, "btn_ok"));
+		EngineLoop.RunFrames(5);
+		Assert.True(list.gameObject.activeInHierarchy && ParameterUserProfile.instance.gameObject.activeInHierarchy && Part("footer_button_01").activeInHierarchy);
 	}
 
 	[Fact]
