@@ -169,6 +169,7 @@ public class MonsterTests : GameTest
 		Lobby_MonsterHensei screen = OpenHensei();
 		MonsterHenseiListCostMenu cost = screen.GetComponentInChildren<MonsterHenseiListCostMenu>();
 		// Team 1: Ayame (10) and Renji (8) of the profile's 65.
+		Assert.Equal("Team 1", Label(screen, "text_team"));
 		Assert.Equal("18/65", Label(cost, "cost_Label"));
 		Assert.Equal("Lv.10", Label(Member(screen, "leader").transform, "Lv"));
 		// Her attack and HP, as the server reckons them for her level (master 450-1800 and 1100-4500 on her curve flat_3).
@@ -189,6 +190,7 @@ public class MonsterTests : GameTest
 		// The next team becomes the main one.
 		UICamera.Tap(Named(screen, "arrow_right"));
 		EngineLoop.RunFrames(5);
+		Assert.Equal("Team 2", Label(screen, "text_team"));
 		UICamera.Tap(Named(screen, "btn_main"));
 		Assert.True(EngineLoop.RunUntil(() => (int)GameServer.Server.State.Profile["mainDeckId"] == 2, 600));
 
@@ -263,7 +265,16 @@ public class MonsterTests : GameTest
 		Assert.Equal("Ayame", Label(result, "name_Label"));
 		Assert.Equal("118", Label(result, "exp_Label"));
 		Assert.Equal("2", Label(result, "level_Label"));
-		Assert.True(result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>() != null);
+		MonsterStrengtheningAbilityDialog ability = result.GetComponentInChildren<MonsterStrengtheningAbilityDialog>();
+		Assert.Equal("HP +100", Label(ability.GetComponentInChildren<MonsterStrengtheningAbilityItem>(), "ability_text"));
+		Assert.False(ParameterUserProfile.instance.gameObject.activeInHierarchy);
+
+		// The popup closes; OK goes back to the base choice with the header and footer.
+		UICamera.Tap(Named(ability, "btn_center"));
+		Assert.False(ability.gameObject.activeSelf);
+		UICamera.Tap(Named(result, "btn_ok"));
+		EngineLoop.RunFrames(5);
+		Assert.True(list.gameObject.activeInHierarchy && ParameterUserProfile.instance.gameObject.activeInHierarchy && Part("footer_button_01").activeInHierarchy);
 	}
 
 	[Fact]
