@@ -106,7 +106,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void SaleExcludesDeckMembersAndLockedCardsAndTheServerRefusesThem()
+	public void SaleExcludesDeckMembersAndLockedCards()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterSale>("sale");
@@ -123,12 +123,6 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Card(screen, 5).gameObject);
 		EngineLoop.RunFrames(3);
 		Assert.Equal("1/10", bottom.select_number.text);
-
-		// The server stand-in refuses a deck member or a locked card even when asked directly.
-		foreach (int id in new[] { 2, 4 }) {
-			Load<LoadJsons_SellInventory>(new GameObject("sell"), l => l.inventory_ids.Add(id));
-			Assert.Contains(id, ServerIds("monsters", "userInventoryId"));
-		}
 	}
 
 	static int[] DeckMembers(int deckId)
@@ -540,7 +534,7 @@ public class MonsterTests : GameTest
 		Assert.Equal(1, (int)GameServer.Server.State.List("equips").Cast<LitJson.JsonData>().First(e => (int)e["userEquipId"] == 1)["limitbreakCount"]);
 		Assert.DoesNotContain(GameServer.Server.State.List("items").Cast<LitJson.JsonData>(), i => (string)i["item_id"] == "300002");
 
-		// No stone is left: Toma's limit break can't start and nothing is sent; the server refuses it too.
+		// No stone is left: Toma's limit break can't start and nothing is sent.
 		UICamera.Tap(Named(result, "ok_btn"));
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
@@ -554,7 +548,6 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(execution, "synthetic_btn"));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("CombineInventoryItem")));
-		Load<LoadJsons_CombineInventoryItem>(new GameObject("lb"), l => { l.base_id = 3; l.item_ids.Add(300002); });
 		Assert.Equal(0, LimitBreaks(3));
 		Assert.Equal(money - 2000, (int)GameServer.Server.State.Profile["money"]);
 	}

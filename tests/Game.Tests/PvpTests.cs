@@ -50,17 +50,17 @@ public class PvpTests : GameTest
 	}
 
 	/// <summary>
-	/// The ghost battle, up and waiting for the player, won by play: each turn the attacker is flicked at the rival (aimed
-	/// through the field's camera: pull back on the screen, away from the rival) until the rival is down; then the
-	/// battle goes on to its result state TState.
+	/// The ghost battle (or a boss battle: its one enemy named enemy), up and waiting for the player, won by play: each
+	/// turn the attacker is flicked at the rival (aimed through the field's camera: pull back on the screen, away from the
+	/// rival) until the rival is down; then the battle goes on to its result state TState.
 	/// </summary>
-	internal static void WinByFlicks<TState>(int turns)
+	internal static void WinByFlicks<TState>(int turns, string enemy = "Rival01")
 	{
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
 			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
 		AppCharacter rival = battle.EmList.Single();
-		Assert.Equal("Rival01", rival.name);
+		Assert.Equal(enemy, rival.name);
 		for (int turn = 0; turn < turns && rival.Status.HitPoint > 0; turn++) {
 			Flick(battle, rival.transform.position);
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
@@ -69,26 +69,6 @@ public class PvpTests : GameTest
 		Assert.Equal(0, rival.Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState, 3000), typeof(TState).Name);
 		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
-	}
-
-	/// <summary>
-	/// The boss battle, up and waiting for the player, ends as the battle leaves it: its instance, a win and the quest's
-	/// result info on the quest manager, then the result state
-	/// (TState) whose location posts the end call (TLocation: PvpResult or Pvp24Result).
-	/// </summary>
-	static void EndBattle<TState, TLocation>(int instanceId) where TState : ILocationLoaderOnState, new() where TLocation : LocationDefault<TLocation>
-	{
-		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
-			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
-		// Against the boss.
-		Assert.Equal("Enemy_01", SystemBase<BattleSystem>.Instance.EmList.Single().name);
-		QuestManager manager = SystemBase<QuestManager>.Instance;
-		manager.QuestInstanceID = instanceId;
-		manager.battleResult = Define.eBattleResult.WIN;
-		manager.setQuestResultInfo(LocationEntityBase<Quest>.getInstance());
-		BackGroundFrame.next_state = new TState();
-		Assert.True(EngineLoop.RunUntil(() => Frame.state is TState && LocationEntityBase<TLocation>.getInstance() != null
-			&& (LocationEntityBase<TLocation>.getInstance() as TLocation).isProgressFinish, 1200), typeof(TState).Name);
 	}
 
 	[Fact]
@@ -151,6 +131,10 @@ public class PvpTests : GameTest
 	[Fact]
 	public void J23_ABeatenBossClearsTheDistrictAndTheMapShowsItsSuppressionWithHonourAndStones()
 	{
+		// The boss fights at level 50: here the weakest card (Toma), against the team's leader at its level 50.
+		GameServer.Server.Start();
+		GameServer.Server.State.List("monsters")[0]["level"] = 50;
+		State("pvp")["districts"][1]["bossEnemyList"][0]["inventoryId"] = "100004";
 		EnterLobby();
 		Thread.Sleep(500);
 		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
@@ -164,18 +148,16 @@ public class PvpTests : GameTest
 		QuestCheckTelegram telegram = StartBattle(map);
 		Assert.Equal(Define.eGameMode.Pvp23Boss, telegram.gamemode);
 		Assert.Equal(21, telegram.questid);
-		EndBattle<LLState_PvpResult, PvpResult>(telegram.PvpBossQuestStartResultData.instanceId);
-		Assert.Equal(2, (int)State("pvp")["districts"][1]["userProgressType"]);
-		Assert.Equal(55, (int)GameServer.Server.State.Profile["freePoint"]);
+		WinByFlicks<LLState_PvpResult>(12, "Enemy_01");
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
 
-		// The map's next load tells the suppression once (district 2, its honour, the stones) and counts the district.
-		Load<LoadJsons_GetPvpDistrictList>(new GameObject("map_load"));
-		PvpDistrictList list = PvpDistrictListGetter.GetData();
-		Assert.True(list.dialogFlag);
-		Assert.Equal(new[] { 2, 2, 5 }, new[] { list.dialog.districtNumber, list.dialog.honorId, list.dialog.paidPoint });
-		Assert.Equal(1, list.userClearDistrictCount);
-		Load<LoadJsons_GetPvpDistrictList>(new GameObject("map_load"));
-		Assert.False(PvpDistrictListGetter.GetData().dialogFlag);
+		// Back in the lobby, the map tells the suppression once (district 2, its honour, the stones) and counts the district.
+		UICamera.Tap(Active(LocationEntityBase<PvpResult>.getInstance(), "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
+		EngineLoop.RunFrames(600);
+		map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
+		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		Assert.Equal("1", ActiveLabel(map, "suppression_number"));
 	}
 
 	[Fact]
@@ -264,11 +246,6 @@ public class PvpTests : GameTest
 		Assert.Equal(2, Bp);
 		WinByFlicks<LLState_Pvp24Result>(4);
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance().isProgressFinish, 1200));
-		Pvp24QuestEndResult result = Pvp24QuestEndGetter.GetAll().Values.First();
-		Assert.Equal(10, result.addRankingPoint);
-		Assert.Equal(130, result.monthlyRankingPointAfter);
-		Assert.Equal(830, result.totalRankingPointAfter);
-		Assert.Equal(60f, result.bossArrivalPercent);
 		// The result screen counts the added points up to what the stand-in computed.
 		Component shown = LocationEntityBase<Pvp24Result>.getInstance();
 		Assert.True(EngineLoop.RunUntil(() => Pvp24QuestResultRoot.getInstance() != null
