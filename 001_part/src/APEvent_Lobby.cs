@@ -875,6 +875,10 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
 		// callback.
 		string[] message = Messages.get( transform , "APEvent_Lobby.Event_Select_RecoverStamina" ).Split(',');
 		callAPI<LoadJsons_RecoveryEnergy>(() => {
+		if( GetComponent<LoadJsons_RecoveryEnergy>().data_status != 0 ) {
+			Event_Select_RecoverStamina_Shortage();
+			return;
+		}
 		Dictionary< DialogController.selector, DialogController.Customize > customize =
 			new Dictionary<DialogController.selector, DialogController.Customize>();
 		customize.Add( DialogController.selector.submit, new DialogController.Customize()
@@ -889,5 +893,28 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
 			message[1]
 		};
 		DialogController.setActive( strings, customize );});
+	}
+
+	// 石不足: too few stones for the recovery; yes opens the stone purchase.
+	void	Event_Select_RecoverStamina_Shortage(){
+		string[] message = Messages.get( transform , "APEvent_Lobby.Event_Select_RecoverStamina_Shortage" ).Split(',');
+		Dictionary< DialogController.selector, DialogController.Customize > customize =
+			new Dictionary<DialogController.selector, DialogController.Customize>();
+		customize.Add( DialogController.selector.yes, new DialogController.Customize()
+			{	text = message[2],
+				action = () => {
+					DialogController.setActive(false);
+					Event_Select_Purchase();
+				}
+			}
+		);
+		customize.Add( DialogController.selector.no, new DialogController.Customize()
+			{	text = message[3],
+				action = () => {
+					DialogController.setActive(false);
+				}
+			}
+		);
+		DialogController.setActive( new string[2] { message[0], message[1] }, customize );
 	}
 }

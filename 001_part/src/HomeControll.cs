@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Home screen controller: opens the card detail (child "card_detail") of the unit tapped on the
-/// home screen. The detail receives the unit through SetMonsterJoin.
+/// home screen. The detail (a CardDetailRoot) receives the unit through SetMonsterJoin; its back button closes it.
 /// </summary>
 public class HomeControll : SystemBase<HomeControll>
 {
@@ -19,7 +19,19 @@ public class HomeControll : SystemBase<HomeControll>
 		if (card_detail != null)
 		{
 			NGUITools.SetActive(card_detail.gameObject, false);
+			CardDetailRoot root = card_detail.GetComponent<CardDetailRoot>();
+			if (root != null)
+			{
+				root.InitObjects();
+				root.SetBackButtonMethod(gameObject, "CloseDetail");
+			}
 		}
+	}
+
+	/// <summary>The detail's back button closes it.</summary>
+	void CloseDetail()
+	{
+		card_detail.GetComponent<CardDetailRoot>().SetView(false);
 	}
 
 	public void SelectUnitDetail(MonsterJoin mj)

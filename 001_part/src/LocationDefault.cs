@@ -4,6 +4,11 @@
 public class LoginNotice : LocationDefault<LoginNotice> {
 	public LoginNotice () {
 	}
+
+	/// <summary>The close button closes the notice, as back does.</summary>
+	void Event_Select_Close () {
+		state.OnBackButton();
+	}
 }
 public class Takeover : LocationDefault<Takeover> {
 	public Takeover () {
