@@ -29,8 +29,21 @@ public class HomeTeamController : UIControllBase
 		}
 	}
 
+	bool isInitialize;
+
+	/// <summary>Once shown, each return to home shows the team anew (as the leader's card does).</summary>
+	void OnEnable()
+	{
+		if (isInitialize)
+		{
+			StopCoroutine("ViewReflesh");
+			StartCoroutine("ViewReflesh");
+		}
+	}
+
 	public void InitViewReflesh()
 	{
+		isInitialize = true;
 		if (ILoadJsonUserNlib<JsonData_GetDeckDataAll, DeckData>.GetInstance() == null)
 		{
 			gameObject.AddComponent<LoadJsons_GetDeckDataAll>();

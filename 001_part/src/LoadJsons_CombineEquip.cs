@@ -45,6 +45,7 @@ public class LoadJsons_CombineEquip : ILoadJsonUserNlib<JsonData_CombineEquip, C
 	{
 		CombineEquipResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}
@@ -74,6 +75,7 @@ public class LoadJsons_CombineEquipItem : ILoadJsonUserNlib<JsonData_CombineEqui
 	{
 		CombineEquipItemResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}

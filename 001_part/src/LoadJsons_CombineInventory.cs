@@ -45,6 +45,7 @@ public class LoadJsons_CombineInventory : ILoadJsonUserNlib<JsonData_CombineInve
 	{
 		CombineInventoryResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}
@@ -74,6 +75,7 @@ public class LoadJsons_CombineInventoryItem : ILoadJsonUserNlib<JsonData_Combine
 	{
 		CombineInventoryItemResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}
@@ -101,6 +103,7 @@ public class LoadJsons_InventoryFreeLimitbreak : ILoadJsonUserNlib<JsonData_Comb
 	{
 		CombineInventoryItemResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}

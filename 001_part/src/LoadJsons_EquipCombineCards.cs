@@ -37,6 +37,7 @@ public class LoadJsons_EquipCombineCards : ILoadJsonUserNlib<JsonData_EquipCombi
 	{
 		EquipCombineCardsResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}

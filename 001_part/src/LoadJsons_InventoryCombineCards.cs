@@ -37,6 +37,7 @@ public class LoadJsons_InventoryCombineCards : ILoadJsonUserNlib<JsonData_Invent
 	{
 		InventoryCombineCardsResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}
@@ -64,6 +65,7 @@ public class LoadJsons_InventoryFreeCombine : ILoadJsonUserNlib<JsonData_Invento
 	{
 		InventoryCombineCardsResult result;
 		GetAll().TryGetValue("0", out result);
+		LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
 		if(onFinish != null){
 			onFinish(result);
 		}

@@ -23,7 +23,7 @@ public class SellEquipResult : ISetting
 }
 
 /// <summary>
-/// 売却 (API SellInventory): sells the monsters inventory_ids.
+/// 売却 (API SellInventory): sells the monsters inventory_ids; the owner profile takes the money now.
 /// </summary>
 public class LoadJsons_SellInventory : ILoadJsonUserNlib<JsonData_SellInventory, SellInventoryResult>
 {
@@ -43,6 +43,9 @@ public class LoadJsons_SellInventory : ILoadJsonUserNlib<JsonData_SellInventory,
 	{
 		SellInventoryResult result;
 		GetAll().TryGetValue("0", out result);
+		if(result != null){
+			ParameterUserProfile.OwnerProfile.money = result.money;
+		}
 		if(onFinish != null){
 			onFinish(result);
 		}
@@ -59,7 +62,7 @@ public class LoadJsons_SellInventory : ILoadJsonUserNlib<JsonData_SellInventory,
 }
 
 /// <summary>
-/// 装備売却 (API SellEquip): sells the equipment equip_ids.
+/// 装備売却 (API SellEquip): sells the equipment equip_ids; the owner profile takes the money now.
 /// </summary>
 public class LoadJsons_SellEquip : ILoadJsonUserNlib<JsonData_SellEquip, SellEquipResult>
 {
@@ -79,6 +82,9 @@ public class LoadJsons_SellEquip : ILoadJsonUserNlib<JsonData_SellEquip, SellEqu
 	{
 		SellEquipResult result;
 		GetAll().TryGetValue("0", out result);
+		if(result != null){
+			ParameterUserProfile.OwnerProfile.money = result.money;
+		}
 		if(onFinish != null){
 			onFinish(result);
 		}

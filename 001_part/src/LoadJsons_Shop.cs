@@ -73,6 +73,16 @@ public class LoadJsons_BuyShopItem : ILoadJsonUserNlib<JsonData_BuyShopItem, Sho
 		base.OnDataStatus(status);
 	}
 
+	/// <summary>A product bought changes the stones and the boxes: both are loaded again.</summary>
+	public override void OnLoad()
+	{
+		if(data_status == 0){
+			LoadStreamPolling.Create<LoadJsons_OwnerProfile>(LoadJsons_OwnerProfile.GetInstance() as LoadJsons_OwnerProfile);
+			MonsterManager.Reload();
+		}
+		base.OnLoad();
+	}
+
 	/// <summary>The product bought, or null when the answer held none.</summary>
 	public ShopProductData getResult()
 	{

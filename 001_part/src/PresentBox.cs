@@ -138,6 +138,7 @@ public class PresentBox : UIControllBase
 		loader.onFinish = () => {
 			Destroy(loader);
 			OwnerProfileManager.Reload();
+			MonsterManager.Reload();
 			LoadList();
 		};
 	}
