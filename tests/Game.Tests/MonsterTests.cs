@@ -86,6 +86,7 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(execution, "btn_right"));
 		Assert.True(EngineLoop.RunUntil(() => !ServerIds("monsters", "userInventoryId").Contains(3), 600));
 		Assert.Equal(money + 120, (int)GameServer.Server.State.Profile["money"]);
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "money") == (money + 120).ToString(), 600));
 		Assert.True(EngineLoop.RunUntil(() => !execution.gameObject.activeSelf && !screen.GetComponentsInChildren<UICardControll>().Any(c => c.monsterJoin != null && c.monsterJoin.trn.userInventoryId == 3), 600));
 	}
 
@@ -463,6 +464,7 @@ public class MonsterTests : GameTest
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => LimitBreaks(5) == 1, 600));
 		Assert.Equal(money - 1000, (int)GameServer.Server.State.Profile["money"]);
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "money") == (money - 1000).ToString(), 600));
 
 		// The drama plays, then the result shows Ayame's level under the new cap.
 		MonsterEvolutionResult result = screen.GetComponentsInChildren<MonsterEvolutionResult>(true).First();

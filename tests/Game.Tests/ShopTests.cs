@@ -54,6 +54,7 @@ public class ShopTests : GameTest
 		var p = GameServer.Server.State;
 		Assert.Equal(45, (int)p.Profile["freePoint"]);
 		Assert.Equal(1, (int)p.List("items").Cast<LitJson.JsonData>().First(x => (string)x["item_id"] == "300003")["num"]);
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stone") == "45", 600));
 	}
 
 	[Fact]
