@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The battle menu (attack types, option, clear condition, retire): opened from the menu button
-/// or the back key, it pauses the battle's input while it shows.
+/// or the back key, it pauses the battle while it shows (hidden from the start).
 /// </summary>
 public class BattleMenuDialogController : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class BattleMenuDialogController : MonoBehaviour
 	void Awake()
 	{
 		mInstance = this;
+		gameObject.SetActive(false);
 	}
 
 	void OnDestroy()
@@ -39,6 +40,7 @@ public class BattleMenuDialogController : MonoBehaviour
 		}
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Click");
 		mInstance.gameObject.SetActive(true);
+		SystemBase<BattleSystem>.Instance.ReqPause(true);
 	}
 
 	public static void CloseWindow()
@@ -59,5 +61,6 @@ public class BattleMenuDialogController : MonoBehaviour
 			return;
 		}
 		mInstance.gameObject.SetActive(false);
+		SystemBase<BattleSystem>.Instance.ReqPause(false);
 	}
 }

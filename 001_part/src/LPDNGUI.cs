@@ -27,7 +27,7 @@ public class LPDNGUI : ILoadPrefabsDecorator
 	{
 		newpref = gobj;
 		if (!string.IsNullOrEmpty(element.UILabel)) {
-			UILabel label = gobj.GetComponentInChildren<UILabel>();
+			UILabel label = gobj.GetComponentInChildren<UILabel>(true);
 			if (label != null) label.text = element.UILabel;
 		}
 		UIButton button = null;

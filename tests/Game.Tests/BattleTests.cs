@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
-/// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; retire from the battle menu; the continue id of the
+/// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; a ready skill used from its icon; the battle menu (pause, retire); the continue id of the
 /// running quest and its statuses; a lost battle's continue dialog (continued for the stones; too few: the purchase,
 /// unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its result screen;
 /// the friend mock battle's loading (the rival's weapon, the cut-ins' places, the team's icons only).
@@ -76,6 +76,26 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void TheIconOfAReadySkillOpensItsDialogAndUseDealsItsDamage()
+	{
+		BattleSystem battle = StartBattle();
+		// The first player's skill is ready on its second turn (a flick away from the enemy each).
+		for (int turn = 0; turn < 2; turn++) {
+			Flick(battle, battle.PlChr1_Ctrl.transform.position + new Vector3(turn == 0 ? 3 : -3, 0, 0));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 2400));
+		}
+		UICamera.Tap(GameObject.Find("PlButton01"));
+		EngineLoop.RunFrames(60);
+		Assert.Equal("Swift Strike", Label(SkillDialogController.getInstance(), "skill_name"));
+
+		// Use: the skill's 10 damage to the nearest enemy.
+		UICamera.Tap(GameObject.Find("use_btn"));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT && battle.EmList[0].Status.HitPoint == 590, 600));
+		Assert.True(battle.PlList1[0].mIsSkillUsed);
+	}
+
+	[Fact]
 	public void ContinueIdOnlyForTheRunningInstance()
 	{
 		StartBattle();
@@ -95,9 +115,19 @@ public class BattleTests : GameTest
 	[Fact]
 	public void RetireFromTheBattleMenuEndsTheQuestAndReturnsToTheLobby()
 	{
-		StartBattle();
+		BattleSystem battle = StartBattle();
 
-		LocationEntityBase<QuestMainMenu>.getInstance().SendMessage("Event_BattleMenuDialog_Retire");
+		// The menu button opens the battle menu, which pauses the battle; continue closes it, the back key opens it again.
+		UICamera.Tap(GameObject.Find("manu_button"));
+		EngineLoop.RunFrames(1);
+		Assert.True(battle.IsPause);
+		UICamera.Tap(GameObject.Find("btn_continue"));
+		EngineLoop.RunFrames(1);
+		Assert.False(battle.IsPause);
+		Assert.Null(GameObject.Find("btn_retire"));
+		EngineLoop.KeyPress(KeyCode.Escape);
+		EngineLoop.RunFrames(2);
+		UICamera.Tap(GameObject.Find("btn_retire"));
 		Assert.True(DialogController.IsActiveDialog);
 		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
