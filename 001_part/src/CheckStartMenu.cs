@@ -5,7 +5,9 @@ using UnityEngine;
 /// room for the chosen sub-quest (APEvent_Lobby_Coop.current_questsub); its status then holds the room (host, port,
 /// server version, password, room id, whether this player hosts) and, once WSMatchingView has connected, the room
 /// itself, which the partners of the matching join. Once the host has sent the quest start (the start press,
-/// APEvent_Lobby_CoopCheckStart), the quest starts (LLState_QuestCheck with the matching's telegram).
+/// APEvent_Lobby_CoopCheckStart), the quest starts (LLState_QuestCheck with the matching's telegram). Before the start
+/// it shows the team (the main deck's members, cards card_01-03 of UI_layout_coopteam_select) and the partner (its name,
+/// level and leader card, card_partner, from the helpers' list).
 /// </summary>
 public class CheckStartMenu : MonoBehaviour
 {
@@ -25,6 +27,7 @@ public class CheckStartMenu : MonoBehaviour
 	private CoopMatching mMatching;
 	private bool mPartnersJoined;
 	private bool mStarted;
+	private LoadJsons_QuestCooper mCooper;
 
 	void Start()
 	{
@@ -37,6 +40,34 @@ public class CheckStartMenu : MonoBehaviour
 		matching.quest_id = int.Parse(sub.questId);
 		matching.onFinish = OnMatching;
 		gameObject.AddComponent<WSMatchingView>();
+		DeckData deck = UtilityGame.GetUseDeckList().Find(d => d.deckId == ParameterUserProfile.OwnerProfile.mainDeckId);
+		for (int i = 0; i < 3; i++)
+		{
+			int id = deck != null && i < deck.deckDataList.Length ? deck.deckDataList[i] : 0;
+			Card("card_0" + (i + 1)).SetCardInfo(System.Linq.Enumerable.FirstOrDefault(MonsterManager.JoinOfHaving(), c => c.trn != null && c.trn.userInventoryId == id));
+		}
+	}
+
+	CoopTeamSelectMenuCard Card(string name)
+	{
+		return transform.Find("UI_layout_coopteam_select/" + name).GetComponent<CoopTeamSelectMenuCard>();
+	}
+
+	/// <summary>The partner's name, level and leader card, once the helpers' list has it.</summary>
+	void ShowPartner()
+	{
+		QuestCooper partner = null;
+		foreach (QuestCooper cooper in ISettingGetter<JsonData_QuestCooper, QuestCooper>.GetAll().Values)
+		{
+			if (mMatching.partnerIds.Split(',')[0] == cooper.gameuserId) { partner = cooper; }
+		}
+		if (partner == null)
+		{
+			return;
+		}
+		transform.Find("partner_name").GetComponent<UILabel>().text = partner.nickname;
+		transform.Find("partner_level").GetComponent<UILabel>().text = "Lv." + partner.level;
+		Card("card_partner").SetCardInfo(new MonsterJoin() { trn = partner.inventoryLeader, mst = ISettingGetter<LitJson.JsonData, MstMonster>.table(partner.inventoryLeader.mstId) });
 	}
 
 	void OnMatching(CoopMatching room)
@@ -52,10 +83,16 @@ public class CheckStartMenu : MonoBehaviour
 		status.mRoomId = room.roomId;
 		// WSMatchingView connects as soon as the host is known, so it is set last.
 		status.mHost = room.host;
+		mCooper = gameObject.AddComponent<LoadJsons_QuestCooper>();
 	}
 
 	void Update()
 	{
+		if (mCooper != null && mCooper.isLoaded())
+		{
+			mCooper = null;
+			ShowPartner();
+		}
 		// The partners of the matching join the room once it is connected; they are ready to start.
 		if (!mPartnersJoined && mMatching != null && status.mClient != null && status.mClient.mRoomInfo != null && SystemBase<WSMatchingView>.Instance != null)
 		{

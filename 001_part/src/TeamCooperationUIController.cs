@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class TeamCooperationUIController : SystemBase<TeamCooperationUIController> {
     /// <summary>
-    /// Only time_parts and wait_parts are looked up in InitSetting. The other part references are
-    /// never assigned here, so their SetActive calls throw unless something else sets them.
+    /// The parts InitSetting looks up: the operation timer, the wait panels (A on your own turn, B
+    /// on the other player's), the players' display and the continue wait with its countdown.
     /// </summary>
     GameObject mTimeParts  = null;
     GameObject mWaitParts  = null;
@@ -142,6 +142,11 @@ public class TeamCooperationUIController : SystemBase<TeamCooperationUIControlle
     public void InitSetting() {
         mTimeParts = gameObject.transform.Find("time_parts").gameObject;
         mWaitParts = gameObject.transform.Find("wait_parts").gameObject;
+        mWaitPartsA = mWaitParts.transform.Find("wait_A").gameObject;
+        mWaitPartsB = mWaitParts.transform.Find("wait_B").gameObject;
+        mPlayerDispParts = gameObject.transform.Find("player_parts").gameObject;
+        mWaitContineParts = gameObject.transform.Find("continue_wait_parts").gameObject;
+        mWaitContineCountParts = gameObject.transform.Find("continue_count_parts").gameObject;
         mTimeParts.SetActive(false);
         mWaitParts.SetActive(false);
     }

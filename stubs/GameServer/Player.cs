@@ -514,7 +514,7 @@ namespace GameServer
 			var deck = p.List("decks").Cast<JsonData>().FirstOrDefault(d => (int)d["deckId"] == r.Int(deckField, 1));
 			var cards = deck == null ? new List<JsonData>() : deck["deckDataList"].Cast<JsonData>().Where(id => (int)id != 0)
 				.Select(id => p.List("monsters").Cast<JsonData>().FirstOrDefault(m => (int)m["userInventoryId"] == (int)id)).Where(m => m != null).ToList();
-			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : null;
+			var helper = r.Has("helper_id") ? User(p, r["helper_id"]) : r.Has("partner_ids") ? User(p, r["partner_ids"].Split(',')[0]) : null;
 			if (helper != null) {
 				cards.Add(helper["inventoryLeader"]);
 			}

@@ -195,12 +195,25 @@ public class QuestTests : GameTest
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_CoopCheckStart>());
 		Assert.Equal(0, room.mRoomMemberNum);
 
-		// Check-start with the partner ready starts the coop quest: the battle state.
+		// Check-start shows the partner (a friend first) and the team; with the partner ready it starts the coop quest,
+		// whose battle the flicks at the enemy win (its 1800 HP; the partner's leader fights beside the team), to its result.
 		UICamera.Tap(row);
 		JoinCoopRoom();
+		Component check = LocationEntityBase<Lobby_CoopCheckStart>.getInstance() as Component;
+		Assert.True(EngineLoop.RunUntil(() => Label(check, "partner_name") == "Mentor", 600));
+		Assert.Equal(new[] { "1482", "697", "412", "0" }, check.GetComponentsInChildren<UILabel>().Where(l => l.name == "attack_num").Select(l => l.text).ToArray());
 		UICamera.Tap(GameObject.Find("UI_layout_coopteam_check"));
-		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null
-			&& LocationEntityBase<Quest>.getInstance().matchingflg && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		Assert.True(LocationEntityBase<Quest>.getInstance().matchingflg);
+		for (int turn = 0; turn < 12 && battle.EmList[0].Status.HitPoint > 0; turn++) {
+			Flick(battle, battle.EmList[0].transform.position);
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || battle.EmList[0].Status.HitPoint <= 0, 2400));
+		}
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
+		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	/// <summary>Taps go, then waits for the active object named next (the screen it opens) and returns it.</summary>
