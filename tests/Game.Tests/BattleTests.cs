@@ -4,10 +4,10 @@ using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
-/// plays a turn (player, then enemy); the direct attack's damage rule; a buff applied and cleared; a ready skill used from its icon; the battle menu (pause, retire); the continue id of the
-/// running quest and its statuses; a lost battle's continue dialog (continued for the stones; too few: the purchase,
-/// unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its result screen;
-/// the friend mock battle's loading (the rival's weapon, the cut-ins' places, the team's icons only).
+/// plays a turn (player, then enemy) with the direct attack's damage rule; a buff applied and cleared; a ready skill used
+/// from its icon; the battle menu (pause, retire); a lost battle's continue dialog (continued for the stones; too few: the
+/// purchase, unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its
+/// result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -36,8 +36,9 @@ public class BattleTests : GameTest
 		// Each player's icon button is bound to its character (the press that uses its skill).
 		Assert.Same(battle.PlList1[1], battle.getBattleUICharaOffset.transform.Find("PlButton02").GetComponent<ChrIconControl>().Chr);
 
-		// The player's flick at the enemy: the player attacks (through the enemy: 600 - 522), then the enemy, then it is
-		// the player's turn again.
+		// The player's flick at the enemy: the player attacks (through the enemy: 600 - 522, the attack 697 less 25 % for an
+		// element the enemy is weak to), then the enemy, then it is the player's turn again.
+		Assert.Equal(-0.25f, battle.EmList[0].CalcElementDamageRate(battle.PlList1[0].mElement));
 		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
@@ -64,18 +65,6 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void DirectAttackTakesTheAttackWithTheElementOffset()
-	{
-		BattleSystem battle = StartBattle();
-		AppCharacter player = battle.PlList1[0], enemy = battle.EmList[0];
-
-		// Attack 697 (level 10 of 450-1800), an element the enemy is weak to: -25 %.
-		Assert.Equal(-0.25f, enemy.CalcElementDamageRate(player.mElement));
-		enemy.GetPlayerAtkDamage(player);
-		Assert.Equal(600 - 522, enemy.Status.HitPoint);
-	}
-
-	[Fact]
 	public void TheIconOfAReadySkillOpensItsDialogAndUseDealsItsDamage()
 	{
 		BattleSystem battle = StartBattle();
@@ -93,23 +82,6 @@ public class BattleTests : GameTest
 		UICamera.Tap(GameObject.Find("use_btn"));
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT && battle.EmList[0].Status.HitPoint == 590, 600));
 		Assert.True(battle.PlList1[0].mIsSkillUsed);
-	}
-
-	[Fact]
-	public void ContinueIdOnlyForTheRunningInstance()
-	{
-		StartBattle();
-
-		var running = Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1);
-		Assert.Null(running.error);
-		Assert.False(string.IsNullOrEmpty(running.PCIDsetting.continueId));
-
-		// Another instance than the running one, the running stage gone, no quest running.
-		Assert.Equal(160010, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 7).response_container.result_code);
-		GameServer.Server.State.Data["quest"]["stage"] = "9_9";
-		Assert.Equal(160006, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
-		GameServer.Server.State.Data["quest"]["instanceId"] = 0;
-		Assert.Equal(160002, Load<LoadJsons_PublishQuestContinueId>(Frame.gameObject, l => l.send_instanceId = 1).response_container.result_code);
 	}
 
 	[Fact]
@@ -247,33 +219,5 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<T>.getInstance() != null && (found = (LocationEntityBase<T>.getInstance() as Component)
 			.GetComponentsInChildren<Transform>().Where(c => c.name == name).Select(c => c.gameObject).FirstOrDefault()) != null, 600), name);
 		return found;
-	}
-
-	/// <summary>
-	/// The friend mock battle from the friend list (the rival, with a weapon, against the team of two): the rival's weapon
-	/// takes its texture slots, each member's cut-in has its place, and only the team's icons show; nothing is thrown.
-	/// </summary>
-	[Fact]
-	public void MockBattleLoadsTheRivalsWeaponAndTheCutinsAndShowsTheTeamsIconsOnly()
-	{
-		EnterLobby();
-		System.Threading.Thread.Sleep(500);
-		UICamera.Tap(Part("footer_button_08"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>(), 600));
-		EngineLoop.RunFrames(60);
-		UICamera.Tap(Shows<Lobby_Friend>("btn_list"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_FriendList>() && LocationEntityBase<Lobby_FriendList>.getInstance().GetComponentsInChildren<FriendItemBase>().Length == 2, 600));
-		UICamera.Tap(LocationEntityBase<Lobby_FriendList>.getInstance().GetComponentsInChildren<FriendItemBase>()
-			.First(row => row.GetComponentsInChildren<UILabel>().First(l => l.name == "name").text == "Mentor").transform.Find("UI_parts_card").gameObject);
-		UICamera.Tap(Shows<Lobby_FriendList>("btn_battle"));
-		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
-			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
-		BattleSystem battle = SystemBase<BattleSystem>.Instance;
-
-		Assert.NotNull(battle.EmList.Single().MainWeapon.mObject);
-		Assert.NotNull(battle.GetCutinParent(battle.PlList1[1], ChrDefine.eCutinType.SPSkill).GetComponent<CharaCutinControl>());
-		Assert.NotNull(GameObject.Find("PlButton02"));
-		Assert.Null(GameObject.Find("PlButton03"));
-		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

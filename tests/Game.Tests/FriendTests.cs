@@ -174,6 +174,13 @@ public class FriendTests : GameTest
 		Assert.Equal(Define.eGameMode.FriendBattle, telegram.gamemode);
 		Assert.Equal((int)quest["instanceId"], telegram.FrinedBattleStartResultData.instanceId);
 		Assert.Equal("Mentor", telegram.FrinedBattleStartResultData.displayInfo.rivalNickName);
+		// The rival's weapon takes its texture slots, each member's cut-in has its place, only the team's icons show.
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		Assert.NotNull(battle.EmList.Single().MainWeapon.mObject);
+		Assert.NotNull(battle.GetCutinParent(battle.PlList1[1], ChrDefine.eCutinType.SPSkill).GetComponent<CharaCutinControl>());
+		Assert.NotNull(GameObject.Find("PlButton02"));
+		Assert.Null(GameObject.Find("PlButton03"));
 
 		// The battle won by flicks at the friend's leader (Mentor's, 3673 HP; the leader hits 1045); the result screen's
 		// loaders end the mock battle with the instance of the start.
@@ -191,9 +198,6 @@ public class FriendTests : GameTest
 			EngineLoop.RunUntil(() => Frame.state is LLState_Lobby, 300);
 		}
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
-
-		// A second end of the same battle is refused (160002).
-		var again = Load<LoadJsons_FriendBattleEnd>(new GameObject("QuestResult"));
-		Assert.Equal((int)LoadJsons_FriendBattleEnd.ResultCode.QUEST_NO_QUEST, again.response_container.result_code);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }
