@@ -85,7 +85,8 @@ public static class Program
 	/// <summary>
 	/// The first active object in scene order whose name (or path, matched from its end) is the given one. A view's
 	/// template (a prefab the screen makes its copies from, which the stand-in keeps in the scene) gives way to its
-	/// copy: `btn_start` is the one in `StrengtheningExecution(Clone)`, not in the template `StrengtheningExecution`.
+	/// copy, wherever the copy stands: `btn_start` is the one in `StrengtheningExecution(Clone)`, not in the template
+	/// `StrengtheningExecution`.
 	/// </summary>
 	static GameObject FindActive(string path)
 	{
@@ -103,12 +104,20 @@ public static class Program
 		}
 		List<string> paths = found.Select(PathOf).ToList();
 		for (int n = 0; n < found.Count; n++) {
-			string copy = paths[n];
-			if (!paths.Any(other => other != copy && other.Replace("(Clone)", "") == copy)) return found[n];
+			if (!paths.Any(other => CopyOf(other, paths[n]))) return found[n];
 		}
 		if (found.Count > 0) return found[0];
 		Console.WriteLine("[nothing has the name " + path + "]");
 		return null;
+	}
+
+	/// <summary>Whether copy is made from template: from its last copied part down (`Window(Clone)/grid/btn_00`) it is the template's path's end, wherever the copy was put.</summary>
+	static bool CopyOf(string copy, string template)
+	{
+		int c = copy.LastIndexOf("(Clone)", StringComparison.Ordinal);
+		if (c < 0 || copy == template) return false;
+		string part = copy.Substring(copy.LastIndexOf('/', c) + 1).Replace("(Clone)", "");
+		return template == part || template.EndsWith("/" + part, StringComparison.Ordinal);
 	}
 
 	static string PathOf(GameObject go)
