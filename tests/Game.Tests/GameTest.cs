@@ -119,6 +119,12 @@ public abstract class GameTest : IDisposable
 		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
 		EngineLoop.RunFrames(30);
+		// the login notice of a new save: closed
+		LoginNotice notice = LocationEntityBase<LoginNotice>.getInstance();
+		if (notice != null && Shown<LLState_LoginNotice>()) {
+			UICamera.Tap(notice.GetComponentsInChildren<Transform>().First(t => t.name == "btn_close").gameObject);
+			EngineLoop.RunFrames(30);
+		}
 	}
 
 	public virtual void Dispose()
