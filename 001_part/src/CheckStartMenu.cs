@@ -56,11 +56,8 @@ public class CheckStartMenu : MonoBehaviour
 	/// <summary>The partner's name, level and leader card, once the helpers' list has it.</summary>
 	void ShowPartner()
 	{
-		QuestCooper partner = null;
-		foreach (QuestCooper cooper in ISettingGetter<JsonData_QuestCooper, QuestCooper>.GetAll().Values)
-		{
-			if (mMatching.partnerIds.Split(',')[0] == cooper.gameuserId) { partner = cooper; }
-		}
+		string partnerId = mMatching.partnerIds.Split(',')[0];
+		QuestCooper partner = System.Linq.Enumerable.FirstOrDefault(ISettingGetter<JsonData_QuestCooper, QuestCooper>.GetAll().Values, c => c.gameuserId == partnerId);
 		if (partner == null)
 		{
 			return;

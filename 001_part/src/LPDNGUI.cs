@@ -30,9 +30,8 @@ public class LPDNGUI : ILoadPrefabsDecorator
 			UILabel label = gobj.GetComponentInChildren<UILabel>(true);
 			if (label != null) label.text = element.UILabel;
 		}
-		UIButton button = null;
 		if (!string.IsNullOrEmpty(element.UIButton_isEnabled)) {
-			button = gobj.GetComponentInChildren<UIButton>(true);
+			UIButton button = gobj.GetComponentInChildren<UIButton>(true);
 			if (button != null) button.isEnabled = bool.Parse(element.UIButton_isEnabled);
 		}
 		UIToggle toggle = gobj.GetComponent<UIToggle>();

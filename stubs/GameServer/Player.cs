@@ -917,10 +917,10 @@ namespace GameServer
 		static JsonData TrnMonster(Request r)
 		{
 			foreach (JsonData m in r.Player.List("monsters")) {
-				JsonData mst;
-				Stats(m, Master("MstMonster")[(string)m["mstId"]], "chara_", "chara_rare");
-				m["price"] = SellPrice(m, (int)Master("MstMonster")[(string)m["mstId"]]["sell_base"]);
-				if (!m.ContainsKey("leader_s_id") && Master("MstMonster").TryGetValue((string)m["mstId"], out mst)) {
+				JsonData mst = Master("MstMonster")[(string)m["mstId"]];
+				Stats(m, mst, "chara_", "chara_rare");
+				m["price"] = SellPrice(m, (int)mst["sell_base"]);
+				if (!m.ContainsKey("leader_s_id")) {
 					string leader = (string)mst["chara_leader_s_id"];
 					m["leader_s_id"] = string.IsNullOrEmpty(leader) || leader == "0" ? "Ldr_skl_None" : leader;
 					m["active_s_id"] = (string)mst["chara_sp_s_id"];

@@ -187,7 +187,7 @@ public class LobbyTests : GameTest
 		GameServer.Player p = GameServer.Server.State;
 		p.Data["playlog"]["TUTORIAL_" + (int)Define.eTutorialID.strengthing] = (int)Define.eTutorialState.READED;
 		p.List("monsters")[0]["exp"] = 5400;
-		p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 3, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}"));
+		p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 100004, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}"));
 		EnterLobby();
 		Thread.Sleep(500);
 
