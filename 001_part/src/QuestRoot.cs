@@ -8,13 +8,22 @@ public class QuestRoot : MonoBehaviour
 {
 	public QuestCooper cooper;
 
-	/// <summary>Joins the view's team select (team_select) to this root, with the helper chosen before it.</summary>
+	/// <summary>Joins the view's team select (team_select) to this root, with the helper chosen before it, and the card detail (card_detail).</summary>
 	void Start()
 	{
 		cooper = APEvent_Lobby_DungeonCoop.Cooper.Count > 0 ? APEvent_Lobby_DungeonCoop.Cooper[0].currentdata as QuestCooper : null;
 		QuestTeamSelect select = transform.Find("team_select").gameObject.AddComponent<QuestTeamSelect>();
 		select.SetReceiver(this);
 		select.SetCooperData(cooper);
+		CardDetailRoot detail = GetComponentInChildren<CardDetailRoot>(true);
+		detail.InitObjects();
+		detail.SetBackButtonMethod(gameObject, "CloseDetail");
+	}
+
+	/// <summary>The detail's back button closes it: the team select shows again.</summary>
+	void CloseDetail()
+	{
+		GetComponentInChildren<CardDetailRoot>(true).SetView(false);
 	}
 
 	/// <summary>Starts the quest with that deck.</summary>
@@ -29,8 +38,10 @@ public class QuestRoot : MonoBehaviour
 	{
 	}
 
+	/// <summary>Opens the detail of the card pressed (an empty slot opens none).</summary>
 	public void SelectUnitDetail(MonsterJoin mj)
 	{
+		if (mj == null) { return; }
 		CardDetailRoot root = GetComponentInChildren<CardDetailRoot>(true);
 		if (root != null) { root.SetMonsterJoin(mj); root.SetView(true); }
 	}

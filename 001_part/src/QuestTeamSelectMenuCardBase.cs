@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A card slot of the team select before a battle (leader, members, helper): a UICardControll on
-/// its card part whose taps come back to OnCardClick and OnCardLongPress.
+/// its card part (child UI_parts_card) whose taps come back to OnCardClick and OnCardLongPress.
 /// </summary>
 public class QuestTeamSelectMenuCardBase : UIControllBase
 {
@@ -18,7 +18,7 @@ public class QuestTeamSelectMenuCardBase : UIControllBase
 
 	protected override void awakeControll()
 	{
-		cardCtrl = gameObject.AddComponent<UICardControll>();
+		cardCtrl = findTransform("UI_parts_card").gameObject.AddComponent<UICardControll>();
 		cardCtrl.SetViewMode(UICardControll.ViewMode.Normal);
 		cardCtrl.SetButtonMethod(gameObject, "OnCardClick", "OnCardLongPress");
 	}

@@ -43,7 +43,7 @@ public class PvpTests : GameTest
 		Assert.Equal("Mentor", ActiveLabel(screen, "item_0000/name"));
 		UICamera.Tap(Active(screen, "item_0000/btn"));
 		EngineLoop.RunFrames(30);
-		if (helperShown) Assert.Equal("Lv.40", ActiveLabel(screen, "friend/Lv"));
+		if (helperShown) Assert.Equal("Lv.40", Label(Active(screen, "friend/UI_parts_card").transform, "Lv"));
 		UICamera.Tap(Active(screen, "btn_start"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest, 1200), "battle state");
 		return SystemBase<QuestManager>.Instance.mQuestCheckTelegram;

@@ -83,6 +83,12 @@ public class QuestTests : GameTest
 		Component select = TapToTheTeamSelect("MenuSub_Item02");
 		Assert.Equal(new[] { "Lv.10", "Lv.5", "Lv.40" }, select.GetComponentsInChildren<UILabel>().Where(l => l.name == "Lv").Select(l => l.text).ToArray());
 		Assert.Equal("1/2", Label(select, "page_num"));
+		// A press on the helper's card opens its detail; its back closes it.
+		UICamera.Tap(GameObject.Find("friend").transform.Find("UI_parts_card").gameObject);
+		CardDetailRoot detail = select.GetComponentInChildren<CardDetailRoot>();
+		Assert.Equal("Yuna", Label(detail, "name"));
+		UICamera.Tap(detail.transform.Find("btn_back").gameObject);
+		Assert.False(detail.gameObject.activeSelf);
 		UICamera.Tap(GameObject.Find("btn_start"));
 
 		Assert.False(DialogController.IsActiveDialog);
