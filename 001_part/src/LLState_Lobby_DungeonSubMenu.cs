@@ -7,11 +7,10 @@ public class LLState_Lobby_DungeonSubMenu : LLState_Lobby_DungeonChildBase<Lobby
 	{
 	}
 
-	/// <summary>The sub-quest table (QuestListSub) is loaded before the rows are built.</summary>
+	/// <summary>The sub-quest table (QuestListSub) and the player's states of the area's stages (QuestListSubTrn) are loaded before the rows are built.</summary>
 	public override void Execute()
 	{
 		UnityEngine.GameObject frame = LocationEntityBase<BackGroundFrame>.getInstance().gameObject;
-		ILoadStreamUser stages = (ILoadStreamUser)ILoadJsonUserDefault<QuestListSub>.GetInstance() ?? frame.AddComponent<LoadJsons_QuestListSub>();
-		QueboxCollection.createQueboxAndAddQue("LLState_Lobby_DungeonSubMenu.Execute", stages.isLoaded, base.Execute);
+		QuestDataUtility.LoadToMasterAndTransaction<LoadJsons_QuestListSub, LoadJsons_QuestListSubTrn>(frame, new QuestDataCombine() { quest = APEvent_Lobby_Dungeon.current_quest }, base.Execute);
 	}
 }

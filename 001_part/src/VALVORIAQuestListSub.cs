@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Builds the sub-quests of the area chosen on the quest screen (APEvent_Lobby_Dungeon.current_quest): one copy of
 /// the row template per stage of the QuestListSub table on that map, named by its part (MenuSub_Item01), its
-/// APEvent_Lobby_DungeonSubMenu holding the stage. The row's parts are handed to it (SetTarget_QuestListSub, with
-/// their telegrams) and its tap enters the stage.
+/// APEvent_Lobby_DungeonSubMenu holding the stage with the player's clear of it (QuestListSubTrn). The row's parts are
+/// handed to it (SetTarget_QuestListSub, with their telegrams) and its tap enters the stage.
 /// A row template of the coop screens (an IAPEvent_Lobby_Coop) gets the coop quests (APEvent_Lobby_CoopMenu) or the coop
 /// sub-quests of APEvent_Lobby_Coop.current_quest instead, loaded by the coop matching screen.
 /// </summary>
@@ -23,9 +23,13 @@ public class VALVORIAQuestListSub : VALVORIADefault
 			BuildCoop(coop is APEvent_Lobby_CoopMenu);
 			return;
 		}
-		foreach (QuestListSub sub in ILoadJsonUserDefault<QuestListSub>.GetInstance().GetAll().Values)
+		Dictionary<string, QuestListSubTrn> states = ISettingGetter<JsonData_QuestListSubTrn, QuestListSubTrn>.GetAll();
+		foreach (KeyValuePair<string, QuestListSub> stage in ILoadJsonUserDefault<QuestListSub>.GetInstance().GetAll())
 		{
+			QuestListSub sub = stage.Value;
+			QuestListSubTrn state;
 			if (sub.mapId != APEvent_Lobby_Dungeon.current_quest.index) { continue; }
+			sub.clear = states.TryGetValue(stage.Key, out state) ? state.clear : 0;
 			GameObject row = FactoryPrefab.Create(newpref, newpref.name + sub.partId.PadLeft(2, '0'));
 			row.GetComponent<APEvent_Lobby_DungeonSubMenu>().currentdata = sub;
 			foreach (VALVORIASendMessageTelegram part in row.GetComponentsInChildren<VALVORIASendMessageTelegram>(true))

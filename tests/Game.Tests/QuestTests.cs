@@ -58,6 +58,8 @@ public class QuestTests : GameTest
 		GameObject[] stages = { Parts<Lobby_DungeonSubMenu>("MenuSub_Item01")[0], Parts<Lobby_DungeonSubMenu>("MenuSub_Item02")[0] };
 		Assert.Equal(new[] { "The first night", "Into the ward" }, stages.Select(r => Label(r.transform, "quest_name")).ToArray());
 		Assert.Equal("必要AP[add8e6] 8[-]", Label(stages[1].transform, "AP"));
+		// 1-1 is cleared in the player's state, 1-2 is not.
+		Assert.Equal(new[] { "state_clear", "state_new" }, stages.Select(r => r.GetComponentsInChildren<UILabel>().Single(l => l.name.StartsWith("state_")).name).ToArray());
 
 		// Back to the map, and the other area: its own stages.
 		UICamera.Tap(Part("btn_back"));
