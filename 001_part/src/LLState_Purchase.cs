@@ -44,9 +44,10 @@ public class LLState_Purchase : LLState_Base<Purchase>
 		else RemoveLocation();
 	}
 
-	/// <summary>Removed (closed, or dropped by a footer switch): its screens and an open age question go with it.</summary>
+	/// <summary>Removed (closed, or dropped by a footer switch): its screens, also those still queued, and an open age question go with it.</summary>
 	public override void Close()
 	{
+		BackGroundFrame.additive_state_list.RemoveAll(c => Array.IndexOf(states, c) >= 0);
 		foreach (ILocationLoaderOnState state in states)
 			if (LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance(state.GetType()) == state)
 				LocationEntityBase<BackGroundFrame>.RemoveLocation(state);

@@ -98,6 +98,15 @@ public class MonsterCardBox : MonsterMenuRoot
 		SendMessage("Event_Select_Back");
 	}
 
+	/// <summary>Shown again (another visit): the lists and the tabs' counts show the cards owned now.</summary>
+	void OnEnable()
+	{
+		if (unitList == null) return;
+		unitList.UpdateList();
+		equipList.UpdateList();
+		FindInScreen("top_menu").GetComponent<TrnMonsterListTopMenuBase>().UpdatePossessNum();
+	}
+
 	protected override void awakeControll()
 	{
 		gameObject.AddComponent<APEvent_Lobby_MonsterCardBox>();
