@@ -31,7 +31,6 @@ public class MonsterStrengtheningResult : UIControllBase
 	{
 		if (prefab == null) return;
 		GameObject obj = Instantiate(prefab) as GameObject;
-		obj.name = "AbilityPopup";
 		SetParent(obj, gameObject);
 		abilityPopup = obj.AddComponent<MonsterStrengtheningAbilityDialog>();
 		abilityPopup.SetCloseAction(() => abilityPopup.SetView(false));

@@ -1071,16 +1071,18 @@ namespace GameServer
 
 		// ===== J11 =====
 
-		/// <summary>The base's level reached with the master's rarity and race ("total_exp" + rare, + 30 for humans and hybrids).</summary>
-		static int LevelOf(JsonData mst, bool monster, int exp)
+		/// <summary>The base's level reached with the master's rarity and race ("total_exp" + rare, + 30 for humans and hybrids), up to its limit break's max_level.</summary>
+		static int LevelOf(JsonData mst, bool monster, int exp, int limitbreak)
 		{
+			JsonData cap;
+			Master("LimitBreak").TryGetValue((string)mst["index"] + "_" + limitbreak, out cap);
 			int rare = monster ? (int)mst["chara_rare"] : (int)mst["rare"] % 10;
 			int race = monster ? (int)mst["chara_race"] : 0;
 			string col = "total_exp" + (race == 2 || race == 4 ? rare + 30 : rare);
 			var table = Master("MstBuildUp");
 			for (int lv = 2; ; lv++) {
 				JsonData row;
-				if (!table.TryGetValue(lv.ToString(), out row) || !row.ContainsKey(col) || (int)row[col] == 0 || (int)row[col] > exp) {
+				if ((cap != null && lv > (int)cap["max_level"]) || !table.TryGetValue(lv.ToString(), out row) || !row.ContainsKey(col) || (int)row[col] == 0 || (int)row[col] > exp) {
 					return lv - 1;
 				}
 			}
@@ -1139,7 +1141,7 @@ namespace GameServer
 			Keep(p.List("items"), items.Where(x => (int)x["num"] > 0));
 			Keep(p.List(list), cards.Except(mats));
 			baseCard["exp"] = (int)baseCard["exp"] + exp;
-			baseCard["level"] = Math.Max((int)baseCard["level"], LevelOf(baseMst, monster, (int)baseCard["exp"]));
+			baseCard["level"] = Math.Max((int)baseCard["level"], LevelOf(baseMst, monster, (int)baseCard["exp"], Int(baseCard, "limitbreakCount")));
 			baseCard["awakeCount"] = Int(baseCard, "awakeCount") + awake;
 			baseCard["awkCount"] = (int)baseCard["awakeCount"];
 			var result = new JsonData();

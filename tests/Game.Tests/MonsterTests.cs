@@ -264,12 +264,37 @@ public class MonsterTests : GameTest
 		Assert.Equal("HP +100", Label(ability.GetComponentInChildren<MonsterStrengtheningAbilityItem>(), "ability_text"));
 		Assert.False(ParameterUserProfile.instance.gameObject.activeInHierarchy);
 
-		// The popup closes; OK goes back to the base choice with the header and footer.
-		UICamera.Tap(Named(ability, "btn_center"));
+		// The popup closes (btn_center as typed); OK goes back to the base choice with the header and footer.
+		Program.Input("btn_center", 0);
 		Assert.False(ability.gameObject.activeSelf);
 		UICamera.Tap(Named(result, "btn_ok"));
 		EngineLoop.RunFrames(5);
 		Assert.True(list.gameObject.activeInHierarchy && ParameterUserProfile.instance.gameObject.activeInHierarchy && Part("footer_button_01").activeInHierarchy);
+	}
+
+	[Fact]
+	public void StrengtheningPassesLevel50UpToTheLimitBreaksCap()
+	{
+		// Ayame (5) broke her limit once (cap 55) and holds far more exp than level 55 takes.
+		EnterLobbyWithCards(p => {
+			ServerCard(5)["level"] = 50;
+			ServerCard(5)["exp"] = 1000000;
+			ServerCard(5)["limitbreakCount"] = 1;
+		});
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		MonsterStrengtheningList list = screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First();
+		UICamera.Tap(Card(list, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, 3).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen.GetComponentInChildren<MonsterStrengtheningExecution>(), "btn_start"));
+		MonsterStrengtheningResult result = screen.GetComponentsInChildren<MonsterStrengtheningResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
+		Assert.Equal("55", Label(result, "level_Label"));
+		Assert.Equal(55, (int)ServerCard(5)["level"]);
 	}
 
 	[Fact]
@@ -511,6 +536,8 @@ public class MonsterTests : GameTest
 		Assert.Equal("50", Label(result, "lv_number"));
 		Assert.Equal("50", Label(result, "lv_number_max"));
 		Assert.Equal("55", Label(result, "lv_number_max_after"));
+		// The level table goes past 50: the exp to level 51.
+		Assert.Equal("5000", Label(result, "next_level_number"));
 
 		// OK lists the bonus (Ayame's next step: HP +50, attack +20, speed +1, ...), then back to the list.
 		UICamera.Tap(Named(result, "ok_btn"));
