@@ -181,15 +181,18 @@ public static class Program
 
 	/// <summary>
 	/// Prints what the screen shows: each shown location with the texts of its active labels and the names of its
-	/// active buttons (in brackets), in scene order, then an open dialog with its texts and buttons.
+	/// active buttons (in brackets), in scene order, then each shown dialog (an active object holding a dialog's
+	/// component, `*Dialog`/`*DialogController`, wherever it stands: the common one, a copy made at the scene's root)
+	/// with its texts, toggles and buttons.
 	/// </summary>
 	static void PrintScreen()
 	{
-		DialogController dialog = DialogController.IsActiveDialog ? DialogController.getInstance() : null;
+		List<GameObject> dialogs = SceneOrder().Where(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c is DialogController
+			|| c.GetType().Name.EndsWith("Dialog", StringComparison.Ordinal) || c.GetType().Name.EndsWith("DialogController", StringComparison.Ordinal))).ToList();
 		foreach (GameObject go in SceneOrder()) {
-			if (go.activeInHierarchy && Has<ILocationEntity>(go)) PrintPart("location " + go.name, go.transform, dialog);
+			if (go.activeInHierarchy && Has<ILocationEntity>(go)) PrintPart("location " + go.name, go.transform, dialogs);
 		}
-		if (dialog != null) PrintPart("dialog", dialog.transform, null);
+		foreach (GameObject go in dialogs) PrintPart("dialog " + go.name, go.transform, dialogs);
 	}
 
 	/// <summary>
@@ -210,23 +213,33 @@ public static class Program
 	/// <summary>Whether the object holds a component of type T (asked without making one up on a placeholder).</summary>
 	static bool Has<T>(GameObject go) { return go.GetComponents<T>().Length > 0; }
 
-	static void PrintPart(string title, Transform root, DialogController dialog)
+	/// <summary>
+	/// Prints the part's shown texts, sliders, toggles and buttons (not those of a location or dialog inside it). An
+	/// option the settings ask for both a toggle and a slider is one of them: a button's toggle, else a slider, else a toggle.
+	/// </summary>
+	static void PrintPart(string title, Transform root, List<GameObject> dialogs)
 	{
-		Console.WriteLine("== " + title);
+		List<string> lines = new List<string>();
 		Stack<Transform> open = new Stack<Transform>();
 		open.Push(root);
 		while (open.Count > 0) {
 			Transform t = open.Pop();
 			GameObject go = t.gameObject;
-			if (!go.activeInHierarchy || (t != root && (Has<ILocationEntity>(go) || (dialog != null && go == dialog.gameObject)))) continue;
+			if (!go.activeInHierarchy || (t != root && (Has<ILocationEntity>(go) || dialogs.Contains(go)))) continue;
 			foreach (UILabel label in go.GetComponents<UILabel>()) {
-				if (label.enabled && !string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + go.name + ": " + label.text);
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) lines.Add(go.name + ": " + label.text);
 			}
-			foreach (UISlider slider in go.GetComponents<UISlider>()) Console.WriteLine("  " + go.name + ": " + slider.value.ToString("0.##"));
 			string toggle = string.Concat(go.GetComponents<UIToggle>().Select(t => t.value ? " on" : " off"));
-			if (Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go)) Console.WriteLine("  [" + go.name + "]" + toggle + FieldPosition(go));
+			bool button = Has<UIButton>(go) || Has<UIEventTrigger>(go) || Has<Collider>(go);
+			bool slider = !(button && toggle.Length > 0) && Has<UISlider>(go);
+			if (slider) lines.AddRange(go.GetComponents<UISlider>().Select(s => go.name + ": " + s.value.ToString("0.##")));
+			if (button || (!slider && toggle.Length > 0)) lines.Add("[" + go.name + "]" + toggle + FieldPosition(go));
 			for (int i = t.childCount - 1; i >= 0; i--) open.Push(t.GetChild(i));
 		}
+		// a dialog that shows nothing (hidden by its own means, not inactive) is left out
+		if (lines.Count == 0 && title.StartsWith("dialog", StringComparison.Ordinal)) return;
+		Console.WriteLine("== " + title);
+		foreach (string line in lines) Console.WriteLine("  " + line);
 	}
 
 	public static int Main(string[] args)

@@ -19,25 +19,21 @@ public class ParameterUserProfile : UIControllBase
 
 	public static ParameterUserProfile instance;
 
-	/// <summary>Stands for the profile until the first OwnerProfile answer has come.</summary>
-	static UserProfile blank_profile = new UserProfile();
-
 	/// <summary>
-	/// The owner's profile as last loaded (row "0" of OwnerProfile); a blank profile before that.
-	/// Setting it replaces that row (or the blank profile).
+	/// The owner's profile as last loaded (row "0" of OwnerProfile); null before the first answer (the client log then
+	/// stamps the device's time). Setting it replaces that row.
 	/// </summary>
 	public static UserProfile OwnerProfile
 	{
 		get
 		{
 			Dictionary<string, UserProfile> all = ISettingGetter<JsonData_OwnerProfile, UserProfile>.GetAll();
-			return (all.Count > 0) ? all.Values.First() : blank_profile;
+			return (all.Count > 0) ? all.Values.First() : null;
 		}
 		set
 		{
 			Dictionary<string, UserProfile> all = ISettingGetter<JsonData_OwnerProfile, UserProfile>.GetAll();
 			if (all.Count > 0) all[all.Keys.First()] = value;
-			else blank_profile = value;
 		}
 	}
 

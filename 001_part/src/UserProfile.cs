@@ -64,4 +64,11 @@ public class LoadJsons_OwnerProfile : ILoadJsonUserNlib<JsonData_OwnerProfile, U
 {
 	public override string getMyApiName(){ return ApiTarget.Name.OwnerProfile.ToString(); }
 	protected override Dictionary<string, object> getNlibPostParameter(){ return new Dictionary<string, object>(); }
+
+	/// <summary>A reload keeps the last answer's profile until its own answer replaces it (the lobby reads it every frame).</summary>
+	public override void Awake(){
+		var last = instance;
+		base.Awake();
+		if(last != null) foreach(var row in last.GetAll()) Add(row.Key, row.Value);
+	}
 }

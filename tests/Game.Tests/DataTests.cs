@@ -59,8 +59,9 @@ public class DataTests : GameTest
 		Assert.False(Account.getTutorial.isFinish);
 		Assert.Equal("100000123", Account.Param.gameuser_id);
 		var log = string.Concat(Directory.GetFiles(Path.Combine(PersistentPath, "Log_v" + LoaderSetting.instance.LOG_DATA_VERSION)).Select(File.ReadAllText));
-		Assert.Contains("BROKEN_SAVE,TutorialLog", log);
-		Assert.Contains("BROKEN_SAVE,Savedata_OtherSettings", log);
+		// before the login the records carry the device's time ('*')
+		Assert.Contains("BROKEN_SAVE,TutorialLog,*", log);
+		Assert.Contains("BROKEN_SAVE,Savedata_OtherSettings,*", log);
 		Account.FinishTutorial();
 		Restart();
 		StartScene(api);

@@ -72,7 +72,11 @@ public class OtherTests : GameTest
 		Assert.Equal(1f, Obj<Lobby_OtherSettings>("Slider_bgm").GetComponent<UISlider>().value);
 
 		// Unchanged push choices post nothing when the screen is left.
+		// An on/off pair is one choice: the other side goes off, and pressing the side that is on keeps it on.
 		Tap(Obj<Lobby_OtherSettings>("btn_effect_off"));
+		Assert.False(Toggle("btn_effect_on"));
+		Tap(Obj<Lobby_OtherSettings>("btn_effect_off"));
+		Assert.True(Toggle("btn_effect_off"));
 		Tap(Obj<Lobby_OtherSettings>("auto_base"));
 		Tap(Obj<Lobby_OtherSettings>("btn_bgm"));
 		Thread.Sleep(500);
