@@ -382,7 +382,7 @@ namespace GameServer
 			if (Stones(p) < cost) {
 				throw new ApiStatus(160007, true);	// need_paidpoint: stamina unchanged
 			}
-			UseStones(p, cost);
+			UseStones(p, cost, stamina == "stamina" ? "Stamina recovery" : "BP recovery");
 			p.Profile[stamina] = (int)p.Profile[max];
 			var row = PointStatus(p);
 			row[stamina] = (int)p.Profile[stamina];
@@ -395,8 +395,11 @@ namespace GameServer
 			return (int)p.Profile["freePoint"] + (int)p.Profile["paidPoint"];
 		}
 
-		/// <summary>Spends stones, free ones first; not enough stones is an error the client never provokes (it checks first).</summary>
-		public static void UseStones(Player p, int cost)
+		/// <summary>
+		/// Spends stones, free ones first, and puts them in the used history under itemName; not enough stones is an error the
+		/// client never provokes (it checks first).
+		/// </summary>
+		public static void UseStones(Player p, int cost, string itemName)
 		{
 			int free = (int)p.Profile["freePoint"], paid = (int)p.Profile["paidPoint"];
 			if (free + paid < cost) {
@@ -405,6 +408,12 @@ namespace GameServer
 			int fromFree = Math.Min(free, cost);
 			p.Profile["freePoint"] = free - fromFree;
 			p.Profile["paidPoint"] = paid - (cost - fromFree);
+			var used = new JsonData();
+			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			used["itemName"] = itemName;
+			used["paidPoint"] = cost - fromFree;
+			used["freePoint"] = fromFree;
+			p.List("point_used_history").Add(used);
 		}
 
 		// ===== J05-J07 =====
@@ -681,7 +690,7 @@ namespace GameServer
 			if (Stones(p) < cost) {
 				throw new ApiStatus(160007, true);
 			}
-			UseStones(p, cost);
+			UseStones(p, cost, "Continue");
 			q["continueId"] = string.Empty;
 			var row = PointStatus(p);
 			row["category"] = 4;
@@ -802,7 +811,7 @@ namespace GameServer
 			switch ((int)g["costType"]) {
 			case 1:
 				if (Stones(p) < cost) throw new ApiStatus(211002, true);
-				UseStones(p, cost);
+				UseStones(p, cost, (string)g["name"]);
 				break;
 			case 0:
 				if ((int)p.Profile["friendPoint"] < cost) throw new ApiStatus(211002, true);
@@ -1560,16 +1569,9 @@ namespace GameServer
 			if (status != 0) {
 				throw new ApiStatus(status, true) { Result = product };
 			}
-			int paid = (int)p.Profile["paidPoint"];
-			UseStones(p, price);
+			UseStones(p, price, (string)product["name"]);
 			Grant(p, (int)product["category"], itemId, count);
 			bought[key] = times + 1;
-			var used = new JsonData();
-			used["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-			used["itemName"] = product["name"];
-			used["paidPoint"] = paid - (int)p.Profile["paidPoint"];
-			used["freePoint"] = price - (int)used["paidPoint"];
-			p.List("point_used_history").Add(used);
 			return product;
 		}
 

@@ -171,6 +171,10 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => battle.GameStep == BattleSystem.eGSTEP.MAIN && battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
 		Assert.False(dialog.gameObject.activeSelf);
 		Assert.Equal(45, (int)GameServer.Server.State.Profile["freePoint"]);
+		// The stones taken are in the used history the purchase history shows.
+		var used = GameServer.Server.State.List("point_used_history");
+		Assert.Equal("Continue", (string)used[used.Count - 1]["itemName"]);
+		Assert.Equal(5, (int)used[used.Count - 1]["freePoint"]);
 		Assert.False(battle.IsAllPlayerDead());
 		Assert.All(battle.PlList1, p => Assert.Equal(p.Status.HitPointMax, p.Status.HitPoint));
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["continueId"]);
