@@ -93,6 +93,10 @@ public class BattleTests : GameTest
 		UICamera.Tap(GameObject.Find("manu_button"));
 		EngineLoop.RunFrames(1);
 		Assert.True(battle.IsPause);
+		// A flick under the open menu launches no one.
+		Flick(battle, battle.EmList[0].transform.position);
+		EngineLoop.RunFrames(30);
+		Assert.Equal(BattleSystem.eMSTEP.INPUT_WAIT, battle.MainStep);
 		UICamera.Tap(GameObject.Find("btn_continue"));
 		EngineLoop.RunFrames(1);
 		Assert.False(battle.IsPause);
@@ -102,6 +106,10 @@ public class BattleTests : GameTest
 		UICamera.Tap(GameObject.Find("btn_retire"));
 		Assert.True(DialogController.IsActiveDialog);
 		Assert.Equal("Retire from this quest? The stamina is not returned.", Label(DialogController.getInstance(), "message"));
+		// Nor one under the retire question.
+		Flick(battle, battle.EmList[0].transform.position);
+		EngineLoop.RunFrames(30);
+		Assert.Equal(BattleSystem.eMSTEP.INPUT_WAIT, battle.MainStep);
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
