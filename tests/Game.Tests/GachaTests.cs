@@ -207,6 +207,13 @@ public class GachaTests : GameTest
 		EngineLoop.RunFrames(60);
 		Assert.Equal(20, (int)profile["freePoint"] + (int)profile["paidPoint"]);
 		Assert.Equal("20", Label(ParameterUserProfile.instance, "stone"));
+
+		// Closing the shop leaves none of its screens (the history it switches to on the way out).
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>(), 600));
+		UICamera.Tap(LocationEntityBase<Purchase>.getInstance().GetComponentsInChildren<Transform>().First(c => c.name == "btn_close").gameObject);
+		EngineLoop.RunFrames(120);
+		Assert.Null(LocationEntityBase<PurchaseHistory>.getInstance());
+		Assert.Null(Frame.getAdditionStateInstance<LLState_PurchaseHistory>());
 	}
 
 	/// <summary>The gacha screen's web page is shown when it opens and again when a draw's result closes: back goes home then.</summary>

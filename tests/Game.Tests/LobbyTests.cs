@@ -172,12 +172,32 @@ public class LobbyTests : GameTest
 		GameServer.Server.Start();
 		GameServer.Server.State.List("presents").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"presentId\": 3, \"param\": \"Card gift\", \"present\": [{\"category\": 1, \"itemId\": 100004, \"itemKey\": \"100004\", \"count\": 1}]}"));
 		EnterLobby();
+		// The card box seen once before, with the seed's two cards.
+		Assert.Equal("2/100", CardBoxCount());
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
 
 		UICamera.Tap(Home("home_button_02"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_PresentBox>() && GameObject.Find("present_3") != null, 600));
 		UICamera.Tap(GameObject.Find("present_3").transform.Find("btn_buy").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => GameServer.Server.State.List("monsters").Count == 3, 600));
-		Assert.True(EngineLoop.RunUntil(() => MonsterManager.isProgressFinish() && MonsterManager.JoinOfHaving().Count(c => c.trn != null) == 3, 600));
+		Assert.True(EngineLoop.RunUntil(() => MonsterManager.isProgressFinish(), 600));
+		Thread.Sleep(500);
+		Assert.Equal("3/100", CardBoxCount());
+		Assert.Contains(LocationEntityBase<Lobby_MonsterCardBox>.getInstance().GetComponentsInChildren<UICardControll>(), c => c.monsterJoin.mst.index == "100004");
+	}
+
+	/// <summary>Monsters, then the card box; its monster tab's count.</summary>
+	static string CardBoxCount()
+	{
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "possession").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MonsterCardBox>(), 600));
+		EngineLoop.RunFrames(30);
+		return Label(LocationEntityBase<Lobby_MonsterCardBox>.getInstance().transform.GetComponentsInChildren<Transform>(true).First(c => c.name == "tub_01"), "tub_num");
 	}
 
 	[Fact]

@@ -352,6 +352,15 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(execution, "btn_arousal"));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem")));
+
+		// Back to the list; the equipment tab's cards take the presses, not the hidden monster list's (its second card is Kiri).
+		EngineLoop.KeyPress(KeyCode.Escape);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		Program.Input("0001/Card", 0);
+		EngineLoop.RunFrames(5);
+		Assert.Equal("Iron Blade", Label(execution, "name_Label"));
 	}
 
 	/// <summary>The owned monsters the list shows, in the grid's order.</summary>
@@ -414,9 +423,10 @@ public class MonsterTests : GameTest
 		EngineLoop.KeyPress(KeyCode.Escape);
 		Assert.True(EngineLoop.RunUntil(() => equips.gameObject.activeSelf && !equipDetail.gameObject.activeInHierarchy, 60));
 
-		// Ayame's detail: name, level, and the favourite toggle locks her on the server.
+		// Ayame's detail: name, level, and the favourite toggle locks her on the server. The tabs are one choice.
 		UICamera.Tap(Named(screen, "tub_01"));
 		EngineLoop.RunFrames(3);
+		Assert.True(Named(screen, "tub_01").GetComponent<UIToggle>().value && !Named(screen, "tub_02").GetComponent<UIToggle>().value);
 		UICamera.Tap(Card(monsters, 5).gameObject);
 		EngineLoop.RunFrames(3);
 		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
