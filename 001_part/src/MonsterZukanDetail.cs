@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The library's card detail: the master card's name, rarity and stat range; "btn_back" closes it and
-/// shows the library grid again. The skill window prefab is kept for the skill buttons. It hands itself to the
-/// library (LibraryControll.libraryDetail), whose card taps open it, and starts hidden.
+/// The library's card detail: the master card's name, rarity and stat range; "btn_back" (or the lobby's back,
+/// bound while it is shown) closes it and shows the library grid again. The skill window prefab is kept for the
+/// skill buttons. It hands itself to the library (LibraryControll.libraryDetail), whose card taps open it, and
+/// starts hidden.
 /// </summary>
 public class MonsterZukanDetail : UIControllBase
 {
@@ -29,6 +30,7 @@ public class MonsterZukanDetail : UIControllBase
 	public void SetView(bool flag)
 	{
 		NGUITools.SetActive(gameObject, flag);
+		if (flag) LobbyFooterPartsController.SetBackBtnMethod(gameObject, "OnBackButton");
 	}
 
 	private void UpdateView()
@@ -43,6 +45,13 @@ public class MonsterZukanDetail : UIControllBase
 	void OnBackButton()
 	{
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+		LobbyFooterPartsController.SetBackBtnMethod(null, null);
+		Close();
+	}
+
+	/// <summary>Hides the detail and shows the library grid again (also when the player leaves the library).</summary>
+	public void Close()
+	{
 		SetView(false);
 		LibraryControll library = FindObjectOfType<LibraryControll>();
 		if (library != null)

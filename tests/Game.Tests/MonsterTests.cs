@@ -448,14 +448,26 @@ public class MonsterTests : GameTest
 		// The grid holds a card for each of the master's monsters, in card number order.
 		Assert.Equal(new[] { "100001", "100002", "100003", "100004", "100005" }, GridCards(library));
 
-		// A collected card (Ayame) opens its detail; its back shows the grid again.
+		// A collected card (Ayame) opens its detail; the device's back shows the grid again.
 		UICamera.Tap(library.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin.mst.index == "100001").gameObject);
 		EngineLoop.RunFrames(3);
 		MonsterZukanDetail detail = screen.GetComponentInChildren<MonsterZukanDetail>();
 		Assert.Equal("Ayame", Label(detail, "name_Label"));
-		UICamera.Tap(Named(detail, "btn_back"));
+		EngineLoop.KeyPress(KeyCode.Escape);
 		EngineLoop.RunFrames(3);
 		Assert.False(detail.gameObject.activeSelf);
+		Assert.True(collection.gameObject.activeInHierarchy);
+
+		// Left (home) with the detail open, the library shows its grid on the next visit.
+		UICamera.Tap(library.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin.mst.index == "100001").gameObject);
+		EngineLoop.RunFrames(3);
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
+		System.Threading.Thread.Sleep(500);
+		OpenMenu<LLState_Lobby_MonsterZukan>("zukan");
+		Assert.False(detail.gameObject.activeSelf);
+		Assert.True(collection.gameObject.activeInHierarchy);
 
 		// Sort by rarity, highest first.
 		UICamera.Tap(Named(collection, "UI_btn_01"));
