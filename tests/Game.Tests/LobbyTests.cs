@@ -182,7 +182,7 @@ public class LobbyTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_PresentBox>() && GameObject.Find("present_3") != null, 600));
 		UICamera.Tap(GameObject.Find("present_3").transform.Find("btn_buy").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => GameServer.Server.State.List("monsters").Count == 3, 600));
-		Assert.True(EngineLoop.RunUntil(() => MonsterManager.isProgressFinish(), 600));
+		Assert.True(EngineLoop.RunUntil(() => MonsterManager.isProgressFinish() && MonsterManager.JoinOfHaving().Count(c => c.trn != null) == 3, 600));
 		Thread.Sleep(500);
 		Assert.Equal("3/100", CardBoxCount());
 		Assert.Contains(LocationEntityBase<Lobby_MonsterCardBox>.getInstance().GetComponentsInChildren<UICardControll>(), c => c.monsterJoin.mst.index == "100004");
