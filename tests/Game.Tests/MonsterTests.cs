@@ -352,6 +352,15 @@ public class MonsterTests : GameTest
 		UICamera.Tap(Named(execution, "btn_arousal"));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.StartsWith("InventoryAwakeItem")));
+
+		// Back to the list; the equipment tab's cards take the presses, not the hidden monster list's (its second card is Kiri).
+		EngineLoop.KeyPress(KeyCode.Escape);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		Program.Input("0001/Card", 0);
+		EngineLoop.RunFrames(5);
+		Assert.Equal("Iron Blade", Label(execution, "name_Label"));
 	}
 
 	/// <summary>The owned monsters the list shows, in the grid's order.</summary>
@@ -414,9 +423,10 @@ public class MonsterTests : GameTest
 		EngineLoop.KeyPress(KeyCode.Escape);
 		Assert.True(EngineLoop.RunUntil(() => equips.gameObject.activeSelf && !equipDetail.gameObject.activeInHierarchy, 60));
 
-		// Ayame's detail: name, level, and the favourite toggle locks her on the server.
+		// Ayame's detail: name, level, and the favourite toggle locks her on the server. The tabs are one choice.
 		UICamera.Tap(Named(screen, "tub_01"));
 		EngineLoop.RunFrames(3);
+		Assert.True(Named(screen, "tub_01").GetComponent<UIToggle>().value && !Named(screen, "tub_02").GetComponent<UIToggle>().value);
 		UICamera.Tap(Card(monsters, 5).gameObject);
 		EngineLoop.RunFrames(3);
 		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
@@ -438,14 +448,26 @@ public class MonsterTests : GameTest
 		// The grid holds a card for each of the master's monsters, in card number order.
 		Assert.Equal(new[] { "100001", "100002", "100003", "100004", "100005" }, GridCards(library));
 
-		// A collected card (Ayame) opens its detail; its back shows the grid again.
+		// A collected card (Ayame) opens its detail; the device's back shows the grid again.
 		UICamera.Tap(library.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin.mst.index == "100001").gameObject);
 		EngineLoop.RunFrames(3);
 		MonsterZukanDetail detail = screen.GetComponentInChildren<MonsterZukanDetail>();
 		Assert.Equal("Ayame", Label(detail, "name_Label"));
-		UICamera.Tap(Named(detail, "btn_back"));
+		EngineLoop.KeyPress(KeyCode.Escape);
 		EngineLoop.RunFrames(3);
 		Assert.False(detail.gameObject.activeSelf);
+		Assert.True(collection.gameObject.activeInHierarchy);
+
+		// Left (home) with the detail open, the library shows its grid on the next visit.
+		UICamera.Tap(library.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin.mst.index == "100001").gameObject);
+		EngineLoop.RunFrames(3);
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
+		System.Threading.Thread.Sleep(500);
+		OpenMenu<LLState_Lobby_MonsterZukan>("zukan");
+		Assert.False(detail.gameObject.activeSelf);
+		Assert.True(collection.gameObject.activeInHierarchy);
 
 		// Sort by rarity, highest first.
 		UICamera.Tap(Named(collection, "UI_btn_01"));
