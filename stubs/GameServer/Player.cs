@@ -1737,12 +1737,13 @@ namespace GameServer
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
 			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
-			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the boss at its maximum
+			// the rival's leader at its level (Rival01, the rival the battle builds as an enemy), or the district's boss at its
+			// recommended level, the survival's at 50
 			if (mode.EndsWith("ghost")) {
 				quest["RivalSetting"] = Rows(new[] { Enemy((string)rival["inventoryLeader"]["mstId"], (int)rival["inventoryLeader"]["level"], "Rival01") });
 			} else {
 				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, 50, "Enemy_01") });
+				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, district != null ? (int)district["bossEnemyList"][0]["recommendLevel"] : 50, "Enemy_01") });
 			}
 			row["QuestData"] = quest;
 			var table = new JsonData();

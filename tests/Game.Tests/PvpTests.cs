@@ -72,19 +72,11 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J23_DistrictMapShowsProgressAndSuppressionAndABattleSpendsBpEntersTheBattleAndItsEndMovesTheDistrictOn()
+	public void J23_DistrictMapShowsProgressABattleSpendsBpAndMovesTheDistrictOnAndItsBeatenBossShowsTheSuppression()
 	{
-		// A district beaten before: its suppression (honour 2, 5 stones) waits to be told.
-		GameServer.Server.Start();
-		State("pvp")["dialog"] = JsonMapper.ToObject("{\"districtNumber\": 2, \"type\": 1, \"honorId\": 2, \"paidPoint\": 5, \"difficultyType\": 0, \"clearCount\": 1}");
 		EnterLobby();
 		Thread.Sleep(500);
 		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-		Assert.Equal("制圧完了", ActiveLabel(map, "prize_popup(Clone)/title"));
-		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
-		UICamera.Tap(Active(map, "prize_popup(Clone)/ok_btn"));
-		EngineLoop.RunFrames(5);
-		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 
 		// District 1 is taken stage by stage (one rival left), district 2's boss is open, district 3 is closed.
 		Assert.Equal("残り1人", ActiveLabel(map, "persons/rest"));
@@ -125,38 +117,26 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(map, "spot_01/spot"));
 		EngineLoop.RunFrames(10);
 		Assert.Equal("1区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
-		Assert.Equal("Lv.50", ActiveLabel(map, "boss(Clone)/recommend_Lv_text"));
-	}
+		Assert.Equal("Lv.10", ActiveLabel(map, "boss(Clone)/recommend_Lv_text"));
 
-	[Fact]
-	public void J23_ABeatenBossClearsTheDistrictAndTheMapShowsItsSuppressionWithHonourAndStones()
-	{
-		// The boss fights at level 50: here the weakest card (Toma), against the team's leader at its level 50.
-		GameServer.Server.Start();
-		GameServer.Server.State.List("monsters")[0]["level"] = 50;
-		State("pvp")["districts"][1]["bossEnemyList"][0]["inventoryId"] = "100004";
-		EnterLobby();
-		Thread.Sleep(500);
-		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-
-		// District 2's boss: its offer, then the helper and the team as for a rival.
-		UICamera.Tap(Active(map, "spot_02/spot"));
-		EngineLoop.RunFrames(10);
-		Assert.Equal("2区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
+		// The boss (its stage 0-0-11, at its recommended level) falls to the seeded team's flicks; back in the lobby the
+		// map tells the suppression once (district 1, its honour, the stones) and counts the district.
 		UICamera.Tap(Active(map, "boss(Clone)/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
-		QuestCheckTelegram telegram = StartBattle(map);
+		telegram = StartBattle(map);
 		Assert.Equal(Define.eGameMode.Pvp23Boss, telegram.gamemode);
-		Assert.Equal(21, telegram.questid);
-		WinByFlicks<LLState_PvpResult>(12, "Enemy_01");
+		Assert.Equal(11, telegram.questid);
+		WinByFlicks<LLState_PvpResult>(8, "Enemy_01");
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
-
-		// Back in the lobby, the map tells the suppression once (district 2, its honour, the stones) and counts the district.
 		UICamera.Tap(Active(LocationEntityBase<PvpResult>.getInstance(), "ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
 		EngineLoop.RunFrames(600);
 		map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		Assert.Equal("制圧完了", ActiveLabel(map, "prize_popup(Clone)/title"));
+		Assert.Equal("1区を制圧しました。称号「Rookie」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		UICamera.Tap(Active(map, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 		Assert.Equal("1", ActiveLabel(map, "suppression_number"));
 	}
 
