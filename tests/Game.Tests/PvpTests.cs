@@ -24,6 +24,12 @@ public class PvpTests : GameTest
 		return Active(location, path).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>The states of the view's tabs tub_01 to tub_n: one of them is on.</summary>
+	static bool[] Tabs(Component location, string view, int n)
+	{
+		return Enumerable.Range(1, n).Select(i => Active(location, view + "/tub_0" + i).GetComponent<UIToggle>().value).ToArray();
+	}
+
 	static JsonData State(string key) { return GameServer.Server.State.Data[key]; }
 
 	static int Bp { get { return (int)GameServer.Server.State.Profile["pvpStamina"]; } }
@@ -184,8 +190,10 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndAWonBattleAddsPoints()
+	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndWonBattlesAddPointsFightAgainAndBringTheBoss()
 	{
+		GameServer.Server.Start();
+		State("pvp24")["gauge_step"] = 30.0;
 		EnterLobby();
 		Thread.Sleep(500);
 		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
@@ -205,6 +213,7 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(menu, "btn_ranking"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Length == 4, 600));
 		Assert.Equal(new[] { "Mentor", "Rival", "Player", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
+		Assert.Equal(new[] { true, false }, Tabs(menu, "ranking(Clone)", 2));
 		LLState_Lobby_Pvp24 state = Frame.getAdditionStateInstance<LLState_Lobby_Pvp24>();
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
@@ -213,6 +222,8 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(menu, "btn_prize"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
 		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
+		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_02"));
+		Assert.Equal(new[] { false, true, false }, Tabs(menu, "ranking_prizes(Clone)", 3));
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 		UICamera.Tap(Active(menu, "record(Clone)/tub_02"));
@@ -232,15 +243,37 @@ public class PvpTests : GameTest
 			&& shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
 		Assert.True(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy);
 
-		// Its OK: the next-battle popup with the month's points; leaving it (and saying yes) goes back to the lobby.
+		// Its OK: the next-battle popup with the month's points; fighting again shows three rivals, the one chosen is fought.
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(Active(shown, "ok_btn"));
-		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "btn_left"), 600), "popup");
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "btn_right"), 600), "popup");
 		Assert.Equal("130P", ActiveLabel(shown, "rank_point_num"));
-		UICamera.Tap(Active(shown, "btn_left"));
+		UICamera.Tap(Active(shown, "btn_right"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Pvp24EnemyCombatSelectionWindow>(false).Length == 3, 600), "rivals");
+		Assert.Equal("Rival", ActiveLabel(shown, "window_base01/name"));
+		UICamera.Tap(Active(shown, "window_base01/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
+		WinByFlicks<LLState_Pvp24Result>(4);
+		Assert.Contains("rival_gameuser_id=200000001", GameServer.Server.Log.Last(l => l.StartsWith("Pvp24QuestStart")));
+		Assert.Equal(1, Bp);
+
+		// That win fills the boss gauge (40 + two steps of 30): the result offers the boss, whose battle spins the
+		// roulette first (btn_stop), and the boss falls to the flicks (its 50 points).
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance().isProgressFinish, 1200));
+		shown = LocationEntityBase<Pvp24Result>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "15P"), 1200), "result points");
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Active(shown, "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "enemy_play_menu(Clone)"), 600), "boss");
+		Assert.Equal("Yuna", ActiveLabel(shown, "name_text"));
+		UICamera.Tap(Active(shown, "enemy_play_menu(Clone)/ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btn_stop") != null, 3000), "roulette");
+		UICamera.Tap(GameObject.Find("btn_stop"));
+		WinByFlicks<LLState_Pvp24Result>(14, "Enemy_01");
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance()
+			.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "50P"), 1800), "boss points");
+		Assert.Null(State("pvp24")["boss"]);
 	}
 
 	[Fact]
