@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Friend list screen, opened from the friend screen.
 /// </summary>
-public class LLState_Lobby_FriendList : LLState_Lobby_ChildBase<Lobby_FriendList>
+public class LLState_Lobby_FriendList : LLState_Lobby_FriendChildBase<Lobby_FriendList>
 {
 	public LLState_Lobby_FriendList(bool startup_setactive = false) : base(startup_setactive)
 	{

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Friend search screen, opened from the friend screen.
 /// </summary>
-public class LLState_Lobby_FriendSearch : LLState_Lobby_ChildBase<Lobby_FriendSearch>
+public class LLState_Lobby_FriendSearch : LLState_Lobby_FriendChildBase<Lobby_FriendSearch>
 {
 	public LLState_Lobby_FriendSearch(bool startup_setactive = false) : base(startup_setactive)
 	{
