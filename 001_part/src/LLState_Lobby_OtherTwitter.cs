@@ -10,4 +10,20 @@ public class LLState_Lobby_OtherTwitter : LLState_Lobby_OtherChildBase<Lobby_Oth
 	public LLState_Lobby_OtherTwitter(bool startup_setactive = false) : base(startup_setactive)
 	{
 	}
+
+	/// <summary>
+	/// A friend invite's tweet (APEvent_Lobby_OtherTwitter.twitter_message_uid set) on the screen loaded before: the screen
+	/// is made again with its handler's statics cleared (APEvent_Lobby_OtherTwitter.Clear), so its Awake puts in the invite's text.
+	/// </summary>
+	public override void callActive()
+	{
+		if (location_instance != null && APEvent_Lobby_OtherTwitter.twitter_message_uid != null)
+		{
+			APEvent_Lobby_OtherTwitter.Clear();
+			RemoveLocation();
+			isInit = false;
+			BackGroundFrame.additive_state = this;
+		}
+		base.callActive();
+	}
 }

@@ -195,6 +195,18 @@ public class OtherTests : GameTest
 		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
 		Assert.False(DialogController.IsActiveDialog);
 		Assert.Equal(tweets + 2, TwitterCaller.Tweets.Count);
+
+		// A friend invite's tweet shows the invite's text, though the screen was opened and typed in before.
+		Thread.Sleep(500);
+		Tap(Part("footer_button_08"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>(), 600));
+		EngineLoop.RunFrames(30);
+		Tap(Obj<Lobby_Friend>("btn_invite"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_FriendInvite>(), 600));
+		EngineLoop.RunFrames(30);
+		Tap(Obj<Lobby_FriendInvite>("btn_tweet"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherTwitter>(), 600));
+		Assert.Equal("Play with me! My ID is " + GameServer.Server.State.Account["gameuser_id"] + ".", Label(LocationEntityBase<Lobby_OtherTwitter>.getInstance(), "Label_twitter_string"));
 	}
 
 	[Fact]
