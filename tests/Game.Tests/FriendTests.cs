@@ -78,7 +78,9 @@ public class FriendTests : GameTest
 		Tap(Find<Lobby_FriendNotice>("btn_back"), () => Shown<LLState_Lobby_Friend>() && Text<Lobby_Friend>("friend_list_number") == "3/20");
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 3);
 		Assert.Contains("Rival", Rows<Lobby_FriendList>());
-		Tap(Find<Lobby_FriendList>("btn_back"), () => Shown<LLState_Lobby_Friend>());
+		// The device's back goes back as the screen's own back button does.
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>() && !Shown<LLState_Lobby_FriendList>(), 600));
 
 		// The invite shows the player's own ID, the one the others search for.
 		Tap(Find<Lobby_Friend>("btn_invite"), () => Shown<LLState_Lobby_FriendInvite>() && !string.IsNullOrEmpty(Text<Lobby_FriendInvite>("invite_code")));
@@ -166,6 +168,7 @@ public class FriendTests : GameTest
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
 		Tap(Row<Lobby_FriendList>("Mentor").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
 		Assert.Equal("40", Text<Lobby_FriendList>("level"));
+		string hp = Text<Lobby_FriendList>("hp");
 		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 		var quest = GameServer.Server.State.Data["quest"];
@@ -177,6 +180,8 @@ public class FriendTests : GameTest
 		// The rival's weapon takes its texture slots, each member's cut-in has its place, only the team's icons show.
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		// The rival fights with the hit points its detail showed.
+		Assert.Equal(hp, battle.EmList.Single().Status.HitPointMax.ToString());
 		Assert.NotNull(battle.EmList.Single().MainWeapon.mObject);
 		Assert.NotNull(battle.GetCutinParent(battle.PlList1[1], ChrDefine.eCutinType.SPSkill).GetComponent<CharaCutinControl>());
 		Assert.NotNull(GameObject.Find("PlButton02"));
