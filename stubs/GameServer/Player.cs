@@ -1733,7 +1733,7 @@ namespace GameServer
 			q["pvp"] = battle;
 			q["instanceId"] = NewInstance(p);
 			var row = VersusRow(PvpTimer(p), p, rival);
-			// the battle: the team (and helper) against the rival's leader, or against the boss at full strength
+			// the battle: the team (and helper) against the rival's leader, or against the boss
 			var quest = new JsonData();
 			quest["questId"] = r.Int("quest_id").ToString();
 			quest["PlayerSetting"] = Rows(BattleTeam(r).ToList());
