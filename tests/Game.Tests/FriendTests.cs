@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// J17 (friends) and J18 (friend mock battle) from the program's start on the server stand-in: the friend screen's
 /// n/max, the list and its sort, search and request, the requests received and their answers, the invite code; the
-/// request and reply statuses; the mock battle: its start, won by flicks, and its end call.
+/// request and reply statuses; the mock battle: its start (the rival as its detail shows), won by flicks, its end call,
+/// its retire.
 /// </summary>
 public class FriendTests : GameTest
 {
@@ -162,13 +163,33 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
+	public void AMockBattleFightsTheFriendAsItsDetailShowsAndIsRetiredFromTheBattleMenu()
+	{
+		EnterFriends();
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
+		Tap(Row<Lobby_FriendList>("Veteran").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
+		Assert.Equal("4355", Text<Lobby_FriendList>("hp"));
+		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		Assert.Equal(4355, SystemBase<BattleSystem>.Instance.EmList.Single().Status.HitPointMax);
+
+		// The battle menu's retire asks with the mock battle's own text, and its yes goes back to the lobby.
+		UICamera.Tap(GameObject.Find("manu_button"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btn_retire") != null, 120));
+		UICamera.Tap(GameObject.Find("btn_retire"));
+		Assert.Equal("Retire from this mock battle?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
 	public void J18_MockBattleStartsFromAFriendsDetailIsWonByFlicksAndEnds()
 	{
 		EnterFriends();
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
 		Tap(Row<Lobby_FriendList>("Mentor").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
 		Assert.Equal("40", Text<Lobby_FriendList>("level"));
-		string hp = Text<Lobby_FriendList>("hp");
 		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Quest && LocationEntityBase<Quest>.getInstance() != null && LocationEntityBase<Quest>.getInstance().isProgressFinish, 1200));
 		var quest = GameServer.Server.State.Data["quest"];
@@ -180,8 +201,6 @@ public class FriendTests : GameTest
 		// The rival's weapon takes its texture slots, each member's cut-in has its place, only the team's icons show.
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
-		// The rival fights with the hit points its detail showed.
-		Assert.Equal(hp, battle.EmList.Single().Status.HitPointMax.ToString());
 		Assert.NotNull(battle.EmList.Single().MainWeapon.mObject);
 		Assert.NotNull(battle.GetCutinParent(battle.PlList1[1], ChrDefine.eCutinType.SPSkill).GetComponent<CharaCutinControl>());
 		Assert.NotNull(GameObject.Find("PlButton02"));
