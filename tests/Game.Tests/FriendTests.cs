@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// J17 (friends) and J18 (friend mock battle) from the program's start on the server stand-in: the friend screen's
 /// n/max, the list and its sort, search and request, the requests received and their answers, the invite code; the
-/// request and reply statuses; the mock battle: its start, won by flicks, and its end call.
+/// request and reply statuses; the mock battle: its start (the rival as its detail shows), won by flicks, its end call,
+/// its retire.
 /// </summary>
 public class FriendTests : GameTest
 {
@@ -78,7 +79,9 @@ public class FriendTests : GameTest
 		Tap(Find<Lobby_FriendNotice>("btn_back"), () => Shown<LLState_Lobby_Friend>() && Text<Lobby_Friend>("friend_list_number") == "3/20");
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 3);
 		Assert.Contains("Rival", Rows<Lobby_FriendList>());
-		Tap(Find<Lobby_FriendList>("btn_back"), () => Shown<LLState_Lobby_Friend>());
+		// The device's back goes back as the screen's own back button does.
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Friend>() && !Shown<LLState_Lobby_FriendList>(), 600));
 
 		// The invite shows the player's own ID, the one the others search for.
 		Tap(Find<Lobby_Friend>("btn_invite"), () => Shown<LLState_Lobby_FriendInvite>() && !string.IsNullOrEmpty(Text<Lobby_FriendInvite>("invite_code")));
@@ -157,6 +160,27 @@ public class FriendTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Rows<Lobby_FriendNotice>().Length == 0, 600));
 		Assert.Equal(0, Server("friend_requests").Count);
 		Assert.Equal(2, Server("friends").Count);
+	}
+
+	[Fact]
+	public void AMockBattleFightsTheFriendAsItsDetailShowsAndIsRetiredFromTheBattleMenu()
+	{
+		EnterFriends();
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
+		Tap(Row<Lobby_FriendList>("Veteran").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
+		Assert.Equal("4355", Text<Lobby_FriendList>("hp"));
+		UICamera.Tap(Find<Lobby_FriendList>("btn_battle"));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		Assert.Equal(4355, SystemBase<BattleSystem>.Instance.EmList.Single().Status.HitPointMax);
+
+		// The battle menu's retire asks with the mock battle's own text, and its yes goes back to the lobby.
+		UICamera.Tap(GameObject.Find("manu_button"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btn_retire") != null, 120));
+		UICamera.Tap(GameObject.Find("btn_retire"));
+		Assert.Equal("Retire from this mock battle?", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]

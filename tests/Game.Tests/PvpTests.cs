@@ -24,6 +24,12 @@ public class PvpTests : GameTest
 		return Active(location, path).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>The states of the view's tabs tub_01 to tub_n: one of them is on.</summary>
+	static bool[] Tabs(Component location, string view, int n)
+	{
+		return Enumerable.Range(1, n).Select(i => Active(location, view + "/tub_0" + i).GetComponent<UIToggle>().value).ToArray();
+	}
+
 	static JsonData State(string key) { return GameServer.Server.State.Data[key]; }
 
 	static int Bp { get { return (int)GameServer.Server.State.Profile["pvpStamina"]; } }
@@ -72,19 +78,11 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J23_DistrictMapShowsProgressAndSuppressionAndABattleSpendsBpEntersTheBattleAndItsEndMovesTheDistrictOn()
+	public void J23_DistrictMapShowsProgressABattleSpendsBpAndMovesTheDistrictOnAndItsBeatenBossShowsTheSuppression()
 	{
-		// A district beaten before: its suppression (honour 2, 5 stones) waits to be told.
-		GameServer.Server.Start();
-		State("pvp")["dialog"] = JsonMapper.ToObject("{\"districtNumber\": 2, \"type\": 1, \"honorId\": 2, \"paidPoint\": 5, \"difficultyType\": 0, \"clearCount\": 1}");
 		EnterLobby();
 		Thread.Sleep(500);
 		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-		Assert.Equal("制圧完了", ActiveLabel(map, "prize_popup(Clone)/title"));
-		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
-		UICamera.Tap(Active(map, "prize_popup(Clone)/ok_btn"));
-		EngineLoop.RunFrames(5);
-		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 
 		// District 1 is taken stage by stage (one rival left), district 2's boss is open, district 3 is closed.
 		Assert.Equal("残り1人", ActiveLabel(map, "persons/rest"));
@@ -125,38 +123,26 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(map, "spot_01/spot"));
 		EngineLoop.RunFrames(10);
 		Assert.Equal("1区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
-		Assert.Equal("Lv.50", ActiveLabel(map, "boss(Clone)/recommend_Lv_text"));
-	}
+		Assert.Equal("Lv.10", ActiveLabel(map, "boss(Clone)/recommend_Lv_text"));
 
-	[Fact]
-	public void J23_ABeatenBossClearsTheDistrictAndTheMapShowsItsSuppressionWithHonourAndStones()
-	{
-		// The boss fights at level 50: here the weakest card (Toma), against the team's leader at its level 50.
-		GameServer.Server.Start();
-		GameServer.Server.State.List("monsters")[0]["level"] = 50;
-		State("pvp")["districts"][1]["bossEnemyList"][0]["inventoryId"] = "100004";
-		EnterLobby();
-		Thread.Sleep(500);
-		Component map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-
-		// District 2's boss: its offer, then the helper and the team as for a rival.
-		UICamera.Tap(Active(map, "spot_02/spot"));
-		EngineLoop.RunFrames(10);
-		Assert.Equal("2区\u3000ボス戦", ActiveLabel(map, "boss(Clone)/title_Label"));
+		// The boss (its stage 0-0-11, at its recommended level) falls to the seeded team's flicks; back in the lobby the
+		// map tells the suppression once (district 1, its honour, the stones) and counts the district.
 		UICamera.Tap(Active(map, "boss(Clone)/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => map.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
-		QuestCheckTelegram telegram = StartBattle(map);
+		telegram = StartBattle(map);
 		Assert.Equal(Define.eGameMode.Pvp23Boss, telegram.gamemode);
-		Assert.Equal(21, telegram.questid);
-		WinByFlicks<LLState_PvpResult>(12, "Enemy_01");
+		Assert.Equal(11, telegram.questid);
+		WinByFlicks<LLState_PvpResult>(8, "Enemy_01");
 		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<PvpResult>.getInstance() != null && LocationEntityBase<PvpResult>.getInstance().isProgressFinish, 1200));
-
-		// Back in the lobby, the map tells the suppression once (district 2, its honour, the stones) and counts the district.
 		UICamera.Tap(Active(LocationEntityBase<PvpResult>.getInstance(), "ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
 		EngineLoop.RunFrames(600);
 		map = OpenFooter<LLState_Lobby_Pvp, Lobby_Pvp>("footer_button_05");
-		Assert.Equal("2区を制圧しました。称号「Veteran」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		Assert.Equal("制圧完了", ActiveLabel(map, "prize_popup(Clone)/title"));
+		Assert.Equal("1区を制圧しました。称号「Rookie」緋水晶5個を獲得しました。", ActiveLabel(map, "prize_popup(Clone)/Label_message"));
+		UICamera.Tap(Active(map, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(5);
+		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 		Assert.Equal("1", ActiveLabel(map, "suppression_number"));
 	}
 
@@ -204,8 +190,10 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndAWonBattleAddsPoints()
+	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndWonBattlesAddPointsFightAgainAndBringTheBoss()
 	{
+		GameServer.Server.Start();
+		State("pvp24")["gauge_step"] = 30.0;
 		EnterLobby();
 		Thread.Sleep(500);
 		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
@@ -225,6 +213,7 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(menu, "btn_ranking"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Length == 4, 600));
 		Assert.Equal(new[] { "Mentor", "Rival", "Player", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
+		Assert.Equal(new[] { true, false }, Tabs(menu, "ranking(Clone)", 2));
 		LLState_Lobby_Pvp24 state = Frame.getAdditionStateInstance<LLState_Lobby_Pvp24>();
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
@@ -233,6 +222,8 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(menu, "btn_prize"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
 		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
+		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_02"));
+		Assert.Equal(new[] { false, true, false }, Tabs(menu, "ranking_prizes(Clone)", 3));
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 		UICamera.Tap(Active(menu, "record(Clone)/tub_02"));
@@ -252,15 +243,37 @@ public class PvpTests : GameTest
 			&& shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
 		Assert.True(Pvp24QuestResultRoot.getInstance().transform.GetComponentInChildren<Pvp24QuestResult>().gameObject.activeInHierarchy);
 
-		// Its OK: the next-battle popup with the month's points; leaving it (and saying yes) goes back to the lobby.
+		// Its OK: the next-battle popup with the month's points; fighting again shows three rivals, the one chosen is fought.
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(Active(shown, "ok_btn"));
-		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "btn_left"), 600), "popup");
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "btn_right"), 600), "popup");
 		Assert.Equal("130P", ActiveLabel(shown, "rank_point_num"));
-		UICamera.Tap(Active(shown, "btn_left"));
+		UICamera.Tap(Active(shown, "btn_right"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Pvp24EnemyCombatSelectionWindow>(false).Length == 3, 600), "rivals");
+		Assert.Equal("Rival", ActiveLabel(shown, "window_base01/name"));
+		UICamera.Tap(Active(shown, "window_base01/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 1200), "lobby " + Frame.state);
+		WinByFlicks<LLState_Pvp24Result>(4);
+		Assert.Contains("rival_gameuser_id=200000001", GameServer.Server.Log.Last(l => l.StartsWith("Pvp24QuestStart")));
+		Assert.Equal(1, Bp);
+
+		// That win fills the boss gauge (40 + two steps of 30): the result offers the boss, whose battle spins the
+		// roulette first (btn_stop), and the boss falls to the flicks (its 50 points).
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance().isProgressFinish, 1200));
+		shown = LocationEntityBase<Pvp24Result>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "15P"), 1200), "result points");
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Active(shown, "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "enemy_play_menu(Clone)"), 600), "boss");
+		Assert.Equal("Yuna", ActiveLabel(shown, "name_text"));
+		UICamera.Tap(Active(shown, "enemy_play_menu(Clone)/ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btn_stop") != null, 3000), "roulette");
+		UICamera.Tap(GameObject.Find("btn_stop"));
+		WinByFlicks<LLState_Pvp24Result>(14, "Enemy_01");
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance()
+			.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "50P"), 1800), "boss points");
+		Assert.Null(State("pvp24")["boss"]);
 	}
 
 	[Fact]
