@@ -10,10 +10,6 @@ public class LLState_Lobby_FriendChildBase<T> : LLState_Lobby_ChildBase<T> where
 
 	public override void OnBackButton()
 	{
-		APEvent_Lobby_ChildBase handler = location_instance != null ? location_instance.GetComponentInChildren<APEvent_Lobby_ChildBase>() : null;
-		if (handler != null)
-		{
-			handler.SendMessage("Event_Select_Back");
-		}
+		SelectHandlerBack();
 	}
 }

@@ -10,12 +10,7 @@ public class LLState_Lobby_OtherChildBase<T> : LLState_Lobby_ChildBase<T> where 
 
 	public override void OnBackButton()
 	{
-		APEvent_Lobby_ChildBase[] handlers = location_instance != null ? location_instance.GetComponentsInChildren<APEvent_Lobby_ChildBase>() : new APEvent_Lobby_ChildBase[0];
-		if (handlers.Length > 0)
-		{
-			handlers[0].SendMessage("Event_Select_Back");
-			return;
-		}
+		if (SelectHandlerBack()) return;
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
 		APEvent_Lobby_ChildBase.changeState(typeof(LLState_Lobby_Other));
 	}
