@@ -1143,6 +1143,9 @@ public class MonsterEvolution : MonsterMenuRoot {
 						evolutionList.ResetFilterFlag();
 						evolutionList.UpdateList();
 					}
+					if (evolutionListTopMenu != null) {
+						evolutionListTopMenu.UpdatePossessNum();
+					}
 					lobbyclass.startMenu = false;
 				}else if (lobbyclass.returnFromShop) {
 					SetViewMode(_viewmode);
