@@ -19,6 +19,8 @@ public class EquipCombineCardsResult : ISetting
 public class LoadJsons_EquipCombineCards : ILoadJsonUserNlib<JsonData_EquipCombineCardsResult, EquipCombineCardsResult>
 {
 	public Action<EquipCombineCardsResult> onFinish;
+	/// <summary>Called instead of the recover actions when the base is at its highest level (502019).</summary>
+	public Action onError;
 	public int base_id;
 	public List<int> material_ids = new List<int>();
 	public List<int> item_ids = new List<int>();
@@ -42,5 +44,15 @@ public class LoadJsons_EquipCombineCards : ILoadJsonUserNlib<JsonData_EquipCombi
 			onFinish(result);
 		}
 		base.OnLoad();
+	}
+
+	public override void OnError(object message)
+	{
+		if(onError != null && response_container != null && response_container.result_code == 502019){
+			error = message;
+			onError();
+			return;
+		}
+		base.OnError(message);
 	}
 }

@@ -19,6 +19,8 @@ public class InventoryCombineCardsResult : ISetting
 public class LoadJsons_InventoryCombineCards : ILoadJsonUserNlib<JsonData_InventoryCombineCardsResult, InventoryCombineCardsResult>
 {
 	public Action<InventoryCombineCardsResult> onFinish;
+	/// <summary>Called instead of the recover actions when the base is at its highest level (202019).</summary>
+	public Action onError;
 	public int base_id;
 	public List<int> material_ids = new List<int>();
 	public List<int> item_ids = new List<int>();
@@ -42,6 +44,16 @@ public class LoadJsons_InventoryCombineCards : ILoadJsonUserNlib<JsonData_Invent
 			onFinish(result);
 		}
 		base.OnLoad();
+	}
+
+	public override void OnError(object message)
+	{
+		if(onError != null && response_container != null && response_container.result_code == 202019){
+			error = message;
+			onError();
+			return;
+		}
+		base.OnError(message);
 	}
 }
 

@@ -222,6 +222,7 @@ public class MonsterStrengthening : MonsterMenuRoot
 
         // 結果を受け取ったら呼ばれる関数を登録
         ljInventoryCombineCards.onFinish = this.OnInventoryCombineCardsResult;
+        ljInventoryCombineCards.onError = () => step = StrengtheningStep.WaitGetInventoryList;
 
         // material_ids is cleared before it is filled, because the component is new but its list
         // may start with default contents from the class.
@@ -394,6 +395,7 @@ public class MonsterStrengthening : MonsterMenuRoot
 
         // 結果を受け取ったら呼ばれる関数を登録
         ljEquipCombineCards.onFinish = this.OnEquipCombineCardsResult;
+        ljEquipCombineCards.onError = () => step = StrengtheningStep.WaitGetEquipList;
 
         ljEquipCombineCards.base_id = base_id;
         ljEquipCombineCards.material_ids.Clear();

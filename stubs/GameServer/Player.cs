@@ -1104,7 +1104,8 @@ namespace GameServer
 		/// price (its sell_base, +20% a level above 1, +10% an awakening, times (1 + 2 a limit break)); the exp given is
 		/// each card's level row exp (MstBuildUp) with its level, awakening and limit-break rates (+20% for the base's
 		/// element, +20% for the same card) and each item's exp_base. A material of the base's awake key awakes it once
-		/// (and once more a material awakening). Short money or a bad material: BAD_PARAM, nothing changes.
+		/// (and once more a material awakening). Short money or a bad material: BAD_PARAM, nothing changes; a strengthened
+		/// base at its cap (LevelOf with no end of exp): 202019 (an equipment 502019), nothing changes.
 		/// </summary>
 		static JsonData Combine(Request r, string list, string key, string master)
 		{
@@ -1124,6 +1125,9 @@ namespace GameServer
 				throw new ApiStatus(BAD_PARAM);
 			}
 			var baseMst = Master(master)[(string)baseCard["mstId"]];
+			if (r.Api != "CombineInventory" && (int)baseCard["level"] >= LevelOf(baseMst, monster, int.MaxValue, Int(baseCard, "limitbreakCount"))) {
+				throw new ApiStatus(monster ? 202019 : 502019);
+			}
 			int price = 0, exp = 0, awake = 0;
 			foreach (var m in mats) {
 				var mst = Master(master)[(string)m["mstId"]];
