@@ -35,9 +35,10 @@ public class MonsterTests : GameTest
 		EnterLobby();
 	}
 
-	/// <summary>From the lobby: footer Monsters, then the menu's button of that name, until the screen of state T shows.</summary>
+	/// <summary>From the lobby: footer Monsters (half a second of the clock after the last press, the footer's debounce), then the menu's button of that name, until the screen of state T shows.</summary>
 	static void OpenMenu<T>(string button) where T : ILocationLoaderOnState
 	{
+		System.Threading.Thread.Sleep(500);
 		UICamera.Tap(Part("footer_button_03"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
 		EngineLoop.RunFrames(30);
@@ -55,6 +56,18 @@ public class MonsterTests : GameTest
 	static GameObject Named(Component root, string name)
 	{
 		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name && c.gameObject.activeInHierarchy).gameObject;
+	}
+
+	/// <summary>On strengthening: the base, a material (owned monsters userInventoryId) and the decision, which shows the execution.</summary>
+	static void ChooseBaseAndMaterial(Lobby_MonsterKyouka screen, int baseId, int materialId)
+	{
+		MonsterStrengtheningList list = screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First();
+		UICamera.Tap(Card(list, baseId).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Card(list, materialId).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
 	}
 
 	static int[] ServerIds(string list, string key)
@@ -237,12 +250,7 @@ public class MonsterTests : GameTest
 		int money = (int)GameServer.Server.State.Profile["money"];
 
 		// Ayame (5, level 1) is the base, Toma (level 3) the material.
-		UICamera.Tap(Card(list, 5).gameObject);
-		EngineLoop.RunFrames(5);
-		UICamera.Tap(Card(list, 3).gameObject);
-		EngineLoop.RunFrames(5);
-		UICamera.Tap(Named(screen, "btn_decision"));
-		EngineLoop.RunFrames(5);
+		ChooseBaseAndMaterial(screen, 5, 3);
 		MonsterStrengtheningExecution execution = screen.GetComponentInChildren<MonsterStrengtheningExecution>();
 		Assert.True(execution.gameObject.activeSelf);
 		Assert.Equal("Ayame", Label(execution, "name_Label"));
@@ -273,28 +281,67 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void StrengtheningPassesLevel50UpToTheLimitBreaksCap()
+	public void ALimitBreakRaisesTheCapThatStrengtheningReachesAndTheCountsAndCardBoxShow()
 	{
-		// Ayame (5) broke her limit once (cap 55) and holds far more exp than level 55 takes.
+		// Ayame (5) stands at her first cap (50) with far more exp than level 55 takes; the player holds awake stones.
 		EnterLobbyWithCards(p => {
 			ServerCard(5)["level"] = 50;
 			ServerCard(5)["exp"] = 1000000;
-			ServerCard(5)["limitbreakCount"] = 1;
 		});
+		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
+		Lobby_MonsterShinka shinka = LocationEntityBase<Lobby_MonsterShinka>.getInstance();
+		UICamera.Tap(Card(shinka.GetComponentsInChildren<MonsterEvolutionList>(true).First(), 5).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(shinka.GetComponentsInChildren<MonsterEvolutionExecution>(true).First(), "synthetic_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		MonsterEvolutionResult broken = shinka.GetComponentsInChildren<MonsterEvolutionResult>(true).First();
+		Assert.True(EngineLoop.RunUntil(() => broken.gameObject.activeInHierarchy, 1200));
+		UICamera.Tap(Named(broken, "ok_btn"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+
+		// Strengthened with Toma (3), she passes level 50 up to the new cap.
 		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
 		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
-		MonsterStrengtheningList list = screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First();
-		UICamera.Tap(Card(list, 5).gameObject);
-		EngineLoop.RunFrames(5);
-		UICamera.Tap(Card(list, 3).gameObject);
-		EngineLoop.RunFrames(5);
-		UICamera.Tap(Named(screen, "btn_decision"));
-		EngineLoop.RunFrames(5);
-		UICamera.Tap(Named(screen.GetComponentInChildren<MonsterStrengtheningExecution>(), "btn_start"));
 		MonsterStrengtheningResult result = screen.GetComponentsInChildren<MonsterStrengtheningResult>(true).First();
+		ChooseBaseAndMaterial(screen, 5, 3);
+		UICamera.Tap(Named(screen.GetComponentInChildren<MonsterStrengtheningExecution>(), "btn_start"));
 		Assert.True(EngineLoop.RunUntil(() => result.gameObject.activeInHierarchy, 600));
 		Assert.Equal("55", Label(result, "level_Label"));
 		Assert.Equal(55, (int)ServerCard(5)["level"]);
+		UICamera.Tap(Named(result, "btn_ok"));
+		EngineLoop.RunFrames(5);
+
+		// The limit break tab counts the four cards left; the card box's detail shows the cap of her limit break count.
+		OpenMenu<LLState_Lobby_MonsterShinka>("limits_breakthrough");
+		Assert.Equal("4/100", Label(Named(shinka, "tub_01").transform, "tub_num"));
+		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
+		Lobby_MonsterCardBox box = LocationEntityBase<Lobby_MonsterCardBox>.getInstance();
+		UICamera.Tap(Card(box.GetComponentsInChildren<TrnMonsterListBase>(true).First(), 5).gameObject);
+		EngineLoop.RunFrames(3);
+		CardDetailGhoul detail = box.GetComponentInChildren<CardDetailGhoul>();
+		Assert.Equal("55/55", Label(detail, "Lv_num"));
+		Assert.Equal("-", Label(detail, "next_Lv_num"));
+	}
+
+	[Fact]
+	public void StrengtheningABaseAtItsCapIsRefusedAndKeepsTheMoneyAndMaterial()
+	{
+		// Ayame (5) stands at her cap (50, no limit break).
+		EnterLobbyWithCards(p => ServerCard(5)["level"] = 50);
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		int money = (int)GameServer.Server.State.Profile["money"];
+		ChooseBaseAndMaterial(screen, 5, 3);
+		UICamera.Tap(Named(screen.GetComponentInChildren<MonsterStrengtheningExecution>(), "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog && Label(DialogController.getInstance(), "message") == "The base is at its highest level.", 600));
+		Assert.Equal(money, (int)GameServer.Server.State.Profile["money"]);
+		Assert.Contains(3, ServerIds("monsters", "userInventoryId"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(5);
+		Assert.True(screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First().gameObject.activeInHierarchy);
 	}
 
 	[Fact]
