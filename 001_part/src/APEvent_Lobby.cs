@@ -320,6 +320,8 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
 		NaviCharacterController.CharaLoadCancel = false;	
 		changeState( typeof(LLState_Lobby_Home) );
 
+		RemovePurchase();  // 切り替えた所の下にある購入クエボックスを除去する.
+
 		call_HomeStateVoice();
 	}
 

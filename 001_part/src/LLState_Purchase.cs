@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 /// <summary>
 /// The stone shop (purchase) as an overlay on the current screen: its screens are sub-states
@@ -36,10 +37,18 @@ public class LLState_Purchase : LLState_Base<Purchase>
 
 	/// <summary>
 	/// The player closes the purchase: its opener's end action runs (it removes this state), or with
-	/// none the state is removed.
+	/// none the state is removed. It runs a frame later: the device's back also reaches the screen
+	/// under the purchase (the gacha reads its onBackKey on its next update), which then still finds
+	/// the purchase open and leaves that back to it.
 	/// </summary>
 	public override void OnBackButton()
 	{
+		LocationEntityBase<Purchase>.getInstance().StartCoroutine(closeNextFrame());
+	}
+
+	IEnumerator closeNextFrame()
+	{
+		yield return null;
 		if (end_action != null) end_action();
 		else RemoveLocation();
 	}

@@ -216,6 +216,36 @@ public class GachaTests : GameTest
 		Assert.Null(Frame.getAdditionStateInstance<LLState_PurchaseHistory>());
 	}
 
+	/// <summary>The stone shop offered for too few crystals, until its product list shows.</summary>
+	static void OpenStoneShop()
+	{
+		UICamera.Tap(MenuPart("btn_gasha"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		Press(DialogController.selector.yes);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_PurchaseSelectProduct>(), 600));
+		EngineLoop.RunFrames(30);
+	}
+
+	/// <summary>The device's back in the stone shop over the gacha closes the shop alone; the header's back goes home and takes the shop with it.</summary>
+	[Fact]
+	public void BackKeyClosesOnlyTheStoneShopOverTheGachaAndTheHeadersBackLeavesNoShopOverHome()
+	{
+		GameServer.Server.Start();
+		GameServer.Server.State.Profile["freePoint"] = 10;
+		EnterGacha();
+		OpenStoneShop();
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() == null, 600));
+		EngineLoop.RunFrames(30);
+		Assert.True(Shown<LLState_Lobby_Gasha>());
+
+		OpenStoneShop();
+		UICamera.Tap(Part("btn_back"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
+		EngineLoop.RunFrames(30);
+		Assert.Null(Frame.getAdditionStateInstance<LLState_Purchase>());
+	}
+
 	/// <summary>The gacha screen's web page is shown when it opens and again when a draw's result closes: back goes home then.</summary>
 	[Fact]
 	public void BackKeyGoesHomeFromTheGachaScreenAfterADraw()
