@@ -124,6 +124,11 @@ public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : 
 		setPossessionPoint();
 	}
 
+	/// <summary>Shown again (another visit): the possession shows the profile's stones now, and a buy subtracts from them.</summary>
+	void OnEnable() {
+		if (label_point1 != null) setPossessionPoint();
+	}
+
 	/// <summary>
 	/// Only the paid balance is read from the profile. The rare label is set only after a purchase.
 	/// </summary>

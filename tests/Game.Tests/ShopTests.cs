@@ -55,6 +55,23 @@ public class ShopTests : GameTest
 		Assert.Equal(45, (int)p.Profile["freePoint"]);
 		Assert.Equal(1, (int)p.List("items").Cast<LitJson.JsonData>().First(x => (string)x["item_id"] == "300003")["num"]);
 		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stone") == "45", 600));
+
+		// A crystal spent on stamina away from the shop: shown again, the shop shows the crystals held now and a buy
+		// takes from them.
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>(), 600));
+		UICamera.Tap(Part("btn_stamina"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 60));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Label(ParameterUserProfile.instance, "stone") == "44", 600));
+		CloseDialog();
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_07"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Shop>(), 600));
+		Assert.Equal("所持緋水晶 44", Label(Shop.transform.Find("Possession"), "Label_point1"));
+		Buy(0);
+		Assert.Equal("所持緋水晶 39", Label(Shop.transform.Find("Possession"), "Label_point1"));
 	}
 
 	[Fact]
@@ -84,9 +101,14 @@ public class ShopTests : GameTest
 
 	static PurchaseSelectProduct Products { get { return LocationEntityBase<PurchaseSelectProduct>.getInstance(); } }
 
-	/// <summary>From the lobby home, the header's crystal button opens the purchase on its product list.</summary>
-	static void OpenPurchase()
+	/// <summary>
+	/// From the lobby home, the header's crystal button opens the purchase on its product list; the server holds the
+	/// player's payments of this month (yen).
+	/// </summary>
+	static void OpenPurchase(int periodPaymentPrice = 0)
 	{
+		GameServer.Server.Start();
+		GameServer.Server.State.Profile["periodPaymentPrice"] = periodPaymentPrice;
 		EnterLobby();
 		Thread.Sleep(500);
 		UICamera.Tap(LocationEntityBase<Lobby>.getInstance().transform.Find("user_profile/stone_text/button").gameObject);
@@ -107,13 +129,12 @@ public class ShopTests : GameTest
 	[Fact]
 	public void J22_PurchaseListsPaidProductsNeverCompletesAPaymentAndOpensHistoryAndLegalPages()
 	{
-		OpenPurchase();
+		OpenPurchase(20000);
 		Assert.Equal("360 crystals", Label(Products.transform.Find("grid/product_2"), "Label_name"));
 		Assert.Equal("600", Label(Products.transform.Find("grid/product_2"), "Label_price"));
 
 		// The first payment asks the age first (20 and over: no monthly cap); the store stand-in then answers unpaid:
 		// the failed dialog, no crystals, no payment counted.
-		Purchase.PeriodPaymentPrice = 20000;
 		Assert.Equal("Purchase|The purchase was not completed.|OK", PayFor("product_2", "btn_over20"));
 		Assert.Equal(0, (int)GameServer.Server.State.Profile["paidPoint"]);
 		Assert.Equal(20000, Purchase.PeriodPaymentPrice);
@@ -146,8 +167,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void TheAgeAnsweredBeforeTheFirstPaymentPicksTheMonthlyCap()
 	{
-		OpenPurchase();
-		Purchase.PeriodPaymentPrice = 4500;
+		OpenPurchase(4500);
 		Assert.Equal("Purchase|Your purchases this month (4,500 yen) would pass the monthly limit for your age.|OK", PayFor("product_2", "btn_under16"));
 		Assert.Equal(PaymentControll.SelectAge.under16, LocationEntityBase<Purchase>.getInstance().GetAge());
 		// Answered once: the next payment asks no more.
@@ -192,5 +212,13 @@ public class ShopTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("Label_no_history").gameObject.activeSelf, 600));
 		Assert.Equal("No history", Label(menu, "Label_no_history"));
 		Assert.False(menu.transform.Find("scroll_view").gameObject.activeSelf);
+
+		// One tab is on: the first again shows its list, and a press on the lit tab keeps it.
+		Assert.False(menu.transform.Find("tub_01").GetComponent<UIToggle>().value);
+		UICamera.Tap(menu.transform.Find("tub_01").gameObject);
+		UICamera.Tap(menu.transform.Find("tub_01").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => menu.transform.Find("scroll_view").gameObject.activeSelf, 600));
+		Assert.True(menu.transform.Find("tub_01").GetComponent<UIToggle>().value);
+		Assert.False(menu.transform.Find("tub_02").GetComponent<UIToggle>().value);
 	}
 }
