@@ -240,7 +240,8 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
 	}
 
     /// <summary>
-    /// True while any overlay state listed below is loaded. Every guarded footer handler ignores
+    /// True while any overlay state listed below is loaded, or a tutorial window is shown over the
+    /// screen (as the device's back, LLState_Lobby.OnBackButton). Every guarded footer handler ignores
     /// taps while one is open, so new overlays that must block navigation need adding here.
     /// </summary>
     public static bool IsOtherWindowActive()
@@ -259,6 +260,7 @@ class APEvent_Lobby : APEvent_Lobby_ChildBase
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_LoginNotice>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_ShinkaHelp>()
         ||      LocationEntityBase<BackGroundFrame>.getInstance().ConfirmAdditionStateInstance<LLState_Lobby_KyoukaHelp>()
+        ||      ( SystemBase<TutorialWindowController>.Instance != null && SystemBase<TutorialWindowController>.Instance.GetActive() )
         ;
     }
 

@@ -131,6 +131,11 @@ public class TutorialTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>() && Window.TapMode, 1200), "the team edit's tutorial");
 		Assert.Equal((int)TutorialWindowController.eStepCategoryTutorial.HenseiEnd, Window.TutorialCategoryStep);
 		Assert.Equal("This is the monster menu.", WindowText());
+		// Its window waits for taps over the monster menu: the footer does not leave for home under it.
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_01"));
+		EngineLoop.RunFrames(30);
+		Assert.True(Shown<LLState_Lobby_Monster>() && !Shown<LLState_Lobby_Home>());
 		Assert.True(TapThrough(() => Account.isReaded(Define.eTutorialID.hensei), 1200), "the team edit's tutorial to its end");
 		Assert.Equal(2, (int)GameServer.Server.State.Data["playlog"]["TUTORIAL_18"]);
 
