@@ -290,10 +290,12 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
 			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
 
-		// The second member down and the leader at 1 HP: after the flick the rival's attack downs the team.
+		// The chosen helper fights as Player03. The second member and the helper down and the leader at 1 HP: after the
+		// flick the rival's attack downs the team.
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, battle.PlList1.Select(c => c.name));
 		battle.PlList1[0].Status.HitPoint = 1;
-		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
+		foreach (AppCharacter member in battle.PlList1.Skip(1)) member.AddDamage(member.Status.HitPoint, battle.EmList[0]);
 		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Pvp24>(), 3000), "survival " + Frame.state);
 
