@@ -216,7 +216,7 @@ namespace GameServer
 			Handlers["Pvp24QuestStart"] = Session(r => PvpQuestStart(r, "24ghost"));
 			Handlers["Pvp24BossQuestStart"] = Session(r => PvpQuestStart(r, "24boss"));
 			Handlers["Pvp24QuestEnd"] = Session(Pvp24QuestEnd);
-			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(u => SurvivalRival(r.Player, u))); return row; });
 			Handlers["GetPvpRankingListHighest"] = Session(r => RankingList(r.Player, "ranking", false));
 			Handlers["GetPvpRankingListNeighbor"] = Session(r => RankingList(r.Player, "ranking", true));
 			Handlers["GetPvpRankingListHighestPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", false));
@@ -1842,6 +1842,17 @@ namespace GameServer
 		static int SurvivalRank(Player p, string list, int point)
 		{
 			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
+		}
+
+		/// <summary>A survival rival with its rank this month (rank: 0, out of the ranking, when it has no points there).</summary>
+		static JsonData SurvivalRival(Player p, JsonData u)
+		{
+			var row = Rival(u);
+			var s = p.Data["pvp24"];
+			var entry = s["ranking"].Cast<JsonData>().FirstOrDefault(x => (string)x["gameuserId"] == (string)u["gameuserId"]);
+			int point = entry != null ? (int)entry["point"] : 0;
+			row["rank"] = SurvivalRank(p, "ranking", point) + (point > 0 && (int)s["point"] > point ? 1 : 0);
+			return row;
 		}
 
 		/// <summary>The first reward row of the list (key: rank "upperRank"/"lowerRank", or points "achievePoint") the player has not reached yet.</summary>

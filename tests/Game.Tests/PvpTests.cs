@@ -251,6 +251,7 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(shown, "btn_right"));
 		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Pvp24EnemyCombatSelectionWindow>(false).Length == 3, 600), "rivals");
 		Assert.Equal("Rival", ActiveLabel(shown, "window_base01/name"));
+		Assert.Equal(new[] { "2位", "1位", "4位" }, Enumerable.Range(1, 3).Select(i => ActiveLabel(shown, "window_base0" + i + "/ranking_number")));
 		UICamera.Tap(Active(shown, "window_base01/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
