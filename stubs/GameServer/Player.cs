@@ -1746,8 +1746,9 @@ namespace GameServer
 			if (mode.EndsWith("ghost")) {
 				quest["RivalSetting"] = Rows(new[] { Enemy((string)rival["inventoryLeader"]["mstId"], (int)rival["inventoryLeader"]["level"], "Rival01") });
 			} else {
-				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, district != null ? (int)district["bossEnemyList"][0]["recommendLevel"] : 50, "Enemy_01") });
+				var boss = district != null ? district["bossEnemyList"][BossIndex(district, r.Int("quest_id"))] : null;
+				var mstId = boss != null ? (string)boss["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, boss != null ? (int)boss["recommendLevel"] : 50, "Enemy_01") });
 			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
@@ -1763,6 +1764,15 @@ namespace GameServer
 				row["districtTotalProgress"] = (int)district["totalProgress"];
 			}
 			return row;
+		}
+
+		/// <summary>
+		/// The district's boss of the quest: its place in questIdList, which bossEnemyList follows (0, the first boss
+		/// and an unknown quest; 1-3 the suppression levels, the boss menu's tabs).
+		/// </summary>
+		static int BossIndex(JsonData district, int quest)
+		{
+			return Math.Max(district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf(quest), 0);
 		}
 
 		/// <summary>The PvP battle of instance_id (160002 none), taken off the quest state.</summary>
@@ -1785,7 +1795,8 @@ namespace GameServer
 		/// <summary>
 		/// End of a district battle (battle_result 1 won). A won stage battle moves the district on by one rival; the
 		/// last one opens its boss (the map's boss arrival dialog). A won boss battle clears the district: the boss and
-		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next.
+		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next
+		/// (the boss's suppression level and clear count).
 		/// A win pays server.pvp_money. status = {exp, money (gained), level}.
 		/// </summary>
 		static JsonData PvpQuestEnd(Request r)
@@ -1806,8 +1817,8 @@ namespace GameServer
 				}
 			}
 			if (won && (string)battle["mode"] == "23boss") {
-				int index = district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf((int)battle["quest"]);
-				var boss = district["bossEnemyList"][Math.Max(index, 0)];
+				int index = BossIndex(district, (int)battle["quest"]);
+				var boss = district["bossEnemyList"][index];
 				boss["clearCount"] = (int)boss["clearCount"] + 1;
 				district["clearCount"] = (int)district["clearCount"] + 1;
 				district["userProgressType"] = 2;
@@ -1821,8 +1832,8 @@ namespace GameServer
 				dialog["type"] = 1;
 				dialog["honorId"] = honor;
 				dialog["paidPoint"] = bonus;
-				dialog["difficultyType"] = 0;
-				dialog["clearCount"] = (int)district["clearCount"];
+				dialog["difficultyType"] = index;
+				dialog["clearCount"] = (int)boss["clearCount"];
 				p.Data["pvp"]["dialog"] = dialog;
 			}
 			p.Profile["money"] = (int)p.Profile["money"] + money;

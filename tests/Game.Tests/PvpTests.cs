@@ -144,6 +144,10 @@ public class PvpTests : GameTest
 		EngineLoop.RunFrames(5);
 		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 		Assert.Equal("1", ActiveLabel(map, "suppression_number"));
+		// The suppressed district offers its boss of the next suppression level.
+		UICamera.Tap(Active(map, "spot_01/spot"));
+		EngineLoop.RunFrames(10);
+		Assert.Equal(new[] { "ノーマル", "Toma", "Lv.15" }, new[] { "tub_01/tub_title_01", "boss_menu(Clone)/name_text", "boss_menu(Clone)/recommend_Lv_text" }.Select(l => ActiveLabel(map, l)));
 	}
 
 	[Fact]
