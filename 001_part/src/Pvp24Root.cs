@@ -131,12 +131,15 @@ public class Pvp24Root : UIControllBase
 		this.pvp24TeamSelect.SetCooperData(cooper);
 	}
 
-	/// <summary>The prize list of the page the menu's tab names (ranking, the month's points, the total points).</summary>
+	/// <summary>The prize list of the page the menu's tab names (ranking, the month's points, the total points), on its tab.</summary>
 	public void ReqPrizeWebView(string pageId)
 	{
 		SetViewMode(ViewMode.RankingPrizes);
 		string[] pages = { "24reward_ranking", "24reward_point", "24reward_stackpoint" };
 		int index = Array.IndexOf(pages, pageId);
+		// the list's tab of that page is on (also before the list's first start), as the list it shows
+		for (int i = 0; i < pages.Length; i++)
+			findTransform(this.pvp24RankingPrizes.gameObject, string.Format("tub_{0:00}", i + 1)).GetComponent<UIToggle>().value = i == index;
 		this.pvp24RankingPrizes.SendMessage(string.Format("OnTub{0:00}", index + 1));
 		this.pvp24RankingPrizes.UpdateParam();
 	}

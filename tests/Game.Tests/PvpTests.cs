@@ -218,16 +218,22 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Length == 4, 600));
 		Assert.Equal(new[] { "Mentor", "Rival", "Player", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
 		Assert.Equal(new[] { true, false }, Tabs(menu, "ranking(Clone)", 2));
+		// The neighbours' tab: the players around the player's place (the player in its own panel).
+		UICamera.Tap(Active(menu, "ranking(Clone)/tub_02"));
+		Assert.Equal(new[] { "Mentor", "Rival", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
 		LLState_Lobby_Pvp24 state = Frame.getAdditionStateInstance<LLState_Lobby_Pvp24>();
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 
-		// The prize list of the first tab (ranks), then the record's second tab (all months).
+		// The prize list of the menu's second tab (the month's points) on its own second tab, then its first tab (ranks);
+		// then the record's second tab (all months).
+		UICamera.Tap(Active(menu, "menu(Clone)/tub_02"));
 		UICamera.Tap(Active(menu, "btn_prize"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
-		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
-		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_02"));
 		Assert.Equal(new[] { false, true, false }, Tabs(menu, "ranking_prizes(Clone)", 3));
+		Assert.Equal("300P以上取得で獲得", ActiveLabel(menu, "rank_title"));
+		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_01"));
+		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 		UICamera.Tap(Active(menu, "record(Clone)/tub_02"));
