@@ -31,6 +31,7 @@ internal class APEvent_Lobby_OtherTwitter : APEvent_Lobby_ChildBase
         m_pin = null;
         m_twit = null;
         m_TwitterCaller = null;
+        savetwitter = null;
         m_auth_objects.Clear();
         mTwitterButton = null;
     }

@@ -12,12 +12,13 @@ public class LLState_Lobby_OtherTwitter : LLState_Lobby_OtherChildBase<Lobby_Oth
 	}
 
 	/// <summary>
-	/// A friend invite's tweet (APEvent_Lobby_OtherTwitter.twitter_message_uid set) on the screen loaded before: the screen
-	/// is made again with its handler's statics cleared (APEvent_Lobby_OtherTwitter.Clear), so its Awake puts in the invite's text.
+	/// Each opening of the screen loaded before makes it again with its handler's statics cleared
+	/// (APEvent_Lobby_OtherTwitter.Clear), so its Awake puts in a friend invite's text (twitter_message_uid set) or the
+	/// default wording, and hands the saved sign-in to the new Twitter caller.
 	/// </summary>
 	public override void callActive()
 	{
-		if (location_instance != null && APEvent_Lobby_OtherTwitter.twitter_message_uid != null)
+		if (location_instance != null)
 		{
 			APEvent_Lobby_OtherTwitter.Clear();
 			RemoveLocation();

@@ -210,7 +210,18 @@ public class OtherTests : GameTest
 		EngineLoop.RunFrames(30);
 		Tap(Obj<Lobby_FriendInvite>("btn_tweet"));
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherTwitter>(), 600));
-		Assert.Equal("Play with me! My ID is " + GameServer.Server.State.Account["gameuser_id"] + ".", Label(LocationEntityBase<Lobby_OtherTwitter>.getInstance(), "Label_twitter_string"));
+		string invite = "Play with me! My ID is " + GameServer.Server.State.Account["gameuser_id"] + ".";
+		Assert.Equal(invite, Label(LocationEntityBase<Lobby_OtherTwitter>.getInstance(), "Label_twitter_string"));
+		// It is tweeted with the sign-in made before; the other menu's Twitter shows the default wording again.
+		EngineLoop.RunFrames(10);
+		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
+		Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.Equal(invite, TwitterCaller.Tweets.Last());
+		Thread.Sleep(500);
+		Tap<LLState_Lobby_Other>(Part("footer_button_09"));
+		Tap<LLState_Lobby_OtherSocial>(Obj<Lobby_Other>("btn_social"));
+		Tap<LLState_Lobby_OtherTwitter>(Obj<Lobby_OtherSocial>("btn_twitter"));
+		Assert.Equal(text, Label(LocationEntityBase<Lobby_OtherTwitter>.getInstance(), "Label_twitter_string"));
 	}
 
 	[Fact]
@@ -336,6 +347,14 @@ public class OtherTests : GameTest
 	}
 
 	static void Tap(Component c) { Tap(c.gameObject); }
+
+	/// <summary>A press on go, until the screen of state S shows and settles.</summary>
+	static void Tap<S>(GameObject go) where S : ILocationLoaderOnState
+	{
+		UICamera.Tap(go);
+		Assert.True(EngineLoop.RunUntil(() => Shown<S>(), 600), typeof(S).Name);
+		EngineLoop.RunFrames(30);
+	}
 
 	static GameObject Child(Component root, string name)
 	{
