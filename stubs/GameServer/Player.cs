@@ -216,7 +216,7 @@ namespace GameServer
 			Handlers["Pvp24QuestStart"] = Session(r => PvpQuestStart(r, "24ghost"));
 			Handlers["Pvp24BossQuestStart"] = Session(r => PvpQuestStart(r, "24boss"));
 			Handlers["Pvp24QuestEnd"] = Session(Pvp24QuestEnd);
-			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
+			Handlers["GetPvpSurvivalRivals"] = Session(r => { var row = new JsonData(); row["consumableCost"] = (int)r.Player.Profile["pvpStamina"]; row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(u => SurvivalRival(r.Player, u))); return row; });
 			Handlers["GetPvpRankingListHighest"] = Session(r => RankingList(r.Player, "ranking", false));
 			Handlers["GetPvpRankingListNeighbor"] = Session(r => RankingList(r.Player, "ranking", true));
 			Handlers["GetPvpRankingListHighestPreMonth"] = Session(r => RankingList(r.Player, "ranking_pre", false));
@@ -1750,8 +1750,9 @@ namespace GameServer
 			if (mode.EndsWith("ghost")) {
 				quest["RivalSetting"] = Rows(new[] { Enemy((string)rival["inventoryLeader"]["mstId"], (int)rival["inventoryLeader"]["level"], "Rival01") });
 			} else {
-				var mstId = district != null ? (string)district["bossEnemyList"][0]["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
-				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, district != null ? (int)district["bossEnemyList"][0]["recommendLevel"] : 50, "Enemy_01") });
+				var boss = district != null ? district["bossEnemyList"][BossIndex(district, r.Int("quest_id"))] : null;
+				var mstId = boss != null ? (string)boss["inventoryId"] : (string)p.Data["pvp24"]["boss_setting"]["setting"]["inventoryId"];
+				quest["EnemySetting"] = Rows(new[] { Enemy(mstId, boss != null ? (int)boss["recommendLevel"] : 50, "Enemy_01") });
 			}
 			row["QuestData"] = quest;
 			var table = new JsonData();
@@ -1767,6 +1768,15 @@ namespace GameServer
 				row["districtTotalProgress"] = (int)district["totalProgress"];
 			}
 			return row;
+		}
+
+		/// <summary>
+		/// The district's boss of the quest: its place in questIdList, which bossEnemyList follows (0, the first boss
+		/// and an unknown quest; 1-3 the suppression levels, the boss menu's tabs).
+		/// </summary>
+		static int BossIndex(JsonData district, int quest)
+		{
+			return Math.Max(district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf(quest), 0);
 		}
 
 		/// <summary>The PvP battle of instance_id (160002 none), taken off the quest state.</summary>
@@ -1789,7 +1799,8 @@ namespace GameServer
 		/// <summary>
 		/// End of a district battle (battle_result 1 won). A won stage battle moves the district on by one rival; the
 		/// last one opens its boss (the map's boss arrival dialog). A won boss battle clears the district: the boss and
-		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next.
+		/// district clear counts, its honour and pvp.clear_bonus stones, and the suppression dialog the map shows next
+		/// (the boss's suppression level and clear count).
 		/// A win pays server.pvp_money. status = {exp, money (gained), level}.
 		/// </summary>
 		static JsonData PvpQuestEnd(Request r)
@@ -1810,8 +1821,8 @@ namespace GameServer
 				}
 			}
 			if (won && (string)battle["mode"] == "23boss") {
-				int index = district["questIdList"].Cast<JsonData>().Select(v => (int)v).ToList().IndexOf((int)battle["quest"]);
-				var boss = district["bossEnemyList"][Math.Max(index, 0)];
+				int index = BossIndex(district, (int)battle["quest"]);
+				var boss = district["bossEnemyList"][index];
 				boss["clearCount"] = (int)boss["clearCount"] + 1;
 				district["clearCount"] = (int)district["clearCount"] + 1;
 				district["userProgressType"] = 2;
@@ -1825,8 +1836,8 @@ namespace GameServer
 				dialog["type"] = 1;
 				dialog["honorId"] = honor;
 				dialog["paidPoint"] = bonus;
-				dialog["difficultyType"] = 0;
-				dialog["clearCount"] = (int)district["clearCount"];
+				dialog["difficultyType"] = index;
+				dialog["clearCount"] = (int)boss["clearCount"];
 				p.Data["pvp"]["dialog"] = dialog;
 			}
 			p.Profile["money"] = (int)p.Profile["money"] + money;
@@ -1846,6 +1857,17 @@ namespace GameServer
 		static int SurvivalRank(Player p, string list, int point)
 		{
 			return point <= 0 ? 0 : 1 + p.Data["pvp24"][list].Cast<JsonData>().Count(x => (int)x["point"] > point);
+		}
+
+		/// <summary>A survival rival with its rank this month (rank: 0, out of the ranking, when it has no points there).</summary>
+		static JsonData SurvivalRival(Player p, JsonData u)
+		{
+			var row = Rival(u);
+			var s = p.Data["pvp24"];
+			var entry = s["ranking"].Cast<JsonData>().FirstOrDefault(x => (string)x["gameuserId"] == (string)u["gameuserId"]);
+			int point = entry != null ? (int)entry["point"] : 0;
+			row["rank"] = SurvivalRank(p, "ranking", point) + (point > 0 && (int)s["point"] > point ? 1 : 0);
+			return row;
 		}
 
 		/// <summary>The first reward row of the list (key: rank "upperRank"/"lowerRank", or points "achievePoint") the player has not reached yet.</summary>

@@ -144,6 +144,10 @@ public class PvpTests : GameTest
 		EngineLoop.RunFrames(5);
 		Assert.False(map.GetComponentsInChildren<PvpSuppressionPopup>(true).First().IsActive);
 		Assert.Equal("1", ActiveLabel(map, "suppression_number"));
+		// The suppressed district offers its boss of the next suppression level.
+		UICamera.Tap(Active(map, "spot_01/spot"));
+		EngineLoop.RunFrames(10);
+		Assert.Equal(new[] { "ノーマル", "Toma", "Lv.15" }, new[] { "tub_01/tub_title_01", "boss_menu(Clone)/name_text", "boss_menu(Clone)/recommend_Lv_text" }.Select(l => ActiveLabel(map, l)));
 	}
 
 	[Fact]
@@ -214,16 +218,22 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Length == 4, 600));
 		Assert.Equal(new[] { "Mentor", "Rival", "Player", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
 		Assert.Equal(new[] { true, false }, Tabs(menu, "ranking(Clone)", 2));
+		// The neighbours' tab: the players around the player's place (the player in its own panel).
+		UICamera.Tap(Active(menu, "ranking(Clone)/tub_02"));
+		Assert.Equal(new[] { "Mentor", "Rival", "Rookie" }, menu.GetComponentsInChildren<Pvp24RankingListItem>(false).Select(i => Label(i, "rank_name")));
 		LLState_Lobby_Pvp24 state = Frame.getAdditionStateInstance<LLState_Lobby_Pvp24>();
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 
-		// The prize list of the first tab (ranks), then the record's second tab (all months).
+		// The prize list of the menu's second tab (the month's points) on its own second tab, then its first tab (ranks);
+		// then the record's second tab (all months).
+		UICamera.Tap(Active(menu, "menu(Clone)/tub_02"));
 		UICamera.Tap(Active(menu, "btn_prize"));
 		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Pvp24RankingPrizesListItem>(false).Length == 2, 600));
-		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
-		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_02"));
 		Assert.Equal(new[] { false, true, false }, Tabs(menu, "ranking_prizes(Clone)", 3));
+		Assert.Equal("300P以上取得で獲得", ActiveLabel(menu, "rank_title"));
+		UICamera.Tap(Active(menu, "ranking_prizes(Clone)/tub_01"));
+		Assert.Equal("1位", ActiveLabel(menu, "rank_title"));
 		state.OnBackButton();
 		EngineLoop.RunFrames(10);
 		UICamera.Tap(Active(menu, "record(Clone)/tub_02"));
@@ -251,6 +261,7 @@ public class PvpTests : GameTest
 		UICamera.Tap(Active(shown, "btn_right"));
 		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Pvp24EnemyCombatSelectionWindow>(false).Length == 3, 600), "rivals");
 		Assert.Equal("Rival", ActiveLabel(shown, "window_base01/name"));
+		Assert.Equal(new[] { "2位", "1位", "4位" }, Enumerable.Range(1, 3).Select(i => ActiveLabel(shown, "window_base0" + i + "/ranking_number")));
 		UICamera.Tap(Active(shown, "window_base01/ok_btn"));
 		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
@@ -290,10 +301,12 @@ public class PvpTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
 			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), "battle input");
 
-		// The second member down and the leader at 1 HP: after the flick the rival's attack downs the team.
+		// The chosen helper fights as Player03. The second member and the helper down and the leader at 1 HP: after the
+		// flick the rival's attack downs the team.
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, battle.PlList1.Select(c => c.name));
 		battle.PlList1[0].Status.HitPoint = 1;
-		battle.PlList1[1].AddDamage(battle.PlList1[1].Status.HitPoint, battle.EmList[0]);
+		foreach (AppCharacter member in battle.PlList1.Skip(1)) member.AddDamage(member.Status.HitPoint, battle.EmList[0]);
 		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Pvp24>(), 3000), "survival " + Frame.state);
 
