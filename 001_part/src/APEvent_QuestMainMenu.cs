@@ -1101,9 +1101,9 @@ public class APEvent_QuestMainMenu : AttachPrefabEvent_Base
 		{
 			Debug.Log("call Game_Start.GoToMainGame");
 			
-			// Resume routing by saved progress. Mid-battle goes to the continue flow, or to the
-			// continue wait when the ContinueID is empty. A save taken at the pause continue check
-			// goes to the continue wait, and any other progress goes to INIT.
+			// Resume routing by saved progress. A save taken during a continue goes to the continue
+			// flow, or to the continue wait when the ContinueID is empty. A save taken after a failed
+			// continue goes to the continue wait, and any other progress (in play) goes to INIT.
 			if(SystemBase<BattleSystem>.Instance.IsBreakGame())
 			{
 				if(SystemBase<BattleSystem>.Instance.BreakSaveData.BattleProgress == (int)eBattleProgress.Battle)

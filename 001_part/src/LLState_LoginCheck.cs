@@ -6,7 +6,7 @@ using UnityEngine;
 /// relogin in the middle of play), else loads the player's data locations (OwnerProfileManager,
 /// MonsterManager: they stay for the whole session, the screens reload them), opens the game's
 /// bundles (the tutorial's during the tutorial) and enters the tutorial's name entry when the name
-/// is not decided yet (tutorial step 0), its battle when it is (step 1), else the lobby, which shows the login bonus. The play log
+/// is not decided yet (tutorial step 0), its battle when it is (step 1), a battle cut off again (its saved record), else the lobby, which shows the login bonus. The play log
 /// comes first (which tutorial parts are read); a new install takes its tutorial progress over from it.
 /// </summary>
 public class LLState_LoginCheck : LLState_Base<LoginCheck>
@@ -68,7 +68,28 @@ public class LLState_LoginCheck : LLState_Base<LoginCheck>
 				BackGroundFrame.next_state = new LLState_Quest(new QuestCheckTelegram() { mapid = 1, partid = 99, questid = 1 }, false);
 				return;
 			}
-			BackGroundFrame.next_state = new LLState_Lobby(() => { BackGroundFrame.additive_state = new LLState_LoginBonus(); });
+			// A battle cut off (its record's progress in play, lost or waiting for a continue, as BattleSystem.IsBreakGame
+			// reads it) is entered again from its record while the server still runs its quest; one the server has
+			// ended (GetQuestData's status, no rows) is cleared and the lobby follows.
+			BreakParamSaveData record = LocationDefault<BackGroundFrame>.getSaveInstance().Read<BreakParamSaveData>();
+			if (record != null && (record.BattleProgress == 1 || record.BattleProgress == 2 || record.BattleProgress == 4)) {
+				LoadJsons_GetQuestData running = LocationEntityBase<LoginCheck>.getInstance().gameObject.AddComponent<LoadJsons_GetQuestData>();
+				QueboxCollection.createQueboxAndAddQue("LLState_LoginCheck.GetQuestData", () => running.isLoaded(), () => {
+					if (running.Get("0") != null) {
+						BackGroundFrame.next_state = new LLState_Quest(new QuestCheckTelegram() { mapid = record.mapId, partid = record.partId, questid = record.questId }, true);
+						return;
+					}
+					QuestStart.ClearSaveBreakParam();
+					lobby();
+				});
+				return;
+			}
+			lobby();
 		});
+	}
+
+	void lobby()
+	{
+		BackGroundFrame.next_state = new LLState_Lobby(() => { BackGroundFrame.additive_state = new LLState_LoginBonus(); });
 	}
 }

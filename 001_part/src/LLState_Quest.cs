@@ -724,8 +724,8 @@ public class LLState_Quest : LLState_Base<Quest>
 		
 		SystemBase<QuestManager>.Instance.mQuestCheckTelegram = telegram;
 		SystemBase<QuestManager>.Instance.battleProgress = Define.eBattleProgress.STARTUP;
-		// This runs inside the constructor before mIsReturnQuest is assigned, so it always reads
-		// false here.
+		// This runs inside the constructor after mIsReturnQuest is assigned, so a resumed quest
+		// (the login's, from its saved record) marks the manager's break quest.
 		SystemBase<QuestManager>.Instance.isBreakQuest = mIsReturnQuest;
 	}
 }

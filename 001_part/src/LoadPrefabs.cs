@@ -13,11 +13,14 @@ public class LoadPrefabs : LoadUri
 	Transform root;
 	string name;
 	XmlDocument data;
+	bool characters;
 
-	public LoadPrefabs(Transform root, string name)
+	/// <summary>characters: only the battle's characters (the parts an AppCharacter decorator makes), a wave made again.</summary>
+	public LoadPrefabs(Transform root, string name, bool characters = false)
 	{
 		this.root = root;
 		this.name = name;
+		this.characters = characters;
 	}
 
 	public IEnumerator Load()
@@ -42,6 +45,7 @@ public class LoadPrefabs : LoadUri
 			foreach (XmlElement content in contents) {
 				foreach (UriElement element in convertElements(content)) {
 					VALVORIADefault decorator = VALVORIADefault.Create(element);
+					if (characters && !(decorator is VALVORIAAppCharacter)) continue;
 					decorator.Ready(parent, element);
 					if (decorator.Make(null) == null) continue;
 					Build(decorator.newpref.transform);

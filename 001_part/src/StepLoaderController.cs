@@ -5,7 +5,7 @@ using UnityEngine;
 /// played (1 first), dataclass.max the quest's last wave (the waves its QuestConfigParams sets
 /// options for, at least 1). Next and Prev move to the following or previous wave and load it,
 /// Reload loads the current one again; a wave counts as loaded (isLoadFinished) once the quest
-/// location, which brings the waves' content, reports its loading finished. The controller is
+/// location, which brings the waves' content, reports its loading finished and its characters are made again. The controller is
 /// made on first use and lives with the quest.
 /// </summary>
 public class StepLoaderController : MonoBehaviour
@@ -19,6 +19,7 @@ public class StepLoaderController : MonoBehaviour
 	private static StepLoaderController mInstance;
 	public DataClass dataclass = new DataClass();
 	private bool mIsLoading;
+	private bool mIsWaveLoading;
 
 	public static StepLoaderController instance
 	{
@@ -65,16 +66,35 @@ public class StepLoaderController : MonoBehaviour
 		Reload();
 	}
 
-	/// <summary>Loads the current wave.</summary>
+	/// <summary>
+	/// Loads the current wave: once the quest location is there, its characters are made again (the battle empties its
+	/// lists for them, a resumed battle too), each put in the battle's lists by its decorator.
+	/// </summary>
 	public void Reload()
 	{
 		updateMax();
 		mIsLoading = true;
+		Quest quest = LocationEntityBase<Quest>.getInstance();
+		if (quest != null && quest.isProgressFinish)
+		{
+			StartCoroutine(LoadWave(quest));
+		}
+	}
+
+	System.Collections.IEnumerator LoadWave(Quest quest)
+	{
+		mIsWaveLoading = true;
+		foreach (AppCharacter chara in quest.GetComponentsInChildren<AppCharacter>(true))
+		{
+			Destroy(chara.gameObject);
+		}
+		yield return StartCoroutine(new LoadPrefabs(quest.transform, quest.AutoComponentName(), true).Load());
+		mIsWaveLoading = false;
 	}
 
 	public bool isLoadFinished()
 	{
-		if (mIsLoading)
+		if (mIsLoading && !mIsWaveLoading)
 		{
 			Quest quest = LocationEntityBase<Quest>.getInstance();
 			mIsLoading = quest == null || !quest.isProgressFinish;

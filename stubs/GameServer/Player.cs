@@ -144,6 +144,7 @@ namespace GameServer
 			Handlers["GetMapList"] = Session(r => r.Player.List("maps"));
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
 			Handlers["QuestContinue"] = Session(QuestContinue);
+			Handlers["GetQuestData"] = Session(GetQuestData);
 			// --- J08 coop ----------------------------------------------------------------------------
 			Handlers["CoopQuestList"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)
 				.Select(st => (string)st["mapId"]).Distinct().Select(id => { var map = new JsonData(); map["index"] = id; map["name"] = "Coop " + id; map["isEnabled"] = true; map["boostType"] = 0; return map; }).ToList()));
@@ -488,6 +489,7 @@ namespace GameServer
 		{
 			var q = r.Player.Data["quest"];
 			q["instanceId"] = NewInstance(r.Player);
+			q["helper"] = r["helper_id"] ?? string.Empty;
 			var row = new JsonData();
 			row["instanceId"] = (int)q["instanceId"];
 			var data = JsonMapper.ToObject(st.ToJson());
@@ -697,6 +699,29 @@ namespace GameServer
 			row["itemId"] = 0;
 			row["count"] = cost;
 			row["cost"] = cost;
+			return row;
+		}
+
+		/// <summary>
+		/// The running quest, for a battle resumed after a cut-off: its instance, the stage's ids and the helper (a PvP or
+		/// mock battle has no stage); data_status 160002 when none runs (ended, or never started).
+		/// </summary>
+		static JsonData GetQuestData(Request r)
+		{
+			var q = r.Player.Data["quest"];
+			if ((int)q["instanceId"] == 0) {
+				throw new ApiStatus(160002, true);
+			}
+			var st = r.Player.List("stages").Cast<JsonData>().FirstOrDefault(x => (string)x["index"] == (string)q["stage"]);
+			var row = new JsonData();
+			row["instanceId"] = (int)q["instanceId"];
+			row["mapId"] = st != null ? (string)st["mapId"] : string.Empty;
+			row["partId"] = st != null ? (string)st["partId"] : string.Empty;
+			row["questId"] = st != null ? (string)st["questId"] : string.Empty;
+			var helper = st != null ? User(r.Player, (string)q["helper"]) : null;
+			if (helper != null) {
+				row["helperList"] = helper;
+			}
 			return row;
 		}
 

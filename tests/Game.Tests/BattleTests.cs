@@ -123,11 +123,7 @@ public class BattleTests : GameTest
 		BattleSystem battle = StartBattle();
 
 		// Each player turn the attacker is flicked at the enemy, until it is down (522 a hit on 600) and the quest is won.
-		for (int turn = 0; turn < 4 && battle.EmList[0].Status.HitPoint > 0; turn++) {
-			Flick(battle, battle.EmList[0].transform.position);
-			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
-			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || battle.EmList[0].Status.HitPoint <= 0, 2400));
-		}
+		FlickUntilTheEnemyIsDown(battle);
 		Assert.Equal(0, battle.EmList[0].Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
 		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
@@ -142,6 +138,57 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Label(result, "earn_credit_num") == "300", 600));
 		// The battle's views hold what its HUD looks up (combo counter, HP gauges): nothing was thrown on the way.
 		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	static void FlickUntilTheEnemyIsDown(BattleSystem battle)
+	{
+		for (int turn = 0; turn < 4 && battle.EmList[0].Status.HitPoint > 0; turn++) {
+			Flick(battle, battle.EmList[0].transform.position);
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || battle.EmList[0].Status.HitPoint <= 0, 2400));
+		}
+	}
+
+	/// <summary>A cut-off: the program starts again on the same save and server, and the title is tapped.</summary>
+	static void StartAgain()
+	{
+		NewStart();
+		Program.BuildScene(GameServer.Server.Start());
+		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
+		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+	}
+
+	[Fact]
+	public void J06_ABattleCutOffResumesAtTheNextStartAndGoesOnToItsResultOnce()
+	{
+		BattleSystem battle = StartBattle();
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+		StartAgain();
+
+		// The login enters the battle again where it stood: the enemy at 78 HP, the player's turn.
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		battle = SystemBase<BattleSystem>.Instance;
+		Assert.Equal(78, battle.EmList[0].Status.HitPoint);
+		Assert.Equal(2, battle.PlList1.Count);
+		// Flicks win it; the quest ends once with its rewards (its stamina taken once, at the start).
+		FlickUntilTheEnemyIsDown(battle);
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
+		var profile = GameServer.Server.State.Profile;
+		Assert.Equal(new[] { 19, 420 + 60, 12000 + 300 }, new[] { (int)profile["stamina"], (int)profile["exp"], (int)profile["money"] });
+		Assert.Single(GameServer.Server.Log, l => l.StartsWith("QuestStart "));
+		Assert.Single(GameServer.Server.Log, l => l.StartsWith("QuestEnd "));
+	}
+
+	[Fact]
+	public void ABattleTheServerHasEndedDoesNotResume()
+	{
+		StartBattle();
+		// The server has ended the quest (as a retire sent before the cut-off would): the login goes to the lobby.
+		GameServer.Server.State.Data["quest"]["instanceId"] = 0;
+		StartAgain();
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 3000));
 	}
 
 	/// <summary>

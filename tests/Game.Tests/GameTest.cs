@@ -21,6 +21,15 @@ public abstract class GameTest : IDisposable
 		PersistentPath = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(PersistentPath);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", PersistentPath);
+		NewStart();
+	}
+
+	/// <summary>
+	/// A new start of the program on this device (a run cut off and started again): the engine's memory and the program's
+	/// statics are gone, the saved files and the server stand-in's state stay.
+	/// </summary>
+	protected static void NewStart()
+	{
 		EngineLoop.Reset();
 		// A new start of the program: its statics as at launch (save handles made on first use, the
 		// title's first wait, the bundle lists, queues and message tables, the footer's debounce time, the load and
