@@ -164,6 +164,9 @@ namespace GameServer
 				}
 			}
 			var bytes = Encoding.UTF8.GetBytes(text);
+			// The listener drops a kept-alive connection after 15 s idle, while the client keeps it for reuse longer: a call
+			// sent on it as it is dropped failed (connection reset, broken pipe). Each answer closes its connection.
+			ctx.Response.KeepAlive = false;
 			ctx.Response.StatusCode = 200;
 			ctx.Response.ContentType = type;
 			ctx.Response.ContentLength64 = bytes.Length;
