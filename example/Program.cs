@@ -111,6 +111,23 @@ public static class Program
 		return null;
 	}
 
+	/// <summary>
+	/// Whether a finger put on go is caught by a shown dialog over it: one whose root carries a collider (its screen-wide
+	/// one, as NGUI's modal dialogs: the common dialog, an error's among them, the battle menu) and that go is not part of.
+	/// </summary>
+	static bool Caught(GameObject go, string name)
+	{
+		GameObject over = Dialogs().FirstOrDefault(d => Has<Collider>(d) && !Under(go.transform, d.transform));
+		if (over != null) Console.WriteLine("[" + name + " is under the dialog " + over.name + ", which catches the press]");
+		return over != null;
+	}
+
+	static bool Under(Transform t, Transform root)
+	{
+		for (; t != null; t = t.parent) if (t == root) return true;
+		return false;
+	}
+
 	/// <summary>Whether copy is made from template: from its last copied part down (`Window(Clone)/grid/btn_00`) it is the template's path's end, wherever the copy was put.</summary>
 	static bool CopyOf(string copy, string template)
 	{
@@ -166,6 +183,7 @@ public static class Program
 			// "enter NAME" is the return key typed into the field
 			string[] words = line.StartsWith("enter ", StringComparison.Ordinal) ? new string[] { "enter", line.Substring(6), "\n" } : line.Split(new char[] { ' ' }, 3);
 			GameObject go = FindActive(words[1]);
+			if (go != null && Caught(go, words[1])) return;
 			UIInput field = go != null ? go.GetComponentsInChildren<UIInput>().FirstOrDefault() : null;
 			if (go != null && field == null) Console.WriteLine("[" + words[1] + " is no input field]");
 			if (field == null) return;
@@ -175,7 +193,7 @@ public static class Program
 			EngineLoop.TypeText(text == "\n" ? text : new string('\b', field.value.Length) + text);
 		} else {
 			GameObject go = FindActive(line);
-			if (go != null) UICamera.Tap(go);
+			if (go != null && !Caught(go, line)) UICamera.Tap(go);
 		}
 	}
 
@@ -187,12 +205,18 @@ public static class Program
 	/// </summary>
 	static void PrintScreen()
 	{
-		List<GameObject> dialogs = SceneOrder().Where(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c is DialogController
-			|| c.GetType().Name.EndsWith("Dialog", StringComparison.Ordinal) || c.GetType().Name.EndsWith("DialogController", StringComparison.Ordinal))).ToList();
+		List<GameObject> dialogs = Dialogs();
 		foreach (GameObject go in SceneOrder()) {
 			if (go.activeInHierarchy && Has<ILocationEntity>(go)) PrintPart("location " + go.name, go.transform, dialogs);
 		}
 		foreach (GameObject go in dialogs) PrintPart("dialog " + go.name, go.transform, dialogs);
+	}
+
+	/// <summary>The shown dialogs: active objects holding a dialog's component (`*Dialog`/`*DialogController`), in scene order.</summary>
+	static List<GameObject> Dialogs()
+	{
+		return SceneOrder().Where(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c is DialogController
+			|| c.GetType().Name.EndsWith("Dialog", StringComparison.Ordinal) || c.GetType().Name.EndsWith("DialogController", StringComparison.Ordinal))).ToList();
 	}
 
 	/// <summary>

@@ -100,6 +100,21 @@ public class LobbyTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Frame.getAdditionStateInstance<LLState_Purchase>() != null, 600));
 	}
 
+	[Fact]
+	public void TheErrorDialogOfAFailedCallCatchesAPressUnderIt()
+	{
+		GameServer.Server.Start();
+		// A login bonus sheet the server cannot read: its call after the notice fails (100006) and the error dialog shows.
+		GameServer.Server.State.Data["login_bonus"]["sheetId"] = "x";
+		EnterLobby();
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("通信エラー", Label(DialogController.getInstance(), "title"));
+		Thread.Sleep(600);
+		Program.Input("footer_button_02", 0);
+		EngineLoop.RunFrames(60);
+		Assert.False(Shown<LLState_Lobby_Dungeon>());
+	}
+
 	static GameObject Home(string name)
 	{
 		return LocationEntityBase<Lobby_Home>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;
