@@ -153,9 +153,7 @@ public class BattleTests : GameTest
 	static void StartAgain()
 	{
 		NewStart();
-		Program.BuildScene(GameServer.Server.Start());
-		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
-		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+		TapTitle();
 	}
 
 	[Fact]

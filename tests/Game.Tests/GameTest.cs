@@ -121,11 +121,17 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>The program's start on the server stand-in: first scene, title tap, login, until the lobby shows home.</summary>
-	protected static void EnterLobby()
+	/// <summary>The first scene on the server stand-in, and the title's tap once it waits for it.</summary>
+	protected static void TapTitle()
 	{
 		Program.BuildScene(GameServer.Server.Start());
 		Assert.True(EngineLoop.RunUntil(TitleWaits, 600));
 		EngineLoop.Tap(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+	}
+
+	protected static void EnterLobby()
+	{
+		TapTitle();
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 6000));
 		EngineLoop.RunFrames(30);
 		// the login notice of a new save: closed
@@ -134,6 +140,18 @@ public abstract class GameTest : IDisposable
 			UICamera.Tap(notice.GetComponentsInChildren<Transform>().First(t => t.name == "btn_close").gameObject);
 			EngineLoop.RunFrames(30);
 		}
+	}
+
+	/// <summary>From the lobby: footer Monsters (half a second of the clock after the last press, the footer's debounce), then the menu's button of that name, until the screen of state T shows.</summary>
+	protected static void OpenMenu<T>(string button) where T : ILocationLoaderOnState
+	{
+		System.Threading.Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == button).gameObject);
+		Assert.True(EngineLoop.RunUntil(() => Shown<T>(), 600), typeof(T).Name);
+		EngineLoop.RunFrames(60);
 	}
 
 	public virtual void Dispose()

@@ -198,7 +198,6 @@ public class LobbyTests : GameTest
 		UICamera.Tap(GameObject.Find("present_3").transform.Find("btn_buy").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => GameServer.Server.State.List("monsters").Count == 3, 600));
 		Assert.True(EngineLoop.RunUntil(() => MonsterManager.isProgressFinish() && MonsterManager.JoinOfHaving().Count(c => c.trn != null) == 3, 600));
-		Thread.Sleep(500);
 		Assert.Equal("3/100", CardBoxCount());
 		Assert.Contains(LocationEntityBase<Lobby_MonsterCardBox>.getInstance().GetComponentsInChildren<UICardControll>(), c => c.monsterJoin.mst.index == "100004");
 	}
@@ -206,12 +205,7 @@ public class LobbyTests : GameTest
 	/// <summary>Monsters, then the card box; its monster tab's count.</summary>
 	static string CardBoxCount()
 	{
-		UICamera.Tap(Part("footer_button_03"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
-		EngineLoop.RunFrames(30);
-		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "possession").gameObject);
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MonsterCardBox>(), 600));
-		EngineLoop.RunFrames(30);
+		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
 		return Label(LocationEntityBase<Lobby_MonsterCardBox>.getInstance().transform.GetComponentsInChildren<Transform>(true).First(c => c.name == "tub_01"), "tub_num");
 	}
 
@@ -224,15 +218,9 @@ public class LobbyTests : GameTest
 		p.List("monsters")[0]["exp"] = 5400;
 		p.List("monsters").Add(LitJson.JsonMapper.ToObject("{\"index\": \"3\", \"userInventoryId\": 3, \"inventoryId\": 100004, \"mstId\": \"100004\", \"level\": 3, \"exp\": 40, \"limitbreakCount\": 0, \"awkCount\": 0, \"awakeCount\": 0, \"locked\": false, \"isNew\": false}"));
 		EnterLobby();
-		Thread.Sleep(500);
 
 		// Monsters, strengthen: the leader (1, level 10, 100 exp short of 11) is the base, Toma (3) the material.
-		UICamera.Tap(Part("footer_button_03"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
-		EngineLoop.RunFrames(30);
-		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == "strengthen").gameObject);
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_MonsterKyouka>(), 600));
-		EngineLoop.RunFrames(60);
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
 		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
 		foreach (int id in new[] { 1, 3 }) {
 			UICamera.Tap(screen.GetComponentsInChildren<UICardControll>().First(c => c.monsterJoin != null && c.monsterJoin.trn != null && c.monsterJoin.trn.userInventoryId == id).gameObject);

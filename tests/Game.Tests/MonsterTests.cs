@@ -35,18 +35,6 @@ public class MonsterTests : GameTest
 		EnterLobby();
 	}
 
-	/// <summary>From the lobby: footer Monsters (half a second of the clock after the last press, the footer's debounce), then the menu's button of that name, until the screen of state T shows.</summary>
-	static void OpenMenu<T>(string button) where T : ILocationLoaderOnState
-	{
-		System.Threading.Thread.Sleep(500);
-		UICamera.Tap(Part("footer_button_03"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
-		EngineLoop.RunFrames(30);
-		UICamera.Tap(LocationEntityBase<Lobby_Monster>.getInstance().GetComponentsInChildren<Transform>(true).First(c => c.name == button).gameObject);
-		Assert.True(EngineLoop.RunUntil(() => Shown<T>(), 600), typeof(T).Name);
-		EngineLoop.RunFrames(60);
-	}
-
 	/// <summary>The card of the list under root that shows the owned monster userInventoryId.</summary>
 	static UICardControll Card(Component root, int userInventoryId)
 	{

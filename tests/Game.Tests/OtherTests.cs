@@ -21,12 +21,8 @@ public class OtherTests : GameTest
 	{
 		EnterLobby();
 		Thread.Sleep(500);
-		UICamera.Tap(Part("footer_button_09"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>(), 600));
-		EngineLoop.RunFrames(30);
-		UICamera.Tap(Obj<Lobby_Other>(entry));
-		Assert.True(EngineLoop.RunUntil(() => Shown<S>(), 600), typeof(S).Name);
-		EngineLoop.RunFrames(30);
+		Tap<LLState_Lobby_Other>(Part("footer_button_09"));
+		Tap<S>(Obj<Lobby_Other>(entry));
 	}
 
 	[Fact]
