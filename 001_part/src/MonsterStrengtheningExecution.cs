@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Strengthening confirmation: the base (monster or equipment), the materials (monsters, equipment,
+/// Strengthening confirmation: the base (monster or equipment), the materials (cards of the base's kind,
 /// items), the exp they give (UtilityGame.CalcPowerUpExp, the material's level row of MstBuildUp as its
 /// exp base, items their exp_base) and the money the combine costs (UtilityGame.CalcPowerUpPrice of each
 /// material card). "btn_start" sends the combine; while no material is chosen or the player's money is
@@ -121,8 +121,8 @@ public class MonsterStrengtheningExecution : UIControllBase
 	{
 		int element = baseUnit != null ? baseUnit.mst.chara_element : 0;
 		string chara = baseUnit != null ? baseUnit.mst.index : null;
-		int exp = materialUnits.Sum(m => UtilityGame.CalcPowerUpExp(m.trn.level, ExpBase(m.trn.level), element, m.mst.chara_element, m.trn.awkCount, m.trn.limitbreakCount, chara, m.mst.index));
-		exp += materialEquips.Sum(m => UtilityGame.CalcPowerUpExp(m.trn.level, ExpBase(m.trn.level), 0, 0, m.trn.awkCount, m.trn.limitbreakCount));
+		int exp = baseUnit != null ? materialUnits.Sum(m => UtilityGame.CalcPowerUpExp(m.trn.level, ExpBase(m.trn.level), element, m.mst.chara_element, m.trn.awkCount, m.trn.limitbreakCount, chara, m.mst.index))
+			: materialEquips.Sum(m => UtilityGame.CalcPowerUpExp(m.trn.level, ExpBase(m.trn.level), 0, 0, m.trn.awkCount, m.trn.limitbreakCount));
 		for (int i = 0; i < materialItems.Length && i < materialItemNum.Length; i++) {
 			exp += materialItems[i].mst.exp_base * materialItemNum[i];
 		}
@@ -132,13 +132,13 @@ public class MonsterStrengtheningExecution : UIControllBase
 	/// <summary>The money the combine costs.</summary>
 	public int CalcPrice()
 	{
-		return materialUnits.Sum(m => UtilityGame.CalcPowerUpPrice(m.mst.sell_base, m.trn.level, m.trn.awkCount, m.trn.limitbreakCount))
-			+ materialEquips.Sum(m => UtilityGame.CalcPowerUpPrice(m.mst.sell_base, m.trn.level, m.trn.awkCount, m.trn.limitbreakCount));
+		return baseUnit != null ? materialUnits.Sum(m => UtilityGame.CalcPowerUpPrice(m.mst.sell_base, m.trn.level, m.trn.awkCount, m.trn.limitbreakCount))
+			: materialEquips.Sum(m => UtilityGame.CalcPowerUpPrice(m.mst.sell_base, m.trn.level, m.trn.awkCount, m.trn.limitbreakCount));
 	}
 
 	private int MaterialNum()
 	{
-		return materialUnits.Length + materialEquips.Length + materialItemNum.Sum();
+		return (baseUnit != null ? materialUnits.Length : materialEquips.Length) + materialItemNum.Sum();
 	}
 
 	/// <summary>A base and a material are chosen and the player has the money.</summary>

@@ -353,6 +353,34 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void AMonsterBaseTakesNoEquipmentMaterialAndIsNotStartedWithOnlyThat()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
+		Lobby_MonsterKyouka screen = LocationEntityBase<Lobby_MonsterKyouka>.getInstance();
+		int money = (int)GameServer.Server.State.Profile["money"];
+		// Ayame (5) is the base; the equipment tab's Long Spear (2) is the one material chosen.
+		UICamera.Tap(Card(screen.GetComponentsInChildren<MonsterStrengtheningList>(true).First(), 5).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "tub_02"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(screen.GetComponentInChildren<EquipStrengtheningList>().GetComponentsInChildren<UICardControll>().First(c => c.equipJoin != null && c.equipJoin.trn.userEquipId == 2).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		MonsterStrengtheningExecution execution = screen.GetComponentInChildren<MonsterStrengtheningExecution>();
+		Assert.Equal("0", Label(execution, "material_num_Label"));
+		Assert.Equal("0", Label(execution, "price_Label"));
+		Assert.False(Named(execution, "btn_start").GetComponent<UIButton>().isEnabled);
+		int calls = GameServer.Server.Log.Count(l => l.Contains("CombineCards"));
+		UICamera.Tap(Named(execution, "btn_start"));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(calls, GameServer.Server.Log.Count(l => l.Contains("CombineCards")));
+		Assert.Equal(money, (int)GameServer.Server.State.Profile["money"]);
+		Assert.False(DialogController.IsActiveDialog);
+	}
+
+	[Fact]
 	public void J13_ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
 	{
 		EnterLobbyWithCards();
