@@ -135,6 +135,11 @@ public class APEvent_Lobby_ChildBase : AttachPrefabEvent_Base
 		if( t == typeof( LLState_Lobby_Dungeon ) )
 		{
 			ScreenMaskController.setActive(true,"LLState_Lobby_Dungeon");
+			// A kept screen's title runs its check again (the view sends it only when it is built): it lowers the mask.
+			if( LobbyDungeonTitle.GetInstanse() != null )
+			{
+				LobbyDungeonTitle.GetInstanse().GuerrillaInfoCheck();
+			}
 		}
 
 		if( t == typeof(LLState_Lobby_Gasha) )

@@ -35,16 +35,19 @@ public class BackKeyTests : GameTest
 		}
 	}
 
-	/// <summary>The quest screen's title check lowers the mask its screen switch raised, so back goes home from it.</summary>
+	/// <summary>The quest screen's title check lowers the mask its screen switch raised, on each visit (the screen is kept), so back goes home from it.</summary>
 	[Fact]
-	public void BackKeyGoesHomeFromTheQuestScreen()
+	public void BackKeyGoesHomeFromTheQuestScreenOnEachVisit()
 	{
 		EnterLobby();
-		UICamera.Tap(Part("footer_button_02"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>(), 600));
-		EngineLoop.RunFrames(30);
+		for (int visit = 0; visit < 2; visit++) {
+			Thread.Sleep(500);
+			UICamera.Tap(Part("footer_button_02"));
+			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>(), 600));
+			EngineLoop.RunFrames(30);
 
-		EngineLoop.KeyPress(KeyCode.Escape);
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_Dungeon>(), 600));
+			EngineLoop.KeyPress(KeyCode.Escape);
+			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_Dungeon>(), 600));
+		}
 	}
 }
