@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Home screen controller: opens the card detail (child "card_detail") of the unit tapped on the
-/// home screen. The detail (a CardDetailRoot) receives the unit through SetMonsterJoin; its back button closes it.
+/// home screen. The detail (a CardDetailRoot) receives the unit through SetMonsterJoin; its back button or the header's closes it.
 /// </summary>
 public class HomeControll : SystemBase<HomeControll>
 {
@@ -31,6 +31,7 @@ public class HomeControll : SystemBase<HomeControll>
 	/// <summary>The detail's back button closes it.</summary>
 	void CloseDetail()
 	{
+		LobbyFooterPartsController.SetBackBtnMethod(null, null);
 		card_detail.GetComponent<CardDetailRoot>().SetView(false);
 	}
 
@@ -44,6 +45,7 @@ public class HomeControll : SystemBase<HomeControll>
 		if (card_detail != null)
 		{
 			NGUITools.SetActive(card_detail.gameObject, true);
+			LobbyFooterPartsController.SetBackBtnMethod(gameObject, "CloseDetail");
 			card_detail.gameObject.BroadcastMessage("SetMonsterJoin", mj, SendMessageOptions.DontRequireReceiver);
 		}
 	}

@@ -30,9 +30,12 @@ public class LLState_Lobby_Home : LLState_Lobby_Base<Lobby_Home>
 	/// <summary>
 	/// Home goes without the footer's back and home buttons (the login bonus over it hides them,
 	/// as returning to home from the purchase does); the screen the player goes to shows them again.
+	/// Leaving closes an open card detail.
 	/// </summary>
 	public override void callNonActive()
 	{
+		CardDetailRoot detail = location_instance != null ? location_instance.GetComponentInChildren<CardDetailRoot>() : null;
+		if (detail != null) detail.SetView(false);
 		LobbyFooterPartsController.SetBtnVisibiltyBack(true);
 		LobbyFooterPartsController.SetBtnVisibiltyHome(true);
 		base.callNonActive();

@@ -167,7 +167,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void LeaderCardPressOpensItsDetailAndBackClosesIt()
+	public void LeaderCardPressOpensItsDetailAndItsBackTheHeadersOrLeavingHomeClosesIt()
 	{
 		EnterLobby();
 		GameObject detail = Home("card_detail");
@@ -179,6 +179,19 @@ public class LobbyTests : GameTest
 		UICamera.Tap(detail.transform.Find("btn_back").gameObject);
 		EngineLoop.RunFrames(5);
 		Assert.False(detail.activeInHierarchy);
+
+		UICamera.Tap(Home("chara_01"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Part("btn_back"));
+		EngineLoop.RunFrames(5);
+		Assert.False(detail.activeInHierarchy);
+
+		UICamera.Tap(Home("card_01"));
+		EngineLoop.RunFrames(5);
+		Thread.Sleep(500);
+		UICamera.Tap(Part("footer_button_03"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Monster>(), 600));
+		Assert.False(detail.activeSelf);
 	}
 
 	[Fact]
