@@ -63,6 +63,12 @@ public class FriendUnitDetail : UIControllBase
 	void OnBack()
 	{
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Cancel");
+		Close();
+	}
+
+	/// <summary>Closes the detail and shows the list again (also when the player leaves the friend list).</summary>
+	public void Close()
+	{
 		if (backObject != null)
 		{
 			NGUITools.SetActive(backObject, true);

@@ -183,6 +183,19 @@ public class FriendTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>Leaving the friend screens (the header's back, home) closes a friend's detail: the next visit shows the list.</summary>
+	[Fact]
+	public void LeavingTheFriendScreensClosesAFriendsDetail()
+	{
+		EnterFriends();
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);
+		Tap(Row<Lobby_FriendList>("Veteran").transform.Find("UI_parts_card").gameObject, () => Find<Lobby_FriendList>("btn_battle") != null);
+		Tap(Part("btn_back"), () => Shown<LLState_Lobby_Home>());
+		Thread.Sleep(500);
+		Tap(Part("footer_button_08"), () => Shown<LLState_Lobby_Friend>());
+		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2 && Find<Lobby_FriendList>("btn_battle") == null);
+	}
+
 	[Fact]
 	public void J18_MockBattleStartsFromAFriendsDetailIsWonByFlicksAndEnds()
 	{
