@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Title (honour) screen opened from the profile. Raising isReset makes ProfileDesignation take
-/// the saved titles again.
+/// the saved titles again: each opening raises it, so picks left unsaved are dropped.
 /// </summary>
 public class LLState_Lobby_OtherDesignation : LLState_Lobby_OtherChildBase<Lobby_OtherDesignation>
 {
@@ -10,5 +10,11 @@ public class LLState_Lobby_OtherDesignation : LLState_Lobby_OtherChildBase<Lobby
 
 	public LLState_Lobby_OtherDesignation(bool startup_setactive = false) : base(startup_setactive)
 	{
+	}
+
+	public override void callActive()
+	{
+		isReset = true;
+		base.callActive();
 	}
 }

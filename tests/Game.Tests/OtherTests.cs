@@ -42,13 +42,19 @@ public class OtherTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => Label(profile, "navi_name") == "Renji", 600));
 		Assert.Equal("2", (string)GameServer.Server.State.Profile["navicharaInfo"]["navicharaId"]);
 
-		// The title: third slot to "Hero", OK, confirm; SetPvpHonorIdList stores it and the profile shows it.
-		Tap(Obj<Lobby_OtherProfile>("btn_designation"));
-		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherDesignation>(), 600));
+		// The title: third slot to "Hero", cancel: the screen opened again shows the saved one; "Hero" again, OK, confirm;
+		// SetPvpHonorIdList stores it and the profile shows it.
+		Tap<LLState_Lobby_OtherDesignation>(Obj<Lobby_OtherProfile>("btn_designation"));
 		var designation = LocationEntityBase<Lobby_OtherDesignation>.getInstance();
-		EngineLoop.RunFrames(30);
 		Tap(Obj<Lobby_OtherDesignation>("degree_box_03"));
 		var popup = designation.GetComponentsInChildren<DegreeDialogControll>(true).Single();
+		Tap(Child(popup, "4"));
+		Tap(Child(popup, "btn_ok"));
+		Assert.Equal("Hero", Label(designation, "degree_box_03"));
+		Tap<LLState_Lobby_OtherProfile>(Obj<Lobby_OtherDesignation>("cancel_btn"));
+		Tap<LLState_Lobby_OtherDesignation>(Obj<Lobby_OtherProfile>("btn_designation"));
+		Assert.Equal("Veteran", Label(designation, "degree_box_03"));
+		Tap(Obj<Lobby_OtherDesignation>("degree_box_03"));
 		Tap(Child(popup, "4"));
 		Tap(Child(popup, "btn_ok"));
 		Tap(Obj<Lobby_OtherDesignation>("ok_btn"));
