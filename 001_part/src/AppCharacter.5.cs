@@ -616,7 +616,7 @@ public partial class AppCharacter : MonoBehaviour
 		}
 
 		// 状態を０にする。
-		Utility.clrFLAG(ref mChrF, ChrDefine.eCHR_nolife | ChrDefine.eCHR_TreasureLife | ChrDefine.eCHR_isdead);
+		Utility.clrFLAG(ref mChrF, ChrDefine.eCHR_nolife | ChrDefine.eCHR_TreasureLife | ChrDefine.eCHR_isdead | ChrDefine.CHRF.DEADORDER);
 		Utility.clrFLAG(ref mEt2F, ChrDefine.eET2_TreasureMonster);
 		// A revived player is always retagged Players, which SetUpChrMarker reads next.
 		tag = "Players";

@@ -5,9 +5,9 @@ using UnityEngine;
 /// The coop side of a matched battle (added to the Quest object when matchingflg is on). It keeps
 /// whose turn it is, the input and continue timers, and the game/main steps each side has
 /// reached: every step this side sends is recorded, the partner's arrive through ReceiveStep, and
-/// syncCheckStep passes once the partner has reached the step this side sent last, or once the
-/// given number of seconds has gone by without it (a partner that dropped out does not stop the
-/// battle). With no partner in the room every sync passes at once.
+/// syncCheckStep passes, once for each step sent, when the partner has reached the step this side
+/// sent last, or when the given number of seconds has gone by without it (a partner that dropped
+/// out does not stop the battle). With no partner in the room every sync passes at once.
 /// </summary>
 public class WSCoopBattle : SystemBase<WSCoopBattle>
 {
@@ -155,23 +155,19 @@ public class WSCoopBattle : SystemBase<WSCoopBattle>
 		mPartnerStep[type] = step;
 	}
 
-	/// <summary>Both sides are at the step this side sent last, or timeout seconds have passed.</summary>
+	/// <summary>Both sides are at the step this side sent last, or timeout seconds have passed: true once for each step sent.</summary>
 	public bool syncCheckStep(SyncStepType type, int timeout)
 	{
-		if (!mHasPartner)
-		{
-			return true;
-		}
 		int sent, partner;
 		if (!mSentStep.TryGetValue(type, out sent))
 		{
 			return false;
 		}
-		if (mPartnerStep.TryGetValue(type, out partner) && partner == sent)
+		if (!mHasPartner || (mPartnerStep.TryGetValue(type, out partner) && partner == sent) || Time.time - mSentTime[type] >= timeout)
 		{
-			return true;
+			return mSentStep.Remove(type);
 		}
-		return Time.time - mSentTime[type] >= timeout;
+		return false;
 	}
 
 	public void sendBlockEnd(int block)

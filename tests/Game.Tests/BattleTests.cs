@@ -231,6 +231,14 @@ public class BattleTests : GameTest
 		Assert.False(battle.IsAllPlayerDead());
 		Assert.All(battle.PlList1, p => Assert.Equal(p.Status.HitPointMax, p.Status.HitPoint));
 		Assert.Equal(string.Empty, (string)GameServer.Server.State.Data["quest"]["continueId"]);
+
+		// The revive took the members' death order too: the enemy's next attack (after two turns) downs none of them.
+		for (int turn = 0; turn < 2; turn++) {
+			Flick(battle, battle.PlChr1_Ctrl.transform.position + new Vector3(turn == 0 ? 3 : -3, 0, 0));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 2400));
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 2400));
+		}
+		Assert.All(battle.PlList1, p => Assert.False(p.isDead()));
 	}
 
 	[Fact]

@@ -234,6 +234,31 @@ public class QuestTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	[Fact]
+	public void J08_ARetireFromTheCoopContinueOfferEndsInTheLobby()
+	{
+		EnterLobby();
+		HomeBannerSprite banner = null;
+		Assert.True(EngineLoop.RunUntil(() => (banner = LocationEntityBase<Lobby_Home>.getInstance().GetComponentsInChildren<HomeBannerSprite>(true)
+			.FirstOrDefault(c => c.BannerInfo != null && c.BannerInfo.bannerId == 3)) != null, 600));
+		TapUntil<Lobby_CoopMatching>(banner.gameObject, "btn_coop_quest");
+		UICamera.Tap(TapUntil<Lobby_CoopSubMenu>(TapUntil<Lobby_CoopMenu>(GameObject.Find("btn_coop_quest"), "Menu_Item"), "MenuSub_Item"));
+		JoinCoopRoom();
+		UICamera.Tap(GameObject.Find("UI_layout_coopteam_check"));
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+
+		// The team down (the leader at 1 HP under the enemy's hit): the host's continue offer; no, then the retire's yes.
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		battle.PlList1[0].Status.HitPoint = 1;
+		foreach (AppCharacter member in battle.PlList1.Skip(1)) member.AddDamage(member.Status.HitPoint, battle.EmList[0]);
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => ContinueDialogController.getInstance().gameObject.activeSelf, 3000));
+		UICamera.Tap(GameObject.Find("btn_no"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Equal(Define.eBattleProgress.GAMEOVER, SystemBase<QuestManager>.Instance.battleProgress);
+	}
+
 	/// <summary>Taps go, then waits for the active object named next (the screen it opens) and returns it.</summary>
 	static GameObject TapUntil<T>(GameObject go, string next) where T : class
 	{
