@@ -234,8 +234,8 @@ public class QuestTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	[Fact]
-	public void J08_ARetireFromTheCoopContinueOfferEndsInTheLobby()
+	/// <summary>The coop battle from the home banner, the team down (the leader at 1 HP under the enemy's hit): the host's continue offer.</summary>
+	static void LoseTheCoopBattle()
 	{
 		EnterLobby();
 		HomeBannerSprite banner = null;
@@ -246,17 +246,34 @@ public class QuestTests : GameTest
 		JoinCoopRoom();
 		UICamera.Tap(GameObject.Find("UI_layout_coopteam_check"));
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
-
-		// The team down (the leader at 1 HP under the enemy's hit): the host's continue offer; no, then the retire's yes.
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
 		battle.PlList1[0].Status.HitPoint = 1;
 		foreach (AppCharacter member in battle.PlList1.Skip(1)) member.AddDamage(member.Status.HitPoint, battle.EmList[0]);
 		Flick(battle, battle.EmList[0].transform.position);
 		Assert.True(EngineLoop.RunUntil(() => ContinueDialogController.getInstance().gameObject.activeSelf, 3000));
+	}
+
+	[Fact]
+	public void J08_ARetireFromTheCoopContinueOfferEndsInTheLobby()
+	{
+		LoseTheCoopBattle();
 		UICamera.Tap(GameObject.Find("btn_no"));
 		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
 		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
 		Assert.Equal(Define.eBattleProgress.GAMEOVER, SystemBase<QuestManager>.Instance.battleProgress);
+	}
+
+	[Fact]
+	public void J08_ACoopContinueWithTooFewStonesEndsTheQuestInTheLobby()
+	{
+		LoseTheCoopBattle();
+		GameServer.Server.State.Profile["freePoint"] = 2;
+		UICamera.Tap(GameObject.Find("btn_yes"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("You have too few stones to continue. The coop quest ends.", Label(DialogController.getInstance(), "message"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && Shown<LLState_Lobby_Home>(), 1200));
+		Assert.Equal(2, (int)GameServer.Server.State.Profile["freePoint"]);
 	}
 
 	/// <summary>Taps go, then waits for the active object named next (the screen it opens) and returns it.</summary>
