@@ -124,6 +124,8 @@ public class APEvent_Lobby_Dungeon : APEvent_Lobby_ChildBase
 	void Load_Coop(IAPEvent_Lobby_Dungeon from)
 	{
 		current_questsub = from.currentdata as QuestListSub;
+		// The helpers are asked for and their rows built (which point the lobby's back at the list) each time: a kept list is dropped first.
+		LocationEntityBase<BackGroundFrame>.RemoveLocation(LocationEntityBase<BackGroundFrame>.getInstance().getAdditionStateInstance<LLState_Lobby_DungeonCoop>());
 		changeState(typeof(LLState_Lobby_DungeonCoop));
 	}
 

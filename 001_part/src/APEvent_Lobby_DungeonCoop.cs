@@ -185,6 +185,7 @@ public class APEvent_Lobby_DungeonCoop : IAPEvent_Lobby_Dungeon
     void OnEnable()
     {
         IsSelected = false;
+        LobbyFooterPartsController.SetBackBtnMethod(base.gameObject, "Event_Select_Prev");
     }
     #region sendMessage input
     void Event_Select_EntryOf_Coop_Item()

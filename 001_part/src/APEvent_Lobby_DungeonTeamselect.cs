@@ -80,6 +80,7 @@ public class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
 	}
 	void OnEnable(){
 		IsSelected = false;
+		LobbyFooterPartsController.SetBackBtnMethod(base.gameObject, "Event_Select_Prev");
 	}
 	
 	/// <summary>

@@ -1,6 +1,6 @@
 /// <summary>
-/// A screen inside the coop screen (LLState_Lobby_Coop): shown when that state switches to it. Back only sets onBackKey for
-/// the screen to see.
+/// A screen inside the coop screen (LLState_Lobby_Coop): shown when that state switches to it. Back takes the step of the
+/// screens' Back_button (APEvent_Lobby_Coop.StaticEvent_Select_Prev).
 /// </summary>
 public class LLState_Lobby_CoopChildBase<T> : LLState_Lobby_ChildBase<T> where T : class
 {
@@ -10,6 +10,6 @@ public class LLState_Lobby_CoopChildBase<T> : LLState_Lobby_ChildBase<T> where T
 
 	public override void OnBackButton()
 	{
-		onBackKey = true;
+		APEvent_Lobby_Coop.StaticEvent_Select_Prev();
 	}
 }

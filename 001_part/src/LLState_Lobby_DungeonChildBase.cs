@@ -1,6 +1,6 @@
 /// <summary>
-/// A screen inside the quest screen (LLState_Lobby_Dungeon): shown when that state switches to it. Back only sets onBackKey for
-/// the screen to see.
+/// A screen inside the quest screen (LLState_Lobby_Dungeon): shown when that state switches to it. Back is the lobby's back
+/// button, which the screen points at its own back (Event_Select_Prev).
 /// </summary>
 public class LLState_Lobby_DungeonChildBase<T> : LLState_Lobby_ChildBase<T> where T : class
 {
@@ -10,6 +10,6 @@ public class LLState_Lobby_DungeonChildBase<T> : LLState_Lobby_ChildBase<T> wher
 
 	public override void OnBackButton()
 	{
-		onBackKey = true;
+		APEvent_Lobby.requestBackButton();
 	}
 }

@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// Title (honour) screen opened from the profile. Raising isReset makes ProfileDesignation take
-/// the saved titles again: each opening raises it, so picks left unsaved are dropped.
+/// the saved titles again: each opening raises it, so picks left unsaved are dropped. ProfileDesignation
+/// watches onBackKey: back closes an open title pop-up, else goes back to the profile.
 /// </summary>
 public class LLState_Lobby_OtherDesignation : LLState_Lobby_OtherChildBase<Lobby_OtherDesignation>
 {
@@ -16,5 +17,10 @@ public class LLState_Lobby_OtherDesignation : LLState_Lobby_OtherChildBase<Lobby
 	{
 		isReset = true;
 		base.callActive();
+	}
+
+	public override void OnBackButton()
+	{
+		onBackKey = true;
 	}
 }

@@ -50,4 +50,73 @@ public class BackKeyTests : GameTest
 			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_Dungeon>(), 600));
 		}
 	}
+
+	/// <summary>On the sub-quests, the helpers and the team select the device back and the header's back run the screen's Event_Select_Prev, to the map, on each visit.</summary>
+	[Fact]
+	public void BackAndTheHeadersBackGoFromTheQuestSubScreensToTheMap()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Tap<LLState_Lobby_Dungeon>(Part("footer_button_02"));
+		var path = new[] { ("spot", typeof(LLState_Lobby_DungeonSubMenu)), ("MenuSub_Item01", typeof(LLState_Lobby_DungeonCoop)), ("Coop_Item", typeof(LLState_Lobby_DungeonTeamselect)) };
+		for (int depth = 1; depth <= path.Length; depth++) {
+			foreach (bool header in new[] { false, true }) {
+				foreach (var (part, screen) in path.Take(depth)) {
+					UICamera.Tap(GameObject.Find(part));
+					Assert.True(EngineLoop.RunUntil(() => Shown(screen), 600), screen.Name);
+					EngineLoop.RunFrames(30);
+				}
+				if (header) UICamera.Tap(Part("btn_back"));
+				else EngineLoop.KeyPress(KeyCode.Escape);
+				Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Dungeon>() && !Shown(path[depth - 1].Item2), 600), path[depth - 1].Item1 + (header ? " header" : " device"));
+				EngineLoop.RunFrames(30);
+			}
+		}
+	}
+
+	/// <summary>The coop screens' device back takes the step of their Back_button: the sub-quests to the coop quests, from there home; the matching top home.</summary>
+	[Fact]
+	public void BackGoesFromTheCoopSubQuestsToTheCoopQuestsAndFromThemOrTheMatchingHome()
+	{
+		EnterLobby();
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("banner_03").GetComponent<HomeBannerSprite>().BannerInfo != null, 600));
+		foreach (bool listed in new[] { false, true }) {
+			Thread.Sleep(500);
+			Tap<LLState_Lobby_CoopMatching>(GameObject.Find("banner_03"));
+			if (listed) {
+				Tap<LLState_Lobby_CoopMenu>(GameObject.Find("btn_coop_quest"));
+				Tap<LLState_Lobby_CoopSubMenu>(GameObject.Find("Menu_Item"));
+				EngineLoop.KeyPress(KeyCode.Escape);
+				Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopMenu>() && !Shown<LLState_Lobby_CoopSubMenu>(), 600));
+				EngineLoop.RunFrames(30);
+			}
+			EngineLoop.KeyPress(KeyCode.Escape);
+			Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Home>() && !Shown<LLState_Lobby_CoopMatching>() && !Shown<LLState_Lobby_CoopMenu>(), 600));
+			EngineLoop.RunFrames(30);
+		}
+	}
+
+	/// <summary>Back over the title pop-up closes it, its pick not taken; with none open back returns to the profile.</summary>
+	[Fact]
+	public void BackClosesTheTitlePopUpThenReturnsToTheProfile()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Tap<LLState_Lobby_Other>(Part("footer_button_09"));
+		Tap<LLState_Lobby_OtherProfile>(GameObject.Find("btn_profile"));
+		Tap<LLState_Lobby_OtherDesignation>(GameObject.Find("btn_designation"));
+		UICamera.Tap(GameObject.Find("degree_box_03"));
+		EngineLoop.RunFrames(5);
+		var designation = LocationEntityBase<Lobby_OtherDesignation>.getInstance();
+		DegreeDialogControll popup = designation.GetComponentsInChildren<DegreeDialogControll>().Single();
+		UICamera.Tap(popup.GetComponentsInChildren<Transform>().First(t => t.name == "4").gameObject);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		EngineLoop.RunFrames(30);
+		Assert.False(popup.IsActive);
+		Assert.True(Shown<LLState_Lobby_OtherDesignation>());
+		Assert.Equal("Veteran", Label(designation, "degree_box_03"));
+
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherProfile>() && !Shown<LLState_Lobby_OtherDesignation>(), 600));
+	}
 }

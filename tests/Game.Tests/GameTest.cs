@@ -142,6 +142,14 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>A press on go, until the screen of state S shows and settles.</summary>
+	protected static void Tap<S>(GameObject go) where S : ILocationLoaderOnState
+	{
+		UICamera.Tap(go);
+		Assert.True(EngineLoop.RunUntil(() => Shown<S>(), 600), typeof(S).Name);
+		EngineLoop.RunFrames(30);
+	}
+
 	/// <summary>From the lobby: footer Monsters (half a second of the clock after the last press, the footer's debounce), then the menu's button of that name, until the screen of state T shows.</summary>
 	protected static void OpenMenu<T>(string button) where T : ILocationLoaderOnState
 	{

@@ -350,14 +350,6 @@ public class OtherTests : GameTest
 
 	static void Tap(Component c) { Tap(c.gameObject); }
 
-	/// <summary>A press on go, until the screen of state S shows and settles.</summary>
-	static void Tap<S>(GameObject go) where S : ILocationLoaderOnState
-	{
-		UICamera.Tap(go);
-		Assert.True(EngineLoop.RunUntil(() => Shown<S>(), 600), typeof(S).Name);
-		EngineLoop.RunFrames(30);
-	}
-
 	static GameObject Child(Component root, string name)
 	{
 		return root.GetComponentsInChildren<Transform>(true).First(c => c.name == name).gameObject;

@@ -198,17 +198,16 @@ public class QuestTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => (banner = LocationEntityBase<Lobby_Home>.getInstance().GetComponentsInChildren<HomeBannerSprite>(true)
 			.FirstOrDefault(c => c.BannerInfo != null && c.BannerInfo.bannerId == 3)) != null, 600));
 		TapUntil<Lobby_CoopMatching>(banner.gameObject, "btn_coop_quest");
-		LLState_Lobby_Coop coop = Frame.getAdditionStateInstance<LLState_Lobby_Coop>();
 		Assert.Equal("Coop 3", Label(TapUntil<Lobby_CoopMenu>(GameObject.Find("btn_coop_quest"), "Menu_Item").transform, "quest_name"));
 		GameObject row = TapUntil<Lobby_CoopSubMenu>(Parts<Lobby_CoopMenu>("Menu_Item")[0], "MenuSub_Item");
 		Assert.Equal("12", Label(row.transform, "LP"));
 
-		// The matching joins the room with its partner; leaving the check-start cancels it.
+		// The matching joins the room with its partner; the back key leaves the check-start for the sub-quests and cancels it.
 		UICamera.Tap(row);
 		CBASchLib.Room room = JoinCoopRoom();
 		Assert.Equal((string)GameServer.Server.State.Data["quest"]["partners"], room.getRoomMember(1).mUserId);
-		coop.changeLobbyState(typeof(LLState_Lobby_CoopMenu));
-		row = TapUntil<Lobby_CoopSubMenu>(Parts<Lobby_CoopMenu>("Menu_Item")[0], "MenuSub_Item");
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_CoopSubMenu>(), 600));
 		Assert.True(EngineLoop.RunUntil(() => (string)GameServer.Server.State.Data["quest"]["partners"] == string.Empty, 600));
 		Assert.Null(Frame.getAdditionStateInstance<LLState_Lobby_CoopCheckStart>());
 		Assert.Equal(0, room.mRoomMemberNum);
