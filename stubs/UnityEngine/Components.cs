@@ -274,7 +274,7 @@ namespace UnityEngine
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
 
-	/// <summary>Queries against the colliders of active objects (boxes; spheres and capsules tested as their boxes).</summary>
+	/// <summary>Queries against the colliders of active objects (boxes; spheres and capsules tested as their boxes, and so is a query's sphere).</summary>
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
@@ -382,12 +382,16 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Colliders whose world box comes within radius of the position.</summary>
+		/// <summary>Colliders whose world box the sphere, tested as its box (as SphereCastAll sweeps it), meets.</summary>
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
 		{
 			List<Collider> r = new List<Collider>();
 			foreach (Collider c in Colliders(layerMask))
-				if ((c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius) r.Add(c);
+			{
+				Bounds b = c.bounds;
+				b.Expand(radius * 2f);
+				if (b.Contains(position)) r.Add(c);
+			}
 			return r.ToArray();
 		}
 

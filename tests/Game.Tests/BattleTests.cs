@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
-/// plays a turn (player, then enemy) with the direct attack's damage rule; a buff applied and cleared; a ready skill used
+/// plays a turn (player, then enemy) with the direct attack's damage rule; a pierce dash that grazes an enemy hits it once
+/// and ends; a buff applied and cleared; a ready skill used
 /// from its icon; the battle menu (pause, retire); a lost battle's continue dialog (continued for the stones; too few: the
 /// purchase, unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its
 /// result screen.
@@ -44,6 +45,22 @@ public class BattleTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
 		Assert.Equal(600 - 522, battle.EmList[0].Status.HitPoint);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+	}
+
+	[Fact]
+	public void APierceDashGrazingATurnedEnemyHitsItOnceAndEnds()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter enemy = battle.EmList[0], leader = battle.PlChr1_Ctrl;
+		Flick(battle, leader.transform.position + new Vector3(0.3f, 0, 3));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120));
+		// The enemy turned half-way, a body's width aside of the dash's line: the dash grazes it, goes on slowed beside
+		// it (the enemy passable while the dash is near), hits it once and ends; the enemy's turn follows.
+		Vector3 dir = leader.GetDir();
+		enemy.transform.position = leader.transform.position + dir * 2.5f + new Vector3(-dir.z, 0, dir.x);
+		enemy.transform.rotation = Quaternion.Euler(0, 45, 0);
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.Equal(600 - 522, enemy.Status.HitPoint);
 	}
 
 	[Fact]
