@@ -2,6 +2,7 @@ using System;
 
 /// <summary>
 /// Profile screen of the other menu. Clearing isReload makes ProfileTop fetch the titles again.
+/// Back closes the navigator choice while it is open, else goes back as the other pages do.
 /// </summary>
 public class LLState_Lobby_OtherProfile : LLState_Lobby_OtherChildBase<Lobby_OtherProfile>
 {
@@ -9,5 +10,11 @@ public class LLState_Lobby_OtherProfile : LLState_Lobby_OtherChildBase<Lobby_Oth
 
 	public LLState_Lobby_OtherProfile(bool startup_setactive = false) : base(startup_setactive)
 	{
+	}
+
+	public override void OnBackButton()
+	{
+		if (NaviCharaDialogControll.getInstance() != null) NaviCharaDialogControll.getInstance().OnBackButton();
+		else base.OnBackButton();
 	}
 }

@@ -119,4 +119,26 @@ public class BackKeyTests : GameTest
 		EngineLoop.KeyPress(KeyCode.Escape);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherProfile>() && !Shown<LLState_Lobby_OtherDesignation>(), 600));
 	}
+
+	/// <summary>Back over the navigator choice closes it and the profile stays; with it closed back returns to the other menu.</summary>
+	[Fact]
+	public void BackClosesTheNavigatorChoiceThenReturnsToTheOtherMenu()
+	{
+		EnterLobby();
+		Thread.Sleep(500);
+		Tap<LLState_Lobby_Other>(Part("footer_button_09"));
+		Tap<LLState_Lobby_OtherProfile>(GameObject.Find("btn_profile"));
+		UICamera.Tap(GameObject.Find("navi_change_btn"));
+		EngineLoop.RunFrames(5);
+		NaviCharaDialogControll choice = NaviCharaDialogControll.getInstance();
+		Assert.NotNull(choice);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		EngineLoop.RunFrames(30);
+		Assert.Null(NaviCharaDialogControll.getInstance());
+		Assert.False(choice.gameObject.activeSelf);
+		Assert.True(Shown<LLState_Lobby_OtherProfile>());
+
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_Other>() && !Shown<LLState_Lobby_OtherProfile>(), 600));
+	}
 }
