@@ -325,7 +325,10 @@ namespace UnityEngine
 			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
 		}
 
-		/// <summary>Sweeps a sphere: each collider's world box grown by the radius is tested against the ray.</summary>
+		/// <summary>
+		/// Sweeps a sphere: each collider's world box grown by the radius is tested against the ray. As the engine's sweep,
+		/// it does not report a collider that the sphere already overlaps where it starts (what OverlapSphere finds there).
+		/// </summary>
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> r = new List<RaycastHit>();
@@ -333,6 +336,7 @@ namespace UnityEngine
 			{
 				Bounds b = c.bounds;
 				b.Expand(radius * 2f);
+				if (b.Contains(ray.origin)) continue;
 				if (!RayBox(ray, b, out float t, out Vector3 n) || t > maxDistance) continue;
 				RaycastHit h = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t };
 				h.m_Collider = c;

@@ -1,11 +1,12 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy) with the direct attack's damage rule; a pierce dash that grazes an enemy hits it once
-/// and ends; a buff applied and cleared; a ready skill used
+/// and ends; an assist into a teammate against a wall ends; a buff applied and cleared; a ready skill used
 /// from its icon; the battle menu (pause, retire); a lost battle's continue dialog (continued for the stones; too few: the
 /// purchase, unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its
 /// result screen.
@@ -61,6 +62,30 @@ public class BattleTests : GameTest
 		enemy.transform.rotation = Quaternion.Euler(0, 45, 0);
 		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
 		Assert.Equal(600 - 522, enemy.Status.HitPoint);
+	}
+
+	[Fact]
+	public void AnAssistIntoATeammateAgainstAWallEndsAndTheQuestGoesOnToItsResult()
+	{
+		// Stage 1-1 with the helper, by the presses and flicks of a run that stopped (issue 58): on the tenth flick the leader
+		// downs the enemy, and the second player, moving at a wall with the leader already beside it, took the leader for its
+		// hit there on every frame, an assist each, and the battle never went on.
+		EnterLobby();
+		Thread.Sleep(600);
+		foreach (string press in new[] { "footer_button_02", "stage01/spot", "MenuSub_Item01", "Coop_Item", "btn_start" }) {
+			Program.Input(press, 0);
+			EngineLoop.RunFrames(90);
+		}
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		BattleSystem battle = SystemBase<BattleSystem>.Instance;
+		foreach (string drag in new[] { "-173 0", "-34 175", "157 54", "-79 -139", "-206 -91", "19 -206", "142 -110", "-122 -148", "-141 -115", "-15 -152" }) {
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), drag);
+			Program.Input("drag " + drag, 0);
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120), drag);
+		}
+		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
+		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
 	}
 
 	[Fact]
