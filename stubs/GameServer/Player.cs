@@ -1693,7 +1693,10 @@ namespace GameServer
 			return row;
 		}
 
-		/// <summary>The helpers for a battle: friends first (type 2, 20 friend points), then the other players (type 1, 5).</summary>
+		/// <summary>
+		/// The helpers for a battle: friends first (type 2, 20 friend points), then the other players (type 1, 5), each with
+		/// how long ago it last played as the friend lists show it.
+		/// </summary>
 		static JsonData QuestCooper(Request r)
 		{
 			var p = r.Player;
@@ -1702,7 +1705,7 @@ namespace GameServer
 				bool friend = Contains(p.List("friends"), (string)u["gameuserId"]);
 				row["type"] = friend ? 2 : 1;
 				row["point"] = friend ? 20 : 5;
-				row["timeAgoString"] = "1時間前";
+				row["timeAgoString"] = Cooper(u)["timeAgoString"];
 				return row;
 			}).ToList());
 		}

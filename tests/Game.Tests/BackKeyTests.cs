@@ -58,7 +58,7 @@ public class BackKeyTests : GameTest
 		EnterLobby();
 		Thread.Sleep(500);
 		Tap<LLState_Lobby_Dungeon>(Part("footer_button_02"));
-		var path = new[] { ("spot", typeof(LLState_Lobby_DungeonSubMenu)), ("MenuSub_Item01", typeof(LLState_Lobby_DungeonCoop)), ("Coop_Item", typeof(LLState_Lobby_DungeonTeamselect)) };
+		var path = new[] { ("spot", typeof(LLState_Lobby_DungeonSubMenu)), ("MenuSub_Item01", typeof(LLState_Lobby_DungeonCoop)), ("item_0000", typeof(LLState_Lobby_DungeonTeamselect)) };
 		for (int depth = 1; depth <= path.Length; depth++) {
 			foreach (bool header in new[] { false, true }) {
 				foreach (var (part, screen) in path.Take(depth)) {

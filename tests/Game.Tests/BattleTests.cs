@@ -72,7 +72,7 @@ public class BattleTests : GameTest
 		// hit there on every frame, an assist each, and the battle never went on.
 		EnterLobby();
 		Thread.Sleep(600);
-		foreach (string press in new[] { "footer_button_02", "stage01/spot", "MenuSub_Item01", "Coop_Item", "btn_start" }) {
+		foreach (string press in new[] { "footer_button_02", "stage01/spot", "MenuSub_Item01", "item_0000", "btn_start" }) {
 			Program.Input(press, 0);
 			EngineLoop.RunFrames(90);
 		}

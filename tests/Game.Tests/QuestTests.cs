@@ -33,15 +33,15 @@ public class QuestTests : GameTest
 		return (LocationEntityBase<T>.getInstance() as Component).GetComponentsInChildren<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
 	}
 
-	/// <summary>By taps from the footer: the first area, its stage of that row, the first helper; the team select shows.</summary>
-	static Component TapToTheTeamSelect(string row)
+	/// <summary>By taps from the footer: the first area, its stage of that row, the helper's row of that name; the team select shows.</summary>
+	static Component TapToTheTeamSelect(string row, string helper = "item_0000")
 	{
 		EnterQuestScreen();
 		UICamera.Tap(Parts<Lobby_Dungeon>("spot")[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonSubMenu>(), 600));
 		UICamera.Tap(Parts<Lobby_DungeonSubMenu>(row)[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
-		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
+		UICamera.Tap(Parts<Lobby_DungeonCoop>(helper).Single());
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
 		EngineLoop.RunFrames(2);
 		return LocationEntityBase<Lobby_DungeonTeamselect>.getInstance() as Component;
@@ -50,6 +50,9 @@ public class QuestTests : GameTest
 	[Fact]
 	public void J04_QuestFooterListsTheAreasAndAnAreasStagesWithTheirCostUpToTheTeamSelect()
 	{
+		// Veteran last played five hours ago.
+		GameServer.Server.Start();
+		GameServer.Server.State.List("users")[3]["lastLogin"] = DateTime.Now.AddHours(-5).ToString("yyyy-MM-dd HH:mm:ss");
 		EnterQuestScreen();
 		Assert.Equal(new[] { "Chapter 1", "Chapter 2" }, Parts<Lobby_Dungeon>("spot").Select(s => Label(s.transform, "name")).ToArray());
 
@@ -73,7 +76,11 @@ public class QuestTests : GameTest
 		UICamera.Tap(stages[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
 		Assert.Equal("2", APEvent_Lobby_Dungeon.current_questsub.mapId);
-		UICamera.Tap(Parts<Lobby_DungeonCoop>("Coop_Item")[0]);
+		// The helpers, friends first, each row named as the first commit's lists name theirs, with when it last played.
+		GameObject[] helpers = new[] { "item_0000", "item_0001", "item_0002", "item_0003" }.Select(n => Parts<Lobby_DungeonCoop>(n).Single()).ToArray();
+		Assert.Equal(new[] { "Mentor", "Veteran", "Rival", "Rookie" }, helpers.Select(h => Label(h.transform, "friend_name")).ToArray());
+		Assert.Equal("5 hours ago", Label(helpers[1].transform, "time"));
+		UICamera.Tap(helpers[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonTeamselect>(), 600));
 		Assert.Single(APEvent_Lobby_DungeonCoop.Cooper);
 	}
@@ -81,14 +88,15 @@ public class QuestTests : GameTest
 	[Fact]
 	public void J05_TheTeamSelectShowsTheDeckAndTheHelperAndItsStartEntersTheBattleWhereTheHelperFights()
 	{
-		// The second stage of the area (1-2): the main deck's cards, the helper's leader, the deck pages.
-		Component select = TapToTheTeamSelect("MenuSub_Item02");
-		Assert.Equal(new[] { "Lv.10", "Lv.5", "Lv.40" }, select.GetComponentsInChildren<UILabel>().Where(l => l.name == "Lv").Select(l => l.text).ToArray());
+		// The second stage of the area (1-2) with the second helper (Veteran, a Lv.50 Kiri leading): the main deck's cards,
+		// that helper's leader, the deck pages.
+		Component select = TapToTheTeamSelect("MenuSub_Item02", "item_0001");
+		Assert.Equal(new[] { "Lv.10", "Lv.5", "Lv.50" }, select.GetComponentsInChildren<UILabel>().Where(l => l.name == "Lv").Select(l => l.text).ToArray());
 		Assert.Equal("1/2", Label(select, "page_num"));
 		// A press on the helper's card opens its detail; its back closes it.
 		UICamera.Tap(GameObject.Find("friend").transform.Find("UI_parts_card").gameObject);
 		CardDetailRoot detail = select.GetComponentInChildren<CardDetailRoot>();
-		Assert.Equal("Yuna", Label(detail, "name"));
+		Assert.Equal("Kiri", Label(detail, "name"));
 		UICamera.Tap(detail.transform.Find("btn_back").gameObject);
 		Assert.False(detail.gameObject.activeSelf);
 		UICamera.Tap(GameObject.Find("btn_start"));
@@ -102,6 +110,8 @@ public class QuestTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null && SystemBase<BattleSystem>.Instance.EmList.Count == 2, 600));
 		Assert.Equal(new[] { "Player01", "Player02", "Player03" }, LocationEntityBase<Quest>.getInstance().GetComponentsInChildren<AppCharacter>()
 			.Where(c => c.name.StartsWith("Player")).Select(c => c.name).OrderBy(n => n).ToArray());
+		PlayerSetting helper = ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll()["Player03"];
+		Assert.Equal((100003, 50), (helper.chrMstID, helper.level));
 		Assert.Equal(100004, ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll()["Enemy_01"].mstId);
 		Assert.Equal("Into the ward", LocationEntityBase<Quest>.getInstance().questtelegram.questName);
 	}
