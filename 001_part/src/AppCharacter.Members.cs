@@ -675,10 +675,9 @@ public partial class AppCharacter
 		}
 	}
 
-	/// <summary>攻撃中の敵がプレイヤーに当たった: 同じヒット処理</summary>
+	/// <summary>このターン攻撃していない側が攻撃側に当たった: ヒット処理は攻撃側だけがする</summary>
 	public void EnemyHitToPlayer(AppCharacter target, Vector3 point)
 	{
-		PlayerHitToEnemy(target, point);
 	}
 
 	/// <summary>味方に当たった: 喰種はアシスト攻撃、捜査官はアシスト</summary>

@@ -326,8 +326,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Sweeps a sphere: each collider's world box grown by the radius is tested against the ray. As the engine's sweep,
-		/// it does not report a collider that the sphere already overlaps where it starts (what OverlapSphere finds there).
+		/// Sweeps a sphere: each collider's world box grown by the radius is tested against the ray. As the engine's sweep, a
+		/// collider that the sphere already overlaps where it starts (what OverlapSphere finds there) is reported at distance
+		/// 0, its normal against the sweep and its point the zero vector.
 		/// </summary>
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -336,9 +337,8 @@ namespace UnityEngine
 			{
 				Bounds b = c.bounds;
 				b.Expand(radius * 2f);
-				if (b.Contains(ray.origin)) continue;
 				if (!RayBox(ray, b, out float t, out Vector3 n) || t > maxDistance) continue;
-				RaycastHit h = new RaycastHit { point = ray.GetPoint(t), normal = n, distance = t };
+				RaycastHit h = new RaycastHit { point = b.Contains(ray.origin) ? Vector3.zero : ray.GetPoint(t), normal = n, distance = t };
 				h.m_Collider = c;
 				r.Add(h);
 			}

@@ -6,10 +6,10 @@ using Xunit;
 /// <summary>
 /// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy) with the direct attack's damage rule; a pierce dash that grazes an enemy hits it once
-/// and ends; an assist into a teammate against a wall ends; a buff applied and cleared; a ready skill used
-/// from its icon; the battle menu (pause, retire); a lost battle's continue dialog (continued for the stones; too few: the
-/// purchase, unpaid, then no ends the quest); J07, the quest won by flicks at the enemy, its end on the server and its
-/// result screen.
+/// and ends; an assist into a teammate against a wall ends; an enemy's turn whose cast starts in its target is played; a
+/// buff applied and cleared; a ready skill used from its icon; the battle menu (pause, retire); a lost battle's continue
+/// dialog (continued for the stones; too few: the purchase, unpaid, then no ends the quest); J07, the quest won by flicks
+/// at the enemy, its end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
 {
@@ -64,28 +64,47 @@ public class BattleTests : GameTest
 		Assert.Equal(600 - 522, enemy.Status.HitPoint);
 	}
 
-	[Fact]
-	public void AnAssistIntoATeammateAgainstAWallEndsAndTheQuestGoesOnToItsResult()
+	/// <summary>
+	/// The first sub-quest of that map spot with the helper, by the presses from the lobby, and the flicks, one on each
+	/// player's turn until the quest's result shows: a won result.
+	/// </summary>
+	static void FlickToTheResult(string spot, params string[] drags)
 	{
-		// Stage 1-1 with the helper, by the presses and flicks of a run that stopped (issue 58): on the tenth flick the leader
-		// downs the enemy, and the second player, moving at a wall with the leader already beside it, took the leader for its
-		// hit there on every frame, an assist each, and the battle never went on.
 		EnterLobby();
 		Thread.Sleep(600);
-		foreach (string press in new[] { "footer_button_02", "stage01/spot", "MenuSub_Item01", "Coop_Item", "btn_start" }) {
+		foreach (string press in new[] { "footer_button_02", spot, "MenuSub_Item01", "Coop_Item", "btn_start" }) {
 			Program.Input(press, 0);
 			EngineLoop.RunFrames(90);
 		}
 		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
 			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
 		BattleSystem battle = SystemBase<BattleSystem>.Instance;
-		foreach (string drag in new[] { "-173 0", "-34 175", "157 54", "-79 -139", "-206 -91", "19 -206", "142 -110", "-122 -148", "-141 -115", "-15 -152" }) {
-			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000), drag);
+		foreach (string drag in drags) {
+			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT || QuestResultDialogController.getInstance() != null, 3000), drag);
+			if (QuestResultDialogController.getInstance() != null) break;
 			Program.Input("drag " + drag, 0);
 			Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.PL_ATTACK, 120), drag);
 		}
 		Assert.True(EngineLoop.RunUntil(() => QuestResultDialogController.getInstance() != null, 3000));
 		Assert.Equal(Define.eBattleResult.WIN, SystemBase<QuestManager>.Instance.battleResult);
+	}
+
+	[Fact]
+	public void AnAssistIntoATeammateAgainstAWallEndsAndTheQuestGoesOnToItsResult()
+	{
+		// Stage 1-1 (issue 58): on the eighth flick the second player, dashing after an assist, reaches the south wall
+		// beside the third, which is taken for its hit at the wall point on four frames, an assist each; then it meets the
+		// wall and turns, and the tenth flick downs the enemy.
+		FlickToTheResult("stage01/spot", "-133 0", "-32 167", "147 -134", "-92 40", "130 16", "49 -208", "100 98", "-144 -56", "-118 -147", "-88 -114");
+	}
+
+	[Fact]
+	public void AnEnemyTurnWhoseCastStartsInItsTargetIsPlayedAndTheQuestGoesOnToItsResult()
+	{
+		// Stage 2-1 with the fourteen flicks of a run that stopped (issue 62): the enemy's aim casts from within reach of a
+		// wall and its target, and a cast that left out what it starts in came back empty and threw.
+		FlickToTheResult("stage02/spot", "235 0", "-45 199", "152 177", "-189 54", "0 200", "0 200", "200 0", "80 -104", "-119 -166", "0 200", "-200 0", "-69 -114", "-178 155", "-89 -142");
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
