@@ -1295,10 +1295,16 @@ namespace GameServer
 		static JsonData Cooper(JsonData u)
 		{
 			var row = JsonMapper.ToObject(u.ToJson());
-			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
 			row["type"] = 2;
-			row["timeAgoString"] = ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
+			row["timeAgoString"] = TimeAgo(u);
 			return row;
+		}
+
+		/// <summary>How long ago the user last played (lastLogin), as the friend lists and the helpers show it.</summary>
+		static string TimeAgo(JsonData u)
+		{
+			var ago = DateTime.Now - DateTime.Parse((string)u["lastLogin"]);
+			return ago.TotalDays >= 1 ? (int)ago.TotalDays + " days ago" : ago.TotalHours >= 1 ? (int)ago.TotalHours + " hours ago" : (int)ago.TotalMinutes + " minutes ago";
 		}
 
 		/// <summary>The friends (friend_status 1) or the requests received (2), last play first, with the friend count.</summary>
@@ -1705,7 +1711,7 @@ namespace GameServer
 				bool friend = Contains(p.List("friends"), (string)u["gameuserId"]);
 				row["type"] = friend ? 2 : 1;
 				row["point"] = friend ? 20 : 5;
-				row["timeAgoString"] = Cooper(u)["timeAgoString"];
+				row["timeAgoString"] = TimeAgo(u);
 				return row;
 			}).ToList());
 		}
