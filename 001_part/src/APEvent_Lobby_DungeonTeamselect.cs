@@ -84,8 +84,8 @@ public class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
 	}
 	
 	/// <summary>
-	/// The guard is set before the cost checks, so after a cost warning entry stays blocked until
-	/// the screen is enabled again.
+	/// The guard is set before the cost checks and is cleared again when a cost warning dialog
+	/// is closed.
 	/// </summary>
 	void Event_Select_Entry(){
 		if( IsSelected == true ){ return;}
@@ -98,12 +98,12 @@ public class APEvent_Lobby_DungeonTeamselect : IAPEvent_Lobby_Dungeon {
 		DeckData selectDeck = lstDeck.Find(c => c.deckId == APEvent_Lobby_Dungeon.current_deck);
 		if( UtilityGame.CheckDeckTeamCostOver(selectDeck) == true)
 		{
-			DialogController.openCommonDialog( "CommonDialog.TeamCostOver", ( ) => {} );
+			DialogController.openCommonDialog( "CommonDialog.TeamCostOver", ( ) => { IsSelected = false; } );
 			return;
 		}
 		if( UtilityGame.CheckDeckEquipCostOver(selectDeck) == true)
 		{
-			DialogController.openCommonDialog( "CommonDialog.EquipCostOver", ( ) => {} );
+			DialogController.openCommonDialog( "CommonDialog.EquipCostOver", ( ) => { IsSelected = false; } );
 			return;
 		}
 
