@@ -42,13 +42,17 @@ internal class APEvent_Lobby_OtherTwitter : APEvent_Lobby_ChildBase
             // The caller is attached two levels up, so it outlives the child objects that use it.
             m_TwitterCaller 
                 = transform.parent.transform.parent.gameObject.AddComponent<TwitterCaller>();
+            if (savetwitter != null)
+            {
+                m_TwitterCaller.SetResponse(twitter.response);
+            }
         }
 
         if (savetwitter == null)
         {
             savetwitter = LocationDefault<BackGroundFrame>.getSaveInstance();
-            // The stored token is loaded and handed to the caller once, when the save interface is
-            // first set up.
+            // The stored token is loaded once, when the save interface is first set up; a caller
+            // created later gets it from the loaded record.
             m_TwitterCaller.SetResponse(SaveTwitter_Load());
         }
 
