@@ -33,12 +33,15 @@ internal class APEvent_QuestMap : IAPEvent_Lobby_Dungeon
 			return parentEvent != null ? (parentEvent.currentdata as QuestList).isEnabled : false;
 		};
 
+		var ownerEvent = transform.parent.GetComponent(GetType()) as IAPEvent_Lobby_Dungeon;
+		var entryData = (currentdata != null ? currentdata : (ownerEvent != null ? ownerEvent.currentdata : null)) as QuestList;
+
 		new LPDNGUI()
 			.Ready(transform.parent,
 				new UriElement
 				{
 					APEvent = GetType().ToString(),
-					UILabel = (currentdata as QuestList).name,
+					UILabel = entryData != null ? entryData.name : null,
 					UIButton_isEnabled = isEnabled().ToString()
 				})
 			.Execute(gameObject);
@@ -46,7 +49,7 @@ internal class APEvent_QuestMap : IAPEvent_Lobby_Dungeon
 		var Instance = transform.parent;
 		if (isEnabled())
 		{
-			var questlist = (currentdata as QuestList);
+			var questlist = entryData;
 			// The index is zero-padded to three digits, so "7" shows as "#007".
 			Instance.GetComponentInChildren<UILabel>().text = string.Format("[ff0000]#[-]{0}", questlist.index.PadLeft(3, '0'));
 
