@@ -316,8 +316,9 @@ public class Account : MonoBehaviour
 		if(sav.instant)
 		{
 			LLState_CreateAccount.FuncReset();
-			// The cleared flag is not stored, so the saved record keeps instant set to true.
+			// The cleared flag is stored so the saved record no longer has instant set.
 			sav.instant = false;
+			saveInstance.Store(sav);
 		}
 	}
 	
