@@ -367,15 +367,14 @@ public class ActiveSkill : BaseSkill
 
         mCategory = (eSkillCategoryType)mSkilldata.categoly;
 
-        // This compares ordinals, so it depends on the declaration order of eSkillCategoryType.
-        // Categories below ONE_TWO leave mParamNum at the INVALID it was created with, which
-        // useSkill treats as primary only. Buff construction further down uses ParamNumData
-        // instead.
-        if( mCategory >= eSkillCategoryType.ONE_TWO_THR )
+        // The count follows ParamNumData, as the buff construction further down does.
+        // Single-effect categories leave mParamNum at the INVALID it was created with, which
+        // useSkill treats as primary only.
+        if( ParamNumData[mCategory] == eParamNum.THR )
         {
             mParamNum = eParamNum.THR;
         }
-        else if( mCategory >= eSkillCategoryType.ONE_TWO )
+        else if( ParamNumData[mCategory] == eParamNum.TWO )
         {
             mParamNum = eParamNum.TWO;
         }
@@ -719,6 +718,10 @@ public class ActiveSkill : BaseSkill
             // condition binds every non-empty slot.
             setCondition(ref mPrimaryBuff, 0);
         }
+        else if (Utility.tstFLAG(mPrimaryBuff.mParamFlag, (uint)eSkillParamFlag.CONDB))
+        {
+            setCondition(ref mPrimaryBuff, 1);
+        }
         else if (Utility.tstFLAG(mPrimaryBuff.mParamFlag, (uint)eSkillParamFlag.COND))
         {
             setCondition(ref mPrimaryBuff);
@@ -749,6 +752,10 @@ public class ActiveSkill : BaseSkill
             {
                 setCondition(ref mSecondaryBuff, 1);
             }
+            else if (Utility.tstFLAG(mSecondaryBuff.mParamFlag, (uint)eSkillParamFlag.CONDC))
+            {
+                setCondition(ref mSecondaryBuff, 2);
+            }
             else if (Utility.tstFLAG(mSecondaryBuff.mParamFlag, (uint)eSkillParamFlag.COND | (uint)eSkillParamFlag.NOT))
             {
                 setCondition(ref mSecondaryBuff);
@@ -767,9 +774,9 @@ public class ActiveSkill : BaseSkill
             mTertiaryBuff = new Buff(mSkilldata.eft3_value, (Buff.eEffectiveType)mSkilldata.eft3_id, (Buff.eBuffTiming)mSkilldata.eft3_timing, (Buff.eCountTiming)mSkilldata.eft3_cnttype, mSkilldata.eft3_cntvalue, string.Format("{0}_{1}_Tertiary", mSkilldata.index, mParent.name), mSkilldata.eft3_rate == 2 ? true : false);
             mTertiaryBuff.mParamFlag = flagNum2;
 
-            // The tertiary effect tests COND before CONDB and CONDC, so when COND is present it
-            // binds all slots rather than a single one.
-            if (Utility.tstFLAG(mTertiaryBuff.mParamFlag, (uint)eSkillParamFlag.COND))
+            // The tertiary effect tests COND and NOT before CONDB and CONDC, so when either is
+            // present it binds all slots rather than a single one.
+            if (Utility.tstFLAG(mTertiaryBuff.mParamFlag, (uint)eSkillParamFlag.COND | (uint)eSkillParamFlag.NOT))
             {
                 setCondition(ref mTertiaryBuff);
             }
@@ -781,14 +788,14 @@ public class ActiveSkill : BaseSkill
             {
                 setCondition(ref mTertiaryBuff, 2);
             }
+            else if (mTertiaryBuff.IsCheckEffectiveCondition)
+            {
+                setCondition(ref mTertiaryBuff);
+            }
             
             if (mSkilldata.effect_level != string.Empty)
             {
                 mTertiaryBuff.mEftId = int.Parse(mSkilldata.effect_level);
-            }
-            else if (mTertiaryBuff.IsCheckEffectiveCondition)
-            {
-                setCondition(ref mTertiaryBuff);
             }
         }
 
@@ -911,7 +918,7 @@ public class ActiveSkill : BaseSkill
     {
         DamageListControl damageControl = new DamageListControl();
         skillEffective(mPrimaryBuff, ref damageControl);
-        // The count comes from mParamNum as set from the category ordinal, not from ParamNumData.
+        // The count comes from mParamNum as set from ParamNumData for the category.
         if ((int)mParamNum >= (int)eParamNum.TWO)
         {
             skillEffective(mSecondaryBuff, ref damageControl);
