@@ -685,9 +685,8 @@ public partial class AppCharacter : MonoBehaviour
 					}
 					else
 					{
-						// The fixed form of ADD_PER_DAMAGE adds the target's max HP minus the
-						// parameter. It does not add the parameter itself.
-						num += ((float)target.Status.HitPointMax - (float)buff.mParam);
+						// The fixed form of ADD_PER_DAMAGE adds the parameter itself.
+						num += (float)buff.mParam;
 					}
 				}
 				else if (buff.mType == Buff.eEffectiveType.ADD_DAMAGE || buff.mType == Buff.eEffectiveType.CCG_ATTACK)
