@@ -243,9 +243,9 @@ public partial class AppCharacter : MonoBehaviour
 					applyChr.mAddLife = 0f;
 					foreach (Buff buff5 in applyChr.BuffList)
 					{
-						// This tests the incoming buff's isClear, not buff5's, so either every
-						// list entry is reconsidered or none is.
-						if (buff.isClear)
+						// Each list entry's own isClear is tested, so cleared entries are
+						// skipped.
+						if (buff5.isClear)
 						{
 							continue;
 						}
