@@ -81,8 +81,8 @@ public partial class AppCharacter : MonoBehaviour
 			if( RaceType == GameDataEnum.eRace.HUMAN && Weapon.mPassiveSkillID == "Pas_skl_None" )
 				return;
 
-			// This dereferences Kamen without a null check, so a ghoul reaching here needs a mask.
-			if( RaceType == GameDataEnum.eRace.GHOUL && Kamen.mKamenSkillID == "Pas_skl_None" )
+			// A ghoul without a mask skips this check.
+			if( RaceType == GameDataEnum.eRace.GHOUL && Kamen != null && Kamen.mKamenSkillID == "Pas_skl_None" )
 				return;
 
 			// スキルコンポーネント更新
