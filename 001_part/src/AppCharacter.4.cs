@@ -33,9 +33,10 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					//カメラ要求に失敗
 					Debug.LogError("MstepWallActionDemoWait: cam not found");
-					// If the demo camera cannot be found, the flow returns 1 straight from step 0.
-					// Step 99 is skipped, so the flags set above are not cleared on this path.
-					return 1;
+					// If the demo camera cannot be found, the flow goes from step 0 to step 99,
+					// which clears the flags set above.
+					mActionFlow.mStep = 99;
+					break;
 				}
 				
 				mActionFlow.mStep++;
@@ -449,8 +450,10 @@ public partial class AppCharacter : MonoBehaviour
 				//カメラ要求に失敗
 				Debug.LogError("MstepWallActionDemoWait: cam not found");
 				// If the camera fails here, the aura, buff, cut-in and hit-slow have already
-				// started, and the flags are not cleared on this path.
-				return 1;
+				// started. The flow then goes to step 2, which clears the flags.
+				collider.isTrigger = false;
+				mActionFlow.mStep = 2;
+				break;
 			}
 			////演出開始！！　　ここまで
 
