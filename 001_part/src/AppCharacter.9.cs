@@ -268,7 +268,7 @@ public partial class AppCharacter : MonoBehaviour
 
                     // Only first-use timings report true. Repeating ATK_MYSELF buffs apply every
                     // time and are never used up.
-                    if (applyBuffInstantEffective(this, this, buff, ref addDamage, ref myselfHeal, addDamage, true))
+                    if (applyBuffInstantEffective(this, this, buff, ref addMyDamage, ref myselfHeal, addDamage, true))
                     {
                         if (buff.mTiming == Buff.eBuffTiming.FIRST_ATK_MYSELF || buff.mTiming == Buff.eBuffTiming.FIRST_ATK_MYSELF_COND ||
                             buff.mTiming == Buff.eBuffTiming.FIRST_GHOUL_ASSIST || buff.mTiming == Buff.eBuffTiming.FIRST_GHOUL_ASSIST_COND)
