@@ -315,6 +315,7 @@ public class AssetBundleDLFromXML: MonoBehaviour {
 	        assetBundleListSetting.BUNDLE_MAJOR_VERSION = LoaderSetting_Method.urltarget_instance.BUNDLE_MAJOR_VERSION;
 	        assetBundleListSetting.BUNDLE_CACHE_KEY = LoaderSetting_Method.urltarget_instance.BUNDLE_CACHE_KEY;
 	        assetBundleListSetting.index = index;
+	        assetBundleListSetting.saved = false;
 	        saved = LocationDefault<BackGroundFrame>.getSaveInstance().Read<AssetBundleListSetting>();
 	        // A new or changed list version is saved and marks saved; the reload dialog below then
 	        // appears only when an earlier record existed, so a first run never prompts.
