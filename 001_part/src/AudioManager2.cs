@@ -305,14 +305,15 @@ public class AudioManager2 : SystemBase<AudioManager2>
 	
 	public void StopAndPlayBGM(string audioname, bool isLoop=true, float fadetime = 60, string intro = null, string bundle = null)
 	{
-		// Only the BGM coroutine is cancelled here. A pending BGMIntro request can still start
-		// playing.
+		// Only the BGM coroutine is cancelled here. A pending BGMIntro request is cancelled when
+		// the coroutine below stops the intro.
 		StopCoroutine (GetKindSetting (eKind.BGM).coroutineName);
 		StartCoroutine (StopAndPlayCoroutine (audioname, isLoop, fadetime, intro, bundle));
 	}
 	
 	private IEnumerator StopAndPlayCoroutine(string audioname, bool isLoop=true, float fadetime = 0, string intro = null, string bundle = null)
 	{
+		Stop (eKind.BGMIntro, fadetime);
 		Stop (eKind.BGM, fadetime);
 		
 		// fadetime counts frames here, not seconds. It waits fadetime+1 frames before requesting,
