@@ -62,7 +62,7 @@ public class BRINENEX_AutoScrollLabel : MonoBehaviour
 		switch(movement)
 		{
 		case Movement.Horizontal :
-			scale.x = 1f;
+			scale.x = -1f;
 			scale.y = 0f;
 			break;
 			
