@@ -164,7 +164,7 @@ public class BackGroundFrame : LocationDefault<BackGroundFrame>
 			LocationEntityBase<BackGroundFrame>.ChangeLocation( next_state );
 			next_state = null;
 		}
-		else if( additive_state_list != null ) {
+		else if( additive_state_list != null && additive_state_list.Count > 0 ) {
 			foreach( ILocationLoaderOnState als in additive_state_list )
 				LocationEntityBase<BackGroundFrame>.AdditiveLocation( als );
 			additive_state_list.Clear();
