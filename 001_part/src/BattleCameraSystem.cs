@@ -409,7 +409,7 @@ public class BattleCameraSystem : SystemBase<BattleCameraSystem> {
 	}
 	public Vector3 GetOldCameraTarget() {
 		GameObject cur = GetOldCameraObj() as GameObject;
-		CameraBase cb = cur.GetComponent<CameraBase>();
+		CameraBase cb = ( cur != null )? cur.GetComponent<CameraBase>(): null;
 		if( cb == null ) {
 			return( Vector3.zero );
 		}
@@ -744,7 +744,7 @@ public class BattleCameraSystem : SystemBase<BattleCameraSystem> {
 		
 		Vector3 viewPos = cam.WorldToViewportPoint(target.transform.position);
 		viewPos.z = target.transform.position.z;
-		if(viewPos.x >= 0.3f || viewPos.x <= 0.7f || viewPos.y >= 0.3f || viewPos.y <= 0.7f){
+		if(viewPos.x >= 0.3f && viewPos.x <= 0.7f && viewPos.y >= 0.3f && viewPos.y <= 0.7f){
 			outRangeRate = 0;
 			return true;
 		}
