@@ -293,8 +293,8 @@ public class BattleResManager : SystemBase<BattleResManager> {
 			Dictionary<string, EnemySetting> EnemySetList = (Dictionary<string, EnemySetting>)ILoadJsonUserDefault<EnemySetting>.GetInstance().GetAll();
 	
 			int index = 0;
-			// index advances only when a match is found, so a name missing from the settings does
-			// not consume a slot; the loop stops at the first null in EmList or at the end of the
+			// index advances for every enemy, so a name missing from the settings is skipped and
+			// the next enemy is tried; the loop stops at the first null in EmList or at the end of the
 			// list.
 			for(int i=0; i<EnemySetList.Count; i++) 
 			{
@@ -309,7 +309,10 @@ public class BattleResManager : SystemBase<BattleResManager> {
 				string name = appChara.name;
 	
 				if( ! EnemySetList.ContainsKey(name) )
+				{
+					index ++;
 					continue;
+				}
 	
 				int chrMstID = EnemySetList[name].mstId;
 	
@@ -360,7 +363,10 @@ public class BattleResManager : SystemBase<BattleResManager> {
 				string name = appChara.name;
 				
 				if(! RivalSetList.ContainsKey(name) )
+				{
+					index ++;
 					continue;
+				}
 	
 				RivalSetting rivalSetting = RivalSetList[name];
 	
