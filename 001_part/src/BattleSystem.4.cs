@@ -623,7 +623,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 _hitCharaCatch = _chc;
                 _dist = _chc.distance;
             }
-            if(_hitCharaCatch.collider.gameObject != _hitWallCatch.collider.gameObject) continue;
+            if(_dist == Mathf.Infinity || _hitCharaCatch.collider.gameObject != _hitWallCatch.collider.gameObject) continue;
 
             //対象にして
             var _addtg_temp = new AITarget( );
