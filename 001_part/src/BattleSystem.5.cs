@@ -412,7 +412,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                     // 先読みが壁を跳ね返っていないなら
                     // 壁か味方に当たる場合は反射を仮定して、反射後の命中数も数える
 
-                    Vector3 targetdir = AtkChr.transform.position - target.chr.transform.position;
+                    Vector3 targetdir = target.chr.transform.position - AtkChr.transform.position;
                     int layerMask = 1 << LayerMask.NameToLayer("Layer3D") | 1 << LayerMask.NameToLayer("Map");
                     RaycastHit[] allHits = Physics.SphereCastAll(AtkChr.transform.position, calcHitSphereRad(AtkChr.gameObject), targetdir, 50f, layerMask);
 
