@@ -650,6 +650,9 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 break;
             }
         }
+        if( mGameStep != eGSTEP.STAGE_CLEAR_TAP_WAIT ){
+            yield break;
+        }
         SystemBase<TapEventController>.Instance.isTapOn = false;
         SystemBase<TapEventController>.Instance.clearTapEvent();
         OrderGameStep = eGSTEP.STAGE_CLEAR_GET_WAIT;
