@@ -104,7 +104,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             // match, the index and controller keep their old values.
             for (int i = 0; i < mPlList1.Count; ++i)
             {
-                if (mPlList1[i].gameObject.name == mPlChr1Name)
+                if (mPlList1[i] != null && mPlList1[i].gameObject.name == mPlChr1Name)
                 {
                     mPlChr1Index = i;
                     mPlChr1_Ctrl = mPlList1[i];
@@ -890,10 +890,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             DestroyWallActionCutin(ctrl);
             DestroyDeadCutin(ctrl);
         }
-        // Unlike the player loop above, this loop does not skip null entries. Only bosses have
+        // Like the player loop above, this loop skips null entries. Only bosses have
         // enemy cut-ins removed.
         foreach(AppCharacter ctrl in mEmList) {
-            if (ctrl.IsBoss) {
+            if (ctrl != null && ctrl.IsBoss) {
                 DestroySPSkillCutinEnemy(ctrl);
                 DestroyWallActionCutinEnemy(ctrl);
             }
