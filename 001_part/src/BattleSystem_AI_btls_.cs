@@ -66,9 +66,13 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 				target.chr = chr;
 				targetlist.Add( target );
 			}
+			// Invalid if every target is dead and nothing was added.
+			if( targetlist.Count == 0 )
+			{
+				resultTarget = null;
+				return eEnemyAction.Invalid;
+			}
 			procAILogOutput("> 範囲スキルを使用できます。");
-			// Throws if every target is dead, because nothing was added and the list is indexed
-			// without a check.
 			resultTarget = targetlist[0];
 			return eEnemyAction.SkillUseAtkArea;
 		}
@@ -211,8 +215,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 							}
 						
 							hitnum++;
-							// Holds the last unit hit in any direction, not only in the best one;
-							// it is read only when maxhitnum is 1.
+							// Holds the last unit hit in any direction, not only in the best one.
 							hitTarget = chr;
 
 							AITarget target = new AITarget();
@@ -263,7 +266,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 					{
                         // With a single hit, the shot points straight at that unit instead of
                         // along the swept direction.
-                        targetlist[0].shotdir = hitTarget.transform.position - atkChr.transform.position;
+                        targetlist[0].shotdir = targetlist[0].chr.transform.position - atkChr.transform.position;
 					}
 					else if( skill.mSkillTarget == ActiveSkill.eSkillTargetType.NEAR_ENEMY
 							|| skill.mSkillTarget == ActiveSkill.eSkillTargetType.NEAR_PLAYER )
