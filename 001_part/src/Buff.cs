@@ -858,6 +858,7 @@ public class Buff
 				case eBuffTiming.HIT_ENEMY_GHOUL:
 				case eBuffTiming.HIT_ENEMY_INV:
 				case eBuffTiming.HIT_PLAYER_GHOUL:
+				case eBuffTiming.HIT_PLAYER_INV:
 				case eBuffTiming.HIT_ENEMY_COND:
 				case eBuffTiming.HIT_PLAYER_COND:
 				case eBuffTiming.COUNT_HIT_ENEMY_TO_MYSELF:
@@ -955,7 +956,7 @@ public class Buff
 
 	public bool IsCheckHitGimmickTiming
 	{
-		get { return checkHitAttackTiming(mTiming); }
+		get { return checkHitGimmickTiming(mTiming); }
 	}
 
 	public static bool checkHitGimmickTiming(eBuffTiming timing)
@@ -1849,6 +1850,8 @@ public class Buff
 				return false;
 			}
 			bool result = true;
+			bElementCheck = false;
+			bAtktypeCheck = false;
 			for (int t = 0; t < 3; t++)
 			{
 				// In AND mode, checking stops at the first failed slot.
