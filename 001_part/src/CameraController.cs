@@ -18,7 +18,8 @@ public class CameraController : Singleton<CameraController> {
         if (Singleton<CameraController>.GetInstance().current_camera == null) {
             foreach (var k in Singleton<CameraController>.GetInstance().entitys.Keys) { Singleton<CameraController>.GetInstance().current_camera = k; break; }
         }
-        return Get(Singleton<CameraController>.GetInstance().current_camera);
+        var cur = Singleton<CameraController>.GetInstance().current_camera;
+        return cur == null ? null : Get(cur);
     }
 
     public static ICameraEntity Get(object key) {
