@@ -296,7 +296,7 @@ public class CardDetailGhoul : CardDetailBase
 
             // The maximum level depends on how many limit breaks the card has had, so the same
             // card can show a different cap as it is broken further.
-            int maxLv = UtilityGame.CalcMaxLv(monsterJoin.mst.index, monsterJoin.trn.limitbreakCount);
+            int maxLv = UtilityGame.CalcMaxLv(monsterJoin.mst.index, nLimitbreakCount);
             mLevel.text = string.Format("{0}/{1}", nLevel, maxLv);
 
             //次のEXPゲージ
@@ -473,6 +473,7 @@ public class CardDetailGhoul : CardDetailBase
             // A card without an active skill gets its detail button disabled and no level text.
             if (mActiveSkillID != "Act_skl_None")
             {
+                mActive_Btn.isEnabled = true;
                 mActiveSkill_Lv.text = String.Format("Lv.{0}", mActiveSkillLevel);
             }
             else
@@ -504,6 +505,10 @@ public class CardDetailGhoul : CardDetailBase
             if (mLeaderSkillID == "Pas_skl_None" || mLeaderSkillID == "Ldr_skl_None")
             {
                 mLeader_Btn.isEnabled = false;
+            }
+            else
+            {
+                mLeader_Btn.isEnabled = true;
             }
 
             PassiveSkillSetting skillSettingl = UtilityGame.getSkillSetting(mLeaderSkillID);
@@ -628,7 +633,10 @@ public class CardDetailGhoul : CardDetailBase
                         }
 
                         // The number under each icon is always left blank.
-                        mAbility_num[index].text = string.Empty;   // 数字表示しない
+                        if (index < mAbility_num.Count)
+                        {
+                            mAbility_num[index].text = string.Empty;   // 数字表示しない
+                        }
                         index++;
                     }
                 }
