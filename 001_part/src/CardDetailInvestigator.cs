@@ -270,7 +270,7 @@ public class CardDetailInvestigator : CardDetailBase
 				
 			}
 
-			int lv_max = UtilityGame.CalcMaxLv( monsterJoin.mst.index, monsterJoin.trn.limitbreakCount );
+			int lv_max = UtilityGame.CalcMaxLv( monsterJoin.mst.index, limitbreakCount );
 
 			mLevel.text = string.Format("{0}/{1}", lv, lv_max );
 
@@ -308,22 +308,22 @@ public class CardDetailInvestigator : CardDetailBase
 			mSpeed_Now.text = nowSpeed.ToString();
 
 			// Awake（強化回数）
-			mAwake.text = string.Format("{0}",monsterJoin.trn.awkCount);
+			mAwake.text = string.Format("{0}",monsterJoin.trn != null ? monsterJoin.trn.awkCount : 0);
 			// An awakening bonus is shown as "(+n)" only when it is above zero; otherwise the
 			// label is left empty.
-			mLife_Awake.text = (monsterJoin.trn.awkLife > 0) ? string.Format("(+{0})", monsterJoin.trn.awkLife ) : string.Empty;
-			mAttack_Awake.text = (monsterJoin.trn.awkAttack > 0) ? string.Format("(+{0})", monsterJoin.trn.awkAttack ) : string.Empty;
-			mSpeed_Awake.text = (monsterJoin.trn.awkSpeed > 0) ? string.Format("(+{0})", monsterJoin.trn.awkSpeed ) : string.Empty;
+			mLife_Awake.text = (monsterJoin.trn != null && monsterJoin.trn.awkLife > 0) ? string.Format("(+{0})", monsterJoin.trn.awkLife ) : string.Empty;
+			mAttack_Awake.text = (monsterJoin.trn != null && monsterJoin.trn.awkAttack > 0) ? string.Format("(+{0})", monsterJoin.trn.awkAttack ) : string.Empty;
+			mSpeed_Awake.text = (monsterJoin.trn != null && monsterJoin.trn.awkSpeed > 0) ? string.Format("(+{0})", monsterJoin.trn.awkSpeed ) : string.Empty;
 			
 			int atype = monsterJoin.mst.atktype;
 			string strMstDefinesAttackType = mstDefines.attacktype[atype];
 			mAttack_Type.text = strMstDefinesAttackType;
 
-			mQuinque_Cost.text = string.Format("{0}",monsterJoin.trn.cost_point);
+			mQuinque_Cost.text = monsterJoin.trn != null ? string.Format("{0}",monsterJoin.trn.cost_point) : string.Empty;
 
 			mCard_Name.text = monsterJoin.mst.name;
 
-			mTeam_Cost.text = string.Format("{0}", UtilityGame.CalcCost( int.Parse(monsterJoin.mst.index), monsterJoin.mst.cost, monsterJoin.trn.awakeCount));
+			mTeam_Cost.text = string.Format("{0}", UtilityGame.CalcCost( int.Parse(monsterJoin.mst.index), monsterJoin.mst.cost, monsterJoin.trn != null ? monsterJoin.trn.awakeCount : 0));
 
 			// カード画像.
 			NGUITools.SetActive( mCardPicture.mCard.gameObject, false );
@@ -561,9 +561,8 @@ public class CardDetailInvestigator : CardDetailBase
 					{						
 						Awake_Type_Mess_Icon awake_icon = AwakeMessIconDataGetter.GetMessData(index.type);
 
-						// Only the icon is guarded by this count check. mAbility_num below is
-						// indexed by the same counter outside the check, so an ability list longer
-						// than the slots reaches past that list.
+						// The icon is guarded by this count check, and mAbility_num below by its
+						// own count check.
 						if (now_icon_cnt < mAbility_icon.Count) 
 						{
 							NGUITools.SetActive(mAbility_icon[now_icon_cnt].gameObject,true);
@@ -588,7 +587,7 @@ public class CardDetailInvestigator : CardDetailBase
 							}
 						}
 						
-						mAbility_num[now_icon_cnt].text = string.Empty;
+						if (now_icon_cnt < mAbility_num.Count) mAbility_num[now_icon_cnt].text = string.Empty;
 						
 						now_icon_cnt++;
 					}
