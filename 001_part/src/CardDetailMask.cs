@@ -229,15 +229,16 @@ public class CardDetailMask : CardDetailBase
 			int tmpLevel = 1;
 			int tmpLimitBreak = 0;
 			int tmpExp = 0;
+			int tmpAwkCount = 0;
 			if( equipJoin.trn != null ) {
 				tmpLevel = equipJoin.trn.level;
 				tmpLimitBreak = equipJoin.trn.limitbreakCount;
 				tmpExp = equipJoin.trn.exp;
+				tmpAwkCount = equipJoin.trn.awkCount;
 			}
 
-			// Reads equipJoin.trn directly, so this and the later trn reads need an owned record
-			// even though the block above allows none.
-			int tmpMaxLv = UtilityGame.CalcMaxLv( equipJoin.mst.index, equipJoin.trn.limitbreakCount );
+			// Uses the values above, so a mask with no owned record falls back to the defaults.
+			int tmpMaxLv = UtilityGame.CalcMaxLv( equipJoin.mst.index, tmpLimitBreak );
 
 			mLevel.text = string.Format("{0}/{1}", tmpLevel,tmpMaxLv);
 
@@ -304,7 +305,7 @@ public class CardDetailMask : CardDetailBase
 			}
 
 			//覚醒回数
-			mAwake.text = string.Format("{0}", equipJoin.trn.awkCount);
+			mAwake.text = string.Format("{0}", tmpAwkCount);
 
 			mCard_Name.text = equipJoin.mst.name;
 
@@ -355,22 +356,22 @@ public class CardDetailMask : CardDetailBase
 				for( int i=0; i<4; i++ ){
 					string tmp=string.Empty;
 					int succ=0;
-					if( equipJoin.trn.partsList != null && i < equipJoin.trn.partsList.Length ) {
+					if( equipJoin.trn != null && equipJoin.trn.partsList != null && i < equipJoin.trn.partsList.Length ) {
 						succ = equipJoin.trn.partsList[i].successType;
 					}
 
 					switch( i ){
 					case 0:	//１つ目
-						UtilityGame.GetMaskPartsIconSprite( equipJoin.trn.level, equipJoin.mst.parts_release_level_1, succ, out tmp );
+						UtilityGame.GetMaskPartsIconSprite( tmpLevel, equipJoin.mst.parts_release_level_1, succ, out tmp );
 						break;
 					case 1:	//２つ目
-						UtilityGame.GetMaskPartsIconSprite( equipJoin.trn.level, equipJoin.mst.parts_release_level_2, succ, out tmp );
+						UtilityGame.GetMaskPartsIconSprite( tmpLevel, equipJoin.mst.parts_release_level_2, succ, out tmp );
 						break;
 					case 2:	//３つ目
-						UtilityGame.GetMaskPartsIconSprite( equipJoin.trn.level, equipJoin.mst.parts_release_level_3, succ, out tmp );
+						UtilityGame.GetMaskPartsIconSprite( tmpLevel, equipJoin.mst.parts_release_level_3, succ, out tmp );
 						break;
 					case 3:	//４つ目
-						UtilityGame.GetMaskPartsIconSprite( equipJoin.trn.level, equipJoin.mst.parts_release_level_4, succ, out tmp );
+						UtilityGame.GetMaskPartsIconSprite( tmpLevel, equipJoin.mst.parts_release_level_4, succ, out tmp );
 						break;
 					}
 
@@ -411,7 +412,7 @@ public class CardDetailMask : CardDetailBase
 					SetButtonEnagle(mSupport_Btn, false);
 				}else{
 					//レベルで開花判定
-					if( equipJoin.mst.mask_support_effect_level <= equipJoin.trn.level ){
+					if( equipJoin.mst.mask_support_effect_level <= tmpLevel ){
 						PassiveSkillSetting pss = UtilityGame.getSkillSetting( mPassiveSkillID );
 						mSupport_Text.text = pss.name;
 					}else{
@@ -469,7 +470,7 @@ public class CardDetailMask : CardDetailBase
 					foreach( Awake_data tmp in list ) {
 						// An awakening counts as owned once awkCount reaches need_awake_number.
 						// The label reads owned/total, for example 2/5.
-						if( tmp != null && tmp.need_awake_number <= equipJoin.trn.awkCount ){
+						if( tmp != null && tmp.need_awake_number <= tmpAwkCount ){
 							++have_count;
 						}
 					}
@@ -500,7 +501,7 @@ public class CardDetailMask : CardDetailBase
 						// counted but not drawn.
 						if( count < mAbility_icon.Count ){
 							NGUITools.SetActive(mAbility_icon[count].gameObject,true);
-							if( tmp.need_awake_number <= equipJoin.trn.awkCount ){
+							if( tmp.need_awake_number <= tmpAwkCount ){
 								mAbility_icon[count].spriteName = tmpIconMess.icon;
 								if( mAbility_effect[count] != null ){
 									NGUITools.SetActive(mAbility_effect[count].gameObject,true);
@@ -512,9 +513,10 @@ public class CardDetailMask : CardDetailBase
 								}
 							}
 						}
-                        // Indexed without a bounds check, so this assumes the count never goes
-                        // past the labels that were found.
-                        mAbility_num[count].text = string.Empty;
+                        // Only labels that were found are cleared.
+                        if( count < mAbility_num.Count ){
+                            mAbility_num[count].text = string.Empty;
+                        }
 						++count;
 					}
 				}
