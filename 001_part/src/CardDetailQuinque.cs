@@ -263,7 +263,7 @@ public class CardDetailQuinque : CardDetailBase
 				exp = equipJoin.trn.exp;
 			}
 
-			int maxLv = UtilityGame.CalcMaxLv(equipJoin.mst.index, equipJoin.trn.limitbreakCount);
+			int maxLv = UtilityGame.CalcMaxLv(equipJoin.mst.index, limitbreak);
 
 			mLevel.text = string.Format("{0}/{1}", lv, maxLv);
 
@@ -544,7 +544,10 @@ public class CardDetailQuinque : CardDetailBase
 								}
 							}
 						}
-						mAbility_num[icon_cnt].text = string.Empty;
+						if (icon_cnt < mAbility_num.Count)
+						{
+							mAbility_num[icon_cnt].text = string.Empty;
+						}
 						icon_cnt++;
 					}
 				}
