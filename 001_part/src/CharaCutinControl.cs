@@ -51,6 +51,10 @@ public class CharaCutinControl : CutinControlBase
         // パーツのゲームオブジェクト取得
         Transform parts1 = gameObject.transform.Find("skill_chara_0001");
         Transform parts2 = gameObject.transform.Find("skill_chara_0001_bg");
+        if (parts1 == null || parts2 == null)
+        {
+            return;
+        }
 
         // ネーム衝突回避名に変更
         parts1.name = string.Format("{0}", mChr.mCardID);

@@ -69,6 +69,9 @@ public class EnemyCutinControl : CutinControlBase
 		// 各UIを探して設定
 		Transform normalOjt = gameObject.transform.Find("skill_bosschara_0001");
 		Transform bgOjt = gameObject.transform.Find("skill_bosschara_0001_bg");
+		if(normalOjt == null || bgOjt == null) {
+			return;
+		}
 		// Renamed to the card id so that a later load looking up the fixed prefab names does not
 		// hit these copies.
 		normalOjt.name = System.String.Format("{0}", mChr.mCardID);
