@@ -20,8 +20,8 @@ public class CharacterUVScroll : MonoBehaviour {
 		// Throws in the loop below if no child Renderer exists.
 		myRenderer = gameObject.transform.GetComponentInChildren<Renderer>();
 
-		// Reading .materials gives per-renderer material instances.
-		foreach(Material m in myRenderer.materials) {
+		// Reading .sharedMaterials leaves the shared materials uninstanced.
+		foreach(Material m in myRenderer.sharedMaterials) {
 			if( m.name.Contains("body00") )
 			{
 				Color BodyColor = m.GetColor("_BodyColor");

@@ -146,6 +146,12 @@ namespace UnityEngine
 			set { m_Materials = value ?? new Material[0]; m_Instanced = true; }
 		}
 
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = value ?? new Material[0]; }
+		}
+
 		void Instance()
 		{
 			if (m_Instanced) return;
