@@ -275,7 +275,7 @@ public class ComboControl : UIControllBase
         {
             mUseDmgObjNum = 2;
         }
-        else if (BattleSystem.Instance.ComboDamage < BattleSystem.Instance.getBattleSystemParamInt("ComboRankA_CountDamage"))
+        else if (BattleSystem.Instance.ComboDamage < BattleSystem.Instance.getBattleSystemParamInt("ComboRankB_CountDamage"))
         {
             mUseDmgObjNum = 1;
         }
