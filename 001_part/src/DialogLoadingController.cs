@@ -15,6 +15,7 @@ public class DialogLoadingController : DialogController
     private float mTipsChangeTime;
     private float mInitTime;
     private bool mbInit = false;
+    private bool mbShowing = false;
     private LoadAssetBundles_Containts _loader;
 
     #region instance
@@ -295,7 +296,8 @@ public class DialogLoadingController : DialogController
     {
         // Callbacks are chained with +=. OnPlayCallBack clears them after running, so each chain
         // runs only once.
-        CallbackAction += () => { if (!tomasking) { instance.gameObject.SetActive(false); } };
+        instance.mbShowing = tomasking;
+        CallbackAction += () => { if (!tomasking && !instance.mbShowing) { instance.gameObject.SetActive(false); } };
         // The screen mask follows the dialog: it is on while showing and off while hiding, shared
         // under one handle name.
         ScreenMaskController.setActive(tomasking, hundle);
