@@ -59,6 +59,17 @@ public class EnemyGaugeListController : SystemBase<EnemyGaugeListController> {
     /// <param name="reserbDead"></param> 次の攻撃対象となる待機の敵
     public void addCharacter( AppCharacter chr , bool reserbDead )
     {
+        // A pending slide-out reset is applied now, so it cannot clear this enemy later.
+        if (mParamReset != null)
+        {
+            StopCoroutine(mParamReset);
+            mParamReset = null;
+            mAddChrList.Clear();
+            for (int i = 0; i < LIST_MAX; i++)
+            {
+                mEnemyControlList[i].setTarget(null, false, false);
+            }
+        }
         // The first enemy goes straight into gauge 1 with the slide-in animation; later enemies
         // are queued and shown through the change animation in ChangeCheck.
         if (mAddChrList.Count == 0)
@@ -109,7 +120,11 @@ public class EnemyGaugeListController : SystemBase<EnemyGaugeListController> {
         AnimSet = eAnimParam.OUT;
         // The lists and gauge targets are cleared one second later, giving the slide-out time to
         // play before the gauges empty.
-        StartCoroutine(ParamReset());
+        if (mParamReset != null)
+        {
+            StopCoroutine(mParamReset);
+        }
+        mParamReset = StartCoroutine(ParamReset());
     }
 
     
@@ -190,6 +205,7 @@ public class EnemyGaugeListController : SystemBase<EnemyGaugeListController> {
     List<AppCharacter> mAddChrList;
     Animator mAnim;
     int setQue = 0;
+    Coroutine mParamReset;
 
     void Awake()
     {
@@ -253,6 +269,7 @@ public class EnemyGaugeListController : SystemBase<EnemyGaugeListController> {
             mEnemyControlList[i].setTarget(null, false, false);
         }
         mDisableTime = 0;
+        mParamReset = null;
         yield break;
     }
 
