@@ -406,6 +406,7 @@ public class FriendListBase<T> : UIControllBase where T : FriendItemBase
     protected void ClearItemAll()
     {
 		items.ForEach(obj =>UnityEngine.Object.Destroy(obj.gameObject) );
+		items.Clear();
 	}
 
     /// <summary>
