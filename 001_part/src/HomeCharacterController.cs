@@ -90,6 +90,7 @@ public class HomeCharacterController : UIControllBase
 
         // モデル
         Transform model = gameObject.transform.parent;
+        mAnim = model.GetComponent<Animator>();
 	}
 
     public void ReqFlickLAnim()
@@ -286,7 +287,7 @@ public class HomeCharacterController : UIControllBase
             // charaLeaderIdx is read when the action runs after the panel refresh, not when
             // setCharaList is called.
             int charaIdx = charaLeaderIdx;
-            if (charaList[charaIdx.ToString()] == null)
+            if (!charaList.ContainsKey(charaIdx.ToString()) || charaList[charaIdx.ToString()] == null)
             {
                 return;
             }
@@ -566,9 +567,15 @@ public class HomeCharacterController : UIControllBase
         }
 
         // Tap and long press behave alike: the accept sound plays, then unit details open for the
-        // join under charaLeaderIdx. Nothing happens while HomeControll has no instance.
+        // join under charaLeaderIdx. Nothing happens while HomeControll has no instance or no join
+        // is stored under charaLeaderIdx.
+        MonsterJoin join;
+        if (!currentMonsterJoin.TryGetValue(this.charaLeaderIdx, out join))
+        {
+            return;
+        }
         SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", null);
-        SystemBase<HomeControll>.Instance.SelectUnitDetail(currentMonsterJoin[this.charaLeaderIdx]);
+        SystemBase<HomeControll>.Instance.SelectUnitDetail(join);
 
     }
 
@@ -584,7 +591,12 @@ public class HomeCharacterController : UIControllBase
             return;
         }
 
+        MonsterJoin join;
+        if (!currentMonsterJoin.TryGetValue(this.charaLeaderIdx, out join))
+        {
+            return;
+        }
         SystemBase<AudioManager2>.Instance.ReqSE("se_Accept", null);
-        SystemBase<HomeControll>.Instance.SelectUnitDetail(currentMonsterJoin[this.charaLeaderIdx]);
+        SystemBase<HomeControll>.Instance.SelectUnitDetail(join);
     }
 }
