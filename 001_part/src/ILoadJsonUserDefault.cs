@@ -140,8 +140,10 @@ public class ILoadJsonUserDefault<T> : ILoadStreamUser where T : class
 		Dictionary<string,T> tmpDict = new Dictionary<string,T>();
 		foreach (T item in tmpData) {
 			var v = item as ISetting;
-			// Rows without an index are not given a positional key here, unlike the string
-			// overload.
+			// Rows without an index are skipped here; the string overload keys them by position.
+			if (v.index == null) {
+				continue;
+			}
 			tmpDict [v.index] = item;
 		}
 
