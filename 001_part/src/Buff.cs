@@ -1972,7 +1972,7 @@ public class Buff
 					case ChrDefine.eCondition.HPDOWNRATE_DOWN:
 					{
 						float hpRate;
-						if (float.TryParse(condParam[t], out hpRate))
+						if (float.TryParse(condParam[t], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out hpRate))
 						{
 							// The rating is converted to a fraction of max HP, and HP must be
 							// strictly below that border. With max 1000 and a 30% rating, the
@@ -1992,7 +1992,7 @@ public class Buff
 					case ChrDefine.eCondition.HPDOWNRATE_UP:
 					{
 						float hpRate;
-						if (float.TryParse(condParam[t], out hpRate))
+						if (float.TryParse(condParam[t], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out hpRate))
 						{
 							// This is the opposite test: HP must be at or above the border.
 							int border = (int)(chr.Status.HitPointMax * Utility.ToRatingCast(hpRate));

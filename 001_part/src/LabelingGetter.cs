@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -18,7 +19,7 @@ public class LabelingGetter
 		get
 		{
 			float h;
-			return float.TryParse(Common("fixity_height", "3"), out h) ? h : 3f;
+			return float.TryParse(Common("fixity_height", "3"), NumberStyles.Float, CultureInfo.InvariantCulture, out h) ? h : 3f;
 		}
 	}
 
@@ -59,7 +60,7 @@ public class LabelingGetter
 		if (string.IsNullOrEmpty(text)) return def;
 		string[] p = text.Split(',');
 		float x, y, z;
-		if (p.Length != 3 || !float.TryParse(p[0], out x) || !float.TryParse(p[1], out y) || !float.TryParse(p[2], out z)) return def;
+		if (p.Length != 3 || !float.TryParse(p[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y) || !float.TryParse(p[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z)) return def;
 		return new Vector3(x, y, z);
 	}
 }
