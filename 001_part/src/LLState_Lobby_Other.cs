@@ -56,6 +56,7 @@ public class LLState_Lobby_OtherSerialInput : LLState_Lobby_OtherChildBase<Lobby
     public override void callNonActive()
     {
         LocationEntityBase<BackGroundFrame>.RemoveLocation(this);
+        base.callNonActive();
     }
 
     public override void OnBackButton()
