@@ -120,6 +120,10 @@ public class ListGridControll : UIControllBase
         {
             Destroy(obj);
         });
+        if (itemBases != null)
+        {
+            itemBases.Clear();
+        }
 
     }
 
