@@ -58,7 +58,10 @@ public class LoadJsons_GachaMain : ILoadJsonUserNlib<JsonData_GachaMain, JsonDat
             }
             else
             {
-				onWarning (datastatus);
+				if (onWarning != null)
+				{
+					onWarning (datastatus);
+				}
             }
         }
 
