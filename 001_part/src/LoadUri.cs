@@ -109,10 +109,10 @@ public class SetPath : MonoBehaviour{
 	public string path;
 	void Start () {
 		this.path = LoadUri.getUriName (this.transform);
-		// Only the first object seen at a path is kept; later duplicates at the same path are
-		// ignored.
-		if (!objects.ContainsKey(path)) {
-			objects.Add(path,this.gameObject);
+		// Only the first live object seen at a path is kept; later duplicates at the same path are
+		// ignored while it still exists.
+		if (!objects.ContainsKey(path) || objects[path] == null) {
+			objects[path] = this.gameObject;
 		}
 	}
 
