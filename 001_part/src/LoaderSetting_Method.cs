@@ -166,7 +166,7 @@ public class LoaderSetting_Method : MonoBehaviour {
 		if(string.IsNullOrEmpty(r)){return null;}
 		if(!r.StartsWith("[") && !r.StartsWith("{")){return null;}
 		//nullの設定値を
-		r = r.Replace(":null", string.Format(":\\\"{0}\\\"", JSON_NULL_PARAM));
+		r = ReplaceJsonNull(r, string.Format(":\"{0}\"", JSON_NULL_PARAM));
 		
 		//2次元配列を１次元配列にする({"1":"1"})と整合性危うしbad！
 		r = r.Replace("{\"1\":\"1\"}", "\"1,1\""); //""1,1""となって
@@ -179,6 +179,25 @@ public class LoaderSetting_Method : MonoBehaviour {
 			r = JsonNest(r);
 		}
 		return r;
+	}
+
+	private static string ReplaceJsonNull(string r, string value)
+	{
+		System.Text.StringBuilder sb = new System.Text.StringBuilder(r.Length);
+		bool inString = false;
+		for(int i = 0; i < r.Length; i++){
+			char c = r[i];
+			if(inString){
+				if(c == '\\' && i + 1 < r.Length){ sb.Append(c); sb.Append(r[++i]); continue; }
+				if(c == '"'){ inString = false; }
+			}else if(c == '"'){
+				inString = true;
+			}else if(c == ':' && string.CompareOrdinal(r, i, ":null", 0, 5) == 0){
+				sb.Append(value); i += 4; continue;
+			}
+			sb.Append(c);
+		}
+		return sb.ToString();
 	}
 
 	public static string JsonToCheckAndNest(string str)
