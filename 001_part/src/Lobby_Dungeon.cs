@@ -96,6 +96,7 @@ public class Lobby_Dungeon : Lobby_Basic<Lobby_Dungeon>
 			// continues to the equipment check.
 			if (UtilityGame.IsFullUnitBox())
 			{
+				this.mStep = Lobby_Dungeon.eDungeonStep.WaitDialog;
 				DialogController.openCommonDialog("CommonDialog.FullUnitBox", delegate
 				{
 					this.mStep = Lobby_Dungeon.eDungeonStep.GoToHensei;
@@ -113,6 +114,7 @@ public class Lobby_Dungeon : Lobby_Basic<Lobby_Dungeon>
 			// Here the second callback lets the screen run without changing the team.
 			if (UtilityGame.IsFullEquipBox())
 			{
+				this.mStep = Lobby_Dungeon.eDungeonStep.WaitDialog;
 				DialogController.openCommonDialog("CommonDialog.FullEquipBox", delegate
 				{
 					this.mStep = Lobby_Dungeon.eDungeonStep.GoToHensei;
@@ -151,6 +153,7 @@ public class Lobby_Dungeon : Lobby_Basic<Lobby_Dungeon>
 		InventoryCheck,
 		EquipCheck,
 		Runnning,
-		GoToHensei
+		GoToHensei,
+		WaitDialog
 	}
 }
