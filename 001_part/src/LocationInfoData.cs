@@ -29,7 +29,7 @@ public class LocationInfoData : MonoBehaviour
 	public static bool isLoaded()
 	{
 		StartWait();
-		return(true);
+		return(Input.location.status != LocationServiceStatus.Initializing);
 	}
 
 	//-------------------------------------------------------------------------
