@@ -61,7 +61,8 @@ public class LongLoginBonusList : UIControllBase
 			obtainedBonusBox	( m_day - 1 );
 		
 		}
-		activateNewBonusBox	( m_day );
+		if ( m_day > 0 )
+			activateNewBonusBox	( m_day );
 
 		setLoginBonusLabel( m_day );
 
