@@ -166,6 +166,7 @@ public class MiniStatusControll : UIControllBase
 		mElementEffect = mElement.gameObject.GetComponent<Animator>();
 		mAtkType = this.getWidget<UISprite>("type");
 		mChrIcon = this.getWidget<UISprite>("chara");
+		mHPGauge = this.getWidget<UISprite>("HP_gauge");
 		mStatusUp = this.getWidget<UISprite>("status_up_icon");
 		mHateUp = this.getWidget<UISprite>("heito");
 		mAllTimeBoss = this.getWidget<UISprite>("text_boss_alltimes");
@@ -1073,9 +1074,17 @@ public class MiniStatusControll : UIControllBase
 			mAtkType.color = work;
 		}
 		if (mTurnNum01)
-			mTurnNum01.color = work;
+		{
+			Color turnCol01 = mTurnNum01.color;
+			turnCol01.a = work.a;
+			mTurnNum01.color = turnCol01;
+		}
 		if (mTurnNum10)
-			mTurnNum10.color = work;
+		{
+			Color turnCol10 = mTurnNum10.color;
+			turnCol10.a = work.a;
+			mTurnNum10.color = turnCol10;
+		}
 
 		if (mSkillTurnNum01)
 			mSkillTurnNum01.color = work;
