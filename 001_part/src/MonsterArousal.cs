@@ -634,11 +634,13 @@ public class MonsterArousal : MonsterMenuRoot {
 
 		switch (mStep) {
 		case ArousalStep.WaitPrefabLoad:
-			// The screen stays in WaitPrefabLoad and rechecks every frame until all four prefab
+			// The screen stays in WaitPrefabLoad and rechecks every frame until all prefab
 			// groups are attached and the detail root reports IsLoadOk.
 			if (IsReadyListPrefab &&
 				IsReadyDetailPrefab &&
 				IsReadyResultPrefab &&
+				IsReadyExecutionPregab &&
+				prefabDrama &&
 				IsReadySortAndFilterDialogPrefab) {
 				// The detail root is taken from its prefab only once. Later frames just recheck
 				// IsLoadOk.
