@@ -56,7 +56,7 @@ public class MonsterArousalList : TrnMonsterListBase
             ucc.SetButtonEnable(!max);
             ucc.Use = use;
 
-            if (!max && CheckItemNum(ucc.monsterJoin))
+            if (!max && mj != null && mj.mst != null && CheckItemNum(ucc.monsterJoin))
             {
                 ucc.CardState = UICardControll.CardViewState.CardAwake;
                 ucc.LabelRightUp = "覚醒可能";
