@@ -950,7 +950,7 @@ public class MonsterEvolution : MonsterMenuRoot {
 		switch (step) {
 			case EvolutionStep.WaitPrefabLoad :
 			{
-				if (IsReadyListPrefab && IsReadyDetailPrefab2 && IsReadyExecutionPregab && IsReadySortAndFilterDialogPrefab) {
+				if (IsReadyListPrefab && IsReadyDetailPrefab2 && IsReadyExecutionPregab && IsReadySortAndFilterDialogPrefab && prefabDrama && prefabResult) {
 					
 					// The detail root component is taken from the received prefab object itself,
 					// and the screen waits until it reports that loading is done.
