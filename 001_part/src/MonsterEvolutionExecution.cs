@@ -132,6 +132,7 @@ public class MonsterEvolutionExecution : UIControllBase
 		{
 			Object.Destroy(obj);
 		});
+		marerialCards.Clear();
 		for (int j = 0; j < Define._evolution_material_max; j++)
 		{
 			GameObject gameObject = Object.Instantiate(prefabCard) as GameObject;
@@ -195,7 +196,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			canEvolve = false;
 		}
 		coin_num.text = data.limitBreakInfo.synthetic_cost.ToString();
-		if (ParameterUserProfile.OwnerProfile.money < data.limitBreakInfo.synthetic_cost)
+		if (ParameterUserProfile.OwnerProfile == null || ParameterUserProfile.OwnerProfile.money < data.limitBreakInfo.synthetic_cost)
 		{
 			coin_num.color = Color.red;
 		}
@@ -465,7 +466,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			canEvolve = false;
 		}
 		coin_num.text = data.limitBreakInfo.synthetic_cost.ToString();
-		if (ParameterUserProfile.OwnerProfile.money < data.limitBreakInfo.synthetic_cost)
+		if (ParameterUserProfile.OwnerProfile == null || ParameterUserProfile.OwnerProfile.money < data.limitBreakInfo.synthetic_cost)
 		{
 			coin_num.color = Color.red;
 		}
