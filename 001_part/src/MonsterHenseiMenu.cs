@@ -1140,10 +1140,10 @@ public class MonsterHenseiMenu : UIControllBase
 
 		if( rase != ChrDefine.eRace.None )
 		{
-			// A race choice replaces the first query instead of narrowing it, so this branch does
-			// not apply the IsCardTypeNormal filter.
+			// A race choice replaces the first query instead of narrowing it, so this branch also
+			// applies the IsCardTypeNormal filter.
 			join = from c in MonsterManager.JoinOfHaving()
-				where ( c.trn != null && c.mst.chara_race == (int)rase )
+				where ( c.trn != null && UtilityGame.IsCardTypeNormal(c.mst.card_type) && c.mst.chara_race == (int)rase )
 				select c;
 		}
 
