@@ -297,8 +297,8 @@ public class MonsterHenseiMenuCard : UIControllBase
 							//-- [#1389] スロットが空いているならメイン・サブを入れ替え --//
 							EquipJoin tmp = equipData[(int)eEquipType.main];
 							EquipJoin newJoin = equipData[(int)eEquipType.sub];
-							equipData[(int)eEquipType.main] = newJoin;
-							equipData[(int)eEquipType.sub] = tmp;
+							SetEquipInfo(eEquipType.main, newJoin);
+							SetEquipInfo(eEquipType.sub, tmp);
 							//--//
 						}
 					}
