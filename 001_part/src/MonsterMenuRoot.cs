@@ -102,6 +102,18 @@ public class MonsterMenuRoot : UIControllBase
 			return true;
 		}
 
+		if (filterEquipLibraryDialog != null && filterEquipLibraryDialog.IsActive)
+		{
+			filterEquipLibraryDialog.OnCloseButton();
+			return true;
+		}
+
+		if (filterItemLibraryDialog != null && filterItemLibraryDialog.IsActive)
+		{
+			filterItemLibraryDialog.OnCloseButton();
+			return true;
+		}
+
 		return false;
 	}
 
