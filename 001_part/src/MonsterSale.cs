@@ -187,7 +187,7 @@ public class MonsterSale : MonsterMenuRoot
 		this.CommunicationDialog();
 		this.isSellInventoryError = false;
 		// updateControll handles no case for WaitSellInventory. The step leaves this state only
-		// through OnSellInventoryResult or OnSellEquipResult.
+		// through OnSellInventoryResult, OnSellEquipResult or OnSellInventoryError.
 		this.step = MonsterSale.SaleStep.WaitSellInventory;
 	}
 
@@ -490,12 +490,14 @@ public class MonsterSale : MonsterMenuRoot
 	}
 
 	/// <summary>
-	/// The flag is only set here and cleared in the Req methods. Step stays WaitSellInventory after
-	/// an error.
+	/// The flag is only set here and cleared in the Req methods. After an error the inventory is
+	/// reloaded and step moves to WaitGetInventoryList.
 	/// </summary>
 	private void OnSellInventoryError()
 	{
 		this.isSellInventoryError = true;
+		MonsterManager.Reload();
+		this.step = MonsterSale.SaleStep.WaitGetInventoryList;
 	}
 
 	private void CommunicationDialog()
