@@ -1297,6 +1297,7 @@ public class MonsterStrengthening : MonsterMenuRoot
 
             //進化演出中画面
         case ViewMode.EvolutionDrama:
+            CardListBackMode = ViewMode.EvolutionDrama;
             //一覧画面ではないので一覧別ボタンを表示しない。
             //下三角ボタンも次ページへ行かないので表示しない。
 
@@ -2166,7 +2167,7 @@ public class MonsterStrengthening : MonsterMenuRoot
         case StrengtheningStep.WaitPrefabLoad:
             // cardDetailRoot is taken from the prefab if the base class did not provide one. The
             // loop waits for its IsLoadOk before lists are built.
-            if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadyResultPrefab && IsReadySortAndFilterDialogPrefab && prefabRemoveCard && IsReadyEvolutionPregab)
+            if (IsReadyListPrefab && IsReadyDetailPrefab && IsReadyResultPrefab && IsReadySortAndFilterDialogPrefab && prefabRemoveCard && IsReadyEvolutionPregab && IsReadyExecutionPregab && prefabDrama && prefabSelectWindow)
             {
                 if (cardDetailRoot == null)
                 {
