@@ -607,14 +607,14 @@ public class MonsterStrengtheningDrama : UIControllBase
 				switch (MonsterManager.GetCardType(material_inventry_Ids[position]))
 				{
 				case MonsterManager.CardType.Chara:
-					List<MonsterJoin> mjs = MonsterManager.JoinOfHaving().ToList();
+					List<MonsterJoin> mjs = MonsterManager.JoinOfHaving().Where(c=>c.trn!=null).ToList();
 					MonsterJoin mj = mjs.Find(c => c.trn.userInventoryId == material_ids[position]);
 					// 強制.
 					NGUITools.SetActive(materialCards[position].gameObject, true);
 					materialCards[position].monsterJoin = mj;
 					break;
 				case MonsterManager.CardType.Equip:
-					List<EquipJoin> ejs = MonsterManager.JoinOfHavingEquip().ToList();
+					List<EquipJoin> ejs = MonsterManager.JoinOfHavingEquip().Where(c=>c.trn!=null).ToList();
 					EquipJoin ej = ejs.Find(c => c.trn.userEquipId == material_ids[position]);
 					// 強制.
 					NGUITools.SetActive(materialCards[position].gameObject, true);
