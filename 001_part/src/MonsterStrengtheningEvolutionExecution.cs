@@ -66,7 +66,7 @@ public class MonsterStrengtheningEvolutionExecution : MonsterEvolutionExecution
             chara_base.UI_parts_card.monsterJoin = mj;
 
 			// 表示ーーーーーーーーーーーーーーーーーーーーー
-			if (mj.trn.level < lbdata.max_level) {
+			if (lbdata != null && mj.trn.level < lbdata.max_level) {
 				// This is below the current cap, so the card is grayed and labelled.
 				enableEvolution = false;
 
@@ -86,7 +86,7 @@ public class MonsterStrengtheningEvolutionExecution : MonsterEvolutionExecution
 
 
 			// 所持金
-			{
+			if (lbdata != null) {
 				UserProfile profile = ParameterUserProfile.OwnerProfile;
 				if (profile != null) {
 					// This assignment replaces any earlier false value rather than combining with
@@ -194,7 +194,7 @@ public class MonsterStrengtheningEvolutionExecution : MonsterEvolutionExecution
 
 
 			// 进化後データ表示ーーーーーーーーーーーーーー
-			if (lbnext != null) {
+			if (lbdata != null && lbnext != null) {
 				// The coin check above assigns the flag outright, so the level rule is applied
 				// again here; otherwise a unit below its level cap could still enable the button.
 				if (mj.trn.level < lbdata.max_level) {
@@ -356,13 +356,13 @@ public class MonsterStrengtheningEvolutionExecution : MonsterEvolutionExecution
 			chara_base.UI_parts_card.equipJoin = ej;
 
 			// 表示ーーーーーーーーーーーーーーーーーーーーー
-			if (ej.trn.level < lbdata.max_level) {
+			if (lbdata != null && ej.trn.level < lbdata.max_level) {
 				enableEvolution = false;
 			}
 
 
 			// 所持金
-			{
+			if (lbdata != null) {
 				UserProfile profile = ParameterUserProfile.OwnerProfile;
 				if (profile != null) {
 					enableEvolution = (lbdata.synthetic_cost <= profile.money);
@@ -460,7 +460,7 @@ public class MonsterStrengtheningEvolutionExecution : MonsterEvolutionExecution
 
 
 			// 进化後データ表示ーーーーーーーーーーーーーー
-			if (lbnext != null) {
+			if (lbdata != null && lbnext != null) {
 				// This re-applies the level rule after the coin check has assigned the flag.
 				if (ej.trn.level < lbdata.max_level) {
 					enableEvolution = false;
