@@ -232,8 +232,10 @@ public class NextLongLoginBonusItem : UIControllBase
 	public void setupDetailJoin ()
 	{
 		if (m_data     == null) return;
-		// Only category 0 builds detail data; other categories return before anything is set.
-		if ( m_data.category != 0) return;
+		// Only category 0 and the Card and Item categories, which show the detail button, build detail data; other
+		// categories return before anything is set.
+		if ( m_data.category != 0 && ( PresentData.DataCategory )m_data.category != PresentData.DataCategory.Card
+			&& ( PresentData.DataCategory )m_data.category != PresentData.DataCategory.Item) return;
 		
 		int itemId = m_data.itemId;
 		string itemIds= itemId.ToString();
