@@ -249,9 +249,9 @@ public class NormalCardDetail : CardDetailBase {
 			}
 			
 			mCard_Name.text = monsterJoin.mst.name;
-			// This and the leader skill below read monsterJoin.trn directly, unlike the guarded
+			// This and the leader skill below guard their reads of monsterJoin.trn, like the
 			// reads above.
-			mTeam_Cost.text	= string.Format( "{0}", UtilityGame.CalcCost( int.Parse( monsterJoin.mst.index ), monsterJoin.mst.cost,monsterJoin.trn.awakeCount ) );
+			mTeam_Cost.text	= string.Format( "{0}", UtilityGame.CalcCost( int.Parse( monsterJoin.mst.index ), monsterJoin.mst.cost,(monsterJoin.trn != null) ? monsterJoin.trn.awakeCount : 0 ) );
 			string idStr		= monsterJoin.mst.card_id;
 			string path			= UtilityGame.GetCardAsset(int.Parse(monsterJoin.mst.index));
 			// The sprite and asset name is the card id with its last two characters removed, for
@@ -280,8 +280,8 @@ public class NormalCardDetail : CardDetailBase {
 			MemberSkillSetting	memberSkill = LoadJsons_MemberSkillSetting.Get( monsterJoin.mst.chara_sp_s_id );
 			mActiveSkill_Text.text 			= memberSkill.name;
 			
-			PassiveSkillSetting passiveSkill= LoadJsons_LeaderSkillSetting.Get ( monsterJoin.trn.leader_s_id);
-			mLeaderSkill_Text.text			= passiveSkill.name;
+			PassiveSkillSetting passiveSkill= (monsterJoin.trn != null) ? LoadJsons_LeaderSkillSetting.Get ( monsterJoin.trn.leader_s_id) : null;
+			mLeaderSkill_Text.text			= (passiveSkill != null) ? passiveSkill.name : string.Empty;
 			
 			// An empty group name hides that group's title and clears its label, so no earlier
 			// card's group stays on screen.
