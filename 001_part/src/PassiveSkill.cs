@@ -1562,7 +1562,8 @@ public class PassiveSkill : BaseSkill
 
 		case ePassiveSkillTarget.MYSELF_COND_AB:
 			// このキャラクター.
-			Utility.orFLAG(ref flag, Buff.CHECK_C);
+			Utility.orFLAG(ref flag, Buff.CHECK_NONE_ATK_DEF);
+			Utility.orFLAG(ref flag, Buff.CHECK_AB);
 			if( checkCharacterCondition(mParent, ref flag))
 			{
 				setPassiveBuff( mParent, container, startup, flag );
