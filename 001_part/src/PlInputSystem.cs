@@ -189,10 +189,11 @@ public class PlInputSystem : SystemBase<PlInputSystem>
         }
 
         // Outside INPUT_WAIT, or after ReqClearInput, pending requests are dropped and mInputState
-        // keeps its last value; the double-tap timer also pauses.
+        // is reset; the double-tap timer also pauses.
         if (mIsClear || SystemBase<BattleSystem>.Instance.MainStep != BattleSystem.eMSTEP.INPUT_WAIT)
         {
             mReqInputState = new PlInputSystem.InputState();
+            mInputState = new PlInputSystem.InputState();
             mReqStartPos = Vector3.zero;
             mPosition.Add(Vector3.zero);
             mIsClear = false;
