@@ -48,8 +48,8 @@ public class Pvp24EnemyPlayMenu : UIControllBase
 
     public void SetParam(Pvp24QuestEndResult data)
     {
-        // Resetting here re-enables the buttons for a new result, since OnOkButton and
-        // OnBackButton never set the step back themselves.
+        // Resetting here re-enables the buttons for a new result, since OnOkButton never sets
+        // the step back and OnBackButton does so only when the cancel is declined.
         mStep = eStep.Running;
         _pvp24QuestEndResult = data;
 
@@ -201,8 +201,9 @@ public class Pvp24EnemyPlayMenu : UIControllBase
                         text = textArray[3],
                         action = () =>
                         {
-                            // Choosing no only closes the dialog. mStep stays Back, so neither
-                            // button responds again until SetParam runs.
+                            // Choosing no closes the dialog and returns mStep to Running so the
+                            // buttons respond again.
+                            mStep = eStep.Running;
                             DialogController.setActive(false);
                         }
                     }
