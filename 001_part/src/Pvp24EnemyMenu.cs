@@ -133,14 +133,15 @@ public class Pvp24EnemyMenu : UIControllBase
 	}
 
 	/// <summary>
-	/// Called every frame so the remaining time counts down; rankingInfo itself must not be null.
+	/// Called every frame so the remaining time counts down; without rankingInfo or its current period the
+	/// label keeps its text.
 	/// </summary>
 	void UpdateDeadlineTime()
 	{
 		if (_pvpSurvivalTop != null)
 		{
 			PvpSurvivalTop data = _pvpSurvivalTop;
-			if (data.rankingInfo.currentPeriodInfo != null)
+			if (data.rankingInfo != null && data.rankingInfo.currentPeriodInfo != null)
 			{
 				MyDateTime deadlineDate = data.rankingInfo.currentPeriodInfo.deadlineDate;
 				ranking_deadline_time.text = UtilityGame.RemainingTimeText(deadlineDate);

@@ -942,7 +942,7 @@ public class Pvp24Menu : UIControllBase
 		{
 			PvpSurvivalTop top_data = _pvpSurvivalTop;
 
-			if (top_data.rankingInfo.currentPeriodInfo != null)
+			if (top_data.rankingInfo != null && top_data.rankingInfo.currentPeriodInfo != null)
 			{
 				MyDateTime deadlineDate = top_data.rankingInfo.currentPeriodInfo.deadlineDate;
 				btn_start_Label_time.text = UtilityGame.RemainingTimeText(deadlineDate);
