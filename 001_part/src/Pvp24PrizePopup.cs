@@ -59,6 +59,10 @@ public class Pvp24PrizePopup : UIControllBase
 
 	private void OnOkButton()
 	{
+		if (mStep == eStep.CLOSE_DIALOG)
+		{
+			return;
+		}
 		SystemBase<AudioManager2>.Instance.ReqSE("se_Accept");
 
 		// 次のデータ
