@@ -298,10 +298,13 @@ public class Pvp24QuestResultRoot : MonoBehaviour {
 			if( IsReadyPrefab == true )
 			{
 				InitObject();
-				// InitParam can set mStep to ERROR. The assignment a few lines below then
-				// overwrites it with QuestResult, so the error dialog and the result view can both
-				// be active.
+				// InitParam can set mStep to ERROR. In that case the error dialog is left on its
+				// own and the result view is not shown.
 				InitParam();
+				if( mStep == eStep.ERROR )
+				{
+					break;
+				}
 				
 				SetViewMode(eViewMode.QuestResult);
 				pvp24QuestResult.SetParam(_pvp24QuestEndResult);
