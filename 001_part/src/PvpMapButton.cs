@@ -201,7 +201,7 @@ public class PvpMapButton : UIControllBase
 		// pvp24が終了しているか
 		var common = MstDefinesGetter.GetCommon();
 		// Once pvp24 has closed, the mode-switch button is hidden.
-		if(common.pvp24_close_bool)
+		if(common.pvp24_close_bool && this.btn_next_mode != null)
 		{
 			NGUITools.SetActive(this.btn_next_mode.gameObject, false);
 		}
