@@ -27,13 +27,13 @@ public class PvpQuestRoot : UIControllBase
 	protected GameObject prefabCardDetailRoot = null;
 	/// <summary>
 	/// Read lazily from the attached prefab object. It stays null until Attach_CardDetailRootPrefab
-	/// has run, and reading it before then dereferences a null prefab.
+	/// has run, and reading it before then returns null.
 	/// </summary>
 	protected CardDetailRoot cardDetailRoot
 	{
 		get
 		{
-			if (_cardDetailRoot == null)
+			if (_cardDetailRoot == null && this.prefabCardDetailRoot != null)
 			{
 				_cardDetailRoot = this.prefabCardDetailRoot.GetComponent<CardDetailRoot>();
 			}
