@@ -31,13 +31,13 @@ public class Pvp24Result : LocationDefault<Pvp24Result>
 	object _collection;
 	object collection {
 		get {
-			// Without an instance the collection is cached with no gameObject, and later accesses
-			// keep that same object.
+			// Without an instance a collection with no gameObject is returned but not cached,
+			// so it is built again later.
 			if( LocationEntityBase<Pvp24Result>.getInstance() == null )
 			{
 				Debug.Log( "QuestResult.getInstance() is NULL ----------------------------------------------------" );
 				if (_collection==null) {
-					_collection = new LSUser_Pvp24Result<Pvp24Result> ();
+					return new LSUser_Pvp24Result<Pvp24Result> ();
 				}
 			} else {
 				if (_collection==null) {

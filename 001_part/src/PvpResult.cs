@@ -30,13 +30,13 @@ public class PvpResult : LocationDefault<PvpResult>
 	object _collection;
 	object collection {
 		get {
-			// Without an instance the collection is cached with no gameObject, and it is never
-			// rebuilt afterwards.
+			// Without an instance a collection with no gameObject is returned but not cached,
+			// so it is built again later.
 			if( LocationEntityBase<PvpResult>.getInstance() == null )
 			{
 				Debug.Log( "QuestResult.getInstance() is NULL ----------------------------------------------------" );
 				if (_collection==null) {
-					_collection = new LSUser_PvpResult<PvpResult> ();
+					return new LSUser_PvpResult<PvpResult> ();
 				}
 			} else {
 				if (_collection==null) {

@@ -13,13 +13,13 @@ public class QuestResult : LocationDefault<QuestResult>
 	object _collection;
 	object collection {
 		get {
-			// Without an instance the collection is cached with no gameObject and is not rebuilt
-			// later.
+			// Without an instance a collection with no gameObject is returned but not cached,
+			// so it is built again later.
 			if( LocationEntityBase<QuestResult>.getInstance() == null )
 			{
 				Debug.Log( "QuestResult.getInstance() is NULL ----------------------------------------------------" );
 				if (_collection==null) {
-					_collection = new LSUser_QuestResult<QuestResult> ();
+					return new LSUser_QuestResult<QuestResult> ();
 				}
 			} else {
 				if (_collection==null) {
