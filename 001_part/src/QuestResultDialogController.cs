@@ -1117,17 +1117,18 @@ public class QuestResultDialogController : MonoBehaviour
                     else if (cardType == MonsterManager.CardType.Equip)
                     {
                         // Equipment and items have no card screen, so they are marked finished at
-                        // once; the index is not advanced here, and the same card is skipped on
-                        // later frames only through its end flag.
+                        // once and the index moves on to the next card.
                         mIsFlashAnim = false;
                         mIsFlashAnimEndList[mGetNewCardIndex] = true;
                         SetActiveUI(true);
+                        animListIndex++;
                     }
                     else if (cardType == MonsterManager.CardType.Item)
                     {
                         mIsFlashAnim = false;
                         mIsFlashAnimEndList[mGetNewCardIndex] = true;
                         SetActiveUI(true);
+                        animListIndex++;
                     }
                 }
             }
