@@ -174,8 +174,16 @@ public class QuestResultMaskExp : UIControllBase
 				this.now_level = resultMaskInfo.level;
 				int nextExp = UtilityGame.CalcNextLvExp(wData.rare, this.now_level, wData.chara_race);
 				int expVal = UtilityGame.CalcExpFromTotalExp(wData.rare, resultMaskInfo.exp, wData.chara_race);
-				this.expRatio = (float)expVal / nextExp;
-				this.nextExpNum = nextExp - expVal;
+				if (wData.max_level != this.now_level)
+				{
+					this.expRatio = (float)expVal / nextExp;
+					this.nextExpNum = nextExp - expVal;
+				}
+				else
+				{
+					this.expRatio = 0f;
+					this.nextExpNum = 0;
+				}
 				this.levelupMark = false;
 				this.levelNum = this.now_level;
 
