@@ -45,9 +45,10 @@ public class SceneCameraControl : SystemBase<SceneCameraControl>
 
         if (!mOrthoCamFObj)
         {
-            // FindChild returns null when the object is missing, and reading .gameObject on it
-            // then throws. So the following null check does not catch that case.
-            mOrthoCamFObj = UIRoot.FindChild("AppearBossCameraFront").gameObject;
+            // FindChild returns null when the object is missing, and the object is then set to
+            // null, so the following null check catches that case.
+            Transform front = UIRoot.FindChild("AppearBossCameraFront");
+            mOrthoCamFObj = front ? front.gameObject : null;
         }
         if (!mOrthoCamFObj)
         {
@@ -55,7 +56,8 @@ public class SceneCameraControl : SystemBase<SceneCameraControl>
         }
         if (!mOrthoCamBObj)
         {
-            mOrthoCamBObj = UIRoot.FindChild("AppearBossCameraBack").gameObject;
+            Transform back = UIRoot.FindChild("AppearBossCameraBack");
+            mOrthoCamBObj = back ? back.gameObject : null;
         }
         if (!mOrthoCamBObj)
         {
@@ -64,7 +66,8 @@ public class SceneCameraControl : SystemBase<SceneCameraControl>
 
         if (!mDemoCameraFlontObj)
         {
-            mDemoCameraFlontObj = transform.FindChild("AppearBossCameraDemo").gameObject;
+            Transform demo = transform.FindChild("AppearBossCameraDemo");
+            mDemoCameraFlontObj = demo ? demo.gameObject : null;
         }
         if (!mDemoCameraFlontObj)
         {
