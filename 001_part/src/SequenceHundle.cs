@@ -30,8 +30,7 @@ public class SequenceHundleAction : ISequenceHundle
 	{
 		GameObject _target = getCharacter (element);
 		if (_target != null) {
-			// moved becomes true only through the tween callback; with no target this step never
-			// finishes.
+			// moved becomes true through the tween callback, or at once when there is no target.
 			AttachSequenceHundle action_hundler = _target.AddComponent<AttachSequenceHundle>();
 			action_hundler.callback += () => {
 				this.moved = true;
@@ -45,6 +44,8 @@ public class SequenceHundleAction : ISequenceHundle
 				alpha = element.alpha,
 				alpha_target = _target,
 			}, AttachSequenceHundle.callback_methodname);
+		} else {
+			this.moved = true;
 		}
 		yield break;
 	}
@@ -407,6 +408,8 @@ public class SequenceHundleShake : ISequenceHundle {
 				target = _target,
 				easetypes = new iTween.EaseType[]{ iTween.EaseType.easeInOutQuart ,}
 			}, AttachSequenceHundle.callback_methodname);
+		} else {
+			this.moved = true;
 		}
 		yield break;
 	}
