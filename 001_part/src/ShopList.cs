@@ -59,6 +59,7 @@ public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : 
 	protected List<ShopProductData> shopList;
 	private int paidPoint;
 	private int rarePoint;
+	private int builtCount;
 
 	private LoadJsons_GetShopProductList loadJsons;
 
@@ -156,9 +157,10 @@ public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : 
 		T item;
 		ShopProductData itemData;
 		GameObject prefab;
-		// Starts from items.Count, so a call adds only products not built yet. Skipped products
+		// Starts after the last product already visited, so a call adds only products not built yet. Skipped products
 		// still use up their index, which keeps item names matching shopList positions.
-		for (int i = items.Count; i < shopList.Count; i++) {
+		if (items.Count == 0) builtCount = 0;
+		for (int i = builtCount; i < shopList.Count; i++) {
 			itemData = shopList[i];
 
 			// 開催期間がないものをスキップ
@@ -173,6 +175,7 @@ public abstract class ShopListBase<T> : ScrollViewBase, IShopListView where T : 
 			item.CreateImage();
 			item.SetShopProductData( itemData, atlasDic );
 		}
+		builtCount = shopList.Count;
 		refreshUIPanelStatic();
 	}
 
