@@ -152,7 +152,7 @@ public class StageController : SystemBase<StageController>
 		while ( timeCount <= time )
 		{
 			// Clamped to time so the last step lands exactly on the target; once timeCount equals
-			// time, the loop runs one more frame and then exits.
+			// time, the loop exits after that step.
 			timeCount = Mathf.Min(timeCount + Time.deltaTime, time);
 			// A zero duration jumps straight to the target instead of dividing by zero.
 			Color lerpColor = Color.Lerp( baseColor, targetColor, time == 0.0f ? 1.0f : timeCount / time);
@@ -161,6 +161,9 @@ public class StageController : SystemBase<StageController>
 			{
 				all.renderer.material.SetColor("_Color",lerpColor);
 			}
+
+			if ( timeCount >= time )
+				break;
 
 			yield return new WaitForEndOfFrame();
 		}
