@@ -553,8 +553,8 @@ public class StatusController : MonoBehaviour
 
             //　ゴーリーに対してダメージを与えた場合はGhoulに対する表記に変更
             #region GoulyNoneDamageHan
-            var chara = atkobj.GetComponent<AppCharacter>();
-            if (Utility.tstFLAG(chara.mStateF, 128u))
+            var chara = atkobj != null ? atkobj.GetComponent<AppCharacter>() : null;
+            if (chara != null && Utility.tstFLAG(chara.mStateF, 128u))
             {
                 labelname =
                     (this.gameObject.tag == "Enemys")
