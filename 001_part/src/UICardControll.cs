@@ -1466,7 +1466,7 @@ public class UICardControll : UIControllBase
 		string text = string.Empty;
 		//モンスター情報があるかチェック
 		if(_monsterJoin != null){
-			text = string.Format("Cost {0}", UtilityGame.CalcCost(int.Parse(_monsterJoin.mst.index), _monsterJoin.mst.cost, _monsterJoin.trn.awakeCount));
+			text = string.Format("Cost {0}", UtilityGame.CalcCost(int.Parse(_monsterJoin.mst.index), _monsterJoin.mst.cost, (_monsterJoin.trn != null) ? _monsterJoin.trn.awakeCount : 0));
 		}else if(_equipJoin != null && trnEquip != null){
 			text = string.Format("Cost {0}", UtilityGame.CalcCost(int.Parse(_equipJoin.mst.index), _equipJoin.mst.cost, _equipJoin.trn.awakeCount));
 		}else{
