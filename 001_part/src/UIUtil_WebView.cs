@@ -161,8 +161,14 @@ public class UIUtil_WebView : MonoBehaviour
         Size = MyRefretion.convertVector4(param[0].Trim());
         // A time query is added so every open fetches the page again instead of reusing a cached
         // copy.
-        url = param[1].Trim() + "?time=" + System.DateTime.Now.ToString();
+        string baseUrl = param[1].Trim();
+        url = baseUrl + (baseUrl.Contains("?") ? "&" : "?") + "time=" + Uri.EscapeDataString(System.DateTime.Now.ToString());
 
+        hundle = this.gameObject.GetComponent<WebViewObject>();
+        if (hundle != null)
+        {
+            Destroy(hundle);
+        }
         hundle = this.gameObject.AddComponent<WebViewObject>();
         hundle.Init(Callback);
         hundle.LoadURL(url);
@@ -202,6 +208,11 @@ public class UIUtil_WebView : MonoBehaviour
         UnityEngine.Bounds rBounds = NGUIMath.CalculateAbsoluteWidgetBounds(rootT);
         SetViewSize(bound, rBounds);
 
+        hundle = this.gameObject.GetComponent<WebViewObject>();
+        if (hundle != null)
+        {
+            Destroy(hundle);
+        }
         hundle = this.gameObject.AddComponent<WebViewObject>();
         hundle.Init((msg) =>
         {
