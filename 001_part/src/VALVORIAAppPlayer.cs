@@ -316,6 +316,7 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 							if (specialSkill2.setSpecialData(component.Weapon.mMainQuinque.mWeaponData.special_s_id))
 							{
 								component.mSpecialSkill = specialSkill2;
+								component.mSpecialSkill.setParent(component);
 							}
 						}
 					}
@@ -325,6 +326,7 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 						if (specialSkill3.setSpecialData(component.Weapon.mSubQuinque.mWeaponData.special_s_id))
 						{
 							component.mSpecialSkill = specialSkill3;
+							component.mSpecialSkill.setParent(component);
 						}
 					}
 				}
