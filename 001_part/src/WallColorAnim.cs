@@ -81,7 +81,9 @@ public class WallColorAnim : MonoBehaviour {
 		}
 
 		mpb.AddVector ("_AddColor", mAddColor);
-		renderer.SetPropertyBlock (mpb);
+		if (renderer != null) {
+			renderer.SetPropertyBlock (mpb);
+		}
 		// Added and replacement colours are one-frame requests and are reset after being applied.
 		mAddColor = BASE_ADDCOLOR;
 		mbRewriteColor = false;
@@ -116,7 +118,7 @@ public class WallColorAnim : MonoBehaviour {
 	public void rewriteColorRequest( Color col )
 	{
 		mRewriteColor  = col;
-		if (col.a > 1) {
+		if (col.a < 1) {
 			renderer.material.renderQueue = mRenderQueueTrans;
 		} else {
 			renderer.material.renderQueue = mRenderQueueOpa;
