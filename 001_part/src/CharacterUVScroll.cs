@@ -36,7 +36,7 @@ public class CharacterUVScroll : MonoBehaviour {
 				Texture SubTex = m.GetTexture("_SubTex");
 				mpb.AddColor("_Color", Color);
 				mpb.AddTexture("_MainTex", MainTex);
-				mpb.AddTexture("_SubTex", SubTex);
+				if ( SubTex ) { mpb.AddTexture("_SubTex", SubTex); }
 			}
 		}
 

@@ -26,7 +26,9 @@ public class WeaponUVScroll : MonoBehaviour {
 		Texture SubTex	= myRenderer.material.GetTexture("_SubTex");
 		mpb.AddColor("_Color", Color);
 		mpb.AddTexture("_MainTex", MainTex);
-		mpb.AddTexture("_SubTex", SubTex);
+		if (SubTex != null) {
+			mpb.AddTexture("_SubTex", SubTex);
+		}
 	}
 
 	void Update () {
@@ -50,9 +52,11 @@ public class WeaponUVScroll : MonoBehaviour {
 		float offsetV2 = ((timeCount * scrollSpeedSubY) % 1);
 
 		mpb.AddColor ("_Color", Color);
-		// Unlike CharacterUVScroll, textures are added back with no null check.
+		// Unlike CharacterUVScroll, the main texture is added back with no null check.
 		mpb.AddTexture ("_MainTex", MainTex);
-		mpb.AddTexture ("_SubTex",  SubTex);
+		if (SubTex != null) {
+			mpb.AddTexture ("_SubTex",  SubTex);
+		}
 		mpb.AddFloat ("_MainSpeed_U", offsetU1);
 		mpb.AddFloat ("_MainSpeed_V", offsetV1);
 		mpb.AddFloat ("_SubSpeed_U", offsetU2);
