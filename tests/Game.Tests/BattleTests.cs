@@ -146,6 +146,21 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void ATwoEffectSkillDeclaredAfterTheThreeEffectOnesDealsItsDamage()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0];
+		// Swift Strike's 10 damage to the nearest enemy as area + condition B + one, then an instant heal of its user on a
+		// condition: a category with two effects, declared after the three-effect ones.
+		player.mActiveSkill.setSkillData(new MemberSkillSetting() {
+			name = "Swift Strike", categoly = (int)ActiveSkill.eSkillCategoryType.AREA_CONDB_ONE_COND_TWO, target = 2, area_type = 8,
+			effect_level = "1", condition_a = "0", condition_b = "0", condition_c = "0",
+			eft1_id = 1, eft1_value = 10, eft1_timing = 2, eft2_id = 2, eft2_value = 10, eft2_timing = 2 });
+		player.mActiveSkill.useSkill();
+		Assert.True(EngineLoop.RunUntil(() => battle.EmList[0].Status.HitPoint == 590, 600));
+	}
+
+	[Fact]
 	public void RetireFromTheBattleMenuEndsTheQuestAndReturnsToTheLobby()
 	{
 		BattleSystem battle = StartBattle();
