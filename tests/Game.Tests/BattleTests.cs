@@ -49,6 +49,20 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void APlayersHpGaugeShowsTheHpTheEnemysHitLeft()
+	{
+		BattleSystem battle = StartBattle();
+		AppCharacter player = battle.PlList1[0];
+		Flick(battle, battle.EmList[0].transform.position);
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.EM_ATTACK, 1200));
+		Assert.True(EngineLoop.RunUntil(() => battle.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 1200));
+		// The enemy's turn hit the first player; the HP gauge of its mini status is scaled to the HP left.
+		Assert.True(player.Status.HitPoint < player.Status.HitPointMax);
+		Transform gauge = player.GetGauge().GetComponentsInChildren<Transform>(true).First(c => c.name == "HP_gauge");
+		Assert.Equal((float)player.Status.HitPoint / player.Status.HitPointMax, gauge.localScale.x, 3);
+	}
+
+	[Fact]
 	public void APierceDashGrazingATurnedEnemyHitsItOnceAndEnds()
 	{
 		BattleSystem battle = StartBattle();
