@@ -127,6 +127,37 @@ public class MonsterTests : GameTest
 		Assert.Equal("1/10", bottom.select_number.text);
 	}
 
+	[Fact]
+	public void ARefusedSaleLeavesTheNextSaleWorking()
+	{
+		EnterLobbyWithCards();
+		OpenMenu<LLState_Lobby_MonsterSale>("sale");
+		Lobby_MonsterSale screen = LocationEntityBase<Lobby_MonsterSale>.getInstance();
+		MonsterSaleExecution execution = screen.GetComponentInChildren<MonsterSaleExecution>(true);
+
+		// Toma (3) is locked on the server after the list showed him (as from another device): the sale is refused.
+		UICamera.Tap(Card(screen, 3).gameObject);
+		EngineLoop.RunFrames(5);
+		ServerCard(3)["locked"] = true;
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(execution, "btn_right"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.submit));
+		EngineLoop.RunFrames(30);
+		Assert.Contains(3, ServerIds("monsters", "userInventoryId"));
+
+		// Ayame (5, rare enough to be asked about) is sold next.
+		UICamera.Tap(Card(screen, 5).gameObject);
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(screen, "btn_decision"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Named(execution, "btn_right"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => !ServerIds("monsters", "userInventoryId").Contains(5), 600));
+	}
+
 	static int[] DeckMembers(int deckId)
 	{
 		LitJson.JsonData deck = GameServer.Server.State.List("decks").Cast<LitJson.JsonData>().First(d => (int)d["deckId"] == deckId);
