@@ -530,6 +530,34 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void TheActiveSkillOfACardShownAfterOneWithoutItOpensItsDialog()
+	{
+		// Kiri (4) has no active skill; Ayame (5) has her master's.
+		EnterLobbyWithCards(p => {
+			ServerCard(4)["leader_s_id"] = "Ldr_skl_None";
+			ServerCard(4)["active_s_id"] = "Act_skl_None";
+			ServerCard(4)["active_s_lv"] = 1;
+		});
+		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
+		Lobby_MonsterCardBox screen = LocationEntityBase<Lobby_MonsterCardBox>.getInstance();
+		TrnMonsterListBase monsters = screen.GetComponentsInChildren<TrnMonsterListBase>(true).First();
+		UICamera.Tap(Card(monsters, 4).gameObject);
+		EngineLoop.RunFrames(3);
+		CardDetailGhoul detail = screen.GetComponentInChildren<CardDetailGhoul>();
+		Assert.False(Named(detail, "btn_active").GetComponent<UIButtonColor>().isEnabled);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Assert.True(EngineLoop.RunUntil(() => monsters.gameObject.activeSelf && !detail.gameObject.activeInHierarchy, 60));
+
+		UICamera.Tap(Card(monsters, 5).gameObject);
+		EngineLoop.RunFrames(3);
+		Assert.Equal("Ayame", detail.transform.Find("window/card_name/name").GetComponent<UILabel>().text);
+		Assert.True(Named(detail, "btn_active").GetComponent<UIButtonColor>().isEnabled);
+		UICamera.Tap(Named(detail, "btn_active"));
+		EngineLoop.RunFrames(3);
+		Assert.True(CardDetailSkillDialog.IsActiveDialog);
+	}
+
+	[Fact]
 	public void J15_LibraryShowsCollectedOfTotalAndSortsAndFilters()
 	{
 		EnterLobbyWithCards();
