@@ -288,6 +288,37 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
+	public void TheBossOfferStillTakesItsFightAfterItsCancelIsDeclined()
+	{
+		GameServer.Server.Start();
+		State("pvp24")["gauge_step"] = 60.0;
+		EnterLobby();
+		Thread.Sleep(500);
+		Component menu = OpenFooter<LLState_Lobby_Pvp24, Lobby_Pvp24>("footer_button_06");
+		UICamera.Tap(Active(menu, "prize_popup(Clone)/ok_btn"));
+		EngineLoop.RunFrames(10);
+		UICamera.Tap(Active(menu, "btn_start"));
+		Assert.True(EngineLoop.RunUntil(() => menu.GetComponentsInChildren<Transform>(false).Any(t => t.name == "item_0000"), 600));
+		StartBattle(menu);
+		WinByFlicks<LLState_Pvp24Result>(4);
+
+		// The win fills the boss gauge (40 + 60): the result's OK offers the boss. Back asks to let it go; no keeps the
+		// offer, and its fight then starts the boss battle (the roulette first).
+		Assert.True(EngineLoop.RunUntil(() => LocationEntityBase<Pvp24Result>.getInstance() != null && LocationEntityBase<Pvp24Result>.getInstance().isProgressFinish, 1200));
+		Component shown = LocationEntityBase<Pvp24Result>.getInstance();
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<UILabel>(false).Any(l => l.name == "ranking_number" && l.text == "10P"), 1200), "result points");
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Active(shown, "ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => shown.GetComponentsInChildren<Transform>(false).Any(t => t.name == "enemy_play_menu(Clone)"), 600), "boss");
+		UICamera.Tap(Active(shown, "enemy_play_menu(Clone)/back_btn"));
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 120));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.no));
+		Assert.True(EngineLoop.RunUntil(() => !DialogController.IsActiveDialog, 120));
+		UICamera.Tap(Active(shown, "enemy_play_menu(Clone)/ok_btn"));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btn_stop") != null, 3000), "roulette");
+	}
+
+	[Fact]
 	public void ALostSurvivalBattleEndsOnTheServerAsALossAndGoesBackToTheSurvivalScreen()
 	{
 		EnterLobby();
