@@ -38,6 +38,8 @@ public abstract class GameTest : IDisposable
 		SetStatic(typeof(LocationDefault<BackGroundFrame>), "saveInstance", null);
 		SetStatic(typeof(BackGroundFrame), "firstWait", true);
 		SetStatic(typeof(Account).Assembly.GetType("APEvent_Lobby"), "button_time", DateTime.MinValue);
+		// the Twitter screen's caller and save handle (a sign-in is read from the saved files)
+		typeof(Account).Assembly.GetType("APEvent_Lobby_OtherTwitter").GetMethod("Clear").Invoke(null, null);
 		AssetBundleDLFromXML.Reset();
 		Singleton<QueboxCollection>.ClearInstance();
 		Singleton<Messages>.ClearInstance();

@@ -227,6 +227,42 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
+	public void TwitterKeepsItsSignInAfterTheLobbyIsLeftForAQuest()
+	{
+		OpenOther<LLState_Lobby_OtherSocial>("btn_social");
+		Tap(Obj<Lobby_OtherSocial>("btn_twitter"));
+		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_OtherTwitter>(), 600));
+		EngineLoop.RunFrames(10);
+		Tap(Obj<Lobby_OtherTwitter>("btn_auth"));
+		UICamera.Tap(Obj<Lobby_OtherTwitter>("field_pin_base").GetComponentInChildren<UIInput>().gameObject);
+		EngineLoop.TypeText("1234567");
+		EngineLoop.RunFrames(3);
+		Tap(Obj<Lobby_OtherTwitter>("btn_approval"));
+
+		// A quest retired from its battle menu makes the lobby again; its Twitter screen still tweets with the sign-in.
+		APEvent_Lobby_Dungeon.current_questsub = new QuestListSub() { mapId = "1", partId = "1", questId = "1", name = "Stage 1-1", stamina = 5 };
+		APEvent_Lobby_Dungeon.current_deck = 1;
+		APEvent_Lobby_Dungeon.StartQuest(null);
+		Assert.True(EngineLoop.RunUntil(() => SystemBase<BattleSystem>.Instance != null
+			&& SystemBase<BattleSystem>.Instance.MainStep == BattleSystem.eMSTEP.INPUT_WAIT, 3000));
+		UICamera.Tap(GameObject.Find("manu_button"));
+		EngineLoop.RunFrames(1);
+		UICamera.Tap(GameObject.Find("btn_retire"));
+		UICamera.Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.True(EngineLoop.RunUntil(() => Frame.state is LLState_Lobby && LLState_Lobby.isProgressFinishAll() && Shown<LLState_Lobby_Home>(), 1200));
+		EngineLoop.RunFrames(30);
+		Thread.Sleep(500);
+		Tap<LLState_Lobby_Other>(Part("footer_button_09"));
+		Tap<LLState_Lobby_OtherSocial>(Obj<Lobby_Other>("btn_social"));
+		Tap<LLState_Lobby_OtherTwitter>(Obj<Lobby_OtherSocial>("btn_twitter"));
+		EngineLoop.RunFrames(10);
+		int tweets = TwitterCaller.Tweets.Count;
+		Tap(Obj<Lobby_OtherTwitter>("btn_twitter"));
+		Tap(DialogController.getInstance().button(DialogController.selector.yes));
+		Assert.Equal(tweets + 1, TwitterCaller.Tweets.Count);
+	}
+
+	[Fact]
 	public void J29_InformationPagesOpenTheirWebPageAndTheProfilePostsANewName()
 	{
 		OpenOther<LLState_Lobby_OtherInquiry>("btn_inquiry");
