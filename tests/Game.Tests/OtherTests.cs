@@ -310,6 +310,18 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
+	public void ANewNameHoldingColonNullIsPostedAndShownAsTyped()
+	{
+		OpenOther<LLState_Lobby_OtherNameModify>("btn_name");
+		UICamera.Tap(Obj<Lobby_OtherNameModify>("user_change_btn"));
+		EngineLoop.TypeText(new string('\b', 10) + "Ken:null\n");
+		Assert.True(EngineLoop.RunUntil(() => DialogController.IsActiveDialog, 600));
+		Assert.Equal("Your name was changed.", Label(DialogController.getInstance(), "message"));
+		EngineLoop.RunFrames(2);
+		Assert.Equal("Ken:null", Label(ParameterUserProfile.instance, "name"));
+	}
+
+	[Fact]
 	public void J29_IdIssuePageShowsTheAccountsTransferIdAndBackReturnsToTheMenu()
 	{
 		OpenOther<LLState_Lobby_OtherIdIssued>("btn_takeover");
