@@ -110,16 +110,16 @@ namespace GameServer
 
 		static Player()
 		{
-			// --- J01 boot / login -------------------------------------------------------------
+			// --- boot / login -------------------------------------------------------------
 			Handlers["CreateAccount"] = CreateAccount;
 			Handlers["LoginCheck"] = LoginCheck;
 			Handlers["ClientLogNotification"] = r => { r.Player.List("client_logs").Add(r["log_data"] ?? string.Empty); return Rows(new JsonData[0]); };
 			Handlers["GetPlaylog"] = Session(r => r.Player.Data["playlog"]);
 			Handlers["SetPlaylog"] = Session(SetPlaylog);
-			// --- J02 tutorial ------------------------------------------------------------------------
+			// --- tutorial ------------------------------------------------------------------------
 			Handlers["ChangeNickName"] = Session(ChangeNickName);
 			Handlers["InitGame"] = Session(InitGame);
-			// --- J03 lobby home: profile, lists the lobby loads ------------------------------------
+			// --- lobby home: profile, lists the lobby loads ------------------------------------
 			Handlers["OwnerProfile"] = Session(OwnerProfile);
 			Handlers["GetBannerList"] = Session(r => r.Player.List("banners"));
 			Handlers["GetUrlList"] = Session(r => r.Player.List("urls"));
@@ -136,7 +136,7 @@ namespace GameServer
 			Handlers["QuestListTrn"] = Session(r => r.Player.List("maps"));
 			Handlers["QuestListSubTrn"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>()
 				.Where(st => (!r.Has("type") || (int)st["type"] == r.Int("type")) && (!r.Has("map_id") || (string)st["mapId"] == r["map_id"]))));
-			// --- J05-J07 quest start and end -------------------------------------------------------
+			// --- quest start and end -------------------------------------------------------
 			Handlers["PublishStartQuest"] = Session(PublishStartQuest);
 			Handlers["UseQuestAp"] = Session(UseQuestAp);
 			Handlers["QuestStart"] = Session(QuestStart);
@@ -145,59 +145,59 @@ namespace GameServer
 			Handlers["PublishQuestContinueId"] = Session(PublishQuestContinueId);
 			Handlers["QuestContinue"] = Session(QuestContinue);
 			Handlers["GetQuestData"] = Session(GetQuestData);
-			// --- J08 coop ----------------------------------------------------------------------------
+			// --- coop ----------------------------------------------------------------------------
 			Handlers["CoopQuestList"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)
 				.Select(st => (string)st["mapId"]).Distinct().Select(id => { var map = new JsonData(); map["index"] = id; map["name"] = "Coop " + id; map["isEnabled"] = true; map["boostType"] = 0; return map; }).ToList()));
 			Handlers["CoopQuestListSub"] = Session(r => Rows(r.Player.List("stages").Cast<JsonData>().Where(st => (int)st["type"] == 3)));
 			Handlers["CoopQuestStart"] = Session(CoopQuestStart);
 			Handlers["CoopCancelMatching"] = Session(CoopCancelMatching);
 			Handlers["CoopMatching"] = Session(CoopMatching);
-			// --- J09 gacha -------------------------------------------------------------------------
+			// --- gacha -------------------------------------------------------------------------
 			Handlers["GetGachaList"] = Session(r => r.Player.List("gachas"));
 			Handlers["GetGachaPrizeList"] = Session(GachaPrizeList);
 			Handlers["GachaMain"] = Session(GachaMain);
-			// --- J10 team edit, J14 sale ------------------------------------------------------------
+			// --- team edit, sale ------------------------------------------------------------
 			Handlers["SetDeckData"] = Session(SetDeckData);
 			Handlers["SetMainDeck"] = Session(SetMainDeck);
 			Handlers["SetInventoryUserData"] = Session(r => SetUserData(r, "monsters", "userInventoryId", r.Int("user_inventory_id")));
 			Handlers["SetEquipUserData"] = Session(r => SetUserData(r, "equips", "userEquipId", r.Int("user_equip_id")));
 			Handlers["SellInventory"] = Session(r => Sell(r, "monsters", "userInventoryId", r.Ints("inventory_ids"), "MstMonster"));
 			Handlers["SellEquip"] = Session(r => Sell(r, "equips", "userEquipId", r.Ints("equip_ids"), "WeaponData"));
-			// --- J11 strengthening ---------------------------------------------------------------------
+			// --- strengthening ---------------------------------------------------------------------
 			Handlers["GetCombineCampaign"] = Session(r => r.Player.List("combine_campaigns"));
 			Handlers["InventoryCombineCards"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
 			Handlers["EquipCombineCards"] = Session(r => Combine(r, "equips", "userEquipId", "WeaponData"));
 			Handlers["CombineInventory"] = Session(r => Combine(r, "monsters", "userInventoryId", "MstMonster"));
-			// --- J12 limit break --------------------------------------------------------------------------
+			// --- limit break --------------------------------------------------------------------------
 			Handlers["CombineInventoryItem"] = Session(r => LimitBreak(r, "monsters", "userInventoryId"));
 			Handlers["CombineEquipItem"] = Session(r => LimitBreak(r, "equips", "userEquipId"));
 			Handlers["InventoryFreeLimitbreak"] = Session(r => LimitBreak(r, "monsters", "userInventoryId", true));
-			// --- J13 arousal ---------------------------------------------------------------------------
+			// --- arousal ---------------------------------------------------------------------------
 			Handlers["InventoryAwakeItem"] = Session(r => AwakeItem(r, "monsters", "userInventoryId"));
 			Handlers["EquipAwakeItem"] = Session(r => AwakeItem(r, "equips", "userEquipId"));
-			// --- J17 friends -----------------------------------------------------------------------
+			// --- friends -----------------------------------------------------------------------
 			Handlers["GetFriendList"] = Session(GetFriendList);
 			Handlers["FindFriend"] = Session(FindFriend);
 			Handlers["RequestFriend"] = Session(RequestFriend);
 			Handlers["ReplyRequestFriend"] = Session(ReplyRequestFriend);
-			// --- J18 friend mock battle --------------------------------------------------------------
+			// --- friend mock battle --------------------------------------------------------------
 			Handlers["StartFriendBattle"] = Session(StartFriendBattle);
 			Handlers["EndFriendBattle"] = Session(EndFriendBattle);
-			// --- J19 present box ---------------------------------------------------------------------
+			// --- present box ---------------------------------------------------------------------
 			Handlers["GetPresentList"] = Session(r => r.Player.List("presents"));
 			Handlers["ReceivePresent"] = Session(ReceivePresent);
-			// --- J20 login bonus ---------------------------------------------------------------------
+			// --- login bonus ---------------------------------------------------------------------
 			Handlers["GetLoginBonus"] = Session(r => LoginBonus(r.Player, "login_bonus"));
 			Handlers["GetEventLoginBonus"] = Session(r => LoginBonus(r.Player, "event_login_bonus"));
-			// --- J21 missions ------------------------------------------------------------------------
+			// --- missions ------------------------------------------------------------------------
 			Handlers["MissionDetail"] = Session(MissionDetail);
-			// --- J22 shop and purchase ---------------------------------------------------------------
+			// --- shop and purchase ---------------------------------------------------------------
 			Handlers["GetShopProductList"] = Session(r => Rows(r.Player.List("shop_products").Cast<JsonData>().Where(x => (string)x["shopId"] == (r["shop_id"] ?? "0"))));
 			Handlers["BuyShopItem"] = Session(BuyShopItem);
 			Handlers["GetPointStatus"] = Session(r => StoneStatus(r.Player));
 			Handlers["GetPointUsedHistoryList"] = Session(r => HistoryPage(r, "point_used_history"));
 			Handlers["GetPointGetHistoryList"] = Session(r => HistoryPage(r, "point_get_history"));
-			// --- J23 PvP district ----------------------------------------------------------------------
+			// --- PvP district ----------------------------------------------------------------------
 			Handlers["GetPvpDistrictList"] = Session(GetPvpDistrictList);
 			Handlers["GetPvpDistrictRivals"] = Session(r => { var row = PvpTimer(r.Player); row["rivalList"] = Rows(r.Player.List("users").Cast<JsonData>().Select(Rival)); return row; });
 			Handlers["QuestCooper"] = Session(QuestCooper);
@@ -210,7 +210,7 @@ namespace GameServer
 			Handlers["PvpBossQuestStart"] = Session(r => PvpQuestStart(r, "23boss"));
 			Handlers["PvpQuestEnd"] = Session(PvpQuestEnd);
 			Handlers["PvpBossQuestEnd"] = Session(PvpQuestEnd);
-			// --- J24 PvP24 survival ----------------------------------------------------------------------
+			// --- PvP24 survival ----------------------------------------------------------------------
 			Handlers["GetPvpSurvivalTop"] = Session(GetPvpSurvivalTop);
 			Handlers["UsePvpSurvivalProgressBp"] = Session(UseBp);
 			Handlers["UsePvpSurvivalBossBp"] = Session(UseBp);
@@ -226,20 +226,20 @@ namespace GameServer
 			Handlers["FixPvpSurvivalBossArrival"] = Session(FixPvpSurvivalBossArrival);
 			Handlers["FixPvpSurvivalProgress"] = Session(FixPvpSurvivalProgress);
 			Handlers["CancelPvpSurvivalBossBattle"] = Session(r => { r.Player.Data["pvp24"]["boss"] = null; return Rows(new JsonData[0]); });
-			// --- J26 settings ------------------------------------------------------------------------
+			// --- settings ------------------------------------------------------------------------
 			Handlers["GameSetting"] = Session(GameSetting);
-			// --- J25 profile, titles, navigator ----------------------------------------------------------
+			// --- profile, titles, navigator ----------------------------------------------------------
 			Handlers["GetNavicharaList"] = Session(NavicharaList);
 			Handlers["ChangeNavichara"] = Session(ChangeNavichara);
 			Handlers["GetPvpHonorList"] = Session(HonorList);
 			Handlers["SetPvpHonorIdList"] = Session(SetHonorIdList);
-			// --- J27 serial code ---------------------------------------------------------------------
+			// --- serial code ---------------------------------------------------------------------
 			Handlers["SerialCode"] = Session(SerialCode);
-			// --- J28 social --------------------------------------------------------------------------
+			// --- social --------------------------------------------------------------------------
 			Handlers["SocialLinkage"] = Session(SocialLinkage);
 		}
 
-		// ===== J01 =====
+		// ===== boot / login =====
 
 		/// <summary>
 		/// Login: no gameuser_id posted (a new install) creates the account; the saved gameuser_id with its
@@ -318,7 +318,7 @@ namespace GameServer
 			return log;
 		}
 
-		// ===== J02 =====
+		// ===== tutorial =====
 
 		/// <summary>
 		/// The player's name: data_status 121001 empty, 121003 longer than 10, 121002 the name the player has already;
@@ -358,7 +358,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J03 =====
+		// ===== lobby home =====
 
 		/// <summary>The owner profile: the stored profile plus what follows from the other state.</summary>
 		static JsonData OwnerProfile(Request r)
@@ -417,7 +417,7 @@ namespace GameServer
 			p.List("point_used_history").Add(used);
 		}
 
-		// ===== J05-J07 =====
+		// ===== quest start and end =====
 
 		/// <summary>The stage of map_id/part_id (quest_id when posted); 160006 illegal_quest when there is none.</summary>
 		static JsonData Stage(Request r)
@@ -725,7 +725,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J08 =====
+		// ===== coop =====
 
 		/// <summary>
 		/// A coop quest with its partners (partner_ids): the stage of map_id/part_id/quest_id (160006 none, 160004 not enough
@@ -775,7 +775,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J09 =====
+		// ===== gacha =====
 
 		static readonly Random random = new Random();
 
@@ -942,7 +942,7 @@ namespace GameServer
 			return true;
 		}
 
-		// ===== J10, J14 =====
+		// ===== team edit, sale =====
 
 		/// <summary>
 		/// The owned monsters with their stats (Stats) and sale price (SellPrice); a card without skill ids gets its
@@ -1103,7 +1103,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J11 =====
+		// ===== strengthening =====
 
 		/// <summary>The base's level reached with the master's rarity and race ("total_exp" + rare, + 30 for humans and hybrids), up to its limit break's max_level.</summary>
 		static int LevelOf(JsonData mst, bool monster, int exp, int limitbreak)
@@ -1195,7 +1195,7 @@ namespace GameServer
 			keep.ForEach(x => list.Add(x));
 		}
 
-		// ===== J12 =====
+		// ===== limit break =====
 
 		/// <summary>
 		/// Limit break (CombineInventoryItem, CombineEquipItem): the base's LimitBreak row ("mstId_count") names the
@@ -1246,7 +1246,7 @@ namespace GameServer
 			return result;
 		}
 
-		// ===== J13 =====
+		// ===== arousal =====
 
 		/// <summary>
 		/// Arousal (InventoryAwakeItem, EquipAwakeItem): uses use_count of the held awake item item_id on base_id, whose awake
@@ -1272,7 +1272,7 @@ namespace GameServer
 			return result;
 		}
 
-		// ===== J17 =====
+		// ===== friends =====
 
 		static bool Contains(JsonData list, string id)
 		{
@@ -1382,7 +1382,7 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		// ===== J18 =====
+		// ===== friend mock battle =====
 
 		/// <summary>Honor ids as the battle's display shows them: three, 0 for none.</summary>
 		static JsonData Honors(JsonData list)
@@ -1467,7 +1467,7 @@ namespace GameServer
 			return status;
 		}
 
-		// ===== J19 =====
+		// ===== present box =====
 
 		/// <summary>
 		/// Receives the present present_id: its contents go into the player's cards, items or balance (Grant) and it
@@ -1492,7 +1492,7 @@ namespace GameServer
 			return r.Player.Data["presents"];
 		}
 
-		// ===== J20 =====
+		// ===== login bonus =====
 
 		/// <summary>
 		/// The login bonus sheet (state key): the first call of a day stamps the next day of the sheet (after the last it
@@ -1536,7 +1536,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J21 =====
+		// ===== missions =====
 
 		/// <summary>
 		/// The missions with their progress, counted from the player's state: a mission's "count" names what it
@@ -1566,7 +1566,7 @@ namespace GameServer
 			}));
 		}
 
-		// ===== J22 =====
+		// ===== shop and purchase =====
 
 		/// <summary>The most of one item a player may hold.</summary>
 		const int MAX_ITEM = 99;
@@ -1629,7 +1629,7 @@ namespace GameServer
 			return Rows(r.Player.List(key).Cast<JsonData>().Reverse().Skip(r.Int("offset")).Take(r.Int("limit", 100)));
 		}
 
-		// ===== J23 =====
+		// ===== PvP district =====
 
 		/// <summary>Now in Japan time, the server's time.</summary>
 		static DateTime Jst { get { return DateTime.UtcNow.AddHours(9); } }
@@ -1885,7 +1885,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J24 =====
+		// ===== PvP24 survival =====
 
 		/// <summary>The player's rank this month: 1 + the players with more points; 0 (out of the ranking) without points.</summary>
 		static int SurvivalRank(Player p, string list, int point)
@@ -2124,7 +2124,7 @@ namespace GameServer
 			return row;
 		}
 
-		// ===== J25 =====
+		// ===== profile, titles, navigator =====
 
 		/// <summary>The navigator characters the player has: one row with the list.</summary>
 		static JsonData NavicharaList(Request r)
@@ -2182,7 +2182,7 @@ namespace GameServer
 			return Rows(new[] { row });
 		}
 
-		// ===== J26 =====
+		// ===== settings =====
 
 		/// <summary>Push notification choices "info*lp*event", each 1 or 0: kept as the player's; no rows.</summary>
 		static JsonData GameSetting(Request r)
@@ -2195,7 +2195,7 @@ namespace GameServer
 			return Rows(new JsonData[0]);
 		}
 
-		// ===== J27 =====
+		// ===== serial code =====
 
 		/// <summary>
 		/// A serial code (cp_id, code) of the state's serial_codes. Data statuses: 100006 a code that is no code (not 1-16
@@ -2257,7 +2257,7 @@ namespace GameServer
 			presents.Add(present);
 		}
 
-		// ===== J28 =====
+		// ===== social =====
 
 		/// <summary>
 		/// A social link (social_type, create_date in Unix seconds): the first of each type puts the state's
