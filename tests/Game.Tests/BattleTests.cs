@@ -4,11 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J06 (battle) from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
+/// The battle from a quest start: the battle comes up with the deck and the stage's enemy, and a flick of the player
 /// plays a turn (player, then enemy) with the direct attack's damage rule; a pierce dash that grazes an enemy hits it once
 /// and ends; an assist into a teammate against a wall ends; an enemy's turn whose cast starts in its target is played; a
 /// buff applied and cleared; a ready skill used from its icon; the battle menu (pause, retire); a lost battle's continue
-/// dialog (continued for the stones; too few: the purchase, unpaid, then no ends the quest); J07, the quest won by flicks
+/// dialog (continued for the stones; too few: the purchase, unpaid, then no ends the quest); the quest won by flicks
 /// at the enemy, its end on the server and its result screen.
 /// </summary>
 public class BattleTests : GameTest
@@ -26,7 +26,7 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void J06_BattleComesUpWithTheDeckAndTheEnemyAndWaitsForThePlayer()
+	public void BattleComesUpWithTheDeckAndTheEnemyAndWaitsForThePlayer()
 	{
 		BattleSystem battle = StartBattle();
 
@@ -208,7 +208,7 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void J07_FlicksAtTheEnemyWinTheQuestAndTheResultShowsItsRewards()
+	public void FlicksAtTheEnemyWinTheQuestAndTheResultShowsItsRewards()
 	{
 		BattleSystem battle = StartBattle();
 
@@ -247,7 +247,7 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void J06_ABattleCutOffResumesAtTheNextStartAndGoesOnToItsResultOnce()
+	public void ABattleCutOffResumesAtTheNextStartAndGoesOnToItsResultOnce()
 	{
 		BattleSystem battle = StartBattle();
 		Flick(battle, battle.EmList[0].transform.position);

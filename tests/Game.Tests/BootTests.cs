@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J01 from the start (first scene, preload, title, tap, account, login, lobby), the state
+/// The boot from the start (first scene, preload, title, tap, account, login, lobby), the state
 /// switching rules of the background frame and of the lobby's nested screens, and the recovery
 /// dialog of a failed login.
 /// </summary>
@@ -84,7 +84,7 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
-	public void J01_MaintenanceShowsItsNoticeAndLeadsToTheTitle_AfterItARetryLogsIn()
+	public void MaintenanceShowsItsNoticeAndLeadsToTheTitle_AfterItARetryLogsIn()
 	{
 		GameServer.Server.Maintenance = true;
 		Program.BuildScene(GameServer.Server.Start(0));

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The data layer: save data across a restart (J31), the loader rules (data status, `:null`,
+/// The data layer: save data across a restart, the loader rules (data status, `:null`,
 /// rows without index) and the server stand-in's status codes through the game's loaders.
 /// </summary>
 public class DataTests : GameTest
@@ -32,7 +32,7 @@ public class DataTests : GameTest
 	}
 
 	[Fact]
-	public void J31_SavedDataIsBackAfterRestart_BrokenSaveIsReportedAndSkipped()
+	public void SavedDataIsBackAfterRestart_BrokenSaveIsReportedAndSkipped()
 	{
 		StartScene(api);
 		Account.SaveAccount(new LoginCheckparams() { gameuser_id = "100000123", password = "pw", app_id = "app-1" });

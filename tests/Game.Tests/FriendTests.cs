@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J17 (friends) and J18 (friend mock battle) from the program's start on the server stand-in: the friend screen's
+/// The friends and the friend mock battle from the program's start on the server stand-in: the friend screen's
 /// n/max, the list and its sort, search and request, the requests received and their answers, the invite code; the
 /// request and reply statuses; the mock battle: its start (the rival as its detail shows), won by flicks, its end call,
 /// its retire.
@@ -48,7 +48,7 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
-	public void J17_ListSortSearchRequestAcceptAndInvite()
+	public void ListSortSearchRequestAcceptAndInvite()
 	{
 		EnterFriends();
 		Assert.Equal("2/20", Text<Lobby_Friend>("friend_list_number"));
@@ -197,7 +197,7 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
-	public void J18_MockBattleStartsFromAFriendsDetailIsWonByFlicksAndEnds()
+	public void MockBattleStartsFromAFriendsDetailIsWonByFlicksAndEnds()
 	{
 		EnterFriends();
 		Tap(Find<Lobby_Friend>("btn_list"), () => Shown<LLState_Lobby_FriendList>() && Rows<Lobby_FriendList>().Length == 2);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J09 (gacha) from the program's start on the server stand-in: the footer's gacha screen lists the stand-in's gachas,
+/// The gacha from the program's start on the server stand-in: the footer's gacha screen lists the stand-in's gachas,
 /// a draw asks first, takes the price and shows the card it added to the box, one more draws again, the profile follows
 /// the balance, the detail lists the prizes; and the draw's rules: the warning statuses of GachaMain, a gacha id of 0,
 /// the stone shop when the stones fall short (billing answers unpaid).
@@ -58,7 +58,7 @@ public class GachaTests : GameTest
 	}
 
 	[Fact]
-	public void J09_DrawFromTheFooterAddsTheCardTakesTheStonesAndDrawsOneMore()
+	public void DrawFromTheFooterAddsTheCardTakesTheStonesAndDrawsOneMore()
 	{
 		EnterGacha();
 		Assert.Equal("Premium Gacha", Label(MenuPart("tub_premium_01").transform, "Label"));

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J03 (lobby shell and home) from the program's start on the server stand-in: profile header,
+/// The lobby shell and home from the program's start on the server stand-in: profile header,
 /// friend-request badge, banners, team card, footer screen switch; and the footer's rules (busy
 /// overlay, 0.5 s debounce), the stamina recovery confirm and its crystal shortage, the landing banner's page,
 /// the login notice, the banner arrow and the leader card's detail.
@@ -13,7 +13,7 @@ using Xunit;
 public class LobbyTests : GameTest
 {
 	[Fact]
-	public void J03_LobbyShowsProfileBadgeBannersTeamAndFooterSwitchesScreens()
+	public void LobbyShowsProfileBadgeBannersTeamAndFooterSwitchesScreens()
 	{
 		EnterLobby();
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The monster menu's jobs from the program's start on the server stand-in: J10 team edit, J11 strengthening,
-/// J12 limit break, J13 arousal, J14 sale, J15 library, J16 card box and card detail; and their rules (team and
+/// The monster menu from the program's start on the server stand-in: team edit, strengthening,
+/// limit break, arousal, sale, library, card box and card detail; and their rules (team and
 /// equipment cost, sort and filter, money and materials, the cards a sale excludes).
 /// </summary>
 public class MonsterTests : GameTest
@@ -64,7 +64,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J14_SaleShowsTheTotalSellsTheChosenCardAndAddsTheMoney()
+	public void SaleShowsTheTotalSellsTheChosenCardAndAddsTheMoney()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterSale>("sale");
@@ -190,7 +190,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J10_TeamEditShowsTheDeckPutsACardInASlotAndSavesItAndTheMainDeck()
+	public void TeamEditShowsTheDeckPutsACardInASlotAndSavesItAndTheMainDeck()
 	{
 		EnterLobbyWithCards();
 		Lobby_MonsterHensei screen = OpenHensei();
@@ -260,7 +260,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J11_StrengtheningTakesTheMaterialAndMoneyAndShowsTheNewLevelAndAbility()
+	public void StrengtheningTakesTheMaterialAndMoneyAndShowsTheNewLevelAndAbility()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
@@ -364,7 +364,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J11_TheItemTabsDecisionHandsTheChosenItemToTheExecution()
+	public void TheItemTabsDecisionHandsTheChosenItemToTheExecution()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterKyouka>("strengthen");
@@ -412,7 +412,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J13_ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
+	public void ArousalUsesTheAwakeItemsAndRaisesTheAwakeLevel()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterArousal>("item");
@@ -494,7 +494,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J16_CardBoxListsTheCardsByTabShowsTheDetailAndKeepsTheFavourite()
+	public void CardBoxListsTheCardsByTabShowsTheDetailAndKeepsTheFavourite()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterCardBox>("possession");
@@ -558,7 +558,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J15_LibraryShowsCollectedOfTotalAndSortsAndFilters()
+	public void LibraryShowsCollectedOfTotalAndSortsAndFilters()
 	{
 		EnterLobbyWithCards();
 		OpenMenu<LLState_Lobby_MonsterZukan>("zukan");
@@ -645,7 +645,7 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void J12_LimitBreakOfAMonsterAndAnEquipmentTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
+	public void LimitBreakOfAMonsterAndAnEquipmentTakesTheMaterialsAndMoneyShowsTheNewCapAndAShortageIsRefused()
 	{
 		// Ayame (5), Toma (3) and the Iron Blade (1) stand at their first cap (50, 30, 40); the player holds two awake stones.
 		EnterLobbyWithCards(p => {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The other menu (J25-J29) from the program's start on the server stand-in: profile and titles, settings kept
+/// The other menu from the program's start on the server stand-in: profile and titles, settings kept
 /// after a restart, serial codes and their statuses, social and Twitter, the information pages.
 /// </summary>
 public class OtherTests : GameTest
@@ -26,7 +26,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J25_ProfileShowsThePlayerAndChangesTitleAndNavigator()
+	public void ProfileShowsThePlayerAndChangesTitleAndNavigator()
 	{
 		OpenOther<LLState_Lobby_OtherProfile>("btn_profile");
 		var profile = LocationEntityBase<Lobby_OtherProfile>.getInstance();
@@ -66,7 +66,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J26_SettingsSaveEachChoicePostPushChoicesOnlyWhenChangedAndStayAfterRestart()
+	public void SettingsSaveEachChoicePostPushChoicesOnlyWhenChangedAndStayAfterRestart()
 	{
 		OpenOther<LLState_Lobby_OtherSettings>("btn_settings");
 		Assert.True(Toggle("btn_lp_on"));
@@ -107,7 +107,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J27_SerialCodeOfACampaignIsPostedAndItsRewardGoesToThePresentBox()
+	public void SerialCodeOfACampaignIsPostedAndItsRewardGoesToThePresentBox()
 	{
 		OpenSerialInput();
 		Assert.Equal("Serial campaign", Label(LocationEntityBase<Lobby_OtherSerialInput>.getInstance(), "title_Label"));
@@ -150,7 +150,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J28_ReviewLinkRewardsOnceToThePresentBoxAndTwitterSignsInThenTweetsTheTypedText()
+	public void ReviewLinkRewardsOnceToThePresentBoxAndTwitterSignsInThenTweetsTheTypedText()
 	{
 		OpenOther<LLState_Lobby_OtherSocial>("btn_social");
 		int presents = GameServer.Server.State.List("presents").Count;
@@ -263,7 +263,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J29_InformationPagesOpenTheirWebPageAndTheProfilePostsANewName()
+	public void InformationPagesOpenTheirWebPageAndTheProfilePostsANewName()
 	{
 		OpenOther<LLState_Lobby_OtherInquiry>("btn_inquiry");
 		string pages = GameServer.Server.BaseUrl + "webview/assets/webview/";
@@ -322,7 +322,7 @@ public class OtherTests : GameTest
 	}
 
 	[Fact]
-	public void J29_IdIssuePageShowsTheAccountsTransferIdAndBackReturnsToTheMenu()
+	public void IdIssuePageShowsTheAccountsTransferIdAndBackReturnsToTheMenu()
 	{
 		OpenOther<LLState_Lobby_OtherIdIssued>("btn_takeover");
 		Assert.Equal("Data transfer", Label(LocationEntityBase<Lobby>.getInstance(), "text"));

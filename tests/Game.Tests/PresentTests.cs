@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19 present box, J20 login bonus and J21 missions from the program's start on the server
+/// The present box, the login bonus and the missions from the program's start on the server
 /// stand-in; the present box's kind filter, a tap with no data ignored and the refused receives.
 /// </summary>
 public class PresentTests : GameTest
@@ -24,7 +24,7 @@ public class PresentTests : GameTest
 	}
 
 	[Fact]
-	public void J19_PresentBoxListsPresentsAndReceivingOneMovesItIntoTheBalance()
+	public void PresentBoxListsPresentsAndReceivingOneMovesItIntoTheBalance()
 	{
 		PresentBox box = OpenBox();
 		PresentListItem row = box.GetComponentsInChildren<PresentListItem>().First(c => c.name == "present_1");
@@ -78,7 +78,7 @@ public class PresentTests : GameTest
 	}
 
 	[Fact]
-	public void J20_AfterLoginTheBonusSheetStampsTodayThenTheLongLoginAndEventBonusShow()
+	public void AfterLoginTheBonusSheetStampsTodayThenTheLongLoginAndEventBonusShow()
 	{
 		StartWithBonusSheets();
 		Assert.Contains("Training Pill", GameServer.Server.State.Data["login_bonus"].ToJson());
@@ -117,7 +117,7 @@ public class PresentTests : GameTest
 	}
 
 	[Fact]
-	public void J21_HomeMissionsListTheMissionsWithTheirProgress()
+	public void HomeMissionsListTheMissionsWithTheirProgress()
 	{
 		StartWithBonusSheets();
 		EnterLobby();

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J23 (PvP district) and J24 (PvP24 survival) from the program's start on the server stand-in: the footer's
+/// The PvP district and the PvP24 survival from the program's start on the server stand-in: the footer's
 /// screens with the stand-in's data, a battle chosen on them (BP spent, the battle state entered), won by flicks at the
 /// rival, and its end call (the points it adds); the BP rule (short: recovery with stones, without stones the shop), a lost
 /// survival battle's end, and the boss gauge the survival menu computes.
@@ -78,7 +78,7 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J23_DistrictMapShowsProgressABattleSpendsBpAndMovesTheDistrictOnAndItsBeatenBossShowsTheSuppression()
+	public void DistrictMapShowsProgressABattleSpendsBpAndMovesTheDistrictOnAndItsBeatenBossShowsTheSuppression()
 	{
 		EnterLobby();
 		Thread.Sleep(500);
@@ -194,7 +194,7 @@ public class PvpTests : GameTest
 	}
 
 	[Fact]
-	public void J24_SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndWonBattlesAddPointsFightAgainAndBringTheBoss()
+	public void SurvivalMenuShowsPointsRankDeadlineGaugeRecordAndPrizesAndWonBattlesAddPointsFightAgainAndBringTheBoss()
 	{
 		GameServer.Server.Start();
 		State("pvp24")["gauge_step"] = 30.0;

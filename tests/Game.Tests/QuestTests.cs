@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J04/J05 (quest screen, quest start) from the program's start on the server stand-in: the quest footer shows the quest
+/// The quest screen and the quest start from the program's start on the server stand-in: the quest footer shows the quest
 /// screen with the quest states of the stand-in; the team select pages the decks and starts the chosen stage with the
 /// deck shown (start id, stamina, quest start) and enters the battle state with the deck, the helper and the stage's
 /// enemies; a refused start goes back.
@@ -48,7 +48,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J04_QuestFooterListsTheAreasAndAnAreasStagesWithTheirCostUpToTheTeamSelect()
+	public void QuestFooterListsTheAreasAndAnAreasStagesWithTheirCostUpToTheTeamSelect()
 	{
 		// Veteran last played five hours ago.
 		GameServer.Server.Start();
@@ -86,7 +86,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J05_TheTeamSelectShowsTheDeckAndTheHelperAndItsStartEntersTheBattleWhereTheHelperFights()
+	public void TheTeamSelectShowsTheDeckAndTheHelperAndItsStartEntersTheBattleWhereTheHelperFights()
 	{
 		// The second stage of the area (1-2) with the second helper (Veteran, a Lv.50 Kiri leading): the main deck's cards,
 		// that helper's leader, the deck pages.
@@ -200,7 +200,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J08_CoopMatchingJoinsTheRoomWithItsPartnerLeavingCancelsItAndCheckStartEntersTheBattle()
+	public void CoopMatchingJoinsTheRoomWithItsPartnerLeavingCancelsItAndCheckStartEntersTheBattle()
 	{
 		// A home banner leads to the coop screen: its matching top loads the coop quests, its button lists them.
 		EnterLobby();
@@ -263,7 +263,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J08_ARetireFromTheCoopContinueOfferEndsInTheLobby()
+	public void ARetireFromTheCoopContinueOfferEndsInTheLobby()
 	{
 		LoseTheCoopBattle();
 		UICamera.Tap(GameObject.Find("btn_no"));
@@ -273,7 +273,7 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
-	public void J08_ACoopContinueWithTooFewStonesEndsTheQuestInTheLobby()
+	public void ACoopContinueWithTooFewStonesEndsTheQuestInTheLobby()
 	{
 		LoseTheCoopBattle();
 		GameServer.Server.State.Profile["freePoint"] = 2;

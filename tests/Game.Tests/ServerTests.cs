@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The server's answers that the login handles (J01): an expired session, through the game's own loaders and recover
+/// The server's answers that the login handles: an expired session, through the game's own loaders and recover
 /// actions (maintenance: BootTests).
 /// </summary>
 public class ServerTests : GameTest
@@ -16,7 +16,7 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void J01_NewInstallGetsAnAccount_ASecondLoginReplacesTheSession_TheOldSessionIsRefused()
+	public void NewInstallGetsAnAccount_ASecondLoginReplacesTheSession_TheOldSessionIsRefused()
 	{
 		Load<LoadJsons_CreateAccount>(scene);
 		Assert.True(Account.isAccount);

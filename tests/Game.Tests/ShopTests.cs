@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J22 (shop and purchase) from the program's start on the server stand-in: the shop footer lists the products and
+/// The shop and the purchase from the program's start on the server stand-in: the shop footer lists the products and
 /// buys one with crystals; the purchase screen lists the paid products, its history and legal pages; the store
 /// stand-in never completes a payment; the buy refusals and the age/monthly cap rule.
 /// </summary>
@@ -41,7 +41,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J22_ShopListsProductsAndBuysWithCrystals()
+	public void ShopListsProductsAndBuysWithCrystals()
 	{
 		OpenShop();
 		Assert.Equal("Stamina Drink", Label(Item(0).transform, "Label_name"));
@@ -127,7 +127,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J22_PurchaseListsPaidProductsNeverCompletesAPaymentAndOpensHistoryAndLegalPages()
+	public void PurchaseListsPaidProductsNeverCompletesAPaymentAndOpensHistoryAndLegalPages()
 	{
 		OpenPurchase(20000);
 		Assert.Equal("360 crystals", Label(Products.transform.Find("grid/product_2"), "Label_name"));

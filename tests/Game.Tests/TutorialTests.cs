@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J02 the tutorial of a new account from the program's start (name entry, character, InitGame,
+/// The tutorial of a new account from the program's start (name entry, character, InitGame,
 /// the opening story, the tutorial battle won by a flick, the story after it, the guided lobby), the name's
 /// refusal, the lobby screens' own tutorials (the team edit's on the first visit), and the step kept across a restart.
 /// </summary>
@@ -64,7 +64,7 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void J02_NewAccountEntersItsNameWinsTheTutorialBattleAndIsGuidedThroughTheLobby_AnEmptyNameIsRefused()
+	public void NewAccountEntersItsNameWinsTheTutorialBattleAndIsGuidedThroughTheLobby_AnEmptyNameIsRefused()
 	{
 		Boot();
 		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200), "a new account starts the tutorial");
@@ -241,7 +241,7 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void J30_TheOpeningStoryShowsItsLinesInOrderKeepsThemInTheLogAndGoesOnToTheBattle()
+	public void TheOpeningStoryShowsItsLinesInOrderKeepsThemInTheLogAndGoesOnToTheBattle()
 	{
 		Boot();
 		Assert.True(EngineLoop.RunUntil(NameEntryShown, 1200));
@@ -304,7 +304,7 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void J32_TheBattlesDebugSwitchesOpenWhenTheDataSetsThemAndSetTheBattlesFlags()
+	public void TheBattlesDebugSwitchesOpenWhenTheDataSetsThemAndSetTheBattlesFlags()
 	{
 		EnterLobby();
 		MstDefinesGetter.GetCommon().debug_dip_enable = true;
