@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the helpers of the helper select (location Lobby_DungeonCoop): one copy of the row template per helper of
-/// the QuestCooper list, named item_0000, item_0001… as the first commit's lists name their rows (so each can be
+/// the QuestCooper list, named item_0000, item_0001… as the game's other lists name their rows (so each can be
 /// pressed), its APEvent_Lobby_DungeonCoop holding the helper. The row's parts are handed to it
 /// (SetTarget_QuestCoop, with their telegrams) and its tap takes the helper and goes on to the team select.
 /// </summary>
