@@ -106,7 +106,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void AnAssistIntoATeammateAgainstAWallEndsAndTheQuestGoesOnToItsResult()
 	{
-		// Stage 1-1 (issue 58): on the eighth flick the second player, dashing after an assist, reaches the south wall
+		// Stage 1-1: on the eighth flick the second player, dashing after an assist, reaches the south wall
 		// beside the third, which is taken for its hit at the wall point on four frames, an assist each; then it meets the
 		// wall and turns, and the tenth flick downs the enemy.
 		FlickToTheResult("stage01/spot", "-133 0", "-32 167", "147 -134", "-92 40", "130 16", "49 -208", "100 98", "-144 -56", "-118 -147", "-88 -114");
@@ -115,7 +115,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void AnEnemyTurnWhoseCastStartsInItsTargetIsPlayedAndTheQuestGoesOnToItsResult()
 	{
-		// Stage 2-1 with the fourteen flicks of a run that stopped (issue 62): the enemy's aim casts from within reach of a
+		// Stage 2-1 with the fourteen flicks of a run that stopped: the enemy's aim casts from within reach of a
 		// wall and its target, and a cast that left out what it starts in came back empty and threw.
 		FlickToTheResult("stage02/spot", "235 0", "-45 199", "152 177", "-189 54", "0 200", "0 200", "200 0", "80 -104", "-119 -166", "0 200", "-200 0", "-69 -114", "-178 155", "-89 -142");
 		Assert.Empty(EngineLoop.Exceptions);

@@ -76,7 +76,7 @@ public class QuestTests : GameTest
 		UICamera.Tap(stages[0]);
 		Assert.True(EngineLoop.RunUntil(() => Shown<LLState_Lobby_DungeonCoop>(), 600));
 		Assert.Equal("2", APEvent_Lobby_Dungeon.current_questsub.mapId);
-		// The helpers, friends first, each row named as the first commit's lists name theirs, with when it last played.
+		// The helpers, friends first, each row named as the game's other lists name theirs, with when it last played.
 		GameObject[] helpers = new[] { "item_0000", "item_0001", "item_0002", "item_0003" }.Select(n => Parts<Lobby_DungeonCoop>(n).Single()).ToArray();
 		Assert.Equal(new[] { "Mentor", "Veteran", "Rival", "Rookie" }, helpers.Select(h => Label(h.transform, "friend_name")).ToArray());
 		Assert.Equal("5 hours ago", Label(helpers[1].transform, "time"));
