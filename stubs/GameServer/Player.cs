@@ -1,5 +1,5 @@
 // The game server's stand-in: not the game's server, a plain stand-in that lets the client run.
-// One player's state (seeded from player.json) and the API handlers, grouped by job.
+// One player's state (seeded from player.json) and the API handlers, grouped by the screens that call them.
 using System;
 using System.Collections.Generic;
 using System.IO;
