@@ -52,65 +52,65 @@ public class GachaTopItem : UIControllBase
 		UIButton monoBehaviour = base.findMonoBehaviour<UIButton>(base.gameObject, "btn_details_confirmation", false);
 		if (monoBehaviour)
 		{
-			this.btn_detail = ((Component)monoBehaviour).gameObject;
+			this.btn_detail = monoBehaviour.gameObject;
 			this._btn_detailMsg = base.AddEventTrigger(this.btn_detail, this, "OnButtonDetail", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha");
 		if (monoBehaviour)
 		{
-			this.rareGacha.btn_once = ((Component)monoBehaviour).gameObject;
-			this.rareGacha.Label_btn_once_cost = ((Component)((Component)monoBehaviour).transform.FindChild("Label")).GetComponent<UILabel>();
+			this.rareGacha.btn_once = monoBehaviour.gameObject;
+			this.rareGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("Label").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.rareGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_premium_01");
 		if (monoBehaviour)
 		{
-			this.rareMultiGacha.btn_once = ((Component)monoBehaviour).gameObject;
-			Transform transform2 = base.findTransform(((Component)monoBehaviour).gameObject, "point_01");
+			this.rareMultiGacha.btn_once = monoBehaviour.gameObject;
+			Transform transform2 = base.findTransform(monoBehaviour.gameObject, "point_01");
 			if (transform2 != null)
 			{
-				this.rareMultiGacha.Label_btn_once_cost = ((Component)transform2).GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_once_cost = transform2.GetComponent<UILabel>();
 			}
 			base.AddEventTrigger(this.rareMultiGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_premium_02");
 		if (monoBehaviour)
 		{
-			this.rareMultiGacha.btn_more_times = ((Component)monoBehaviour).gameObject;
-			Transform transform2 = base.findTransform(((Component)monoBehaviour).gameObject, "Label");
+			this.rareMultiGacha.btn_more_times = monoBehaviour.gameObject;
+			Transform transform2 = base.findTransform(monoBehaviour.gameObject, "Label");
 			if (transform2 != null)
 			{
-				this.rareMultiGacha.Label_btn_more_times = ((Component)transform2).GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_more_times = transform2.GetComponent<UILabel>();
 			}
-			Transform transform3 = base.findTransform(((Component)monoBehaviour).gameObject, "point_02");
+			Transform transform3 = base.findTransform(monoBehaviour.gameObject, "point_02");
 			if (transform3 != null)
 			{
-				this.rareMultiGacha.Label_btn_more_times_cost = ((Component)transform3).GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_more_times_cost = transform3.GetComponent<UILabel>();
 			}
 			base.AddEventTrigger(this.rareMultiGacha.btn_more_times, this, "OnButtonMoreTimes", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point");
 		if (monoBehaviour)
 		{
-			this.normalGacha.btn_once = ((Component)monoBehaviour).gameObject;
-			this.normalGacha.Label_btn_once = ((Component)((Component)monoBehaviour).transform.FindChild("gasha_label_01")).GetComponent<UILabel>();
-			this.normalGacha.Label_btn_once_cost = ((Component)((Component)monoBehaviour).transform.FindChild("point_01")).GetComponent<UILabel>();
+			this.normalGacha.btn_once = monoBehaviour.gameObject;
+			this.normalGacha.Label_btn_once = monoBehaviour.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
+			this.normalGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("point_01").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.normalGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point_01");
 		if (monoBehaviour)
 		{
-			this.normalMultiGacha.btn_once = ((Component)monoBehaviour).gameObject;
-			this.normalMultiGacha.Label_btn_once = ((Component)((Component)monoBehaviour).transform.FindChild("gasha_label_01")).GetComponent<UILabel>();
-			this.normalMultiGacha.Label_btn_once_cost = ((Component)((Component)monoBehaviour).transform.FindChild("point_01")).GetComponent<UILabel>();
+			this.normalMultiGacha.btn_once = monoBehaviour.gameObject;
+			this.normalMultiGacha.Label_btn_once = monoBehaviour.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
+			this.normalMultiGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("point_01").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.normalMultiGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
 		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point_02");
 		if (monoBehaviour)
 		{
-			this.normalMultiGacha.btn_more_times = ((Component)monoBehaviour).gameObject;
-			this.normalMultiGacha.Label_btn_more_times = ((Component)((Component)monoBehaviour).transform.FindChild("gasha_label_02")).GetComponent<UILabel>();
-			this.normalMultiGacha.Label_btn_more_times_cost = ((Component)((Component)monoBehaviour).transform.FindChild("point_02")).GetComponent<UILabel>();
+			this.normalMultiGacha.btn_more_times = monoBehaviour.gameObject;
+			this.normalMultiGacha.Label_btn_more_times = monoBehaviour.transform.FindChild("gasha_label_02").GetComponent<UILabel>();
+			this.normalMultiGacha.Label_btn_more_times_cost = monoBehaviour.transform.FindChild("point_02").GetComponent<UILabel>();
 			this._btn_moreMsg = base.AddEventTrigger(this.normalMultiGacha.btn_more_times, this, "OnButtonMoreTimes", "onClick");
 		}
 		this.btn_end = base.findTransform("btn_end");
