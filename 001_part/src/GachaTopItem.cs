@@ -44,73 +44,73 @@ public class GachaTopItem : UIControllBase
 	protected override void awakeControll()
 	{
 		this.start_dash = base.findObject<Transform>("start_dash");
-		Transform transform = base.findObject<Transform>("start_dash/Label");
-		if (transform != null)
+		Transform startDashLabel = base.findObject<Transform>("start_dash/Label");
+		if (startDashLabel != null)
 		{
-			this.start_dash_Label = transform.gameObject.GetComponent<UILabel>();
+			this.start_dash_Label = startDashLabel.gameObject.GetComponent<UILabel>();
 		}
-		UIButton monoBehaviour = base.findMonoBehaviour<UIButton>(base.gameObject, "btn_details_confirmation", false);
-		if (monoBehaviour)
+		UIButton button = base.findMonoBehaviour<UIButton>(base.gameObject, "btn_details_confirmation", false);
+		if (button)
 		{
-			this.btn_detail = monoBehaviour.gameObject;
+			this.btn_detail = button.gameObject;
 			this._btn_detailMsg = base.AddEventTrigger(this.btn_detail, this, "OnButtonDetail", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha");
+		if (button)
 		{
-			this.rareGacha.btn_once = monoBehaviour.gameObject;
-			this.rareGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("Label").GetComponent<UILabel>();
+			this.rareGacha.btn_once = button.gameObject;
+			this.rareGacha.Label_btn_once_cost = button.transform.FindChild("Label").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.rareGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_premium_01");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha_premium_01");
+		if (button)
 		{
-			this.rareMultiGacha.btn_once = monoBehaviour.gameObject;
-			Transform transform2 = base.findTransform(monoBehaviour.gameObject, "point_01");
-			if (transform2 != null)
+			this.rareMultiGacha.btn_once = button.gameObject;
+			Transform onceCost = base.findTransform(button.gameObject, "point_01");
+			if (onceCost != null)
 			{
-				this.rareMultiGacha.Label_btn_once_cost = transform2.GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_once_cost = onceCost.GetComponent<UILabel>();
 			}
 			base.AddEventTrigger(this.rareMultiGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_premium_02");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha_premium_02");
+		if (button)
 		{
-			this.rareMultiGacha.btn_more_times = monoBehaviour.gameObject;
-			Transform transform2 = base.findTransform(monoBehaviour.gameObject, "Label");
-			if (transform2 != null)
+			this.rareMultiGacha.btn_more_times = button.gameObject;
+			Transform moreTimesLabel = base.findTransform(button.gameObject, "Label");
+			if (moreTimesLabel != null)
 			{
-				this.rareMultiGacha.Label_btn_more_times = transform2.GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_more_times = moreTimesLabel.GetComponent<UILabel>();
 			}
-			Transform transform3 = base.findTransform(monoBehaviour.gameObject, "point_02");
-			if (transform3 != null)
+			Transform moreTimesCost = base.findTransform(button.gameObject, "point_02");
+			if (moreTimesCost != null)
 			{
-				this.rareMultiGacha.Label_btn_more_times_cost = transform3.GetComponent<UILabel>();
+				this.rareMultiGacha.Label_btn_more_times_cost = moreTimesCost.GetComponent<UILabel>();
 			}
 			base.AddEventTrigger(this.rareMultiGacha.btn_more_times, this, "OnButtonMoreTimes", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha_point");
+		if (button)
 		{
-			this.normalGacha.btn_once = monoBehaviour.gameObject;
-			this.normalGacha.Label_btn_once = monoBehaviour.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
-			this.normalGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("point_01").GetComponent<UILabel>();
+			this.normalGacha.btn_once = button.gameObject;
+			this.normalGacha.Label_btn_once = button.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
+			this.normalGacha.Label_btn_once_cost = button.transform.FindChild("point_01").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.normalGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point_01");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha_point_01");
+		if (button)
 		{
-			this.normalMultiGacha.btn_once = monoBehaviour.gameObject;
-			this.normalMultiGacha.Label_btn_once = monoBehaviour.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
-			this.normalMultiGacha.Label_btn_once_cost = monoBehaviour.transform.FindChild("point_01").GetComponent<UILabel>();
+			this.normalMultiGacha.btn_once = button.gameObject;
+			this.normalMultiGacha.Label_btn_once = button.transform.FindChild("gasha_label_01").GetComponent<UILabel>();
+			this.normalMultiGacha.Label_btn_once_cost = button.transform.FindChild("point_01").GetComponent<UILabel>();
 			this._btn_onceMsg = base.AddEventTrigger(this.normalMultiGacha.btn_once, this, "OnButtonOnce", "onClick");
 		}
-		monoBehaviour = base.getWidgetContainer<UIButton>("btn_gasha_point_02");
-		if (monoBehaviour)
+		button = base.getWidgetContainer<UIButton>("btn_gasha_point_02");
+		if (button)
 		{
-			this.normalMultiGacha.btn_more_times = monoBehaviour.gameObject;
-			this.normalMultiGacha.Label_btn_more_times = monoBehaviour.transform.FindChild("gasha_label_02").GetComponent<UILabel>();
-			this.normalMultiGacha.Label_btn_more_times_cost = monoBehaviour.transform.FindChild("point_02").GetComponent<UILabel>();
+			this.normalMultiGacha.btn_more_times = button.gameObject;
+			this.normalMultiGacha.Label_btn_more_times = button.transform.FindChild("gasha_label_02").GetComponent<UILabel>();
+			this.normalMultiGacha.Label_btn_more_times_cost = button.transform.FindChild("point_02").GetComponent<UILabel>();
 			this._btn_moreMsg = base.AddEventTrigger(this.normalMultiGacha.btn_more_times, this, "OnButtonMoreTimes", "onClick");
 		}
 		this.btn_end = base.findTransform("btn_end");
