@@ -842,11 +842,11 @@ public class GachaResult : UIControllBase {
                     Transform iconAttribute = t.transform.Find("icon_attribute");
                     if (iconAttribute)
                     {
-                        UISprite s1 = iconAttribute.gameObject.GetComponent<UISprite>();
-                        if (s1 != null)
+                        UISprite attributeSprite = iconAttribute.gameObject.GetComponent<UISprite>();
+                        if (attributeSprite != null)
                         {
-                            s1.atlas = atlas;
-                            s1.spriteName = UtilityGame.GetElementSprite(mst.chara_element);
+                            attributeSprite.atlas = atlas;
+                            attributeSprite.spriteName = UtilityGame.GetElementSprite(mst.chara_element);
                         }
                     }
                     Transform no_num = t.transform.Find("No_num");
@@ -885,11 +885,11 @@ public class GachaResult : UIControllBase {
                     Transform iconAttribute = t.transform.Find("icon_attribute");
                     if (iconAttribute)
                     {
-                        UISprite s1 = iconAttribute.gameObject.GetComponent<UISprite>();
-                        if (s1 != null)
+                        UISprite attributeSprite = iconAttribute.gameObject.GetComponent<UISprite>();
+                        if (attributeSprite != null)
                         {
-                            s1.atlas = atlas;
-                            s1.spriteName = UtilityGame.GetAttacktypeSprite(mst.atktype);
+                            attributeSprite.atlas = atlas;
+                            attributeSprite.spriteName = UtilityGame.GetAttacktypeSprite(mst.atktype);
                         }
                     }
                     Transform no_num = t.transform.Find("No_num");
@@ -926,11 +926,11 @@ public class GachaResult : UIControllBase {
                     Transform iconAttribute = t.transform.Find("icon_attribute");
                     if (iconAttribute)
                     {
-                        UISprite s1 = iconAttribute.gameObject.GetComponent<UISprite>();
-                        if (s1 != null)
+                        UISprite attributeSprite = iconAttribute.gameObject.GetComponent<UISprite>();
+                        if (attributeSprite != null)
                         {
-                            s1.atlas = atlas;
-                            s1.spriteName = UtilityGame.GetElementSprite(mst.element);
+                            attributeSprite.atlas = atlas;
+                            attributeSprite.spriteName = UtilityGame.GetElementSprite(mst.element);
                         }
                     }
                     Transform no_num = t.transform.Find("No_num");
