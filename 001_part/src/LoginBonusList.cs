@@ -565,7 +565,7 @@ public class LoginBonusList : UIControllBase
 						day = m_day;
 					}
 					object [] val = new object [] {day};
-					string message = Messages.get(((Component)LocationEntityBase<BackGroundFrame>.getInstance()).transform,"LoginBonus.LongLoginStartMessage", val);
+					string message = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform,"LoginBonus.LongLoginStartMessage", val);
 					if (m_longLoginText)
 					{
 						m_longLoginText.text = message.ToString();
@@ -635,7 +635,7 @@ public class LoginBonusList : UIControllBase
 		string message = string.Empty;
 
 		LongLoginPrizeData data = getTodayLongLoginBonus();
-		string presentTxt = Messages.get(((Component)LocationEntityBase<BackGroundFrame>.getInstance()).transform,"LoginBonus.PresentName");
+		string presentTxt = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform,"LoginBonus.PresentName");
 		presentTxt = presentTxt.Replace("\n", string.Empty);	// 前後に\nが入っていると表示位置がずれるので
 		// PresentName is expected to hold at least three comma-separated words. Index 0 is used
 		// for crystals, 1 for money and 2 for friend points.
@@ -816,7 +816,7 @@ public class LoginBonusList : UIControllBase
 		}
 		
 		object [] val = new object [] {message};
-		presentTxt = Messages.get(((Component)LocationEntityBase<BackGroundFrame>.getInstance()).transform,"LoginBonus.LongLoginGetMessage", val);
+		presentTxt = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform,"LoginBonus.LongLoginGetMessage", val);
 		if (m_longLoginText)
 		{
 			m_longLoginText.text = presentTxt.ToString();
@@ -882,7 +882,7 @@ public class LoginBonusList : UIControllBase
 		int currentDay = getCurrentDays();
 		
 		object [] val = new object [] {currentDay};
-		string message = Messages.get(((Component)LocationEntityBase<BackGroundFrame>.getInstance()).transform,"LoginBonus.LongLoginNextList", val);
+		string message = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform,"LoginBonus.LongLoginNextList", val);
 		if (m_longLoginText)
 		{
 			m_longLoginText.text = message.ToString();
@@ -973,7 +973,7 @@ public class LoginBonusList : UIControllBase
 			m_longLoginTitle.text = string.Format("");
 		}
 		
-		string message = Messages.get(((Component)LocationEntityBase<BackGroundFrame>.getInstance()).transform,"LoginBonus.LongLoginAttainAllBonus");
+		string message = Messages.get(LocationEntityBase<BackGroundFrame>.getInstance().transform,"LoginBonus.LongLoginAttainAllBonus");
 		if (m_longLoginText)
 		{
 			m_longLoginText.text = message.ToString();
@@ -1847,10 +1847,10 @@ public class LoginBonusList : UIControllBase
 		string path = string.Format("icon/bonus_box_{0:00}/check_mode_{1:00}/", no, no);
 		string name = path + string.Format("mosaic_{0:00}", no);
 		
-		// This casts the Find result directly, so a missing child throws instead of reaching the
-		// null check. The day label and item icon helpers behave the same way.
+		// This reads gameObject straight off the Find result, so a missing child throws instead of
+		// reaching the null check. The day label and item icon helpers behave the same way.
 		GameObject obj = 
-			((Component)transform.Find(name)).gameObject;
+			transform.Find(name).gameObject;
 		if (obj)
 		{
 			obj.SetActive(b);
@@ -1913,7 +1913,7 @@ public class LoginBonusList : UIControllBase
 		string name = path + string.Format("day_{0:00}", no);
 		
 		GameObject parentObj = 
-			((Component)transform.Find(name)).gameObject;
+			transform.Find(name).gameObject;
 		if (parentObj == null)
 		{
 			return null;
@@ -1930,13 +1930,13 @@ public class LoginBonusList : UIControllBase
 		string name = path + string.Format("day_{0:00}", no);
 		
 		GameObject parentObj = 
-			((Component)transform.Find(name)).gameObject;
+			transform.Find(name).gameObject;
 		if (parentObj == null)
 		{
 			return;
 		}
 		UILabel child = 
-			((Component)transform.Find(name)).gameObject.GetComponent<UILabel>();
+			transform.Find(name).gameObject.GetComponent<UILabel>();
 		if (child)
 		{
 			child.color = col;
@@ -1955,13 +1955,13 @@ public class LoginBonusList : UIControllBase
 		string name = path + string.Format("day_{0:00}", no);
 		
 		GameObject parentObj = 
-			((Component)transform.Find(name)).gameObject;
+			transform.Find(name).gameObject;
 		if (parentObj == null)
 		{
 			return;
 		}
 		UILabel child = 
-			((Component)transform.Find(name)).gameObject.GetComponent<UILabel>();
+			transform.Find(name).gameObject.GetComponent<UILabel>();
 		if (child)
 		{
 			child.text = string.Format ("{0}個目", day);
@@ -2088,7 +2088,7 @@ public class LoginBonusList : UIControllBase
 		string spriteName = path + string.Format("item_{0:00}", no);
 		
 		GameObject obj = 
-			((Component)transform.Find(spriteName)).gameObject;
+			transform.Find(spriteName).gameObject;
 		if (obj == null)
 		{
 			return;
@@ -2108,7 +2108,7 @@ public class LoginBonusList : UIControllBase
 	{
 		string path = "login_bonus_bese/login_bonus_Label";
 		GameObject obj = 
-			((Component)transform.Find(path)).gameObject;
+			transform.Find(path).gameObject;
 		if (obj == null)
 		{
 			return;
