@@ -1867,8 +1867,7 @@ public class LoginBonusList : UIControllBase
 		{
 			return null;
 		}
-		GameObject obj = tr.gameObject;
-		return obj;
+		return tr.gameObject;
 	}
 	
 	private GameObject getCheckMark(int no)
@@ -1882,8 +1881,7 @@ public class LoginBonusList : UIControllBase
 		{
 			return null;
 		}
-		GameObject obj = tr.gameObject;
-		return obj;
+		return tr.gameObject;
 	}
 
 	private void setActiveCheckMark(int no, bool b)
