@@ -84,8 +84,8 @@ public class NormalCardDetail : CardDetailBase {
 	// 所持枚数
 	private UILabel		mNumPossession;//所持数
 	/// <summary>
-	/// The child paths below must match the prefab hierarchy; a missing child throws during Find's
-	/// result cast or GetComponent.
+	/// The child paths below must match the prefab hierarchy; a missing child throws when
+	/// gameObject is read from Find's null result.
 	/// </summary>
 	protected override void awakeControll ()
 	{
@@ -93,42 +93,42 @@ public class NormalCardDetail : CardDetailBase {
 		var _Window	 				= base.transform.Find("window");
 		mWindow						= _Window;
 		
-		mCard						= ( (Component) base.transform.Find("card") ).gameObject.GetComponent<UISprite>();
-		mCard_Name					= ( (Component) _Window.transform.Find("card_name/name")).gameObject.GetComponent<UILabel>();
-		mLevel						= ( (Component) _Window.transform.Find ("Lv/Lv_num")).gameObject.GetComponent<UILabel>();
-		mExp_Gage					= ( (Component) _Window.transform.Find ("Lv/gauge_exp")).gameObject.GetComponent<UISlider>();
-		mExp_Next					= ( (Component) _Window.transform.Find ("Lv/next_Lv_num")).gameObject.GetComponent<UILabel>();
-		mAwake						= ( (Component) _Window.transform.Find ("arousal/arousal_num")).gameObject.GetComponent<UILabel>();
-		mTeam_Cost					= ( (Component) _Window.transform.Find ("team_cost/team_cost_num")).gameObject.GetComponent<UILabel>();
-		mLife_Now					= ( (Component) _Window.transform.Find ("stamina/stamina_num")).gameObject.GetComponent<UILabel>();
-		mLife_Awake					= ( (Component) _Window.transform.Find ("stamina/stamina_num_plus")).gameObject.GetComponent<UILabel>();
-		mAttack_Now					= ( (Component) _Window.transform.Find ("attack/attack_num")).gameObject.GetComponent<UILabel>();
-		mAttack_Awake				= ( (Component) _Window.transform.Find ("attack/attack_num_plus")).gameObject.GetComponent<UILabel>();
-		mSpeed_Now					= ( (Component) _Window.transform.Find ("speed/speed_num")).gameObject.GetComponent<UILabel>();
-		mSpeed_Awake				= ( (Component) _Window.transform.Find ("speed/speed_num_plus")).gameObject.GetComponent<UILabel>();
-		mAttack_Type				= ( (Component) _Window.transform.Find ("attack_type/attack_type_sort")).gameObject.GetComponent<UILabel>();
-		mLeaderSkill_Text			= ( (Component) _Window.transform.Find ("skill/leader_skill")).gameObject.GetComponent<UILabel>();
-		mActiveSkill_Text			= ( (Component) _Window.transform.Find ("skill/active_skill")).gameObject.GetComponent<UILabel>();
-		mActiveSkill_Lv				= ( (Component) _Window.transform.Find ("skill/active_skill_Lv")).gameObject.GetComponent<UILabel>();
+		mCard						= base.transform.Find("card").gameObject.GetComponent<UISprite>();
+		mCard_Name					= _Window.transform.Find("card_name/name").gameObject.GetComponent<UILabel>();
+		mLevel						= _Window.transform.Find ("Lv/Lv_num").gameObject.GetComponent<UILabel>();
+		mExp_Gage					= _Window.transform.Find ("Lv/gauge_exp").gameObject.GetComponent<UISlider>();
+		mExp_Next					= _Window.transform.Find ("Lv/next_Lv_num").gameObject.GetComponent<UILabel>();
+		mAwake						= _Window.transform.Find ("arousal/arousal_num").gameObject.GetComponent<UILabel>();
+		mTeam_Cost					= _Window.transform.Find ("team_cost/team_cost_num").gameObject.GetComponent<UILabel>();
+		mLife_Now					= _Window.transform.Find ("stamina/stamina_num").gameObject.GetComponent<UILabel>();
+		mLife_Awake					= _Window.transform.Find ("stamina/stamina_num_plus").gameObject.GetComponent<UILabel>();
+		mAttack_Now					= _Window.transform.Find ("attack/attack_num").gameObject.GetComponent<UILabel>();
+		mAttack_Awake				= _Window.transform.Find ("attack/attack_num_plus").gameObject.GetComponent<UILabel>();
+		mSpeed_Now					= _Window.transform.Find ("speed/speed_num").gameObject.GetComponent<UILabel>();
+		mSpeed_Awake				= _Window.transform.Find ("speed/speed_num_plus").gameObject.GetComponent<UILabel>();
+		mAttack_Type				= _Window.transform.Find ("attack_type/attack_type_sort").gameObject.GetComponent<UILabel>();
+		mLeaderSkill_Text			= _Window.transform.Find ("skill/leader_skill").gameObject.GetComponent<UILabel>();
+		mActiveSkill_Text			= _Window.transform.Find ("skill/active_skill").gameObject.GetComponent<UILabel>();
+		mActiveSkill_Lv				= _Window.transform.Find ("skill/active_skill_Lv").gameObject.GetComponent<UILabel>();
 		mGroup_Title				= new GameObject[3];
 		mGroup_Name					= new UILabel[3];
-		mGroup_Title[0]				= ((Component)_Window.transform.Find("group1/group1")).gameObject;
-		mGroup_Title[1]				= ((Component)_Window.transform.Find("group2/group2")).gameObject;
-		mGroup_Title[2]				= ((Component)_Window.transform.Find("group3/group3")).gameObject;
-		mGroup_Name[0]				= ((Component)_Window.transform.Find("group1/group1_name")).gameObject.GetComponent<UILabel>();
-		mGroup_Name[1]				= ((Component)_Window.transform.Find("group2/group2_name")).gameObject.GetComponent<UILabel>();
-		mGroup_Name[2]				= ((Component)_Window.transform.Find("group3/group3_name")).gameObject.GetComponent<UILabel>();
+		mGroup_Title[0]				= _Window.transform.Find("group1/group1").gameObject;
+		mGroup_Title[1]				= _Window.transform.Find("group2/group2").gameObject;
+		mGroup_Title[2]				= _Window.transform.Find("group3/group3").gameObject;
+		mGroup_Name[0]				= _Window.transform.Find("group1/group1_name").gameObject.GetComponent<UILabel>();
+		mGroup_Name[1]				= _Window.transform.Find("group2/group2_name").gameObject.GetComponent<UILabel>();
+		mGroup_Name[2]				= _Window.transform.Find("group3/group3_name").gameObject.GetComponent<UILabel>();
 		// モンスター固有の値
-		mElement					= ((Component)mCard.transform.Find("icon_attribute")).gameObject.GetComponent<UISprite>();
+		mElement					= mCard.transform.Find("icon_attribute").gameObject.GetComponent<UISprite>();
 		// The four sprites are ordered from thousands to ones digit, matching the child names.
 		mLimit	=new UISprite[]{	
-		 	((Component)mCard.transform.Find("rebith_1000")).gameObject.GetComponent<UISprite>(),
-		 	((Component)mCard.transform.Find("rebith_0100")).gameObject.GetComponent<UISprite>(),
-		 	((Component)mCard.transform.Find("rebith_0010")).gameObject.GetComponent<UISprite>(),
-			((Component)mCard.transform.Find("rebith_0001")).gameObject.GetComponent<UISprite>()
+		 	mCard.transform.Find("rebith_1000").gameObject.GetComponent<UISprite>(),
+		 	mCard.transform.Find("rebith_0100").gameObject.GetComponent<UISprite>(),
+		 	mCard.transform.Find("rebith_0010").gameObject.GetComponent<UISprite>(),
+			mCard.transform.Find("rebith_0001").gameObject.GetComponent<UISprite>()
 			};
-		mCardFrame					=((Component)mCard.transform.Find("card_fream")).gameObject.GetComponent<UISprite>();;
-		mCardNo						=((Component)mCard.transform.Find("No_num")).gameObject.GetComponent<UILabel>();
+		mCardFrame					=mCard.transform.Find("card_fream").gameObject.GetComponent<UISprite>();;
+		mCardNo						=mCard.transform.Find("No_num").gameObject.GetComponent<UILabel>();
 	}
 
 	protected override void startControll () 
