@@ -63,7 +63,7 @@ public class QuestCoopItem : FriendItemBase
     {
         FriendItemTelegram telegram = APEvent_Lobby_DungeonCoop.getFriendTelegram(from);
 
-        _CreateIcon(((Component)from).gameObject);
+        _CreateIcon(from.gameObject);
 
         SetFriendData(telegram.frienddata, false);
     }
