@@ -182,7 +182,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 			if (selectCard != null && selectCard != this)
 			{
 				selectCard.SetCardInfo(cardCtrl.monsterJoin);
-				//-- [#1431] 入れ替え時、既にセットされた装備を保持する --//
+				//-- 入れ替え時、既にセットされた装備を保持する --//
 				ej_main = selectCard.equipData[(int)eEquipType.main];
 				ej_sub = selectCard.equipData[(int)eEquipType.sub];
 				//--//
@@ -294,7 +294,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 						}
 						else
 						{
-							//-- [#1389] スロットが空いているならメイン・サブを入れ替え --//
+							//-- スロットが空いているならメイン・サブを入れ替え --//
 							EquipJoin tmp = equipData[(int)eEquipType.main];
 							EquipJoin newJoin = equipData[(int)eEquipType.sub];
 							SetEquipInfo(eEquipType.main, newJoin);
@@ -331,13 +331,13 @@ public class MonsterHenseiMenuCard : UIControllBase
 		// stats are recomputed.
 		if (!isMainEquipOk())
 		{
-			//-- [#1431] スロットが開かれていなければ、装備をクリア --//
+			//-- スロットが開かれていなければ、装備をクリア --//
 			mainEquip = null;
 		}
 
 		if (!isSubEquipOk())
 		{
-			//-- [#1431] サブスロットが開かれていなければ、装備をクリア --//
+			//-- サブスロットが開かれていなければ、装備をクリア --//
 			subEquip = null;
 		}
 
@@ -415,7 +415,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 		}
 		else
 		{
-			//-- [#1301] 解除時はデフォルト値に戻す --//
+			//-- 解除時はデフォルト値に戻す --//
 			if (type == eEquipType.main)
 			{
 				// ActiveSkillをデフォルトに差し戻し
@@ -445,7 +445,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 		TrnEquip subTrnEquip = (subEquip != null) ? subEquip.trn : null;
 		bool calcFlg = true;
 
-		//-- [#1389] サブ／メインスロットチェック --//
+		//-- サブ／メインスロットチェック --//
 		if (!isMainEquipOk())
 		{
 			mainTrnEquip = null;
@@ -536,7 +536,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 				// mainTrnEquip.
 				int equipValueAtkType = (mainEquip != null && mainEquip.mst != null) ? mainEquip.mst.atktype : -1;
 				if (equipValueAtkType != -1 && equipValueAtkType != mstMons.atktype) {
-					//-- [#27387] 武器装備によるタイプ変化にも対応 --//
+					//-- 武器装備によるタイプ変化にも対応 --//
 					atk_type.color = ChrDefine.COLOR_PARAM_ADD_WEAPON;
 					atk_type.text = ChrDefine.GetAtkTypeName((ChrDefine.eAtkType)equipValueAtkType);
 				} else {
@@ -630,7 +630,7 @@ public class MonsterHenseiMenuCard : UIControllBase
 
 	protected override void awakeControll()
 	{
-		//-- [#25763] Widget制御が上位プロセスでやられているようなので、getWidget()で取得した物でないと取れない --//
+		//-- Widget制御が上位プロセスでやられているようなので、getWidget()で取得した物でないと取れない --//
 		attack_num = transform.FindChild("atk/num").GetComponent<UILabel>();
 		speed_num = transform.FindChild("speed/num").GetComponent<UILabel>();
 		HP_number = transform.FindChild("HP/num").GetComponent<UILabel>();
