@@ -181,8 +181,7 @@ public class MonsterArousalList : TrnMonsterListBase
     /// <returns></returns>
     protected override bool CheckFilter(MonsterJoin mj)
     {
-        var ret = base.CheckFilter(mj);
-        return ret;
+        return base.CheckFilter(mj);
     }
 
     /// <summary>
