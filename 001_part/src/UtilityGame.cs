@@ -1161,8 +1161,7 @@ public class UtilityGame
 	public	static string GetCutinAtlasResourceName(int id)
 	{
 		// For example, a card id X gives the atlas "X_cutin".
-		string ret = string.Format("{0}_cutin",GetCardId(id));
-		return ret;
+		return string.Format("{0}_cutin",GetCardId(id));
 	}
 
 	// ------------------------------------------------------------------
