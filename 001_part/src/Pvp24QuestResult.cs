@@ -295,17 +295,17 @@ public class Pvp24QuestResult : UIControllBase
 			mIsExpSE = true;
 		}
 		
-		// num1 is the exp still needed for the next level and num2 what would remain after the
-		// gain. A negative num2 means the gain overflows into the next level, and the surplus is
-		// kept as carry-over.
-		int num1 = mNextLevelExp - mHaveNextLevelExp;
-		int num2 = num1 - mGetExp;
-		if (0>num2)
+		// expToNext is the exp still needed for the next level and expLeftAfterGain what would
+		// remain after the gain. A negative expLeftAfterGain means the gain overflows into the next
+		// level, and the surplus is kept as carry-over.
+		int expToNext = mNextLevelExp - mHaveNextLevelExp;
+		int expLeftAfterGain = expToNext - mGetExp;
+		if (0>expLeftAfterGain)
 		{
-			// Example: 30 needed with 50 gained gives num2 = -20, so 20 carries over and the bar
-			// fills.
-			mCarryOverExp = Mathf.Abs(num2);
-			num2 = 0;
+			// Example: 30 needed with 50 gained gives expLeftAfterGain = -20, so 20 carries over and
+			// the bar fills.
+			mCarryOverExp = Mathf.Abs(expLeftAfterGain);
+			expLeftAfterGain = 0;
 		}
 		else if (mIsLevelUp && mExpCount>=1.0f)
 		{
@@ -332,20 +332,20 @@ public class Pvp24QuestResult : UIControllBase
 			return;
 		}
 		
-		int num3 = Utility.RoundToInt(Mathf.Lerp(num1, num2, mExpCount));
-		num_next.text = string.Format("{0}", num3);
-		float value1 = (float)mHaveNextLevelExp / (float)mNextLevelExp;
+		int shownExp = Utility.RoundToInt(Mathf.Lerp(expToNext, expLeftAfterGain, mExpCount));
+		num_next.text = string.Format("{0}", shownExp);
+		float gaugeFrom = (float)mHaveNextLevelExp / (float)mNextLevelExp;
 		
-		float value2 = ((float)mHaveNextLevelExp + (float)mGetExp) / (float)mNextLevelExp;
-		if(value2 > 1.0f)
-			value2=1.0f;
+		float gaugeTo = ((float)mHaveNextLevelExp + (float)mGetExp) / (float)mNextLevelExp;
+		if(gaugeTo > 1.0f)
+			gaugeTo=1.0f;
 		
-		float num4 = Mathf.Lerp( value1, value2, mExpCount);
-		gauge_exp.value = num4;
+		float gaugeValue = Mathf.Lerp( gaugeFrom, gaugeTo, mExpCount);
+		gauge_exp.value = gaugeValue;
 		// When the counter reaches zero, a level is completed: the carry-over becomes the new
 		// gain, thresholds move up one level and the animation restarts from 0. Several level-ups
 		// repeat this loop.
-		if(num3 <= 0)
+		if(shownExp <= 0)
 		{
 			mGetExp = mCarryOverExp;
 			mLevelBefore++;
