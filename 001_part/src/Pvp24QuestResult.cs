@@ -340,8 +340,7 @@ public class Pvp24QuestResult : UIControllBase
 		if(gaugeTo > 1.0f)
 			gaugeTo=1.0f;
 		
-		float gaugeValue = Mathf.Lerp( gaugeFrom, gaugeTo, mExpCount);
-		gauge_exp.value = gaugeValue;
+		gauge_exp.value = Mathf.Lerp( gaugeFrom, gaugeTo, mExpCount);
 		// When the counter reaches zero, a level is completed: the carry-over becomes the new
 		// gain, thresholds move up one level and the animation restarts from 0. Several level-ups
 		// repeat this loop.
