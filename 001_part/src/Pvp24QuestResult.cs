@@ -210,8 +210,8 @@ public class Pvp24QuestResult : UIControllBase
 		
 		// The count runs over about one second of frames: mCoinCount goes 0→1 and lerps
 		// 0→mGetCoin, so 500 coins at 0.5 shows 250.
-		int num = Utility.RoundToInt(Mathf.Lerp(0.0f, mGetCoin, mCoinCount));
-		credit_number.text = string.Format("{0}", num);
+		int shownCoin = Utility.RoundToInt(Mathf.Lerp(0.0f, mGetCoin, mCoinCount));
+		credit_number.text = string.Format("{0}", shownCoin);
 		mCoinCount += Time.deltaTime;
 		if(mCoinCount > 1.0f)
 		{
@@ -234,8 +234,8 @@ public class Pvp24QuestResult : UIControllBase
 			mIsRankingPSE = true;
 		}
 
-		int num = Utility.RoundToInt(Mathf.Lerp(0.0f, mGetRankingP, mRankingPCount));
-		ranking_number.text = string.Format("{0}P", num);
+		int shownPoints = Utility.RoundToInt(Mathf.Lerp(0.0f, mGetRankingP, mRankingPCount));
+		ranking_number.text = string.Format("{0}P", shownPoints);
 		mRankingPCount += Time.deltaTime;
 		if(mRankingPCount > 1.0f)
 		{
