@@ -989,21 +989,21 @@ public class PvpQuestRoot : UIControllBase
 						// of the two is shown per load.
 						if (datalist.bossArrivalDialogFlag && datalist.bossArrivalDialog != null)
                         {
-							List<PvpDistrictData> list1 = new List<PvpDistrictData>(datalist.districtList);
+							List<PvpDistrictData> districts = new List<PvpDistrictData>(datalist.districtList);
 							// The district is matched by number. If none matches, the boss name
 							// stays empty.
-							PvpDistrictData list2 = list1.Find(
+							PvpDistrictData district = districts.Find(
 								delegate (PvpDistrictData data)
 								{
 									return data.number == datalist.bossArrivalDialog.districtNumber;
 								});
 
 							string bossname = string.Empty;
-							if (list2 != null)
+							if (district != null)
 							{
 								// The first entry of bossEnemyList supplies the name, so the list
 								// must not be empty.
-								MstMonster mst = MstMonsterGetter.GetMstMonster(list2.bossEnemyList[0].inventoryId);
+								MstMonster mst = MstMonsterGetter.GetMstMonster(district.bossEnemyList[0].inventoryId);
 								if (mst != null)
 								{
 									bossname = mst.name;
