@@ -32,19 +32,19 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 					// Copies the saved setting fields onto the element first, so the resource set
 					// next from master data overrides whatever the copy left there.
 					MyRefretion.convertRefrection<UriElement, PlayerSetting>(ref this.element, all[this.element.name]);
-					int num = all[this.element.name].chrMstID;
-					MstMonster item = ISettingGetter<JsonData, MstMonster>.GetAll()[num.ToString()];
-					this.element.resource = item.chara_model;
+					int chrMstId = all[this.element.name].chrMstID;
+					MstMonster mstMonster = ISettingGetter<JsonData, MstMonster>.GetAll()[chrMstId.ToString()];
+					this.element.resource = mstMonster.chara_model;
 					return;
 				}
 				if (this.element.name.Equals(UtilityGame.HelperIDtoPlayerID()))
 				{
-					string str = "Helper01";
+					string helperKey = "Helper01";
 					// Indexes "Helper01" without a ContainsKey check, so the settings must hold
 					// that entry whenever a helper is placed.
-					MyRefretion.convertRefrection<UriElement, PlayerSetting>(ref this.element, all[str]);
-					int num2 = all[str].chrMstID;
-					MstMonster mstMonster = ISettingGetter<JsonData, MstMonster>.GetAll()[num2.ToString()];
+					MyRefretion.convertRefrection<UriElement, PlayerSetting>(ref this.element, all[helperKey]);
+					int chrMstId = all[helperKey].chrMstID;
+					MstMonster mstMonster = ISettingGetter<JsonData, MstMonster>.GetAll()[chrMstId.ToString()];
 					this.element.resource = mstMonster.chara_model;
 					return;
 				}
@@ -54,13 +54,13 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 		{
 			Dictionary<string, PlayerSetting> dictionary = ILoadJsonUserDefault<PlayerSetting>.GetInstance().GetAll();
 			// For example a name "Player01" becomes the key "TutorialPlayer01".
-			string str2 = string.Format("Tutorial{0}", this.element.name);
-			if (dictionary.ContainsKey(str2))
+			string tutorialKey = string.Format("Tutorial{0}", this.element.name);
+			if (dictionary.ContainsKey(tutorialKey))
 			{
-				MyRefretion.convertRefrection<UriElement, PlayerSetting>(ref this.element, dictionary[str2]);
-				int num3 = dictionary[str2].chrMstID;
-				MstMonster item2 = ISettingGetter<JsonData, MstMonster>.GetAll()[num3.ToString()];
-				this.element.resource = item2.chara_model;
+				MyRefretion.convertRefrection<UriElement, PlayerSetting>(ref this.element, dictionary[tutorialKey]);
+				int chrMstId = dictionary[tutorialKey].chrMstID;
+				MstMonster mstMonster = ISettingGetter<JsonData, MstMonster>.GetAll()[chrMstId.ToString()];
+				this.element.resource = mstMonster.chara_model;
 			}
 		}
 	}
