@@ -231,19 +231,19 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 						break;
 					}
 				}
-				int num = 0;
-				int num2 = 0;
+				int rangeBonus = 0;
+				int assistRangeBonus = 0;
 				if (levelData != null)
 				{
-					num = levelData.range;
-					num2 = levelData.assist_range;
+					rangeBonus = levelData.range;
+					assistRangeBonus = levelData.assist_range;
 					component.mPushPower += levelData.push_power;
 				}
 				// The range level is the master range plus the limit-break bonus, for example 2 +
 				// 1 gives level 3; the sum must be a defined enum value.
-				component.mRangeLevel = (ChrDefine.eRangeLevel)((int)Enum.ToObject(typeof(ChrDefine.eRangeLevel), mstMonster.chara_range + num));
+				component.mRangeLevel = (ChrDefine.eRangeLevel)((int)Enum.ToObject(typeof(ChrDefine.eRangeLevel), mstMonster.chara_range + rangeBonus));
 				component.RangeOrigin = component.mRangeLevel;
-				component.mAssistRangeLevel = (ChrDefine.eRangeLevel)((int)Enum.ToObject(typeof(ChrDefine.eRangeLevel), mstMonster.chara_assist_range + num2));
+				component.mAssistRangeLevel = (ChrDefine.eRangeLevel)((int)Enum.ToObject(typeof(ChrDefine.eRangeLevel), mstMonster.chara_assist_range + assistRangeBonus));
 				// The weapon has to be loaded before its parameters, skills and textures are set
 				// below.
 				component.loadWeapon();
@@ -290,7 +290,7 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 					component.SubWeapon.copySubQuinqueParam(component.Weapon.mSubQuinque);
 				}
 				component.setPassiveSkill();
-				bool flag = false;
+				bool hasOwnSpecialSkill = false;
 				component.mSpecialSkill = null;
 				// The character's own special skill takes priority; weapon special skills are
 				// tried only if it is absent or fails to load.
@@ -301,10 +301,10 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 					{
 						component.mSpecialSkill = specialSkill;
 						component.mSpecialSkill.setParent(component);
-						flag = true;
+						hasOwnSpecialSkill = true;
 					}
 				}
-				if (!flag && (component.mRace == ChrDefine.eRace.HUMAN || component.mRace == ChrDefine.eRace.HYBRID) && (component.Weapon.mMainQuinque.mbHave || component.Weapon.mSubQuinque.mbHave))
+				if (!hasOwnSpecialSkill && (component.mRace == ChrDefine.eRace.HUMAN || component.mRace == ChrDefine.eRace.HYBRID) && (component.Weapon.mMainQuinque.mbHave || component.Weapon.mSubQuinque.mbHave))
 				{
 					// The sub weapon is tried only when the main weapon has no data; a main weapon
 					// without a special skill stops the search.
@@ -312,20 +312,20 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 					{
 						if (component.Weapon.mMainQuinque.mWeaponData.isSpecialSkill)
 						{
-							SpecialSkill specialSkill2 = new SpecialSkill();
-							if (specialSkill2.setSpecialData(component.Weapon.mMainQuinque.mWeaponData.special_s_id))
+							SpecialSkill mainWeaponSkill = new SpecialSkill();
+							if (mainWeaponSkill.setSpecialData(component.Weapon.mMainQuinque.mWeaponData.special_s_id))
 							{
-								component.mSpecialSkill = specialSkill2;
+								component.mSpecialSkill = mainWeaponSkill;
 								component.mSpecialSkill.setParent(component);
 							}
 						}
 					}
 					else if (component.Weapon.mSubQuinque.mWeaponData != null && component.Weapon.mSubQuinque.mWeaponData.isSpecialSkill)
 					{
-						SpecialSkill specialSkill3 = new SpecialSkill();
-						if (specialSkill3.setSpecialData(component.Weapon.mSubQuinque.mWeaponData.special_s_id))
+						SpecialSkill subWeaponSkill = new SpecialSkill();
+						if (subWeaponSkill.setSpecialData(component.Weapon.mSubQuinque.mWeaponData.special_s_id))
 						{
-							component.mSpecialSkill = specialSkill3;
+							component.mSpecialSkill = subWeaponSkill;
 							component.mSpecialSkill.setParent(component);
 						}
 					}
