@@ -79,7 +79,7 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 		}
 		// Takes the last two characters of the name as the line index, so the name must be at
 		// least two characters and end in two digits, for example "Player03" gives line 3.
-		string value = this.element.name.Substring(this.element.name.Length - 2, 2);
+		string lineDigits = this.element.name.Substring(this.element.name.Length - 2, 2);
 		// Checked after the tutorial key is formed, so the helper always uses "Helper01" even on
 		// the tutorial stage.
 		if (this.newpref.name.Equals(UtilityGame.HelperIDtoPlayerID()))
@@ -102,9 +102,8 @@ public class VALVORIAAppPlayer : VALVORIAAppCharacter
 			if (all.ContainsKey(key))
 			{
 				component.mChrIndexID = all[key].chrMstID;
-				component.mLineIndex = int.Parse(value);
-				Dictionary<string, MstMonster> all2 = ISettingGetter<JsonData, MstMonster>.GetAll();
-				MstMonster mstMonster = all2[component.mChrIndexID.ToString()];
+				component.mLineIndex = int.Parse(lineDigits);
+				MstMonster mstMonster = ISettingGetter<JsonData, MstMonster>.GetAll()[component.mChrIndexID.ToString()];
 				component.mLevel = all[key].level;
 				component.mChrIndexID = all[key].chrMstID;
 				if (LocationEntityBase<Quest>.getInstance().IsFirstTutorialStage())
