@@ -430,10 +430,10 @@ public class VALVORIAOtherAdvSubList : VALVORIADefault
             // Chapter "1" gets two fixed battle entries first, always enabled, with index "99".
             if (index == "1") //キメラアリーマのときは個別で作成
             {
-                string str = tutorial_battle;
-                GameObject _objPrefab = FactoryPrefab.Create(newpref, str);
+                string battleName = tutorial_battle;
+                GameObject _objPrefab = FactoryPrefab.Create(newpref, battleName);
                 UILabel labelComponent = _objPrefab.GetComponentInChildren<UILabel>();
-                labelComponent.text = str;
+                labelComponent.text = battleName;
 
                 Attach_UIButtonMessage(_objPrefab, "Event_Select_AdvScene", null, "OnClick");
                 APEvent_Lobby_OtherAdvSubList ev = _objPrefab.GetComponent<APEvent_Lobby_OtherAdvSubList>();
@@ -441,10 +441,10 @@ public class VALVORIAOtherAdvSubList : VALVORIADefault
                 ev.questid = "001"; //BTLの場合、AdvSceneの先頭に002がつく。
                 ev.btnEnable = true;
 
-                str = tutorial_battle_win;
-                _objPrefab = FactoryPrefab.Create(newpref, str);
+                battleName = tutorial_battle_win;
+                _objPrefab = FactoryPrefab.Create(newpref, battleName);
                 labelComponent = _objPrefab.GetComponentInChildren<UILabel>();
-                labelComponent.text = str;
+                labelComponent.text = battleName;
 
                 Attach_UIButtonMessage(_objPrefab, "Event_Select_AdvScene", null, "OnClick");
                 ev = _objPrefab.GetComponent<APEvent_Lobby_OtherAdvSubList>();
@@ -466,14 +466,14 @@ public class VALVORIAOtherAdvSubList : VALVORIADefault
                     _questid = currentData.questId;
                     if (currentData.adv_part == 0) { continue; }
                     // For chapter "2" and quest "7" the key is "0102007", parsed as 102007.
-                    string name = "01" + index.ToString().PadLeft(2, '0') + currentData.questId.ToString().PadLeft(3, '0');
+                    string questKey = "01" + index.ToString().PadLeft(2, '0') + currentData.questId.ToString().PadLeft(3, '0');
 
                     GameObject _objPrefab = FactoryPrefab.Create(newpref, currentData.name);
                     if (null == _objPrefab) { continue; }
 
                     UILabel labelComponent = _objPrefab.GetComponentInChildren<UILabel>();
                     bool btnEnable;
-                    if (APEvent_Lobby_OtherAdvSubList.CheckAdvSubList(int.Parse(name)))
+                    if (APEvent_Lobby_OtherAdvSubList.CheckAdvSubList(int.Parse(questKey)))
                     {
                         _objPrefab.GetComponent<UIButton>().isEnabled = false;
                         labelComponent.text = "???";
@@ -500,9 +500,9 @@ public class VALVORIAOtherAdvSubList : VALVORIADefault
             // The epilogue key is "01", the padded chapter, "10", then the last quest id; for
             // chapter 2 and quest "005" it is "010210005". If the chapter has no named entries,
             // _questid stays empty and the key is "010210".
-            string name2 = "01" + index.ToString().PadLeft(2, '0') + "10" + _questid;
+            string epilogueKey = "01" + index.ToString().PadLeft(2, '0') + "10" + _questid;
             bool btnEnable2;
-            if (APEvent_Lobby_OtherAdvSubList.CheckAdvSubList(int.Parse(name2)))
+            if (APEvent_Lobby_OtherAdvSubList.CheckAdvSubList(int.Parse(epilogueKey)))
             {
                 _objPrefab2.GetComponent<UIButton>().isEnabled = false;
                 labelComponent2.text = "???";
