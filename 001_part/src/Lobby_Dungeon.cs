@@ -54,26 +54,26 @@ public class Lobby_Dungeon : Lobby_Basic<Lobby_Dungeon>
 		{
 			if (APEvent_Lobby_Dungeon.listMainObject.ContainsKey(APEvent_Lobby_Dungeon.objectMainType.MapAnchor))
 			{
-				GameObject gameObject = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.MapAnchor];
-				if (gameObject != null)
+				GameObject mapAnchor = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.MapAnchor];
+				if (mapAnchor != null)
 				{
-					gameObject.SetActive(true);
+					mapAnchor.SetActive(true);
 				}
 			}
 			if (APEvent_Lobby_Dungeon.listMainObject.ContainsKey(APEvent_Lobby_Dungeon.objectMainType.ChangePart))
 			{
-				GameObject gameObject2 = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.ChangePart];
-				if (gameObject2 != null)
+				GameObject changePart = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.ChangePart];
+				if (changePart != null)
 				{
-					gameObject2.SetActive(true);
+					changePart.SetActive(true);
 				}
 			}
 			if (APEvent_Lobby_Dungeon.listMainObject.ContainsKey(APEvent_Lobby_Dungeon.objectMainType.MapMask))
 			{
-				GameObject gameObject3 = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.MapMask];
-				if (gameObject3 != null)
+				GameObject mapMask = APEvent_Lobby_Dungeon.listMainObject[APEvent_Lobby_Dungeon.objectMainType.MapMask];
+				if (mapMask != null)
 				{
-					gameObject3.SetActive(false);
+					mapMask.SetActive(false);
 				}
 			}
 		}
