@@ -76,12 +76,12 @@ public class APEvent_Lobby_DungeonSubMenu : IAPEvent_Lobby_Dungeon {
 			// Only element 0 is read, so the list is assumed to be ordered with the current bonus
 			// first.
 			int remainingClearCount = questListSub.roundClearInfoList[0].remainingClearCount;
-			string arg = string.Empty;
+			string presentLabel = string.Empty;
 			// The message is a comma list; after removing newlines, index 0 names the point
 			// currency, 1 the money unit and 2 the friend point unit.
-			string text2 = Messages.get(base.transform, "APEvent_Lobby_DungeonSubMenu.PresentName", new object[0]);
-			text2 = text2.Replace("\n", string.Empty);
-			string[] array = text2.Split(new char[]
+			string presentNameText = Messages.get(base.transform, "APEvent_Lobby_DungeonSubMenu.PresentName", new object[0]);
+			presentNameText = presentNameText.Replace("\n", string.Empty);
+			string[] presentNames = presentNameText.Split(new char[]
 			{
 				','
 			});
@@ -92,25 +92,25 @@ public class APEvent_Lobby_DungeonSubMenu : IAPEvent_Lobby_Dungeon {
 			case PresentData.DataCategory.Card:
 			{
 				int itemId = questListSub.roundClearInfoList[0].present[0].itemId;
-				string obj = itemId.ToString();
+				string itemKey = itemId.ToString();
 				if (MonsterManager.IsCharaId(itemId))
 				{
-					MstMonster mstMonster = ISettingGetter<LitJson.JsonData, MstMonster>.table(obj);
-					arg = mstMonster.name;
+					MstMonster mstMonster = ISettingGetter<LitJson.JsonData, MstMonster>.table(itemKey);
+					presentLabel = mstMonster.name;
 				}
 				else
 				{
 					if (MonsterManager.IsEquipId(itemId))
 					{
-						WeaponData weaponData = ISettingGetter<LitJson.JsonData, WeaponData>.table(obj);
-						arg = weaponData.name;
+						WeaponData weaponData = ISettingGetter<LitJson.JsonData, WeaponData>.table(itemKey);
+						presentLabel = weaponData.name;
 					}
 					else
 					{
 						if (MonsterManager.IsItemId(itemId))
 						{
-							ItemData itemData = ISettingGetter<LitJson.JsonData, ItemData>.table(obj);
-							arg = itemData.non_attribute_name;
+							ItemData itemData = ISettingGetter<LitJson.JsonData, ItemData>.table(itemKey);
+							presentLabel = itemData.non_attribute_name;
 						}
 					}
 				}
@@ -119,35 +119,35 @@ public class APEvent_Lobby_DungeonSubMenu : IAPEvent_Lobby_Dungeon {
 			case PresentData.DataCategory.Item:
 			{
 				int itemId = questListSub.roundClearInfoList[0].present[0].itemId;
-				string obj = itemId.ToString();
+				string itemKey = itemId.ToString();
 				if (MonsterManager.IsItemId(itemId))
 				{
-					ItemData itemData2 = ISettingGetter<LitJson.JsonData, ItemData>.table(obj);
-					arg = itemData2.non_attribute_name;
+					ItemData itemData = ISettingGetter<LitJson.JsonData, ItemData>.table(itemKey);
+					presentLabel = itemData.non_attribute_name;
 				}
 				else
 				{
 					// An unknown item id falls back to a literal label carrying the id, so the
 					// bonus line still shows.
-					arg = string.Format("アイテム(id={0})", itemId);
+					presentLabel = string.Format("アイテム(id={0})", itemId);
 				}
 				break;
 			}
 			case PresentData.DataCategory.ChargePoint:
 			case PresentData.DataCategory.NoChargePoint:
-				arg = string.Format("{0}×{1}個", array[0], questListSub.roundClearInfoList[0].present[0].count);
+				presentLabel = string.Format("{0}×{1}個", presentNames[0], questListSub.roundClearInfoList[0].present[0].count);
 				break;
 			case PresentData.DataCategory.Money:
-				arg = string.Format("{0}{1}", questListSub.roundClearInfoList[0].present[0].count, array[1]);
+				presentLabel = string.Format("{0}{1}", questListSub.roundClearInfoList[0].present[0].count, presentNames[1]);
 				break;
 			case PresentData.DataCategory.FriendPoint:
-				arg = string.Format("{0}{1}", questListSub.roundClearInfoList[0].present[0].count, array[2]);
+				presentLabel = string.Format("{0}{1}", questListSub.roundClearInfoList[0].present[0].count, presentNames[2]);
 				break;
 			}
 			text = Messages.get(base.transform, "APEvent_Lobby_DungeonSubMenu.RoundBonus", new object[]
 			{
 				remainingClearCount,
-				arg
+				presentLabel
 			});
 		}
 		return text;
