@@ -8,22 +8,22 @@ using UnityEngine;
 /// </summary>
 public class ObjectCharacterTemp
 {
-	static Dictionary<KeyValuePair<GameObject, Type>, Component> temps = new Dictionary<KeyValuePair<GameObject, Type>, Component>();
+	static Dictionary<KeyValuePair<GameObject, Type>, Component> cache = new Dictionary<KeyValuePair<GameObject, Type>, Component>();
 
 	public static T GetTemp<T>(GameObject gobj) where T : Component
 	{
 		var key = new KeyValuePair<GameObject, Type>(gobj, typeof(T));
 		Component comp;
-		if (!temps.TryGetValue(key, out comp) || comp == null)
+		if (!cache.TryGetValue(key, out comp) || comp == null)
 		{
 			comp = gobj.GetComponent<T>();
-			temps[key] = comp;
+			cache[key] = comp;
 		}
 		return comp as T;
 	}
 
 	public static void Reset()
 	{
-		temps.Clear();
+		cache.Clear();
 	}
 }
