@@ -75,12 +75,12 @@ public class TrnEquip : ISetting
 	public int GetMaskTotalSpeed(MstMonster mst){ return speed + partsTotal(mask_add_speed_1, mask_add_speed_2, mask_add_speed_3); }
 
 	/// <summary>Sum of the part values whose release level the mask has reached.</summary>
-	int partsTotal(int v1, int v2, int v3){
+	int partsTotal(int part1Value, int part2Value, int part3Value){
 		var mst = WeaponDataGetter.GetWeaponData(mstId);
 		if(mst == null){ return 0; }
-		return (level >= mst.parts_release_level_1 ? v1 : 0)
-			+ (level >= mst.parts_release_level_2 ? v2 : 0)
-			+ (level >= mst.parts_release_level_3 ? v3 : 0);
+		return (level >= mst.parts_release_level_1 ? part1Value : 0)
+			+ (level >= mst.parts_release_level_2 ? part2Value : 0)
+			+ (level >= mst.parts_release_level_3 ? part3Value : 0);
 	}
 }
 
