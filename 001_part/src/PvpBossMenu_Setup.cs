@@ -234,16 +234,16 @@ public partial class PvpBossMenu : UIControllBase
 				}
 			}
 		}
-		Transform transform2 = base.findTransform("experience_base");
-		if (transform2 != null){
-			this.experience_base = transform2.gameObject;
+		Transform found = base.findTransform("experience_base");
+		if (found != null){
+			this.experience_base = found.gameObject;
 		}
 		this.experience_number = this.getWidget<UILabel>("experience_number");
 		this.experience_title = this.getWidget<UILabel>("experience_title");
 		this.suppression = this.getWidget<UISprite>("suppression");
-		transform2 = base.findTransform("suppression2");
-		if (transform2 != null){
-			this.suppression2 = transform2.gameObject;
+		found = base.findTransform("suppression2");
+		if (found != null){
+			this.suppression2 = found.gameObject;
 		}
 		this.text_tub = new Transform[this.text_num];
 		this.Label_text = new UILabel[this.text_num];
@@ -257,9 +257,9 @@ public partial class PvpBossMenu : UIControllBase
 		this.name_text = this.getWidget<UILabel>("name_text");
 		this.attack_type_text = this.getWidget<UILabel>("attack_type_text");
 		this.recommend_Lv_text = this.getWidget<UILabel>("recommend_Lv_text");
-		transform2 = base.findTransform("UI_parts_card");
-		if (transform2 != null){
-			this.UI_parts_card = transform2.gameObject.AddComponent<UICardControll>();
+		found = base.findTransform("UI_parts_card");
+		if (found != null){
+			this.UI_parts_card = found.gameObject.AddComponent<UICardControll>();
 			this.UI_parts_card.LabelParam = UICardControll.LabelParamEnum.None;
 		}
 		this.ok_btn = this.getWidgetContainer<UIButton>("ok_btn");
