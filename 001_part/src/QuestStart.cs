@@ -104,11 +104,11 @@ public class QuestStart
 		{
 			// A missing response container counts as code 0, so success then depends only on
 			// getQuestStartResult being non-null.
-			int num = (ILoadJsonUserNlib<JsonData_PublishStartQuest, PublishStartQuestResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PublishStartQuest, PublishStartQuestResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_PublishStartQuest, PublishStartQuestResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PublishStartQuest, PublishStartQuestResult>.GetInstance().response_container.result_code;
 			PublishStartQuestResult questStartResult = LoadJsons_PublishStartQuest.getQuestStartResult();
 			// On failure the callback is skipped and the chain stops. Error reporting is left to
 			// errorFunc, which the loader holds.
-			if (questStartResult != null && num == 0)
+			if (questStartResult != null && resultCode == 0)
 			{
 				telegram.start_id = questStartResult.startId;
 				_callback();
@@ -164,11 +164,11 @@ public class QuestStart
 		loadJsons_UseQuestAp.errorFunc = errorFunc;
 		Action startresult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_UseQuestAp, UseQuestApResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UseQuestAp, UseQuestApResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_UseQuestAp, UseQuestApResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UseQuestAp, UseQuestApResult>.GetInstance().response_container.result_code;
 			// Code 160016 is accepted alongside 0, the same as in every stamina/BP call. Any other
 			// code leaves the chain here, and the loader's errorFunc is responsible for handling
 			// it.
-			if (num == 0 || num == 160016)
+			if (resultCode == 0 || resultCode == 160016)
 			{
 				_callback();
 			}
@@ -189,8 +189,8 @@ public class QuestStart
 		loadJsons_UsePvpDistrictProgressBp.errorFunc = errorFunc;
 		Action startresult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_UsePvpDistrictProgressBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpDistrictProgressBp, UseBpResult>.GetInstance().response_container.result_code;
-			if (num == 0 || num == 160016)
+			int resultCode = (ILoadJsonUserNlib<JsonData_UsePvpDistrictProgressBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpDistrictProgressBp, UseBpResult>.GetInstance().response_container.result_code;
+			if (resultCode == 0 || resultCode == 160016)
 			{
 				_callback();
 			}
@@ -212,8 +212,8 @@ public class QuestStart
 		loadJsons_UsePvpDistrictBossBp.errorFunc = errorFunc;
 		Action startresult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_UsePvpDistrictBossBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpDistrictBossBp, UseBpResult>.GetInstance().response_container.result_code;
-			if (num == 0 || num == 160016)
+			int resultCode = (ILoadJsonUserNlib<JsonData_UsePvpDistrictBossBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpDistrictBossBp, UseBpResult>.GetInstance().response_container.result_code;
+			if (resultCode == 0 || resultCode == 160016)
 			{
 				_callback();
 			}
@@ -233,8 +233,8 @@ public class QuestStart
 		loadJsons_UsePvpSurvivalProgressBp.errorFunc = errorFunc;
 		Action startresult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_UsePvpSurvivalProgressBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpSurvivalProgressBp, UseBpResult>.GetInstance().response_container.result_code;
-			if (num == 0 || num == 160016)
+			int resultCode = (ILoadJsonUserNlib<JsonData_UsePvpSurvivalProgressBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpSurvivalProgressBp, UseBpResult>.GetInstance().response_container.result_code;
+			if (resultCode == 0 || resultCode == 160016)
 			{
 				_callback();
 			}
@@ -256,8 +256,8 @@ public class QuestStart
 		loadJsons_UsePvpSurvivalBossBp.errorFunc = errorFunc;
 		Action startresult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_UsePvpSurvivalBossBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpSurvivalBossBp, UseBpResult>.GetInstance().response_container.result_code;
-			if (num == 0 || num == 160016)
+			int resultCode = (ILoadJsonUserNlib<JsonData_UsePvpSurvivalBossBp, UseBpResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_UsePvpSurvivalBossBp, UseBpResult>.GetInstance().response_container.result_code;
+			if (resultCode == 0 || resultCode == 160016)
 			{
 				_callback();
 			}
@@ -306,9 +306,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_QuestStart, QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_QuestStart, QuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_QuestStart, QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_QuestStart, QuestStartResult>.GetInstance().response_container.result_code;
 			QuestStartResult questStartResult = LoadJsons_QuestStart.getQuestStartResult();
-			if (questStartResult != null && num == 0)
+			if (questStartResult != null && resultCode == 0)
 			{
 				telegram.QuestStartResultData = questStartResult;
 				_callback();
@@ -336,9 +336,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_CoopQuestStart, QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_CoopQuestStart, QuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_CoopQuestStart, QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_CoopQuestStart, QuestStartResult>.GetInstance().response_container.result_code;
 			QuestStartResult questStartResult = LoadJsons_CoopQuestStart.getQuestStartResult();
-			if (questStartResult != null && num == 0)
+			if (questStartResult != null && resultCode == 0)
 			{
 				// The helper list from the server replaces the telegram's friend, so later saves
 				// use the matched partners.
@@ -373,9 +373,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_PvpQuestStart, PvPQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PvpQuestStart, PvPQuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_PvpQuestStart, PvPQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PvpQuestStart, PvPQuestStartResult>.GetInstance().response_container.result_code;
 			PvPQuestStartResult pvpQuestStartResult = LoadJsons_PvpQuestStart.getPvpQuestStartResult();
-			if (pvpQuestStartResult != null && num == 0)
+			if (pvpQuestStartResult != null && resultCode == 0)
 			{
 				telegram.PvpQuestStartResultData = pvpQuestStartResult;
 				_callback();
@@ -402,9 +402,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_PvpBossQuestStart, PvPBossQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PvpBossQuestStart, PvPBossQuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_PvpBossQuestStart, PvPBossQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_PvpBossQuestStart, PvPBossQuestStartResult>.GetInstance().response_container.result_code;
 			PvPBossQuestStartResult pvpBossQuestStartResult = LoadJsons_PvpBossQuestStart.getPvpBossQuestStartResult();
-			if (pvpBossQuestStartResult != null && num == 0)
+			if (pvpBossQuestStartResult != null && resultCode == 0)
 			{
 				telegram.PvpBossQuestStartResultData = pvpBossQuestStartResult;
 				_callback();
@@ -432,9 +432,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_Pvp24QuestStart, PvP24QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_Pvp24QuestStart, PvP24QuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_Pvp24QuestStart, PvP24QuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_Pvp24QuestStart, PvP24QuestStartResult>.GetInstance().response_container.result_code;
 			PvPQuestStartResult pvpQuestStartResult = LoadJsons_Pvp24QuestStart.getPvpQuestStartResult();
-			if (pvpQuestStartResult != null && num == 0)
+			if (pvpQuestStartResult != null && resultCode == 0)
 			{
 				telegram.PvpQuestStartResultData = pvpQuestStartResult;
 				_callback();
@@ -460,9 +460,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_Pvp24BossQuestStart, PvP24BossQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_Pvp24BossQuestStart, PvP24BossQuestStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_Pvp24BossQuestStart, PvP24BossQuestStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_Pvp24BossQuestStart, PvP24BossQuestStartResult>.GetInstance().response_container.result_code;
 			PvP24BossQuestStartResult pvp24QuestStartResult = LoadJsons_Pvp24BossQuestStart.getPvp24QuestStartResult();
-			if (pvp24QuestStartResult != null && num == 0)
+			if (pvp24QuestStartResult != null && resultCode == 0)
 			{
 				telegram.PvpBossQuestStartResultData = pvp24QuestStartResult;
 				_callback();
@@ -487,9 +487,9 @@ public class QuestStart
 		component.errorFunc = errorFunc;
 		Action startResult = delegate
 		{
-			int num = (ILoadJsonUserNlib<JsonData_FriendBattleStart, FriendBattleStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_FriendBattleStart, FriendBattleStartResult>.GetInstance().response_container.result_code;
+			int resultCode = (ILoadJsonUserNlib<JsonData_FriendBattleStart, FriendBattleStartResult>.GetInstance().response_container == null) ? 0 : ILoadJsonUserNlib<JsonData_FriendBattleStart, FriendBattleStartResult>.GetInstance().response_container.result_code;
 			FriendBattleStartResult friendBattleStartResult = LoadJsons_FriendBattleStart.getFriendBattleStartResult();
-			if (friendBattleStartResult != null && num == 0)
+			if (friendBattleStartResult != null && resultCode == 0)
 			{
 				telegram.FrinedBattleStartResultData = friendBattleStartResult;
 				_callback();
