@@ -643,10 +643,10 @@ public class QuestStart
 		}
 		else if (telegram.gamemode == Define.eGameMode.Pvp23Ghost || telegram.gamemode == Define.eGameMode.Pvp24Ghost)
 		{
-			string empty = string.Empty;
+			string friendId = string.Empty;
 			if (telegram.friend != null)
 			{
-				empty = telegram.friend.gameuserId;
+				friendId = telegram.friend.gameuserId;
 			}
 			if (returnQuestSaveData == null)
 			{
@@ -659,7 +659,7 @@ public class QuestStart
 					StageName = telegram.questName,
 					gamemode = telegram.gamemode,
 					selectDeck = telegram.selectDeck,
-					friend_id = empty,
+					friend_id = friendId,
 					PvpBattleCount = 0,
 					ranking_id = telegram.ranking_id
 				};
@@ -672,7 +672,7 @@ public class QuestStart
 				returnQuestSaveData.StageName = telegram.questName;
 				returnQuestSaveData.gamemode = telegram.gamemode;
 				returnQuestSaveData.selectDeck = telegram.selectDeck;
-				returnQuestSaveData.friend_id = empty;
+				returnQuestSaveData.friend_id = friendId;
 				if (SystemBase<QuestManager>.Instance != null)
 				{
 					returnQuestSaveData.PvpBattleCount = SystemBase<QuestManager>.Instance.PvpBattleCount;
@@ -705,10 +705,10 @@ public class QuestStart
 		}
 		else if (telegram.gamemode == Define.eGameMode.Pvp23Boss || telegram.gamemode == Define.eGameMode.Pvp24Boss)
 		{
-			string empty2 = string.Empty;
+			string friendId = string.Empty;
 			if (telegram.friend != null)
 			{
-				empty2 = telegram.friend.gameuserId;
+				friendId = telegram.friend.gameuserId;
 			}
 			if (returnQuestSaveData == null)
 			{
@@ -721,7 +721,7 @@ public class QuestStart
 					StageName = telegram.questName,
 					gamemode = telegram.gamemode,
 					selectDeck = telegram.selectDeck,
-					friend_id = empty2,
+					friend_id = friendId,
 					PvpBattleCount = 0,
 					ranking_id = telegram.ranking_id
 				};
@@ -733,7 +733,7 @@ public class QuestStart
 				returnQuestSaveData.StageName = telegram.questName;
 				returnQuestSaveData.gamemode = telegram.gamemode;
 				returnQuestSaveData.selectDeck = telegram.selectDeck;
-				returnQuestSaveData.friend_id = empty2;
+				returnQuestSaveData.friend_id = friendId;
 				if (SystemBase<QuestManager>.Instance != null)
 				{
 					returnQuestSaveData.PvpBattleCount = SystemBase<QuestManager>.Instance.PvpBattleCount;
