@@ -321,27 +321,27 @@ public class MonsterEvolutionExecution : UIControllBase
 			// Each stat is computed twice: once with the current limit-break count and once with
 			// count + 1. The pair gives the before and after values. The other inputs stay the
 			// same, so only the stage changes the result.
-			int dataValue = UtilityGame.CalcAtk(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_atk, mj.mst.chara_max_atk, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
-			int dataValue2 = UtilityGame.CalcAtk(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_atk, mj.mst.chara_max_atk, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
-			int dataValue3 = UtilityGame.CalcHp(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_hp, mj.mst.chara_max_hp, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
-			int dataValue4 = UtilityGame.CalcHp(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_hp, mj.mst.chara_max_hp, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
-			int dataValue5 = UtilityGame.CalcSpeed(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_speed, mj.mst.chara_max_speed, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
-			int dataValue6 = UtilityGame.CalcSpeed(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_speed, mj.mst.chara_max_speed, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
-			chara_status_base.attack_num.text = dataValue.ToString();
-			chara_status_base.attack_num_next.text = dataValue2.ToString();
+			int attackNow = UtilityGame.CalcAtk(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_atk, mj.mst.chara_max_atk, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
+			int attackNext = UtilityGame.CalcAtk(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_atk, mj.mst.chara_max_atk, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
+			int hpNow = UtilityGame.CalcHp(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_hp, mj.mst.chara_max_hp, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
+			int hpNext = UtilityGame.CalcHp(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_hp, mj.mst.chara_max_hp, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
+			int speedNow = UtilityGame.CalcSpeed(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_speed, mj.mst.chara_max_speed, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount, mj.trn.awkCount, showAdd: true);
+			int speedNext = UtilityGame.CalcSpeed(int.Parse(mj.mst.index), mj.trn.level, mj.mst.chara_mini_speed, mj.mst.chara_max_speed, mj.mst.chara_rare, mj.mst.chara_grow_type_id, mj.trn.limitbreakCount + 1, mj.trn.awkCount, showAdd: true);
+			chara_status_base.attack_num.text = attackNow.ToString();
+			chara_status_base.attack_num_next.text = attackNext.ToString();
 			if (chara_status_base.attack_plus != null)
 			{
 				// Shows the attack gain, for example 1250 - 1200 = 50. This label starts hidden
 				// when the screen wakes.
-				chara_status_base.attack_plus.text = (dataValue2 - dataValue).ToString();
+				chara_status_base.attack_plus.text = (attackNext - attackNow).ToString();
 			}
-			chara_status_base.HP_num.text = dataValue3.ToString();
-			chara_status_base.HP_num_next.text = dataValue4.ToString();
-			chara_status_base.speed_num.text = dataValue5.ToString();
-			chara_status_base.speed_num_next.text = dataValue6.ToString();
+			chara_status_base.HP_num.text = hpNow.ToString();
+			chara_status_base.HP_num_next.text = hpNext.ToString();
+			chara_status_base.speed_num.text = speedNow.ToString();
+			chara_status_base.speed_num_next.text = speedNext.ToString();
 			// A stat that does not change is drawn white. A stat that changes uses the colour
 			// taken from the label when the screen woke.
-			if (dataValue == dataValue2)
+			if (attackNow == attackNext)
 			{
 				chara_status_base.attack_num_next.color = Color.white;
 			}
@@ -349,7 +349,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.attack_num_next.color = chara_status_base.num_next_color;
 			}
-			if (dataValue3 == dataValue4)
+			if (hpNow == hpNext)
 			{
 				chara_status_base.HP_num_next.color = Color.white;
 			}
@@ -357,7 +357,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.HP_num_next.color = chara_status_base.num_next_color;
 			}
-			if (dataValue5 == dataValue6)
+			if (speedNow == speedNext)
 			{
 				chara_status_base.speed_num_next.color = Color.white;
 			}
@@ -365,15 +365,15 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.speed_num_next.color = chara_status_base.num_next_color;
 			}
-			int dataValue7 = UtilityGame.CalcNextLvExp(mj.mst.chara_rare, mj.trn.level, mj.mst.chara_race);
-			int dataValue8 = UtilityGame.CalcExpFromTotalExp(mj.mst.chara_rare, mj.trn.exp, mj.mst.chara_race);
+			int nextLvExp = UtilityGame.CalcNextLvExp(mj.mst.chara_rare, mj.trn.level, mj.mst.chara_race);
+			int expInLevel = UtilityGame.CalcExpFromTotalExp(mj.mst.chara_rare, mj.trn.exp, mj.mst.chara_race);
 			// Fraction of the current level already earned, used as the slider value. For example,
 			// 30 of 120 gives 0.25. A next-level requirement of zero makes the float division
 			// return infinity or NaN instead of throwing.
-			chara_status_base.empirical_value.value = (float)dataValue8 / (float)dataValue7;
+			chara_status_base.empirical_value.value = (float)expInLevel / (float)nextLvExp;
 			// Shows how much experience is still needed, for example 120 - 30 = 90. The unit
 			// screen adds a prefix and NGUI colour markup that the equipment screen leaves out.
-			chara_status_base.empirical_num.text = $"あと[ffff00]{dataValue7 - dataValue8}[-]";
+			chara_status_base.empirical_num.text = $"あと[ffff00]{nextLvExp - expInLevel}[-]";
 			// Builds a preview of the card at the next stage. It is a new object copying every
 			// shown field with limitbreakCount + 1, so the owned card's data is not changed.
 			chara_status_base.UI_parts_card.monsterJoin = new MonsterJoin
@@ -559,23 +559,23 @@ public class MonsterEvolutionExecution : UIControllBase
 				chara_status_base.level_number1.text = $"Lv.{ej.trn.level}/{data.limitBreakInfo.max_level}";
 			}
 			chara_status_base.level_number2.text = $"Lv.{ej.trn.level}/[56ea00]{nextEvolutionConfirmationData.limitBreakInfo.max_level}[-]";
-			int dataValue = UtilityGame.CalcAtk(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_atk, ej.mst.add_max_atk, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
-			int dataValue2 = UtilityGame.CalcAtk(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_atk, ej.mst.add_max_atk, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
-			int dataValue3 = UtilityGame.CalcHp(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_hp, ej.mst.add_max_hp, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
-			int dataValue4 = UtilityGame.CalcHp(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_hp, ej.mst.add_max_hp, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
-			int dataValue5 = UtilityGame.CalcSpeed(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_speed, ej.mst.add_max_speed, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
-			int dataValue6 = UtilityGame.CalcSpeed(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_speed, ej.mst.add_max_speed, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
-			chara_status_base.attack_num.text = dataValue.ToString();
-			chara_status_base.attack_num_next.text = dataValue2.ToString();
+			int attackNow = UtilityGame.CalcAtk(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_atk, ej.mst.add_max_atk, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
+			int attackNext = UtilityGame.CalcAtk(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_atk, ej.mst.add_max_atk, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
+			int hpNow = UtilityGame.CalcHp(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_hp, ej.mst.add_max_hp, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
+			int hpNext = UtilityGame.CalcHp(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_hp, ej.mst.add_max_hp, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
+			int speedNow = UtilityGame.CalcSpeed(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_speed, ej.mst.add_max_speed, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount, ej.trn.awkCount, showAdd: true);
+			int speedNext = UtilityGame.CalcSpeed(int.Parse(ej.mst.index), ej.trn.level, ej.mst.add_mini_speed, ej.mst.add_max_speed, ej.mst.rare, ej.mst.grow_type_id, ej.trn.limitbreakCount + 1, ej.trn.awkCount, showAdd: true);
+			chara_status_base.attack_num.text = attackNow.ToString();
+			chara_status_base.attack_num_next.text = attackNext.ToString();
 			if (chara_status_base.attack_plus != null)
 			{
-				chara_status_base.attack_plus.text = (dataValue2 - dataValue).ToString();
+				chara_status_base.attack_plus.text = (attackNext - attackNow).ToString();
 			}
-			chara_status_base.HP_num.text = dataValue3.ToString();
-			chara_status_base.HP_num_next.text = dataValue4.ToString();
-			chara_status_base.speed_num.text = dataValue5.ToString();
-			chara_status_base.speed_num_next.text = dataValue6.ToString();
-			if (dataValue == dataValue2)
+			chara_status_base.HP_num.text = hpNow.ToString();
+			chara_status_base.HP_num_next.text = hpNext.ToString();
+			chara_status_base.speed_num.text = speedNow.ToString();
+			chara_status_base.speed_num_next.text = speedNext.ToString();
+			if (attackNow == attackNext)
 			{
 				chara_status_base.attack_num_next.color = Color.white;
 			}
@@ -583,7 +583,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.attack_num_next.color = chara_status_base.num_next_color;
 			}
-			if (dataValue3 == dataValue4)
+			if (hpNow == hpNext)
 			{
 				chara_status_base.HP_num_next.color = Color.white;
 			}
@@ -591,7 +591,7 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.HP_num_next.color = chara_status_base.num_next_color;
 			}
-			if (dataValue5 == dataValue6)
+			if (speedNow == speedNext)
 			{
 				chara_status_base.speed_num_next.color = Color.white;
 			}
@@ -599,10 +599,10 @@ public class MonsterEvolutionExecution : UIControllBase
 			{
 				chara_status_base.speed_num_next.color = chara_status_base.num_next_color;
 			}
-			int dataValue7 = UtilityGame.CalcNextLvExp(ej.mst.rare, ej.trn.level, ej.mst.chara_race);
-			int dataValue8 = UtilityGame.CalcExpFromTotalExp(ej.mst.rare, ej.trn.exp, ej.mst.chara_race);
-			chara_status_base.empirical_value.value = (float)dataValue8 / (float)dataValue7;
-			chara_status_base.empirical_num.text = (dataValue7 - dataValue8).ToString();
+			int nextLvExp = UtilityGame.CalcNextLvExp(ej.mst.rare, ej.trn.level, ej.mst.chara_race);
+			int expInLevel = UtilityGame.CalcExpFromTotalExp(ej.mst.rare, ej.trn.exp, ej.mst.chara_race);
+			chara_status_base.empirical_value.value = (float)expInLevel / (float)nextLvExp;
+			chara_status_base.empirical_num.text = (nextLvExp - expInLevel).ToString();
 			chara_status_base.UI_parts_card.equipJoin = new EquipJoin
 			{
 				mst = ej.mst,
