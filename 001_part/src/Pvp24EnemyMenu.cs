@@ -41,14 +41,14 @@ public class Pvp24EnemyMenu : UIControllBase
 
 			if (_pvpSurvivalTop.arrivalBossEnemySetting != null)
 			{
-				MstMonster data2 = MstMonsterGetter.GetMstMonster(_pvpSurvivalTop.arrivalBossEnemySetting.inventoryId);
-				if (data2 != null)
+				MstMonster bossMst = MstMonsterGetter.GetMstMonster(_pvpSurvivalTop.arrivalBossEnemySetting.inventoryId);
+				if (bossMst != null)
 				{
-					name_text.text = data2.name;
-					attack_type_text.text = UtilityGame.GetAttacktypeText(data2.atktype);
+					name_text.text = bossMst.name;
+					attack_type_text.text = UtilityGame.GetAttacktypeText(bossMst.atktype);
 					UI_parts_card.monsterJoin = new MonsterJoin
 					{
-						mst = data2,
+						mst = bossMst,
 						trn = new TrnMonster
 						{
 							limitbreakCount = _pvpSurvivalTop.arrivalBossEnemySetting.enemyLimitbreakCount,
