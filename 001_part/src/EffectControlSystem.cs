@@ -103,27 +103,27 @@ public class EffectControlSystem : SystemBase<EffectControlSystem>
     {
         if (this.mEffectList.ContainsKey(objname))
         {
-            var list1 = this.mEffectList[objname];
-            if (list1.ContainsKey(eftname))
+            var eftlist = this.mEffectList[objname];
+            if (eftlist.ContainsKey(eftname))
             {
-                if (SameEftLimit < (list1[eftname].Count + 1))
+                if (SameEftLimit < (eftlist[eftname].Count + 1))
                 {
                     // With the limit 2 and two existing instances, overnum is 3 - 2 = 1, so one
                     // old effect goes before the new one is added.
-                    int overnum = (list1[eftname].Count + 1) - SameEftLimit;
+                    int overnum = (eftlist[eftname].Count + 1) - SameEftLimit;
                     for (int i = 0; i < overnum; i++)
                     {
-                        UnityEngine.Object.Destroy(list1[eftname][i]);
+                        UnityEngine.Object.Destroy(eftlist[eftname][i]);
                     }
                     // Destroyed entries are removed from the list in the same step so the list
                     // keeps only the newest instances.
-                    list1[eftname].RemoveRange(0, overnum);
+                    eftlist[eftname].RemoveRange(0, overnum);
                 }
-                list1[eftname].Add(eft);
+                eftlist[eftname].Add(eft);
             }
             else
             {
-                list1.Add(eftname, new List<AppParticleController>() { eft });
+                eftlist.Add(eftname, new List<AppParticleController>() { eft });
             }
         }
         else
@@ -131,8 +131,8 @@ public class EffectControlSystem : SystemBase<EffectControlSystem>
             // A new owner starts with a single list holding this effect; the limit is only checked
             // once a list exists.
             this.mEffectList.Add(objname, new Dictionary<string, List<AppParticleController>>());
-            var list1 = this.mEffectList[objname];
-            list1.Add(eftname, new List<AppParticleController>() { eft });
+            var eftlist = this.mEffectList[objname];
+            eftlist.Add(eftname, new List<AppParticleController>() { eft });
 
         }
         
