@@ -207,10 +207,10 @@ public class AppearBossControl : SystemBase<AppearBossControl>
             // are both derived from the monster index.
             atlasResouceFolder = UtilityGame.GetCutinAsset(int.Parse(MonsterData.index));
             string atlasResouceName = UtilityGame.GetCutinAtlasResourceName(int.Parse(MonsterData.index));
-            GameObject obj2 = BattleResManager.Instance.GetLoadResource(atlasResouceFolder,atlasResouceName);
-            if (obj2 != null)
+            GameObject objAtlas = BattleResManager.Instance.GetLoadResource(atlasResouceFolder,atlasResouceName);
+            if (objAtlas != null)
             {
-                sprite0.atlas = obj2.GetComponent<UIAtlas>();
+                sprite0.atlas = objAtlas.GetComponent<UIAtlas>();
                 sprite0.spriteName = "skill_chara";
             }
             else
