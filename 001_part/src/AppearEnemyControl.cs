@@ -164,19 +164,19 @@ public class AppearEnemyControl : SystemBase<AppearEnemyControl>
             {
                 if (i == 0)
                 {   //ボス
-                    GameObject obj2 = null;
+                    GameObject bossNameObj = null;
                     //両方nameではじめっているので、これで分ける
                     foreach (UISprite child in mChildNear.GetComponentsInChildren<UISprite>(true))
                     {
                         if (child.name.Contains("name"))
                         {
-                            obj2 = child.gameObject;
+                            bossNameObj = child.gameObject;
                             break;
                         }
                     }
                     // Leaves the whole loop, so no later enemy is filled in or moved.
-                    if (obj2 == null) break;
-                    obj2.SetActive(true);
+                    if (bossNameObj == null) break;
+                    bossNameObj.SetActive(true);
 
                     //cardidからcutinidに切り替え２
                     string atlasResouceFolder = UtilityGame.GetCutinAsset(lst[i].mChrIndexID);
@@ -195,7 +195,7 @@ public class AppearEnemyControl : SystemBase<AppearEnemyControl>
                         Debug.LogError("GetLoadResource Error! not found {0} / {1} ", atlasResouceFolder, atlasResouceName);
                     }
 
-                    UILabel[] mlabel = obj2.transform.GetComponentsInChildren<UILabel>(true);
+                    UILabel[] mlabel = bossNameObj.transform.GetComponentsInChildren<UILabel>(true);
                     UILabel labelName = mlabel[0];
                     labelName.text = lst[i].mChrName;
                 }
@@ -271,18 +271,18 @@ public class AppearEnemyControl : SystemBase<AppearEnemyControl>
                     && (!Quest.getInstance().isGhostMode)
                    ) 
                 {   //ボスかつ通常クエストで
-                    GameObject obj2 = null;
+                    GameObject bossNameObj = null;
                     //両方nameではじめっているので、これで分ける
                     foreach (UISprite child in mChildNear.GetComponentsInChildren<UISprite>(true))
                     {
                         if (child.name.Contains("name"))
                         {
-                            obj2 = child.gameObject;
+                            bossNameObj = child.gameObject;
                             break;
                         }
                     }
-                    if (obj2 == null) break;
-                    obj2.SetActive(false);
+                    if (bossNameObj == null) break;
+                    bossNameObj.SetActive(false);
                 }
                 else
                 {   //雑魚
