@@ -49,8 +49,7 @@ public class DeadCutinControl : CutinControlBase
         if (oCutin)
         {
             
-            GameObject obj1 = oCutin.gameObject;
-            UISprite charaSprite = obj1.GetComponent<UISprite>();
+            UISprite charaSprite = oCutin.gameObject.GetComponent<UISprite>();
 
             string resourceName = UtilityGame.GetCutinAsset(mChr.mChrIndexID);
             string cutinPrefabName = UtilityGame.GetCutinAtlasResourceName(mChr.mChrIndexID);
