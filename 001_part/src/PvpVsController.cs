@@ -97,22 +97,22 @@ public class PvpVsController : SystemBase<PvpVsController>
         var plIndexID = SystemBase<BattleSystem>.Instance.PlList1[0].mChrIndexID;
         string prefab_path = UtilityGame.GetCutinAsset(plIndexID);
         string prefab_uiatlas = UtilityGame.GetCutinAtlasResourceName(plIndexID);
-        GameObject go = SystemBase<BattleResManager>.Instance.GetLoadResource(prefab_path, prefab_uiatlas);
-        if (go)
+        GameObject plAtlasObj = SystemBase<BattleResManager>.Instance.GetLoadResource(prefab_path, prefab_uiatlas);
+        if (plAtlasObj)
         {
-            mPlChrIcon.atlas = go.GetComponent<UIAtlas>();
-            mPlChrIconShadow.atlas = go.GetComponent<UIAtlas>();
+            mPlChrIcon.atlas = plAtlasObj.GetComponent<UIAtlas>();
+            mPlChrIconShadow.atlas = plAtlasObj.GetComponent<UIAtlas>();
             mPlChrIcon.spriteName = "skill_chara";
             mPlChrIconShadow.spriteName = "skill_chara";
         }
 
         string prefab_path2 = UtilityGame.GetCutinAsset(SystemBase<BattleSystem>.Instance.EmList[0].mChrIndexID);
         string prefab_uiatlas2 = UtilityGame.GetCutinAtlasResourceName(SystemBase<BattleSystem>.Instance.EmList[0].mChrIndexID);
-        GameObject go2 = SystemBase<BattleResManager>.Instance.GetLoadResource(prefab_path2, prefab_uiatlas2);
-        if (go2)
+        GameObject emAtlasObj = SystemBase<BattleResManager>.Instance.GetLoadResource(prefab_path2, prefab_uiatlas2);
+        if (emAtlasObj)
         {
-            mEmChrIcon.atlas = go2.GetComponent<UIAtlas>();
-            mEmChrIconShadow.atlas = go2.GetComponent<UIAtlas>();
+            mEmChrIcon.atlas = emAtlasObj.GetComponent<UIAtlas>();
+            mEmChrIconShadow.atlas = emAtlasObj.GetComponent<UIAtlas>();
             mEmChrIcon.spriteName = "skill_chara";
             mEmChrIconShadow.spriteName = "skill_chara";
         }
