@@ -42,9 +42,9 @@ public class TutorialSkipController : SystemBase<TutorialSkipController>
     {
         this.mToggle = base.gameObject.GetComponent<UIToggle>();
         this.mToggle.value = false;
-        UILabel component = this.mToggle.gameObject.transform.Find("Label").GetComponent<UILabel>();
-        component.text = string.Format("Tutorial Skip", new object[0]);
-        UILabel component2 = this.mToggle.gameObject.transform.Find("Label_select").GetComponent<UILabel>();
-        component2.text = string.Format("Tutorial Play", new object[0]);
+        UILabel label = this.mToggle.gameObject.transform.Find("Label").GetComponent<UILabel>();
+        label.text = string.Format("Tutorial Skip", new object[0]);
+        UILabel selectLabel = this.mToggle.gameObject.transform.Find("Label_select").GetComponent<UILabel>();
+        selectLabel.text = string.Format("Tutorial Play", new object[0]);
     }
 }
