@@ -161,13 +161,13 @@ public class TeamCooperationUIController : SystemBase<TeamCooperationUIControlle
         };
 
         string title = Messages.get(LocationEntityBase<QuestMainMenu>.getInstance().transform, "APEvent_QuestMainMenu.Event_SingleMode_Title");
-        string text01 = Messages.get(LocationEntityBase<QuestMainMenu>.getInstance().transform, "APEvent_QuestMainMenu.Event_Retire_SingleMode");
-        string text02 = Messages.get(LocationEntityBase<QuestMainMenu>.getInstance().transform, "APEvent_QuestMainMenu.Event_ConnectionLoss_SingleMode");
+        string retireText = Messages.get(LocationEntityBase<QuestMainMenu>.getInstance().transform, "APEvent_QuestMainMenu.Event_Retire_SingleMode");
+        string connectionLossText = Messages.get(LocationEntityBase<QuestMainMenu>.getInstance().transform, "APEvent_QuestMainMenu.Event_ConnectionLoss_SingleMode");
         if(no == 0) {
-            DialogController.setActive(new string[] {title, text01}, buttons);
+            DialogController.setActive(new string[] {title, retireText}, buttons);
         }
         else {
-            DialogController.setActive(new string[] {title, text02}, buttons);
+            DialogController.setActive(new string[] {title, connectionLossText}, buttons);
         }
         mTimeParts.SetActive(false);
         mWaitParts.SetActive(false);
