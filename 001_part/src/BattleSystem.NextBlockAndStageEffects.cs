@@ -172,9 +172,9 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 // Any LoadJsons_SetPlaylog left on the frame object is destroyed before a fresh
                 // one is added. This keeps two loaders from running at once or reporting a stale
                 // isLoaded.
-                LoadJsons_SetPlaylog ret  = ((Component)LocationEntityBase<BackGroundFrame>.getInstance()).gameObject.GetComponent<LoadJsons_SetPlaylog>();
+                LoadJsons_SetPlaylog ret  = LocationEntityBase<BackGroundFrame>.getInstance().gameObject.GetComponent<LoadJsons_SetPlaylog>();
 			    if (ret != null) UnityEngine.Object.Destroy(ret);
-			    ret  = (((Component)LocationEntityBase<BackGroundFrame>.getInstance()).gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog); 
+			    ret  = (LocationEntityBase<BackGroundFrame>.getInstance().gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog); 
                 // The new component's key and value arrays are filled here. They must be set
                 // before the queued check starts polling isLoaded.
                 PlayLog.getTutorialProgress((int)eTutorialType.MESSAGE_ANDOU_OCCUR, out ret.playlog_keys, out ret.playlog_values); //message
@@ -224,10 +224,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 // As in the tutorial branch, an old loader is removed before the new one is
                 // attached. Here it lives on the QuestManager object, and the result state is
                 // chosen in onFinish.
-                LoadJsons_SetPlaylog ret = ((Component)SystemBase<QuestManager>.Instance).gameObject.GetComponent<LoadJsons_SetPlaylog>();
+                LoadJsons_SetPlaylog ret = SystemBase<QuestManager>.Instance.gameObject.GetComponent<LoadJsons_SetPlaylog>();
                 if (ret != null) UnityEngine.Object.Destroy(ret);
 
-                ret = (((Component)SystemBase<QuestManager>.Instance).gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog);
+                ret = (SystemBase<QuestManager>.Instance.gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog);
                 ret.onFinish = __onFinish;
                 // The game step ends right away. The result transition happens later, once the
                 // loader calls onFinish.
