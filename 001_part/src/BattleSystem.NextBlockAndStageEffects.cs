@@ -174,7 +174,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 // isLoaded.
                 LoadJsons_SetPlaylog ret  = LocationEntityBase<BackGroundFrame>.getInstance().gameObject.GetComponent<LoadJsons_SetPlaylog>();
 			    if (ret != null) UnityEngine.Object.Destroy(ret);
-			    ret  = (LocationEntityBase<BackGroundFrame>.getInstance().gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog); 
+			    ret  = LocationEntityBase<BackGroundFrame>.getInstance().gameObject.AddComponent<LoadJsons_SetPlaylog>(); 
                 // The new component's key and value arrays are filled here. They must be set
                 // before the queued check starts polling isLoaded.
                 PlayLog.getTutorialProgress((int)eTutorialType.MESSAGE_ANDOU_OCCUR, out ret.playlog_keys, out ret.playlog_values); //message
@@ -227,7 +227,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 LoadJsons_SetPlaylog ret = SystemBase<QuestManager>.Instance.gameObject.GetComponent<LoadJsons_SetPlaylog>();
                 if (ret != null) UnityEngine.Object.Destroy(ret);
 
-                ret = (SystemBase<QuestManager>.Instance.gameObject.AddComponent<LoadJsons_SetPlaylog>() as LoadJsons_SetPlaylog);
+                ret = SystemBase<QuestManager>.Instance.gameObject.AddComponent<LoadJsons_SetPlaylog>();
                 ret.onFinish = __onFinish;
                 // The game step ends right away. The result transition happens later, once the
                 // loader calls onFinish.
