@@ -756,8 +756,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
     public List<AppCharacter> CheckSPSkillEffectiveChr(AppCharacter UseChr)
     {
-        List<AppCharacter> SPChr = new List<AppCharacter>();
-        return SPChr;
+        return new List<AppCharacter>();
     }
 
 
