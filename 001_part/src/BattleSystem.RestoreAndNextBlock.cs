@@ -77,11 +77,11 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 Utility.orFLAG(ref ctrl.mStateF, 4u);
             }
 
-            // A character with zero or less HP is marked with flag 16u and shown as its treasure
+            // A character with zero or less HP is marked with CHRF.DEAD and shown as its treasure
             // model, so the dead look survives the restore.
             if (ctrl.Status.HitPoint <= 0)
             {
-                Utility.orFLAG(ref ctrl.mChrF, 16u);
+                Utility.orFLAG(ref ctrl.mChrF, ChrDefine.CHRF.DEAD);
                 //宝箱を反映
                 ctrl.ChangeTreasureModel();
             }
@@ -164,7 +164,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
             if (ctrl.Status.HitPoint <= 0)
             {
-                Utility.orFLAG(ref ctrl.mChrF, 16u);
+                Utility.orFLAG(ref ctrl.mChrF, ChrDefine.CHRF.DEAD);
                 //宝箱を反映
                 ctrl.ChangeTreasureModel();
             }
