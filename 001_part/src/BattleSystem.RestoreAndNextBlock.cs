@@ -509,9 +509,9 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
             for (int j = 0; j < mNextBlockTakeoverData.PlayerBuffList[i].Count; j++) {
                 var bf = mNextBlockTakeoverData.PlayerBuffList[i][j];
-                // Buffs with param flag 8u are never carried. Bleed damage and bleed speed-down
+                // Buffs with PASSIVE_SKILL are never carried. Bleed damage and bleed speed-down
                 // are also dropped here.
-                if (!Utility.tstFLAG(bf.mParamFlag, 8u)) { //引き継がない設定のものは引き継がない
+                if (!Utility.tstFLAG(bf.mParamFlag, Buff.ParamFlag.PASSIVE_SKILL)) { //引き継がない設定のものは引き継がない
                     //引き継ぐ出血以外のバフは引き継ぐ
                     if (bf.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_Damage])) { continue; }
                     //出血による速度ダウンは状態異常ではなく、ステータスの変更によるタイプの弱体なので、別途計算する。
