@@ -354,10 +354,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             if(chr == null){
                 continue;
             }
-            // Enemies carrying flag 0x80000 are not counted as alive even though they are not
+            // Enemies carrying CHRF.DEADORDER are not counted as alive even though they are not
             // dead.
             if (chr.isDead() == false
-                && Utility.tstFLAG(chr.mChrF, 0x80000u) == false
+                && Utility.tstFLAG(chr.mChrF, ChrDefine.CHRF.DEADORDER) == false
                 )
             {
                 aliveNum++;

@@ -25,7 +25,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 			foreach (AppCharacter emChr in chrList) {
 				if (!emChr.isActive()) continue;
 				if (SystemBase<QuestManager>.Instance.isGhostMode) continue;
-				if (emChr.IsMainBoss && Utility.tstFLAG(emChr.mChrF, 0x00080000u)) {
+				if (emChr.IsMainBoss && Utility.tstFLAG(emChr.mChrF, ChrDefine.CHRF.DEADORDER)) {
 					isBossDead = true;
 				}
 			}
@@ -34,7 +34,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 			AppCharacter chr = chrList[chrIndex];
 			if (chr == null) continue;
 			if (!chr.isActive()) continue;
-			if (Utility.tstFLAG(chr.mChrF, 0x00080000u)) {
+			if (Utility.tstFLAG(chr.mChrF, ChrDefine.CHRF.DEADORDER)) {
 				if (!isBossDead) {
 					BattleCameraSystem camSys = SystemBase<BattleCameraSystem>.Instance;
 					// The first dying unit switches to the DEAD camera with a fresh target list.
