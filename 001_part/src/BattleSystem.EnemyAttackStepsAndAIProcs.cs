@@ -27,12 +27,12 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
         // もう一度ブレイクウェポンを使える状態でターン開始したか.
         if ( !(mFirstEnemyAttack)
-            && Utility.tstFLAG(TurnStartChr.mStateF, 4u)
+            && Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE)
         ){
             // もう一度攻撃状態を解除.
-            Utility.clrFLAG(ref TurnStartChr.mStateF, 4u);
+            Utility.clrFLAG(ref TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE);
             // ブレイクウェポンを使用したフラグを付けてから次の行動キューへ.
-            Utility.orFLAG(ref TurnStartChr.mStateF, 8388608u);
+            Utility.orFLAG(ref TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE_TURN);
             // Adds the one-more buff to the same character that keeps the turn. mAtkEnemyList is
             // not popped here, so the enemy that acts again does not use up a queue entry.
             TurnStartChr.addBuff(Buff.CreateBuff_OneMoreBreakWeapon(TurnStartChr));
@@ -155,7 +155,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
         QueboxCollection.Que.Add(normalAttack, startTime);
 
         // Cleared here so the next call to this method can take the one-more branch if the actor's
-        // flag 4 is set.
+        // ONEMORE is set.
         mFirstEnemyAttack = false;
 
         // Wait and area actions aim the camera at the nearest character. Every other action turns
@@ -418,7 +418,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             AllCharClearTrailEft();
 
             // もう一度攻撃状態かつ全員が倒れていない場合にブレイクウェポンのみ発動.
-            if ( Utility.tstFLAG(TurnStartChr.mStateF, 4u)
+            if ( Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE)
                 && ! IsAllPlayerDead() )
             {
                 OrderMainStep = eMSTEP.ONEMORE_DEMO_WAIT;

@@ -62,7 +62,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 					if ( SystemBase<TutorialWindowController>.Instance.TutorialCategoryStep == 3 )			// 4本目
 					{
 						// In lesson 3 the turn must reach full extend. Unless every enemy died,
-						// the chain flag 0x04 must also still be set. When all enemies die, the
+						// the chain flag ONEMORE must also still be set. When all enemies die, the
 						// chain and its buffs and extend counters are cleared so the next wave
 						// starts fresh.
 						if ( TurnStartChr.isExtendMax == true )
@@ -70,7 +70,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 							if ( IsAllEnemyDead() == false )
 							{
 								// 連撃状態中か調べます
-								if ( Utility.tstFLAG(TurnStartChr.mStateF, 0x04) == true )
+								if ( Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE) == true )
 								{
 									// 戦闘状況ログ送信
 									if (LocationEntityBase<Quest>.getInstance().IsFirstTutorialStage())
@@ -93,7 +93,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 								}
 							} else {
 								// 全員死んだら、連撃が途切れます
-								Utility.clrFLAG( ref TurnStartChr.mStateF, 0x04 );
+								Utility.clrFLAG( ref TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE );
 
 								TurnStartChr.CleanBuff(true,true,-1);
 								TurnStartChr.mExtendLevel = 0;
@@ -114,7 +114,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 					if ( SystemBase<TutorialWindowController>.Instance.TutorialCategoryStep == 3 )
 					{
 						// In lesson 3 the category only advances once the chain has ended.
-						if ( Utility.tstFLAG(TurnStartChr.mStateF, 0x04) == false )
+						if ( Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE) == false )
 						{
 							SystemBase<TutorialWindowController>.Instance.StepInTutorialCategory();
 						}

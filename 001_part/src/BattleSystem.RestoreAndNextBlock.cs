@@ -67,14 +67,14 @@ public partial class BattleSystem : SystemBase<BattleSystem>
 
             ctrl.Weapon.mbBrokenQuinke = mBreakSaveData.PlayerWeaponBroken[i];
 
-            // setFLAG replaces the state flags with the saved value first, so flag 4u must be
+            // setFLAG replaces the state flags with the saved value first, so ONEMORE must be
             // OR-ed in afterwards or it would be overwritten.
             Utility.setFLAG(ref ctrl.mStateF, mBreakSaveData.PlayerStateFlag[i]);
-            // Flag 4u is set when the save says so or when extend level is 3, so extend level 3
+            // ONEMORE is set when the save says so or when extend level is 3, so extend level 3
             // always brings the flag back even if the save lacked it.
             if (mBreakSaveData.PlayerOneMore[i] || ctrl.mExtendLevel == 3)
             {
-                Utility.orFLAG(ref ctrl.mStateF, 4u);
+                Utility.orFLAG(ref ctrl.mStateF, ChrDefine.STATEF.ONEMORE);
             }
 
             // A character with zero or less HP is marked with CHRF.DEAD and shown as its treasure
@@ -287,7 +287,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             Utility.setFLAG(ref ctrl.mStateF, mBreakSaveData.PlayerStateFlag[i]);
             if (mBreakSaveData.PlayerOneMore[i] || ctrl.mExtendLevel == 3)
             {
-                Utility.orFLAG(ref ctrl.mStateF, 4u);
+                Utility.orFLAG(ref ctrl.mStateF, ChrDefine.STATEF.ONEMORE);
             }
         }
 
@@ -471,7 +471,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             mNextBlockTakeoverData.PlayerExtendLevel[i] = ctrl.mExtendLevel;
             mNextBlockTakeoverData.PlayerExtendKeepTurn[i] = ctrl.mExtendKeepTurn;
             mNextBlockTakeoverData.PlayerWeaponBroken[i] = ctrl.Weapon.mbBrokenQuinke;
-            mNextBlockTakeoverData.PlayerOneMore[i] = Utility.tstFLAG(ctrl.mStateF, 4u);
+            mNextBlockTakeoverData.PlayerOneMore[i] = Utility.tstFLAG(ctrl.mStateF, ChrDefine.STATEF.ONEMORE);
             mNextBlockTakeoverData.PlayerRCPower[i] = ctrl.RCPower;
             mNextBlockTakeoverData.PlayerQsMode[i] = (int)ctrl.mQsBase;
         }
@@ -549,10 +549,10 @@ public partial class BattleSystem : SystemBase<BattleSystem>
             ctrl.mExtendLevel = mNextBlockTakeoverData.PlayerExtendLevel[i];
             ctrl.mExtendKeepTurn = mNextBlockTakeoverData.PlayerExtendKeepTurn[i];
 
-            // As on restore, extend level 3 always brings back flag 4u.
+            // As on restore, extend level 3 always brings back ONEMORE.
             if (mNextBlockTakeoverData.PlayerOneMore[i] || ctrl.mExtendLevel == 3)
             {
-                Utility.orFLAG(ref ctrl.mStateF, 4u);
+                Utility.orFLAG(ref ctrl.mStateF, ChrDefine.STATEF.ONEMORE);
             }
 
             ctrl.RCPower = mNextBlockTakeoverData.PlayerRCPower[i];

@@ -664,16 +664,16 @@ public partial class BattleSystem : SystemBase<BattleSystem>
         //メルト 特殊能力
         //バースト 一回のみもう一回
         //スキルあり＆スキル発動前＆一回のみもう一回あり
-        if (TurnStartChr != null && Utility.tstFLAG(TurnStartChr.mStateF, 4u))
+        if (TurnStartChr != null && Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE))
         {
             // 今回のターンは継続で攻撃するため
             // キャラチェンジはしない
 
             // フラグ落とす
-            Utility.clrFLAG(ref TurnStartChr.mStateF, 4u);
+            Utility.clrFLAG(ref TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE);
 
             // 武器破壊回避付与フェーズへ
-            Utility.orFLAG(ref TurnStartChr.mStateF, 8388608u);
+            Utility.orFLAG(ref TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE_TURN);
 
             // １ターン追撃バフを付与
             TurnStartChr.addBuff(Buff.CreateBuff_OneMoreBreakWeapon(TurnStartChr), true, false, false);

@@ -90,7 +90,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 		foreach (AppCharacter chr in PlList1) {
 			// This tests the flag on TurnStartChr, not on the loop variable. The result is
 			// therefore the same on every iteration, and an empty PlList1 returns false.
-			if (Utility.tstFLAG(TurnStartChr.mStateF, 0x00000004u)) {
+			if (Utility.tstFLAG(TurnStartChr.mStateF, ChrDefine.STATEF.ONEMORE)) {
 				return true;
 			}
 		}
@@ -309,8 +309,8 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 			// Only the enemy whose turn was in progress loses its extend level, extend buffs, aura
 			// and the two state bits. Other enemies keep theirs.
 			if (chr != TurnStartChr) continue;
-			if (Utility.tstFLAG(chr.mStateF, 0x00000004u)
-				|| Utility.tstFLAG(chr.mStateF, 0x00800000u)) {
+			if (Utility.tstFLAG(chr.mStateF, ChrDefine.STATEF.ONEMORE)
+				|| Utility.tstFLAG(chr.mStateF, ChrDefine.STATEF.ONEMORE_TURN)) {
 				chr.mExtendLevel = 0;
 				chr.mExtendKeepTurn = 0;
 				chr.ClearAulaEft();
@@ -320,8 +320,8 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 				chr.clearBuff(Buff.mBuffNameList[Buff.BuffName.ExtendKnockUpLv3], true, true);
 				chr.clearBuff(Buff.mBuffNameList[Buff.BuffName.ExendQuinqueBreak], true, true);
 				chr.clearBuff(Buff.mBuffNameList[Buff.BuffName.GHOUL_EXTEND_RECOVERY], true, true);
-				Utility.clrFLAG(ref chr.mStateF, 0x00000004u);
-				Utility.clrFLAG(ref chr.mStateF, 0x00800000u);
+				Utility.clrFLAG(ref chr.mStateF, ChrDefine.STATEF.ONEMORE);
+				Utility.clrFLAG(ref chr.mStateF, ChrDefine.STATEF.ONEMORE_TURN);
 			}
 		}
 		// Set after the revive loop. When the limit was passed, this overwrites the TURN_UPDATE
