@@ -174,7 +174,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                     }
 
                     // 敵視対象のみの時、フラグが立っていない相手はナシ
-                    if (hateonly && !Utility.tstFLAG(Tchr.mStateF, 1024u))
+                    if (hateonly && !Utility.tstFLAG(Tchr.mStateF, ChrDefine.STATEF.HATE_EFFECTIVE))
                     {
                         continue;
                     }

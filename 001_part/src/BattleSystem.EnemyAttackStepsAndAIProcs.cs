@@ -55,9 +55,9 @@ public partial class BattleSystem : SystemBase<BattleSystem>
         ResetParamTurnOfBegin();
         SystemBase<BattleCameraSystem>.Instance.RevTargetDir = true;
 
-        // Flag 524288 makes the enemy wait for this step and skips the AI entirely, so
+        // FREEZE makes the enemy wait for this step and skips the AI entirely, so
         // mTargetPoint keeps whatever value it had before.
-        if(Utility.tstFLAG(mCurrentAtkEnemy.mStateF, 524288u))
+        if(Utility.tstFLAG(mCurrentAtkEnemy.mStateF, ChrDefine.STATEF.FREEZE))
         {
             // 敵が特性遷移失敗中の場合は行動しない.
             mAtkEnemyAction = eEnemyAction.Wait;
@@ -142,8 +142,9 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 }
 
                 SystemBase<BattleSystem>.Instance.ReqSkillQue(mCurrentAtkEnemy);
-                // Clears flag 256 and removes the two effects tied to it once the skill is queued.
-                Utility.clrFLAG(ref mCurrentAtkEnemy.mStateF, 256u);
+                // Clears BOSS_SKILL_REARY and removes the two effects tied to it once the skill is
+                // queued.
+                Utility.clrFLAG(ref mCurrentAtkEnemy.mStateF, ChrDefine.STATEF.BOSS_SKILL_REARY);
                 SystemBase<EffectControlSystem>.Instance.RemoveEft(mCurrentAtkEnemy.gameObject, "eff_cm_9100_00", 0f);
                 SystemBase<EffectControlSystem>.Instance.RemoveEft(mCurrentAtkEnemy.gameObject, "eff_cm_9101_00", 0f);
 
@@ -258,7 +259,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
         if (mAtkEnemyAction == eEnemyAction.SkillUseAreaBuildUp)
         {
             // オニカクシが発動しているか.
-            if (Utility.tstFLAG(mCurrentAtkEnemy.mStateF, 524288u))
+            if (Utility.tstFLAG(mCurrentAtkEnemy.mStateF, ChrDefine.STATEF.FREEZE))
             {
                 mAtkEnemyAction = eEnemyAction.Wait;
             }

@@ -180,7 +180,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
     private void checkConfusionState(ref Vector3 dir, AppCharacter chr)
     {
         // 混乱していたらランダムで８方向に角度補正をかける
-        if (Utility.tstFLAG(chr.mStateF, 8u))
+        if (Utility.tstFLAG(chr.mStateF, ChrDefine.STATEF.CONFUSION))
         {
             // Seeding from ShootRandomSeed and storing the next draw back into it keeps the
             // confusion skew a reproducible sequence, so the same seed gives the same sequence of
