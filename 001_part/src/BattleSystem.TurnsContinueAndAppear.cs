@@ -197,7 +197,7 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 		chr.UpdateSPSkillUseCount();
 		// Clears several state bits at once with one mask. Any flag added to this mask is dropped
 		// at the end of every turn for both sides.
-		Utility.clrFLAG(ref chr.mStateF, 0x000A9652u);
+		Utility.clrFLAG(ref chr.mStateF, ChrDefine.STATEF.TURNENDCLEAR);
 		SystemBase<EffectControlSystem>.Instance.RemoveEft(chr.gameObject, "eff_sk_6000_00", 0f);
 	}
 
