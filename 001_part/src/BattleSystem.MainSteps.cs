@@ -372,8 +372,8 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 		Transform trans = QuestMainMenu.transform.Find("UILayer/Panel/BattleUI");
 		if (trans != null)
 		{
-			GameObject viewBtn=((Transform)trans.gameObject.transform.Find("view_button")).gameObject;
-			GameObject lockBtm=((Transform)trans.gameObject.transform.Find("lock_button")).gameObject;
+			GameObject viewBtn=trans.gameObject.transform.Find("view_button").gameObject;
+			GameObject lockBtm=trans.gameObject.transform.Find("lock_button").gameObject;
 			if (viewBtn)
 			{
 				viewBtn.SetActive(true);
