@@ -373,14 +373,14 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 		if (trans != null)
 		{
 			GameObject viewBtn=trans.gameObject.transform.Find("view_button").gameObject;
-			GameObject lockBtm=trans.gameObject.transform.Find("lock_button").gameObject;
+			GameObject lockBtn=trans.gameObject.transform.Find("lock_button").gameObject;
 			if (viewBtn)
 			{
 				viewBtn.SetActive(true);
 			}
-			if (lockBtm)
+			if (lockBtn)
 			{
-				lockBtm.SetActive(true);
+				lockBtn.SetActive(true);
 			}
 		}
 		
