@@ -588,7 +588,7 @@ public partial class BattleSystem : SystemBase<BattleSystem>
         SkillReadyList = new List<AITarget>();
         // 99 acts as the upper bound. Counts of 99 or more are never selected, and -1 marks a unit
         // without a countdown, which is skipped.
-        int num = 99;
+        int minSkillCount = 99;
 
         foreach (var target in TargetList)
         {
@@ -597,14 +597,14 @@ public partial class BattleSystem : SystemBase<BattleSystem>
                 continue;
             }
             // The smallest SkillCount wins. Ties are all kept.
-            if (target.chr.Status.SkillCount < num)
+            if (target.chr.Status.SkillCount < minSkillCount)
             {
                 SkillReadyList.Clear();
                 SkillReadyList.Add(target);
-                num = target.chr.Status.SkillCount;
+                minSkillCount = target.chr.Status.SkillCount;
 
             }
-            else if (target.chr.Status.SkillCount == num)
+            else if (target.chr.Status.SkillCount == minSkillCount)
             {
                 SkillReadyList.Add(target);
             }
