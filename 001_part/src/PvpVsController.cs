@@ -45,22 +45,22 @@ public class PvpVsController : SystemBase<PvpVsController>
         mControlObject = this.transform.Find("pvpVsObject").gameObject;
 
 
-        var tf = mControlObject.transform.Find("Player");
-        if (tf)
+        var plTf = mControlObject.transform.Find("Player");
+        if (plTf)
         {
-            mPlChrIcon = tf.Find("chara").GetComponent<UISprite>();
+            mPlChrIcon = plTf.Find("chara").GetComponent<UISprite>();
             mPlChrIconShadow = mPlChrIcon.transform.Find("chara_shadow").GetComponent<UISprite>();
-            mPlName = tf.Find("base/name").GetComponent<UILabel>();
-            mPlTitle = tf.Find("base/designation").GetComponent<UILabel>();
+            mPlName = plTf.Find("base/name").GetComponent<UILabel>();
+            mPlTitle = plTf.Find("base/designation").GetComponent<UILabel>();
         }
 
-        var tf2 = mControlObject.transform.Find("Enemy");
-        if (tf2)
+        var emTf = mControlObject.transform.Find("Enemy");
+        if (emTf)
         {
-            mEmChrIcon = tf2.Find("chara").GetComponent<UISprite>();
+            mEmChrIcon = emTf.Find("chara").GetComponent<UISprite>();
             mEmChrIconShadow = mEmChrIcon.transform.Find("chara_shadow").GetComponent<UISprite>();
-            mEmName = tf2.Find("base/name").GetComponent<UILabel>();
-            mEmTitle = tf2.Find("base/designation").GetComponent<UILabel>();
+            mEmName = emTf.Find("base/name").GetComponent<UILabel>();
+            mEmTitle = emTf.Find("base/designation").GetComponent<UILabel>();
         }
 
         // Starts hidden; Play or CommonAnimation turns it on.
