@@ -162,10 +162,10 @@ public class EffectControlSystem : SystemBase<EffectControlSystem>
     {
         // Deletions are collected first and applied after each loop because a Dictionary cannot be
         // modified while it is being enumerated.
-        var dellist0 = new List<string>();
+        var delOwners = new List<string>();
         foreach (var owner in mEffectList)
         {
-            var dellist1 = new List<string>();
+            var delEftNames = new List<string>();
             foreach (var eftlist in owner.Value)
             {
                 int i = 0;
@@ -186,21 +186,21 @@ public class EffectControlSystem : SystemBase<EffectControlSystem>
                     continue;
                 }
 
-                dellist1.Add(eftlist.Key);
+                delEftNames.Add(eftlist.Key);
             }
-            foreach (var del in dellist1)
+            foreach (var del in delEftNames)
             {
                 owner.Value.Remove(del);
             }
             
             if (owner.Value.Count == 0)
             {
-                dellist0.Add(owner.Key);
+                delOwners.Add(owner.Key);
             }
 
         }
 
-        foreach (var del in dellist0)
+        foreach (var del in delOwners)
         {
             mEffectList.Remove(del);
         }
