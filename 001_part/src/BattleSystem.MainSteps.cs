@@ -674,15 +674,15 @@ public partial class BattleSystem : SystemBase<BattleSystem> {
 				m3DivClickDir = Quaternion.AngleAxis(angle, Vector3.up ) * d;
 			} else {
 				Vector3 screenPos = camera.WorldToScreenPoint( mPlChr1_Ctrl.transform.position );
-				Vector3 t1 = Input.mousePosition;
+				Vector3 tapPos = Input.mousePosition;
 				//tap area
 				float rate = (Up.mPitch + Mathf.Abs(UpCamera.MinPitch)) / (Mathf.Abs(UpCamera.MinPitch) + Mathf.Abs(UpCamera.MaxPitch));
 				float y_lim = Mathf.Lerp(0.8f, 1.0f, rate);
 
-				if(t1.y > Screen.height * y_lim)
-					t1.y = Screen.height * y_lim;
+				if(tapPos.y > Screen.height * y_lim)
+					tapPos.y = Screen.height * y_lim;
 
-				Ray ray = camera.ScreenPointToRay(t1);
+				Ray ray = camera.ScreenPointToRay(tapPos);
 				float dist = 0.0001f;
 
 				Plane gplane = new Plane();
