@@ -11,7 +11,7 @@ public partial class AppCharacter : MonoBehaviour
 	{
 		// When this flag test is set, the buff counts only while its condition holds on this
 		// character.
-		if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false))
+		if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false))
 		{
 			return false;
 		}
@@ -166,7 +166,7 @@ public partial class AppCharacter : MonoBehaviour
 		Buff buff = this.BuffList.FirstOrDefault((Buff t) => t.mType == Buff.eEffectiveType.PROTECT_BUFF && t.mParam == (int)type && t.IsApplyTiming(this));
 		if (buff != null)
 		{
-			if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false))
+			if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false))
 			{
 				return false;
 			}
@@ -218,7 +218,7 @@ public partial class AppCharacter : MonoBehaviour
 		Buff buff = this.BuffList.FirstOrDefault((Buff t) => t.mType == Buff.eEffectiveType.KNOCKRATE_CHG && t.IsApplyTiming(this));
 		if (buff != null)
 		{
-			if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false))
+			if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false))
 			{
 				return false;
 			}
@@ -243,7 +243,7 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				continue;
 			}
-			if (!current.IsCheckCondOnAdd || !Utility.tstFLAG(current.mParamFlag, 3698u) || current.checkCondition(this, this, false, false))
+			if (!current.IsCheckCondOnAdd || !Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) || current.checkCondition(this, this, false, false))
 			{
 				// With bugapply set, each LIFE_UP buff overwrites the total instead of adding to
 				// it, so only the last LIFE_UP in the list counts.

@@ -173,15 +173,15 @@ public partial class AppCharacter : MonoBehaviour
 
     /// <summary>
     /// Clears buffs when the character dies, walking backwards over the list. Buffs that pass the
-    /// 136u flag test always survive death. Bleed buffs are always removed. Buffs that pass the
-    /// 256u flag test survive unless isSystemClear is set.
+    /// PASSIVE_CHECK flag test always survive death. Bleed buffs are always removed. Buffs that pass the
+    /// SYSTEM_BUFF flag test survive unless isSystemClear is set.
     /// </summary>
     public void DeadCleanBuff(bool isSystemClear = false)
     {
         for (int num = BuffList.Count - 1; num >= 0; num--)
         {
             Buff buff = BuffList[num];
-            if (!Utility.tstFLAG(buff.mParamFlag, 136u))
+            if (!Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.PASSIVE_CHECK))
             {
                 if (buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_SpeedDown]))
                 {
@@ -193,7 +193,7 @@ public partial class AppCharacter : MonoBehaviour
                 }
                 else
                 {
-                    if (!isSystemClear && Utility.tstFLAG(buff.mParamFlag, 256u))
+                    if (!isSystemClear && Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.SYSTEM_BUFF))
                     {
                         continue;
                     }
@@ -204,7 +204,7 @@ public partial class AppCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears buffs in bulk. With isSystemClear the narrower 136u mask is used, so more buffs
+    /// Clears buffs in bulk. With isSystemClear the narrower PASSIVE_CHECK mask is used, so more buffs
     /// become eligible. For a HYBRID character, a QS-bound buff is only cleared while its mode is
     /// current. When bufftype is -1, protect buffs are kept. Otherwise only buffs of that exact
     /// type are cleared, and protect buffs are included. Bleed buffs and non-debuffs are only
@@ -215,12 +215,12 @@ public partial class AppCharacter : MonoBehaviour
         for (int num = BuffList.Count - 1; num >= 0; num--)
         {
             Buff buff = BuffList[num];
-            uint num2 = 392u;
+            uint keepMask = Buff.ParamFlag.CLEARBUFF_CHECK;
             if (isSystemClear)
             {
-                num2 = 136u;
+                keepMask = Buff.ParamFlag.PASSIVE_CHECK;
             }
-            if (!Utility.tstFLAG(buff.mParamFlag, num2) && (RaceType != ChrDefine.eRace.HYBRID || !buff.isQuinxCheckBuff || mQsBase == buff.mQsMode) && ((bufftype != -1) ? ((int)buff.mType == bufftype) : (!buff.isProtectBuff)) && (allclean || (!buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_Damage]) && !buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_SpeedDown]))) && (buff.isDebuff || allclean))
+            if (!Utility.tstFLAG(buff.mParamFlag, keepMask) && (RaceType != ChrDefine.eRace.HYBRID || !buff.isQuinxCheckBuff || mQsBase == buff.mQsMode) && ((bufftype != -1) ? ((int)buff.mType == bufftype) : (!buff.isProtectBuff)) && (allclean || (!buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_Damage]) && !buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_SpeedDown]))) && (buff.isDebuff || allclean))
             {
                 clearBuff(buff);
             }
@@ -270,14 +270,14 @@ public partial class AppCharacter : MonoBehaviour
     /// <summary>
     /// Runs on a stage change. Buffs are only marked cleared, with no stat reversal through
     /// clearBuff, so the character's stats are expected to be rebuilt afterwards. Bleed buffs, and
-    /// debuffs on non-player-side buffs, are dropped unless they pass the 392u flag test.
+    /// debuffs on non-player-side buffs, are dropped unless they pass the CLEARBUFF_CHECK flag test.
     /// </summary>
     public void CleanBuffNextBlock()
     {
         for (int num = BuffList.Count - 1; num >= 0; num--)
         {
             Buff buff = BuffList[num];
-            if (!Utility.tstFLAG(buff.mParamFlag, 392u))
+            if (!Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.CLEARBUFF_CHECK))
             {
                 if (buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_Damage]))
                 {

@@ -20,7 +20,7 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				// Buffs with any of the condition bits set count only while their condition holds
 				// for this character. Buffs without those bits always count.
-				if (Utility.tstFLAG(current.mParamFlag, 3698u) && !current.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
@@ -34,7 +34,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			foreach (Buff current2 in source2)
 			{
-				if (Utility.tstFLAG(current2.mParamFlag, 3698u) && !current2.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current2.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current2.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
@@ -48,7 +48,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			foreach (Buff current3 in source3)
 			{
-				if (Utility.tstFLAG(current3.mParamFlag, 3698u) && !current3.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current3.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current3.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
@@ -62,7 +62,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			foreach (Buff current4 in source4)
 			{
-				if (Utility.tstFLAG(current4.mParamFlag, 3698u) && !current4.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current4.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current4.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
@@ -85,7 +85,7 @@ public partial class AppCharacter : MonoBehaviour
 		// A buff takes effect at turn start only if it is not cleared and is not tied to hit or
 		// hit-attack timing, only if its status sprite timing is active, and only if its condition
 		// passes when it carries condition bits.
-		return !buff.isClear && !buff.IsCheckHitTiming && !buff.IsCheckHitAttackTiming && buff.StatusSpriteUseTiming && (!Utility.tstFLAG(buff.mParamFlag, 3698u) || buff.checkCondition(this, this, false, false));
+		return !buff.isClear && !buff.IsCheckHitTiming && !buff.IsCheckHitAttackTiming && buff.StatusSpriteUseTiming && (!Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) || buff.checkCondition(this, this, false, false));
 	}
 
 	//自身にかかっているBuffからHP回復加算値を取得します（ターン開始時継続HP回復）
@@ -122,7 +122,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return;
 		}
-		if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false))
+		if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false))
 		{
 			return;
 		}
@@ -456,7 +456,7 @@ public partial class AppCharacter : MonoBehaviour
 					int num3 = current.mParam * current.getBoostConditionRate(this);
 					if (current.mType == Buff.eEffectiveType.DAMAGE_CUT)
 					{
-						if (Utility.tstFLAG(current.mParamFlag, 3698u) && !current.checkCondition(this, atkChr, false, false))
+						if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, atkChr, false, false))
 						{
 							continue;
 						}
@@ -509,14 +509,14 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			if (!current.isClear)
 			{
-				// Buffs flagged with bit mask 136 count only in the passive pass, and all other
+				// Buffs flagged with PASSIVE_CHECK count only in the passive pass, and all other
 				// buffs count only in the normal pass. This way the two calls never count the same
 				// buff twice.
-				if (!passive && Utility.tstFLAG(current.mParamFlag, 136u))
+				if (!passive && Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.PASSIVE_CHECK))
 				{
 					continue;
 				}
-				if (passive && !Utility.tstFLAG(current.mParamFlag, 136u))
+				if (passive && !Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.PASSIVE_CHECK))
 				{
 					continue;
 				}
@@ -738,7 +738,7 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					if (current.mType == Buff.eEffectiveType.DAMAGE_UP)
 					{
-						if (Utility.tstFLAG(current.mParamFlag, 3698u) && !current.checkCondition(this, atkChr, false, false))
+						if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, atkChr, false, false))
 						{
 							continue;
 						}
@@ -780,7 +780,7 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					if (current.mType == Buff.eEffectiveType.DAMAGE_UP)
 					{
-						if (Utility.tstFLAG(current.mParamFlag, 3698u) && !current.checkCondition(this, atkChr, false, false))
+						if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, atkChr, false, false))
 						{
 							continue;
 						}
@@ -881,7 +881,7 @@ public partial class AppCharacter : MonoBehaviour
 								continue;
 							}
 						}
-						if (Utility.tstFLAG(current.mParamFlag, 3698u) && !current.checkCondition(takeChr, atkChr, false, false))
+						if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(takeChr, atkChr, false, false))
 						{
 							continue;
 						}

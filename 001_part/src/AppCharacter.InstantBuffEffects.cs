@@ -13,7 +13,7 @@ public partial class AppCharacter : MonoBehaviour
 	{
 		// The condition is only evaluated when the parameter flag asks for it, so buffs without
 		// those bits always pass this step.
-		if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, atkChr, false, false))
+		if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, atkChr, false, false))
 		{
 			return false;
 		}
@@ -844,7 +844,7 @@ public partial class AppCharacter : MonoBehaviour
 	/// </summary>
 	private bool applyBuffSelfRecoveryEffective(Buff buff, ref int addHeal)
 	{
-		if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false))
+		if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false))
 		{
 			return false;
 		}

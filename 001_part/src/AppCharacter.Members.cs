@@ -224,7 +224,7 @@ public partial class AppCharacter
 		{
 			if (buff.isClear || !buff.IsApplyTiming(this)) continue;
 			if (buff.mType != Buff.eEffectiveType.SPD_UP && buff.mType != Buff.eEffectiveType.SPD_DOWN) continue;
-			if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buff.checkCondition(this, this, false, false)) continue;
+			if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buff.checkCondition(this, this, false, false)) continue;
 			float sign = buff.mType == Buff.eEffectiveType.SPD_UP ? 1f : -1f;
 			if (buff.mRate == Buff.eParamAddType.RATE) rate += sign * Utility.ToRatingCast(buff.mParam);
 			else add += sign * buff.mParam;
