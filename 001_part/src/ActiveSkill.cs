@@ -983,7 +983,7 @@ public class ActiveSkill : BaseSkill
                     return true;
                 }
 
-                if (Utility.tstFLAG(buff.mParamFlag, 3698u) && !buf.checkCondition(target, mParent))
+                if (Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK) && !buf.checkCondition(target, mParent))
                 {
                     return false;
                 }
@@ -1173,14 +1173,14 @@ public class ActiveSkill : BaseSkill
         }
         //! ターゲット指定なし
         //! 即時直接スキル
-        else if( buff.mTiming == Buff.eBuffTiming.INSTANTLY && Utility.tstFLAG(buff.mParamFlag, 3698u))
+        else if( buff.mTiming == Buff.eBuffTiming.INSTANTLY && Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK))
         {
             if (buff.checkCondition(mParent, mParent, true))
             {
                 applyBuff(buff, mParent, false, ref damagecontrol);
             }
         }
-        else if( buff.IsCheckCondOnAdd && Utility.tstFLAG(buff.mParamFlag, 3698u))
+        else if( buff.IsCheckCondOnAdd && Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.COND_CHECK))
         {
             if (buff.checkCondition( mParent, mParent, true ) )
             {
@@ -1326,7 +1326,7 @@ public class ActiveSkill : BaseSkill
                 // again.
                 work.mParam = work.mParam * work.getBoostConditionRate(mParent);
                 work.ResetCondition();
-                Utility.clrFLAG(ref work.mParamFlag, 3698u);
+                Utility.clrFLAG(ref work.mParamFlag, Buff.ParamFlag.COND_CHECK);
             }
 
             // Tested after the boost fold: a buff that uses its parameter and ends up at 0 is not

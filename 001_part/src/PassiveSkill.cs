@@ -1146,7 +1146,7 @@ public class PassiveSkill : BaseSkill
 				if( checkRealTimeCondition() )
 				{
 					// 条件が含まれる.
-					if( !Utility.tstFLAG(flag, 3698u ) )
+					if( !Utility.tstFLAG(flag, Buff.ParamFlag.COND_CHECK ) )
 					{
 						// 差し引きの設定にする.
 						Utility.orFLAG(ref flag, Buff.CHECK_WITHOUT_UPDATE);
@@ -2038,7 +2038,7 @@ public class PassiveSkill : BaseSkill
 		// A buff counts as basic when it carries condition-slot bits, its effect and timing hold
 		// their own condition, or its target is a condition target; basic buffs keep their
 		// conditions and are not boosted.
-		if( Utility.tstFLAG(flag, 3698u) 
+		if( Utility.tstFLAG(flag, Buff.ParamFlag.COND_CHECK) 
 		   || Buff.checkEffectiveCondition( container.mEftType, container.mTiming) 
 		   || IsCheckCondTarget(container.mTarget) )
 		{
@@ -2144,7 +2144,7 @@ public class PassiveSkill : BaseSkill
 			{
 				//　状態チェック条件を含んでいる場合.
 
-				if(!Utility.tstFLAG(flag, 3698u))
+				if(!Utility.tstFLAG(flag, Buff.ParamFlag.COND_CHECK))
 				{
 					Utility.orFLAG(ref flag, Buff.CHECK_WITHOUT_UPDATE);
 					//　差し引いた分を埋め込む設定.

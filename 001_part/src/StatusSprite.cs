@@ -187,8 +187,8 @@ public class StatusSprite
                 while (enumerator.MoveNext())
                 {
                     Buff current = enumerator.Current;
-                    // 136 is 128 + 8. A buff with either bit set is left out.
-                    if (Utility.tstFLAG(current.mParamFlag, 136u))
+                    // PASSIVE_CHECK is 128 + 8. A buff with either bit set is left out.
+                    if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.PASSIVE_CHECK))
                     {
                         continue;
                     }
