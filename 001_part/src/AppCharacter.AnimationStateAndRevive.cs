@@ -260,7 +260,7 @@ public partial class AppCharacter : MonoBehaviour
 			&& (Utility.tstFLAG(mPrgF, ChrDefine.ePRG_nownow) == true)){
 				Utility.clrFLAG(ref mDmgF, ChrDefine.eDMG_longstiff);
 			}
-			Utility.orFLAG(ref mChrF, 8u);
+			Utility.orFLAG(ref mChrF, ChrDefine.CHRF.ANMCHG);
 			return nextAnmNo;
 		}
 
@@ -282,7 +282,7 @@ public partial class AppCharacter : MonoBehaviour
 		}
 
 		if(nextAnmNo != -1){
-			Utility.orFLAG(ref mChrF, 8u);
+			Utility.orFLAG(ref mChrF, ChrDefine.CHRF.ANMCHG);
 		}
 		return nextAnmNo;
 	}

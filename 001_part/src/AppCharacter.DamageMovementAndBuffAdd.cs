@@ -114,7 +114,7 @@ public partial class AppCharacter : MonoBehaviour
 				// The dead flag is set only once, on the first hit that drops HP to zero or below.
 				if (!isDead(false))
 				{
-					Utility.orFLAG(ref mChrF, 524288u);
+					Utility.orFLAG(ref mChrF, ChrDefine.CHRF.DEADORDER);
 					Debug.Log("Dead Order ----------------------------------------------");
 				}
 
@@ -228,7 +228,7 @@ public partial class AppCharacter : MonoBehaviour
 
 					// The dead flag is set after the finish block, so isDead(false) above still
 					// saw the enemy as alive.
-					Utility.orFLAG(ref mChrF, 524288u);
+					Utility.orFLAG(ref mChrF, ChrDefine.CHRF.DEADORDER);
 					SystemBase<BattleSystem>.Instance.AddKillEnemyOfTurn();
 
 					//フィニッシュブローを出したらスキルのリロードが速くなる

@@ -254,7 +254,7 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					continue;
 				}
-				if (Utility.tstFLAG(this.mChrF, 16U))
+				if (Utility.tstFLAG(this.mChrF, ChrDefine.eCHR_isdead))
 				{
 					continue;
 				}
@@ -537,7 +537,7 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool isShotTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float rangewide, float rangedist)
 	{
-		if (Utility.tstFLAG(Target.mChrF, 16U))
+		if (Utility.tstFLAG(Target.mChrF, ChrDefine.eCHR_isdead))
 		{
 			return false;
 		}
@@ -554,7 +554,7 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool isFanTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float rangewide, float rangedist)
 	{
-		if (Utility.tstFLAG(Target.mChrF, 16U))
+		if (Utility.tstFLAG(Target.mChrF, ChrDefine.eCHR_isdead))
 		{
 			return false;
 		}
@@ -574,7 +574,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		if (Utility.tstFLAG(Target.mChrF, 16U))
+		if (Utility.tstFLAG(Target.mChrF, ChrDefine.eCHR_isdead))
 		{
 			return false;
 		}
@@ -588,7 +588,7 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool isRangeTargetHit(AppCharacter Target, Vector3 originpos, float range)
 	{
-		if (Utility.tstFLAG(Target.mChrF, 16U))
+		if (Utility.tstFLAG(Target.mChrF, ChrDefine.eCHR_isdead))
 		{
 			return false;
 		}
@@ -598,7 +598,7 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool isAreaTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float frontrange, float widerange)
 	{
-		if (Utility.tstFLAG(Target.mChrF, 16U))
+		if (Utility.tstFLAG(Target.mChrF, ChrDefine.eCHR_isdead))
 		{
 			return false;
 		}
