@@ -1196,7 +1196,7 @@ public class ActiveSkill : BaseSkill
     public void applyBuff(Buff buff, AppCharacter targetChr, bool effect, ref DamageListControl damageControl)
     {
         //! 対象が死んでいたら(HP0)ならreturn
-        if (Utility.tstFLAG(targetChr.mChrF, 16u) && buff.mType != Buff.eEffectiveType.REVIVE)
+        if (Utility.tstFLAG(targetChr.mChrF, ChrDefine.eCHR_isdead) && buff.mType != Buff.eEffectiveType.REVIVE)
         {
             return;
         }

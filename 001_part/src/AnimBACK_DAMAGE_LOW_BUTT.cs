@@ -130,9 +130,9 @@ public class AnimBACK_DAMAGE_LOW_BUTT : AnimBase
 				// requested.
 				SystemBase<EffectControlSystem>.Instance.RemoveEft(Owner.gameObject, "eff_cm_6420_00");
 
-				// Flag 524288 on the character routes to STUN instead of the requested follow-up
+				// The WHIP flag on the character routes to STUN instead of the requested follow-up
 				// animation.
-				if(Utility.tstFLAG(Owner.mChrF, 524288U))
+				if(Utility.tstFLAG(Owner.mChrF, ChrCommonFlag.WHIP))
 				{
 					Owner.animReq(AnimBase.eANIMNO.STUN, DamageInterTime);
 				}

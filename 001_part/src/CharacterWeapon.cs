@@ -465,9 +465,9 @@ public class CharacterWeapon : MonoBehaviour
 
 				// テクスチャ貼り付け
 				initMaterial( );
-				// The value 8u is ORed into the parent's flags as soon as the model exists. The
+				// ANMCHG is ORed into the parent's flags as soon as the model exists. The
 				// KAMAE request follows right after it.
-				Utility.orFLAG(ref mParent.mChrF, 8u);
+				Utility.orFLAG(ref mParent.mChrF, ChrDefine.CHRF.ANMCHG);
 				mParent.animReq(AnimBase.eANIMNO.KAMAE);
 
 				mStep++;

@@ -115,8 +115,8 @@ public class ChrPostProcessSystem : SystemBase<ChrPostProcessSystem>
         }
         GameObject target = info.mTarget.mHitTarget.collider.gameObject;
 
-        // Characters with these flag bits set skip hit resolution entirely.
-        if (Utility.tstFLAG(self.mChrF, 16384u))
+        // Characters with RESETCHAIN set skip hit resolution entirely.
+        if (Utility.tstFLAG(self.mChrF, ChrDefine.CHRF.RESETCHAIN))
         {
             return;
         }
