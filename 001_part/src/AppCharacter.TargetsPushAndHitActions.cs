@@ -545,10 +545,10 @@ public partial class AppCharacter : MonoBehaviour
 		float magnitude = vector.magnitude;
 		vector.Normalize();
 		checkdir.Normalize();
-		// Half-angle cone test: rangewide is the angle from checkdir in degrees, with 0.0174532924
+		// Half-angle cone test: rangewide is the angle from checkdir in degrees, with Mathf.Deg2Rad
 		// converting it to radians. A rangewide of 30 accepts a dot product above cos 30°, about
 		// 0.866. Distance must be strictly below rangedist.
-		float value = Mathf.Cos(rangewide * 0.0174532924f);
+		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
 		return Vector3.Dot(vector, checkdir) > value && magnitude < rangedist;
 	}
 
@@ -562,7 +562,7 @@ public partial class AppCharacter : MonoBehaviour
 		float magnitude = vector.magnitude;
 		vector.Normalize();
 		checkdir.Normalize();
-		float value = Mathf.Cos(rangewide * 0.0174532924f);
+		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
 		return Vector3.Dot(vector, checkdir) > value && magnitude < rangedist;
 	}
 
@@ -582,7 +582,7 @@ public partial class AppCharacter : MonoBehaviour
 		float magnitude = vector.magnitude;
 		vector.Normalize();
 		checkdir.Normalize();
-		float value = Mathf.Cos(rangewide * 0.0174532924f);
+		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
 		return Vector3.Dot(vector, checkdir) > value && magnitude < fardist && magnitude > neardist;
 	}
 
@@ -608,10 +608,10 @@ public partial class AppCharacter : MonoBehaviour
 		// either side.
 		Vector3 from = Target.transform.position - originpos;
 		float num = Vector3.Angle(checkdir, from);
-		float num2 = from.magnitude * Mathf.Cos(num * 0.0174532924f);
+		float num2 = from.magnitude * Mathf.Cos(num * Mathf.Deg2Rad);
 		if (num2 < frontrange && num2 > 0f)
 		{
-			float num3 = from.magnitude * Mathf.Sin(num * 0.0174532924f);
+			float num3 = from.magnitude * Mathf.Sin(num * Mathf.Deg2Rad);
 			if (Mathf.Abs(num3) < widerange / 2f)
 			{
 				return true;
