@@ -158,7 +158,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			chrlist = this.getTargetList();
 		}
-		float num = float.PositiveInfinity;
+		float nearestDistance = float.PositiveInfinity;
 		foreach (AppCharacter current in chrlist)
 		{
 			if (current.IsTreasure())
@@ -169,11 +169,11 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				continue;
 			}
-			float num2 = Vector3.Distance(current.transform.position, pos);
-			if (num2 < range && num2 < num)
+			float distance = Vector3.Distance(current.transform.position, pos);
+			if (distance < range && distance < nearestDistance)
 			{
 				result = current;
-				num = num2;
+				nearestDistance = distance;
 			}
 		}
 		return result;
@@ -247,10 +247,10 @@ public partial class AppCharacter : MonoBehaviour
 		for (int j = 0; j < array4.Length; j++)
 		{
 			Collider collider = array4[j];
-			AppCharacter component2 = collider.collider.GetComponent<AppCharacter>();
-			if (component2 != null)
+			AppCharacter hitChr = collider.collider.GetComponent<AppCharacter>();
+			if (hitChr != null)
 			{
-				if (component2 == this)
+				if (hitChr == this)
 				{
 					continue;
 				}
@@ -258,36 +258,36 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					continue;
 				}
-				if (Utility.tstFLAG(component2.mAnmF, 2048U))
+				if (Utility.tstFLAG(hitChr.mAnmF, 2048U))
 				{
 					return false;
 				}
-				if (Utility.tstFLAG(component2.mAnmF, 131072U))
+				if (Utility.tstFLAG(hitChr.mAnmF, 131072U))
 				{
 					return false;
 				}
-				if (Utility.tstFLAG(component2.mAnmF, 520U))
+				if (Utility.tstFLAG(hitChr.mAnmF, 520U))
 				{
 					return false;
 				}
-				Vector3 a = base.transform.position - component2.transform.position;
+				Vector3 awayDir = base.transform.position - hitChr.transform.position;
 				// Neighbours further than 2.1 radii away are ignored. With a radius of 0.5 that is
 				// a centre distance of 1.05, just past touching.
-				if (a.magnitude > rad2 * 2.1f)
+				if (awayDir.magnitude > rad2 * 2.1f)
 				{
 					continue;
 				}
-				a.y = 0f;
-				a.Normalize();
-				vector += a;
+				awayDir.y = 0f;
+				awayDir.Normalize();
+				vector += awayDir;
 				// A standing or stunned neighbour is pushed the opposite way at the same slow
 				// speed and joins the push flag, so both characters separate.
-				if (component2.CurrentAnimNo == AnimBase.eANIMNO.STAND || component2.CurrentAnimNo == AnimBase.eANIMNO.STUN)
+				if (hitChr.CurrentAnimNo == AnimBase.eANIMNO.STAND || hitChr.CurrentAnimNo == AnimBase.eANIMNO.STUN)
 				{
-					component2.SetDir(-a);
-					component2.SetSpeed(0.25f, true, false);
-					component2.mIsTargetUpdate = true;
-					Utility.orFLAG(ref component2.mPrgF, 16384U);
+					hitChr.SetDir(-awayDir);
+					hitChr.SetSpeed(0.25f, true, false);
+					hitChr.mIsTargetUpdate = true;
+					Utility.orFLAG(ref hitChr.mPrgF, 16384U);
 				}
 			}
 		}
@@ -342,7 +342,7 @@ public partial class AppCharacter : MonoBehaviour
 	{
 		float rad = BattleSystem.calcHitSphereRad(base.gameObject);
 		int layerMask = 1 << LayerMask.NameToLayer("Layer3D") | 1 << LayerMask.NameToLayer("Map");
-		int num = 0;
+		int foundCount = 0;
 		Collider[] array = Physics.OverlapSphere(base.transform.position, rad, layerMask);
 		Collider[] array2 = array;
 		for (int i = 0; i < array2.Length; i++)
@@ -352,19 +352,19 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				continue;
 			}
-			AppCharacter component = collider.GetComponent<AppCharacter>();
-			if (component != null)
+			AppCharacter chr = collider.GetComponent<AppCharacter>();
+			if (chr != null)
 			{
 				AppCharacter.PushData pushData = new AppCharacter.PushData();
-				pushData.target = component;
+				pushData.target = chr;
 				pushData.prePushdir = collider.transform.position - base.transform.position;
 				pushData.nestLevel = nest;
 				pushData.hold = false;
 				dict.Add(collider.name, pushData);
-				num++;
+				foundCount++;
 			}
 		}
-		if (num == 0)
+		if (foundCount == 0)
 		{
 			return Vector3.zero;
 		}
@@ -375,8 +375,8 @@ public partial class AppCharacter : MonoBehaviour
 		IEnumerable<KeyValuePair<string, AppCharacter.PushData>> enumerable = from pair in dict
 		orderby pair.Value.target.transform.position.magnitude descending
 		select pair;
-		float num2 = 0f;
-		float num3 = 0f;
+		float outsizeX = 0f;
+		float outsizeZ = 0f;
 		Transform parent = SystemBase<StageController>.Instance.transform.parent;
 		if (parent)
 		{
@@ -386,9 +386,9 @@ public partial class AppCharacter : MonoBehaviour
 				// The stage bounds are 15 times the StageCollision scale on X and Z. A scale of 2
 				// allows abs(x) < 30. If no StageCollision object is found, both bounds stay 0 and
 				// every candidate fails the bounds test, so nobody is moved.
-				num2 = transform.localScale.x * 15f;
-				num3 = transform.localScale.z * 15f;
-				Debug.Log("outsizeX = {0} / outsizeZ = {1}", new object[]{num2, num3});
+				outsizeX = transform.localScale.x * 15f;
+				outsizeZ = transform.localScale.z * 15f;
+				Debug.Log("outsizeX = {0} / outsizeZ = {1}", new object[]{outsizeX, outsizeZ});
 			}
 		}
 		foreach (KeyValuePair<string, AppCharacter.PushData> current in enumerable)
@@ -397,23 +397,23 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				continue;
 			}
-			Vector3 vector = current.Value.prePushdir;
-			Vector3 vector2 = Vector3.zero;
+			Vector3 candidateDir = current.Value.prePushdir;
+			Vector3 candidatePos = Vector3.zero;
 			Vector3 axis = new Vector3(0f, 1f, 0f);
-			int num4 = 360;
-			bool flag = true;
+			int stepCount = 360;
+			bool isFree = true;
 			// The candidate direction is rotated about Y in 1 degree steps from the original
 			// offset. The first spot 2.2 radii away that lies inside the bounds and touches no
-			// wall or held character is taken. If all 360 are blocked, flag stays false.
-			for (int j = 0; j < num4; j++)
+			// wall or held character is taken. If all 360 are blocked, isFree stays false.
+			for (int j = 0; j < stepCount; j++)
 			{
-				flag = true;
-				vector = Quaternion.Euler(axis * (float)j) * current.Value.prePushdir;
-				vector.Normalize();
-				vector2 = base.transform.position + vector * (rad * 2f) * 1.1f;
-				if (Mathf.Abs(vector2.x) < Mathf.Abs(num2) && Mathf.Abs(vector2.z) < Mathf.Abs(num3))
+				isFree = true;
+				candidateDir = Quaternion.Euler(axis * (float)j) * current.Value.prePushdir;
+				candidateDir.Normalize();
+				candidatePos = base.transform.position + candidateDir * (rad * 2f) * 1.1f;
+				if (Mathf.Abs(candidatePos.x) < Mathf.Abs(outsizeX) && Mathf.Abs(candidatePos.z) < Mathf.Abs(outsizeZ))
 				{
-					Collider[] array3 = Physics.OverlapSphere(vector2, rad, layerMask);
+					Collider[] array3 = Physics.OverlapSphere(candidatePos, rad, layerMask);
 					Collider[] array4 = array3;
 					for (int k = 0; k < array4.Length; k++)
 					{
@@ -428,29 +428,29 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (collider2.tag == "Wall")
 						{
-							flag = false;
+							isFree = false;
 							break;
 						}
 						if (dict.ContainsKey(collider2.name) && dict[collider2.name].hold)
 						{
-							flag = false;
+							isFree = false;
 							break;
 						}
 					}
-					if (flag)
+					if (isFree)
 					{
 						break;
 					}
 					continue;
 				}
-				flag = false;
+				isFree = false;
 			}
 			// Each character is moved at most once. Being held makes it an obstacle for later
 			// candidates.
-			if (flag && !current.Value.hold)
+			if (isFree && !current.Value.hold)
 			{
-				current.Value.target.transform.position = vector2;
-				current.Value.postPos = vector2;
+				current.Value.target.transform.position = candidatePos;
+				current.Value.postPos = candidatePos;
 				current.Value.hold = true;
 			}
 			list.Add(current.Value);
@@ -466,8 +466,8 @@ public partial class AppCharacter : MonoBehaviour
 		// zero result.
 		if (nest == 1)
 		{
-			float num5 = float.PositiveInfinity;
-			Vector3 a = Vector3.zero;
+			float nearestDistance = float.PositiveInfinity;
+			Vector3 nearestPos = Vector3.zero;
 			foreach (KeyValuePair<string, AppCharacter.PushData> current3 in dict)
 			{
 				if (current3.Value.nestLevel != 1)
@@ -475,15 +475,15 @@ public partial class AppCharacter : MonoBehaviour
 					continue;
 				}
 				float magnitude = current3.Value.prePushdir.magnitude;
-				if (num5 > magnitude)
+				if (nearestDistance > magnitude)
 				{
-					num5 = magnitude;
-					a = current3.Value.postPos;
+					nearestDistance = magnitude;
+					nearestPos = current3.Value.postPos;
 				}
 			}
-			if (a != Vector3.zero)
+			if (nearestPos != Vector3.zero)
 			{
-				result = a - base.transform.position;
+				result = nearestPos - base.transform.position;
 				return result;
 			}
 		}
@@ -541,15 +541,15 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = Target.transform.position - originpos;
-		float magnitude = vector.magnitude;
-		vector.Normalize();
+		Vector3 toTarget = Target.transform.position - originpos;
+		float magnitude = toTarget.magnitude;
+		toTarget.Normalize();
 		checkdir.Normalize();
 		// Half-angle cone test: rangewide is the angle from checkdir in degrees, with Mathf.Deg2Rad
 		// converting it to radians. A rangewide of 30 accepts a dot product above cos 30°, about
 		// 0.866. Distance must be strictly below rangedist.
-		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
-		return Vector3.Dot(vector, checkdir) > value && magnitude < rangedist;
+		float minDot = Mathf.Cos(rangewide * Mathf.Deg2Rad);
+		return Vector3.Dot(toTarget, checkdir) > minDot && magnitude < rangedist;
 	}
 
 	public bool isFanTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float rangewide, float rangedist)
@@ -558,12 +558,12 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = Target.transform.position - originpos;
-		float magnitude = vector.magnitude;
-		vector.Normalize();
+		Vector3 toTarget = Target.transform.position - originpos;
+		float magnitude = toTarget.magnitude;
+		toTarget.Normalize();
 		checkdir.Normalize();
-		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
-		return Vector3.Dot(vector, checkdir) > value && magnitude < rangedist;
+		float minDot = Mathf.Cos(rangewide * Mathf.Deg2Rad);
+		return Vector3.Dot(toTarget, checkdir) > minDot && magnitude < rangedist;
 	}
 
 	public bool isTorusTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float rangewide, float neardist, float fardist)
@@ -578,12 +578,12 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = Target.transform.position - originpos;
-		float magnitude = vector.magnitude;
-		vector.Normalize();
+		Vector3 toTarget = Target.transform.position - originpos;
+		float magnitude = toTarget.magnitude;
+		toTarget.Normalize();
 		checkdir.Normalize();
-		float value = Mathf.Cos(rangewide * Mathf.Deg2Rad);
-		return Vector3.Dot(vector, checkdir) > value && magnitude < fardist && magnitude > neardist;
+		float minDot = Mathf.Cos(rangewide * Mathf.Deg2Rad);
+		return Vector3.Dot(toTarget, checkdir) > minDot && magnitude < fardist && magnitude > neardist;
 	}
 
 	public bool isRangeTargetHit(AppCharacter Target, Vector3 originpos, float range)
@@ -607,12 +607,12 @@ public partial class AppCharacter : MonoBehaviour
 		// distance under half of widerange. With a widerange of 2, that means within 1 unit to
 		// either side.
 		Vector3 from = Target.transform.position - originpos;
-		float num = Vector3.Angle(checkdir, from);
-		float num2 = from.magnitude * Mathf.Cos(num * Mathf.Deg2Rad);
-		if (num2 < frontrange && num2 > 0f)
+		float angle = Vector3.Angle(checkdir, from);
+		float forwardDistance = from.magnitude * Mathf.Cos(angle * Mathf.Deg2Rad);
+		if (forwardDistance < frontrange && forwardDistance > 0f)
 		{
-			float num3 = from.magnitude * Mathf.Sin(num * Mathf.Deg2Rad);
-			if (Mathf.Abs(num3) < widerange / 2f)
+			float sideDistance = from.magnitude * Mathf.Sin(angle * Mathf.Deg2Rad);
+			if (Mathf.Abs(sideDistance) < widerange / 2f)
 			{
 				return true;
 			}
@@ -901,10 +901,10 @@ public partial class AppCharacter : MonoBehaviour
 		if ((this.CurrentAnimNo == AnimBase.eANIMNO.DASHATK && this.CurrentAnim.AnimStep == 3) || (this.CurrentAnimNo == AnimBase.eANIMNO.WALLATK && this.CurrentAnim.AnimStep == 4))
 		{
 			target.ReqTextEft(ChrDefine.eTextEft.UNARMED);
-			Vector3 vector = CalcPushDir(target, base.transform.position);
-			if (vector.magnitude > 0.0001f)
+			Vector3 pushDir = CalcPushDir(target, base.transform.position);
+			if (pushDir.magnitude > 0.0001f)
 			{
-				this.SetDir(-vector);
+				this.SetDir(-pushDir);
 			}
 		}
 		else
@@ -927,10 +927,10 @@ public partial class AppCharacter : MonoBehaviour
 				SystemBase<BattleCameraSystem>.Instance.ShakeCurrentCamera(CameraShake.eShakeType.NORMAL_HIT, 0f);
 				SystemBase<BattleSystem>.Instance.setHitSlow(BattleSystem.eHitSlowList.Pierce_Attack);
 			}
-			// flag marks pass-through. A wall attack, or a target without state flag 16384, is
+			// isPierced marks pass-through. A wall attack, or a target without state flag 16384, is
 			// always pierced. An armoured target is pierced only when an active ARMOR_PIERCING
 			// buff applies. Otherwise the attacker turns aside.
-			bool flag = false;
+			bool isPierced = false;
 			if (Utility.tstFLAG(this.mStateF, 4096U))
 			{
 				// The damage rate is raised only around this single damage call, then reset to 0
@@ -941,7 +941,7 @@ public partial class AppCharacter : MonoBehaviour
 				this.CalcKnockBack(target, SystemBase<BattleSystem>.Instance.getBattleSystemParamFloat("WallAttack_PierceSplash"), true);
 				this.CalcFatigue(target);
 				target.mIsTargetUpdate = true;
-				flag = true;
+				isPierced = true;
 			}
 			else
 			{
@@ -953,22 +953,22 @@ public partial class AppCharacter : MonoBehaviour
 					{
 						if (buffData.mType == Buff.eEffectiveType.ARMOR_PIERCING && buffData.IsApplyTiming(this))
 						{
-							flag = true;
+							isPierced = true;
 						}
 					});
 				}
 				else
 				{
-					flag = true;
+					isPierced = true;
 				}
 			}
-			if (!flag)
+			if (!isPierced)
 			{
 				target.relativeChrDir(this);
-				Vector3 vector2 = CalcPushDir(target, base.transform.position);
-				if (vector2.magnitude > 0.0001f)
+				Vector3 pushDir = CalcPushDir(target, base.transform.position);
+				if (pushDir.magnitude > 0.0001f)
 				{
-					this.SetDir(-vector2);
+					this.SetDir(-pushDir);
 				}
 			}
 			else
