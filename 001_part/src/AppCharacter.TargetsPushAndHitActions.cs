@@ -592,8 +592,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		float num = Vector3.Distance(Target.transform.position, originpos);
-		return num < range;
+		return Vector3.Distance(Target.transform.position, originpos) < range;
 	}
 
 	public bool isAreaTargetHit(AppCharacter Target, Vector3 originpos, Vector3 checkdir, float frontrange, float widerange)
