@@ -9,14 +9,14 @@ public partial class AppCharacter : MonoBehaviour
 	{
 		// The rate factor starts at 1 (unchanged), and each KNOCK_UP or KNOCK_DOWN_2 RATE buff
 		// adds or subtracts its converted rate. The fixed total starts at 0.
-		float num = 1f;
-		int num2 = 0;
-		IEnumerable<Buff> source = from t in BuffList
+		float rate = 1f;
+		int fixedTotal = 0;
+		IEnumerable<Buff> rateUpBuffs = from t in BuffList
 		where t.mType == Buff.eEffectiveType.KNOCK_UP && t.mRate == Buff.eParamAddType.RATE && t.IsApplyTiming(this)
 		select t;
-		if (source.Any<Buff>())
+		if (rateUpBuffs.Any<Buff>())
 		{
-			foreach (Buff current in source)
+			foreach (Buff current in rateUpBuffs)
 			{
 				// Buffs with any of the condition bits set count only while their condition holds
 				// for this character. Buffs without those bits always count.
@@ -24,60 +24,60 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					continue;
 				}
-				num += Utility.ToRatingCast(current.mParam);
+				rate += Utility.ToRatingCast(current.mParam);
 			}
 		}
-		IEnumerable<Buff> source2 = from t in BuffList
+		IEnumerable<Buff> rateDownBuffs = from t in BuffList
 		where t.mType == Buff.eEffectiveType.KNOCK_DOWN_2 && t.mRate == Buff.eParamAddType.RATE && t.IsApplyTiming(this)
 		select t;
-		if (source2.Any<Buff>())
+		if (rateDownBuffs.Any<Buff>())
 		{
-			foreach (Buff current2 in source2)
+			foreach (Buff current2 in rateDownBuffs)
 			{
 				if (Utility.tstFLAG(current2.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current2.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				num -= Utility.ToRatingCast(current2.mParam);
+				rate -= Utility.ToRatingCast(current2.mParam);
 			}
 		}
-		IEnumerable<Buff> source3 = from t in BuffList
+		IEnumerable<Buff> fixedUpBuffs = from t in BuffList
 		where t.mType == Buff.eEffectiveType.KNOCK_UP && t.mRate == Buff.eParamAddType.FIXED && t.IsApplyTiming(this)
 		select t;
-		if (source3.Any<Buff>())
+		if (fixedUpBuffs.Any<Buff>())
 		{
-			foreach (Buff current3 in source3)
+			foreach (Buff current3 in fixedUpBuffs)
 			{
 				if (Utility.tstFLAG(current3.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current3.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				num2 += current3.mParam;
+				fixedTotal += current3.mParam;
 			}
 		}
-		IEnumerable<Buff> source4 = from t in BuffList
+		IEnumerable<Buff> fixedDownBuffs = from t in BuffList
 		where t.mType == Buff.eEffectiveType.KNOCK_DOWN_2 && t.mRate == Buff.eParamAddType.FIXED && t.IsApplyTiming(this)
 		select t;
-		if (source4.Any<Buff>())
+		if (fixedDownBuffs.Any<Buff>())
 		{
-			foreach (Buff current4 in source4)
+			foreach (Buff current4 in fixedDownBuffs)
 			{
 				if (Utility.tstFLAG(current4.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current4.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				num2 -= current4.mParam;
+				fixedTotal -= current4.mParam;
 			}
 		}
 		// The rate factor is clamped at zero so that stacked knockback-down rates can cancel the
 		// base push power but never reverse it.
-		if (num < 0f)
+		if (rate < 0f)
 		{
-			num = 0f;
+			rate = 0f;
 		}
 		// Rate and fixed knockback parts combine into one added amount. Example: PushPower 10,
 		// rate total 1.2, fixed total +3 gives 10*1.2 - 10 + 3 = 5.
-		this.mAddPushPower = this.PushPower * num - this.PushPower + (float)num2;
+		this.mAddPushPower = this.PushPower * rate - this.PushPower + (float)fixedTotal;
 	}
 
 	private bool isApplyBuffBeginTurn(Buff buff)
@@ -91,25 +91,25 @@ public partial class AppCharacter : MonoBehaviour
 	//自身にかかっているBuffからHP回復加算値を取得します（ターン開始時継続HP回復）
 	public float UpdateAddLifeParam()
 	{
-		float num = 0f;
+		float addLife = 0f;
 		foreach (Buff current in this.BuffList)
 		{
 			if (this.isApplyBuffBeginTurn(current))
 			{
 				// getBoostConditionRate scales the raw parameter. A zero result makes the buff
 				// contribute nothing.
-				int num2 = current.mParam * current.getBoostConditionRate(this);
+				int boostedParam = current.mParam * current.getBoostConditionRate(this);
 				if (current.mType == Buff.eEffectiveType.LIFE_UP)
 				{
-					num += this.AddTypeCalc(current.mRate, num2, this.Status.HitPointBase);
+					addLife += this.AddTypeCalc(current.mRate, boostedParam, this.Status.HitPointBase);
 				}
 				else if (current.mType == Buff.eEffectiveType.LIFE_DOWN)
 				{
-					num -= this.AddTypeCalc(current.mRate, num2, this.Status.HitPointBase);
+					addLife -= this.AddTypeCalc(current.mRate, boostedParam, this.Status.HitPointBase);
 				}
 			}
 		}
-		return num;
+		return addLife;
 	}
 
 	//バフの効果を実行します
@@ -126,8 +126,8 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return;
 		}
-		int num = buff.mParam * buff.getBoostConditionRate(this);
-		if (buff.IsCheckParamUseBuff && num == 0)
+		int boostedParam = buff.mParam * buff.getBoostConditionRate(this);
+		if (buff.IsCheckParamUseBuff && boostedParam == 0)
 		{
 			return;
 		}
@@ -146,13 +146,13 @@ public partial class AppCharacter : MonoBehaviour
 			// passiveStartup is also set.
 			if (!passiveApply)
 			{
-				this.mAddAttack += this.AddTypeCalc(buff.mRate, num, this.mAttack + (float)this.Weapon.AddAttack + ((this.Kamen != null) ? ((float)this.Kamen.AddAttack) : 0f));
+				this.mAddAttack += this.AddTypeCalc(buff.mRate, boostedParam, this.mAttack + (float)this.Weapon.AddAttack + ((this.Kamen != null) ? ((float)this.Kamen.AddAttack) : 0f));
 			}
 			break;
 		case Buff.eEffectiveType.ATK_DOWN:
 			if (!passiveApply)
 			{
-				this.mAddAttack -= this.AddTypeCalc(buff.mRate, num, this.mAttack + (float)this.Weapon.AddAttack + ((this.Kamen != null) ? ((float)this.Kamen.AddAttack) : 0f));
+				this.mAddAttack -= this.AddTypeCalc(buff.mRate, boostedParam, this.mAttack + (float)this.Weapon.AddAttack + ((this.Kamen != null) ? ((float)this.Kamen.AddAttack) : 0f));
 			}
 			break;
 		case Buff.eEffectiveType.SPD_UP:
@@ -184,43 +184,43 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.KNOCK_DOWN:
 			if (!passiveApply)
 			{
-				this.mDownKnockBack += (float)num;
+				this.mDownKnockBack += (float)boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.AREA_UP:
 			if (!passiveApply)
 			{
-				this.mAddRange += num;
+				this.mAddRange += boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.AREA_DOWN:
 			if (!passiveApply)
 			{
-				this.mAddRange -= num;
+				this.mAddRange -= boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.LIFE_UP:
 			if (!passiveApply || passiveStartup)
 			{
-				this.mAddLife += this.AddTypeCalc(buff.mRate, num, this.Status.HitPointBase);
+				this.mAddLife += this.AddTypeCalc(buff.mRate, boostedParam, this.Status.HitPointBase);
 			}
 			break;
 		case Buff.eEffectiveType.LIFE_DOWN:
 			if (!passiveApply || passiveStartup)
 			{
-				this.mAddLife -= this.AddTypeCalc(buff.mRate, num, this.Status.HitPointBase);
+				this.mAddLife -= this.AddTypeCalc(buff.mRate, boostedParam, this.Status.HitPointBase);
 			}
 			break;
 		case Buff.eEffectiveType.RELOAD_ADD:
 			if (!passiveApply)
 			{
-				this.mStatus.SkillCount += num;
+				this.mStatus.SkillCount += boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.RELOAD_CUT:
 			if (!passiveApply)
 			{
-				this.mStatus.SkillCount -= num;
+				this.mStatus.SkillCount -= boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.QUICK:
@@ -229,7 +229,7 @@ public partial class AppCharacter : MonoBehaviour
 			// so the enemy does not act out of turn.
 			if (base.tag == "Enemys" && this.mStatus.AtkCount > 0)
 			{
-				this.mStatus.AtkCount -= num;
+				this.mStatus.AtkCount -= boostedParam;
 				if (this.mStatus.AtkCount <= 0)
 				{
 					this.mStatus.AtkCount = 0;
@@ -247,7 +247,7 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.SLOW_ADD:
 			if (base.tag == "Enemys")
 			{
-				this.mStatus.AtkCount += num;
+				this.mStatus.AtkCount += boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.HATE_ADD:
@@ -310,7 +310,7 @@ public partial class AppCharacter : MonoBehaviour
 					// The transformation level is capped at 3, and the keep-turn counter is reset
 					// on each raise. Example: level 2 plus 2 is clamped to 3, and state bit 4 is
 					// set.
-					this.mExtendLevel += num;
+					this.mExtendLevel += boostedParam;
 					this.mExtendKeepTurn = this.ExtendTurnMax;
 					if (this.mExtendLevel > 3)
 					{
@@ -335,7 +335,7 @@ public partial class AppCharacter : MonoBehaviour
 				}
 				if (this.RaceType == ChrDefine.eRace.GHOUL && this.mExtendLevel > 0)
 				{
-					this.downExtend(this, num);
+					this.downExtend(this, boostedParam);
 					Buff.BuffEffectSet(this, buff.mType);
 				}
 			}
@@ -345,11 +345,11 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				if (buff.mRate == Buff.eParamAddType.RATE)
 				{
-					this.mAddWallRangeRate += Utility.ToRatingCast(num);
+					this.mAddWallRangeRate += Utility.ToRatingCast(boostedParam);
 				}
 				else
 				{
-					this.mAddWallRange += Utility.ToRatingCast(num);
+					this.mAddWallRange += Utility.ToRatingCast(boostedParam);
 				}
 			}
 			break;
@@ -358,11 +358,11 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				if (buff.mRate == Buff.eParamAddType.RATE)
 				{
-					this.mAddWallRangeRate -= Utility.ToRatingCast(num);
+					this.mAddWallRangeRate -= Utility.ToRatingCast(boostedParam);
 				}
 				else
 				{
-					this.mAddWallRange -= Utility.ToRatingCast(num);
+					this.mAddWallRange -= Utility.ToRatingCast(boostedParam);
 				}
 			}
 			break;
@@ -405,19 +405,19 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.SKILL_AREACNG:
 			if (!passiveApply)
 			{
-				this.mAddSkillRange += num;
+				this.mAddSkillRange += boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.RCGAUGE_UP:
 			if (!passiveApply && this.RaceType == ChrDefine.eRace.HYBRID)
 			{
-				this.RCPower += num;
+				this.RCPower += boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.RCGAUGE_DOWN:
 			if (!passiveApply && this.RaceType == ChrDefine.eRace.HYBRID)
 			{
-				this.RCPower -= num;
+				this.RCPower -= boostedParam;
 			}
 			break;
 		case Buff.eEffectiveType.ELEMENT_CHANGE:
@@ -433,10 +433,10 @@ public partial class AppCharacter : MonoBehaviour
 				ChrIconControlBase.getInstance(this).ReloadElement();
 			}
 			// Refreshes the gauge only when the gauge object has a MiniStatusControll.
-			MiniStatusControll component = this.GetGauge().GetComponent<MiniStatusControll>();
-			if (component != null)
+			MiniStatusControll miniStatus = this.GetGauge().GetComponent<MiniStatusControll>();
+			if (miniStatus != null)
 			{
-				component.elementUpdate();
+				miniStatus.elementUpdate();
 			}
 			break;
 		}
@@ -445,15 +445,15 @@ public partial class AppCharacter : MonoBehaviour
 	//ダメージを軽減する時、軽減値を取得します
 	private float getDamageCutBuffValue(float damage, AppCharacter atkChr)
 	{
-		int num = 100;
-		int num2 = 0;
+		int remainPercent = 100;
+		int fixedCut = 0;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.isClear)
 			{
 				if (current.IsCheckDamageCutTiming)
 				{
-					int num3 = current.mParam * current.getBoostConditionRate(this);
+					int boostedParam = current.mParam * current.getBoostConditionRate(this);
 					if (current.mType == Buff.eEffectiveType.DAMAGE_CUT)
 					{
 						if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, atkChr, false, false))
@@ -462,11 +462,11 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							num -= num3;
+							remainPercent -= boostedParam;
 						}
 						else
 						{
-							num2 += num3;
+							fixedCut += boostedParam;
 						}
 					}
 					if (current.mType == Buff.eEffectiveType.DMG_CUT_COND)
@@ -480,31 +480,31 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							num -= num3;
+							remainPercent -= boostedParam;
 						}
 						else
 						{
-							num2 += num3;
+							fixedCut += boostedParam;
 						}
 					}
 				}
 			}
 		}
 		// However many rate cuts stack, at least 25% of the damage always gets through.
-		if (num < 25)
+		if (remainPercent < 25)
 		{
-			num = 25;
+			remainPercent = 25;
 		}
 		// Reduction is applied as a percentage first, then the flat cut is subtracted. Example:
-		// damage 200, rate cuts totalling 40 give num 60, flat cut 10 gives 200*60/100 - 10 = 110.
+		// damage 200, rate cuts totalling 40 give remainPercent 60, flat cut 10 gives 200*60/100 - 10 = 110.
 		// The result can go negative if the flat cut is large.
-		return damage * (float)num / 100f - (float)num2;
+		return damage * (float)remainPercent / 100f - (float)fixedCut;
 	}
 
 	//攻撃する時、攻撃バフ値を取得します
 	private float getBuffAttackRate(AppCharacter target, bool passive = false)
 	{
-		int num = 0;
+		int totalRate = 0;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.isClear)
@@ -540,27 +540,27 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					continue;
 				}
-				int num2 = current.mParam * current.getBoostConditionRate(this);
+				int boostedParam = current.mParam * current.getBoostConditionRate(this);
 				if (current.mType == Buff.eEffectiveType.ATK_UP)
 				{
-					num += num2;
+					totalRate += boostedParam;
 				}
 				else if (current.mType == Buff.eEffectiveType.ATK_DOWN)
 				{
-					num -= num2;
+					totalRate -= boostedParam;
 				}
 				else if (current.mType == Buff.eEffectiveType.INV_AST_UP && Utility.tstFLAG(this.mEt2F, 536870912u))
 				{
-					num += num2;
+					totalRate += boostedParam;
 				}
 			}
 		}
-		return (float)num / 100f;
+		return (float)totalRate / 100f;
 	}
 
 	private float getBuffAttackValue(AppCharacter chr)
 	{
-		float num = 0f;
+		float totalValue = 0f;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.isClear)
@@ -585,28 +585,28 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					continue;
 				}
-				int num2 = current.mParam * current.getBoostConditionRate(this);
+				int boostedParam = current.mParam * current.getBoostConditionRate(this);
 				if (current.mType == Buff.eEffectiveType.ATK_UP)
 				{
-					num += (float)num2;
+					totalValue += (float)boostedParam;
 				}
 				else if (current.mType == Buff.eEffectiveType.ATK_DOWN)
 				{
-					num -= (float)num2;
+					totalValue -= (float)boostedParam;
 				}
 				else if (current.mType == Buff.eEffectiveType.INV_AST_UP && Utility.tstFLAG(this.mEt2F, 536870912u))
 				{
-					num += (float)num2;
+					totalValue += (float)boostedParam;
 				}
 			}
 		}
-		return num;
+		return totalValue;
 	}
 
 	//ダメージを上げる時、ダメージ値を取得します
 	private float getBuffDamageRate(AppCharacter target, bool firstBuffNoClear = false)
 	{
-		int num = 0;
+		int totalRate = 0;
 		// This loops backwards because clearBuff can remove the current entry from BuffList during
 		// the loop. Iterating from the end keeps the earlier indices valid.
 		for (int i = this.BuffList.Count - 1; i >= 0; i--)
@@ -630,7 +630,7 @@ public partial class AppCharacter : MonoBehaviour
 									{
 										if (buff.checkCondition(target, this, false, false))
 										{
-											num += buff.mParam * buff.getBoostConditionRate(this);
+											totalRate += buff.mParam * buff.getBoostConditionRate(this);
 											if (buff.mType == Buff.eEffectiveType.CCG_ATTACK)
 											{
 												buff.BuffEffectSet(target, true);
@@ -663,13 +663,13 @@ public partial class AppCharacter : MonoBehaviour
 			}
 		}
 		// Rate parameters are whole percentages, so 30 becomes 0.3.
-		return (float)num / 100f;
+		return (float)totalRate / 100f;
 	}
 
 	//ダメージを上げる時、ダメージ値を取得します
 	private float getBuffDamageValue(AppCharacter target, bool firstBuffNoClear = false)
 	{
-		float num = 0f;
+		float totalValue = 0f;
 		for (int i = this.BuffList.Count - 1; i >= 0; i--)
 		{
 			Buff buff = this.BuffList[i];
@@ -681,12 +681,12 @@ public partial class AppCharacter : MonoBehaviour
 					{
 						// The rate form adds a share of the target's max HP, rounded to an
 						// integer.
-						num += (float)Utility.RoundToInt((float)target.mStatus.HitPointMax * Utility.ToRatingCast(buff.mParam));
+						totalValue += (float)Utility.RoundToInt((float)target.mStatus.HitPointMax * Utility.ToRatingCast(buff.mParam));
 					}
 					else
 					{
 						// The fixed form of ADD_PER_DAMAGE adds the parameter itself.
-						num += (float)buff.mParam;
+						totalValue += (float)buff.mParam;
 					}
 				}
 				else if (buff.mType == Buff.eEffectiveType.ADD_DAMAGE || buff.mType == Buff.eEffectiveType.CCG_ATTACK)
@@ -701,7 +701,7 @@ public partial class AppCharacter : MonoBehaviour
 								{
 									if (buff.IsCheckTargetHitAttackCond(target, this))
 									{
-										num += (float)(buff.mParam * buff.getBoostConditionRate(this));
+										totalValue += (float)(buff.mParam * buff.getBoostConditionRate(this));
 										if (buff.IsCheckFirstTiming)
 										{
 											if (!firstBuffNoClear)
@@ -723,13 +723,13 @@ public partial class AppCharacter : MonoBehaviour
 				}
 			}
 		}
-		return num;
+		return totalValue;
 	}
 
 	//攻撃された時のダメージ値を取得します
 	private float getBuffTakeDamageRate(AppCharacter atkChr)
 	{
-		int num = 0;
+		int totalRate = 0;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.isClear)
@@ -744,7 +744,7 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							num += current.mParam * current.getBoostConditionRate(this);
+							totalRate += current.mParam * current.getBoostConditionRate(this);
 						}
 					}
 					if (current.mType == Buff.eEffectiveType.DMG_UP_COND)
@@ -757,7 +757,7 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							num += current.mParam * current.getBoostConditionRate(this);
+							totalRate += current.mParam * current.getBoostConditionRate(this);
 						}
 					}
 				}
@@ -765,13 +765,13 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		// Only RATE entries count here. Their fixed counterparts are summed by
 		// getBuffTakeDamageValue.
-		return (float)num / 100f;
+		return (float)totalRate / 100f;
 	}
 
 	//攻撃された時のダメージ値を取得します
 	private float getBuffTakeDamageValue(AppCharacter atkChr)
 	{
-		float num = 0f;
+		float totalValue = 0f;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.isClear)
@@ -786,7 +786,7 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate != Buff.eParamAddType.RATE)
 						{
-							num += (float)(current.mParam * current.getBoostConditionRate(this));
+							totalValue += (float)(current.mParam * current.getBoostConditionRate(this));
 						}
 					}
 					if (current.mType == Buff.eEffectiveType.DMG_UP_COND)
@@ -797,50 +797,50 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate != Buff.eParamAddType.RATE)
 						{
-							num += (float)(current.mParam * current.getBoostConditionRate(this));
+							totalValue += (float)(current.mParam * current.getBoostConditionRate(this));
 						}
 					}
 				}
 			}
 		}
-		return num;
+		return totalValue;
 	}
 
 	//回復時の回復量を計算します
 	private void healApplyCalc(ref int addheal, Buff healbuff, int buffparam, AppCharacter atkChr, AppCharacter takeChr)
 	{
-		int num = 0;
+		int heal = 0;
 		if (healbuff.mRate == Buff.eParamAddType.RATE)
 		{
 			// Rate healing is a share of the receiver's max HP, rounded to an integer.
-			num = Utility.RoundToInt((float)takeChr.mStatus.HitPointMax * Utility.ToRatingCast(buffparam));
+			heal = Utility.RoundToInt((float)takeChr.mStatus.HitPointMax * Utility.ToRatingCast(buffparam));
 		}
 		else
 		{
-			num += buffparam;
+			heal += buffparam;
 		}
-		num = this.boostHealCalc(num, healbuff, atkChr, takeChr);
-		addheal += num;
+		heal = this.boostHealCalc(heal, healbuff, atkChr, takeChr);
+		addheal += heal;
 	}
 
 	//吸収時の回復量を計算します
 	private void absorbApplyCalc(ref int addheal, int addDamage, Buff healbuff, int buffparam, AppCharacter atkChr, AppCharacter takeChr)
 	{
-		int num = 0;
+		int heal = 0;
 		if (healbuff.mRate == Buff.eParamAddType.RATE)
 		{
 			// Rate drain heals a share of the damage dealt, rounded. Example: damage 200 at 25
 			// gives 50.
-			num = Utility.RoundToInt((float)addDamage * Utility.ToRatingCast(buffparam));
+			heal = Utility.RoundToInt((float)addDamage * Utility.ToRatingCast(buffparam));
 		}
 		else
 		{
 			// A fixed drain never heals more than the damage dealt. Example: damage 40 with
 			// parameter 100 heals 40.
-			num += ((addDamage <= buffparam) ? addDamage : buffparam);
+			heal += ((addDamage <= buffparam) ? addDamage : buffparam);
 		}
-		num = this.boostHealCalc(num, healbuff, atkChr, takeChr);
-		addheal += num;
+		heal = this.boostHealCalc(heal, healbuff, atkChr, takeChr);
+		addheal += heal;
 	}
 
 	//回復・吸収時の回復量を計算します
@@ -852,7 +852,7 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return healpower;
 		}
-		int num = 0;
+		int boost = 0;
 		foreach (Buff current in atkChr.BuffList)
 		{
 			if (!current.isClear)
@@ -887,20 +887,20 @@ public partial class AppCharacter : MonoBehaviour
 						}
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							float num2 = (float)(current.mParam * current.getBoostConditionRate(atkChr));
+							float boostedParam = (float)(current.mParam * current.getBoostConditionRate(atkChr));
 							// A rate boost is a share of the base heal. Example: heal 100 with a
 							// 20 boost adds 20. Several boosts add to the base heal without
 							// compounding.
-							num += Utility.RoundToInt((float)healpower * Utility.ToRatingCast(num2));
+							boost += Utility.RoundToInt((float)healpower * Utility.ToRatingCast(boostedParam));
 						}
 						else
 						{
-							num += current.mParam * current.getBoostConditionRate(atkChr);
+							boost += current.mParam * current.getBoostConditionRate(atkChr);
 						}
 					}
 				}
 			}
 		}
-		return healpower + num;
+		return healpower + boost;
 	}
 }
