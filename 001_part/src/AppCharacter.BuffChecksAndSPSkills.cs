@@ -48,15 +48,15 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool checkVitality(AppCharacter targetChr)
 	{
-		int num = 0;
+		int totalRate = 0;
 		foreach (Buff current in from x in targetChr.BuffList
 		where x.mType == Buff.eEffectiveType.VITALITY && x.IsApplyTiming(targetChr) && x.checkCondition(targetChr, this, false, false)
 		select x)
 		{
 			if (current.mRate == Buff.eParamAddType.RATE)
 			{
-				int num2 = current.mParam * current.getBoostConditionRate(targetChr);
-				num += num2;
+				int boostedParam = current.mParam * current.getBoostConditionRate(targetChr);
+				totalRate += boostedParam;
 			}
 			else
 			{
@@ -66,31 +66,31 @@ public partial class AppCharacter : MonoBehaviour
 		// Passes when a roll of 0..100 inclusive exceeds the summed rate, so with no matching
 		// buffs (sum 0) the check passes unless the roll is 0, about 100 in 101. A sum of 100 or
 		// more never passes. Any non-rate VITALITY buff makes the check fail at once.
-		return UnityEngine.Random.Range(0, 101) > num;
+		return UnityEngine.Random.Range(0, 101) > totalRate;
 	}
 
 	public bool checkQuinqueBreak(Buff breakBuff, AppCharacter targetChr)
 	{
 		if (breakBuff.mRate == Buff.eParamAddType.RATE)
 		{
-			int num = breakBuff.mParam;
+			int breakRate = breakBuff.mParam;
 			// The isClear test sits inside the filter, so a cleared break buff subtracts no guards
 			// but still rolls against its full rate.
 			foreach (Buff current in from x in targetChr.BuffList
 			where !breakBuff.isClear && x.mType == Buff.eEffectiveType.GUARD_WEAPON && x.IsApplyTiming(targetChr) && x.checkCondition(targetChr, this, false, false)
 			select x)
 			{
-				int num2 = current.mParam * current.getBoostConditionRate(targetChr);
-				num -= num2;
+				int boostedParam = current.mParam * current.getBoostConditionRate(targetChr);
+				breakRate -= boostedParam;
 			}
-			if (num <= 0)
+			if (breakRate <= 0)
 			{
 				return false;
 			}
 			// The chance is the break rate minus every GUARD_WEAPON rate on the target. Example:
 			// rate 50 with guards of 20 and 10 leaves 20, which succeeds on rolls 0..19 of 0..100.
 			// A net rate of 0 or less returned false above. A non-rate break buff never breaks.
-			if (UnityEngine.Random.Range(0, 101) < num)
+			if (UnityEngine.Random.Range(0, 101) < breakRate)
 			{
 				targetChr.Weapon.mbBrokenQuinke = true;
 				this.mBreakQuinqueCount++;
@@ -102,15 +102,15 @@ public partial class AppCharacter : MonoBehaviour
 
 	public bool checkDebuffVitality(AppCharacter targetChr)
 	{
-		int num = 0;
+		int totalRate = 0;
 		foreach (Buff current in from x in targetChr.BuffList
 		where x.mType == Buff.eEffectiveType.DEBUFF_VITALITY && x.IsApplyTiming(targetChr) && x.checkCondition(targetChr, this, false, false)
 		select x)
 		{
 			if (current.mRate == Buff.eParamAddType.RATE)
 			{
-				int num2 = current.mParam * current.getBoostConditionRate(targetChr);
-				num += num2;
+				int boostedParam = current.mParam * current.getBoostConditionRate(targetChr);
+				totalRate += boostedParam;
 			}
 			else
 			{
@@ -120,7 +120,7 @@ public partial class AppCharacter : MonoBehaviour
 		// An empty sum always passes. Otherwise the roll is 0..99, so a summed rate of 30 passes
 		// on 70 of 100 rolls. A non-rate DEBUFF_VITALITY buff makes the check fail at once, as in
 		// checkVitality.
-		return num == 0 || UnityEngine.Random.Range(0, 100) >= num;
+		return totalRate == 0 || UnityEngine.Random.Range(0, 100) >= totalRate;
 	}
 
 	/// <summary>
@@ -133,25 +133,25 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		bool flag = false;
+		bool endured = false;
 		foreach (Buff current in 
 			from x in this.BuffList
 			where x.mType == Buff.eEffectiveType.ENDURE && x.IsApplyTiming(this) && x.checkCondition(this, this, false, false)
 			select x)
 		{
-			int num = current.mParam * current.getBoostConditionRate(this);
+			int boostedParam = current.mParam * current.getBoostConditionRate(this);
 			if (current.mRate == Buff.eParamAddType.RATE)
 			{
-				if ((float)this.Status.HitPoint >= (float)this.Status.HitPointMax * Utility.ToRatingCast(num))
+				if ((float)this.Status.HitPoint >= (float)this.Status.HitPointMax * Utility.ToRatingCast(boostedParam))
 				{
-					flag = true;
+					endured = true;
 				}
 			}
-			else if (this.Status.HitPoint >= num)
+			else if (this.Status.HitPoint >= boostedParam)
 			{
-				flag = true;
+				endured = true;
 			}
-			if (flag)
+			if (endured)
 			{
 				return true;
 			}
@@ -236,7 +236,7 @@ public partial class AppCharacter : MonoBehaviour
 	/// </summary>
 	public int getBuffInfoAddLife(bool bugapply = false)
 	{
-		int num = 0;
+		int addLife = 0;
 		foreach (Buff current in this.BuffList)
 		{
 			if (!current.IsCheckTurnApplyTiming)
@@ -253,11 +253,11 @@ public partial class AppCharacter : MonoBehaviour
 					{
 						if (current.mRate == Buff.eParamAddType.RATE)
 						{
-							num = Utility.RoundToInt((float)this.Status.HitPointBase * Utility.ToRatingCast(current.mParam));
+							addLife = Utility.RoundToInt((float)this.Status.HitPointBase * Utility.ToRatingCast(current.mParam));
 						}
 						else
 						{
-							num = current.mParam;
+							addLife = current.mParam;
 						}
 					}
 				}
@@ -265,16 +265,16 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					if (current.mRate == Buff.eParamAddType.RATE)
 					{
-						num += Utility.RoundToInt((float)this.Status.HitPointBase * Utility.ToRatingCast(current.mParam));
+						addLife += Utility.RoundToInt((float)this.Status.HitPointBase * Utility.ToRatingCast(current.mParam));
 					}
 					else
 					{
-						num += current.mParam;
+						addLife += current.mParam;
 					}
 				}
 			}
 		}
-		return num;
+		return addLife;
 	}
 
 	public void takeoverBuffLifeSet()
@@ -287,13 +287,13 @@ public partial class AppCharacter : MonoBehaviour
 				// The parameter is scaled by the boost condition rate before the rate or fixed
 				// value is worked out against base HP. LIFE_DOWN adds a negative amount. AddLife
 				// keeps the rounded value and mAddLife keeps the unrounded sum.
-				float num = this.AddTypeCalc(current.mRate, mParam, this.Status.HitPointBase);
+				float addLife = this.AddTypeCalc(current.mRate, mParam, this.Status.HitPointBase);
 				if (current.mType == Buff.eEffectiveType.LIFE_DOWN)
 				{
-					num = -num;
+					addLife = -addLife;
 				}
-				this.mStatus.AddLife += Utility.RoundToInt(num);
-				this.mAddLife += num;
+				this.mStatus.AddLife += Utility.RoundToInt(addLife);
+				this.mAddLife += addLife;
 			}
 		}
 	}
@@ -306,19 +306,19 @@ public partial class AppCharacter : MonoBehaviour
 	public void WaveBeginLifeupHealCorrect()
 	{
 		Dictionary<string, LeaderSkillSetting> all = ISettingGetter<JsonData, LeaderSkillSetting>.GetAll();
-		int num = this.BuffList.Count((Buff t) => t.mName.Contains(all["Ldr_skl_GHL_TATAR_301_S"].name) && t.mType == Buff.eEffectiveType.LIFE_UP);
-		if (num > 1)
+		int tatarBuffCount = this.BuffList.Count((Buff t) => t.mName.Contains(all["Ldr_skl_GHL_TATAR_301_S"].name) && t.mType == Buff.eEffectiveType.LIFE_UP);
+		if (tatarBuffCount > 1)
 		{
 			Buff buff = this.BuffList.First((Buff t) => t.mName.Contains(all["Ldr_skl_GHL_TATAR_301_S"].name) && t.mType == Buff.eEffectiveType.LIFE_UP);
-			float num2 = this.AddTypeCalc(buff.mRate, buff.mParam, this.Status.HitPointBase);
-			this.Status.HitPoint += Utility.RoundToInt(num2);
+			float addLife = this.AddTypeCalc(buff.mRate, buff.mParam, this.Status.HitPointBase);
+			this.Status.HitPoint += Utility.RoundToInt(addLife);
 		}
-		int num3 = this.BuffList.Count((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
-		if (num3 > 1)
+		int yomoBuffCount = this.BuffList.Count((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
+		if (yomoBuffCount > 1)
 		{
 			Buff buff2 = this.BuffList.First((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
-			float num4 = this.AddTypeCalc(buff2.mRate, buff2.mParam, this.Status.HitPointBase);
-			this.Status.HitPoint += Utility.RoundToInt(num4);
+			float addLife = this.AddTypeCalc(buff2.mRate, buff2.mParam, this.Status.HitPointBase);
+			this.Status.HitPoint += Utility.RoundToInt(addLife);
 		}
 	}
 
@@ -542,12 +542,12 @@ public partial class AppCharacter : MonoBehaviour
 			}
 			// If no camera was found, only an error is logged, and the next line goes on to use
 			// the null result.
-			DemoCamera component = gameObject.GetComponent<DemoCamera>();
-			if (component == null)
+			DemoCamera demoCamera = gameObject.GetComponent<DemoCamera>();
+			if (demoCamera == null)
 			{
 				Debug.LogError("MstepWallActionDemoWait: cam not found");
 			}
-			component.PlayDemo(DemoCamera.GetDemoCamName(camID), false, true, 0u);
+			demoCamera.PlayDemo(DemoCamera.GetDemoCamName(camID), false, true, 0u);
 		};
 		if (SystemBase<BattleSystem>.Instance.mSelectUICharacter != null)
 		{
@@ -790,12 +790,12 @@ public partial class AppCharacter : MonoBehaviour
 		Dictionary<string, MstMonster> all = ISettingGetter<JsonData, MstMonster>.GetAll();
 		MstMonster monster = all[this.mChrIndexID.ToString()];
 		MemberSkillSetting setting = null;
-		int num = 0;
+		int skillLevel = 0;
 		if (this.RaceType == ChrDefine.eRace.HYBRID)
 		{
 			if (startup)
 			{
-				UtilityGame.getActiveSkill(monster, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out num);
+				UtilityGame.getActiveSkill(monster, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 				this.SubWeapon.mActiveSkillID = setting.index;
 				int setQsSkillUseCount;
 				// If parsing fails, the count is set to 0 and only an error is logged.
@@ -814,20 +814,20 @@ public partial class AppCharacter : MonoBehaviour
 				this.SubWeapon.mMainQuinque.mAddSkillLevel = this.mAddSkillLevel;
 				// On startup a hybrid records its sub weapon's skill first, then loads the main
 				// weapon's skill as the active one.
-				UtilityGame.getActiveSkill(this.MainWeapon.mMainQuinque.mWeaponData, this.MainWeapon.mMainQuinque.mLimitLevel, this.MainWeapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out num);
+				UtilityGame.getActiveSkill(this.MainWeapon.mMainQuinque.mWeaponData, this.MainWeapon.mMainQuinque.mLimitLevel, this.MainWeapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 				this.mAddSkillLevel = this.MainWeapon.mMainQuinque.mLimitLevel;
 			}
 			else if (this.mQsBase == ChrDefine.eQsBase.GHOUL_BASE)
 			{
 				this.mActiveSkillID = this.SubWeapon.mActiveSkillID;
 				this.mAddSkillLevel = this.SubWeapon.mMainQuinque.mAddSkillLevel;
-				UtilityGame.getActiveSkill(this.mActiveSkillID, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out num);
+				UtilityGame.getActiveSkill(this.mActiveSkillID, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 			}
 			else
 			{
 				this.mActiveSkillID = this.MainWeapon.mActiveSkillID;
 				this.mAddSkillLevel = this.MainWeapon.mMainQuinque.mAddSkillLevel;
-				UtilityGame.getActiveSkill(this.mActiveSkillID, this.Weapon.mMainQuinque.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out num);
+				UtilityGame.getActiveSkill(this.mActiveSkillID, this.Weapon.mMainQuinque.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 			}
 		}
 		else if (this.RaceType == ChrDefine.eRace.HUMAN)
@@ -836,21 +836,21 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				if (startup)
 				{
-					UtilityGame.getActiveSkill(this.Weapon.mMainQuinque.mWeaponData, this.Weapon.mMainQuinque.mLimitLevel, this.Weapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out num);
+					UtilityGame.getActiveSkill(this.Weapon.mMainQuinque.mWeaponData, this.Weapon.mMainQuinque.mLimitLevel, this.Weapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 				}
 				else
 				{
-					UtilityGame.getActiveSkill(this.mActiveSkillID, this.Weapon.mMainQuinque.mLimitLevel, this.Weapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out num);
+					UtilityGame.getActiveSkill(this.mActiveSkillID, this.Weapon.mMainQuinque.mLimitLevel, this.Weapon.mMainQuinque.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 				}
 			}
 		}
 		else if (startup)
 		{
-			UtilityGame.getActiveSkill(monster, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out num);
+			UtilityGame.getActiveSkill(monster, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 		}
 		else
 		{
-			UtilityGame.getActiveSkill(this.mActiveSkillID, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out num);
+			UtilityGame.getActiveSkill(this.mActiveSkillID, this.mLimitLevel, this.mAddSkillLevel + addSkillLevel, out setting, out skillLevel);
 		}
 		this.setActiveSkillSetting(setting, startup);
 	}
