@@ -20,8 +20,7 @@ public partial class AppCharacter : MonoBehaviour
 			if (buff.mRate == Buff.eParamAddType.RATE)
 			{
 				// A rate is a share of maximum HP. ADD_PER_DAMAGE below uses current HP instead.
-				int num = Utility.RoundToInt((float)this.mStatus.HitPointMax * Utility.ToRatingCast(buff.mParam));
-				addDamage += num;
+				addDamage += Utility.RoundToInt((float)this.mStatus.HitPointMax * Utility.ToRatingCast(buff.mParam));
 			}
 			else
 			{
