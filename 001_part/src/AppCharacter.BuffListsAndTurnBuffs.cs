@@ -68,17 +68,17 @@ public partial class AppCharacter : MonoBehaviour
                                 // The value is negated so that adding it undoes the life increase.
                                 // For example, at a rate of 10% on a base of 500, the buff added
                                 // 50 and this removes 50.
-                                float num = 0f - AddTypeCalc(buff.mRate, buff.mParam, Status.HitPointBase);
-                                mAddLife += num;
-                                Status.SetAddLife(num, true);
+                                float addLife = 0f - AddTypeCalc(buff.mRate, buff.mParam, Status.HitPointBase);
+                                mAddLife += addLife;
+                                Status.SetAddLife(addLife, true);
                             }
                             break;
                         case Buff.eEffectiveType.LIFE_DOWN:
                             if (hpReset)
                             {
-                                float num2 = AddTypeCalc(buff.mRate, buff.mParam, Status.HitPointBase);
-                                mAddLife += num2;
-                                Status.SetAddLife(num2, false);
+                                float addLife = AddTypeCalc(buff.mRate, buff.mParam, Status.HitPointBase);
+                                mAddLife += addLife;
+                                Status.SetAddLife(addLife, false);
                             }
                             break;
                         case Buff.eEffectiveType.AREA_UP:
@@ -178,9 +178,9 @@ public partial class AppCharacter : MonoBehaviour
     /// </summary>
     public void DeadCleanBuff(bool isSystemClear = false)
     {
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff = BuffList[num];
+            Buff buff = BuffList[i];
             if (!Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.PASSIVE_CHECK))
             {
                 if (buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_SpeedDown]))
@@ -212,9 +212,9 @@ public partial class AppCharacter : MonoBehaviour
     /// </summary>
     public void CleanBuff(bool allclean, bool isSystemClear = false, int bufftype = -1)
     {
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff = BuffList[num];
+            Buff buff = BuffList[i];
             uint keepMask = Buff.ParamFlag.CLEARBUFF_CHECK;
             if (isSystemClear)
             {
@@ -257,12 +257,12 @@ public partial class AppCharacter : MonoBehaviour
         {
             eEffectiveType = Buff.eEffectiveType.FLAG_B_ON;
         }
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff2 = BuffList[num];
-            if (buff2.isProtectBuff && eEffectiveType == buff2.mType && buff2.IsCheckTurnApplyTiming && Utility.tstFLAG((uint)buff.mParam, (uint)buff2.mParam))
+            Buff onBuff = BuffList[i];
+            if (onBuff.isProtectBuff && eEffectiveType == onBuff.mType && onBuff.IsCheckTurnApplyTiming && Utility.tstFLAG((uint)buff.mParam, (uint)onBuff.mParam))
             {
-                clearBuff(buff2);
+                clearBuff(onBuff);
             }
         }
     }
@@ -274,9 +274,9 @@ public partial class AppCharacter : MonoBehaviour
     /// </summary>
     public void CleanBuffNextBlock()
     {
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff = BuffList[num];
+            Buff buff = BuffList[i];
             if (!Utility.tstFLAG(buff.mParamFlag, Buff.ParamFlag.CLEARBUFF_CHECK))
             {
                 if (buff.mName.Contains(Buff.mBuffNameList[Buff.BuffName.BleedState_Damage]))
@@ -303,11 +303,11 @@ public partial class AppCharacter : MonoBehaviour
         // On a miss the out value is a new empty Buff, not null, so callers must check the return
         // value rather than test for null.
         buff = new Buff();
-        foreach (Buff buff2 in BuffList)
+        foreach (Buff current in BuffList)
         {
-            if (buff2.mName.Equals(buffname))
+            if (current.mName.Equals(buffname))
             {
-                buff = buff2;
+                buff = current;
                 return true;
             }
         }
@@ -318,14 +318,14 @@ public partial class AppCharacter : MonoBehaviour
     {
         buff = new Buff();
         index = -1;
-        foreach (Buff buff2 in BuffList)
+        foreach (Buff current in BuffList)
         {
-            if (buff2.mName.Equals(buffname))
+            if (current.mName.Equals(buffname))
             {
-                buff = buff2;
+                buff = current;
                 // IndexOf gives the position of the first occurrence, which is the same element
                 // the loop just matched.
-                index = BuffList.IndexOf(buff2);
+                index = BuffList.IndexOf(current);
                 return true;
             }
         }
@@ -336,11 +336,11 @@ public partial class AppCharacter : MonoBehaviour
     {
         // This overload returns null on a miss, unlike the name lookups.
         buff = null;
-        foreach (Buff buff2 in BuffList)
+        foreach (Buff current in BuffList)
         {
-            if (buff2.mType == efttype)
+            if (current.mType == efttype)
             {
-                buff = buff2;
+                buff = current;
                 return true;
             }
         }
@@ -452,9 +452,9 @@ public partial class AppCharacter : MonoBehaviour
     /// </summary>
     private void processBuffList(Action<Buff> f)
     {
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff = BuffList[num];
+            Buff buff = BuffList[i];
             if (!buff.isClear && CheckBeginBuff(buff))
             {
                 f(buff);
@@ -470,42 +470,42 @@ public partial class AppCharacter : MonoBehaviour
     /// </summary>
     public void TurnBeginBuffEffective(bool statusUpOnly = false)
     {
-        Action<Buff> f = delegate (Buff buff)
+        Action<Buff> clearPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.CLEAR_BUFF || buff.mType == Buff.eEffectiveType.CLEAR_DEBUFF || buff.mType == Buff.eEffectiveType.CLEAR_SEL_BUFF || buff.mType == Buff.eEffectiveType.SKL_LVUP_CLR)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f);
-        Action<Buff> f2 = delegate (Buff buff)
+        processBuffList(clearPass);
+        Action<Buff> lifePass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.LIFE_UP || buff.mType == Buff.eEffectiveType.LIFE_DOWN)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f2);
+        processBuffList(lifePass);
         // Max HP must be current before the damage pass, or healing could be capped against a
         // stale limit.
         mStatus.UpdateAddLife(mAddLife, true);
-        Action<Buff> f3 = delegate (Buff buff)
+        Action<Buff> extendHoldPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.EXTEND_UPHOLD || buff.mType == Buff.eEffectiveType.EXTEND_DOWNHOLD)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f3);
-        Action<Buff> f4 = delegate (Buff buff)
+        processBuffList(extendHoldPass);
+        Action<Buff> extendUpPass = delegate (Buff buff)
         {
             // isSetupBuffMode is set only if nothing else had set it, and reset only by the one
             // who set it. Nested calls therefore do not switch the mode off early.
-            bool flag = false;
+            bool setsBuffMode = false;
             if (!SystemBase<BattleSystem>.Instance.isSetupBuffMode)
             {
                 SystemBase<BattleSystem>.Instance.isSetupBuffMode = true;
-                flag = true;
+                setsBuffMode = true;
             }
             if (buff.mType == Buff.eEffectiveType.EXTEND_FORCE)
             {
@@ -515,13 +515,13 @@ public partial class AppCharacter : MonoBehaviour
             {
                 applyBuffStatusEffective(buff, false, false);
             }
-            if (flag)
+            if (setsBuffMode)
             {
                 SystemBase<BattleSystem>.Instance.isSetupBuffMode = false;
             }
         };
-        processBuffList(f4);
-        Action<Buff> f5 = delegate (Buff buff)
+        processBuffList(extendUpPass);
+        Action<Buff> extendDownPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.EXTEND_DOWN)
             {
@@ -532,10 +532,10 @@ public partial class AppCharacter : MonoBehaviour
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f5);
+        processBuffList(extendDownPass);
         int addHeal = 0;
         int addDamage = 0;
-        Action<Buff> f6 = delegate (Buff buff)
+        Action<Buff> damageHealPass = delegate (Buff buff)
         {
             // A buff counts as either damage over time or self-recovery. The heal check only runs
             // when the damage check did not claim the buff.
@@ -544,50 +544,50 @@ public partial class AppCharacter : MonoBehaviour
                 applyBuffSelfRecoveryEffective(buff, ref addHeal);
             }
         };
-        processBuffList(f6);
+        processBuffList(damageHealPass);
         // The totals are applied once after the pass, so many damage-over-time buffs make one hit
         // and one effect.
         DamageHealEffectiveApply(addDamage, addHeal);
-        Action<Buff> f7 = delegate (Buff buff)
+        Action<Buff> generalPass = delegate (Buff buff)
         {
             if (buff.mType != Buff.eEffectiveType.CLEAR_BUFF && buff.mType != Buff.eEffectiveType.CLEAR_DEBUFF && buff.mType != Buff.eEffectiveType.CLEAR_SEL_BUFF && buff.mType != Buff.eEffectiveType.LIFE_UP && buff.mType != Buff.eEffectiveType.LIFE_DOWN && buff.mType != Buff.eEffectiveType.EXTEND_FORCE && buff.mType != Buff.eEffectiveType.EXTEND_DOWN && buff.mType != Buff.eEffectiveType.EXTEND_UPHOLD && buff.mType != Buff.eEffectiveType.EXTEND_DOWNHOLD && buff.mType != Buff.eEffectiveType.HEAL_POWERUP && buff.mType != Buff.eEffectiveType.ADD_HEAL && buff.mType != Buff.eEffectiveType.REGENE_HEAL && buff.mType != Buff.eEffectiveType.SLIP_DAMAGE && buff.mType != Buff.eEffectiveType.RELOAD_ADD && buff.mType != Buff.eEffectiveType.RELOAD_CUT && buff.mType != Buff.eEffectiveType.SLOW_ADD && buff.mType != Buff.eEffectiveType.QUICK)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f7);
-        Action<Buff> f8 = delegate (Buff buff)
+        processBuffList(generalPass);
+        Action<Buff> reloadAddPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.RELOAD_ADD)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f8);
-        Action<Buff> f9 = delegate (Buff buff)
+        processBuffList(reloadAddPass);
+        Action<Buff> reloadCutPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.RELOAD_CUT)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f9);
-        Action<Buff> f10 = delegate (Buff buff)
+        processBuffList(reloadCutPass);
+        Action<Buff> slowAddPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.SLOW_ADD)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f10);
-        Action<Buff> f11 = delegate (Buff buff)
+        processBuffList(slowAddPass);
+        Action<Buff> quickPass = delegate (Buff buff)
         {
             if (buff.mType == Buff.eEffectiveType.QUICK)
             {
                 applyBuffStatusEffective(buff, false, false);
             }
         };
-        processBuffList(f11);
+        processBuffList(quickPass);
     }
 
     /// <summary>
@@ -668,9 +668,9 @@ public partial class AppCharacter : MonoBehaviour
             // buff.
             firsthit = false;
         };
-        for (int num = BuffList.Count - 1; num >= 0; num--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff = BuffList[num];
+            Buff buff = BuffList[i];
             if (!buff.isClear && (buff.mType == Buff.eEffectiveType.CLEAR_BUFF || buff.mType == Buff.eEffectiveType.CLEAR_DEBUFF || buff.mType == Buff.eEffectiveType.CLEAR_SEL_BUFF || buff.mType == Buff.eEffectiveType.SKL_LVUP_CLR))
             {
                 firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
@@ -680,161 +680,161 @@ public partial class AppCharacter : MonoBehaviour
                 }
             }
         }
-        for (int num2 = BuffList.Count - 1; num2 >= 0; num2--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff2 = BuffList[num2];
-            if (!buff2.isClear && (buff2.mType == Buff.eEffectiveType.LIFE_UP || buff2.mType == Buff.eEffectiveType.LIFE_DOWN))
+            Buff buff = BuffList[i];
+            if (!buff.isClear && (buff.mType == Buff.eEffectiveType.LIFE_UP || buff.mType == Buff.eEffectiveType.LIFE_DOWN))
             {
-                firsthit = func(buff2, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff2);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num3 = BuffList.Count - 1; num3 >= 0; num3--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff3 = BuffList[num3];
-            if (!buff3.isClear && (buff3.mType == Buff.eEffectiveType.EXTEND_UPHOLD || buff3.mType == Buff.eEffectiveType.EXTEND_DOWNHOLD))
+            Buff buff = BuffList[i];
+            if (!buff.isClear && (buff.mType == Buff.eEffectiveType.EXTEND_UPHOLD || buff.mType == Buff.eEffectiveType.EXTEND_DOWNHOLD))
             {
-                firsthit = func(buff3, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff3);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        bool flag = false;
+        bool setsBuffMode = false;
         if (!SystemBase<BattleSystem>.Instance.isSetupBuffMode)
         {
             SystemBase<BattleSystem>.Instance.isSetupBuffMode = true;
-            flag = true;
+            setsBuffMode = true;
         }
-        for (int num4 = BuffList.Count - 1; num4 >= 0; num4--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff4 = BuffList[num4];
-            if (!buff4.isClear)
+            Buff buff = BuffList[i];
+            if (!buff.isClear)
             {
-                if (buff4.mType == Buff.eEffectiveType.EXTEND_FORCE)
+                if (buff.mType == Buff.eEffectiveType.EXTEND_FORCE)
                 {
-                    firsthit = func(buff4, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                    firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 }
-                if (buff4.mType == Buff.eEffectiveType.RCGAUGE_UP)
+                if (buff.mType == Buff.eEffectiveType.RCGAUGE_UP)
                 {
-                    firsthit = func(buff4, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                    firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 }
                 // firsthit is tested even when neither type matched. It is safe here only because
                 // it was reset to false after the last use.
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff4);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        if (flag)
+        if (setsBuffMode)
         {
             SystemBase<BattleSystem>.Instance.isSetupBuffMode = false;
         }
-        for (int num5 = BuffList.Count - 1; num5 >= 0; num5--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff5 = BuffList[num5];
-            if (!buff5.isClear)
+            Buff buff = BuffList[i];
+            if (!buff.isClear)
             {
-                if (buff5.mType == Buff.eEffectiveType.EXTEND_DOWN)
+                if (buff.mType == Buff.eEffectiveType.EXTEND_DOWN)
                 {
-                    firsthit = func(buff5, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                    firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 }
-                if (buff5.mType == Buff.eEffectiveType.RCGAUGE_DOWN)
+                if (buff.mType == Buff.eEffectiveType.RCGAUGE_DOWN)
                 {
-                    firsthit = func(buff5, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                    firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 }
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff5);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num6 = BuffList.Count - 1; num6 >= 0; num6--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff6 = BuffList[num6];
-            if (!buff6.isClear && (buff6.mType == Buff.eEffectiveType.ADD_DAMAGE || buff6.mType == Buff.eEffectiveType.SLIP_DAMAGE))
+            Buff buff = BuffList[i];
+            if (!buff.isClear && (buff.mType == Buff.eEffectiveType.ADD_DAMAGE || buff.mType == Buff.eEffectiveType.SLIP_DAMAGE))
             {
-                firsthit = func(buff6, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff6);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num7 = BuffList.Count - 1; num7 >= 0; num7--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff7 = BuffList[num7];
-            if (!buff7.isClear && (buff7.mType == Buff.eEffectiveType.ADD_HEAL || buff7.mType == Buff.eEffectiveType.REGENE_HEAL))
+            Buff buff = BuffList[i];
+            if (!buff.isClear && (buff.mType == Buff.eEffectiveType.ADD_HEAL || buff.mType == Buff.eEffectiveType.REGENE_HEAL))
             {
-                firsthit = func(buff7, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff7);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num8 = BuffList.Count - 1; num8 >= 0; num8--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff8 = BuffList[num8];
-            if (!buff8.isClear && buff8.mType != Buff.eEffectiveType.CLEAR_BUFF && buff8.mType != Buff.eEffectiveType.CLEAR_DEBUFF && buff8.mType != Buff.eEffectiveType.CLEAR_SEL_BUFF && buff8.mType != Buff.eEffectiveType.LIFE_UP && buff8.mType != Buff.eEffectiveType.LIFE_DOWN && buff8.mType != Buff.eEffectiveType.EXTEND_FORCE && buff8.mType != Buff.eEffectiveType.EXTEND_DOWN && buff8.mType != Buff.eEffectiveType.EXTEND_UPHOLD && buff8.mType != Buff.eEffectiveType.EXTEND_DOWNHOLD && buff8.mType != Buff.eEffectiveType.ADD_DAMAGE && buff8.mType != Buff.eEffectiveType.SLIP_DAMAGE && buff8.mType != Buff.eEffectiveType.ADD_HEAL && buff8.mType != Buff.eEffectiveType.REGENE_HEAL && buff8.mType != Buff.eEffectiveType.RELOAD_ADD && buff8.mType != Buff.eEffectiveType.RELOAD_CUT && buff8.mType != Buff.eEffectiveType.SLOW_ADD && buff8.mType != Buff.eEffectiveType.QUICK)
+            Buff buff = BuffList[i];
+            if (!buff.isClear && buff.mType != Buff.eEffectiveType.CLEAR_BUFF && buff.mType != Buff.eEffectiveType.CLEAR_DEBUFF && buff.mType != Buff.eEffectiveType.CLEAR_SEL_BUFF && buff.mType != Buff.eEffectiveType.LIFE_UP && buff.mType != Buff.eEffectiveType.LIFE_DOWN && buff.mType != Buff.eEffectiveType.EXTEND_FORCE && buff.mType != Buff.eEffectiveType.EXTEND_DOWN && buff.mType != Buff.eEffectiveType.EXTEND_UPHOLD && buff.mType != Buff.eEffectiveType.EXTEND_DOWNHOLD && buff.mType != Buff.eEffectiveType.ADD_DAMAGE && buff.mType != Buff.eEffectiveType.SLIP_DAMAGE && buff.mType != Buff.eEffectiveType.ADD_HEAL && buff.mType != Buff.eEffectiveType.REGENE_HEAL && buff.mType != Buff.eEffectiveType.RELOAD_ADD && buff.mType != Buff.eEffectiveType.RELOAD_CUT && buff.mType != Buff.eEffectiveType.SLOW_ADD && buff.mType != Buff.eEffectiveType.QUICK)
             {
-                firsthit = func(buff8, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff8);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num9 = BuffList.Count - 1; num9 >= 0; num9--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff9 = BuffList[num9];
-            if (!buff9.isClear && buff9.mType == Buff.eEffectiveType.RELOAD_ADD)
+            Buff buff = BuffList[i];
+            if (!buff.isClear && buff.mType == Buff.eEffectiveType.RELOAD_ADD)
             {
-                firsthit = func(buff9, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff9);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num10 = BuffList.Count - 1; num10 >= 0; num10--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff10 = BuffList[num10];
-            if (!buff10.isClear && buff10.mType == Buff.eEffectiveType.RELOAD_CUT)
+            Buff buff = BuffList[i];
+            if (!buff.isClear && buff.mType == Buff.eEffectiveType.RELOAD_CUT)
             {
-                firsthit = func(buff10, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff10);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num11 = BuffList.Count - 1; num11 >= 0; num11--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff11 = BuffList[num11];
-            if (!buff11.isClear && buff11.mType == Buff.eEffectiveType.SLOW_ADD)
+            Buff buff = BuffList[i];
+            if (!buff.isClear && buff.mType == Buff.eEffectiveType.SLOW_ADD)
             {
-                firsthit = func(buff11, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff11);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
-        for (int num12 = BuffList.Count - 1; num12 >= 0; num12--)
+        for (int i = BuffList.Count - 1; i >= 0; i--)
         {
-            Buff buff12 = BuffList[num12];
-            if (!buff12.isClear && buff12.mType == Buff.eEffectiveType.QUICK)
+            Buff buff = BuffList[i];
+            if (!buff.isClear && buff.mType == Buff.eEffectiveType.QUICK)
             {
-                firsthit = func(buff12, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
+                firsthit = func(buff, chr, ref addDamage, ref addMyDamage, ref targetHeal, ref myselfHeal);
                 if (firsthit)
                 {
-                    action(firstBuffNoClear, buff12);
+                    action(firstBuffNoClear, buff);
                 }
             }
         }
