@@ -17,16 +17,16 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			return false;
 		}
-		int num = buff.mParam;
+		int boostedParam = buff.mParam;
 		if (BoostCheck)
 		{
 			// The boost rate is an integer multiplier, so a rate of 0 zeroes the parameter and a
 			// rate of 2 turns a parameter of 15 into 30.
-			num *= buff.getBoostConditionRate(atkChr);
+			boostedParam *= buff.getBoostConditionRate(atkChr);
 		}
 		// Checked after boosting, so a boost rate of 0 also makes a parameter-driven buff fail
 		// here.
-		if (buff.IsCheckParamUseBuff && num == 0)
+		if (buff.IsCheckParamUseBuff && boostedParam == 0)
 		{
 			return false;
 		}
@@ -53,9 +53,9 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		// Builds the per-target copy that is stored on the character: it starts at BEGIN_TURN,
 		// keeps the source's count timing, adds addturn to its count, and is named with a
-		// "_rechieve" suffix. Boosted num is passed as its parameter, so the stored copy carries
+		// "_rechieve" suffix. boostedParam is passed as its parameter, so the stored copy carries
 		// the boosted value.
-		Func<Buff, int, Buff.eEffectiveType, int, Buff> func = delegate(Buff orgBuff, int prm, Buff.eEffectiveType type, int addturn)
+		Func<Buff, int, Buff.eEffectiveType, int, Buff> createCopy = delegate(Buff orgBuff, int prm, Buff.eEffectiveType type, int addturn)
 		{
 			return Buff.CreateBuff(atkChr, orgBuff.isPlayerSide, prm, type, Buff.eBuffTiming.BEGIN_TURN, orgBuff.mCountTiming, orgBuff.mCount + addturn, string.Format("{0}_rechieve", orgBuff.mName), (orgBuff.mRate == Buff.eParamAddType.RATE) ? true : false, false);
 		};
@@ -63,8 +63,8 @@ public partial class AppCharacter : MonoBehaviour
 		{
 		case Buff.eEffectiveType.KNOCKRATE_CHG:
 		{
-			Buff buff2 = func(buff, num, Buff.eEffectiveType.KNOCKRATE_CHG, 0);
-			if (applyChr.addBuff(buff2, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.KNOCKRATE_CHG, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
@@ -85,11 +85,11 @@ public partial class AppCharacter : MonoBehaviour
 				// otherwise it is a flat HP value.
 				if (buff.mRate == Buff.eParamAddType.RATE)
 				{
-					applyChr.Status.HitPoint = Utility.RoundToInt((float)applyChr.mStatus.HitPointMax * Utility.ToRatingCast(num));
+					applyChr.Status.HitPoint = Utility.RoundToInt((float)applyChr.mStatus.HitPointMax * Utility.ToRatingCast(boostedParam));
 				}
 				else
 				{
-					applyChr.Status.HitPoint = num;
+					applyChr.Status.HitPoint = boostedParam;
 				}
 				// Turn-begin buffs are re-run on this character after the target's HP is restored.
 				this.TurnBeginBuffEffective(true);
@@ -101,7 +101,7 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.AVOID:
 		{
-			Buff buffAvoid = func(buff, num, Buff.eEffectiveType.AVOID, 0);
+			Buff buffAvoid = createCopy(buff, boostedParam, Buff.eEffectiveType.AVOID, 0);
 			buffAvoid.BuffEffectSet(applyChr, false);
 			if (applyChr.addBuff(buffAvoid, true, false, false))
 			{
@@ -118,20 +118,20 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					// RATE passes the rating as a multiplier with no flat part; otherwise the flat
 					// value is used with a multiplier of 1.
-					addDamage += applyChr.calcDamageForSkill(atkChr, 0, Utility.ToRatingCast(num));
+					addDamage += applyChr.calcDamageForSkill(atkChr, 0, Utility.ToRatingCast(boostedParam));
 				}
 				else
 				{
-					addDamage += applyChr.calcDamageForSkill(atkChr, num, 1f);
+					addDamage += applyChr.calcDamageForSkill(atkChr, boostedParam, 1f);
 				}
 				buff.BuffEffectSet(applyChr, false);
 			}
 			break;
 		case Buff.eEffectiveType.SKILL_SEAL:
 		{
-			Buff buff3 = func(buff, num, Buff.eEffectiveType.SKILL_SEAL, 0);
-			buff3.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff3, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.SKILL_SEAL, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.SKILL_SEAL, 0f, 2.5f);
 			}
@@ -144,11 +144,11 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				if (buff.mRate == Buff.eParamAddType.RATE)
 				{
-					addDamage += applyChr.calcDamageForSkill(atkChr, 0, Utility.ToRatingCast(num));
+					addDamage += applyChr.calcDamageForSkill(atkChr, 0, Utility.ToRatingCast(boostedParam));
 				}
 				else
 				{
-					addDamage += applyChr.calcDamageForSkill(atkChr, num, 1f);
+					addDamage += applyChr.calcDamageForSkill(atkChr, boostedParam, 1f);
 				}
 			}
 			break;
@@ -158,39 +158,39 @@ public partial class AppCharacter : MonoBehaviour
 				if (buff.mRate == Buff.eParamAddType.RATE)
 				{
 					// RATE damage is a share of the target's current HP, not its max HP.
-					addDamage += Utility.RoundToInt((float)applyChr.mStatus.HitPoint * Utility.ToRatingCast(num));
+					addDamage += Utility.RoundToInt((float)applyChr.mStatus.HitPoint * Utility.ToRatingCast(boostedParam));
 				}
 				else
 				{
 					// The flat branch reads the unboosted mParam, so BoostCheck does not affect
 					// it.
-					int num2 = buff.mParam;
+					int param = buff.mParam;
 					// Clamped to HitPoint - 1 so flat damage of this kind never kills alone; for
 					// example 500 against 300 HP becomes 299.
-					if (num2 >= applyChr.Status.HitPoint)
+					if (param >= applyChr.Status.HitPoint)
 					{
-						num2 = applyChr.Status.HitPoint - 1;
+						param = applyChr.Status.HitPoint - 1;
 					}
-					addDamage += num2;
+					addDamage += param;
 				}
 			}
 			break;
 		case Buff.eEffectiveType.ADD_HEAL:
-			applyChr.healApplyCalc(ref addHeal, buff, num, atkChr, applyChr);
+			applyChr.healApplyCalc(ref addHeal, buff, boostedParam, atkChr, applyChr);
 			break;
 		case Buff.eEffectiveType.REGENE_HEAL:
 		{
 			// Regeneration gets one extra turn added to its count.
-			Buff buff4 = func(buff, num, Buff.eEffectiveType.REGENE_HEAL, 1);
-			buff4.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff4, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.REGENE_HEAL, 1);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.REGENE_HEAL, 0f, 2.5f);
 			}
 			break;
 		}
 		case Buff.eEffectiveType.ABSORB:
-			this.absorbApplyCalc(ref addHeal, absorbDamage, buff, num, atkChr, applyChr);
+			this.absorbApplyCalc(ref addHeal, absorbDamage, buff, boostedParam, atkChr, applyChr);
 			Buff.BuffEffectSet(applyChr, buff.mType);
 			break;
 		case Buff.eEffectiveType.BREAK_WEAPON:
@@ -241,17 +241,17 @@ public partial class AppCharacter : MonoBehaviour
 					applyChr.mAddAttack = 0f;
 					applyChr.mAddSpeed = 0f;
 					applyChr.mAddLife = 0f;
-					foreach (Buff buff5 in applyChr.BuffList)
+					foreach (Buff current in applyChr.BuffList)
 					{
 						// Each list entry's own isClear is tested, so cleared entries are
 						// skipped.
-						if (buff5.isClear)
+						if (current.isClear)
 						{
 							continue;
 						}
-						if (applyChr.CheckBeginBuff(buff5))
+						if (applyChr.CheckBeginBuff(current))
 						{
-							applyChr.applyBuffStatusEffective(buff5, false, false);
+							applyChr.applyBuffStatusEffective(current, false, false);
 						}
 					}
 					// Life and speed below are read from this character even though applyChr's
@@ -266,36 +266,36 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.ATK_UP:
 		{
-			Buff buff6 = func(buff, num, Buff.eEffectiveType.ATK_UP, 0);
-			if (applyChr.addBuff(buff6, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ATK_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.ATK_UP, 0f, 2.5f);
 			}
-			buff6.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			// The stored copy's mParam is added, so it is the boosted value; ATK_DOWN subtracts
 			// the same way.
-			applyChr.mAddAttack += buff6.mParam;
+			applyChr.mAddAttack += copyBuff.mParam;
 			break;
 		}
 		case Buff.eEffectiveType.ATK_DOWN:
 		{
-			Buff buff7 = func(buff, num, Buff.eEffectiveType.ATK_DOWN, 0);
-			if (applyChr.addBuff(buff7, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ATK_DOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.ATK_DOWN, 0f, 2.5f);
 			}
-			buff7.BuffEffectSet(applyChr, false);
-			applyChr.mAddAttack -= buff7.mParam;
+			copyBuff.BuffEffectSet(applyChr, false);
+			applyChr.mAddAttack -= copyBuff.mParam;
 			break;
 		}
 		case Buff.eEffectiveType.SPD_UP:
 		{
-			Buff buff8 = func(buff, num, Buff.eEffectiveType.SPD_UP, 0);
-			if (applyChr.addBuff(buff8, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.SPD_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.SPD_UP, 0f, 2.5f);
 			}
-			buff8.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			// Speed is refreshed on this character, and only when it is neither stopped nor
 			// breaking.
 			if (!this.IsMoveStop() && !this.IsMoveBreaking())
@@ -306,12 +306,12 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.SPD_DOWN:
 		{
-			Buff buff9 = func(buff, num, Buff.eEffectiveType.SPD_DOWN, 0);
-			if (applyChr.addBuff(buff9, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.SPD_DOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.SPD_DOWN, 0f, 2.5f);
 			}
-			buff9.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			if (!this.IsMoveStop() && !this.IsMoveBreaking())
 			{
 				this.SetSpeed(this.RealSpeed, false, true);
@@ -320,8 +320,8 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.DAMAGE_CUT:
 		{
-			Buff buff10 = func(buff, num, Buff.eEffectiveType.DAMAGE_CUT, 0);
-			if (applyChr.addBuff(buff10, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.DAMAGE_CUT, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.DMG_CUT, 0f, 2.5f);
 			}
@@ -331,55 +331,55 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.DAMAGE_UP:
 		{
-			Buff buff11 = func(buff, num, Buff.eEffectiveType.DAMAGE_UP, 0);
-			if (applyChr.addBuff(buff11, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.DAMAGE_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.PAIN, 0f, 2.5f);
 			}
-			buff11.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.GUARD_WEAPON:
 		{
-			Buff buff12 = func(buff, num, Buff.eEffectiveType.GUARD_WEAPON, 0);
-			if (applyChr.addBuff(buff12, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.GUARD_WEAPON, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
-			buff12.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.KNOCK_UP:
 		{
-			Buff buff13 = func(buff, num, Buff.eEffectiveType.KNOCK_UP, 0);
-			if (applyChr.addBuff(buff13, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.KNOCK_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.KNOCK_UP, 0f, 2.5f);
 			}
-			buff13.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.KNOCK_DOWN_2:
 		{
-			Buff buff14 = func(buff, num, Buff.eEffectiveType.KNOCK_DOWN_2, 0);
-			if (applyChr.addBuff(buff14, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.KNOCK_DOWN_2, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.KNOCK_DOWN, 0f, 2.5f);
 			}
-			buff14.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.KNOCK_DOWN:
 		{
-			Buff buff15 = func(buff, num, Buff.eEffectiveType.KNOCK_DOWN, 0);
-			if (applyChr.addBuff(buff15, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.KNOCK_DOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.KNOCKBACK_DOWN, 0f, 2.5f);
 			}
-			buff15.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.SLOW_ADD:
-			applyChr.getStatus().AtkCount += num;
+			applyChr.getStatus().AtkCount += boostedParam;
 			Buff.BuffEffectSet(applyChr, buff.mType);
 			SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.SLOW, 0f, 2.5f);
 			break;
@@ -390,7 +390,7 @@ public partial class AppCharacter : MonoBehaviour
 			// alone.
 			if (getStatus.AtkCount > 0)
 			{
-				getStatus.AtkCount -= num;
+				getStatus.AtkCount -= boostedParam;
 				// A count pushed to 0 or below is clamped to 0. On the enemy phase the enemy turn
 				// order is updated; on the player phase the count is held at 1, so the change does
 				// not take effect mid-phase.
@@ -419,7 +419,7 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.TURN_ADD, 0f, 2.5f);
 				}
-				applyChr.Status.SkillCount += num;
+				applyChr.Status.SkillCount += boostedParam;
 				Buff.BuffEffectSet(applyChr, buff.mType);
 			}
 			break;
@@ -432,7 +432,7 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.TURN_CUT, 0f, 2.5f);
 				}
-				applyChr.Status.SkillCount -= num;
+				applyChr.Status.SkillCount -= boostedParam;
 				Buff.BuffEffectSet(applyChr, buff.mType);
 			}
 			break;
@@ -441,10 +441,10 @@ public partial class AppCharacter : MonoBehaviour
 			// transfer keeps the sum of both counts.
 			if (!applyChr.Weapon.mbBrokenQuinke && applyChr.Status.SkillCount != -1 && atkChr.Status.SkillCount != -1)
 			{
-				applyChr.Status.SkillCount += num;
-				atkChr.Status.SkillCount -= num;
-				// A negative num moves counts the other way, so the effects and texts are swapped.
-				if (num > 0)
+				applyChr.Status.SkillCount += boostedParam;
+				atkChr.Status.SkillCount -= boostedParam;
+				// A negative parameter moves counts the other way, so the effects and texts are swapped.
+				if (boostedParam > 0)
 				{
 					Buff.BuffEffectSet(applyChr, Buff.eEffectiveType.RELOAD_ADD);
 					Buff.BuffEffectSet(atkChr, Buff.eEffectiveType.RELOAD_CUT);
@@ -462,32 +462,32 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.HATE_ADD:
 		{
-			Buff buff16 = func(buff, num, Buff.eEffectiveType.HATE_ADD, 0);
-			if (applyChr.addBuff(buff16, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.HATE_ADD, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.HATE, 0f, 2.5f);
 			}
-			buff16.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.GHL_AST_UP:
 		{
-			Buff buff17 = func(buff, num, Buff.eEffectiveType.GHL_AST_UP, 0);
-			if (applyChr.addBuff(buff17, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.GHL_AST_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.GHL_AST_UP, 0f, 2.5f);
 			}
-			buff17.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.INV_AST_UP:
 		{
-			Buff buff18 = func(buff, num, Buff.eEffectiveType.INV_AST_UP, 0);
-			if (applyChr.addBuff(buff18, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.INV_AST_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.INV_AST_UP, 0f, 2.5f);
 			}
-			buff18.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.CLEAR_BUFF:
@@ -516,61 +516,61 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.AREA_UP:
 		{
-			Buff buff19 = func(buff, num, Buff.eEffectiveType.AREA_UP, 0);
-			if (applyChr.addBuff(buff19, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.AREA_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.AREA_UP, 0f, 2.5f);
 			}
-			buff19.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.AREA_DOWN:
 		{
-			Buff buff20 = func(buff, num, Buff.eEffectiveType.AREA_DOWN, 0);
-			if (applyChr.addBuff(buff20, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.AREA_DOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.AREA_DOWN, 0f, 2.5f);
 			}
-			buff20.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.LIFE_UP:
 		{
-			Buff buff21 = func(buff, num, Buff.eEffectiveType.LIFE_UP, 0);
-			if (applyChr.addBuff(buff21, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.LIFE_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.LIFE_UP, 0f, 2.5f);
 			}
-			buff21.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.LIFE_DOWN:
 		{
-			Buff buff22 = func(buff, num, Buff.eEffectiveType.LIFE_DOWN, 0);
-			if (applyChr.addBuff(buff22, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.LIFE_DOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.LIFE_DOWN, 0f, 2.5f);
 			}
-			buff22.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.FREEZE:
 		{
-			Buff buff23 = func(buff, num, Buff.eEffectiveType.FREEZE, 0);
-			if (applyChr.addBuff(buff23, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.FREEZE, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.FREEZE, 0f, 2.5f);
 			}
-			buff23.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.VITALITY:
 		{
-			Buff buff24 = func(buff, num, Buff.eEffectiveType.VITALITY, 0);
-			if (applyChr.addBuff(buff24, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.VITALITY, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
-			buff24.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.EXTEND_FORCE:
@@ -584,7 +584,7 @@ public partial class AppCharacter : MonoBehaviour
 			// state bit 4.
 			if (applyChr.RaceType == ChrDefine.eRace.GHOUL && applyChr.mExtendLevel < 3)
 			{
-				applyChr.mExtendLevel += num;
+				applyChr.mExtendLevel += boostedParam;
 				// Any advance resets the keep time to its maximum.
 				applyChr.mExtendKeepTurn = applyChr.ExtendTurnMax;
 				if (applyChr.mExtendLevel > 3)
@@ -602,9 +602,9 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.SLIP_DAMAGE:
 		{
 			// Slip damage, like regeneration, gets one extra turn.
-			Buff buff25 = func(buff, num, Buff.eEffectiveType.SLIP_DAMAGE, 1);
-			buff25.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff25, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.SLIP_DAMAGE, 1);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.SLIP_DMG, 0f, 2.5f);
 			}
@@ -627,8 +627,8 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.WALLATK_RNGUP:
 		{
-			Buff buff26 = func(buff, num, Buff.eEffectiveType.WALLATK_RNGUP, 0);
-			if (applyChr.addBuff(buff26, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.WALLATK_RNGUP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.WALLATK_RNGUP, 0f, 2.5f);
 			}
@@ -642,13 +642,13 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				applyChr.mAddWallRange += Utility.ToRatingCast(buff.mParam);
 			}
-			buff26.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.WALLATK_RNGDOWN:
 		{
-			Buff buff27 = func(buff, num, Buff.eEffectiveType.WALLATK_RNGDOWN, 0);
-			if (applyChr.addBuff(buff27, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.WALLATK_RNGDOWN, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.WALLATK_RNGDOWN, 0f, 2.5f);
 			}
@@ -660,13 +660,13 @@ public partial class AppCharacter : MonoBehaviour
 			{
 				applyChr.mAddWallRange -= Utility.ToRatingCast(buff.mParam);
 			}
-			buff27.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.BOX_BREAK_UP:
 		{
-			Buff buff28 = func(buff, num, Buff.eEffectiveType.BOX_BREAK_UP, 0);
-			if (applyChr.addBuff(buff28, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.BOX_BREAK_UP, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			buff.BuffEffectSet(applyChr, false);
@@ -674,8 +674,8 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.INVALID_PIERCE:
 		{
-			Buff buff29 = func(buff, num, Buff.eEffectiveType.INVALID_PIERCE, 0);
-			if (applyChr.addBuff(buff29, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.INVALID_PIERCE, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			// The state bit is set even when addBuff returns false.
@@ -685,8 +685,8 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.ARMOR_PIERCING:
 		{
-			Buff buff30 = func(buff, num, Buff.eEffectiveType.ARMOR_PIERCING, 0);
-			if (applyChr.addBuff(buff30, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ARMOR_PIERCING, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			buff.BuffEffectSet(applyChr, false);
@@ -698,76 +698,76 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		case Buff.eEffectiveType.ATTACK_CHANGE:
 		{
-			Buff buff31 = func(buff, num, Buff.eEffectiveType.ATTACK_CHANGE, 0);
-			buff31.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff31, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ATTACK_CHANGE, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.SKILL_AREACNG:
 		{
-			Buff buff32 = func(buff, num, Buff.eEffectiveType.SKILL_AREACNG, 0);
-			if (applyChr.addBuff(buff32, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.SKILL_AREACNG, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.ACT_SKL_LVUP:
 		{
-			Buff buff33 = func(buff, num, Buff.eEffectiveType.ACT_SKL_LVUP, 0);
-			buff33.BuffEffectSet(applyChr, false);
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ACT_SKL_LVUP, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
 			if (applyChr.RaceType == ChrDefine.eRace.HYBRID)
 			{
 				// A hybrid's copy records its current base so the level-up applies to that mode.
-				buff33.mQsMode = applyChr.mQsBase;
+				copyBuff.mQsMode = applyChr.mQsBase;
 			}
-			if (applyChr.addBuff(buff33, true, false, false))
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.HEAL_POWERUP:
 		{
-			Buff buff34 = func(buff, num, Buff.eEffectiveType.HEAL_POWERUP, 0);
-			buff34.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff34, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.HEAL_POWERUP, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.REGENE_UP:
 		{
-			Buff buff35 = func(buff, num, Buff.eEffectiveType.REGENE_UP, 0);
-			buff35.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff35, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.REGENE_UP, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.DEBUFF_VITALITY:
 		{
-			Buff buff36 = func(buff, num, Buff.eEffectiveType.DEBUFF_VITALITY, 0);
-			if (applyChr.addBuff(buff36, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.DEBUFF_VITALITY, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
-			buff36.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		case Buff.eEffectiveType.ENDURE:
 		{
-			Buff buff37 = func(buff, num, Buff.eEffectiveType.ENDURE, 0);
-			buff37.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff37, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.ENDURE, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
 			break;
 		}
 		case Buff.eEffectiveType.EXTEND_UPHOLD:
 		{
-			Buff buff39 = func(buff, num, Buff.eEffectiveType.EXTEND_UPHOLD, 0);
-			buff39.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff39, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.EXTEND_UPHOLD, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.EXTEND_UPHOLD, 0f, 2.5f);
 			}
@@ -777,9 +777,9 @@ public partial class AppCharacter : MonoBehaviour
 		}
 		case Buff.eEffectiveType.EXTEND_DOWNHOLD:
 		{
-			Buff buff40 = func(buff, num, Buff.eEffectiveType.EXTEND_DOWNHOLD, 0);
-			buff40.BuffEffectSet(applyChr, false);
-			if (applyChr.addBuff(buff40, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.EXTEND_DOWNHOLD, 0);
+			copyBuff.BuffEffectSet(applyChr, false);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.EXTEND_DOWNHOLD, 0f, 2.5f);
 			}
@@ -787,7 +787,7 @@ public partial class AppCharacter : MonoBehaviour
 			break;
 		}
 		case Buff.eEffectiveType.EXTEND_DOWN:
-			applyChr.downExtend(atkChr, num);
+			applyChr.downExtend(atkChr, boostedParam);
 			break;
 		case Buff.eEffectiveType.ELEMENT_CHANGE:
 		{
@@ -801,10 +801,10 @@ public partial class AppCharacter : MonoBehaviour
 				{
 					ChrIconControlBase.getInstance(applyChr).ReloadElement();
 				}
-				MiniStatusControll component = applyChr.GetGauge().GetComponent<MiniStatusControll>();
-				if (component != null)
+				MiniStatusControll miniStatus = applyChr.GetGauge().GetComponent<MiniStatusControll>();
+				if (miniStatus != null)
 				{
-					component.elementUpdate();
+					miniStatus.elementUpdate();
 				}
 			}
 			break;
@@ -812,7 +812,7 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.RCGAUGE_UP:
 			if (applyChr.RaceType == ChrDefine.eRace.HYBRID)
 			{
-				applyChr.RCPower += num;
+				applyChr.RCPower += boostedParam;
 				Buff.BuffEffectSet(applyChr, buff.mType);
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.RCGAUGE_UP, 0f, 2.5f);
 			}
@@ -820,18 +820,18 @@ public partial class AppCharacter : MonoBehaviour
 		case Buff.eEffectiveType.RCGAUGE_DOWN:
 			if (applyChr.RaceType == ChrDefine.eRace.HYBRID)
 			{
-				applyChr.RCPower -= num;
+				applyChr.RCPower -= boostedParam;
 				Buff.BuffEffectSet(applyChr, buff.mType);
 				SystemBase<EffectTextController>.Instance.createTextEffect(applyChr, EffectTextController.eEftText.RCGAUGE_DOWN, 0f, 2.5f);
 			}
 			break;
 		case Buff.eEffectiveType.PROTECT_BUFF:
 		{
-			Buff buff44 = func(buff, num, Buff.eEffectiveType.PROTECT_BUFF, 0);
-			if (applyChr.addBuff(buff44, true, false, false))
+			Buff copyBuff = createCopy(buff, boostedParam, Buff.eEffectiveType.PROTECT_BUFF, 0);
+			if (applyChr.addBuff(copyBuff, true, false, false))
 			{
 			}
-			buff44.BuffEffectSet(applyChr, false);
+			copyBuff.BuffEffectSet(applyChr, false);
 			break;
 		}
 		}
@@ -863,10 +863,10 @@ public partial class AppCharacter : MonoBehaviour
 					return false;
 				}
 			}
-			int num = buff.mParam;
+			int boostedParam = buff.mParam;
 			// The boost is always applied here, with no BoostCheck option.
-			num *= buff.getBoostConditionRate(this);
-			this.healApplyCalc(ref addHeal, buff, num, this, this);
+			boostedParam *= buff.getBoostConditionRate(this);
+			this.healApplyCalc(ref addHeal, buff, boostedParam, this, this);
 			return true;
 		}
 		return false;
