@@ -510,8 +510,7 @@ public partial class AppCharacter : MonoBehaviour
 	/// <param name="atkChr">攻撃者</param>
 	/// <returns>発生したかどうか</returns>
 	private float GetDamageCutSkillRate(AppCharacter atkChr = null) {
-		float rate = 1f;
-		return rate;
+		return 1f;
 	}
     //================================================================================
     //    Unity Methods
