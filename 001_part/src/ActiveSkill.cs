@@ -882,26 +882,26 @@ public class ActiveSkill : BaseSkill
     }
 
     /// <summary>
-    /// num selects one condition slot (0 = a, 1 = b, 2 = c). The default of -1 binds every slot
+    /// slot selects one condition slot (0 = a, 1 = b, 2 = c). The default of -1 binds every slot
     /// whose condition text is not empty.
     /// </summary>
-    private void setCondition( ref Buff buff, int num = -1 )
+    private void setCondition( ref Buff buff, int slot = -1 )
     {
-        if( num == 0 || num == -1 )
+        if( slot == 0 || slot == -1 )
         {
             if (mSkilldata.condition_a != string.Empty)
             {
                 buff.setCondition(0, mSkilldata.condition_a, mSkilldata.condition_a_value);
             }
         }
-        if (num == 1 || num == -1)
+        if (slot == 1 || slot == -1)
         {
             if (mSkilldata.condition_b != string.Empty)
             {
                 buff.setCondition(1, mSkilldata.condition_b, mSkilldata.condition_b_value);
             }
         }
-        if( num == 2 || num == -1 )
+        if( slot == 2 || slot == -1 )
         {
             if (mSkilldata.condition_c != string.Empty)
             {
