@@ -315,8 +315,8 @@ public partial class AppCharacter : MonoBehaviour
 		int yomoBuffCount = this.BuffList.Count((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
 		if (yomoBuffCount > 1)
 		{
-			Buff buff2 = this.BuffList.First((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
-			float addLife = this.AddTypeCalc(buff2.mRate, buff2.mParam, this.Status.HitPointBase);
+			Buff yomoBuff = this.BuffList.First((Buff t) => (t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_S"].name) || t.mName.Contains(all["Ldr_skl_GHL_YOMO-_402_LB"].name)) && t.mType == Buff.eEffectiveType.LIFE_UP);
+			float addLife = this.AddTypeCalc(yomoBuff.mRate, yomoBuff.mParam, this.Status.HitPointBase);
 			this.Status.HitPoint += Utility.RoundToInt(addLife);
 		}
 	}

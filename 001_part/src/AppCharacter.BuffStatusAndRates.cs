@@ -32,13 +32,13 @@ public partial class AppCharacter : MonoBehaviour
 		select t;
 		if (rateDownBuffs.Any<Buff>())
 		{
-			foreach (Buff current2 in rateDownBuffs)
+			foreach (Buff current in rateDownBuffs)
 			{
-				if (Utility.tstFLAG(current2.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current2.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				rate -= Utility.ToRatingCast(current2.mParam);
+				rate -= Utility.ToRatingCast(current.mParam);
 			}
 		}
 		IEnumerable<Buff> fixedUpBuffs = from t in BuffList
@@ -46,13 +46,13 @@ public partial class AppCharacter : MonoBehaviour
 		select t;
 		if (fixedUpBuffs.Any<Buff>())
 		{
-			foreach (Buff current3 in fixedUpBuffs)
+			foreach (Buff current in fixedUpBuffs)
 			{
-				if (Utility.tstFLAG(current3.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current3.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				fixedTotal += current3.mParam;
+				fixedTotal += current.mParam;
 			}
 		}
 		IEnumerable<Buff> fixedDownBuffs = from t in BuffList
@@ -60,13 +60,13 @@ public partial class AppCharacter : MonoBehaviour
 		select t;
 		if (fixedDownBuffs.Any<Buff>())
 		{
-			foreach (Buff current4 in fixedDownBuffs)
+			foreach (Buff current in fixedDownBuffs)
 			{
-				if (Utility.tstFLAG(current4.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current4.checkCondition(this, this, false, false))
+				if (Utility.tstFLAG(current.mParamFlag, Buff.ParamFlag.COND_CHECK) && !current.checkCondition(this, this, false, false))
 				{
 					continue;
 				}
-				fixedTotal -= current4.mParam;
+				fixedTotal -= current.mParam;
 			}
 		}
 		// The rate factor is clamped at zero so that stacked knockback-down rates can cancel the

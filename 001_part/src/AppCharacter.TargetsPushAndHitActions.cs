@@ -224,8 +224,8 @@ public partial class AppCharacter : MonoBehaviour
 		// radius forward, so it sweeps the space the body occupies plus the strip just ahead of
 		// it.
 		Vector3 origin = base.transform.position + -this.GetDir() * rad;
-		RaycastHit[] array = Physics.SphereCastAll(origin, BattleSystem.calcHitSphereRad(base.gameObject), this.GetDir(), rad, layerMask);
-		foreach (RaycastHit raycastHit in array)
+		RaycastHit[] hits = Physics.SphereCastAll(origin, BattleSystem.calcHitSphereRad(base.gameObject), this.GetDir(), rad, layerMask);
+		foreach (RaycastHit raycastHit in hits)
 		{
 			if (raycastHit.collider.gameObject == base.gameObject)
 			{
@@ -417,21 +417,21 @@ public partial class AppCharacter : MonoBehaviour
 					Collider[] array4 = array3;
 					for (int k = 0; k < array4.Length; k++)
 					{
-						Collider collider2 = array4[k];
-						if (collider2.gameObject == base.gameObject)
+						Collider nearCollider = array4[k];
+						if (nearCollider.gameObject == base.gameObject)
 						{
 							continue;
 						}
-						if (collider2.gameObject == current.Value.target.gameObject)
+						if (nearCollider.gameObject == current.Value.target.gameObject)
 						{
 							continue;
 						}
-						if (collider2.tag == "Wall")
+						if (nearCollider.tag == "Wall")
 						{
 							isFree = false;
 							break;
 						}
-						if (dict.ContainsKey(collider2.name) && dict[collider2.name].hold)
+						if (dict.ContainsKey(nearCollider.name) && dict[nearCollider.name].hold)
 						{
 							isFree = false;
 							break;
@@ -455,11 +455,11 @@ public partial class AppCharacter : MonoBehaviour
 			}
 			list.Add(current.Value);
 		}
-		foreach (AppCharacter.PushData current2 in list)
+		foreach (AppCharacter.PushData pushData in list)
 		{
 			// Every character handled at this level then runs the same search from its own
 			// position, one nest deeper, so chains of overlaps spread outward.
-			current2.target.PushChrOn(ref dict, nest + 1);
+			pushData.target.PushChrOn(ref dict, nest + 1);
 		}
 		// Only the outermost call returns a value: the offset to the new position of the nest-1
 		// character that started out closest. A postPos left at zero, meaning unmoved, gives a
@@ -468,17 +468,17 @@ public partial class AppCharacter : MonoBehaviour
 		{
 			float nearestDistance = float.PositiveInfinity;
 			Vector3 nearestPos = Vector3.zero;
-			foreach (KeyValuePair<string, AppCharacter.PushData> current3 in dict)
+			foreach (KeyValuePair<string, AppCharacter.PushData> entry in dict)
 			{
-				if (current3.Value.nestLevel != 1)
+				if (entry.Value.nestLevel != 1)
 				{
 					continue;
 				}
-				float magnitude = current3.Value.prePushdir.magnitude;
+				float magnitude = entry.Value.prePushdir.magnitude;
 				if (nearestDistance > magnitude)
 				{
 					nearestDistance = magnitude;
-					nearestPos = current3.Value.postPos;
+					nearestPos = entry.Value.postPos;
 				}
 			}
 			if (nearestPos != Vector3.zero)
