@@ -242,11 +242,10 @@ public partial class AppCharacter : MonoBehaviour
 			vector += normal;
 		}
 		float rad2 = BattleSystem.calcHitSphereRad(base.gameObject);
-		Collider[] array3 = Physics.OverlapSphere(base.transform.position, rad2, layerMask);
-		Collider[] array4 = array3;
-		for (int j = 0; j < array4.Length; j++)
+		Collider[] overlaps = Physics.OverlapSphere(base.transform.position, rad2, layerMask);
+		for (int j = 0; j < overlaps.Length; j++)
 		{
-			Collider collider = array4[j];
+			Collider collider = overlaps[j];
 			AppCharacter hitChr = collider.collider.GetComponent<AppCharacter>();
 			if (hitChr != null)
 			{
@@ -343,11 +342,10 @@ public partial class AppCharacter : MonoBehaviour
 		float rad = BattleSystem.calcHitSphereRad(base.gameObject);
 		int layerMask = 1 << LayerMask.NameToLayer("Layer3D") | 1 << LayerMask.NameToLayer("Map");
 		int foundCount = 0;
-		Collider[] array = Physics.OverlapSphere(base.transform.position, rad, layerMask);
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Collider[] overlaps = Physics.OverlapSphere(base.transform.position, rad, layerMask);
+		for (int i = 0; i < overlaps.Length; i++)
 		{
-			Collider collider = array2[i];
+			Collider collider = overlaps[i];
 			if (dict.ContainsKey(collider.name))
 			{
 				continue;
@@ -413,11 +411,10 @@ public partial class AppCharacter : MonoBehaviour
 				candidatePos = base.transform.position + candidateDir * (rad * 2f) * 1.1f;
 				if (Mathf.Abs(candidatePos.x) < Mathf.Abs(outsizeX) && Mathf.Abs(candidatePos.z) < Mathf.Abs(outsizeZ))
 				{
-					Collider[] array3 = Physics.OverlapSphere(candidatePos, rad, layerMask);
-					Collider[] array4 = array3;
-					for (int k = 0; k < array4.Length; k++)
+					Collider[] candidateOverlaps = Physics.OverlapSphere(candidatePos, rad, layerMask);
+					for (int k = 0; k < candidateOverlaps.Length; k++)
 					{
-						Collider nearCollider = array4[k];
+						Collider nearCollider = candidateOverlaps[k];
 						if (nearCollider.gameObject == base.gameObject)
 						{
 							continue;
