@@ -75,27 +75,27 @@ public class ChrPostProcessSystem : SystemBase<ChrPostProcessSystem>
         // B-hits-A collapse to the first one added; matching is by GameObject name, not identity.
         for (int i1 = 0; i1 < mHitInfoList.Count - 1; ++i1)
         {
-            string name01 = mHitInfoList[i1].mSelf.name;
-            string name02 = mHitInfoList[i1].mTarget.mTargetObj.name;
+            string selfName1 = mHitInfoList[i1].mSelf.name;
+            string targetName1 = mHitInfoList[i1].mTarget.mTargetObj.name;
             // i2 advances only when nothing is removed, because RemoveAt shifts the next entry
             // into slot i2.
             for (int i2 = i1 + 1; i2 < mHitInfoList.Count; )
             {
-                string name11 = mHitInfoList[i2].mSelf.name;
-                string name12 = mHitInfoList[i2].mTarget.mTargetObj.name;
+                string selfName2 = mHitInfoList[i2].mSelf.name;
+                string targetName2 = mHitInfoList[i2].mTarget.mTargetObj.name;
 
-                if (name01 != name11 && name01 != name12)
+                if (selfName1 != selfName2 && selfName1 != targetName2)
                 {
                     i2++;
                     continue;
                 }
-                if (name02 != name11 && name02 != name12)
+                if (targetName1 != selfName2 && targetName1 != targetName2)
                 {
                     i2++;
                     continue;
                 }
 
-                Debug.Log("DeleteOverlap: idx={0}, self={1}, tgt={2}", i2, name11, name12);
+                Debug.Log("DeleteOverlap: idx={0}, self={1}, tgt={2}", i2, selfName2, targetName2);
                 mHitInfoList.RemoveAt(i2);
             }
         }
