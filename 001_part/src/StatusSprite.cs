@@ -287,28 +287,28 @@ public class StatusSprite
         if (timer > this.STATUS_CHANGE_TIME || changeNow)
         {
             // An unknown or empty current name counts as index 0, so the search starts at 1.
-            int num = 0;
+            int currentIndex = 0;
             for (int i = 0; i < 16; i++)
             {
                 if (NowSpriteName == this.mStatusSprite[i])
                 {
-                    num = i;
+                    currentIndex = i;
                     break;
                 }
             }
-            int num2 = num + 1;
+            int nextIndex = currentIndex + 1;
             for (int i = 0; i < 16; i++)
             {
-                if (num2 >= 16)
+                if (nextIndex >= 16)
                 {
-                    num2 = 0;
+                    nextIndex = 0;
                 }
-                if (Utility.tstFLAG(statusFlag, (uint)(1 << num2)))
+                if (Utility.tstFLAG(statusFlag, (uint)(1 << nextIndex)))
                 {
-                    result = this.mStatusSprite[num2];
+                    result = this.mStatusSprite[nextIndex];
                     break;
                 }
-                num2++;
+                nextIndex++;
             }
             // The timer resets only when the sprite changes. With a single active bit the check
             // therefore runs on every call after the first second.
@@ -328,28 +328,28 @@ public class StatusSprite
         string result = NowSpriteName;
         if (timer > this.STATUS_CHANGE_TIME || changeNow)
         {
-            int num = 0;
+            int currentIndex = 0;
             for (int i = 0; i < 2; i++)
             {
                 if (NowSpriteName == this.mBadStatusSprite[i])
                 {
-                    num = i;
+                    currentIndex = i;
                     break;
                 }
             }
-            int num2 = num + 1;
+            int nextIndex = currentIndex + 1;
             for (int i = 0; i < 2; i++)
             {
-                if (num2 >= 2)
+                if (nextIndex >= 2)
                 {
-                    num2 = 0;
+                    nextIndex = 0;
                 }
-                if (Utility.tstFLAG(statusFlag, this.mBadStatusBridge[num2]))
+                if (Utility.tstFLAG(statusFlag, this.mBadStatusBridge[nextIndex]))
                 {
-                    result = this.mBadStatusSprite[num2];
+                    result = this.mBadStatusSprite[nextIndex];
                     break;
                 }
-                num2++;
+                nextIndex++;
             }
             if (result != NowSpriteName)
             {
