@@ -104,40 +104,40 @@ public class AnimDEAD : AnimBase
 					}
 					else
 					{
-						DemoCamera component = gameObject.GetComponent<DemoCamera>();
-						if (component == null)
+						DemoCamera demoCamera = gameObject.GetComponent<DemoCamera>();
+						if (demoCamera == null)
 						{
 							Debug.LogError("MstepWallActionDemoWait: cam not found");
 						}
 						else
 						{
-							this.CameraWaitTime = component.PlayDemo(DemoCamera.GetDemoCamName(DemoCamera.eBDemoID.Boss_Dead), true, true, 0u);
+							this.CameraWaitTime = demoCamera.PlayDemo(DemoCamera.GetDemoCamName(DemoCamera.eBDemoID.Boss_Dead), true, true, 0u);
 							// Restores only characters still alive and not treasure, so ones that
 							// died during the demo stay hidden.
 							System.Action procEntity_End = delegate
 							{
-								foreach (AppCharacter current in SystemBase<BattleSystem>.Instance.PlList1)
+								foreach (AppCharacter player in SystemBase<BattleSystem>.Instance.PlList1)
 								{
-									if (!(current == this.Owner))
+									if (!(player == this.Owner))
 									{
-										if (!current.isDead(false))
+										if (!player.isDead(false))
 										{
-											if (!current.IsTreasure())
+											if (!player.IsTreasure())
 											{
-												current.setDraw(true);
+												player.setDraw(true);
 											}
 										}
 									}
 								}
-								foreach (AppCharacter current2 in SystemBase<BattleSystem>.Instance.EmList)
+								foreach (AppCharacter enemy in SystemBase<BattleSystem>.Instance.EmList)
 								{
-									if (!(current2 == this.Owner))
+									if (!(enemy == this.Owner))
 									{
-										if (!current2.isDead(false))
+										if (!enemy.isDead(false))
 										{
-											if (!current2.IsTreasure())
+											if (!enemy.IsTreasure())
 											{
-												current2.setDraw(true);
+												enemy.setDraw(true);
 											}
 										}
 									}
@@ -145,22 +145,22 @@ public class AnimDEAD : AnimBase
 								SystemBase<BattleSystem>.Instance.setAllGimmickActive(true);
 								SystemBase<BattleSystem>.Instance.setCharacterEftApply();
 							};
-							foreach (AppCharacter current in SystemBase<BattleSystem>.Instance.PlList1)
+							foreach (AppCharacter player in SystemBase<BattleSystem>.Instance.PlList1)
 							{
-								if (!(current == this.Owner))
+								if (!(player == this.Owner))
 								{
-									current.setDraw(false);
-									SystemBase<EffectControlSystem>.Instance.RemoveEft(current.gameObject, "eff_cm_0500_00", 0f);
-									SystemBase<EffectControlSystem>.Instance.RemoveEft(current.gameObject, "eff_cm_7100_00", 0f);
+									player.setDraw(false);
+									SystemBase<EffectControlSystem>.Instance.RemoveEft(player.gameObject, "eff_cm_0500_00", 0f);
+									SystemBase<EffectControlSystem>.Instance.RemoveEft(player.gameObject, "eff_cm_7100_00", 0f);
 								}
 							}
-							foreach (AppCharacter current2 in SystemBase<BattleSystem>.Instance.EmList)
+							foreach (AppCharacter enemy in SystemBase<BattleSystem>.Instance.EmList)
 							{
-								if (!(current2 == this.Owner))
+								if (!(enemy == this.Owner))
 								{
-									current2.setDraw(false);
-									SystemBase<EffectControlSystem>.Instance.RemoveEft(current2.gameObject, "eff_cm_0510_00", 0f);
-									SystemBase<EffectControlSystem>.Instance.RemoveEft(current2.gameObject, "eff_cm_7100_00", 0f);
+									enemy.setDraw(false);
+									SystemBase<EffectControlSystem>.Instance.RemoveEft(enemy.gameObject, "eff_cm_0510_00", 0f);
+									SystemBase<EffectControlSystem>.Instance.RemoveEft(enemy.gameObject, "eff_cm_7100_00", 0f);
 								}
 							}
 							SystemBase<BattleSystem>.Instance.setAllGimmickActive(false);
@@ -195,11 +195,11 @@ public class AnimDEAD : AnimBase
 			// Fade starts 1.2 s into the state, not at the end of the death motion.
 			if (this.AnimTime >= 1.2f)
 			{
-				CharacterColorAnm component2 = this.Owner.GetComponent<CharacterColorAnm>();
-				if (component2 != null)
+				CharacterColorAnm colorAnm = this.Owner.GetComponent<CharacterColorAnm>();
+				if (colorAnm != null)
 				{
 					this.Owner.setVisibleGauge(false);
-					component2.StartAnmFadeOut(this.FADE_TIME);
+					colorAnm.StartAnmFadeOut(this.FADE_TIME);
 				}
 				this.NextStep(this.AnimStep + 1);
 			}
