@@ -2111,7 +2111,7 @@ public class PassiveSkill : BaseSkill
 
 		// The side is decided by the owner's GameObject tag, so the owner must be tagged "Players"
 		// to count as player side.
-		buff.isPlayerSide = ((Component)mParent).tag == "Players" ? true : false;
+		buff.isPlayerSide = mParent.tag == "Players" ? true : false;
 
 		chr.addBuff(buff, false, startup, false);
 	}
