@@ -17,7 +17,7 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 	/* static asset */
 	public static IEnumerator Load (
 		string bundlename
-		, string prefabname ,T result){
+		, string prefabname ,System.Action<T> result){
 		FactoryPrefabFromAssetBundle loader = new FactoryPrefabFromAssetBundle();
 		// Runs on the BackGroundFrame entity, so the loader lives on after the caller's object is
 		// gone.
@@ -27,8 +27,8 @@ public class FactoryAssetFromAssetBundle <T> where T : class{
 		{
 			yield return true;
 		}
-		// result is a by-value parameter, so this assignment is not seen by the caller.
-		result = loader.LoadAsyncResult as T;
+		// Hands the loaded asset to the caller's callback.
+		result(loader.LoadAsyncResult as T);
 	}
 	
 	/* share asset only */
