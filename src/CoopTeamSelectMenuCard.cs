@@ -33,9 +33,8 @@ public class CoopTeamSelectMenuCard : UIControllBase
         if (cardCtrl != null) { cardCtrl.monsterJoin = mj; }
         if (mj != null && mj.trn != null)
         {
-            // power_num is only written in the empty case, so with a unit it keeps its previous
-            // text.
             if (attack_num != null) { attack_num.text = mj.trn.attack.ToString(); }
+            if (power_num != null) { power_num.text = mj.trn.attack.ToString(); }
 
             if (HP_number != null) { HP_number.text = mj.trn.hitPoint.ToString(); }
         }
