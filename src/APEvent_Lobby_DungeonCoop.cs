@@ -64,9 +64,6 @@ public class APEvent_Lobby_DungeonCoop : IAPEvent_Lobby_Dungeon
     static Dictionary<objectType, GameObject> listObject { get { return LocationEntityBase<Lobby_DungeonCoop>.getInstance()!=null ? LocationEntityBase<Lobby_DungeonCoop>.getInstance().listObject : null; } }
     void SetTarget_QuestCoop(VALVORIASendMessageTelegram args)
     {
-        // Every telegram empties the selection, so building the list discards any earlier choice.
-        Cooper.Clear();
-
         QuestCooper _data = this.currentdata as QuestCooper;
         GameObject target = args.gameObject;
         string[] sublabel = args.Parameter.Split(',');
